@@ -1,0 +1,7 @@
+namespace Apt.Changelog
+{
+	public interface IHtmlContent
+	{
+		string GetContent();
+	}
+}

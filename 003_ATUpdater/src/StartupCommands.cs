@@ -1,0 +1,6 @@
+namespace AT.Updater
+{
+  public enum StartupCommands {
+    UpdateApplication
+  }
+}

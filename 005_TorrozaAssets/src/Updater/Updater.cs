@@ -1,0 +1,17 @@
+using System.Runtime.ConstrainedExecution;
+using Microsoft.Win32.SafeHandles;
+
+using AT.Updater;
+
+namespace Torroza.Assets.Updater
+{
+    /// <summary>
+    /// Subclass whose only job is to hand the shared base updater the folder it downloads updates
+    /// from.
+    /// </summary>
+    public class Updater : AT.Updater.Updater
+    {
+        private const string SoftwareWebPath = "http://software.updates.example/inkasentpc4/";
+        public Updater() : base(SoftwareWebPath) { }
+    }
+}

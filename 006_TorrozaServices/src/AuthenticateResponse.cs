@@ -1,0 +1,5 @@
+namespace Torroza.Services {
+    public class AuthenticateResponse  {
+        public string token { get; set; }
+    }
+}

@@ -1,0 +1,26 @@
+using System;
+using AT.Models.Devices;
+using Torroza.Models.Devices;
+using Torroza.Models.Routes;
+
+namespace Torroza.Import.Models
+{
+    public class PinDeviceType : IPinDeviceType
+    {
+        public Types Type { get; set; }
+        /// <summary>
+        /// Pin can be set only inside this class, and the constructor leaves it null.
+        /// </summary>
+        public byte[] Pin { get; private set; }
+
+
+        public PinDeviceType()
+        {
+
+        }
+        public void Dispose()
+        {
+
+        }
+    }
+}

@@ -1,0 +1,34 @@
+using Apt.OmsFrame.Decoder.Exceptions;
+using AT.Communication.Exceptions;
+using System;
+
+namespace Apt.OmsFrame.Decoder
+{
+    static class FrameExceptionTranslator
+    {
+        /// <summary>
+        /// Maps library error codes to the specific exceptions callers handle. The key is only used
+        /// to populate InvalidEncryptionKeyException.
+        /// </summary>
+        public static Exception TranslateTerminalError(Exception terminalException, byte[] cryptographicKey)
+        {
+            if (terminalException is AtException atException)
+            {
+                switch (atException.ErrorCode)
+                {
+                    case AtErrorCodes.ThereIsNoConvertionDateFoundInFrame:
+                        return new IncorrectReadDateException();
+                    case AtErrorCodes.WmbusErrorCryptogramVerificationFailed:
+                        return new InvalidEncryptionKeyException(cryptographicKey);
+                    case AtErrorCodes.WmbusErrorCryptogramVerificationNeedsAESKey:
+                        return new MissingEncryptionKeyException();
+                    default:
+                        // Unmapped library codes keep their code on the wrapper.
+                        return new DecodeWmbusFrameException(terminalException as AtException);
+                }
+            }
+            // Exceptions not from the AT library are wrapped with ErrorCode NoError.
+            return new DecodeWmbusFrameException(terminalException);
+        }
+    }
+}

@@ -1,0 +1,4 @@
+namespace Torroza.Terminals.WindowsMobile.Database {
+    
+    
+}

@@ -1,0 +1,9 @@
+namespace Torroza.Terminals.Remote.Dto
+{
+    /// <summary>
+    /// Query for all topics. It carries no parameters.
+    /// </summary>
+    public class GetTopics
+    {
+    }
+}

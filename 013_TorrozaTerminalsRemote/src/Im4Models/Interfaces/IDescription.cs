@@ -1,0 +1,7 @@
+namespace Torroza.Terminals.Remote.Im4Models.Interfaces
+{
+    public interface IDescription
+    {
+        string Name { get; }
+    }
+}

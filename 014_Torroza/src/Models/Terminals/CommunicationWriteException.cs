@@ -1,0 +1,20 @@
+using System;
+using AT.Models.Devices;
+using Torroza.Terminals;
+
+namespace Torroza.Models.Terminals
+{
+    using AT.Terminal;
+
+    public class CommunicationWriteException : Exception
+    {
+        /// <summary>
+        /// Always DatabaseWriteError; only the message varies between instances.
+        /// </summary>
+        public CommunicationErrorTypes CommunicationError => CommunicationErrorTypes.DatabaseWriteError;
+
+        public CommunicationWriteException(string message, Exception innerException = null) : base(message, innerException)
+        {
+        }
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace AT.Prototypes
+{
+    /// <summary>
+    /// Reports an exception from a data source.
+    /// </summary>
+    public delegate void DataSourceExceptionEventHandler(Exception e);
+}

@@ -1,0 +1,7 @@
+namespace AT.Prototypes.Threading
+{
+    public interface ITimerFactory
+    {
+        ITimer Create();
+    }
+}

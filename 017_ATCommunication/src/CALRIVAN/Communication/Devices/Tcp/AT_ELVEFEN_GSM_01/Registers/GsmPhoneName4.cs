@@ -1,0 +1,34 @@
+using System;
+using CALRIVAN.Communication.Registers;
+
+namespace CALRIVAN.Communication.Devices.Tcp.AT_ELVEFEN_GSM_01.Registers
+{
+    /// <summary>
+    /// Имя для номера телефона 4.
+    /// Имя передается строкой длиной до 16 символов.
+    /// </summary>
+    public class GsmPhoneName4 : RegisterAsciiString
+    {
+        #region Public and private fields, properties, constructor
+
+        /// <inheritdoc />
+        public override Byte Number
+        {
+            // Address of the name for phone 4, paired with the phone number at 0x31.
+            get { return 0x32; }
+        }
+
+        /// <inheritdoc />
+        public override Boolean IsReadOnly
+        {
+            get { return false; }
+        }
+
+        /// <inheritdoc />
+        public override Byte MaxCharactersCount
+        {
+            get { return 16; }
+        }
+        #endregion
+    }    
+}

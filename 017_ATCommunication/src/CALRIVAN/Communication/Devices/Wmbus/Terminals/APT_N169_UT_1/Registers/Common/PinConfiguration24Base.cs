@@ -1,0 +1,79 @@
+using System;
+using CALRIVAN.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1.Registers.Data;
+using CALRIVAN.Communication.Protocols.Wmbus.Parameters;
+
+namespace CALRIVAN.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1.Registers.Common
+{
+    public abstract class PinConfiguration24Base : WmbusRegister<PinConfiguration24>
+    {
+        #region Overrides of RegisterBase
+        /// <summary>
+        /// Является только для чтения или нет
+        /// </summary>
+        public override bool IsReadOnly
+        {
+            get { return false; }
+        }
+
+        /// <summary>
+        /// Можно ли сохранить в конфигурации
+        /// </summary>
+        public override bool CanBeSaved
+        {
+            get { return true; }
+        }
+
+        /// <summary>
+        /// Можно ли читать с устройства
+        /// </summary>
+        public override bool CanBeRead
+        {
+            get { return true; }
+        }
+
+        /// <summary>
+        /// Можно ли сбросить в устройстве в 0
+        /// </summary>
+        public override bool CanBeReset
+        {
+            get { return false; }
+        }
+        #endregion
+
+        #region Overrides of WmbusRegister<PinConfiguration24>
+        internal override VIF_CODES VifCode
+        {
+            get { return VIF_CODES.VIF_MANUFACTURER_SPECIFIC; }
+        }
+
+        internal override DataFieldTypes Type
+        {
+            get { return DataFieldTypes.DIF_8_BIT_INTEGER; }
+        }
+
+        public override PinConfiguration24 OnDecode(Parameter parameter)
+        {
+            var data = parameter.Data[0];
+            
+            // Unlike pins 1 and 3, bit 0 is the plus state and there is no flow-direction bit.
+            // Bits 1 to 5 are ignored.
+            var plusMinus = (data & 0x01) != 0;
+            var pinType = (data & 0x40) != 0;
+            var noEventLevel = (data & 0x80)!=0;
+
+            return new PinConfiguration24 { PlusState = plusMinus, PinType = pinType, NoEventLevel = noEventLevel };
+        }
+
+        protected override byte[] OnEncode(PinConfiguration24 value)
+        {
+            // Mirrors OnDecode; bits 1 to 5 are always written as zero.
+            byte data = 0x00;
+            data |= (byte)(value.PlusState ? 0x01 : 0x00);
+            data |= (byte)(value.PinType ? 0x40 : 0x00);
+            data |= (byte)(value.NoEventLevel ? 0x80 : 0x00);
+
+            return new[] { data };
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,28 @@
+using CALRIVAN.Communication.Protocols.Wmbus.ApplicationData;
+using CALRIVAN.Communication.Protocols.Wmbus.ApplicationData.Headers;
+using CALRIVAN.Communication.Protocols.Wmbus.Data;
+using CALRIVAN.Communication.Protocols.Wmbus.DataLinkLayer;
+using CALRIVAN.Prototypes;
+
+
+namespace CALRIVAN.Communication.Protocols.Wmbus.Oms
+{
+    /// <summary>
+    /// Request frame of type 0x5A; short-header data is linked to this frame's link-layer header.
+    /// </summary>
+    public class FrameReqUd1 : Frame
+    {
+        public FrameReqUd1(byte[] aField, byte hw, byte sw, string mField, ApplicationDataBase applicationData, bool hasCrc)
+        {
+            Header = new Header((byte)DataLinkLayer.CFieldTypes.ReqUd1_0x5A, aField, hw, sw, mField, hasCrc);
+            HasCrc = hasCrc;
+            ApplicationData = applicationData;
+            // Only short-header data needs the link-layer header for its addressing; other kinds
+            // are left untouched.
+            if (ApplicationData is Oms.ApplicationData.ShortHeaderApplicationData)
+            {
+                ((Oms.ApplicationData.ShortHeaderApplicationData)applicationData).DataLinkLayerHeader = Header;
+            }
+        }
+    }
+}

@@ -1,0 +1,21 @@
+using CALRIVAN.Communication.Protocols.Wmbus.ApplicationData;
+using CALRIVAN.Communication.Protocols.Wmbus.ApplicationData.Headers;
+using CALRIVAN.Communication.Protocols.Wmbus.Data;
+using CALRIVAN.Communication.Protocols.Wmbus.DataLinkLayer;
+using CALRIVAN.Prototypes;
+
+namespace CALRIVAN.Communication.Protocols.Wmbus.Oms
+{
+    /// <summary>
+    /// Send frame of type 0x53 with long-header data taken as given.
+    /// </summary>
+    public class FrameSndUd1 : Frame
+    {
+        public FrameSndUd1(byte[] aField, byte hw, byte sw, string mField, Oms.ApplicationData.LongHeaderApplicationData applicationData, bool hasCrc)
+        {
+            Header = new Header((byte)DataLinkLayer.CFieldTypes.SndUd1_0x53, aField, hw, sw, mField, hasCrc);
+            HasCrc = hasCrc;
+            ApplicationData = applicationData;
+        }
+    }
+}

@@ -1,0 +1,23 @@
+using CALRIVAN.Communication.Protocols.Wmbus.ApplicationData;
+using CALRIVAN.Communication.Protocols.Wmbus.ApplicationData.Headers;
+using CALRIVAN.Communication.Protocols.Wmbus.Data;
+using CALRIVAN.Communication.Protocols.Wmbus.DataLinkLayer;
+using CALRIVAN.Prototypes;
+
+
+namespace CALRIVAN.Communication.Protocols.Wmbus.Oms
+{
+    /// <summary>
+    /// Send frame whose control field is fixed by its type; the application data is passed through
+    /// unchanged.
+    /// </summary>
+    public class FrameSndUd2 : Frame
+    {
+        public FrameSndUd2(byte[] aField, byte hw, byte sw, string mField, Oms.ApplicationData.LongHeaderApplicationData applicationData, bool hasCrc)
+        {
+            Header = new Header((byte)DataLinkLayer.CFieldTypes.SndUd2_0x43, aField, hw, sw, mField, hasCrc);
+            HasCrc = hasCrc;
+            ApplicationData = applicationData;
+        }
+    }
+}

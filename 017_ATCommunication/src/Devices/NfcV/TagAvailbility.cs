@@ -1,0 +1,11 @@
+namespace AT.Communication.Devices.NfcV
+{
+	public enum TagAvailbility
+	{
+		NoNfcAdapter,
+		NoTag,
+		InvalidTag,
+		Discovered,
+		OtherTag,
+	}
+}

@@ -1,0 +1,1538 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using AT.Communication.Protocols.CommandsData;
+using AT.Communication.Protocols.APT_GSM_UT_1;
+using AT.Communication.Protocols.APT_GSM_UT_1.Commands.Responses;
+using AT.Communication.Protocols.Frames;
+using AT.Conversion;
+using AT.Communication.Devices.Tcp.APT_GSM_UT_1.Registers;
+using AT.Communication.Devices.Tcp.APT_GSM_UT_1.Registers.Bases;
+using AT.Communication.Devices.Tcp.APT_GSM_UT_1.Registers.Data;
+using AT.Communication.Devices.Wmbus;
+using AT.Communication.Registers;
+using AT.Communication.Registers.Coders;
+using AT.Communication.Reads;
+using AT.Communication.Protocols.St1.Commands.Requests;
+using AT.Events;
+using AT.Models.Devices;
+using AT.Models.Parameters;
+using AT.Models.Reads;
+using AT.Prototypes;
+using DateTime = System.DateTime;
+using DeviceModel = AT.Models.Devices.Models.AptGsmUt1;
+using DeviceTypes = AT.Models.Devices.Types;
+using EventTypes = AT.Models.Events.Types;
+using Frame = AT.Communication.Protocols.APT_GSM_UT_1.Frame;
+using St1Frame = AT.Communication.Protocols.St1.Frame;
+using St1ProtocolTypes = AT.Communication.Protocols.St1.ProtocolTypes;
+using TransmissionClockPeriod = AT.Communication.Devices.Tcp.AT_ELVEFEN_GSM_01.Registers.Enums.TransmissionClockPeriod;
+using Types = AT.Models.Parameters.Types;
+
+namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
+{
+    /// <summary>
+    /// Device driver for the pulse-counting GSM module. It caches decoded registers in
+    /// this.Registers and builds instant reads, hourly logged reads, parameters and alarms from
+    /// whatever registers have been read so far. Every builder treats a missing register as
+    /// "nothing to report" rather than as an error.
+    /// </summary>
+    public class Device : TerminalDeviceBase
+    {
+        /// <summary>
+        /// Hardware version. It starts at 2 and is overwritten only by DecodeWFrame from byte 0 of
+        /// the status frame. It has no public setter, unlike Sw and Ts.
+        /// </summary>
+        private byte _hw = (byte) 2;
+        private byte _sw = (byte) 1;
+        private byte _ts = (byte) 0;
+
+        public DeviceModel Model
+        {
+            get { return (DeviceModel) base.Model; }
+            set { base.Model = value; }
+        }
+
+        public override TimeSpan DefaultSynchronizationThreshold
+        {
+            get { return TimeSpan.FromSeconds((double) 60); }
+        }
+
+        public override DeviceTypes Type
+        {
+            get { return DeviceTypes.AptGsmUt1; }
+        }
+
+        public override byte Hw
+        {
+            get { return this._hw; }
+        }
+
+        public override byte Sw
+        {
+            get { return this._sw; }
+            set { this._sw = value; }
+        }
+
+        public byte Ts
+        {
+            get { return this._ts; }
+            set { this._ts = value; }
+        }
+
+        public uint SerialNumber { get; set; }
+
+        public sbyte Rssi { get; set; }
+
+        public ushort Lac { get; set; }
+
+        public uint Cid { get; set; }
+
+        /// <summary>
+        /// The string passed to the base is the protocol or driver name for this device type. Keep
+        /// it in step with whatever lookups the base class performs by name.
+        /// </summary>
+        public Device(IDataSource tcpDataSource, TimeSpan transactionTimeout)
+            : base(tcpDataSource, transactionTimeout, "APT_GSM_UT_1")
+        {
+        }
+
+        /// <summary>
+        /// This returns null, which means no register is excluded. Derived devices can override it
+        /// to supply their own set.
+        /// </summary>
+        protected virtual UnsupportedRegisters UnsupportedRegisters
+        {
+            get { return (UnsupportedRegisters) null; }
+        }
+
+        /// <summary>
+        /// Applies a response to the register cache. Failures are stored in this.Error instead of
+        /// being thrown, so a bad reply never unwinds the transport caller. Callers must inspect
+        /// Error after each call.
+        /// </summary>
+        public void Decode(CommandDataResponse<byte, byte> response)
+        {
+            try
+            {
+                if (response == null)
+                    throw new ArgumentNullException(nameof(response));
+                if (!response.IsResponse)
+                    throw new ArgumentException("response isn't response");
+                // Only code 34 (register read) and code 36 (sample buffer) carry data. Any other
+                // code is checked only for its status byte.
+                var code = response.Code;
+                switch (code)
+                {
+                    case (byte) 34:
+                        // This cast assumes that every response with code 34 was built as a
+                        // ReadRegisters instance. A different type throws InvalidCastException,
+                        // which ends up in Error.
+                        var readRegisters = (ReadRegisters)response;
+                        if (readRegisters.Registers != null)
+                        {
+                            // Each received register replaces the cached one with the same Number,
+                            // in place. Registers that are not already in the collection are
+                            // ignored, so the collection must be pre-populated for a read to take
+                            // effect.
+                            foreach (var register in readRegisters.Registers)
+                            {
+                                for (var index = 0; index < this.Registers.Registers.Count; ++index)
+                                {
+                                    if ((int) this.Registers.Registers[index].Number ==
+                                        (int) register.Number)
+                                        this.Registers.Registers[index] = register;
+                                }
+                            }
+                        }
+
+                        // The registers decoded before the error are kept. The exception is raised
+                        // only after the good ones have been stored, so a partial read still
+                        // updates the cache.
+                        if (readRegisters.HasError)
+                            throw readRegisters.Exception;
+                        break;
+                    case (byte) 36:
+                        ((SamplesBuffer) this.Registers.GetOrCreateRegister((byte) 26))
+                            .Decode(response.EncodedData);
+                        break;
+                }
+
+                // The status byte is checked last, on purpose. Data carried by a reply with a
+                // non-zero status has already been applied above, and only the error is reported.
+                if (response.StatusCode != (byte) 0)
+                    throw new Exception(string.Format("Response 0x{0:X2} has status:  0x{1:X2}( {2} )",
+                        (object) code, (object) response.StatusCode,
+                        (object) (StatusCodes) response.StatusCode));
+            }
+            catch (Exception ex)
+            {
+                this.Error = ex;
+            }
+        }
+
+        /// <summary>
+        /// The Net0 payload is re-wrapped as this module's own frame type before decoding. Frame's
+        /// constructor does the parsing, so malformed data fails there.
+        /// </summary>
+        protected override void OnNet0FrameReceived2(Protocols.Net0.Frame frame)
+        {
+            var aptGsmUt1Frame = new Frame(frame.Data);
+            this.Decode(aptGsmUt1Frame);
+        }
+
+        /// <summary>
+        /// Unlike Decode(CommandDataResponse), this overload throws on a null or non-response frame
+        /// instead of storing the error. Only the errors raised inside the inner Decode are
+        /// captured.
+        /// </summary>
+        public void Decode(Frame aptGsmUt1Frame)
+        {
+            if (aptGsmUt1Frame == null)
+                throw new ArgumentNullException(nameof(aptGsmUt1Frame));
+            if (!aptGsmUt1Frame.IsResponse)
+                throw new ArgumentException("frame isn't response");
+            this.Decode((CommandDataResponse<byte, byte>) aptGsmUt1Frame.CommandData);
+        }
+
+        /// <summary>
+        /// Parses the 22-byte status (W) frame the module sends. Layout: byte 0 HW, byte 1 SW,
+        /// bytes 2–11 SIM number in BCD with a stop byte, bytes 12–15 serial (UInt32), byte 16 TS,
+        /// byte 17 RSSI (signed), bytes 18–19 LAC, bytes 20–21 CID.
+        /// </summary>
+        protected override void DecodeWFrame(St1Frame frameSt1)
+        {
+            if (frameSt1 == null)
+                throw new ArgumentNullException(nameof(frameSt1));
+            if (frameSt1.ProtocolType != St1ProtocolTypes.AptGsmUt1)
+                throw new ArgumentException("Invalid St1Frame protocol type.");
+            var commandData = frameSt1.CommandData as ProtCmdWframe;
+            if (commandData == null)
+                throw new ArgumentException("St1Frame is not WFrame.");
+            if (commandData.Data == null)
+                throw new ArgumentException("St1Frame doesn't contain any data.");
+            // The length must be exactly 22, not at least 22. Every offset below is fixed, so a
+            // longer frame is rejected as well.
+            if (commandData.Data.Length != 22)
+                throw new ArgumentException("St1Frame data isn't long enough.");
+            this._hw = commandData.Data[0];
+            this.Sw = commandData.Data[1];
+            this.SimCardNumber = Bcd.BcdToDecimalWithStopByte(commandData.Data, 2, 10, true).ToString((IFormatProvider)CultureInfo.InvariantCulture);
+            // The false flag selects the byte order used by BitConverterExtension, presumably
+            // big-endian. For example, bytes 00 00 01 02 give 258. DeviceNumber is the decimal
+            // text of this value.
+            this.SerialNumber = BitConverterExtension.ToUInt32(commandData.Data, 12, false);
+            this.DeviceNumber = this.SerialNumber.ToString((IFormatProvider)CultureInfo.InvariantCulture);
+            this.Ts = commandData.Data[16];
+            // RSSI is reinterpreted as signed. For example, 0xB5 becomes -75. It must not be
+            // widened as unsigned.
+            this.Rssi = (sbyte) commandData.Data[17];
+            this.Lac = BitConverterExtension.ToUInt16(commandData.Data, 18, false);
+            // CID is read as 16 bits, although the property is a uint. The upper half is therefore
+            // always 0 when it comes from this frame.
+            this.Cid = BitConverterExtension.ToUInt16(commandData.Data, 20, false);
+        }
+
+        /// <summary>
+        /// Device time comes only from the RTC register (27). It returns null until that register
+        /// has been read, and the base class must then handle the missing time.
+        /// </summary>
+        protected override DeviceDateAndTime OnGetDeviceDateTime()
+        {
+            var registerWithValue = (Rtc) this.Registers.GetReadRegister((byte) 27);
+            if (registerWithValue != null)
+                return new DeviceDateAndTime(
+                    new DateTime?(registerWithValue.Value),
+                    new TimeSpan?(registerWithValue.Value.TimeOfDay));
+            return (DeviceDateAndTime) null;
+        }
+
+        protected override RegistersCollection GetRegisters()
+        {
+            return new RegistersCollection();
+        }
+
+        /// <summary>
+        /// Collects the four counter interfaces from registers 16–19. Unread or empty registers are
+        /// skipped, so the list can hold 0 to 4 entries, and its index does not equal the interface
+        /// number.
+        /// </summary>
+        public List<CounterInterface> GetCounterInterfaces()
+        {
+            var counterInterfaceList = new List<CounterInterface>();
+            foreach (var number in new byte[4] {(byte) 16, (byte) 17, (byte) 18, (byte) 19})
+            {
+                var readRegister = (RegisterCounterInterface) this.Registers.GetReadRegister(number);
+                if (readRegister != null && readRegister.Value != null)
+                    counterInterfaceList.Add(readRegister.Value);
+            }
+
+            return counterInterfaceList;
+        }
+
+        /// <summary>
+        /// Same pattern for the counter interface configs in registers 21–24. They carry the pulse
+        /// weight per interface. Match entries by InterfaceNumber, never by position.
+        /// </summary>
+        private List<CounterInterfaceConfig> GetCounterInterfacesConfigs()
+        {
+            var counterInterfaceList = new List<CounterInterfaceConfig>();
+            foreach (var number in new byte[4] {(byte) 21, (byte) 22, (byte) 23, (byte) 24})
+            {
+                var readRegister = (RegisterCounterInterfaceConfig) this.Registers.GetReadRegister(number);
+                if (readRegister != null && readRegister.Value != null)
+                    counterInterfaceList.Add(readRegister.Value);
+            }
+
+            return counterInterfaceList;
+        }
+
+        /// <summary>
+        /// Register 15 holds the pin-to-interface map. Almost every builder below returns nothing
+        /// when it is null, so it is effectively required before any read can be produced.
+        /// </summary>
+        public PinConfiguration[] GetPinCofigs()
+        {
+            var registerWithValue = (PinConfig) this.Registers.GetReadRegister((byte) 15);
+            if (registerWithValue == null)
+                return (PinConfiguration[]) null;
+            return registerWithValue.Value;
+        }
+
+        /// <summary>
+        /// The array is indexed by pin number 0–3, because registers 99–102 follow pin order.
+        /// Entries are null for registers that have not been read. OnGetEventsDetails indexes this
+        /// array directly with PinNumber.
+        /// </summary>
+        private PinEventPropertiesBase[] PinEventProperties()
+        {
+            return new PinEventPropertiesBase[4]
+            {
+                (PinEventPropertiesBase) this.Registers.GetReadRegister((byte) 99),
+                (PinEventPropertiesBase) this.Registers.GetReadRegister((byte) 100),
+                (PinEventPropertiesBase) this.Registers.GetReadRegister((byte) 101),
+                (PinEventPropertiesBase) this.Registers.GetReadRegister((byte) 102)
+            };
+        }
+
+        private InterfacesEvents[] GetInterfacesOngoingEvents()
+        {
+            var registerWithValue = (InterfacesOngoingEvents) this.Registers.GetReadRegister((byte) 5);
+            if (registerWithValue == null)
+                return (InterfacesEvents[]) null;
+            return registerWithValue.Value;
+        }
+
+        private InterfacesEvents[] GetInterfacesStoredEvents()
+        {
+            var registerWithValue = (InterfacesStoredEvents) this.Registers.GetReadRegister((byte) 6);
+            if (registerWithValue == null)
+                return (InterfacesEvents[]) null;
+            return registerWithValue.Value;
+        }
+
+        private DeviceEvents GetDevicesOngoingEvents()
+        {
+            var registerWithValue = (DeviceOngoingEvents) this.Registers.GetReadRegister((byte) 7);
+            if (registerWithValue == null)
+                return (DeviceEvents) null;
+            return registerWithValue.Value;
+        }
+
+        private DeviceEvents GetDevicesStoredEvents()
+        {
+            var registerWithValue = (DeviceStoredEvents) this.Registers.GetReadRegister((byte) 8);
+            if (registerWithValue == null)
+                return (DeviceEvents) null;
+            return registerWithValue.Value;
+        }
+
+        /// <summary>
+        /// Maps interface number 0–3 to the device path "1.1".."4.1". Any other number throws, so a
+        /// pin config with an out-of-range interface aborts the whole read being built.
+        /// </summary>
+        private static string GetPath(byte pinNumber)
+        {
+            switch (pinNumber)
+            {
+                case 0:
+                    return "1.1";
+                case 1:
+                    return "2.1";
+                case 2:
+                    return "3.1";
+                case 3:
+                    return "4.1";
+                default:
+                    throw new ArgumentOutOfRangeException(nameof(pinNumber));
+            }
+        }
+
+        /// <summary>
+        /// Measurement parameters come first, then settings and events. Both halves are rebuilt
+        /// from the register cache on every call.
+        /// </summary>
+        protected override ReadData OnGetInstantRead(DateTime readDate)
+        {
+            var parameterBaseList = new List<ParameterBase>();
+            parameterBaseList.AddRange(this.GetMeasurementParameters());
+            parameterBaseList.AddRange(this.GetNonMeasurementParameters());
+            return new ReadData(readDate, ReadTypes.InstantOnDemand, (ICollection<ParameterBase>) parameterBaseList, true);
+        }
+
+        /// <summary>
+        /// Builds instant counters per interface. A pin type configured on more than one pin of the
+        /// same interface makes that interface ambiguous, and it is skipped entirely.
+        /// </summary>
+        private IEnumerable<ParameterBase> GetMeasurementParameters()
+        {
+            var parameterBaseList = new List<ParameterBase>();
+            var pinCofigs = this.GetPinCofigs();
+            if (pinCofigs != null)
+            {
+                var counterInterfaces = this.GetCounterInterfaces();
+                var counterInterfacesConfigs = this.GetCounterInterfacesConfigs();
+                foreach (var counterInterfase in counterInterfaces)
+                {
+                    var array1 = pinCofigs.Where((Func<PinConfiguration, bool>) (e =>
+                    {
+                        if (e.IsMeasurementInput && e.PinType == PinTypes.ForwardPulse)
+                            return (int) e.InterfaceNumber == (int) counterInterfase.InterfaceNumber;
+                        return false;
+                    })).ToArray();
+                    var array2 = pinCofigs.Where((Func<PinConfiguration, bool>) (e =>
+                    {
+                        if (e.IsMeasurementInput && e.PinType == PinTypes.ReversePulse)
+                            return (int) e.InterfaceNumber == (int) counterInterfase.InterfaceNumber;
+                        return false;
+                    })).ToArray();
+                    var array3 = pinCofigs.Where((Func<PinConfiguration, bool>) (e =>
+                    {
+                        if (e.IsMeasurementInput && e.PinType == PinTypes.BalancePulse)
+                            return (int) e.InterfaceNumber == (int) counterInterfase.InterfaceNumber;
+                        return false;
+                    })).ToArray();
+                    // This requires at most one forward, one reverse and one balance pin per
+                    // interface. The SingleOrDefault calls below rely on that, returning null for
+                    // zero matches.
+                    if (array1.Length <= 1 && array2.Length <= 1 && array3.Length <= 1)
+                    {
+                        var forwardPulse = SingleOrDefault(array1);
+                        var reversePulse = SingleOrDefault(array2);
+                        var balancePulse = SingleOrDefault(array3);
+                        if (forwardPulse != null || reversePulse != null || balancePulse != null)
+                        {
+                            var path1 = forwardPulse != null ? GetPath(forwardPulse.InterfaceNumber) : null;
+                            var path2 = reversePulse != null ? GetPath(reversePulse.InterfaceNumber) : null;
+                            string str = balancePulse != null ? GetPath(balancePulse.InterfaceNumber) : null;
+                            // The balanced counter is reported on the balance pin's path. If there
+                            // is no balance pin but both forward and reverse exist, it falls back
+                            // to the forward path.
+                            var path3 = str ?? (path1 != null && path2 != null ? path1 : null);
+                            // The pulse weight is taken only when exactly one config matches this
+                            // interface. With none or several it stays null and no
+                            // PulseWeightInWms is emitted.
+                            var numericValue1 =
+                                (decimal?)
+                                SingleOrDefault(counterInterfacesConfigs,
+                                    (Func<CounterInterfaceConfig, bool>) (e =>
+                                        (int) e.InterfaceNumber == (int) counterInterfase.InterfaceNumber))
+                                    ?.Pulse;
+                            var num4 = forwardPulse != null && path1 != null
+                                ? new int?((int) counterInterfase.CounterForward)
+                                : new int?();
+                            var num5 = reversePulse != null && path2 != null
+                                ? new int?((int) counterInterfase.CounterReverse)
+                                : new int?();
+                            // The balanced value is produced either for an explicit balance pin or
+                            // for a forward-plus-reverse pair. Otherwise it stays null.
+                            var num6 = !(balancePulse == null || path3 == null)
+                                ? new int?(counterInterfase.CounterBalanced)
+                                : !num4.HasValue || !num5.HasValue
+                                    ? new int?()
+                                    : new int?(counterInterfase.CounterBalanced);
+                            if (num4.HasValue)
+                            {
+                                parameterBaseList.Add(new Numeric(Types.InstantForwardCounter,
+                                    (decimal) num4.Value, path1));
+                                parameterBaseList.Add((ParameterBase) new Bit(Types.InstantCounterConfiguration,
+                                    forwardPulse.DefaultConfiguration, path1));
+                                // The same pulse weight is repeated on every path that got a
+                                // counter, so each path carries its own weight.
+                                if (numericValue1.HasValue)
+                                    parameterBaseList.Add(new Numeric(Types.PulseWeightInWms,
+                                        numericValue1.Value, path1));
+                            }
+
+                            if (num5.HasValue)
+                            {
+                                parameterBaseList.Add(new Numeric(Types.InstantReverseCounter,
+                                    (decimal) num5.Value, path2));
+                                parameterBaseList.Add((ParameterBase) new Bit(Types.InstantCounterConfiguration,
+                                    reversePulse.DefaultConfiguration, path2));
+                                if (numericValue1.HasValue)
+                                    parameterBaseList.Add(new Numeric(Types.PulseWeightInWms,
+                                        numericValue1.Value, path2));
+                            }
+
+                            if (num6.HasValue)
+                            {
+                                // The value and configuration for the balanced counter are emitted
+                                // only for a real balance pin. The pulse weight below is still
+                                // added on the fallback path.
+                                if (balancePulse != null)
+                                {
+                                    parameterBaseList.Add(new Numeric(Types.InstantBalancedCounter,
+                                        (decimal) num6.Value, path3));
+                                    parameterBaseList.Add((ParameterBase) new Bit(Types.InstantCounterConfiguration,
+                                        balancePulse.DefaultConfiguration, path3));
+                                }
+
+                                if (numericValue1.HasValue)
+                                    parameterBaseList.Add(new Numeric(Types.PulseWeightInWms,
+                                        numericValue1.Value, path3));
+                            }
+                        }
+                    }
+                }
+            }
+
+            return (IEnumerable<ParameterBase>) parameterBaseList;
+        }
+
+        /// <summary>
+        /// Maps a non-measurement pin (0–3) to its fixed external event type. Other pin numbers
+        /// throw IndexOutOfRangeException and abort the read.
+        /// </summary>
+        private EventTypes GetExternalEventType(byte pinNumber)
+        {
+            switch (pinNumber)
+            {
+                case 0:
+                    return EventTypes.ExternalEvent1GeneralAlarm;
+                case 1:
+                    return EventTypes.ExternalEvent2GeneralAlarm;
+                case 2:
+                    return EventTypes.ExternalEvent3Leakage;
+                case 3:
+                    return EventTypes.ExternalEvent4Consumption;
+                default:
+                    throw new IndexOutOfRangeException("PinNumber is out of range <0, 3>");
+            }
+        }
+
+        /// <summary>
+        /// The month-based periods have no fixed length, so both are approximated as 30 days.
+        /// </summary>
+        private TimeSpan ConvertTransmissionClockPeriodToTimespan(TransmissionClockPeriod period)
+        {
+            switch (period)
+            {
+                case TransmissionClockPeriod.Period1Hour:
+                    return TimeSpan.FromHours((double) 1);
+                case TransmissionClockPeriod.Period2Hours:
+                    return TimeSpan.FromHours((double) 2);
+                case TransmissionClockPeriod.Period4Hours:
+                    return TimeSpan.FromHours((double) 4);
+                case TransmissionClockPeriod.Period6Hours:
+                    return TimeSpan.FromHours((double) 6);
+                case TransmissionClockPeriod.Period8Hours:
+                    return TimeSpan.FromHours((double) 8);
+                case TransmissionClockPeriod.Period12Hours:
+                    return TimeSpan.FromHours((double) 12);
+                case TransmissionClockPeriod.Period24Hours:
+                    return TimeSpan.FromHours((double) 24);
+                case TransmissionClockPeriod.Period2Days:
+                    return TimeSpan.FromDays((double) 2);
+                case TransmissionClockPeriod.Period3Days:
+                    return TimeSpan.FromDays((double) 3);
+                case TransmissionClockPeriod.Period4Days:
+                    return TimeSpan.FromDays((double) 4);
+                case TransmissionClockPeriod.Period5Days:
+                    return TimeSpan.FromDays((double) 5);
+                case TransmissionClockPeriod.Period6Days:
+                    return TimeSpan.FromDays((double) 6);
+                case TransmissionClockPeriod.Period7Days:
+                    return TimeSpan.FromDays((double) 7);
+                case TransmissionClockPeriod.Period10Days:
+                    return TimeSpan.FromDays((double) 10);
+                case TransmissionClockPeriod.PeriodFirstDayOfMonth:
+                    return TimeSpan.FromDays((double) 30);
+                case TransmissionClockPeriod.PeriodLastDayOfMonth:
+                    return TimeSpan.FromDays((double) 30);
+                default:
+                    throw new ArgumentOutOfRangeException(nameof(period));
+            }
+        }
+
+        /// <summary>
+        /// Unknown enum values throw. A new device period must be added here, or reading the
+        /// parameters fails.
+        /// </summary>
+        private TimeSpan ConvertMeasuringClockPeriodToTimespan(MeasuringClockPeriod period)
+        {
+            switch (period)
+            {
+                case MeasuringClockPeriod.Period10Sec:
+                    return TimeSpan.FromSeconds((double) 10);
+                case MeasuringClockPeriod.Period30Sec:
+                    return TimeSpan.FromSeconds((double) 30);
+                case MeasuringClockPeriod.Period1Min:
+                    return TimeSpan.FromMinutes((double) 1);
+                case MeasuringClockPeriod.Period2Min:
+                    return TimeSpan.FromMinutes((double) 2);
+                case MeasuringClockPeriod.Period5Min:
+                    return TimeSpan.FromMinutes((double) 5);
+                case MeasuringClockPeriod.Period10Min:
+                    return TimeSpan.FromMinutes((double) 10);
+                case MeasuringClockPeriod.Period15Min:
+                    return TimeSpan.FromMinutes((double) 15);
+                case MeasuringClockPeriod.Period20Min:
+                    return TimeSpan.FromMinutes((double) 20);
+                case MeasuringClockPeriod.Period30Min:
+                    return TimeSpan.FromMinutes((double) 30);
+                case MeasuringClockPeriod.Period1Hour:
+                    return TimeSpan.FromHours((double) 1);
+                case MeasuringClockPeriod.Period2Hours:
+                    return TimeSpan.FromHours((double) 2);
+                case MeasuringClockPeriod.Period4Hours:
+                    return TimeSpan.FromHours((double) 4);
+                case MeasuringClockPeriod.Period6Hours:
+                    return TimeSpan.FromHours((double) 6);
+                case MeasuringClockPeriod.Period8Hours:
+                    return TimeSpan.FromHours((double) 8);
+                case MeasuringClockPeriod.Period12Hours:
+                    return TimeSpan.FromHours((double) 12);
+                case MeasuringClockPeriod.Period24Hours:
+                    return TimeSpan.FromHours((double) 24);
+                default:
+                    throw new ArgumentOutOfRangeException(nameof(period));
+            }
+        }
+
+        /// <summary>
+        /// Builds the event flags and all non-counter settings. Event flags are emitted only when
+        /// register 15 (pin configs) has been read, but settings are emitted regardless.
+        /// </summary>
+        private IEnumerable<ParameterBase> GetNonMeasurementParameters()
+        {
+            var parameterBaseList = new List<ParameterBase>();
+            var pinCofigs = this.GetPinCofigs();
+            if (pinCofigs != null)
+            {
+                var interfacesOngoingEvents = this.GetInterfacesOngoingEvents();
+                var interfacesStoredEvents = this.GetInterfacesStoredEvents();
+                var devicesOngoingEvents = this.GetDevicesOngoingEvents();
+                var devicesStoredEvents = this.GetDevicesStoredEvents();
+                // Per path, this accumulates the interface event codes so that several measurement
+                // pins on one interface produce a single value.
+                var dictionary = new Dictionary<string, uint>();
+                foreach (var pinConfig in pinCofigs)
+                {
+                    if (pinConfig.IsMeasurementInput)
+                    {
+                        // Both ongoing and stored registers must be present. With only one of them
+                        // read, no interface event value is emitted.
+                        if (interfacesOngoingEvents != null && interfacesStoredEvents != null)
+                        {
+                            var currentEventsCode = 0U;
+                            foreach (var interfacesEvents in ((IEnumerable<InterfacesEvents>) interfacesOngoingEvents)
+                                .Where((Func<InterfacesEvents, bool>) (e =>
+                                    (int) e.InterfaceNumber == (int) pinConfig.InterfaceNumber)))
+                                currentEventsCode |= (uint) interfacesEvents.EventsCode << 16;
+                            foreach (var interfacesEvents in ((IEnumerable<InterfacesEvents>) interfacesStoredEvents)
+                                .Where((Func<InterfacesEvents, bool>) (e =>
+                                    (int) e.InterfaceNumber == (int) pinConfig.InterfaceNumber)))
+                                currentEventsCode |= interfacesEvents.EventsCode;
+                            // A zero code yields no parameter, so "no events" is shown by absence,
+                            // not by a 0 value.
+                            if ((int) currentEventsCode != 0)
+                            {
+                                var path = GetPath(pinConfig.InterfaceNumber);
+                                // Merging uses OR, so flags seen on any pin of the same interface
+                                // are combined.
+                                if (dictionary.ContainsKey(path))
+                                    dictionary[path] = dictionary[path] | currentEventsCode;
+                                else
+                                    dictionary.Add(path, currentEventsCode);
+                            }
+                        }
+                    }
+                    else if (devicesOngoingEvents != null && devicesStoredEvents != null)
+                    {
+                        var deviceEventType = this.GetExternalEventType(pinConfig.InterfaceNumber);
+                        var flag1 = ((IEnumerable<EventTypes>) devicesOngoingEvents.Events).Contains(deviceEventType);
+                        var flag2 = ((IEnumerable<EventTypes>) devicesStoredEvents.Events).Contains(deviceEventType);
+                        // Value encoding: bit 1 means ongoing and bit 0 means stored. For example,
+                        // both give 3, stored only gives 1, and neither gives 0, which is still
+                        // emitted.
+                        var numericValue = (byte) 0;
+                        if (flag1)
+                            numericValue |= (byte) 2;
+                        if (flag2)
+                            numericValue |= (byte) 1;
+                        var path = GetPath(pinConfig.InterfaceNumber);
+                        parameterBaseList.Add(new Numeric(Types.ExternalEventType, (decimal) numericValue, path));
+                    }
+                }
+
+                // Interface event values are appended after all pins have been processed, so each
+                // path appears once.
+                foreach (var keyValuePair in dictionary)
+                    parameterBaseList.Add(new Numeric(Types.ExternalEventType, (decimal) keyValuePair.Value,
+                        keyValuePair.Key));
+            }
+
+            // Walks every read register and maps it to a parameter. Registers handled elsewhere,
+            // or not exposed, fall through to continue.
+            foreach (var idRegister in this.Registers.GetReadRegisters())
+            {
+                if (idRegister != null && idRegister.IsRead)
+                {
+                    switch (idRegister.Number)
+                    {
+                        case 1:
+                            parameterBaseList.Add((ParameterBase) new Numeric(Types.DeviceSoftwareVersion,
+                                (decimal) ((DeviceSoftwareVersion) idRegister).Value));
+                            continue;
+                        case 2:
+                            parameterBaseList.Add((ParameterBase) new Numeric(Types.DeviceHardwareVersion,
+                                (decimal) ((DeviceHardwareVersion) idRegister).Value));
+                            continue;
+                        case 3:
+                            parameterBaseList.Add((ParameterBase) new Numeric(Types.DeviceSerialNumber,
+                                (decimal) ((DeviceSerialNumber) idRegister).Value));
+                            continue;
+                        case 4:
+                            parameterBaseList.Add((ParameterBase) new Numeric(Types.DeviceCode,
+                                (decimal) ((DeviceCode) idRegister).Value));
+                            continue;
+                        case 5:
+                            // An interface number outside 0–3 leaves the path null. The value is
+                            // then reported without a path instead of throwing as GetPath would.
+                            var value1 = ((InterfacesEventsBase) idRegister).Value;
+                            if (value1 == null)
+                                continue;
+                            foreach (var interfacesEvents in value1)
+                            {
+                                string str = null;
+                                switch (interfacesEvents.InterfaceNumber)
+                                {
+                                    case 0:
+                                        str = "1.1";
+                                        break;
+                                    case 1:
+                                        str = "2.1";
+                                        break;
+                                    case 2:
+                                        str = "3.1";
+                                        break;
+                                    case 3:
+                                        str = "4.1";
+                                        break;
+                                }
+
+                                parameterBaseList.Add(new Numeric(Types.InterfaceOngoingEvents,
+                                    (decimal) interfacesEvents.EventsCode, str));
+                            }
+
+                            continue;
+                        case 6:
+                            var value2 = ((InterfacesEventsBase) idRegister).Value;
+                            if (value2 == null)
+                                continue;
+                            foreach (var interfacesEvents in value2)
+                            {
+                                string str = null;
+                                switch (interfacesEvents.InterfaceNumber)
+                                {
+                                    case 0:
+                                        str = "1.1";
+                                        break;
+                                    case 1:
+                                        str = "2.1";
+                                        break;
+                                    case 2:
+                                        str = "3.1";
+                                        break;
+                                    case 3:
+                                        str = "4.1";
+                                        break;
+                                }
+
+                                parameterBaseList.Add(new Numeric(Types.InterfaceStoredEvents,
+                                    (decimal) interfacesEvents.EventsCode, str));
+                            }
+
+                            continue;
+                        case 7:
+                            var value3 = ((DevicesEventsBase) idRegister).Value;
+                            if (value3 == null)
+                                continue;
+                            parameterBaseList.Add(new Numeric(Types.DeviceOngoingEvents,
+                                (decimal) value3.EventsCode));
+                            continue;
+                        case 8:
+                            var value4 = ((DevicesEventsBase) idRegister).Value;
+                            if (value4 == null)
+                                continue;
+                            parameterBaseList.Add(new Numeric(Types.DeviceStoredEvents, (decimal) value4.EventsCode));
+                            continue;
+                        // These registers are consumed by the counter, config, pin or sample code
+                        // above, or are not exposed as parameters.
+                        case 9:
+                        case 10:
+                        case 11:
+                        case 12:
+                        case 13:
+                        case 15:
+                        case 16:
+                        case 17:
+                        case 18:
+                        case 19:
+                        case 21:
+                        case 22:
+                        case 23:
+                        case 24:
+                        case 26:
+                        case 31:
+                        case 32:
+                        case 33:
+                        case 53:
+                        case 54:
+                        case 55:
+                        case 56:
+                        case 57:
+                        case 58:
+                        case 59:
+                        case 60:
+                        case 61:
+                        case 62:
+                        case 63:
+                        case 64:
+                            continue;
+                        // Register 25 (sample count) has no interface of its own. The interface is
+                        // borrowed from the sample buffer config in register 14, and the value is
+                        // emitted only if a measurement pin uses it.
+                        case 25:
+                            var registerSampleBufferConfig =
+                                (SampleBufferConfig) this.Registers.GetReadRegister((byte) 14);
+                            if (pinCofigs != null)
+                            {
+                                var pinConfiguration =
+                                    pinCofigs.FirstOrDefault((Func<PinConfiguration, bool>) (e =>
+                                        e.IsMeasurementInput &&
+                                        (int) e.InterfaceNumber ==
+                                        (int) registerSampleBufferConfig.Value.InterfaceNumber));
+                                if (pinConfiguration != null)
+                                {
+                                    var path = GetPath(pinConfiguration.InterfaceNumber);
+                                    parameterBaseList.Add(new Numeric(Types.FillingAndAverageMeasurementSamples,
+                                        (decimal) ((SamplesCount) idRegister).Value, path));
+                                    continue;
+                                }
+
+                                continue;
+                            }
+
+                            continue;
+                        case 27:
+                            parameterBaseList.Add(new AT.Models.Parameters.DateTime(Types.DeviceDateTime,
+                                ((Rtc) idRegister).Value));
+                            continue;
+                        case 28:
+                            // The value is already a TimeSpan and is passed through unchanged.
+                            var timeSpan1 = ((TransmissionClockOffset) idRegister).Value;
+                            parameterBaseList.Add(new Period(Types.TransmissionClockOffset, timeSpan1));
+                            continue;
+                        case 29:
+                            var transmissionClockPeriod =
+                                ((AT.Communication.Devices.Tcp.APT_GSM_UT_1.Registers.TransmissionClock) idRegister)
+                                .Value;
+                            var timeSpan2 =
+                                this.ConvertTransmissionClockPeriodToTimespan(transmissionClockPeriod);
+                            parameterBaseList.Add(new Period(Types.TransmissionClock, timeSpan2));
+                            continue;
+                        case 30:
+                            var measuringClockPeriod =
+                                ((AT.Communication.Devices.Tcp.APT_GSM_UT_1.Registers.MeasuringClock) idRegister)
+                                .Value;
+                            var timeSpan3 = this.ConvertMeasuringClockPeriodToTimespan(measuringClockPeriod);
+                            parameterBaseList.Add(new Period(Types.MeasuringClock, timeSpan3));
+                            continue;
+                        case 14:
+                            // GetPath throws when the config names an interface outside 0–3.
+                            var path1 =
+                                GetPath(((SampleBufferConfig) idRegister).Value.InterfaceNumber);
+                            parameterBaseList.Add(new Bit(Types.FillingAndCyclicalMeasuringSamples,
+                                ((SampleBufferConfig) idRegister).Value.IsEnabled, path1));
+                            continue;
+                        case 34:
+                            parameterBaseList.Add(new Alphanumeric(Types.GprsProgServer,
+                                ((GprsProgServer) idRegister).Value));
+                            continue;
+                        case 35:
+                            parameterBaseList.Add(new Numeric(Types.GprsProgServerPort,
+                                (decimal) ((GprsProgServerPort) idRegister).Value));
+                            continue;
+                        // Registers 36/38/40 are phone numbers and 37/39/41 are ports for
+                        // programming slots 1–3. Index tells the slots apart because they share
+                        // the parameter type.
+                        case 36:
+                            var parameterBaseList1 = parameterBaseList;
+                            var alphanumeric1 = new Alphanumeric(Types.GprsProgPhoneNumber,
+                                ((RegisterAsciiStringBase) idRegister).Value);
+                            alphanumeric1.Index = (byte) 1;
+                            parameterBaseList1.Add((ParameterBase) alphanumeric1);
+                            continue;
+                        case 37:
+                            var parameterBaseList2 = parameterBaseList;
+                            var numeric1 = new Numeric(Types.GprsProgPort,
+                                (decimal) ((RegisterUInt16) idRegister).Value);
+                            numeric1.Index = (byte) 1;
+                            parameterBaseList2.Add((ParameterBase) numeric1);
+                            continue;
+                        case 38:
+                            var parameterBaseList3 = parameterBaseList;
+                            var alphanumeric2 = new Alphanumeric(Types.GprsProgPhoneNumber,
+                                ((RegisterAsciiStringBase) idRegister).Value);
+                            alphanumeric2.Index = (byte) 2;
+                            parameterBaseList3.Add((ParameterBase) alphanumeric2);
+                            continue;
+                        case 39:
+                            var parameterBaseList4 = parameterBaseList;
+                            var numeric2 = new Numeric(Types.GprsProgPort,
+                                (decimal) ((RegisterUInt16) idRegister).Value);
+                            numeric2.Index = (byte) 2;
+                            parameterBaseList4.Add((ParameterBase) numeric2);
+                            continue;
+                        case 40:
+                            var parameterBaseList5 = parameterBaseList;
+                            var alphanumeric3 = new Alphanumeric(Types.GprsProgPhoneNumber,
+                                ((RegisterAsciiStringBase) idRegister).Value);
+                            alphanumeric3.Index = (byte) 3;
+                            parameterBaseList5.Add((ParameterBase) alphanumeric3);
+                            continue;
+                        case 41:
+                            var parameterBaseList6 = parameterBaseList;
+                            var numeric3 = new Numeric(Types.GprsProgPort,
+                                (decimal) ((RegisterUInt16) idRegister).Value);
+                            numeric3.Index = (byte) 3;
+                            parameterBaseList6.Add((ParameterBase) numeric3);
+                            continue;
+                        case 42:
+                            parameterBaseList.Add(new Alphanumeric(Types.GprsApn,
+                                ((GprsApnName) idRegister).Value));
+                            continue;
+                        case 43:
+                            parameterBaseList.Add(new Alphanumeric(Types.GprsApnUsername,
+                                ((GprsApnUsername) idRegister).Value));
+                            continue;
+                        case 44:
+                            parameterBaseList.Add(new Alphanumeric(Types.GprsApnPassword,
+                                ((GprsApnPassword) idRegister).Value));
+                            continue;
+                        case 45:
+                            // The register holds seconds. For example, 90 becomes 00:01:30.
+                            var timeSpan4 =
+                                TimeSpan.FromSeconds(
+                                    (double) ((GprsTransmissionTimeout) idRegister).Value);
+                            parameterBaseList.Add(new Period(Types.GprsConnectionTimeout, timeSpan4));
+                            continue;
+                        case 46:
+                            var modemMonitoring =
+                                ((AT.Communication.Devices.Tcp.APT_GSM_UT_1.Registers.ModemStatusStruct) idRegister)
+                                .Value;
+                            parameterBaseList.Add(new Numeric(Types.GsmmDeviceImei,
+                                (decimal) modemMonitoring.Imei));
+                            parameterBaseList.Add(new Numeric(Types.GsmmModemIccid,
+                                (decimal) modemMonitoring.Iccid));
+                            parameterBaseList.Add(new Alphanumeric(Types.GsmmServerConnectionState,
+                                modemMonitoring.ConnectionState.ToString()));
+                            parameterBaseList.Add(new Numeric(Types.GsmmLastDataSendDurationSec,
+                                (decimal) modemMonitoring.ServerNumber));
+                            // The modem voltage is stored in thousandths of a volt. For example,
+                            // 3700 means 3.7 V.
+                            parameterBaseList.Add(new Numeric(Types.GsmmModemVoltage,
+                                (decimal) modemMonitoring.ModemVoltage, SiPrefixes.ONE_THOUSANDTH, Units.Volts));
+                            parameterBaseList.Add(new Numeric(Types.GsmmRssi, (decimal) modemMonitoring.Rssi,
+                                SiPrefixes.NONE, Units.DecibelSwitch));
+                            parameterBaseList.Add(new Numeric(Types.GsmmRxQual,
+                                (decimal) modemMonitoring.RxQual));
+                            parameterBaseList.Add(new Numeric(Types.GsmmLac, (decimal) modemMonitoring.Lac));
+                            parameterBaseList.Add(new Numeric(Types.GsmmCellId,
+                                (decimal) modemMonitoring.Cid));
+                            parameterBaseList.Add(new Numeric(Types.GsmmDataSendCause,
+                                (decimal) modemMonitoring.TransmissionCause));
+                            parameterBaseList.Add(new Numeric(Types.GsmmDataSentCnt,
+                                (decimal) modemMonitoring.BytesSent, SiPrefixes.NONE, Units.Byte));
+                            parameterBaseList.Add(new Numeric(Types.GsmmDataRecvdCnt,
+                                (decimal) modemMonitoring.BytesReceived, SiPrefixes.NONE, Units.Byte));
+                            continue;
+                        case 47:
+                            var transmissionCountersStruct =
+                                ((AT.Communication.Devices.Tcp.APT_GSM_UT_1.Registers.TransmissionCountersStruct) idRegister)
+                                .Value;
+                            parameterBaseList.Add(new Numeric(Types.NumberOfForcedTransmissions,
+                                (decimal) transmissionCountersStruct.NumberOfForcedTransmissions));
+                            parameterBaseList.Add(new Numeric(Types.NumberOfFailedTransmissions,
+                                (decimal) transmissionCountersStruct.NumberOfFailedTransmissions));
+                            parameterBaseList.Add(new Numeric(Types.NumberOfSmsesSent,
+                                (decimal) transmissionCountersStruct.NumberOfSmsSent));
+                            parameterBaseList.Add(new Numeric(Types.GsmModemTurnOnCount,
+                                (decimal) transmissionCountersStruct.ModemTurnOnCounter));
+                            continue;
+                        case 48:
+                            var gsmMonthlySmsLimit =
+                                ((AT.Communication.Devices.Tcp.APT_GSM_UT_1.Registers.GsmMonthlySmsLimit) idRegister)
+                                .Value;
+                            // When NoLimit is set, no parameter is emitted, rather than a sentinel
+                            // number.
+                            if (gsmMonthlySmsLimit.NoLimit)
+                                continue;
+                            parameterBaseList.Add(new Numeric(Types.GsmMonthlyLimitOfSmses,
+                                (decimal) gsmMonthlySmsLimit.Limit));
+                            continue;
+                        case 49:
+                            // Registers 49–51 are the three GSM phone numbers and share one type,
+                            // told apart by Index 1–3.
+                            var parameterBaseList7 = parameterBaseList;
+                            var alphanumeric4 = new Alphanumeric(Types.GsmPhoneNumber,
+                                ((GsmPhoneNumber1) idRegister).Value);
+                            alphanumeric4.Index = (byte) 1;
+                            parameterBaseList7.Add((ParameterBase) alphanumeric4);
+                            continue;
+                        case 50:
+                            var parameterBaseList8 = parameterBaseList;
+                            var alphanumeric5 = new Alphanumeric(Types.GsmPhoneNumber,
+                                ((GsmPhoneNumber2) idRegister).Value);
+                            alphanumeric5.Index = (byte) 2;
+                            parameterBaseList8.Add((ParameterBase) alphanumeric5);
+                            continue;
+                        case 51:
+                            var parameterBaseList9 = parameterBaseList;
+                            var alphanumeric6 = new Alphanumeric(Types.GsmPhoneNumber,
+                                ((GsmPhoneNumber3) idRegister).Value);
+                            alphanumeric6.Index = (byte) 3;
+                            parameterBaseList9.Add((ParameterBase) alphanumeric6);
+                            continue;
+                        case 52:
+                            parameterBaseList.Add(new Numeric(Types.TransmissionRetries,
+                                (decimal) ((GprsTransmissionRetriesLimit) idRegister).Value));
+                            continue;
+                        case 96:
+                            parameterBaseList.Add(new Numeric(Types.DeviceBootloaderVersion,
+                                (decimal) ((DeviceBootloaderVersion) idRegister).Value));
+                            continue;
+                        case 97:
+                            parameterBaseList.Add(new Numeric(Types.RegisterWriteCount,
+                                (decimal) ((RegisterWriteCount) idRegister).Value));
+                            continue;
+                        case 98:
+                            parameterBaseList.Add(new Alphanumeric(Types.DeviceLocation,
+                                ((DeviceLocation) idRegister).Value));
+                            continue;
+                        case 65:
+                            parameterBaseList.Add(new Numeric(Types.BatteryVoltage,
+                                (decimal) ((BatteryVoltage) idRegister).Value, SiPrefixes.NONE, Units.Volts,
+                                (string) null, new byte?()));
+                            continue;
+                        case 20:
+                            parameterBaseList.Add(new Numeric(Types.InstantPortsStates,
+                                (decimal) ((PinStates) idRegister).Data[0], (string) null, new byte?()));
+                            continue;
+                        case 134:
+                            // The readout clock is in hours. OnGetLoggedReads uses the same value
+                            // as the spacing between history points.
+                            var readoutClock1 = ((ReadoutClock) idRegister).Value;
+                            parameterBaseList.Add(new Period(Types.ReadoutTransmissionClock,
+                                TimeSpan.FromHours((double) readoutClock1), (string) null, new byte?()));
+                            continue;
+                        default:
+                            continue;
+                    }
+                }
+            }
+
+            return (IEnumerable<ParameterBase>) parameterBaseList;
+        }
+
+        /// <summary>
+        /// Registers 128–131 hold the recent readout plus the delta history per interface. Unread
+        /// ones are skipped, and the order of the list follows the register order, not the
+        /// interface number.
+        /// </summary>
+        private List<InterfaceReadouts> GetInterfaceReadouts()
+        {
+            var interfaceReadoutsList = new List<InterfaceReadouts>();
+            foreach (var number in new byte[4] {(byte) 128, (byte) 129, (byte) 130, (byte) 131})
+            {
+                var readRegister = (InterfaceReadoutsBase) this.Registers.GetReadRegister(number);
+                if (readRegister != null && readRegister.Value != null)
+                    interfaceReadoutsList.Add(readRegister.Value);
+            }
+
+            return interfaceReadoutsList;
+        }
+
+        /// <summary>
+        /// Rebuilds hourly logged reads backwards from the latest readout. It needs register 15
+        /// (pins) and register 134 (readout clock), and returns null when either is missing or
+        /// nothing is produced.
+        /// </summary>
+        protected override ReadData[] OnGetLoggedReads(DateTime readDate, bool isSureReading)
+        {
+            var readDataList = new List<ReadData>();
+            var pinCofigs = this.GetPinCofigs();
+            var interfaceReadoutsList = this.GetInterfaceReadouts();
+            var counterInterfacesConfigs = this.GetCounterInterfacesConfigs();
+            var readRegister = (ReadoutClock) this.Registers.GetReadRegister((byte) 134);
+            if (pinCofigs != null && readRegister != null)
+            {
+                if (interfaceReadoutsList != null)
+                {
+                    foreach (var interfaceReadout in interfaceReadoutsList)
+                    {
+                        // Interfaces with no readouts contribute nothing.
+                        if (interfaceReadout.ReadoutsCount > 0)
+                        {
+                            var pinConfigurationArray1 = pinCofigs.Where((Func<PinConfiguration, bool>) (e =>
+                            {
+                                if (e.IsMeasurementInput && e.PinType == PinTypes.ForwardPulse)
+                                    return (int) e.InterfaceNumber ==
+                                           (int) interfaceReadout.InterfaceNumber;
+                                return false;
+                            })).ToArray();
+                            var pinConfigurationArray2 = pinCofigs.Where((Func<PinConfiguration, bool>) (e =>
+                            {
+                                if (e.IsMeasurementInput && e.PinType == PinTypes.ReversePulse)
+                                    return (int) e.InterfaceNumber ==
+                                           (int) interfaceReadout.InterfaceNumber;
+                                return false;
+                            })).ToArray();
+                            var pinConfigurationArray3 = pinCofigs.Where((Func<PinConfiguration, bool>) (e =>
+                            {
+                                if (e.IsMeasurementInput && e.PinType == PinTypes.BalancePulse)
+                                    return (int) e.InterfaceNumber ==
+                                           (int) interfaceReadout.InterfaceNumber;
+                                return false;
+                            })).ToArray();
+                            // The same ambiguity rule as the instant reads applies: more than one
+                            // pin of a type on one interface skips the interface.
+                            if (pinConfigurationArray1.Length <= 1 && pinConfigurationArray2.Length <= 1 &&
+                                pinConfigurationArray3.Length <= 1)
+                            {
+                                var forwardPulse = SingleOrDefault(pinConfigurationArray1);
+                                var reversePulse = SingleOrDefault(pinConfigurationArray2);
+                                var balancePulse = SingleOrDefault(pinConfigurationArray3);
+                                decimal? nullable1 = new decimal?();
+                                if (counterInterfacesConfigs != null)
+                                {
+                                    var configInterfaceConfig =
+                                        SingleOrDefault(counterInterfacesConfigs,
+                                            (Func<CounterInterfaceConfig, bool>) (e =>
+                                                (int) e.InterfaceNumber ==
+                                                (int) interfaceReadout.InterfaceNumber));
+                                    if (configInterfaceConfig != null)
+                                        nullable1 = new decimal?((decimal) configInterfaceConfig.Pulse);
+                                }
+
+                                if (forwardPulse != null || reversePulse != null || balancePulse != null)
+                                {
+                                    var path1 = forwardPulse != null ? GetPath(forwardPulse.InterfaceNumber) : null;
+                                    var path2 = reversePulse != null ? GetPath(reversePulse.InterfaceNumber) : null;
+                                    var path3 = balancePulse != null ? GetPath(balancePulse.InterfaceNumber) : null;
+                                    // The balanced path uses the same fallback as the instant
+                                    // reads. The balance pin is preferred, otherwise the forward
+                                    // path when both directions exist.
+                                    var path4 = path3 ?? (path1 != null && path2 != null ? path1 : null);
+                                    var dateTime = interfaceReadout.ReadoutDate;
+                                    var num1 = interfaceReadout.ForwardRecentReadout;
+                                    var num2 = interfaceReadout.ReverseRecentReadout;
+                                    var num3 = interfaceReadout.BalancedRecentReadout;
+                                    var parameterBaseList = new List<ParameterBase>();
+                                    if (forwardPulse != null)
+                                    {
+                                        parameterBaseList.Add(new Numeric(Types.InstantForwardCounter,
+                                            (decimal) num1, path1));
+                                        // All() keeps PulseWeightInWms to one entry per timestamp
+                                        // list. Only the first direction present carries the
+                                        // weight, unlike the instant read, which repeats it per
+                                        // path.
+                                        if (nullable1.HasValue && parameterBaseList.All(
+                                                (Func<ParameterBase, bool>) (e =>
+                                                {
+                                                    if ((int) e.Type != (int) Types.PulseWeightInWms)
+                                                        return true;
+                                                    return false;
+                                                })))
+                                            parameterBaseList.Add(new Numeric(Types.PulseWeightInWms,
+                                                nullable1.Value, path1));
+                                    }
+
+                                    if (reversePulse != null)
+                                    {
+                                        parameterBaseList.Add(new Numeric(Types.InstantReverseCounter,
+                                            (decimal) num2, path2));
+                                        if (nullable1.HasValue && parameterBaseList.All(
+                                                (Func<ParameterBase, bool>) (e =>
+                                                {
+                                                    if ((int) e.Type != (int) Types.PulseWeightInWms)
+                                                        return true;
+                                                    return false;
+                                                })))
+                                            parameterBaseList.Add(new Numeric(Types.PulseWeightInWms,
+                                                nullable1.Value, path2));
+                                    }
+
+                                    if (balancePulse != null)
+                                    {
+                                        // At the newest timestamp the balanced counter is emitted
+                                        // only for a real balance pin. Older points also cover the
+                                        // forward-plus-reverse case below.
+                                        parameterBaseList.Add(new Numeric(Types.InstantBalancedCounter,
+                                            (decimal) num3, path4));
+                                        if (nullable1.HasValue && parameterBaseList.All(
+                                                (Func<ParameterBase, bool>) (e =>
+                                                {
+                                                    if ((int) e.Type != (int) Types.PulseWeightInWms)
+                                                        return true;
+                                                    return false;
+                                                })))
+                                            parameterBaseList.Add(new Numeric(Types.PulseWeightInWms,
+                                                nullable1.Value, path4));
+                                    }
+
+                                    // Readouts from different interfaces with the same timestamp
+                                    // are merged into one ReadData, so each hour appears once.
+                                    var readData1 = readDataList.FirstOrDefault((Func<ReadData, bool>) (e =>
+                                        e.ReadDate == dateTime && e.Type == ReadTypes.Logged1Hour));
+                                    if (readData1 == null)
+                                    {
+                                        readData1 = new ReadData(dateTime, ReadTypes.Logged1Hour, parameterBaseList,
+                                            isSureReading);
+                                        readDataList.Add(readData1);
+                                    }
+                                    else
+                                    {
+                                        readData1.Parameters.AddRange((IEnumerable<ParameterBase>) parameterBaseList);
+                                    }
+
+                                    // ReadoutsCount includes the recent value, so there are Count
+                                    // − 1 deltas. Each step moves back one readout period and
+                                    // subtracts that step's delta. For example, recent 1000,
+                                    // period 1 h, deltas [5, 3] give 1000 at T, 995 at T−1h and
+                                    // 992 at T−2h.
+                                    for (var index = 0; index < interfaceReadout.ReadoutsCount - 1; ++index)
+                                    {
+                                        var parameterBaseList1 = new List<ParameterBase>();
+                                        // The spacing is the readout clock in hours, not a fixed
+                                        // hour, even though the reads are typed Logged1Hour.
+                                        dateTime = dateTime.AddHours((double) -readRegister.Value);
+                                        var numericValue1 = nullable1;
+                                        if (forwardPulse != null)
+                                        {
+                                            // Deltas are applied cumulatively. ForwardDelta[index]
+                                            // is the change between point index and point index+1.
+                                            num1 -= interfaceReadout.ForwardDelta[index];
+                                            parameterBaseList1.Add(new Numeric(Types.InstantForwardCounter,
+                                                (decimal) num1, path1));
+                                            if (numericValue1.HasValue && parameterBaseList1.All(
+                                                    (Func<ParameterBase, bool>) (e =>
+                                                    {
+                                                        if ((int) e.Type != (int) Types.PulseWeightInWms)
+                                                            return true;
+                                                        return false;
+                                                    })))
+                                                parameterBaseList1.Add(new Numeric(Types.PulseWeightInWms,
+                                                    numericValue1.Value, path1));
+                                        }
+
+                                        if (reversePulse != null)
+                                        {
+                                            num2 -= interfaceReadout.ReverseDelta[index];
+                                            parameterBaseList1.Add(new Numeric(Types.InstantReverseCounter,
+                                                (decimal) num2, path2));
+                                            if (numericValue1.HasValue && parameterBaseList1.All(
+                                                    (Func<ParameterBase, bool>) (e =>
+                                                    {
+                                                        if ((int) e.Type != (int) Types.PulseWeightInWms)
+                                                            return true;
+                                                        return false;
+                                                    })))
+                                                parameterBaseList1.Add(new Numeric(Types.PulseWeightInWms,
+                                                    numericValue1.Value, path2));
+                                        }
+
+                                        if (balancePulse != null || forwardPulse != null && reversePulse != null)
+                                        {
+                                            num3 -= interfaceReadout.BalancedDelta[index];
+                                            parameterBaseList1.Add(new Numeric(Types.InstantBalancedCounter,
+                                                (decimal) num3, path4));
+                                            if (numericValue1.HasValue && parameterBaseList1.All(
+                                                    (Func<ParameterBase, bool>) (e =>
+                                                    {
+                                                        if ((int) e.Type != (int) Types.PulseWeightInWms)
+                                                            return true;
+                                                        return false;
+                                                    })))
+                                                parameterBaseList1.Add(new Numeric(Types.PulseWeightInWms,
+                                                    numericValue1.Value, path4));
+                                        }
+
+                                        // The merge uses exact DateTime equality. Interfaces whose
+                                        // readout dates differ by any amount produce separate
+                                        // reads.
+                                        var readData2 = readDataList.FirstOrDefault((Func<ReadData, bool>) (e =>
+                                            e.ReadDate == dateTime && e.Type == ReadTypes.Logged1Hour));
+                                        if (readData2 == null)
+                                        {
+                                            readData2 = new ReadData(dateTime, ReadTypes.Logged1Hour,
+                                                parameterBaseList1, isSureReading);
+                                            readDataList.Add(readData2);
+                                        }
+                                        else
+                                        {
+                                            readData2.Parameters.AddRange(
+                                                (IEnumerable<ParameterBase>) parameterBaseList1);
+                                        }
+                                    }
+                                }
+                            }
+                        }
+                    }
+                }
+
+                // An empty result returns null rather than an empty array, which the caller takes
+                // to mean no logged data.
+                if (readDataList.Count <= 0)
+                    return (ReadData[]) null;
+                return readDataList.ToArray();
+            }
+
+            return (ReadData[]) null;
+        }
+
+        /// <summary>
+        /// Fills the alarms for the current and stored state. Generic register events come first,
+        /// then per-interface events on their pin path, then device events on their mapped path.
+        /// </summary>
+        protected override void OnGetEventsDetails(DateTime readDate, EventsCollection collection)
+        {
+            this.Registers.GetEventsDetails(readDate, collection);
+            var pinCofigs = this.GetPinCofigs();
+            if (pinCofigs != null)
+            {
+                var interfacesOngoingEvents = this.GetInterfacesOngoingEvents();
+                var interfacesStoredEvents = this.GetInterfacesStoredEvents();
+                var eventPropertiesBaseArray = this.PinEventProperties();
+                foreach (var pinConfiguration in pinCofigs)
+                {
+                    var path = GetPath(pinConfiguration.InterfaceNumber);
+                    // PinNumber is used as an index into the four-entry array from
+                    // PinEventProperties. A pin outside 0–3 throws here, and an unread register
+                    // 99–102 leaves the entry null.
+                    var pinEventPropertiesBase = eventPropertiesBaseArray[(int) pinConfiguration.PinNumber];
+                    if (pinConfiguration.IsMeasurementInput)
+                    {
+                        if (interfacesOngoingEvents != null)
+                        {
+                            // Events are attached only when exactly one entry exists for the
+                            // interface.
+                            var interfacesEvents =
+                                SingleOrDefault(interfacesOngoingEvents,
+                                    (Func<InterfacesEvents, bool>) (e =>
+                                        (int) e.InterfaceNumber == (int) pinConfiguration.InterfaceNumber));
+                            if (interfacesEvents != null)
+                            {
+                                foreach (var type in interfacesEvents.Events)
+                                {
+                                    var alarm =
+                                        collection.GetOrCreateAlarm(new EventTypeDevicePathPair(type, path));
+                                    var event1 = alarm;
+                                    // An event code of 0 means none, so ApplicationEventCode is
+                                    // set to null instead of 0.
+                                    var nullable2 = ((PinEventProperties) pinEventPropertiesBase.ValueObject)
+                                        .EventCode != (ushort) 0
+                                        ? new ushort?(((PinEventProperties) pinEventPropertiesBase.ValueObject)
+                                            .EventCode)
+                                        : new ushort?();
+                                    var nullable3 = nullable2.HasValue ? new int?((int) nullable2.GetValueOrDefault()) : new int?();
+                                    event1.ApplicationEventCode = nullable3;
+                                    // The same alarm object can be marked both current (here) and
+                                    // stored (below), because GetOrCreateAlarm returns the
+                                    // existing pair.
+                                    alarm.IsCurrent = new bool?(true);
+                                    alarm.Occurred = true;
+                                }
+                            }
+                        }
+
+                        if (interfacesStoredEvents != null)
+                        {
+                            var interfacesEvents =
+                                SingleOrDefault(interfacesStoredEvents,
+                                    (Func<InterfacesEvents, bool>) (e =>
+                                        (int) e.InterfaceNumber == (int) pinConfiguration.InterfaceNumber));
+                            if (interfacesEvents != null)
+                            {
+                                foreach (var type in interfacesEvents.Events)
+                                {
+                                    var alarm = collection.GetOrCreateAlarm(new EventTypeDevicePathPair(type, path));
+                                    alarm.IsStored = new bool?(true);
+                                    alarm.Occurred = true;
+                                }
+                            }
+                        }
+                    }
+                }
+            }
+
+            var devicesOngoingEvents = this.GetDevicesOngoingEvents();
+            if (devicesOngoingEvents != null)
+            {
+                foreach (var type in devicesOngoingEvents.Events)
+                {
+                    // Device events outside the mapped set get a null path, which creates an alarm
+                    // without a device path.
+                    var path = GetDeviceEventsPath(type);
+                    var alarm = collection.GetOrCreateAlarm(new EventTypeDevicePathPair(type, path));
+                    alarm.IsCurrent = new bool?(true);
+                    alarm.Occurred = true;
+                }
+            }
+
+            var devicesStoredEvents = this.GetDevicesStoredEvents();
+            if (devicesStoredEvents != null)
+            {
+                foreach (var type in devicesStoredEvents.Events)
+                {
+                    var path = GetDeviceEventsPath(type);
+                    var alarm = collection.GetOrCreateAlarm(new EventTypeDevicePathPair(type, path));
+                    alarm.IsStored = new bool?(true);
+                    alarm.Occurred = true;
+                }
+            }
+        }
+
+        /// <summary>
+        /// The external events and the per-device events share the paths "1.1".."4.1". Everything
+        /// else is device-wide, with a null path.
+        /// </summary>
+        private static string GetDeviceEventsPath(EventTypes type)
+        {
+            switch (type)
+            {
+                case EventTypes.ExternalEvent1GeneralAlarm:
+                    return "1.1";
+                case EventTypes.ExternalEvent2GeneralAlarm:
+                    return "2.1";
+                case EventTypes.ExternalEvent3Leakage:
+                    return "3.1";
+                case EventTypes.ExternalEvent4Consumption:
+                    return "4.1";
+                case EventTypes.EventsFromDevice1:
+                    return "1.1";
+                case EventTypes.EventsFromDevice2:
+                    return "2.1";
+                case EventTypes.EventFromDevice3:
+                    return "3.1";
+                case EventTypes.EventsFromDevice4:
+                    return "4.1";
+                default:
+                    return (string) null;
+            }
+        }
+
+        /// <summary>
+        /// Logged reads count as received once register 26, the sample buffer filled by response
+        /// code 36, exists among the read registers.
+        /// </summary>
+        protected override bool OnAreLoggedReadsReceived()
+        {
+            return this.Registers.GetReadRegister((byte) 26, true) != null;
+        }
+
+        protected override void OnDecode(FrameBase frame)
+        {
+            this.Decode((Frame) frame);
+        }
+
+        public override TypeOfConfigurationSecurity ConfigurationSecurity
+        {
+            // This device uses the Ss0 configuration security type.
+            get { return TypeOfConfigurationSecurity.Ss0; }
+        }
+
+        public override ICollection<byte> AvailableRegistersToAlarms
+        {
+            get
+            {
+                // Without a register collection, an empty list is returned instead of null.
+                var registers = this.Registers;
+                if (registers != null)
+                    return registers.AlarmsRegistersNumbers;
+                return (ICollection<byte>) ArrayExtension.Empty;
+            }
+        }
+
+        /// <summary>
+        /// The full list of event types this device can report. It must be kept in step with the
+        /// paths in GetDeviceEventsPath and GetExternalEventType.
+        /// </summary>
+        protected override void OnGetAvailableEvents(HashSet<EventTypes> events)
+        {
+            foreach (var eventTypes in new EventTypes[22]
+            {
+                EventTypes.ExternalEvent1GeneralAlarm, EventTypes.ExternalEvent2GeneralAlarm,
+                EventTypes.ExternalEvent3Leakage, EventTypes.ExternalEvent4Consumption,
+                EventTypes.CpuAlarmRcvdFromNonVolatileMemoryRecovered,
+                EventTypes.CpuAlarmCheckSumError, EventTypes.CpuAlarm,
+                EventTypes.GenericCpuAlarmErrorInArgumentsOrCommand,
+                EventTypes.SystemSelfDiagnosticFailureAlarm,
+                EventTypes.VoltageTooLowOrSupplyFailureAlarm1To2Volts,
+                EventTypes.VoltageTooLowOrSupplyFailureAlarm2To3Volts,
+                EventTypes.VoltageTooLowOrSupplyFailureAlarm3To3_5Volts,
+                EventTypes.VoltageTooLowOrSupplyFailureAlarmGreater3_5Volts,
+                EventTypes.EventsFromDevice1, EventTypes.EventsFromDevice2, EventTypes.EventFromDevice3,
+                EventTypes.EventsFromDevice4, EventTypes.AllSystemEventsCleared, EventTypes.GlobalLock,
+                EventTypes.DelayedGlobalLock7And14Day, EventTypes.DelayedGlobalLock,
+                EventTypes.DelayedGlobalLockCancelled
+            })
+                events.Add(eventTypes);
+        }
+
+        /// <summary>
+        /// Intentionally empty, because all incoming data arrives through the frame decode
+        /// overrides.
+        /// </summary>
+        protected override void ServeData(byte[] dataReceived)
+        {
+        }
+
+        /// <summary>
+        /// Unlike Enumerable.SingleOrDefault, this never throws. Both zero and two or more elements
+        /// return default.
+        /// </summary>
+        private static T SingleOrDefault<T>(IEnumerable<T> collection)
+        {
+            // Take(2) bounds the count, so long sequences are not fully enumerated. The sequence
+            // may still be enumerated twice.
+            if (collection.Take(2).Count() == 1)
+                return collection.First();
+            return default(T);
+        }
+
+        /// <summary>
+        /// Same rule with a filter. An ambiguous match is treated as no match.
+        /// </summary>
+        private static T SingleOrDefault<T>(IEnumerable<T> collection, Func<T, bool> condition)
+        {
+            var array = collection.Where(condition).Take(2).ToArray();
+            if (array.Length == 1)
+                return array[0];
+            return default(T);
+        }
+    }
+}

@@ -1,0 +1,26 @@
+using AT.Communication.Registers;
+
+namespace AT.Communication.Devices.Tcp.APT_VERTI_2.Registers
+{
+    /// <summary>
+    /// Writable string register 0x40.
+    /// </summary>
+    public class AtCommand
+        :
+            Bases.RegisterString
+    {
+        #region Overrides of RegisterString
+
+        public override bool IsReadOnly
+        {
+            get { return false; }
+        }
+
+        public override byte Number
+        {
+            get { return 0x40; }
+        }
+
+        #endregion
+    }
+}

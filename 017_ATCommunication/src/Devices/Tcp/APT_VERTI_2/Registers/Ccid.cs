@@ -1,0 +1,27 @@
+using AT.Communication.Registers;
+using AT.Conversion;
+
+namespace AT.Communication.Devices.Tcp.APT_VERTI_2.Registers
+{
+    /// <summary>
+    /// Read-only string register 5.
+    /// </summary>
+    public class Ccid
+        :
+            Bases.RegisterString
+    {
+        #region Overrides of RegisterString
+
+        public override bool IsReadOnly
+        {
+            get { return true; }
+        }
+
+        public override byte Number
+        {
+            get { return 5; }
+        }
+
+        #endregion
+    }
+}

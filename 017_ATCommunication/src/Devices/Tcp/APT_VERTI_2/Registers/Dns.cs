@@ -1,0 +1,24 @@
+namespace AT.Communication.Devices.Tcp.APT_VERTI_2.Registers
+{
+    /// <summary>
+    /// Writable string register 0x24.
+    /// </summary>
+    public class Dns
+        :
+            Bases.RegisterString
+    {
+        #region Overrides of RegisterString
+
+        public override bool IsReadOnly
+        {
+            get { return false; }
+        }
+
+        public override byte Number
+        {
+            get { return 0x24; }
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,19 @@
+using AT.Communication.Registers;
+
+namespace AT.Communication.Devices.Tcp.AT_ELVEFEN_GSM_01.Registers
+{
+	/// <summary>
+	/// Unit setting for counter 1, a 16-bit little-endian value.
+	/// </summary>
+	public class Cnt1Unit : RegisterUInt16
+	{
+		#region Overrides of Register
+
+		public override bool IsLittleEndian { get { return true; } }
+
+		public override byte Number { get { return 18; } }
+
+		public override bool IsReadOnly { get { return false; } }
+		#endregion
+	}
+}

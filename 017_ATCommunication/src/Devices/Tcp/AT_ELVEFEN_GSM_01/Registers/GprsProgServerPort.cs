@@ -1,0 +1,19 @@
+using AT.Communication.Registers;
+
+namespace AT.Communication.Devices.Tcp.AT_ELVEFEN_GSM_01.Registers
+{
+	/// <summary>
+	/// Programming server port, a 16-bit little-endian value.
+	/// </summary>
+	public class GprsProgServerPort : RegisterUInt16
+	{
+		#region Implementation of IRegister
+
+		public override bool IsLittleEndian { get { return true; } }
+
+		public override byte Number { get { return 81; } }
+
+		public override bool IsReadOnly { get { return false; } }
+		#endregion
+	}
+}

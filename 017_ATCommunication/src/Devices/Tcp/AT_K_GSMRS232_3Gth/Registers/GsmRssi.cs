@@ -1,0 +1,28 @@
+using AT.Communication.Registers;
+
+namespace AT.Communication.Devices.Tcp.AT_K_GSMRS232_3Gth.Registers
+{
+    /// <summary>
+    /// Read-only register 0x26 holding GSM signal strength as a signed byte, so negative readings
+    /// keep their sign.
+    /// </summary>
+    public class GsmRssi : RegisterSByte
+    {
+        /// <summary>
+        /// Pobiera numer rejestru identyfikujący jednoznacznie rejestr z danej grupy rejestrów.
+        /// Zakres numerów dla danej grupy rejestrów jest od 0x00 do 0xFF.
+        /// </summary>
+        public override byte Number
+        {
+            get { return 0x26; }
+        }
+
+        /// <summary>
+        /// Pobiera informację czy wartość rejestru jest tylko do odczytu (false) czy do odczytu i zapisu (true).
+        /// </summary>
+        public override bool IsReadOnly
+        {
+            get { return true; }
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace AT.Communication.Devices.Wmbus.Retransmitters.Data.Header
+{
+	public interface IRetransmitterData
+	{
+		ushort RaField { get; set; }
+	}
+}

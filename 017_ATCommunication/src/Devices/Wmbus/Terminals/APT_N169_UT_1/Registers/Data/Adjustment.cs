@@ -1,0 +1,14 @@
+namespace AT.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1.Registers.Data
+{
+	/// <summary>
+	/// All three values default to zero until set.
+	/// </summary>
+	public class Adjustment
+	{
+		public decimal PowerLevelOfRadiation = 0M;
+
+		public decimal LevelOfReflectedPower = 0M;
+
+		public decimal VoltageCorrection = 0M;
+	}
+}

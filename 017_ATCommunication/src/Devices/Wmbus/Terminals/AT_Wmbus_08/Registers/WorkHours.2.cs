@@ -1,0 +1,42 @@
+using AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_08.Registers.Data;
+using AT.Communication.Registers;
+
+namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_08.Registers
+{
+	/// <summary>
+	/// Two bytes: turn-on hour first, then turn-off hour.
+	/// </summary>
+	public class WorkHours : Register<WorkTime>
+	{
+		public WorkTime DefaultValue
+		{
+			get { return new WorkTime() { TurnOffHour = 0x01, TurnOnHour = 0x01 }; }
+		}
+
+		public override byte Length
+		{
+			get { return 2; }
+			set { }
+		}
+
+		public override byte Number
+		{
+			get { return 0x15; }
+		}
+
+		public override bool IsReadOnly
+		{
+			get { return false; }
+		}
+
+		protected override WorkTime OnDecode(byte[] data)
+		{
+			return new WorkTime {TurnOnHour = data[0], TurnOffHour = data[1]};
+		}
+
+		protected override byte[] OnEncode(WorkTime value)
+		{
+			return new[] {value.TurnOnHour, value.TurnOffHour};
+		}
+	}
+}

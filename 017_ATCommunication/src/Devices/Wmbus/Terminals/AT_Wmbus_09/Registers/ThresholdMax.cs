@@ -1,0 +1,23 @@
+using AT.Communication.Devices;
+using AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_08.Registers;
+
+namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_09.Registers
+{
+	public class ThresholdMax : AT_Wmbus_08.Registers.ThresholdMax
+	{
+		/// <summary>
+		/// Only the default changes from the 08 model. The range and the pulse weight handling are
+		/// inherited.
+		/// </summary>
+		public override decimal DefaultValue => 2040;
+
+		public ThresholdMax(decimal pulseWeight)
+			: base(pulseWeight)
+		{
+		}
+
+		protected ThresholdMax()
+		{
+		}
+	}
+}

@@ -1,0 +1,131 @@
+using System;
+using System.Diagnostics.CodeAnalysis;
+using AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_16_1.Registers.Data;
+using AT.Communication.Devices.Wmbus.Terminals.Watermeters;
+using AT.Communication.Registers;
+using AT.Enums;
+using AT.Models.Parameters;
+using AT.Utils;
+
+namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_16_1.Registers.Bases.Thresholds
+{
+	/// <summary>
+	/// A two-byte register. Byte 0 is the flow threshold, converted through the manufacturer flow
+	/// calculator. Byte 1 is the measurement counter, passed through unchanged.
+	/// </summary>
+	[SuppressMessage("NDepend", "ND1506:DepthOfDerivedClassIsTooBig", Justification = "In false alarm. we have 4 level deep abstracts classes")]
+	[SuppressMessage("NDepend", "ND1505:InheritanceTreeForClassesIsTooDeep", Justification = "In false alarm. we have 4 level deep abstracts classes")]
+	public abstract class CfgWaterLeakEventThresholdBase : Register<WaterLeakageThreshold>
+	{
+		// decimal places
+		private readonly sbyte _flowDecimalPlaces;
+
+		protected abstract WaterMeterPulseTypes PulseType { get; }
+		protected abstract int AverageDurationPeriod { get; }
+
+		#region Public properties
+
+		public abstract Units FlowThresholdDtUnit { get; }
+		public sbyte DecimalPlaces { get { return _flowDecimalPlaces; } }
+
+		#endregion
+		
+		/// <summary>
+		/// The limits come from raw 254, rounded up, and raw 1, rounded down. This is the reverse
+		/// of CfgMinFlowEventThresholdBase, which takes its minimum from raw 1.
+		/// </summary>
+		public virtual decimal MinFlowThresholdDt
+		{
+			get { return CalculateFlow(254, MathExtension.Ceiling); }
+		}
+
+		public decimal MaxFlowThresholdDt
+		{
+			get { return CalculateFlow(1, MathExtension.Floor); }
+		}
+
+		/// <summary>
+		/// ValidateOnEncode checks MeasurementTime against 10..2550.
+		/// </summary>
+		public ushort MaxMeasurementTime
+		{
+			get { return 2550; }
+		}
+
+		public ushort MinMeasurementTime
+		{
+			get { return 10; }
+		}
+		
+		[SuppressMessage("NDepend", "ND1705:DoNotOverloadOperatorsOnDifferentTypes", Justification = "Registry is has special setter")]
+		public override byte Length
+		{
+			get { return 2; }
+			set { }
+		}
+
+		public override bool IsReadOnly
+		{
+			get { return false; }
+		}
+		
+		protected CfgWaterLeakEventThresholdBase(sbyte flowDecimalPlaces)
+		{
+			_flowDecimalPlaces = flowDecimalPlaces;
+		}
+
+		#region Overrides of Register<WaterLeakageThreshold>
+
+		/// <summary>
+		/// Byte order must match OnDecode: the flow byte first, then the counter.
+		/// </summary>
+		protected override byte[] OnEncode(WaterLeakageThreshold value)
+		{
+			return new[] { CalculateFlowRegisterValue(value.FlowThresholdDt), value.MeasurementCounter };
+		}
+
+		protected override WaterLeakageThreshold OnDecode(byte[] data)
+		{
+			return new WaterLeakageThreshold
+			       	{
+			       		FlowThresholdDt = CalculateFlow(data[0]),
+			       		MeasurementCounter = data[1]
+			       	};
+		}
+
+		protected decimal CalculateFlow(byte rawValue, Func<decimal, int, decimal> round)
+		{
+			var result = ManufacturerFlowCalculator.CalculateFlowDt0_3600(PulseType, AverageDurationPeriod, FlowThresholdDtUnit, rawValue);
+			result = round(result, DecimalPlaces);
+			return result;
+		}
+
+		public decimal CalculateFlow(byte rawValue)
+		{
+			return CalculateFlow(rawValue, MathExtension.Round);
+		}
+
+		public byte CalculateFlowRegisterValue(decimal flow)
+		{
+			flow = MathExtension.Round(flow, DecimalPlaces);
+			// The calculator result is rounded to a whole number before the byte cast, so a
+			// fractional register value is not just cut off.
+			return (byte)MathExtension.Round(ManufacturerFlowCalculator.CalculateRegisterValueDt0_3600(PulseType, AverageDurationPeriod, FlowThresholdDtUnit, flow), 0);
+		}
+
+		#endregion
+		
+		#region Overrides of Register<WaterLeakageThreshold>
+
+		/// <summary>
+		/// Throws when the flow or the measurement time falls outside the limits above.
+		/// </summary>
+		protected override void ValidateOnEncode(WaterLeakageThreshold value)
+		{
+			ValidationUtils.ThrowIfIsOutOfRange(MinFlowThresholdDt, MaxFlowThresholdDt, value.FlowThresholdDt);
+			ValidationUtils.ThrowIfIsOutOfRange(MinMeasurementTime, MaxMeasurementTime, value.MeasurementTime);
+		}
+
+		#endregion
+	}
+}

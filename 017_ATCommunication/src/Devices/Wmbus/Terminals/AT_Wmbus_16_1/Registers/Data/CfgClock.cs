@@ -1,0 +1,18 @@
+using AT.Communication.Devices.Wmbus.Terminals.Models;
+
+namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_16_1.Registers.Data
+{
+	/// <summary>
+	/// Holds a Clock value and the three flags sent with it.
+	/// </summary>
+	public class CfgClock
+	{
+		public bool ActivateTimeChange;
+
+		public Clock Clock;
+
+		public bool SaveSystemTime;
+
+		public bool SummerTime;
+	}
+}

@@ -1,0 +1,16 @@
+namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_16_1.Registers.Data
+{
+    /// <summary>
+    /// Holds a byte maximum and minimum for each of three detectors.
+    /// </summary>
+    public class RangesOfDetectors
+    {
+        public byte Det1Max;
+        public byte Det1Min;
+        public byte Det2Max;
+        public byte Det2Min;
+        public byte Det3Max;
+        public byte Det3Min;
+
+    }
+}

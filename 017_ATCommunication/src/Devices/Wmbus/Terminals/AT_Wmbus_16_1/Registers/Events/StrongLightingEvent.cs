@@ -1,0 +1,90 @@
+using System;
+using AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_16_1.Registers.Bases;
+using AT.Communication.Devices.Wmbus.Terminals.Models;
+using AT.Communication.Devices.Wmbus.Terminals.Models.Events;
+using AT.Events;
+using AT.Models.Events;
+
+namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_16_1.Registers.Events
+{
+	/// <summary>
+	/// 	Provides final object for strong lighting event register.
+	/// </summary>
+	/// <requirement requirement="AT-FContext-Register-Ev-4">shall</requirement>
+    /// <requirement requirement="AT-FContext-Register-Ev-15">shall</requirement>
+	public class StrongLightingEvent : RegisterTEvent<EventData1>
+	{
+        private readonly IEventTypeConfigurationProvider _deviceEvents;
+
+        protected override EventData1 CreateValue()
+	    {
+	        return new EventData1();
+	    }
+
+        internal StrongLightingEvent(IDateTimeProvider deviceDateTimeProvider, IEventTypeConfigurationProvider deviceEvents)
+            : base(deviceDateTimeProvider)
+	    {
+	        if (deviceEvents == null)
+	        {
+	            throw new ArgumentNullException("deviceEvents");
+	        }
+	        _deviceEvents = deviceEvents;
+	    }
+
+	    #region AT.Communication.Registers.Register implemntation.
+		
+		/// <summary>
+		/// Ten bytes. Writes to Length are ignored.
+		/// </summary>
+		public override byte Length
+		{
+			get { return 10; }
+            set { }
+		}
+
+		public override byte Number
+		{
+            get { return 0x81; }
+		}
+
+        public override bool IsEvent
+        {
+            get { return true; }
+        }
+
+	    internal override bool HasAlarmDetails
+	    {
+	        get { return true; }
+	    }
+
+        /// <summary>
+        /// ExpectedData is raised when the device clock is unset, before the Value check. Repeated
+        /// calls reuse the same alarm.
+        /// </summary>
+        internal override void SetAlarmDetails(EventsCollection collection)
+        {
+            if (!DeviceDateTimeProvider.DateAndTime.HasValue)
+            {
+                collection.GetOrCreateAlarm(Types.ExpectedData);
+            }
+
+	        if (Value == null)
+	        {
+	            return;
+	        }
+
+            // First date, last date, duration and count are all copied and flagged for checking.
+            var alarm8 = collection.GetOrCreateAlarm(_deviceEvents.EventConfiguration(Types.StrongLighting));
+            alarm8.FirstOccurenceStartDate = Value.FirstOccurence.Date;
+            alarm8.CheckFirstOccurenceStartDate = true;
+            alarm8.LastOccurenceEndDate = Value.LastOccurence.Date;
+            alarm8.CheckLastOccurenceEndDate = true;
+            alarm8.Duration = Value.Duration;
+            alarm8.CheckDuration = true;
+            alarm8.Count = Value.Count;
+            alarm8.CheckCount = true;
+        }
+
+        #endregion #region AT.Communication.Registers.Register implemntation.
+	}
+}

@@ -1,0 +1,14 @@
+using AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_16_1.Registers;
+using AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_16_1.Registers.Events;
+
+namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_17
+{
+    public class RegisterCodes : AT_Wmbus_16_1.RegisterCodes
+    {
+        /// <summary>
+        /// This hides the base constant and does not override it. Code that reads the value through
+        /// AT_Wmbus_16_1.RegisterCodes still gets the base value.
+        /// </summary>
+        public new const byte Watermeter = 0xB9;
+    }
+}

@@ -1,0 +1,14 @@
+namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_19.Registers.Data
+{
+    #pragma warning disable 1591
+
+    /// <summary>
+    /// Only code 0x01, meaning 10 microseconds, is defined for this device.
+    /// </summary>
+    public enum TipLightingPeriods : int
+    {
+        USeconds10 = 0x01
+    }
+
+    #pragma warning restore 1591
+}

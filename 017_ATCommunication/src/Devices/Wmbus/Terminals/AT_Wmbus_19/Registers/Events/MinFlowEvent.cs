@@ -1,0 +1,130 @@
+using System;
+using AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_16_1.Registers.Bases.Events;
+using AT.Communication.Devices.Wmbus.Terminals.Models;
+using AT.Communication.Devices.Wmbus.Terminals.Models.Events;
+using AT.Communication.Exceptions;
+using AT.Communication.Registers;
+using AT.Enums;
+using AT.Events;
+using AT.Events.Interfaces.Data;
+using AT.Models;
+using AT.Models.Parameters;
+
+namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_19.Registers.Events
+{
+    #region Consigurations attributes override.
+    partial class MinFlowEvent
+    {
+        #region Properties
+
+        private readonly Units _volumeUnit;
+        public override Units VolumeUnit
+        {
+            get { return _volumeUnit; }
+        }
+        #endregion
+    }
+    #endregion
+
+    #region Dependecy attributes override
+    partial class MinFlowEvent
+    {
+        #region Properties
+
+        /// <summary>
+        /// Reading the pulse type throws AtValueFromRegisterIsNeededException until the watermeter
+        /// register holds a value. Value cannot serve as the check, because its getter fills in a
+        /// default.
+        /// </summary>
+        private Data.Watermeter WatermeterValue
+        {
+            get
+            {
+                if (_watermeter.ValueObject == null)
+                    throw new AtValueFromRegisterIsNeededException(_watermeter.Number);
+                return _watermeter.Value;
+            }
+        }
+
+        /// <summary>
+        /// A new array naming the watermeter register as the only prerequisite.
+        /// </summary>
+        public override IRegister[] IsDependentOn
+        {
+            get { return new IRegister[] { _watermeter }; }
+        }
+
+        protected override WaterMeterPulseTypes PulseType
+        {
+            // The cast keeps the numeric value, so both enums must stay aligned.
+            get { return (WaterMeterPulseTypes)WatermeterValue.PulseType; }
+        }
+        #endregion
+    }
+    #endregion
+
+    public partial class MinFlowEvent : MinFlowEventBase, IDependentRegister
+    {
+        private readonly RegisterDependncyResolver _dependncyResolver;
+
+        private readonly Watermeter _watermeter;
+
+        public override byte Number
+        {
+            get { return 0x84; }
+        }
+
+        #region Events
+        public event EventHandler Encoded;
+
+        public event EventHandler Decoded;
+        #endregion
+
+        #region Methods
+        /// <summary>
+        /// The event follows the base decode whatever it returns; an exception from the base
+        /// prevents it.
+        /// </summary>
+        public override bool Decode(byte[] data, bool isRead)
+        {
+            var result = base.Decode(data, isRead);
+
+            if (Decoded != null)
+                Decoded(this, EventArgs.Empty);
+
+            return result;
+        }
+
+        public override bool Encode(EventData4 value)
+        {
+            var result = base.Encode(value);
+
+            if (Encoded != null)
+                Encoded(this, EventArgs.Empty);
+
+            return result;
+        }
+        #endregion
+
+        #region Ctors
+
+        /// <summary>
+        /// The watermeter must not be null. The volume unit is kept here and returned by
+        /// VolumeUnit; the providers and decimal places go to the base.
+        /// </summary>
+        internal MinFlowEvent(IDateTimeProvider deviceDateTimeProvider, IEventTypeConfigurationProvider deviceEvents,
+            Watermeter watermeter, Units volumeUnit, sbyte volumeDecimalPlaces)
+            : base(deviceDateTimeProvider, deviceEvents, volumeDecimalPlaces)
+        {
+            if(watermeter == null)
+                throw  new ArgumentNullException("watermeter");
+            _watermeter = watermeter;
+            _volumeUnit = volumeUnit;
+
+            //Events initialization.
+            this._dependncyResolver = new RegisterDependncyResolver(this);
+            this._dependncyResolver.Add(_watermeter);
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,28 @@
+using AT.Utils;
+using AT.Conversion;
+using AT.Communication.Registers;
+
+namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_G_01.Registers
+{
+	/// <summary>
+	/// Writable register 11, using the shared sign-and-magnitude encoding.
+	/// </summary>
+	public class ConditionOfConsumption : ConditionOfConsumptionBase
+	{
+		public override byte Length
+		{
+			get { return 4; }
+			set { }
+		}
+
+		public override byte Number
+		{
+			get { return 11; }
+		}
+
+		public override bool IsReadOnly
+		{
+			get { return false; }
+		}
+	}
+}

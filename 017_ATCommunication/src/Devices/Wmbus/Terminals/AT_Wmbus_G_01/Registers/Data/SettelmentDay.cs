@@ -1,0 +1,52 @@
+namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_G_01.Registers.Data
+{
+    public class SettelmentDay
+    {
+        #region Fields
+
+        private bool _lastDaty;
+
+        #endregion
+
+        public SettelmentDay()
+        {
+            LastDaty = true;
+        }
+
+        /// <summary>
+        /// Day is set before LastDaty. Because the field starts false, the given Day survives the
+        /// assignment.
+        /// </summary>
+        public SettelmentDay(byte? day, bool lastday)
+        {
+            Day = day;
+            LastDaty = lastday;
+        }
+
+        #region Properties
+
+        /// <summary>
+        /// Day is cleared whenever this is assigned while it is already true, whatever the new
+        /// value is.
+        /// </summary>
+        public bool LastDaty
+        {
+            get
+            {
+                return _lastDaty;
+            }
+            set
+            {
+                if (_lastDaty)
+                {
+                    Day = null;
+                }
+                _lastDaty = value;
+            }
+        }
+
+        public byte? Day { get; set; }
+
+        #endregion
+    }
+}

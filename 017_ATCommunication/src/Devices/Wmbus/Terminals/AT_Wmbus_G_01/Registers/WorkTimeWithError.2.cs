@@ -1,0 +1,40 @@
+using System;
+
+using AT.Utils;
+using AT.Conversion;
+using AT.Communication.Registers;
+
+namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_G_01.Registers
+{
+	/// <summary>
+	/// Read-only count of minutes in 16 bits, so at most 65535 minutes.
+	/// </summary>
+	public class WorkTimeWithError : Register<TimeSpan>
+	{
+		public override byte Length
+		{
+			get { return 2; }
+			set { }
+		}
+
+		public override byte Number
+		{
+			get { return 9; }
+		}
+
+		public override bool IsReadOnly
+		{
+			get { return true; }
+		}
+
+		protected override TimeSpan OnDecode(byte[] data)
+		{
+			return TimeSpan.FromMinutes(data.ToUInt16(false));
+		}
+
+		protected override byte[] OnEncode(TimeSpan value)
+		{
+			throw new NotSupportedException();
+		}
+	}
+}

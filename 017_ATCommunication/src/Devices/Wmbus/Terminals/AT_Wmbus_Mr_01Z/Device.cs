@@ -1,0 +1,30 @@
+using System;
+using AT.Models.Communication;
+using AT.Communication.Protocols.Wmbus.Data;
+using AT.Models.Devices.Models;
+using AT.Models.Devices;
+
+namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_Mr_01Z
+{
+    /// <summary>
+    /// MR-01Z variant. It keeps the MR-01 heat-meter handler and differs only in its type and
+    /// model.
+    /// </summary>
+    public class Device : AT_Wmbus_Mr_01.Device
+    {
+        public override Types Type
+        {
+            get
+            {
+                return Types.AT_Wmbus_Mr_01Z;
+            }
+        }
+
+        public new AtWmbusMr01z Model { get { return (AtWmbusMr01z)base.Model; } set { base.Model = value; } }
+
+        public Device()
+        {
+            this.Model = AtWmbusMr01z.AT_Wmbus_Mr_01Z;
+        }
+    }
+}

@@ -1,0 +1,17 @@
+namespace AT.Communication.Devices.Wmbus.Terminals.CALVIVO.Registers.Data
+{
+	/// <summary>
+	/// Progi przemiennika
+	/// </summary>
+	public class AdcThreshold
+	{
+		/// <summary>
+		/// Holds one threshold byte for each of three detectors, Det1 to Det3.
+		/// </summary>
+		public byte Det1 { get; internal set; }
+
+		public byte Det2 { get; internal set; }
+
+		public byte Det3 { get; internal set; }
+	}
+}

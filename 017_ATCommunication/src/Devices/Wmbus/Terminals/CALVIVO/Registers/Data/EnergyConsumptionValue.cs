@@ -1,0 +1,18 @@
+namespace AT.Communication.Devices.Wmbus.Terminals.CALVIVO.Registers.Data
+{
+    /// <summary>
+    /// Energy consumption value.
+    /// </summary>
+    public class EnergyConsumptionValue
+    {
+        /// <summary>
+        /// Gets value's month index.
+        /// </summary>
+        public int Month { get; set; }
+
+        /// <summary>
+        /// Gets the value.
+        /// </summary>
+        public decimal Value { get; set; }
+    }
+}

@@ -1,0 +1,11 @@
+namespace AT.Communication.Devices.Wmbus.Terminals.CALVIVO.Registers.Data
+{
+    /// <summary>
+    /// Pairs an hour setting with a day byte.
+    /// </summary>
+    public class ProfileDay
+    {
+        public ProfileHour Hour { get; set; }
+        public byte Day { get; set; }
+    }
+}

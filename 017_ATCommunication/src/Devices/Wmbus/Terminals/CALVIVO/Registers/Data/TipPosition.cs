@@ -1,0 +1,11 @@
+namespace AT.Communication.Devices.Wmbus.Terminals.CALVIVO.Registers.Data
+{
+	/// <summary>
+	/// Current and previous position of the tip.
+	/// </summary>
+	public class TipPosition
+    {
+        public Positions Current { get; set; }
+        public Positions Previous { get; set; }
+    }
+}

@@ -1,0 +1,21 @@
+using System;
+using AT.Communication.Procedures.Bases;
+
+namespace AT.Communication.Devices.Wmbus.Terminals.Ceris.Procedures
+{
+    /// <summary>
+    /// Adds a fixed per-procedure timeout to the shared procedure base.
+    /// </summary>
+    public abstract class ProcedureBase : global::AT.Communication.Procedures.Bases.Procedures.ProcedureBase
+    {
+        protected ProcedureBase(CommunicationHandlerBase communicationHandler, Device terminalDevice, int maxNumberOfDeviceConnectionAttempts, TimeSpan timeout)
+            : base(communicationHandler, terminalDevice, maxNumberOfDeviceConnectionAttempts)
+        {
+            // Set in the constructor because the override is get-only and cannot change after
+            // construction.
+            Timeout = timeout;
+        }
+
+        protected override TimeSpan Timeout { get; }
+    }
+}

@@ -1,0 +1,37 @@
+using System;
+using AT.Communication.Registers;
+using AT.Conversion;
+
+namespace AT.Communication.Devices.Wmbus.Terminals.Ceris.Registers
+{
+	/// <summary>
+	/// Read-only register 19. Its length is set from outside and no conversion is done here.
+	/// </summary>
+	public class Date : Register<DateTime>
+	{
+		public override bool IsReadOnly
+		{
+			get { return true; }
+		}
+
+		public override byte Number
+		{
+			get { return 19; }
+		}
+
+		public override byte Length { get; set; }
+
+		protected override DateTime OnDecode(byte[] data)
+		{
+			// Returns the value already held rather than parsing the given bytes.
+			return Value;
+		}
+
+		protected override byte[] OnEncode(DateTime value)
+		{
+			IsRead = true;
+
+			return Data;
+		}
+	}
+}

@@ -1,0 +1,18 @@
+using AT.Communication.Protocols.Wmbus.Parameters;
+using AT.Conversion;
+
+namespace AT.Communication.Devices.Wmbus.Terminals.Ceris.WmbusParameters
+{
+    /// <summary>
+    /// DIF 0x2F is the M-Bus idle filler: a parameter with no data.
+    /// </summary>
+    internal class IdleFiller : Parameter
+    {
+        public IdleFiller()
+            : base(new Dib((byte) 0x2F, ArrayExtension.Empty), null)
+        {
+            Data = ArrayExtension.Empty;
+            SetLength();
+        }
+    }
+}

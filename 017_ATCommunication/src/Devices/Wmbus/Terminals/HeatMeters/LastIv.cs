@@ -1,0 +1,26 @@
+namespace AT.Communication.Devices.Wmbus.Terminals.HeatMeters
+{
+    /// <summary>
+    /// Values step by 2, so the position is value / 2. For example 0x16 is position 11.
+    /// </summary>
+    public enum LastIv
+    {
+        NoInterruptPending = 0x00,
+        BrownoutBor = 0x02,
+        RstNmiBor = 0x04,
+        PmmswBor = 0x06,
+        WakeupFromLpMx5Bor = 0x08,
+        SecurityViolationBor = 0x0A,
+        SvslPor = 0x0C,
+        SvshPor = 0x0e,
+        SvmlOvpPor = 0x10,
+        SvmhOvpPor = 0x12,
+        PmmswPor = 0x14,
+        WdtTimeOutPuc = 0x16,
+        WdtPasswordViolationPuc = 0x18,
+        FlashPasswordViolationPuc = 0x1A,
+        PllUnlockPuc = 0x1C,
+        PerfPeripheralConfigurationAreaFetchPuc = 0x1E,
+        PmmPasswordViolationPuc = 0x20
+    }
+}

@@ -1,0 +1,27 @@
+using System;
+
+namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Status
+{
+    /// <summary>
+    /// ApplicationBusy and AnyApplicationError share the low two bits, and AbnormalConditionAlarm
+    /// (0x03) is both of them set together, so test that field as a two-bit value rather than with
+    /// HasFlag.
+    /// </summary>
+    [Flags]
+    public enum WmbusOmsStatusCodes : byte
+    {
+        /// <summary>
+        /// Zero means no status bits are set.
+        /// </summary>
+        NoErrr = 0x00,
+        ApplicationBusy = 0x01,
+        AnyApplicationError = 0x02,
+        AbnormalConditionAlarm = 0x03,
+        IsPowerLow = 0x04,
+        IsPermanentError = 0x08,
+        IsTemporaryError = 0x10,
+        FlowError = 0x20,
+        HardwareOrSoftwareError = 0x40,
+        CommunicationError = 0x80,
+    }
+}

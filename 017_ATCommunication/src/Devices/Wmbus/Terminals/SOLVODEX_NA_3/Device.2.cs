@@ -1,0 +1,69 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using AT.Enums;
+using AT.Models.Devices;
+using AT.Models.Devices.Models;
+using AT.Prototypes;
+using AT.Utils;
+
+namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_3
+{
+    /// <summary>
+    /// Terminal variant of SOLVODEX_NA_1 with its own type, model and software set.
+    /// </summary>
+    public class Device : SOLVODEX_NA_1.Device
+    {
+        private static HashSet<byte> _supportedSw;
+        public Device(SoftwareType softwareType, TimeSpan timeSynchronizationThreshold, CryptoEngineBase cryptoEngine, byte[] cryptographicKey)
+            : base(softwareType, timeSynchronizationThreshold, cryptoEngine, cryptographicKey)
+        {
+            Model = SolvoDexNa3.SolvoDexNa3;
+        }
+
+        /// <summary>
+        /// Passes null for the threshold, which binds to the base overload taking TimeSpan?.
+        /// </summary>
+        public Device(SoftwareType softwareType, CryptoEngineBase cryptoEngine, byte[] cryptographicKey)
+            : base(softwareType, null, cryptoEngine, cryptographicKey)
+        {
+            Model = SolvoDexNa3.SolvoDexNa3;
+        }
+
+        /// <summary>
+        /// Sets no model, so the one chosen by the base constructor stays in place.
+        /// </summary>
+        protected Device(SoftwareType softwareType, TimeSpan? timeSynchronizationThreshold, CryptoEngineBase cryptoEngine, byte[] cryptographicKey)
+            : base(softwareType, timeSynchronizationThreshold, cryptoEngine, cryptographicKey)
+        {
+        }
+
+        /// <summary>Gets the type (name) of the device.</summary>
+        public override Types Type
+        {
+            get { return Types.SolvoDexNa3; }
+        }
+
+        /// <summary>Gets or sets the specific model type of the device.</summary>
+        public new SolvoDexNa3 Model
+        {
+            get { return (SolvoDexNa3)base.Model; }
+            set { base.Model = value; }
+        }
+
+        public new SolvoDexNa3[] GetAvailableModels()
+        {
+            return EnumExtensionT<SolvoDexNa3>.GetAvailableValues().ToArray();
+        }
+
+        public override IEnumerable<byte> SupportedSw
+        {
+            get
+            {
+                // Only 0x0C is listed. The static set is built on first read and shared by every
+                // instance of this class.
+                return _supportedSw ?? (_supportedSw = new HashSet<byte> { 0x0C /*12*/ });
+            }
+        }
+    }
+}

@@ -1,0 +1,20 @@
+using AT.Communication.Registers;
+using AT.Communication.Ultrimis;
+using AT.Conversion;
+using AT.MBus;
+using AT.Models.Devices;
+using AT.Utils;
+
+namespace AT.Communication.Devices.Wmbus.Terminals.Ultrimis.Registers
+{
+    /// <summary>
+    /// Only ties this type to RegisterCodes.VolumeStorage1. Decoding and parameters come from the
+    /// base Register.
+    /// </summary>
+    class VolumeStorage1 : Register<decimal>
+    {
+        public VolumeStorage1()
+            : base(RegisterCodes.VolumeStorage1)
+        { }
+    }
+}

@@ -1,0 +1,19 @@
+using AT.Communication.Protocols.CommandsData;
+
+namespace AT.Communication.Protocols.APT_GSM_UT_1.Commands.Responses
+{
+	/// <summary>
+	/// Ввод пинкода симкарт при первом включении..
+	/// </summary>
+	public class EnterPukAndNewPin:CommandDataResponse<byte, byte>
+	{
+        /// <summary>
+        ///     Код команды.
+        /// </summary>
+        public override byte Code
+        {
+            // Response without payload, shares the request code.
+            get { return CommandCodes.EnterPukAndNewPin; }
+        }
+    }
+}

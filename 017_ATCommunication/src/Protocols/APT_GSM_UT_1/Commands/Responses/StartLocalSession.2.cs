@@ -1,0 +1,20 @@
+using AT.Communication.Protocols.CommandsData;
+
+
+namespace AT.Communication.Protocols.APT_GSM_UT_1.Commands.Responses
+{
+    /// <summary>
+    /// Стартовая команда для сервер сессии.
+    /// </summary>
+    public class StartLocalSession:CommandDataResponse<byte, byte>
+    {
+        /// <summary>
+        ///     Код команды.
+        /// </summary>
+        public override byte Code
+        {
+            // Response without payload, shares the request code.
+            get { return CommandCodes.StartLocalSession; }
+        }
+    }
+}

@@ -1,0 +1,20 @@
+using AT.Communication.Protocols.AT_ELVEFEN_GSM_01.Commands.Answers;
+using AT.Communication.Protocols.CommandsData;
+
+namespace AT.Communication.Protocols.APT_GSM_UT_1.Commands.Responses
+{
+    /// <summary>
+    /// Тестирование настроек связи.
+    /// </summary>
+    public class TestCommSettings : CmdReadEventsDetails
+    {
+        /// <summary>
+        /// Код команды.
+        /// </summary>
+        public override byte Code
+        {
+            // Reuses the CmdReadEventsDetails layout with its own code.
+            get { return CommandCodes.TestCommSettings; }
+        }
+    }
+}

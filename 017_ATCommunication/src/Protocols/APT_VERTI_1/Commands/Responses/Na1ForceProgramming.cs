@@ -1,0 +1,23 @@
+using AT.Communication.Protocols.APT_VERTI_1.Enums;
+
+namespace AT.Communication.Protocols.APT_VERTI_1.Commands.Responses
+{
+    /// <summary>
+    /// Response with no payload beyond the status byte, so decoding and encoding come entirely from
+    /// ResponseBase.
+    /// </summary>
+    public class Na1ForceProgramming
+        : ResponseBase
+    {
+        public Na1ForceProgramming() : base()
+        { }
+
+        public Na1ForceProgramming(byte[] encodedData) : base(encodedData)
+        { }
+
+        public Na1ForceProgramming(StatusCodes statusCode) : base(statusCode)
+        { }
+
+        public override CommandCodes Code => CommandCodes.Na1ForceProgramming;
+    }
+}

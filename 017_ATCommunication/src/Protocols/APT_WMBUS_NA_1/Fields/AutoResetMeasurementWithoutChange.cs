@@ -1,0 +1,15 @@
+using AT.Communication.Protocols.APT_WMBUS_NA_1.Fields.Bases;
+
+namespace AT.Communication.Protocols.APT_WMBUS_NA_1.Fields
+{
+    /// <summary>
+    /// Field number 25. Length, permissions and coding come from AutoResetPeriodBase.
+    /// </summary>
+    public class AutoResetMeasurementWithoutChange : AutoResetPeriodBase
+    {
+        public override byte Number
+        {
+            get { return 25; }
+        }
+    }
+}

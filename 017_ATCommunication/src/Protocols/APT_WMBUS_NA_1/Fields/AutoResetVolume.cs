@@ -1,0 +1,40 @@
+using System;
+using AT.Communication.Protocols.APT_WMBUS_NA_1.Fields.Bases;
+
+namespace AT.Communication.Protocols.APT_WMBUS_NA_1.Fields
+{
+    /// <summary>
+    /// Readable and writable 8-bit field number 22. Decoding takes the first byte, ignores the rest
+    /// and rejects empty input.
+    /// </summary>
+    public class AutoResetVolume : FieldBaseT<byte>
+    {
+        public override byte Length
+        {
+            get { return 8; }
+        }
+
+        public override byte Number
+        {
+            get { return 22; }
+        }
+
+        public override PermissionTypes Permissions
+        {
+            get { return PermissionTypes.Read | PermissionTypes.Write; }
+        }
+
+        protected override byte OnDecode(byte[] data)
+        {
+            if (data.Length == 0)
+                throw new ArgumentOutOfRangeException(nameof(data));
+
+            return data[0];
+        }
+
+        protected override byte[] OnEncode(byte value)
+        {
+            return new[] { value };
+        }
+    }
+}

@@ -1,0 +1,49 @@
+using System;
+
+using AT.Communication.Protocols.APT_WMBUS_NA_1.Fields.Bases;
+using AT.Conversion;
+
+namespace AT.Communication.Protocols.APT_WMBUS_NA_1.Fields
+{
+    /// <summary>
+    /// Read-only 16-bit unsigned field, number 43 in decimal.
+    /// </summary>
+    public class BatteryVoltage : FieldBaseT<ushort>
+    {
+        public override byte Length
+        {
+            get
+            {
+                return 16;
+            }
+        }
+        public override byte Number
+        {
+            get
+            {
+                return 43;
+            }
+        }
+        public override PermissionTypes Permissions
+        {
+            get
+            {
+                return PermissionTypes.Read;
+            }
+        }
+        protected override ushort OnDecode(byte[] data)
+        {
+            // Two bytes are required. Decoding and encoding both pass the true flag, so the byte
+            // order matches both ways.
+            if (data.Length < 2)
+            {
+                throw new ArgumentOutOfRangeException("data");
+            }
+            return BitConverterExtension.ToUInt16(data, 0, true);
+        }
+        protected override byte[] OnEncode(ushort value)
+        {
+            return BitConverterExtension.GetBytes(value, true);
+        }
+    }
+}

@@ -1,0 +1,70 @@
+using AT.Communication.Protocols.APT_WMBUS_NA_1.Data;
+using AT.Communication.Protocols.APT_WMBUS_NA_1.Fields.FieldGroups;
+using AT.Utils;
+using System;
+
+namespace AT.Communication.Protocols.APT_WMBUS_NA_1.Fields.Data.Events
+{
+    /// <summary>
+    /// <para>Device removed.</para>
+    /// </summary>
+    public class DeviceRemoved : EventBase
+    {
+        /// <summary>
+        /// The parameter order (first, beginning of last, end of last, count, duration) differs
+        /// from the order in which the properties are declared.
+        /// </summary>
+        internal DeviceRemoved(DateTime firstOccurrence, DateTime beginnigOfLastOccurrence, DateTime endOfLastOccurrence, byte count, uint duration)
+
+        {
+            // Each Encode call runs that field's own validation on its argument.
+            FirstOccurrence.Encode(firstOccurrence);
+            BeginnigOfLastOccurrence.Encode(beginnigOfLastOccurrence);
+            EndOfLastOccurrence.Encode(endOfLastOccurrence);
+            // Count is an 8-bit field, matching the byte argument.
+            Count.Encode(count);
+            // Duration is a 24-bit field here; the uint argument must fit in those bits.
+            Duration.Encode(duration);
+        }
+
+        /// <summary>
+        /// Empty instance whose fields start unset, for filling later from received data.
+        /// </summary>
+        internal DeviceRemoved() { }
+
+        /// <summary>
+        /// First occurrence date & time.
+        /// </summary>
+        public FirstOccurrence FirstOccurrence { get; } = new FirstOccurrence();
+
+        /// <summary>
+        /// End of last occurrence date & time.
+        /// </summary>
+        public EndOfLastOccurrence EndOfLastOccurrence { get; } = new EndOfLastOccurrence();
+
+        /// <summary>
+        /// Beginning of last occurrence date & time.
+        /// </summary>
+        public BeginningOfLastOccurrence BeginnigOfLastOccurrence { get; } = new BeginningOfLastOccurrence();
+
+        /// <summary>
+        /// Occurrence count.
+        /// </summary>
+        public Count Count { get; } = new Count(8);
+
+        /// <summary>
+        /// Cumulative duration (minutes).
+        /// </summary>
+        public Duration Duration { get; } = new Duration(24);
+
+        /// <summary>
+        /// Event code.
+        /// </summary>
+        public override ResetEventsCodes Id => ResetEventsCodes.DeviceRemoved;
+
+        /// <summary>
+        /// Length (bytes).
+        /// </summary>
+        public override int Length => 13;
+    }
+}

@@ -1,0 +1,47 @@
+using System;
+
+using AT.Communication.Protocols.APT_WMBUS_NA_1.Fields.Bases;
+using AT.Conversion;
+
+namespace AT.Communication.Protocols.APT_WMBUS_NA_1.Fields
+{
+    /// <summary>
+    /// Read-only signed 16-bit field 0x2E. It is decoded as Int16, so values can be negative.
+    /// </summary>
+    public class DeviceTemperature : FieldBaseT<short>
+    {
+        public override byte Length
+        {
+            get
+            {
+                return 16;
+            }
+        }
+        public override byte Number
+        {
+            get
+            {
+                return 0x2E;
+            }
+        }
+        public override PermissionTypes Permissions
+        {
+            get
+            {
+                return PermissionTypes.Read;
+            }
+        }
+        protected override short OnDecode(byte[] data)
+        {
+            if (data.Length < 2)
+            {
+                throw new ArgumentOutOfRangeException("data");
+            }
+            return BitConverterExtension.ToInt16(data, 0, true);
+        }
+        protected override byte[] OnEncode(short value)
+        {
+            return BitConverterExtension.GetBytes(value, true);
+        }
+    }
+}

@@ -1,0 +1,49 @@
+using System;
+
+using AT.Communication.Protocols.APT_WMBUS_NA_1.Fields.Bases;
+using AT.Conversion;
+
+namespace AT.Communication.Protocols.APT_WMBUS_NA_1.Fields
+{
+    /// <summary>
+    /// Read-only 32-bit field 0x4D.
+    /// </summary>
+    public class FirmwareVersion : FieldBaseT<uint>
+    {
+        public override byte Length
+        {
+            get
+            {
+                return 32;
+            }
+        }
+        public override byte Number
+        {
+            get
+            {
+                return 0x4D;
+            }
+        }
+        public override PermissionTypes Permissions
+        {
+            get
+            {
+                return PermissionTypes.Read;
+            }
+        }
+        protected override uint OnDecode(byte[] data)
+        {
+            // Four bytes are required. Encoding casts to int, but all four bytes are kept, so
+            // values above int.MaxValue still survive the round trip.
+            if (data.Length < 4)
+            {
+                throw new ArgumentOutOfRangeException("data");
+            }
+            return BitConverterExtension.ToUInt32(data, 0, 4, true);
+        }
+        protected override byte[] OnEncode(uint value)
+        {
+            return BitConverterExtension.GetBytes((int)value, 4, true);
+        }
+    }
+}

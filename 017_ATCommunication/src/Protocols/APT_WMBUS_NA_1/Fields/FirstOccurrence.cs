@@ -1,0 +1,15 @@
+using AT.Communication.Protocols.APT_WMBUS_NA_1.Fields.Bases;
+
+namespace AT.Communication.Protocols.APT_WMBUS_NA_1.Fields
+{
+    /// <summary>
+    /// Field number 7. Coding comes from EventDateTimeFieldBase.
+    /// </summary>
+    public class FirstOccurrence : EventDateTimeFieldBase
+    {
+        public override byte Number
+        {
+            get { return 7; }
+        }
+    }
+}

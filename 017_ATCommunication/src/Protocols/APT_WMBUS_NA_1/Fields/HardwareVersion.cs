@@ -1,0 +1,41 @@
+using System;
+using AT.Communication.Protocols.APT_WMBUS_NA_1.Fields.Bases;
+using AT.Conversion;
+
+namespace AT.Communication.Protocols.APT_WMBUS_NA_1.Fields
+{
+    /// <summary>
+    /// Read-only 16-bit unsigned field. Decoding reads the first two bytes and throws when fewer
+    /// are given.
+    /// </summary>
+    public class HardwareVersion : FieldBaseT<ushort>
+    {
+        public override byte Length
+        {
+            get { return 16; }
+        }
+
+        public override byte Number
+        {
+            get { return 79; }
+        }
+
+        public override PermissionTypes Permissions
+        {
+            get { return PermissionTypes.Read; }
+        }
+
+        protected override ushort OnDecode(byte[] data)
+        {
+            if (data.Length < 2)
+                throw new ArgumentOutOfRangeException(nameof(data));
+
+            return BitConverterExtension.ToUInt16(data, 0, true);
+        }
+
+        protected override byte[] OnEncode(ushort value)
+        {
+            return BitConverterExtension.GetBytes(value, true);
+        }
+    }
+}

@@ -1,0 +1,60 @@
+using System;
+
+using AT.Communication.Protocols.APT_WMBUS_NA_1.Fields.Bases;
+
+namespace AT.Communication.Protocols.APT_WMBUS_NA_1.Fields
+{
+    /// <summary>
+    /// Single-bit read-and-clear flag, field 5. Bit 7 is used unless a different offset is given.
+    /// </summary>
+    public class IsCurrentFlagSet : FieldBaseT<bool>
+    {
+        internal IsCurrentFlagSet()
+            : this(7)
+        {
+        }
+
+        internal IsCurrentFlagSet(byte bitOffset)
+            : base()
+        {
+            this.BitOffset = bitOffset;
+        }
+        public override byte Length
+        {
+            get
+            {
+                return 1;
+            }
+        }
+        public override byte BitOffset { get; }
+        public override byte Number
+        {
+            get
+            {
+                return 5;
+            }
+        }
+        public override PermissionTypes Permissions
+        {
+            get
+            {
+                return PermissionTypes.Read | PermissionTypes.Clear;
+            }
+        }
+        protected override bool OnDecode(byte[] data)
+        {
+            if (data.Length == 0)
+            {
+                throw new ArgumentOutOfRangeException("data");
+            }
+            // Only the bit at BitOffset in the first byte is tested; the other bits are ignored.
+            return (data[0] & (1 << this.BitOffset)) != 0;
+        }
+        protected override byte[] OnEncode(bool value)
+        {
+            // Encoding sets only that bit, so any other flags sharing the byte are written as
+            // zero.
+            return new byte[] { (byte)(value ? 1 << this.BitOffset : 0) };
+        }
+    }
+}

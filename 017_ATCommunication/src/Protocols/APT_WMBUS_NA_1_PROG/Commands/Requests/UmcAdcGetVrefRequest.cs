@@ -1,0 +1,34 @@
+using System;
+using AT.Communication.Protocols.APT_WMBUS_NA_1_PROG.Commands.Responses;
+namespace AT.Communication.Protocols.APT_WMBUS_NA_1_PROG.Commands.Requests
+{
+    /// <summary>
+    /// Request with no payload; GetResponse supplies UmcAdcGetVrefResponse to decode the reply.
+    /// </summary>
+    public class UmcAdcGetVrefRequest : RequestBase
+    {
+        #region Public Properties
+
+        public override RequestTypes Type => RequestTypes.UmcAdcGetVref;
+
+        #endregion Public Properties
+
+        #region Protected Methods
+
+        protected override byte[] EncodeCommandData()
+        {
+            return new byte[] { };
+        }
+
+        #endregion Protected Methods
+
+        #region Public Methods
+
+        public override ResponseBase GetResponse()
+        {
+            return new UmcAdcGetVrefResponse();
+        }
+
+        #endregion Public Methods
+    }
+}

@@ -1,0 +1,32 @@
+using System;
+using AT.Conversion;
+
+namespace AT.Communication.Protocols.APT_WMBUS_NA_1_PROG.Commands.Responses
+{
+    /// <summary>
+    /// Same layout and scaling as the high-current reading.
+    /// </summary>
+    public class UmcMeasureLowCurrentResponse : UfrmDataResponseBase
+    {
+        private short _vref;
+        private short _vadc;
+
+        public decimal Vcc { get; private set; }
+        public decimal Vshunt { get; private set; }
+
+        protected override void DecodeData(byte[] data)
+        {
+            if (data == null)
+                throw new ArgumentNullException("data");
+
+            if (data.Length != 4)
+                throw new ArgumentOutOfRangeException("Wrong data lenght");
+
+            _vref = BitConverterExtension.ToInt16(data, 0, false);
+            _vadc = BitConverterExtension.ToInt16(data, 2, false);
+            // A zero reference count throws.
+            Vcc = 5013504.00M/_vref;
+            Vshunt = 1224.0M*_vadc/_vref;
+        }
+    }
+}

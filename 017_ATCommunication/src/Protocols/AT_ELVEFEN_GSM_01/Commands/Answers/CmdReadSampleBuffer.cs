@@ -1,0 +1,35 @@
+using AT.Communication.Protocols.AT_ELVEFEN_GSM_01.Commands.Data;
+using AT.Communication.Protocols.CommandsData;
+
+namespace AT.Communication.Protocols.AT_ELVEFEN_GSM_01.Commands.Answers
+{
+	/// <summary>
+	/// Same payload layout as the other sample-buffer answers, but with code 0x03.
+	/// </summary>
+	public class CmdReadSampleBuffer: CommandDataResponse<byte,byte>
+	{
+		public SamplesBuffer SamplesBuffer { get; set; }
+
+		public override byte Code
+		{
+			get { return 0x03; }
+		}
+
+		public override string ToString()
+		{
+			return string.Format("{0}\r\nSamplesBuffer:\r\n{1}", base.ToString(), SamplesBuffer);
+		}
+
+		protected override void OnDecode(byte[] encodedData)
+		{
+			SamplesBuffer = new SamplesBuffer(encodedData);
+		}
+
+		protected override byte[] OnEncode()
+		{
+			SamplesBuffer.Encode();
+
+			return SamplesBuffer.Data;
+		}
+	}
+}

@@ -1,0 +1,16 @@
+using AT.Communication.Protocols.CommandsData;
+
+namespace AT.Communication.Protocols.AT_ELVEFEN_GSM_01.Commands.Requests
+{
+    public class CmdSwitchToSerialBootloader : CommandDataRequest<byte>
+    {
+        /// <summary>
+        /// Gets the command code.
+        /// </summary>
+        public override byte Code
+        {
+            // Carries no payload; only the command code is sent.
+            get { return CommandCodes.SwitchToSerialBootloader; }
+        }
+    }
+}

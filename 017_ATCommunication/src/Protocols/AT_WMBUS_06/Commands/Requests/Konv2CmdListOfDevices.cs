@@ -1,0 +1,20 @@
+using AT.Communication.Protocols.CommandsData;
+
+namespace AT.Communication.Protocols.AT_WMBUS_06.Commands.Requests
+{
+    /// <summary>
+    /// Request with no payload of its own; the command code alone asks for the list of devices.
+    /// </summary>
+    public class Konv2CmdListOfDevices : CommandDataRequest<CommandCode>
+    {
+        /* Must be overridden */
+        #region Overrided Methods
+
+        public override CommandCode Code
+        {
+            get { return  CommandCode.Konv2CmdListOfDevices; }
+        }
+
+        #endregion Overrided Methods
+    }
+}

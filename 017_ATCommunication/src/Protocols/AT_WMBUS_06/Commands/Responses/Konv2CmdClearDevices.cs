@@ -1,0 +1,15 @@
+using AT.Communication.Protocols.CommandsData;
+
+namespace AT.Communication.Protocols.AT_WMBUS_06.Commands.Responses
+{
+    /// <summary>
+    /// Reply to the clear-devices request; it holds only the status byte.
+    /// </summary>
+    public class Konv2CmdClearDevices : CommandDataResponse<CommandCode, StatusCodes>
+    {
+        public override CommandCode Code
+        {
+            get { return CommandCode.Konv2CmdClearDevices; }
+        }
+    }
+}

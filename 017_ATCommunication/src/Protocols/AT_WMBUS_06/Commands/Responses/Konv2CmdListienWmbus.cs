@@ -1,0 +1,18 @@
+using AT.Communication.Protocols.CommandsData;
+
+namespace AT.Communication.Protocols.AT_WMBUS_06.Commands.Responses
+{
+    /// <summary>
+    /// Reply to the listen request; it holds only the status byte.
+    /// </summary>
+    public class Konv2CmdListienWmbus : CommandDataResponse<CommandCode, StatusCodes>
+    {
+        #region Overrides
+
+        public override CommandCode Code
+        {
+            get { return CommandCode.Konv2CmdListienWmbus; }
+        }   
+        #endregion Overrides
+    }
+}

@@ -1,0 +1,28 @@
+using System;
+
+namespace AT.Communication.Protocols.AT_WMBUS_16_PROG.Commands.Overlay
+{
+  /// <summary>
+  /// Activates the magnetic contact; no payload and no reply data.
+  /// </summary>
+  public class OverlayMagContactOnCommand : CommandDataBase
+  {
+    public override CommandTypes Type
+    {
+      get { return CommandTypes.OverlayMagContactOn; }
+    }
+
+    protected override void DecodeCommandData(byte[] commandData)
+    {
+    }
+
+    protected override byte[] EncodeCommandData()
+    {
+      return new byte[0];
+    }
+
+    public override void DecodeRecivedData(byte[] data)
+    {
+    }
+  }
+}

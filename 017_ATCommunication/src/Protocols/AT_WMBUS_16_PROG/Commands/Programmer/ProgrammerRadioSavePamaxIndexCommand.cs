@@ -1,0 +1,34 @@
+using System;
+
+namespace AT.Communication.Protocols.AT_WMBUS_16_PROG.Commands.Programmer
+{
+  /// <summary>
+  /// Stores the maximum power amplifier index as a single byte.
+  /// </summary>
+  public class ProgrammerRadioSavePamaxIndexCommand : CommandDataBase
+  {
+    public byte Index { get; private set; }
+    public override CommandTypes Type
+    {
+      get { return CommandTypes.ProgrammerRadioSavePamaxIndex; }
+    }
+
+    public ProgrammerRadioSavePamaxIndexCommand(byte index)
+    {
+      Index = index;
+    }
+
+    protected override void DecodeCommandData(byte[] commandData)
+    {
+    }
+
+    protected override byte[] EncodeCommandData()
+    {
+      return new byte[] { Index };
+    }
+
+    public override void DecodeRecivedData(byte[] data)
+    {
+    }
+  }
+}

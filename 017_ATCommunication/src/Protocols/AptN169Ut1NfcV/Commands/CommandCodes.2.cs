@@ -1,0 +1,13 @@
+namespace AT.Communication.Protocols.AptN169Ut1NfcV.Commands
+{
+    /// <summary>
+    /// Command bytes shared by the request and response types.
+    /// </summary>
+    public class CommandCodes
+    {
+        public const byte CmdReadDevice = 0x01;
+        public const byte CmdWriteDevice = 0x02;
+        public const byte CmdWriteClock = 0x03;
+        public const byte CmdReadIdentification = 0x04;
+    }
+}

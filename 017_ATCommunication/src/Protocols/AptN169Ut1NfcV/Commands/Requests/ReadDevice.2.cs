@@ -1,0 +1,13 @@
+using System;
+
+namespace AT.Communication.Protocols.AptN169Ut1NfcV.Commands.Requests
+{
+    public class ReadDevice : N169RequestBase
+    {
+        public override Byte Code
+        {
+            get { return CommandCodes.CmdReadDevice; }
+        }
+
+    }
+}

@@ -1,0 +1,13 @@
+namespace AT.Communication.Protocols.AptN169Ut1NfcV.Commands.Responses
+{
+    /// <summary>
+    /// Write device response. It differs from the base only in its command code.
+    /// </summary>
+    public class WriteDevice : N169ResponseBase
+    {
+        public override byte Code
+        {
+            get { return CommandCodes.CmdWriteDevice; }
+        }
+    }
+}

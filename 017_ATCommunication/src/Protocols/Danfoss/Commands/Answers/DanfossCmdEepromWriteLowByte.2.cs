@@ -1,0 +1,32 @@
+using AT.Communication.Protocols.Danfoss.Data;
+
+namespace AT.Communication.Protocols.Danfoss.Commands.Answers
+{
+	public class DanfossCmdEepromWriteLowByte : DanfossAnswerBase
+	{
+		#region Construtors
+		public DanfossCmdEepromWriteLowByte(StatusCodes status)
+			: base(status)
+		{
+		}
+
+		/// <summary>
+		/// The byte goes in the low half, so Data stays in the range 0 to 255.
+		/// </summary>
+		public DanfossCmdEepromWriteLowByte(StatusCodes status, byte data)
+			: base(status, data)
+		{
+		}
+		#endregion	
+
+		#region Public properties
+		#endregion	
+
+		#region Public overriden properties
+		public override CommandCodes Code
+		{
+			get { return CommandCodes.DanfossCmdEepromWriteLowByte; }
+		}
+		#endregion
+	}
+}

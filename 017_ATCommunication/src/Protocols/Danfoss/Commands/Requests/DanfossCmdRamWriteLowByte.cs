@@ -1,0 +1,31 @@
+using AT.Communication.Protocols.Danfoss.Data;
+
+namespace AT.Communication.Protocols.Danfoss.Commands.Requests
+{
+    /// <summary>
+    /// Komenda danfossa - zapisuje dolną połowę danej do RAMu
+    /// </summary>
+    public class DanfossCmdRamWriteLowByte : DanfossRequestBase
+    {
+        /// <summary>
+        /// The byte becomes the lower half of Data and the upper half is zero. For example, 0xAB
+        /// becomes 0x00AB.
+        /// </summary>
+        public DanfossCmdRamWriteLowByte(byte address, byte lowByte)
+            : base(address, lowByte)
+        {
+        }
+
+        /// <summary>
+        /// Tworzy instancjê po przez refleksje. Wymagany w przy wykonywaniu poleceñ.
+        /// </summary>
+        public DanfossCmdRamWriteLowByte()
+        {
+        }
+
+        public override CommandCodes Code
+        {
+            get { return CommandCodes.DanfossCmdRamWriteLowByte; }
+        }
+    }
+}

@@ -1,0 +1,53 @@
+using System;
+using AT.Conversion;
+using AT.Communication.Protocols.NORTAREN.Fields.Bases;
+
+namespace AT.Communication.Protocols.NORTAREN.Fields
+{
+    /// <summary>
+    /// Read-only 16-bit counter, field number 67.
+    /// </summary>
+    public class TotalTransmissionsCount : FieldBaseT<ushort>
+    {
+        public override byte Length
+        {
+            get
+            {
+                return 16;
+            }
+        }
+        public override byte Number
+        {
+            get
+            {
+                return 67;
+            }
+        }
+        public override PermissionTypes Permissions
+        {
+            get
+            {
+                return PermissionTypes.Read;
+            }
+        }
+
+        /// <summary>
+        /// Rejects input shorter than two bytes; reads only bytes 0 and 1.
+        /// </summary>
+        protected override ushort OnDecode(byte[] data)
+        {
+            if (data.Length < 2)
+            {
+                throw new ArgumentOutOfRangeException("data");
+            }
+            return BitConverterExtension.ToUInt16(data, 0, true);
+        }
+        /// <summary>
+        /// Encoded with the same byte-order flag as OnDecode, so the value round-trips.
+        /// </summary>
+        protected override byte[] OnEncode(ushort value)
+        {
+            return BitConverterExtension.GetBytes(value, true);
+        }
+    }
+}

@@ -1,0 +1,23 @@
+using AT.Communication.Protocols.AT_WMBUS_06;
+using AT.Communication.Protocols.CommandsData;
+using AT.Conversion;
+
+namespace AT.Communication.Protocols.St1.Commands.Responses
+{
+    /// <summary>
+    /// Klasa określająca procedurę wystąpienia zdarzenia.
+    /// </summary>
+    /// <seealso cref="AT.Communication.Protocols.CommandsData.CommandDataResponse{AT.Communication.Protocols.St1.CommandCode, AT.Communication.Protocols.AT_WMBUS_06.StatusCodes}" />
+    public class ProtCmdProgStart : CommandDataResponse<CommandCode, AT_WMBUS_06.StatusCodes>
+    {
+        /// <summary>
+        /// Zwraca kod komendy.
+        /// </summary>
+        public override CommandCode Code
+        {
+            // Response to the programming-start request; it has no payload and only defines its
+            // code.
+            get { return AT.Communication.Protocols.St1.CommandCode.ProtCmdProgStart; }
+        }
+    }
+}

@@ -1,0 +1,82 @@
+using System;
+using ATCompactLib.Converters;
+using JaldaRa.Urzadzenia;
+using ATCompactLib.Straty;
+
+namespace JaldaRa.Parametry
+{
+    /// <summary>
+    /// Six-byte event: a date at 0–2 and a duration at 3–5.
+    /// </summary>
+    [Serializable]
+    public class Parametr2Event12_6B : Parametr
+    {
+        #region Pola / Właściwości
+
+        public override object Wartość { get; set; }
+        DateTime _dt;
+
+        #endregion
+
+        #region Konstruktory
+
+        public Parametr2Event12_6B() : base() { }
+
+        public Parametr2Event12_6B(Urządzenie urządzenie, byte nrRejestru, byte[] dane)
+        {
+            Urządzenie = urządzenie;
+            NrRejestru = nrRejestru;
+            NazwaParametru = Urządzenie.PobierzNazwęParametru(NrRejestru);
+            DekodujWartość(dane);
+        }
+
+        #endregion
+
+        #region Przesłonięte metody klasy Object
+
+        public override byte[] ToByteArray()
+        {
+            return null;
+        }
+        /// <summary>
+        /// Zwraca wartość parametru jako string
+        /// </summary>
+        /// <returns></returns>
+        public override string ToString()
+        {
+            return "";
+        }
+
+
+        public override void DekodujWartość(byte[] data)
+        {
+            try
+            {
+                var zdarzenie = new Parametr[2];
+                // Parametr2Date3B reads only the first three bytes, so the whole array can be
+                // passed unsliced.
+                zdarzenie[0] = new Parametr2Date3B(Urządzenie, NrRejestru, data);
+                
+                var d = new byte[3];
+                Array.Copy(data, 3, d, 0, 3);
+                zdarzenie[1] = new Parametr2EventDuration3B(Urządzenie, NrRejestru, d);
+
+                // Each part keeps its own BłądDekodowania. The outer flag reflects only exceptions
+                // thrown here, such as an array shorter than six bytes.
+                Wartość = zdarzenie;
+                BłądDekodowania = false;
+            }
+            catch (Exception)
+            { BłądDekodowania = true; }
+        }
+
+
+        public void SetDateTime(DateTime iDt)
+        {
+            _dt = iDt;
+        }
+
+        #endregion
+
+    }
+}

@@ -1,0 +1,69 @@
+using System;
+using JaldaRa.Urzadzenia;
+
+namespace JaldaRa.Parametry
+{
+    /// <summary>
+    /// Read-only flow register: one byte of pulses per 10 s, shown in m³/h. Encoding returns no
+    /// bytes.
+    /// </summary>
+    [Serializable]
+    public class ParametrPrzepływ10Sekundowy : Parametr
+    {
+        public override Object Wartość
+        {
+            get;
+            set;
+        }
+
+        public ParametrPrzepływ10Sekundowy() : base() { }
+
+        public ParametrPrzepływ10Sekundowy(Urządzenie urządzenie, byte nrRejestru, byte[] dane)
+        {
+            Urządzenie = urządzenie;
+            NrRejestru = nrRejestru;
+            NazwaParametru = Urządzenie.PobierzNazwęParametru(NrRejestru);
+            DekodujWartość(dane);
+        }
+
+        public ParametrPrzepływ10Sekundowy(Urządzenie urządzenie, byte nrRejestru, Object Wartość)
+        {
+            Urządzenie = urządzenie;
+            NrRejestru = nrRejestru;
+            NazwaParametru = Urządzenie.PobierzNazwęParametru(NrRejestru);
+            this.Wartość = Wartość;
+        }
+
+        public override byte[] ToByteArray()
+        {
+            return new byte[0];
+        }
+
+        public override string ToString()
+        {
+            if (Wartość != null && Wartość.GetType() == typeof(decimal))
+            {
+                return String.Format("{0} {1}", ((decimal)Wartość).ToString("F3"), Conversion.DekodujJednostki(Enum.Jednostki.m3_h));
+            }
+            else
+            {
+                return "-";
+            }
+        }
+
+        public override void DekodujWartość(byte[] data)
+        {
+            try
+            {
+                // 360 ten-second windows make an hour, so 2 pulses gives 720 * Impulsowanie_m3
+                // m³/h.
+                Wartość = (360 * data[0]) * Impulsowanie_m3;
+                BłądDekodowania = false;
+            }
+            catch (Exception)
+            {
+                BłądDekodowania = true;
+            }
+        }
+    }
+}

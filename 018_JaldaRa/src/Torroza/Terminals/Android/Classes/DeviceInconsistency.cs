@@ -1,0 +1,22 @@
+using AT.Models.Devices;
+using Torroza.Models.Models.Errors;
+
+namespace Torroza.Terminals.Android.Classes
+{
+    /// <summary>
+    /// Records a device whose radio number was found with type Is where ShouldBe was expected.
+    /// </summary>
+    internal class DeviceInconsistency : IDeviceInconsistency
+    {
+        public uint RadioNumber { get; }
+        public Types ShouldBe { get; }
+        public Types Is { get; }
+
+        public DeviceInconsistency(uint radioNumber, Types shouldBe, Types iss)
+        {
+            RadioNumber = radioNumber;
+            ShouldBe = shouldBe;
+            Is = iss;
+        }
+    }
+}

@@ -1,0 +1,244 @@
+namespace WmbusStandard.Parameters
+{
+	public enum VIF_TYPES
+	{
+		Primary = 0x00,	
+		PlainText = 0x01,
+		Linear = 0x02,
+		Any = 0x03,
+		ManufacturerSpecific = 0x04
+	}
+	/// <summary>
+	/// Within each group of eight, the low three bits scale the unit by powers of ten: 0x00 is
+	/// 0.001 Wh and 0x07 is 10000 Wh.
+	/// </summary>
+	public enum VIF_CODES
+	{ 
+		VIF_ENERGY_0_001WH = 0x00,
+		VIF_ENERGY_0_01WH = 0x01,
+		VIF_ENERGY_0_1WH = 0x02,
+		VIF_ENERGY_1WH = 0x03,
+
+		VIF_ENERGY_10WH = 0x04,
+		VIF_ENERGY_100WH = 0x05,
+		VIF_ENERGY_1000WH = 0x06,
+		VIF_ENERGY_10000WH = 0x07,
+		
+		VIF_ENERGY_0_001KJ = 0x08,
+		VIF_ENERGY_0_01KJ = 0x09,
+		VIF_ENERGY_0_1KJ = 0x0a,
+		VIF_ENERGY_1KJ = 0x0b,
+		
+		VIF_ENERGY_10KJ = 0x0c,
+		VIF_ENERGY_100KJ = 0x0d,
+		VIF_ENERGY_1000KJ = 0x0e,
+		VIF_ENERGY_10000KJ = 0x0f,
+
+		VIF_VOLUME_0_001L = 0x10,
+		VIF_VOLUME_0_01L = 0x11,
+		VIF_VOLUME_0_1L = 0x12,
+		VIF_VOLUME_1L = 0x13,
+		
+		VIF_VOLUME_10L = 0x14,
+		VIF_VOLUME_100L = 0x15,
+		VIF_VOLUME_1000L = 0x16,
+		VIF_VOLUME_10000L = 0x17,
+		
+		VIF_MASS_0_001KG = 0x18,
+		VIF_MASS_0_01KG = 0x19,
+		VIF_MASS_0_1KG = 0x1a,
+		VIF_MASS_1KG = 0x1b,
+		
+		VIF_MASS_10KG = 0x1c,
+		VIF_MASS_100KG = 0x1d,
+		VIF_MASS_1000KG = 0x1e,
+		VIF_MASS_10000KG = 0x1f,
+
+		/// <summary>
+		/// Low two bits pick the time unit (seconds, minutes, hours, days) rather than a decimal
+		/// scale.
+		/// </summary>
+		VIF_ON_TIME_SEC = 0x20,
+		VIF_ON_TIME_MIN = 0x21,
+		VIF_ON_TIME_HOURS = 0x22,
+		VIF_ON_TIME_DAYS = 0x23,
+		VIF_OPERATING_TIME_SEC = 0x24,
+		VIF_OPERATING_TIME_MIN = 0x25,
+		VIF_OPERATING_TIME_HOURS = 0x26,
+		VIF_OPERATING_TIME_DAYS = 0x27,
+
+		VIF_POWER_0_001W = 0x28,
+		VIF_POWER_0_01W = 0x29,
+		VIF_POWER_0_1W = 0x2a,
+		VIF_POWER_1W = 0x2b,
+		
+		VIF_POWER_10W = 0x2c,
+		VIF_POWER_100W = 0x2d,
+		VIF_POWER_1000W = 0x2e,
+		VIF_POWER_10000W = 0x2f,
+		
+		VIF_POWER_0_001KJPH = 0x30,
+		VIF_POWER_0_01KJPH = 0x31, 
+		VIF_POWER_0_1KJPH = 0x32,
+		VIF_POWER_1KJPH = 0x33,
+		
+		VIF_POWER_10KJPH = 0x34,
+		VIF_POWER_100KJPH = 0x35,
+		VIF_POWER_1000KJPH = 0x36,
+		VIF_POWER_10000KJPH = 0x37,
+
+		VIF_VOLUME_FLOW_0_001LPH = 0x38,
+		VIF_VOLUME_FLOW_0_01LPH = 0x39,
+		VIF_VOLUME_FLOW_0_1LPH = 0x3a,
+		VIF_VOLUME_FLOW_1LPH = 0x3b,
+		
+		VIF_VOLUME_FLOW_10LPH = 0x3c,
+		VIF_VOLUME_FLOW_100LPH = 0x3d,
+		VIF_VOLUME_FLOW_1000LPH = 0x3e,
+		VIF_VOLUME_FLOW_10000LPH = 0x3f,
+
+		/// <summary>
+		/// Scale here starts one decade lower than other groups: 0x40 is 0.0001 l/min, so 0x44 is 1
+		/// l/min.
+		/// </summary>
+		VIF_VOLUME_FLOW_0_0001LPM = 0x40,
+		VIF_VOLUME_FLOW_0_001LPM = 0x41,
+		VIF_VOLUME_FLOW_0_01LPM = 0x42,
+		VIF_VOLUME_FLOW_0_1LPM = 0x43,
+
+		VIF_VOLUME_FLOW_1LPM = 0x44,
+		VIF_VOLUME_FLOW_10LPM = 0x45,
+		VIF_VOLUME_FLOW_100LPM = 0x46,
+		VIF_VOLUME_FLOW_1000LPM = 0x47,
+
+		VIF_VOLUME_FLOW_0_001MLPS = 0x48,
+		VIF_VOLUME_FLOW_0_01MLPS = 0x49,
+		VIF_VOLUME_FLOW_0_1MLPS = 0x4a,
+		VIF_VOLUME_FLOW_1MLPS = 0x4b,
+
+		VIF_VOLUME_FLOW_10MLPS = 0x4c,
+		VIF_VOLUME_FLOW_100MLPS = 0x4d,
+		VIF_VOLUME_FLOW_1000MLPS = 0x4e,
+		VIF_VOLUME_FLOW_10000MLPS = 0x4f,
+
+		VIF_MASS_FLOW_0_001KGPH = 0x50,
+		VIF_MASS_FLOW_0_01KGPH = 0x51,
+		VIF_MASS_FLOW_0_1KGPH = 0x52,
+		VIF_MASS_FLOW_1KGPH = 0x53,
+		VIF_MASS_FLOW_10KGPH = 0x54,
+		VIF_MASS_FLOW_100KGPH = 0x55,
+		VIF_MASS_FLOW_1000KGPH = 0x56,
+		VIF_MASS_FLOW_10000KGPH = 0x57,
+
+		/// <summary>
+		/// Temperature groups have only four steps, so the low two bits set the scale: 0x58 is
+		/// 0.001 C, 0x5b is 1 C.
+		/// </summary>
+		VIF_FLOW_TEMP_0_001C = 0x58,
+		VIF_FLOW_TEMP_0_01C = 0x59,
+		VIF_FLOW_TEMP_0_1C = 0x5a,
+		VIF_FLOW_TEMP_1C = 0x5b,
+
+		VIF_RETURN_TEMP_0_001C = 0x5c,
+		VIF_RETURN_TEMP_0_01C = 0x5d,
+		VIF_RETURN_TEMP_0_1C = 0x5e,
+		VIF_RETURN_TEMP_1C = 0x5f,
+
+		/// <summary>
+		/// Unit is millikelvin: 0x60 is 1 mK, 0x63 is 1000 mK.
+		/// </summary>
+		VIF_TEMP_DIFFERENCE_1MK = 0x60,
+		VIF_TEMP_DIFFERENCE_10MK = 0x61,
+		VIF_TEMP_DIFFERENCE_100MK = 0x62,
+		VIF_TEMP_DIFFERENCE_1000MK = 0x63,
+
+		VIF_EXTERNAL_TEMP_0_001C = 0x64,
+		VIF_EXTERNAL_TEMP_0_01C = 0x65,
+		VIF_EXTERNAL_TEMP_0_1C = 0x66,
+		VIF_EXTERNAL_TEMP_1C = 0x67,
+
+		VIF_PRESSURE_1MBAR = 0x68,
+		VIF_PRESSURE_10MBAR = 0x69,
+		VIF_PRESSURE_100MBAR = 0x6a,
+		VIF_PRESSURE_1000MBAR = 0x6b,
+
+		VIF_DATE_TYPE_G = 0x6c,
+		VIF_TIME_AND_DATE_TYPE_F = 0x6d,
+
+		/// <summary>
+		/// Members 0x6E and 0x6F are the only ones written with uppercase hex; casing does not
+		/// change their values.
+		/// </summary>
+		VIF_UNITS_FOR_HCA = 0x6E,
+		VIF_RESERVED_6F = 0x6F,
+
+		VIF_AVG_DURATION_SEC = 0x70,
+		VIF_AVG_DURATION_MIN = 0x71,
+		VIF_AVG_DURATION_HOURS = 0x72,
+		VIF_AVG_DURATION_DAYS = 0x73,
+
+		VIF_ACT_DURATION_SEC = 0x74,
+		VIF_ACT_DURATION_MIN = 0x75,
+		VIF_ACT_DURATION_HOURS = 0x76,
+		VIF_ACT_DURATION_DAYS = 0x77,
+
+		VIF_FABRICATION_NO = 0x78,
+		VIF_ENH_IDENTIFICATION = 0x79,
+		VIF_BUS_ADDRESS = 0x7A,
+
+		/// <summary>
+		/// Unlike the others this value packs two bytes, 0xFD prefix then 0x67, so it cannot match
+		/// a single VIF byte read alone.
+		/// </summary>
+		VIF_FD_SPECIAL_SUPPLIER_INF = 0xFD67,
+
+		
+	}
+	/// <summary>
+	/// Members share numbers with VIF_CODES (0x20 here versus an on-time VIF); they only hold this
+	/// meaning when read as an extension byte.
+	/// </summary>
+	public enum VIFE_COMBINABLE_TYPES
+	{
+		VIFE_PER_SECOND = 0x20,
+		VIFE_PER_MINUTE = 0x21,
+		VIFE_PER_HOUR = 0x22,
+		VIFE_PER_DAY = 0x23,
+		VIFE_PER_WEEK = 0x24,
+		VIFE_PER_MONTH = 0x25,
+		VIFE_PER_YEAR = 0x26,
+
+		VIFE_PER_REVOLUTION_MEASUREMENT = 0x27,
+		
+		VIFE_INCREMENT_PER_INPUT_PULSE_CHANNEL_1 = 0x28,
+		VIFE_INCREMENT_PER_INPUT_PULSE_CHANNEL_2 = 0x29,
+		VIFE_INCREMENT_PER_OUTPUT_PULSE_CHANNEL_1 = 0x2A,
+		VIFE_INCREMENT_PER_OUTPUT_PULSE_CHANNEL_2 = 0x2B,
+
+		VIFE_PER_LITER = 0x2C,
+		VIFE_PER_M3 =0x2D,
+		VIFE_PER_KG = 0x2E,
+
+		VIFE_PER_KELVIN = 0x2F,
+		VIFE_PER_KWH = 0x30,
+		VIFE_PER_GJ = 0x31,
+		VIFE_PER_KW = 0x32,
+
+		VIFE_PER_KELVIN_M_LITER = 0x33,
+		VIFE_PER_VOLT = 0x34,
+		VIFE_PER_AMPERE = 0x35,
+
+		VIFE_MUL_BY_SECONDS = 0x36,
+		VIFE_MUL_BY_SECONDS_PER_VOLT = 0x37,
+		VIFE_MUL_BY_SECONDS_PER_AMPER = 0x38,
+
+		VIFE_START_DATE_TIME = 0x39,
+
+		VIFE_UNCORECTED_UNITS = 0x3A,
+
+		VIFE_ACCUMULATION_POSITIVE_CONTRIBUTION_ = 0x3B,
+		VIFE_ACCUMULATION_NEGATIVE_CONTRIBUTION_ = 0x3C
+
+	}
+
+}

@@ -1,0 +1,12 @@
+namespace AT.Models.Devices.Models
+{
+  /// <summary>
+  /// Basic is 0, _H is 1 and _1 is 2.
+  /// </summary>
+  public enum AtWmbus11
+  {
+    Basic = 0,
+    _H = 1,
+    _1 = 2
+  }
+}

@@ -1,0 +1,10 @@
+namespace AT.Models.Devices.Models
+{
+  /// <summary>
+  /// The only variant is Basic, with value 0.
+  /// </summary>
+  public enum AtWmbus17
+  {
+    Basic = 0,
+  }
+}

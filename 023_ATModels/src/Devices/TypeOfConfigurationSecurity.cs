@@ -1,0 +1,13 @@
+namespace AT.Models.Devices
+{
+  /// <summary>
+  /// Members are bit flags, so a device may combine Aes256 and PinCode4B; None means no bits are
+  /// set.
+  /// </summary>
+  public enum TypeOfConfigurationSecurity : byte
+  {
+    None = 0,
+    Aes256 = 1 << 0,
+    PinCode4B = 1 << 1
+  }
+}

@@ -1,0 +1,87 @@
+using System;
+
+namespace AT.Models.Events
+{
+  /// <summary>
+  /// Codes are persisted identifiers with gaps (3, 39, 55, 68 to 70). Keep the numbers when adding
+  /// members.
+  /// </summary>
+  public enum Types
+  {
+    ReverseFlow = 0,
+    MaxFlow = 1,
+    Leakage = 2,
+    DeviceRemoved = 4,
+    MagneticField = 5,
+    WorkingTimeExceedBatteryLife = 6,
+    DetectorsError = 7,
+    LightExposure = 8,
+    ResetPor = 9,
+    ResetExtr = 10,
+    ResetBor = 11,
+    ResetIwdg = 12,
+    LowBatteryState = 13,
+    MinFlow = 14,
+    MeasurementWithoutChange = 15,
+    TipError = 16,
+    ProcessorReset = 17,
+    DeviceAccessError = 18,
+    BatteryPowerOverflow = 19,
+    SealDamaged = 20,
+    DeviceTimeIsNotSynchronized = 21,
+    NoDeviceTime = 22,
+    IncorrectReadDate = 23,
+    InvalidDeviceConfiguration = 24,
+    InvalidProcesorRegisterValue = 25,
+    ManufacturerSpecific = 26,
+    DeviceSystemError = 27,
+    MaximalTemperature = 28,
+    MinimalTemperature = 29,
+    ValveError = 30,
+    FrameDataError = 31,
+    DataDecodingError = 32,
+    InvalidDecryptionKey = 33,
+    DetectorError12 = 34,
+    DetectorError3 = 35,
+    OscillatorError = 36,
+    AddressError = 37,
+    GsmModemPowerSupplyError = 38,
+    MaximalPower = 40,
+    InvalidInstructionExecution = 41,
+    InvalidInstruction = 42,
+    LowRssi = 43,
+    SampleBufferOverflow = 44,
+    TemperatureOverflow = 45,
+    StackOverflow = 46,
+    DeviceWorkTimeExceeded = 47,
+    /// <summary>
+    /// Still defined so that stored code 48 keeps converting.
+    /// </summary>
+    [Obsolete]
+    TipPosition = 48,
+    ResetTrap = 49,
+    ResetIOPUWR = 50,
+    ResetCM = 51,
+    Flood = 52,
+    InstructionExecuted = 53,
+    PowerFailure = 54,
+    StateOmission = 56,
+    EnclosureOpen = 57,
+    DeviceConfigurationChange = 58,
+    EventRegisterOverflow = 59,
+    ExternalEvent1 = 60,
+    ExternalEvent2 = 61,
+    ExternalEvent3 = 62,
+    ExternalEvent4 = 63,
+    ExternalDeviceEvent1 = 64,
+    ExternalDeviceEvent2 = 65,
+    ExternalDeviceEvent3 = 66,
+    ExternalDeviceEvent4 = 67,
+    DeviceReset = 71,
+    DataBufferOverflow = 72,
+    SmsLimitExceed = 73,
+    BatteryRemoved = 74,
+    NoWater = 75,
+    BatteryExchanged = 76,
+  }
+}
