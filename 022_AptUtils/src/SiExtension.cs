@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using AT.Models.Parameters;
 
 namespace Apt.Utils {
     public static class SiExtension {

@@ -24,7 +24,7 @@ namespace Apt.Utils.Conversion
         /// <typeparam name="T">typ TID z Apteki</typeparam>
         /// <param name="input">wartość tekstowa</param>
         /// <returns>obiekt ustalonego typu wypełniony wartością z parametru metody</returns>
-        public static object StringToDataType<T>(string input)
+        public static object StringToDataType<T>(this string input)
         {
             // Returns a boxed value of T, or null when input is null, empty or does not parse,
             // even for a non-nullable T, so callers must not unbox the result blindly. Types not
@@ -136,7 +136,7 @@ namespace Apt.Utils.Conversion
         /// <returns>True jeśli konwersja zakończy się sukcesem, w przeciwnym razie false.</returns>
         /// <remarks>Kod pochodzi z pytania na <see href="http://stackoverflow.com/questions/14460124/what-is-the-safest-way-to-resolve-an-ipendpoint-from-a-string">StackOverflow</see>.</remarks>
         /// <exception cref="FormatException">Gdy ciąg znaków nie jest w odpowiednim formacie.</exception>
-        public static bool ToIpEndPoint(string endPoint, out IPEndPoint result)
+        public static bool ToIpEndPoint(this string endPoint, out IPEndPoint result)
         {
             // Splits on every ':'. Two parts are read as address and port. More than two are taken
             // as IPv6, with all but the last part joined back into the address, so "fe80::1:8080"
@@ -179,7 +179,7 @@ namespace Apt.Utils.Conversion
         /// <param name="arr">Tablica, w której znajdzie się adres. </param>
         /// <param name="index">Indeks od którego tablica będzie czytana.</param>
         /// <returns>Adres IPv4 jako ciąg znaków.</returns>
-        public static string ToIPv4AddressString(byte[] arr, int index)
+        public static string ToIPv4AddressString(this byte[] arr, int index)
         {
             // Reads four bytes from index in array order, with no bounds check of its own.
             return string.Join(".", arr[index], arr[index + 1], arr[index + 2], arr[index + 3]);
@@ -191,7 +191,7 @@ namespace Apt.Utils.Conversion
         /// <param name="address">Adres w formacie ciągu znaków.</param>
         /// <param name="destinationArr">Tablica, na której będzie umieszczony adres.</param>
         /// <param name="index">Indeks od którego będzie zapisywany adres.</param>
-        public static void IPv4AddressStringToBytes(string address, byte[] destinationArr, int index)
+        public static void IPv4AddressStringToBytes(this string address, byte[] destinationArr, int index)
         {
             // Only the first four dot-separated parts are used and extra parts are ignored. Fewer
             // than four cause IndexOutOfRangeException, and a part above 255 or not a number makes
@@ -212,7 +212,7 @@ namespace Apt.Utils.Conversion
         /// <param name="littleEndian">Prawda - kod BCD ma format little-endian.</param>
         /// <returns>Liczba całkowita zawierająca symbol BCD.</returns>
         [Obsolete("Jest od tego metoda Bcd.ToInt32.")]
-        public static int BCDToInt(byte[] bcd, int index, int lenght, bool littleEndian)
+        public static int BCDToInt(this byte[] bcd, int index, int lenght, bool littleEndian)
         {
             // Same decoding as BcdToInt, without argument checks. A bad index or length surfaces
             // as IndexOutOfRangeException from the array access.
@@ -237,7 +237,7 @@ namespace Apt.Utils.Conversion
         /// Przedstawia wartość w formacie BCD jako liczbę całkowitą.
         /// </summary>
         [Obsolete("Można używać metod z klasy Bcd.")]
-        public static int IntToBCDInt(int value)
+        public static int IntToBCDInt(this int value)
         {
             // Lays the BCD bytes out low pair first and reads them back in host order. On a
             // little-endian host the hex digits of the result spell the decimal digits: 1234
@@ -250,7 +250,7 @@ namespace Apt.Utils.Conversion
         }
 
         [Obsolete("Można używać metod z klasy Bcd.")]
-        public static UInt32 IntToBCDUint(int value)
+        public static UInt32 IntToBCDUint(this int value)
         {
             byte[] bytes = new byte[4];
             byte[] bcd = BCDToBytes(value, false);
@@ -260,7 +260,7 @@ namespace Apt.Utils.Conversion
         }
 
         [Obsolete("Można używać metod z klasy Bcd.")]
-        public static UInt32 UIntToBCDUint(UInt32 value)
+        public static UInt32 UIntToBCDUint(this UInt32 value)
         {
             byte[] bytes = new byte[4];
             byte[] bcd = BCDToBytes(value, false);
@@ -276,7 +276,7 @@ namespace Apt.Utils.Conversion
         /// <param name="startIndex">Index pierwszego bajtu liczby zmiennoprzecinkowej.</param>
         /// <param name="littleEndian">Prawda - Little-endian, False - Big-endian.</param>
         /// <returns>Liczba zmiennoprzecinkowa.</returns>
-        public static float ToSingle(byte[] value, int startIndex, bool littleEndian)
+        public static float ToSingle(this byte[] value, int startIndex, bool littleEndian)
         {
             if (value == null) throw new ArgumentNullException("value");
             // Reading four bytes needs 0 ≤ startIndex ≤ Length − 4.
@@ -300,7 +300,7 @@ namespace Apt.Utils.Conversion
         /// <param name="startIndex">Index pierwszego bajtu liczby zmiennoprzecinkowej podwójnej precyzji.</param>
         /// <param name="littleEndian">Prawda - Little-endian, False - Big-endian.</param>
         /// <returns>Liczba zmiennoprzecinkowa podwójnej precyzji.</returns>
-        public static double ToDouble(byte[] value, int startIndex, bool littleEndian)
+        public static double ToDouble(this byte[] value, int startIndex, bool littleEndian)
         {
             if (value == null) throw new ArgumentNullException("value");
             // Reading eight bytes needs 0 ≤ startIndex ≤ Length − 8.
@@ -320,7 +320,7 @@ namespace Apt.Utils.Conversion
         /// <param name="value">Liczba zmiennoprzecinkowa.</param>
         /// <param name="littleEndian">Prawda - Little-endian, False - Big-endian.</param>
         /// <returns>Tablica bajtów.</returns>
-        public static byte[] GetBytes(float value, bool littleEndian)
+        public static byte[] GetBytes(this float value, bool littleEndian)
         {
             var retVal = new byte[4];
             GetBytes(value, littleEndian, retVal, 0);
@@ -333,7 +333,7 @@ namespace Apt.Utils.Conversion
         /// <param name="value">Liczba zmiennoprzecinkowa podwójnej precyzji.</param>
         /// <param name="littleEndian">Prawda - Little-endian, False - Big-endian.</param>
         /// <returns>Tablica bajtów.</returns>
-        public static byte[] GetBytes(double value, bool littleEndian)
+        public static byte[] GetBytes(this double value, bool littleEndian)
         {
             var retVal = BitConverter.GetBytes(value);
             // BitConverter.GetBytes returns a new array, so reversing it in place touches nothing
@@ -349,7 +349,7 @@ namespace Apt.Utils.Conversion
         /// </summary>
         /// <param name="littleEndian">Czy tablicę bajtów należy zapisywać indeks-miejsca.</param>
         [Obsolete("Zamiast tego należy używać Bcd.GetBytes.")]
-        public static byte[] BCDToBytes(int val, bool littleEndian)
+        public static byte[] BCDToBytes(this int val, bool littleEndian)
         {
             // Two decimal digits per byte, low digit in the low nibble. With littleEndian false
             // the lowest pair goes to index 0: 1234 gives {0x34, 0x12, 0x00, 0x00}. With true it
@@ -389,7 +389,7 @@ namespace Apt.Utils.Conversion
         }
 
         [Obsolete("Zamiast tego należy używać Bcd.GetBytes.")]
-        public static byte[] BCDToBytes(uint val, bool littleEndian)
+        public static byte[] BCDToBytes(this uint val, bool littleEndian)
         {
             // Same layout as the int overload. A uint can carry ten digits, and the top two are
             // dropped once the four bytes are full.
@@ -431,7 +431,7 @@ namespace Apt.Utils.Conversion
         /// toBase 8 -> 237453363365132165
         /// toBase 16 -> 027AD9BD55 ...
         /// </summary>
-        public static string ToString(byte[] array, int toBase, string separator)
+        public static string ToString(this byte[] array, int toBase, string separator)
         {
             if (array == null) throw new ArgumentNullException("array");
             // Each byte goes through Convert.ToString(byte, toBase), which accepts only bases 2,
@@ -464,7 +464,7 @@ namespace Apt.Utils.Conversion
         /// toBase 8 -> 237453363365132165
         /// toBase 16 -> 027AD9BD55 ...
         /// </summary>
-        public static string ToString<T>(T @struct, int toBase) where T : struct
+        public static string ToString<T>(this T @struct, int toBase) where T : struct
         {
             // Passing the host order means GetBytes never reverses, so the bytes appear as the
             // struct lies in memory.
@@ -476,7 +476,7 @@ namespace Apt.Utils.Conversion
         /// </summary>
         /// <param name="littleEndian">Prawda - Little-endian, False - Big-endian.</param>
         [SuppressMessage("Microsoft.Reliability", "CA2000:DisposeObjectsBeforeLosingScope")]
-        public static byte[] GetBytes<T>(T @struct, bool littleEndian) where T : struct
+        public static byte[] GetBytes<T>(this T @struct, bool littleEndian) where T : struct
         {
             // Marshal.SizeOf gives the unmanaged size, which for structs with layout or
             // marshalling attributes can differ from the managed one. The copy goes through
@@ -510,7 +510,7 @@ namespace Apt.Utils.Conversion
         /// <param name="littleEndian">Prawda - kod BCD ma format little-endian.</param>
         /// <returns>Liczba całkowita zawierająca symbol BCD.</returns>
         [Obsolete("Jest od tego metoda Bcd.ToInt32.")]
-        public static int BcdToInt(byte[] bcd, int index, int lenght, bool littleEndian)
+        public static int BcdToInt(this byte[] bcd, int index, int lenght, bool littleEndian)
         {
             // Each byte holds two decimal digits, high nibble first, so every byte multiplies the
             // running result by 100. With littleEndian true the bytes are taken from index
@@ -544,7 +544,7 @@ namespace Apt.Utils.Conversion
         /// <returns>Przekręcone bajty.</returns>
         [SuppressMessage("Apt.Quality Assurance", "Abc5006: Rzutowanie i przypisanie", Justification = "Inaczej się nie da ze względu na błąd kompilatora.")]
         [SuppressMessage("Apt.Quality Assurance", "Abc5008: Logiczne operacje bitowe", Justification = "Logiczne operacje bitowe są wymagane by móc tłumaczyć bity.")]
-        public static byte ReverseBits(byte value)
+        public static byte ReverseBits(this byte value)
         {
             // The multiply lays five copies of the byte side by side. The mask keeps one bit from
             // each copy, at positions ten bits apart. The modulo by 1023 (2^10 − 1) then adds the
@@ -559,7 +559,7 @@ namespace Apt.Utils.Conversion
         /// </summary>
         /// <param name="ipString">Adres w formacie IPv4 zawarty w ciągu znaków.</param>
         /// <returns>Tablica zawierająca cztery bajty reprezentujące adres IPv4 z ciągu.</returns>
-        public static byte[] StringToIpAddressBytes(string ipString)
+        public static byte[] StringToIpAddressBytes(this string ipString)
         {
             var retVal = new byte[4];
             StringToIpAddressBytes(ipString, retVal, 0);
@@ -574,7 +574,7 @@ namespace Apt.Utils.Conversion
         /// <param name="destinationIndex">Indeks miejsca w którym będzie zapisany adres IPv4.</param>
         /// <exception cref="ArgumentNullException">Gdy przekazany <paramref name="destinationArray"/> jest null.</exception>
         /// <exception cref="ArgumentOutOfRangeException">Gdy przekazane <paramref name="destinationIndex"/> nie mieści się w zakresie tablicy.</exception>
-        public static void StringToIpAddressBytes(string ipString, byte[] destinationArray, int destinationIndex)
+        public static void StringToIpAddressBytes(this string ipString, byte[] destinationArray, int destinationIndex)
         {
             if (destinationArray == null) throw new ArgumentNullException("destinationArray");
             if (destinationIndex > destinationArray.Length - 4 || destinationIndex < 0) throw new ArgumentOutOfRangeException("destinationIndex");
@@ -603,7 +603,7 @@ namespace Apt.Utils.Conversion
         /// </summary>
         /// <param name="val">Liczba, która zostanie zdekomponowana na bajty.</param>
         /// <returns>Tablica bajtów, która w sumie daje <paramref name="val"/>.</returns>
-        public static byte[] ByteToBytesArr(byte val)
+        public static byte[] ByteToBytesArr(this byte val)
         {
             // Yields the set bits as powers of two, lowest first: 13 (0b1101) gives {1, 4, 8}, and
             // 0 gives an empty array. powerCounter wraps to 0 after 128, but val is already 0 by
@@ -633,17 +633,17 @@ namespace Apt.Utils.Conversion
         /// </summary>
         /// <param name="value"><see cref="UInt32"/> niesygnowana do konwersji.</param>
         /// <returns>Tablica bajtów zawierająca konwertowany <see cref="UInt32"/> (długość tablicy bajtów wynosi cztery.)</returns>
-        public static byte[] GetBytes(UInt32 value)
+        public static byte[] GetBytes(this UInt32 value)
         {
             // Passes false, so the layout follows the host-flag rule of the four-byte writer.
             return GetBytes(value, false);
         }
-        public static byte[] GetBytes(UInt16 value)
+        public static byte[] GetBytes(this UInt16 value)
         {
             return GetBytes(value, false);
         }
 
-        public static void GetBytes(uint value, bool littleEndian, byte[] destinationArray, int destinationIndex)
+        public static void GetBytes(this uint value, bool littleEndian, byte[] destinationArray, int destinationIndex)
         {
             if (destinationArray == null) throw new ArgumentNullException("destinationArray");
             if (destinationIndex < 0) throw new ArgumentOutOfRangeException("destinationIndex", "startIndex can't be less than zero");
@@ -667,14 +667,14 @@ namespace Apt.Utils.Conversion
             }
         }
 
-        public static byte[] GetBytes(ushort value, bool littleEndian)
+        public static byte[] GetBytes(this ushort value, bool littleEndian)
         {
             byte[] retval = new byte[2];
             BitConverterExtension.GetBytes(value, littleEndian, retval, 0);
             return retval;
         }
 
-        public static void GetBytes(ushort value, bool littleEndian, byte[] destinationArray, int destinationIndex)
+        public static void GetBytes(this ushort value, bool littleEndian, byte[] destinationArray, int destinationIndex)
         {
             if (destinationArray == null)
             {
@@ -705,19 +705,19 @@ namespace Apt.Utils.Conversion
         /// </summary>
         /// <param name="value"><see cref="Int32"/> do konwersji.</param>
         /// <returns>Tablica bajtów zawierająca konwertowany <see cref="Int32"/> (długość tablicy bajtów wynosi cztery.)</returns>
-        public static byte[] GetBytes(int value)
+        public static byte[] GetBytes(this int value)
         {
             return GetBytes(value, false);
         }
 
-        public static byte[] GetBytes(int value, bool littleEndian)
+        public static byte[] GetBytes(this int value, bool littleEndian)
         {
             var retVal = new byte[4];
             GetBytes(value, littleEndian, retVal, 0);
             return retVal;
         }
 
-        public static void GetBytes(ulong value, bool littleEndian, byte[] destinationArray, int destinationIndex)
+        public static void GetBytes(this ulong value, bool littleEndian, byte[] destinationArray, int destinationIndex)
         {
             if (destinationArray == null) throw new ArgumentNullException("destinationArray");
             if (destinationIndex > destinationArray.Length - 8 || destinationIndex < 0) throw new ArgumentOutOfRangeException("destinationIndex");
@@ -746,14 +746,14 @@ namespace Apt.Utils.Conversion
             }
         }
 
-        public static byte[] GetBytes(long value, bool littleEndian)
+        public static byte[] GetBytes(this long value, bool littleEndian)
         {
             var retVal = new byte[8];
             GetBytes(value, littleEndian, retVal, 0);
             return retVal;
         }
 
-        public static void GetBytes(long value, bool littleEndian, byte[] destinationArray, int destinationIndex)
+        public static void GetBytes(this long value, bool littleEndian, byte[] destinationArray, int destinationIndex)
         {
             if (destinationArray == null) throw new ArgumentNullException("destinationArray");
             if (destinationIndex > destinationArray.Length - 8 || destinationIndex < 0) throw new ArgumentOutOfRangeException("destinationIndex");
@@ -788,7 +788,7 @@ namespace Apt.Utils.Conversion
         /// <param name="value"><see cref="UInt64"/> niesygnowana do konwersji.</param>
         /// <param name="littleEndian">Prawda - Little-endian, False - Big-endian.</param>
         /// <returns>Tablica bajtów zawierająca konwertowany <see cref="UInt64"/> (długość tablicy bajtów wynosi osiem.)</returns>
-        public static byte[] GetBytes(ulong value, bool littleEndian)
+        public static byte[] GetBytes(this ulong value, bool littleEndian)
         {
             var retVal = new byte[8];
             GetBytes(value, littleEndian, retVal, 0);
@@ -800,7 +800,7 @@ namespace Apt.Utils.Conversion
         /// </summary>
         [SuppressMessage("Apt.Quality Assurance", "Abc5007: Rzutowanie", Justification = "Konwersja cyfry na liczbę ascii.")]
         [SuppressMessage("Apt.Quality Assurance", "Abc5001: Inwariantowe przypisanie", Justification = "Typ 'byte' nie potrafi przypisać wartości char.")]
-        public static string ToIpAddressString(byte[] value, int startIndex)
+        public static string ToIpAddressString(this byte[] value, int startIndex)
         {
             char[] chars = new char[15];
             int cursor = chars.Length;
@@ -841,7 +841,7 @@ namespace Apt.Utils.Conversion
         /// </summary>
         /// <param name="str">Ciąg znaków do konwertowania.</param>
         /// <returns>Tablica bajtów, która zawiera zakodowany w UTF-8 ciąg znaków.</returns>
-        public static byte[] GetBytes(string str)
+        public static byte[] GetBytes(this string str)
         {
             // The buffer has one byte per char, so every char must encode to a single UTF-8 byte.
             // A char needing more leaves too little room and makes Encoding.GetBytes throw
@@ -858,7 +858,7 @@ namespace Apt.Utils.Conversion
         /// <param name="index">Indeks znaku od którego znaki będą konwertowane.</param>
         /// <param name="length">Liczba znaków do konwertowania.</param>
         /// <returns>Tablica bajtów, która zawiera zakodowane w UTF-8 znaki.</returns>
-        public static byte[] GetBytes(string str, int index, int length)
+        public static byte[] GetBytes(this string str, int index, int length)
         {
             byte[] retVal = new byte[length];
             GetBytes(str, index, length, retVal, 0);
@@ -873,7 +873,7 @@ namespace Apt.Utils.Conversion
         /// <param name="charCount">Liczba znaków do konwertowania.</param>
         /// <param name="destinationArray">Tablica docelowa przyjmująca wyniki.</param>
         /// <param name="destinationIndex">Indeks tablicy od którego będą zapisywane bajty.</param>
-        public static void GetBytes(string value, int charIndex, int charCount, byte[] destinationArray, int destinationIndex)
+        public static void GetBytes(this string value, int charIndex, int charCount, byte[] destinationArray, int destinationIndex)
         {
             if (destinationArray == null) throw new ArgumentNullException("destinationArray");
             // Checks room for charCount bytes, which equals the encoded size only when each char
@@ -889,7 +889,7 @@ namespace Apt.Utils.Conversion
         /// <param name="value"><see cref="Int16"/> do konwersji.</param>
         /// <param name="littleEndian">Prawda - Little-endian, False - Big-endian.</param>
         /// <returns>Tablica bajtów zawierająca konwertowany <see cref="Int16"/> (długość tablicy bajtów wynosi dwa.)</returns>
-        public static byte[] GetBytes(short value, bool littleEndian)
+        public static byte[] GetBytes(this short value, bool littleEndian)
         {
             var retVal = new byte[2];
             GetBytes(value, littleEndian, retVal, 0);
@@ -903,7 +903,7 @@ namespace Apt.Utils.Conversion
         /// <param name="littleEndian">Prawda - Little-endian, False - Big-endian.</param>
         /// <param name="destinationArray">Tablica bajtów do której będzie przekazana wynikowa wartość.</param>
         /// <param name="destinationIndex">Indeks w tablicy od którego będzie zapisywana wynikowa liczba w pamięci.</param>
-        public static void GetBytes(short value, bool littleEndian, byte[] destinationArray, int destinationIndex)
+        public static void GetBytes(this short value, bool littleEndian, byte[] destinationArray, int destinationIndex)
         {
             if (destinationArray == null)
             {
@@ -929,11 +929,18 @@ namespace Apt.Utils.Conversion
             }
         }
 
+        public static byte[] CopyReverseOrder(this byte[] arr, int index, int length)
+        {
+            var returned = new byte[length];
+            Array.Copy(arr, index, returned, 0, length);
+            return Reverse(returned);
+        }
+
         /// <summary>
         /// Odwraca kolejność bajtów w tablicy.
         /// </summary>
         /// <param name="arr">wartości w tablicy</param>
-        public static byte[] Reverse(byte[] arr)
+        public static byte[] Reverse(this byte[] arr)
         {
             // Array.Reverse works in place, so the caller's array is changed and the same instance
             // is returned.
@@ -945,7 +952,7 @@ namespace Apt.Utils.Conversion
         /// <summary>
         /// Tworzy z tablicy bajtów ciąg znaków UTF-8.
         /// </summary>
-        public static string ToAsciiString(byte[] arr)
+        public static string ToAsciiString(this byte[] arr)
         {
             return ToAsciiString(arr, 0, arr.Length);
         }
@@ -955,7 +962,7 @@ namespace Apt.Utils.Conversion
         /// <param name="index">Indeks w tablicy od którego będzie tworzony ciąg znaków.</param>
         /// <param name="length">Długość ciągu znaków do utworzenia (zakładając, że nie został on urwany przez znalezienie zera).</param>
         /// <returns>Ciąg znaków w formacie UTF-8.</returns>
-        public static string ToAsciiString(byte[] arr, int index, int length)
+        public static string ToAsciiString(this byte[] arr, int index, int length)
         {
             // Stops at the first zero byte inside the range and decodes only what precedes it as
             // UTF-8, so {0x41, 0x42, 0x00, 0x43} gives "AB". Without a zero the full length is
@@ -978,17 +985,17 @@ namespace Apt.Utils.Conversion
 
 
         [Obsolete("Zamiast tego: ArrayExtension.ToString.")]
-        public static string ToHexString(byte[] array)
+        public static string ToHexString(this byte[] array)
         {
             return ToHexString(array, ' ', string.Empty);
         }
 
         [Obsolete("Zamiast tego: ArrayExtension.ToString.")]
-        public static string ToHexString(byte[] array, char separator)
+        public static string ToHexString(this byte[] array, char separator)
         {
             return ToHexString(array, separator, "");
         }
-        public static string ToHexString(byte[] array, char separator, string prefix)
+        public static string ToHexString(this byte[] array, char separator, string prefix)
         {
             // For an empty array to becomes -1, which the range overload turns into an empty
             // string.
@@ -1003,7 +1010,7 @@ namespace Apt.Utils.Conversion
         /// <param name="to">Do którego indeksu powinien być stworony ciąg znaków.</param>
         /// <param name="separator">Znak używany do oddzielania wartości bajtów.</param>
         /// <param name="prefix">Ciąg znaków umieszczony przed każdym z bajtów.</param>
-        public static string ToHexString(byte[] array, int from, int to, char separator, string prefix)
+        public static string ToHexString(this byte[] array, int from, int to, char separator, string prefix)
         {
             // to is inclusive. Each byte gets the prefix, two uppercase hex digits and the
             // separator, except the last, which gets no separator. {0x0A, 0xFF} with ' ' and "0x"
@@ -1047,12 +1054,12 @@ namespace Apt.Utils.Conversion
         /// <summary>
         /// Zamienia dwa bajty zapisane w big endian do liczby całkowitej.
         /// </summary>
-        public static Int16 ToInt16(byte[] arr, int index)
+        public static Int16 ToInt16(this byte[] arr, int index)
         {
             return ToInt16(arr, index, false);
         }
 
-        public static Int16 ToInt16(byte[] arr, int index, bool littleEndian)
+        public static Int16 ToInt16(this byte[] arr, int index, bool littleEndian)
         {
             if (BitConverter.IsLittleEndian == littleEndian)
             {
@@ -1068,12 +1075,12 @@ namespace Apt.Utils.Conversion
         /// <summary>
         /// Zamienia cztery bajty zapisane w big endian do liczby całkowitej.
         /// </summary>
-        public static Int32 ToInt32(byte[] arr, int index)
+        public static Int32 ToInt32(this byte[] arr, int index)
         {
             return ToInt32(arr, index, false);
         }
 
-        public static Int32 ToInt32(byte[] arr, int index, bool littleEndian)
+        public static Int32 ToInt32(this byte[] arr, int index, bool littleEndian)
         {
             if (BitConverter.IsLittleEndian == littleEndian)
             {
@@ -1086,7 +1093,7 @@ namespace Apt.Utils.Conversion
             return BitConverter.ToInt32(ret, 0);
         }
 
-        public static string ToString(byte[] arr, int index, int length)
+        public static string ToString(this byte[] arr, int index, int length)
         {
             if (arr == null) throw new ArgumentNullException("arr");
             if (index < 0) throw new IndexOutOfRangeException("index");
@@ -1108,7 +1115,7 @@ namespace Apt.Utils.Conversion
         }
 
         [Obsolete("Zamiast tego: ArrayExtension.ToString. Różnica jest taka, że ta metoda dołącza spację na końcu.")]
-        public static string ToString(byte[] arr, int index)
+        public static string ToString(this byte[] arr, int index)
         {
             StringBuilder sb = new StringBuilder();
 
@@ -1123,7 +1130,7 @@ namespace Apt.Utils.Conversion
         }
 
         [Obsolete("Zamiast tego: ArrayExtension.ToString. Różnica jest taka, że ta metoda dołącza spację na końcu.")]
-        public static string ToString(byte[] arr)
+        public static string ToString(this byte[] arr)
         {
             // Null input gives null rather than throwing.
             if (arr == null)
@@ -1143,15 +1150,15 @@ namespace Apt.Utils.Conversion
         /// <summary>
         /// Zamienia dwa bajty zapisane w big endian do liczby całkowitej.
         /// </summary>
-        public static UInt16 ToUInt16(byte[] arr, int index)
+        public static UInt16 ToUInt16(this byte[] arr, int index)
         {
             return ToUInt16(arr, index, false);
         }
-        public static UInt16 ToUInt16(byte[] arr, bool littleEndian)
+        public static UInt16 ToUInt16(this byte[] arr, bool littleEndian)
         {
             return ToUInt16(arr, 0, littleEndian);
         }
-        public static UInt16 ToUInt16(byte[] data, int index, bool littleEndian)
+        public static UInt16 ToUInt16(this byte[] data, int index, bool littleEndian)
         {
             if (data == null) throw new ArgumentNullException("data");
             if (index < 0) throw new ArgumentOutOfRangeException("index", "index can't be less than zero");
@@ -1163,7 +1170,7 @@ namespace Apt.Utils.Conversion
             }
             return (UInt16)(data[index + 0] << 8 | data[index + 1]);
         }
-        public static Int32 ToInt24(byte[] arr, bool littleEndian, int index)
+        public static Int32 ToInt24(this byte[] arr, bool littleEndian, int index)
         {
             // The flag is used directly, with no host check. Three bytes give 0 to 16777215 with
             // no sign extension: big-endian {0x01, 0x02, 0x03} is 0x010203 (66051). Three bytes
@@ -1179,16 +1186,16 @@ namespace Apt.Utils.Conversion
         /// <summary>
         /// Zamienia cztery bajty zapisane w big endian do liczby całkowitej bez znaku.
         /// </summary>
-        public static UInt32 ToUInt32(byte[] arr, int index)
+        public static UInt32 ToUInt32(this byte[] arr, int index)
         {
             // A four-byte big-endian read through the sized reader.
             return ToUInt32(arr, index, 4, false);
         }
-        public static UInt32 ToUInt32(byte[] arr, int index, bool littleEndian)
+        public static UInt32 ToUInt32(this byte[] arr, int index, bool littleEndian)
         {
             return ToUInt32(arr, index, 4, littleEndian);
         }
-        public static byte[] GetBytes(uint value, bool littleEndian)
+        public static byte[] GetBytes(this uint value, bool littleEndian)
         {
             var retVal = new byte[4];
             GetBytes(value, littleEndian, retVal, 0);
@@ -1203,7 +1210,7 @@ namespace Apt.Utils.Conversion
         /// <param name="littleEndian">Prawda - <paramref name="value"/> zostanie zapisane w formie little endian, fałsz - w formie big endian.</param>
         /// <param name="destinationArray">Tablica bajtów do której będzie przekazane <paramref name="value"/>.</param>
         /// <param name="destinationIndex">Indeks w tablicy od którego będzie zapisywane <paramref name="value"/>.</param>
-        public static void GetBytes(float value, bool littleEndian, byte[] destinationArray, int destinationIndex)
+        public static void GetBytes(this float value, bool littleEndian, byte[] destinationArray, int destinationIndex)
         {
             // No argument checks here. A null or short destination fails with the usual exceptions
             // from the array writes.
@@ -1230,7 +1237,7 @@ namespace Apt.Utils.Conversion
         /// <param name="sizeInBytes">Rozmiar w bajtach: zakres od 1 do 4.</param>
         [SuppressMessage("Microsoft.Design", "CA1061:DoNotHideBaseClassMethods")]
         [SuppressMessage("Apt.Quality Assurance", "Abc5008: Logiczne operacje bitowe", Justification = "Metoda służy do bitowego przypisywania wartości.")]
-        public static void GetBytes(uint value, int sizeInBytes, bool littleEndian, byte[] destinationArray, int destinationIndex)
+        public static void GetBytes(this uint value, int sizeInBytes, bool littleEndian, byte[] destinationArray, int destinationIndex)
         {
             if (destinationArray == null) throw new ArgumentNullException("destinationArray");
             if (destinationIndex < 0) throw new ArgumentOutOfRangeException("destinationIndex", "startIndex can't be less than zero");
@@ -1292,14 +1299,14 @@ namespace Apt.Utils.Conversion
             throw new ArgumentOutOfRangeException("sizeInBytes", "sizeInBytes is out of range <1; 4>");
         }
 
-        public static byte[] GetBytes(int value, int sizeInBytes, bool littleEndian)
+        public static byte[] GetBytes(this int value, int sizeInBytes, bool littleEndian)
         {
             var retVal = new byte[sizeInBytes];
             GetBytes(value, sizeInBytes, littleEndian, retVal, 0);
             return retVal;
         }
 
-        public static void GetBytes(int value, bool littleEndian, byte[] destinationArray, int destinationIndex)
+        public static void GetBytes(this int value, bool littleEndian, byte[] destinationArray, int destinationIndex)
         {
             if (destinationArray == null) throw new ArgumentNullException("destinationArray");
             if (destinationIndex < 0) throw new ArgumentOutOfRangeException("destinationIndex", "startIndex can't be less than 0");
@@ -1322,7 +1329,7 @@ namespace Apt.Utils.Conversion
 
         [SuppressMessage("Microsoft.Design", "CA1061:DoNotHideBaseClassMethods")]
         [SuppressMessage("Apt.Quality Assurance", "Abc5008: Logiczne operacje bitowe", Justification = "Metoda służy do bitowego ustawiania słowa z bajtów.")]
-        public static void GetBytes(int value, int sizeInBytes, bool littleEndian, byte[] destinationArray, int destinationIndex)
+        public static void GetBytes(this int value, int sizeInBytes, bool littleEndian, byte[] destinationArray, int destinationIndex)
         {
             if (destinationArray == null) throw new ArgumentNullException("destinationArray");
             if (destinationIndex < 0) throw new ArgumentOutOfRangeException("destinationIndex", "startIndex can't be less than zero");
@@ -1382,7 +1389,7 @@ namespace Apt.Utils.Conversion
         }
 
         [SuppressMessage("Apt.Quality Assurance", "Abc5008: Logiczne operacje bitowe", Justification = "Bitowe operacje logiczne służą do zamiany tablicy bajtów na liczbę.")]
-        public static Int32 ToInt32(byte[] data, int index, int size, bool littleEndian)
+        public static Int32 ToInt32(this byte[] data, int index, int size, bool littleEndian)
         {
             if (data == null) throw new ArgumentNullException("data");
             if (index < 0) throw new ArgumentOutOfRangeException("index", "index can't be less than zero");
@@ -1430,7 +1437,7 @@ namespace Apt.Utils.Conversion
         }
 
         [SuppressMessage("Apt.Quality Assurance", "Abc5008: Logiczne operacje bitowe", Justification = "Bitowe operacje logiczne służą do zamiany tablicy bajtów na liczbę.")]
-        public static UInt32 ToUInt32(byte[] data, int index, int size, bool littleEndian)
+        public static UInt32 ToUInt32(this byte[] data, int index, int size, bool littleEndian)
         {
             if (data == null) throw new ArgumentNullException("data");
             if (index < 0) throw new ArgumentOutOfRangeException("index", "index can't be less than zero");
@@ -1470,7 +1477,7 @@ namespace Apt.Utils.Conversion
         }
 
         [SuppressMessage("Apt.Quality Assurance", "Abc5005: Arytmetyka na przypisaniu", Justification = "Build-in.")]
-        public static UInt64 ToUInt64(byte[] value, int startIndex, bool littleEndian)
+        public static UInt64 ToUInt64(this byte[] value, int startIndex, bool littleEndian)
         {
             if (value == null) throw new ArgumentNullException("value");
             if (startIndex > value.Length - 8 || startIndex < 0) throw new ArgumentOutOfRangeException("startIndex");
@@ -1489,7 +1496,7 @@ namespace Apt.Utils.Conversion
         }
 
         [SuppressMessage("Apt.Quality Assurance", "Abc5005: Arytmetyka na przypisaniu", Justification = "Build-in.")]
-        public static Int64 ToInt64(byte[] value, int startIndex, bool littleEndian)
+        public static Int64 ToInt64(this byte[] value, int startIndex, bool littleEndian)
         {
             if (value == null) throw new ArgumentNullException("value");
             if (startIndex > value.Length - 8 || startIndex < 0) throw new ArgumentOutOfRangeException("startIndex");

@@ -11,7 +11,7 @@ namespace AT.Models.Reads
   /// </summary>
   public interface IRead
   {
-    DateTime ReadDate { get; set; }
+    System.DateTime ReadDate { get; set; }
     ReadTypes Type { get; set; }
 
     List<ParameterBase> Parameters { get; set; }
