@@ -30,7 +30,7 @@ namespace Apt.Utils {
         /// <param name="val">The value.</param>
         /// <param name="digits">The digits.</param>
         /// <returns></returns>
-        public static Decimal FloorTo9(Decimal val, Int32 digits) {
+        public static Decimal FloorTo9(this Decimal val, Int32 digits) {
             // Finds the first power of ten d for which d minus e is above val, and returns d/10
             // minus e. With digits 2, a val of 150 gives 99.99 and a val of 5 gives 0.99. A very
             // large val makes d overflow.
@@ -49,7 +49,7 @@ namespace Apt.Utils {
         /// decimalPaces must be between -28 and 28. Rounds toward negative infinity: 1.239 at 2
         /// gives 1.23, and -1.231 gives -1.24.
         /// </summary>
-        public static decimal Floor(decimal value, int decimalPaces) {
+        public static decimal Floor(this decimal value, int decimalPaces) {
             decimal factor = PowerOf10(decimalPaces);
             value = value * factor;
             value = Math.Floor(value);
@@ -60,7 +60,7 @@ namespace Apt.Utils {
         /// <summary>
         /// Rounds up: 1.231 at 2 gives 1.24.
         /// </summary>
-        public static decimal Ceiling(decimal value, int digits) {
+        public static decimal Ceiling(this decimal value, int digits) {
             var factor = PowerOf10(digits);
             value = value * factor;
             value = (decimal)Math.Ceiling((double)value);
@@ -72,7 +72,7 @@ namespace Apt.Utils {
         /// Rounds halves away from zero: 2.5 gives 3, -2.5 gives -3, and 1.245 at 2 gives 1.25.
         /// Values of 1e16 or more in magnitude are returned unchanged.
         /// </summary>
-        public static decimal Round(decimal value, int digits) {
+        public static decimal Round(this decimal value, int digits) {
             if (Math.Abs(value) < 1e16m) {
                 var factor = PowerOf10(digits);
                 value *= factor;
@@ -88,7 +88,7 @@ namespace Apt.Utils {
         /// <summary>
         /// Removes the fraction toward zero: -1.7 gives -1, 1.7 gives 1.
         /// </summary>
-        public static decimal Turncate(decimal value) {
+        public static decimal Turncate(this decimal value) {
             return value < 0m ? (decimal)Math.Ceiling((double)value) : Math.Floor(value);
         }
 
@@ -96,7 +96,7 @@ namespace Apt.Utils {
         /// y must be between -28 and 28, otherwise the table lookup throws
         /// IndexOutOfRangeException.
         /// </summary>
-        public static decimal PowerOf10(int y) {
+        public static decimal PowerOf10(this int y) {
             return y < 0 ? RoundPower10DecimalNegative[-y] : RoundPower10DecimalPositive[y];
         }
         private static decimal SplitFraction(ref decimal value) {

@@ -21,7 +21,7 @@ namespace Apt.Utils {
         /// Only an exact power listed below matches. Decimal equality ignores scale, so 1000.00m
         /// finds Kilo, but 1e4m throws.
         /// </summary>
-        public static SiPrefixes GetPrefix(Decimal multiplier) {
+        public static SiPrefixes GetPrefix(this Decimal multiplier) {
             SiPrefixes siPrefix;
             if (!MultiplierToPrefixMap.TryGetValue(multiplier, out siPrefix)) {
                 throw new ArgumentOutOfRangeException("multiplier");
@@ -29,7 +29,7 @@ namespace Apt.Utils {
             return siPrefix;
         }
 
-        public static Decimal GetMultiplier(SiPrefixes prefix) {
+        public static Decimal GetMultiplier(this SiPrefixes prefix) {
             switch (prefix) {
                 case SiPrefixes.Yotta:
                     return 1e24m;
@@ -82,7 +82,7 @@ namespace Apt.Utils {
         /// Gives how many "to" units make one "from" unit. For example, Kilo to Mili is 1e3 / 1e-3
         /// = 1e6. Yotta to Yocto would be 1e48, which exceeds decimal and throws OverflowException.
         /// </summary>
-        public static Decimal GetMultiplier(SiPrefixes from, SiPrefixes to) {
+        public static Decimal GetMultiplier(this SiPrefixes from, SiPrefixes to) {
             var mFrom = GetMultiplier(from);
             var mTo = GetMultiplier(to);
             return mFrom / mTo;

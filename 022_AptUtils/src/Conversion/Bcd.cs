@@ -6,7 +6,7 @@ namespace Apt.Utils.Conversion
     /// Packed BCD keeps two decimal digits per byte, the more significant one in the high nibble,
     /// so 0x12 stands for 12. In the stop-byte methods a nibble of 0xF ends the digits.
     /// </summary>
-    public class Bcd
+    public static class Bcd
     {
         /// <summary>
         ///   Converts the value of a little-endian or big-endian BCD byte array with stop bytes(0xFF) to a decimal.
@@ -754,7 +754,7 @@ namespace Apt.Utils.Conversion
         /// <summary>
         /// Valid BCD in one byte is at most 99, which fits a Byte.
         /// </summary>
-        public static Byte ToInt8(Byte bcd)
+        public static Byte ToInt8(this Byte bcd)
         {
             return (Byte) ToInt32(bcd);
         }

@@ -8,7 +8,7 @@ namespace Apt.Utils.Conversion
     /// </summary>
     public static class DateTimeExtension
     {
-        public static byte[] TimeSpanToBcdBytes(TimeSpan timespan)
+        public static byte[] TimeSpanToBcdBytes(this TimeSpan timespan)
         {
             // Layout is hours, minutes, seconds, one byte each. TimeSpan.Hours excludes whole
             // days, so 1 day 2 hours is written as hour 2.
@@ -24,7 +24,7 @@ namespace Apt.Utils.Conversion
         /// <summary>
         /// Reads three bytes from index, so index + 2 must be inside the array.
         /// </summary>
-        public static TimeSpan BcdToTimeSpan(byte[] arr, int index)
+        public static TimeSpan BcdToTimeSpan(this byte[] arr, int index)
         {
             var hours = Bcd.ToInt32(arr[index]);
             var minutes = Bcd.ToInt32(arr[index + 1]);
@@ -37,7 +37,7 @@ namespace Apt.Utils.Conversion
         /// Six-byte layout: year-2000, month, day, hour, minute, second. Impossible values such as
         /// month 13 make the DateTime constructor throw.
         /// </summary>
-        public static DateTime BcdToDateTime(byte[] arr, int index)
+        public static DateTime BcdToDateTime(this byte[] arr, int index)
         {
             var year = Bcd.ToInt32(arr[index]) + 2000;
             var month = Bcd.ToInt32(arr[index + 1]);
@@ -72,7 +72,7 @@ namespace Apt.Utils.Conversion
             }
         }
 
-        public static byte[] DateTimeToBcdBytes(DateTime dateTime)
+        public static byte[] DateTimeToBcdBytes(this DateTime dateTime)
         {
             var buffer = new byte[6];
             DateTimeToBcdBytes(dateTime, buffer, 0);
@@ -80,7 +80,7 @@ namespace Apt.Utils.Conversion
             return buffer;
         }
 
-        public static byte[] DateTimeWithDayOfWeekToBcdBytes(DateTime dateTime)
+        public static byte[] DateTimeWithDayOfWeekToBcdBytes(this DateTime dateTime)
         {
             var buffer = new byte[7];
             DateTimeWithDayOfWeekToBcdBytes(dateTime, buffer, 0);
@@ -88,7 +88,7 @@ namespace Apt.Utils.Conversion
             return buffer;
         }
 
-        public static void DateTimeToBcdBytes(DateTime dateTime, byte[] destinationArray, int destinationIndex)
+        public static void DateTimeToBcdBytes(this DateTime dateTime, byte[] destinationArray, int destinationIndex)
         {
             if (destinationArray == null)
             {
@@ -109,7 +109,7 @@ namespace Apt.Utils.Conversion
             destinationArray[destinationIndex + 5] = Bcd.GetByte(dateTime.Second);
         }
 
-        public static void DateTimeWithDayOfWeekToBcdBytes(DateTime dateTime, byte[] destinationArray, int destinationIndex)
+        public static void DateTimeWithDayOfWeekToBcdBytes(this DateTime dateTime, byte[] destinationArray, int destinationIndex)
         {
             if (destinationArray == null)
             {
@@ -138,7 +138,7 @@ namespace Apt.Utils.Conversion
         /// (1&lt;&lt;26)|(1&lt;&lt;22)|(1&lt;&lt;17) = 71434240. Fields are not masked, and only
         /// years 2000–2063 come back unchanged from ToDateTimeType1.
         /// </summary>
-        public static int FromDateTimeType1(DateTime date)
+        public static int FromDateTimeType1(this DateTime date)
         {
             int second = date.Second;
             int minute = date.Minute;
@@ -165,7 +165,7 @@ namespace Apt.Utils.Conversion
         /// <summary>
         /// Unpacks in reverse order, lowest field first. The year keeps only six bits.
         /// </summary>
-        public static DateTime ToDateTimeType1(int value)
+        public static DateTime ToDateTimeType1(this int value)
         {
             int second = value & 0b111111;
             value >>= 6;
@@ -191,7 +191,7 @@ namespace Apt.Utils.Conversion
         /// Shifting by a day before and after keeps month ends at month end. 2021-02-28 plus one
         /// month gives 2021-03-31, where DateTime.AddMonths gives 2021-03-28.
         /// </summary>
-        public static DateTime AddMonths(DateTime dateTime, int months)
+        public static DateTime AddMonths(this DateTime dateTime, int months)
         {
             var dt = dateTime.AddDays(1);
             dt = dt.AddMonths(months);
@@ -201,17 +201,17 @@ namespace Apt.Utils.Conversion
         /// <summary>
         /// Goes through AddMonths, so 2019-02-28 plus one year gives 2020-02-29.
         /// </summary>
-        public static DateTime AddYears(DateTime dateTime, int years)
+        public static DateTime AddYears(this DateTime dateTime, int years)
         {
             return AddMonths(dateTime, 12 * years);
         }
 
-        public static DateTime AddWeeks(DateTime dateTime, int weeks)
+        public static DateTime AddWeeks(this DateTime dateTime, int weeks)
         {
             return dateTime.AddDays(weeks * 7);
         }
 
-        public static DateTime Set(DateTime dateTime, DayOfWeek dayOfWeek)
+        public static DateTime Set(this DateTime dateTime, DayOfWeek dayOfWeek)
         {
             return Set(dateTime, ConvertToNumberOfTheDayOfTheWeek(dayOfWeek));
         }
@@ -221,7 +221,7 @@ namespace Apt.Utils.Conversion
         /// Example: a Sunday set to 1 goes back six days. Numbers outside 1–7 are not rejected and
         /// simply shift by the difference.
         /// </summary>
-        public static DateTime Set(DateTime dateTime, int numberOfTheDayOfTheWeek)
+        public static DateTime Set(this DateTime dateTime, int numberOfTheDayOfTheWeek)
         {
             var currentDayOfTheWeek = ConvertToNumberOfTheDayOfTheWeek(dateTime.DayOfWeek);
             var displayment = currentDayOfTheWeek > numberOfTheDayOfTheWeek
@@ -235,7 +235,7 @@ namespace Apt.Utils.Conversion
         /// Symmetric in its arguments: true when the gap in ticks is at most threshold. Equal
         /// values always count as synchronized, and Kind is ignored.
         /// </summary>
-        public static bool AreSynchronized(DateTime dateTime1, DateTime dateTime2, TimeSpan threshold)
+        public static bool AreSynchronized(this DateTime dateTime1, DateTime dateTime2, TimeSpan threshold)
         {
             return dateTime1.Ticks > dateTime2.Ticks
                 ? (dateTime1.Ticks - dateTime2.Ticks) <= threshold.Ticks
@@ -245,12 +245,12 @@ namespace Apt.Utils.Conversion
         /// <summary>
         /// The result has DateTimeKind.Unspecified, and no time zone conversion is made.
         /// </summary>
-        public static DateTime UnixTimestampToDateTime(uint timestamp)
+        public static DateTime UnixTimestampToDateTime(this uint timestamp)
         {
             return UnixEpoch.AddSeconds(timestamp);
         }
 
-        public static uint DateTimeToUnixTimestamp(DateTime dateTime)
+        public static uint DateTimeToUnixTimestamp(this DateTime dateTime)
         {
             // dateTime is taken as is, whatever its Kind. The cast drops fractions of a second.
             var elapsedTime = dateTime - UnixEpoch;

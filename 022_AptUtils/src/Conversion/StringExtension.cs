@@ -37,7 +37,7 @@ namespace Apt.Utils.Conversion
 		/// Each byte maps to the char with the same code, U+0000 to U+00FF, with no encoding
 		/// applied.
 		/// </summary>
-		public static string GetCharString(byte[] array, int startIndex, int size)
+		public static string GetCharString(this byte[] array, int startIndex, int size)
 		{
 			if (array == null)
 			{
@@ -64,7 +64,7 @@ namespace Apt.Utils.Conversion
 			return stringBuilder.ToString();
 		}
 
-		public static string GetCharStringStopByte(byte[] array, int startIndex, int size, byte stopByte)
+		public static string GetCharStringStopByte(this byte[] array, int startIndex, int size, byte stopByte)
 		{
 			if (array == null)
 			{
@@ -102,7 +102,7 @@ namespace Apt.Utils.Conversion
 		/// <summary>
 		/// Decodes up to the first stopByte, or the whole array when none occurs.
 		/// </summary>
-		public static string GetString(Encoding encoding, byte[] array, byte stopByte)
+		public static string GetString(this Encoding encoding, byte[] array, byte stopByte)
 		{
 			if (encoding == null)
 			{
@@ -124,7 +124,7 @@ namespace Apt.Utils.Conversion
 			return encoding.GetString(array, 0, index != -1 ? index : array.Length);
 		}
 
-		public static string GetString(Encoding encoding, byte[] array, byte stopByte, int startIndex, int size)
+		public static string GetString(this Encoding encoding, byte[] array, byte stopByte, int startIndex, int size)
 		{
 			if (encoding == null)
 			{
