@@ -257,6 +257,29 @@ namespace Apt.Utils.Conversion
             return (uint) elapsedTime.TotalSeconds;
         }
 
+        public static readonly DateTime MinValueLocal = DateTime.SpecifyKind(DateTime.MinValue, DateTimeKind.Local);
+
+        public static DateTime GetDateTime(int year, int month, int day)
+        {
+            try { return new DateTime(year, month, day, 0, 0, 0, DateTimeKind.Local); }
+            catch (ArgumentOutOfRangeException) { return MinValueLocal; }
+        }
+
+        public static DateTime ToLocalTime(DateTime dateTime)
+        {
+            return DateTime.SpecifyKind(dateTime, DateTimeKind.Local);
+        }
+
+        public static uint GetTimeStamp(this DateTime dateTime)
+        {
+            return (uint)FromDateTimeType1(dateTime);
+        }
+
+        public static DateTime DecodeTimeStamp(this uint timeStamp)
+        {
+            return ToDateTimeType1((int)timeStamp);
+        }
+
         /// <summary>
         /// Monday = 1 through Sunday = 7, so Sunday ends the week instead of starting it as in
         /// DayOfWeek.
