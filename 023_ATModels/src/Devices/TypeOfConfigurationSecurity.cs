@@ -9,8 +9,8 @@ namespace AT.Models.Devices
     None = 0,
     Aes256 = 1 << 0,
     PinCode4B = 1 << 1,
-    Minimal = 1 << 2,
-    Limit = 1 << 3,
-    Full = 1 << 4
+    Minimal = PinCode4B,
+    Limit = Aes256,
+    Full = Aes256 | PinCode4B
   }
 }
