@@ -126,7 +126,7 @@ namespace Apt.Utils.Checksum
 				throw new ArgumentNullException("data");
 			}
 
-			InsertCrc(data, 0, data.Length);
+			InsertCrc(data, index, data.Length - index);
 		}
 
 		/// <summary>
