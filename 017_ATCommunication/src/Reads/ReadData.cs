@@ -3,10 +3,12 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using AT.Conversion;
+using Apt.Utils.Conversion;
 using AT.Models.Events;
 using AT.Models.Parameters;
 using AT.Models.Reads;
-using AT.Utils;
+using Apt.Utils;
+using DateTime = System.DateTime;
 
 namespace AT.Communication.Reads
 {

@@ -1,7 +1,7 @@
 using System;
 using AT.Events;
 using AT.Models.Parameters;
-using AT.Utils;
+using Apt.Utils;
 
 namespace AT.Communication.Registers
 {

@@ -1,5 +1,5 @@
 using System;
-using AT.Utils;
+using Apt.Utils;
 
 namespace AT.Communication.Registers
 {

@@ -1,7 +1,8 @@
 using System;
 using System.ComponentModel;
 using AT.Conversion;
-using AT.Utils;
+using Apt.Utils.Conversion;
+using Apt.Utils;
 
 namespace AT.Communication.Registers
 {

@@ -7,7 +7,7 @@ using AT.Communication.Registers.Coders;
 using AT.Communication.Registers.Helpers;
 using AT.Events;
 using AT.Models.Parameters;
-using AT.Utils;
+using Apt.Utils;
 
 namespace AT.Communication.Registers
 {

@@ -2,11 +2,12 @@ using AT.Communication.Exceptions;
 using AT.Communication.Registers.Coders;
 using AT.Events;
 using AT.Models.Parameters;
-using AT.Utils;
+using Apt.Utils;
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using DateTime = System.DateTime;
 
 namespace AT.Communication.Registers
 {

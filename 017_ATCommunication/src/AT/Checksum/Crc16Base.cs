@@ -2,6 +2,7 @@ using  System;
 
 using AT.Checksum;
 
+
 namespace AT.Checksum
 {
 	/// <summary>

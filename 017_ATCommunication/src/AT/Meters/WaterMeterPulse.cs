@@ -1,6 +1,7 @@
 using AT.Conversion;
+using Apt.Utils.Conversion;
 using AT.Enums;
-using AT.Utils;
+using Apt.Utils;
 namespace AT.Meters
 {
 /// <summary>

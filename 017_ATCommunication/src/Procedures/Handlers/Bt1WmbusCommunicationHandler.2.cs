@@ -6,7 +6,7 @@ using AT.Communication.Procedures.Bases;
 using AT.Communication.Protocols.BT1;
 using AT.Communication.Protocols.Frames;
 using AT.Communication.Protocols.Wmbus;
-using AT.Threading;
+using Apt.Utils.Threading;
 using TransactionCompletedArgs = AT.Communication.Devices.Wmbus.Converters.AT_Wmbus_02.TransactionCompletedArgs;
 using Frame = AT.Communication.Protocols.Wmbus.Frame;
 

@@ -3,7 +3,7 @@ using AT.Communication.Devices.Wmbus.Converters.AT_Wmbus_02;
 using AT.Communication.Exceptions;
 using AT.Communication.Procedures.Bases;
 using AT.Communication.Protocols.BT1;
-using AT.Threading;
+using Apt.Utils.Threading;
 using Device = AT.Communication.Devices.Wmbus.Converters.AT_Wmbus_02.Device;
 
 namespace AT.Communication.Procedures.Handlers

@@ -5,6 +5,7 @@ using Responses = AT.Communication.Protocols.APT_VERTI_1.Commands.Responses;
 using AT.Communication.Protocols.CommandsData;
 using AT.Communication.Protocols.Frames;
 using AT.Conversion;
+using Apt.Utils.Conversion;
 
 namespace AT.Communication.Protocols.APT_VERTI_1
 {

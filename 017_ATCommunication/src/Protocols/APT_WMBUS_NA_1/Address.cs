@@ -15,9 +15,9 @@ namespace AT.Communication.Protocols.APT_WMBUS_NA_1
 
         public ManufacturerCode ManufacturerCode { get; } = new ManufacturerCode();
 
-        public Version Version { get; } = new Version();
+        public Fields.Version Version { get; } = new Fields.Version();
 
-        public Type Type { get; } = new Type();
+        public Fields.Type Type { get; } = new Fields.Type();
 
         #endregion Public Fields
 

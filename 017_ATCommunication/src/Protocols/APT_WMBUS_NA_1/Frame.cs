@@ -5,6 +5,7 @@ using AT.Communication.Protocols.Wmbus;
 using AT.Communication.Protocols.Wmbus.ApplicationData;
 using AT.Communication.Protocols.Wmbus.DataLinkLayer;
 using AT.Conversion;
+using Apt.Utils.Conversion;
 using AT.Models;
 using AT.Prototypes;
 

@@ -5,6 +5,7 @@ using AT.Communication.Protocols.CommandsData;
 using AT.Communication.Protocols.Frames;
 using AT.Checksum;
 using AT.Conversion;
+using Apt.Utils.Conversion;
 
 namespace AT.Communication.Protocols.AT_ELVEFEN_GSM_01RS
 {

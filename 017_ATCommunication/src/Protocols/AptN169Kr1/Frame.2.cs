@@ -6,6 +6,7 @@ using AT.Communication.Protocols.AptN169Kr1.Commands.Responses;
 using AT.Communication.Protocols.CommandsData;
 using AT.Communication.Protocols.Frames;
 using AT.Conversion;
+using Apt.Utils.Conversion;
 
 namespace AT.Communication.Protocols.AptN169Kr1
 {

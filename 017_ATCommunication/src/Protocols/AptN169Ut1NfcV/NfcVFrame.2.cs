@@ -6,6 +6,7 @@ using AT.Communication.Protocols.AptN169Ut1NfcV.Commands.Requests;
 using AT.Communication.Protocols.CommandsData;
 using AT.Communication.Protocols.Frames;
 using AT.Conversion;
+using Apt.Utils.Conversion;
 
 namespace AT.Communication.Protocols.AptN169Ut1NfcV
 {

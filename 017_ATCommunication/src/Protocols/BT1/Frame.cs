@@ -4,6 +4,7 @@ using AT.Communication.Protocols.BT1.Commands;
 using AT.Communication.Protocols.BT1.Commands.Answers;
 using AT.Communication.Protocols.Frames;
 using AT.Conversion;
+using Apt.Utils.Conversion;
 using AT.Prototypes;
 
 namespace AT.Communication.Protocols.BT1

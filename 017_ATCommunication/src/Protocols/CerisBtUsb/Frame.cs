@@ -1,4 +1,5 @@
 using AT.Conversion;
+using Apt.Utils.Conversion;
 using AT.Communication.Protocols.CommandsData;
 using AT.Communication.Protocols.CerisBtUsb.Commands.Responses;
 
@@ -84,7 +85,7 @@ namespace AT.Communication.Protocols.CerisBtUsb
                 encodedDataOffset = 7;
             }
             var encodedData = new byte[encodedDataOffset + this.CommandData.EncodedData.Length];
-            global::AT.Conversion.BitConverterExtension.GetBytes("AT^", 0, 3, encodedData, 0);
+            global::Apt.Utils.Conversion.BitConverterExtension.GetBytes("AT^", 0, 3, encodedData, 0);
             // Only the first two characters of the code are written; the header has room for
             // exactly two.
             encodedData[3] = (byte)commandCode[0];

@@ -4,6 +4,7 @@ using AT.Communication.Protocols.CerisDongle.Commands.Responses;
 using AT.Communication.Protocols.CommandsData;
 using AT.Communication.Protocols.Frames;
 using AT.Conversion;
+using Apt.Utils.Conversion;
 using System;
 
 namespace AT.Communication.Protocols.CerisDongle

@@ -1,5 +1,6 @@
 using System;
 using AT.Conversion;
+using Apt.Utils.Conversion;
 
 namespace AT.Communication.Protocols.CommandsData
 {

@@ -3,6 +3,7 @@ using AT.Checksum;
 using AT.Communication.Protocols.CommandsData;
 using AT.Communication.Protocols.Frames;
 using AT.Conversion;
+using Apt.Utils.Conversion;
 using Requests = AT.Communication.Protocols.Gprs2Uart.Commands.Requests;
 using Responses = AT.Communication.Protocols.Gprs2Uart.Commands.Responses;
 

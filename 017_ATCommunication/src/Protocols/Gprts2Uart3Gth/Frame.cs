@@ -8,6 +8,7 @@ using Requests = AT.Communication.Protocols.Gprs2Uart.Commands.Requests;
 using Responses = AT.Communication.Protocols.Gprs2Uart.Commands.Responses;
 using AT.Communication.Protocols.Gprts2Uart3Gth;
 using AT.Conversion;
+using Apt.Utils.Conversion;
 
 namespace AT.Communication.Protocols.Gprts2Uart3Gth
 {

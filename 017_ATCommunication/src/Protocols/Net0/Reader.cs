@@ -1,8 +1,9 @@
 using System;
 using System.Collections.Generic;
 using AT.Conversion;
+using Apt.Utils.Conversion;
 using AT.Prototypes;
-using AT.Threading;
+using Apt.Utils.Threading;
 
 namespace AT.Communication.Protocols.Net0
 {

@@ -1,7 +1,8 @@
 using System;
 using System.Collections.Generic;
 using AT.Conversion;
-using AT.Threading;
+using Apt.Utils.Conversion;
+using Apt.Utils.Threading;
 using AT.Prototypes;
 
 

@@ -1,4 +1,5 @@
 using AT.Conversion;
+using Apt.Utils.Conversion;
 using System;
 
 namespace AT.Communication.Registers.Coders

@@ -1,5 +1,6 @@
 using AT.Communication.Exceptions;
 using AT.Conversion;
+using Apt.Utils.Conversion;
 using System;
 using System.Collections.Generic;
 

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using AT.Utils.IntelHex.Data;
+using Apt.Utils.HexFormats.IntelHex.Data;
 
 namespace AT.Utils.IntelHex
 {

@@ -2,7 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using AT.Conversion;
-using AT.Utils.TiHex.Data;
+using Apt.Utils.Conversion;
+using Apt.Utils.HexFormats.TiHex.Data;
 
 namespace AT.Utils.TiHex
 {

@@ -6,7 +6,6 @@ using AT.Communication.Protocols.APT_WMBUS_NA_1.Fields.Bases;
 using AT.Communication.Protocols.APT_WMBUS_NA_1.Fields.FieldGroups;
 using AT.Communication.Protocols.APT_WMBUS_NA_1.Answers.Bases;
 using AT.Communication.Protocols.Wmbus.Data;
-using AT.Extensions;
 using AT.Prototypes;
 
 namespace AT.Communication.Protocols.APT_WMBUS_NA_1.Answers

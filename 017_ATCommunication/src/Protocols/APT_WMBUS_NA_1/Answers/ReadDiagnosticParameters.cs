@@ -1,6 +1,8 @@
 using System;
 
 using AT.Conversion;
+
+using Apt.Utils.Conversion;
 using AT.Prototypes;
 using AT.Communication.Protocols.APT_WMBUS_NA_1.Data;
 using AT.Communication.Protocols.APT_WMBUS_NA_1.Answers.Bases;

@@ -5,6 +5,7 @@ using AT.Communication.Protocols.APT_WMBUS_NA_1.Fields;
 using AT.Communication.Protocols.APT_WMBUS_NA_1.Fields.FieldGroups;
 using AT.Communication.Protocols.Wmbus.Data;
 using AT.Conversion;
+using Apt.Utils.Conversion;
 using AT.Prototypes;
 
 namespace AT.Communication.Protocols.APT_WMBUS_NA_1.Answers

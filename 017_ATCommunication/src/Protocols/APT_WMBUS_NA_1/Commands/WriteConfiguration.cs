@@ -5,8 +5,13 @@ using AT.Communication.Protocols.APT_WMBUS_NA_1.Fields;
 using AT.Communication.Protocols.APT_WMBUS_NA_1.Fields.FieldGroups;
 using AT.Communication.Protocols.Wmbus.Data;
 using AT.Conversion;
+using Apt.Utils.Conversion;
 using AT.Prototypes;
 using TimeZone = AT.Communication.Protocols.APT_WMBUS_NA_1.Fields.TimeZone;
+using LeakageThreshold = AT.Communication.Protocols.APT_WMBUS_NA_1.Fields.FieldGroups.LeakageThreshold;
+using MaximumFlowThreshold = AT.Communication.Protocols.APT_WMBUS_NA_1.Fields.FieldGroups.MaximumFlowThreshold;
+using MinimumFlowThreshold = AT.Communication.Protocols.APT_WMBUS_NA_1.Fields.FieldGroups.MinimumFlowThreshold;
+using ReverseVolumeThreshold = AT.Communication.Protocols.APT_WMBUS_NA_1.Fields.FieldGroups.ReverseVolumeThreshold;
 
 namespace AT.Communication.Protocols.APT_WMBUS_NA_1.Commands
 {

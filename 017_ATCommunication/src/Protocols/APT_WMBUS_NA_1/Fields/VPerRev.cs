@@ -1,6 +1,6 @@
 using System;
 using AT.Communication.Protocols.APT_WMBUS_NA_1.Fields.Data;
-using AT.Utils;
+using Apt.Utils;
 
 namespace AT.Communication.Protocols.APT_WMBUS_NA_1.Fields
 {

@@ -1,6 +1,7 @@
 using System;
 using AT.Conversion;
-using AT.Utils;
+using Apt.Utils.Conversion;
+using Apt.Utils;
 
 namespace AT.Communication.Protocols.BT1.Data
 {

@@ -2,6 +2,7 @@ using System;
 using AT.Checksum;
 using AT.Communication.Protocols.CommandsData;
 using AT.Conversion;
+using Apt.Utils.Conversion;
 
 namespace AT.Communication.Protocols.Danfoss.Data
 {

@@ -1,5 +1,6 @@
 using System;
 using AT.Conversion;
+using Apt.Utils.Conversion;
 using AT.Communication.Protocols.NORTAREN.Fields.Bases;
 
 namespace AT.Communication.Protocols.NORTAREN.Fields

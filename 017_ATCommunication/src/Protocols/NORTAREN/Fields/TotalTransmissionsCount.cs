@@ -1,8 +1,9 @@
 using System;
 using AT.Conversion;
-using AT.Communication.Protocols.NORTAREN.Fields.Bases;
+using Apt.Utils.Conversion;
+using AT.Communication.Protocols.APT_WMBUS_NA_1.Fields.Bases;
 
-namespace AT.Communication.Protocols.NORTAREN.Fields
+namespace AT.Communication.Protocols.APT_WMBUS_NA_1.Fields
 {
     /// <summary>
     /// Read-only 16-bit counter, field number 67.

@@ -1,7 +1,7 @@
 using System;
-using AT.Communication.Protocols.NORTAREN.Fields.Bases;
+using AT.Communication.Protocols.APT_WMBUS_NA_1.Fields.Bases;
 
-namespace AT.Communication.Protocols.NORTAREN.Fields
+namespace AT.Communication.Protocols.APT_WMBUS_NA_1.Fields
 {
     /// <summary>
     /// Read-only 8-bit field number 76, returned as the raw first byte.

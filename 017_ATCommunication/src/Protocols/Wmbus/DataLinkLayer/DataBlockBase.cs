@@ -1,6 +1,7 @@
 using System;
 using AT.Communication.Protocols.EncodedData;
 using AT.Conversion;
+using Apt.Utils.Conversion;
 using AT.Checksum;
 
 namespace AT.Communication.Protocols.Wmbus.DataLinkLayer

@@ -1,7 +1,7 @@
 using System;
 using AT.Conversion;
+using Apt.Utils.Conversion;
 using AT.Communication.Protocols.Frames;
-using AT.Communication.Protocols.Wmbus.Driver;
 using AT.Communication.Protocols.Wmbus.Data;
 
 namespace AT.Communication.Protocols.Wmbus.DataLinkLayer

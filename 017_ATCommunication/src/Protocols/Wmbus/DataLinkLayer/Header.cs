@@ -1,6 +1,6 @@
 using System;
 using AT.Conversion;
-using AT.Communication.Protocols.Wmbus.Driver;
+using Apt.Utils.Conversion;
 using AT.Communication.Protocols.Wmbus.Data;
 
 namespace AT.Communication.Protocols.Wmbus.DataLinkLayer

@@ -1,6 +1,7 @@
 using AT.Communication.Protocols.Wmbus.Parameters.Data;
 using AT.Communication.Protocols.Wmbus.Parameters.Data.Profile;
 using AT.Conversion;
+using Apt.Utils.Conversion;
 using System;
 
 namespace AT.Communication.Protocols.Wmbus.Parameters

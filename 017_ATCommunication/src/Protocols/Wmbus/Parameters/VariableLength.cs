@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Text;
 using AT.Conversion;
+using Apt.Utils.Conversion;
 using AT.Communication.Protocols.Wmbus.Parameters.Data;
 
 namespace AT.Communication.Protocols.Wmbus.Parameters

@@ -1,4 +1,5 @@
 using AT.Conversion;
+using Apt.Utils.Conversion;
 using AT.Communication.Protocols.Wmbus.Data;
 using System;
 

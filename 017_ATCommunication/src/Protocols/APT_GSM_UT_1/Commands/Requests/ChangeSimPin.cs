@@ -3,6 +3,8 @@ using System.Text;
 
 using AT.Conversion;
 
+using Apt.Utils.Conversion;
+
 
 
 namespace AT.Communication.Protocols.APT_GSM_UT_1.Commands.Requests
@@ -47,7 +49,7 @@ namespace AT.Communication.Protocols.APT_GSM_UT_1.Commands.Requests
 
         protected override byte[] OnEncode()
         {
-            return AT.Conversion.BitConverterExtension.GetBytes(_newPin);
+            return Apt.Utils.Conversion.BitConverterExtension.GetBytes(_newPin);
         }
 
 

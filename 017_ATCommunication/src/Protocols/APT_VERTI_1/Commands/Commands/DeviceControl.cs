@@ -3,6 +3,7 @@ using System;
 using AT.Communication.Protocols.APT_VERTI_1.Commands.DeviceControlCommands;
 using AT.Communication.Protocols.APT_VERTI_1.Enums;
 using AT.Conversion;
+using Apt.Utils.Conversion;
 
 
 

@@ -2,6 +2,7 @@ using AT;
 using AT.Communication;
 using AT.Communication.Protocols;
 using AT.Conversion;
+using Apt.Utils.Conversion;
 
 
 

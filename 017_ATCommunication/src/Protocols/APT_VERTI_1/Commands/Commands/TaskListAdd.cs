@@ -6,6 +6,7 @@ using AT.Communication.Protocols.APT_VERTI_1.Structs;
 using AT.Communication.Protocols.Wmbus;
 using AT.Communication.Protocols.Wmbus.Data;
 using AT.Conversion;
+using Apt.Utils.Conversion;
 
 
 

@@ -2,6 +2,8 @@ using System;
 
 using AT.Conversion;
 
+using Apt.Utils.Conversion;
+
 
 
 namespace AT.Communication.Protocols.APT_VERTI_1.Commands.Commands

@@ -2,7 +2,8 @@ using System;
 using AT.Communication.Protocols.APT_VERTI_1.Enums;
 using AT.Communication.Protocols.APT_VERTI_1.Structs;
 using AT.Conversion;
-using AT.Utils;
+using Apt.Utils.Conversion;
+using Apt.Utils;
 
 namespace AT.Communication.Protocols.APT_VERTI_1.Commands.Responses
 {

@@ -4,7 +4,7 @@ using AT.Communication.Devices.Wmbus.Converters.APT_VERTI_1;
 using AT.Communication.Protocols.APT_VERTI_1.Enums;
 using AT.Communication.Registers;
 using AT.Communication.Registers.Coders;
-using AT.Utils;
+using Apt.Utils;
 
 namespace AT.Communication.Protocols.APT_VERTI_1.Commands.Responses
 {

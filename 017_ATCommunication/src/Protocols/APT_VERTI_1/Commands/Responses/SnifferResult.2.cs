@@ -3,6 +3,7 @@ using AT.Communication.Protocols.APT_VERTI_1.Structs;
 using AT.Communication.Protocols.Wmbus;
 using AT.Communication.Protocols.Wmbus.DataLinkLayer;
 using AT.Conversion;
+using Apt.Utils.Conversion;
 using System;
 
 namespace AT.Communication.Protocols.APT_VERTI_1.Commands.Responses

@@ -1,4 +1,4 @@
-using AT.Collections.Dictionaries;
+using Apt.Utils.Collections.Dictionaries;
 using AT.Communication.Protocols.APT_WMBUS_NA_1.Data;
 using AT.Communication.Protocols.APT_WMBUS_NA_1.Fields;
 using AT.Communication.Protocols.Wmbus.Data;

@@ -2,7 +2,8 @@ using System;
 using System.Collections;
 using AT.Communication.Protocols.Wmbus.Data;
 using AT.Conversion;
-using AT.Utils;
+using Apt.Utils.Conversion;
+using Apt.Utils;
 using AT.Communication.Registers;
 using AT.Models.Parameters;
 

@@ -1,6 +1,5 @@
 using System;
 using AT.Communication.Registers;
-using AT.Models.Contracts;
 using AT.Models.Parameters;
 
 namespace AT.Communication.Protocols.APT_WMBUS_NA_1.Fields.Bases

@@ -1,4 +1,4 @@
-using AT.Utils;
+using Apt.Utils;
 using System;
 using System.Linq;
 

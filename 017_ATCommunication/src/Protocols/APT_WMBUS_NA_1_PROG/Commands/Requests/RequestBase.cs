@@ -1,5 +1,4 @@
 using AT.Communication.Protocols.APT_WMBUS_NA_1_PROG.Commands.Responses;
-using AT.Communication.Protocols.Commands;
 using System;
 using System.Collections.Generic;
 namespace AT.Communication.Protocols.APT_WMBUS_NA_1_PROG.Commands.Requests

@@ -3,7 +3,8 @@ using System.Linq;
 using AT.Communication.Protocols.AT_ELVEFEN_GSM_01.Commands.Data;
 using AT.Communication.Protocols.CommandsData;
 using AT.Conversion;
-using AT.Utils;
+using Apt.Utils.Conversion;
+using Apt.Utils;
 
 namespace AT.Communication.Protocols.AT_ELVEFEN_GSM_01.Commands.Requests
 {

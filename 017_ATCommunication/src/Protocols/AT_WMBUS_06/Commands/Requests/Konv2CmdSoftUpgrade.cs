@@ -1,6 +1,7 @@
 using System;
 using AT.Communication.Protocols.CommandsData;
 using AT.Conversion;
+using Apt.Utils.Conversion;
 using AT.Checksum;
 
 namespace AT.Communication.Protocols.AT_WMBUS_06.Commands.Requests

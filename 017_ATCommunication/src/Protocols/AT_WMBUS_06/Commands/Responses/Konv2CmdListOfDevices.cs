@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using AT.Communication.Protocols.AT_WMBUS_06.Data;
 using AT.Communication.Protocols.CommandsData;
 using AT.Conversion;
+using Apt.Utils.Conversion;
 
 namespace AT.Communication.Protocols.AT_WMBUS_06.Commands.Responses
 {

@@ -3,6 +3,7 @@ using AT.Checksum;
 using AT.Communication.Protocols.AT_WMBUS_06.Data;
 using AT.Communication.Protocols.CommandsData;
 using AT.Conversion;
+using Apt.Utils.Conversion;
 using AT.Communication.Protocols.Wmbus;
 using AT.Communication.Protocols.Wmbus.Data;
 

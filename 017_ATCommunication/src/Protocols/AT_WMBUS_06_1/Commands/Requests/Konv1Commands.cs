@@ -4,7 +4,8 @@ using System.Linq;
 using System.Text;
 using AT.Communication.Protocols.AT_WMBUS_06_1.Data;
 using AT.Conversion;
-using AT.Utils;
+using Apt.Utils.Conversion;
+using Apt.Utils;
 
 namespace AT.Communication.Protocols.AT_WMBUS_06_1.Commands.Requests
 {

@@ -3,6 +3,7 @@ using AT.Checksum;
 using AT.Communication.Protocols.AptN169Ut1NfcV.Commands;
 using AT.Communication.Protocols.CommandsData;
 using AT.Conversion;
+using Apt.Utils.Conversion;
 
 namespace AT.Communication.Protocols.AptN169Ut1NfcV.Commands.Requests
 {

@@ -1,7 +1,8 @@
 using System;
 using AT.Checksum;
 using AT.Conversion;
-using AT.Utils;
+using Apt.Utils.Conversion;
+using Apt.Utils;
 
 namespace AT.Communication.Protocols.BT1.Commands.Answers
 {

@@ -2,6 +2,7 @@ using System;
 using AT.Checksum;
 using AT.Communication.Protocols.Wmbus.Data;
 using AT.Conversion;
+using Apt.Utils.Conversion;
 using AT.Prototypes;
 
 namespace AT.Communication.Protocols.BT1.Commands.Answers

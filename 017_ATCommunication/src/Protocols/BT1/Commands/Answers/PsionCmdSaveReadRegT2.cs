@@ -1,5 +1,6 @@
 using System;
 using AT.Conversion;
+using Apt.Utils.Conversion;
 using AT.Prototypes;
 
 namespace AT.Communication.Protocols.BT1.Commands.Answers

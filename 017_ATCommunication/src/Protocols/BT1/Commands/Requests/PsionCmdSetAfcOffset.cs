@@ -1,5 +1,6 @@
 using AT.Conversion;
-using AT.Utils;
+using Apt.Utils.Conversion;
+using Apt.Utils;
 
 
 namespace AT.Communication.Protocols.BT1.Commands.Requests

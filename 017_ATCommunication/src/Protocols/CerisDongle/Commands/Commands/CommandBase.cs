@@ -1,5 +1,6 @@
 using AT.Communication.Protocols.CommandsData;
 using AT.Conversion;
+using Apt.Utils.Conversion;
 using System;
 
 namespace AT.Communication.Protocols.CerisDongle.Commands.Commands

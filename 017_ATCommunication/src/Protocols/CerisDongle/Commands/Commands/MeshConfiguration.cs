@@ -1,5 +1,6 @@
 using System;
 using AT.Conversion;
+using Apt.Utils.Conversion;
 using AT.Communication.Protocols.CerisDongle.Data;
 
 namespace AT.Communication.Protocols.CerisDongle.Commands.Commands

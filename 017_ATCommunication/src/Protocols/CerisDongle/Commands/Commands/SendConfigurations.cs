@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using AT.Conversion;
+using Apt.Utils.Conversion;
 using AT.Communication.Protocols.CerisDongle.Data;
 
 namespace AT.Communication.Protocols.CerisDongle.Commands.Commands

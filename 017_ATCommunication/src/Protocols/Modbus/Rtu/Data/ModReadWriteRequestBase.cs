@@ -3,6 +3,7 @@ using AT.Checksum;
 using AT.Communication.Protocols.CommandsData;
 using AT.Communication.Protocols.Modbus.Rtu.Commands;
 using AT.Conversion;
+using Apt.Utils.Conversion;
 
 namespace AT.Communication.Protocols.Modbus.Rtu.Data
 {

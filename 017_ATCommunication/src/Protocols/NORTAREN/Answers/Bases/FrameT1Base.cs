@@ -6,7 +6,7 @@ using AT.Communication.Protocols.NORTAREN.Data;
 using AT.Communication.Protocols.NORTAREN.Fields.Data;
 using AT.Communication.Protocols.Wmbus.Data;
 using AT.Prototypes;
-using AT.Collections.Dictionaries;
+using Apt.Utils.Collections.Dictionaries;
 
 namespace AT.Communication.Protocols.NORTAREN.Answers.Bases
 {

@@ -1,5 +1,6 @@
 using AT.Communication.Protocols.CommandsData;
 using AT.Conversion;
+using Apt.Utils.Conversion;
 using AT.Communication.Protocols.AT_WMBUS_06;
 
 namespace AT.Communication.Protocols.St1.Commands.Responses

@@ -4,6 +4,7 @@ using AT.Communication.Protocols.Wmbus.ApplicationData.Headers;
 using AT.Communication.Protocols.Wmbus.Data;
 using AT.Communication.Protocols.Wmbus.DataLinkLayer;
 using AT.Conversion;
+using Apt.Utils.Conversion;
 using AT.Prototypes;
 
 namespace AT.Communication.Protocols.Wmbus.Oms.ApplicationData

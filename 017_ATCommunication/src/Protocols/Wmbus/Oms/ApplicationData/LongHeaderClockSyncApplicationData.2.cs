@@ -2,6 +2,7 @@ using System;
 using AT.Communication.Protocols.Wmbus.Data;
 using AT.Communication.Protocols.Wmbus.DataLinkLayer;
 using AT.Conversion;
+using Apt.Utils.Conversion;
 using AT.Prototypes;
 
 namespace AT.Communication.Protocols.Wmbus.Oms.ApplicationData

@@ -1,5 +1,6 @@
 using System;
 using AT.Conversion;
+using Apt.Utils.Conversion;
 using System.Text;
 
 namespace AT.Communication.Protocols.Wmbus.Parameters.Data

@@ -1,5 +1,4 @@
 using System;
-using AT.Communication.Protocols.Wmbus.Parameters.Data.Helpers;
 
 namespace AT.Communication.Protocols.Wmbus.Parameters.Data
 {

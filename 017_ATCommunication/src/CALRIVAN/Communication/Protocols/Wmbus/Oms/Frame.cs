@@ -1,13 +1,14 @@
 using System;
-using CALRIVAN.Communication.Protocols.Wmbus.ApplicationData;
-using CALRIVAN.Communication.Protocols.Wmbus.ApplicationData.Headers;
-using CALRIVAN.Communication.Protocols.Wmbus.Data;
-using CALRIVAN.Communication.Protocols.Wmbus.DataLinkLayer;
-using CALRIVAN.Communication.Protocols.Wmbus.Oms.ApplicationData;
-using CALRIVAN.Crc;
-using CALRIVAN.Prototypes;
+using AT.Communication.Protocols.Wmbus.ApplicationData;
+using AT.Communication.Protocols.Wmbus.ApplicationData.Headers;
+using AT.Communication.Protocols.Wmbus.Data;
+using AT.Communication.Protocols.Wmbus.DataLinkLayer;
+using AT.Communication.Protocols.Wmbus.Oms.ApplicationData;
+using AT.Prototypes;
+using ShortHeaderApplicationData = AT.Communication.Protocols.Wmbus.Oms.ApplicationData.ShortHeaderApplicationData;
+using LongHeaderApplicationData = AT.Communication.Protocols.Wmbus.Oms.ApplicationData.LongHeaderApplicationData;
 
-namespace CALRIVAN.Communication.Protocols.Wmbus.Oms
+namespace AT.Communication.Protocols.Wmbus.Oms
 {
     /// <summary>
     /// Frame that picks its application-data decoder from the control-information byte of the first

@@ -1,9 +1,9 @@
-using CALRIVAN.Communication.Protocols.Wmbus.ApplicationData.Headers;
-using CALRIVAN.Communication.Protocols.Wmbus.Data;
-using CALRIVAN.Communication.Protocols.Wmbus.DataLinkLayer;
-using CALRIVAN.Prototypes;
+using AT.Communication.Protocols.Wmbus.ApplicationData.Headers;
+using AT.Communication.Protocols.Wmbus.Data;
+using AT.Communication.Protocols.Wmbus.DataLinkLayer;
+using AT.Prototypes;
 
-namespace CALRIVAN.Communication.Protocols.Wmbus.Oms
+namespace AT.Communication.Protocols.Wmbus.Oms
 {
 	/// <summary>
 	/// Reset frame carrying a long-header transport-layer block (0x80) with no payload, so meter

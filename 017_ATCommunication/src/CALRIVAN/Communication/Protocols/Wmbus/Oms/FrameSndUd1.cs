@@ -1,10 +1,10 @@
-using CALRIVAN.Communication.Protocols.Wmbus.ApplicationData;
-using CALRIVAN.Communication.Protocols.Wmbus.ApplicationData.Headers;
-using CALRIVAN.Communication.Protocols.Wmbus.Data;
-using CALRIVAN.Communication.Protocols.Wmbus.DataLinkLayer;
-using CALRIVAN.Prototypes;
+using AT.Communication.Protocols.Wmbus.ApplicationData;
+using AT.Communication.Protocols.Wmbus.ApplicationData.Headers;
+using AT.Communication.Protocols.Wmbus.Data;
+using AT.Communication.Protocols.Wmbus.DataLinkLayer;
+using AT.Prototypes;
 
-namespace CALRIVAN.Communication.Protocols.Wmbus.Oms
+namespace AT.Communication.Protocols.Wmbus.Oms
 {
     /// <summary>
     /// Send frame of type 0x53 with long-header data taken as given.

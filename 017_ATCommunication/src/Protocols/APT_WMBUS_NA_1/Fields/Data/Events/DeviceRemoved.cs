@@ -1,6 +1,6 @@
 using AT.Communication.Protocols.APT_WMBUS_NA_1.Data;
 using AT.Communication.Protocols.APT_WMBUS_NA_1.Fields.FieldGroups;
-using AT.Utils;
+using Apt.Utils;
 using System;
 
 namespace AT.Communication.Protocols.APT_WMBUS_NA_1.Fields.Data.Events

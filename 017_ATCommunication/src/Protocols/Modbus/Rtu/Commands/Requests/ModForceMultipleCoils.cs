@@ -4,6 +4,7 @@ using System.Linq;
 using AT.Checksum;
 using AT.Communication.Protocols.Modbus.Rtu.Data;
 using AT.Conversion;
+using Apt.Utils.Conversion;
 using Math = System.Math;
 
 namespace AT.Communication.Protocols.Modbus.Rtu.Commands.Requests

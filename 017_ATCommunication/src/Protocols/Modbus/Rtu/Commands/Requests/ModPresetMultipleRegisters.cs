@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using AT.Checksum;
 using AT.Communication.Protocols.Modbus.Rtu.Data;
 using AT.Conversion;
+using Apt.Utils.Conversion;
 
 namespace AT.Communication.Protocols.Modbus.Rtu.Commands.Requests
 {

@@ -1,8 +1,9 @@
 using System;
-using CALRIVAN.Conversion;
-using CALRIVAN.Communication.Registers;
+using AT.Conversion;
+using Apt.Utils.Conversion;
+using AT.Communication.Registers;
 
-namespace CALRIVAN.Communication.Devices.Tcp.AT_ELVEFEN_GSM_01.Registers
+namespace AT.Communication.Devices.Tcp.AT_ELVEFEN_GSM_01.Registers
 {
     /// <summary>
     /// Модем IMEI номер.

@@ -1,10 +1,11 @@
 using System;
-using CALRIVAN.Conversion;
-using CALRIVAN.Communication.Registers;
-using CALRIVAN.Communication.Devices.Tcp.AT_ELVEFEN_GSM_01.Registers.Data;
-using CALRIVAN.Communication.Devices.Tcp.AT_ELVEFEN_GSM_01.Registers.Enums;
+using AT.Conversion;
+using Apt.Utils.Conversion;
+using AT.Communication.Registers;
+using AT.Communication.Devices.Tcp.AT_ELVEFEN_GSM_01.Registers.Data;
+using AT.Communication.Devices.Tcp.AT_ELVEFEN_GSM_01.Registers.Enums;
 
-namespace CALRIVAN.Communication.Devices.Tcp.AT_ELVEFEN_GSM_01.Registers
+namespace AT.Communication.Devices.Tcp.AT_ELVEFEN_GSM_01.Registers
 {
     /// <summary>
     /// Состояние принудительной передачи.

@@ -1,8 +1,8 @@
 using System;
-using CALRIVAN.Models.Parameters;
-using CALRIVAN.Communication.Registers;
+using AT.Models.Parameters;
+using AT.Communication.Registers;
 
-namespace CALRIVAN.Communication.Devices.Tcp.AT_ELVEFEN_GSM_01.Registers
+namespace AT.Communication.Devices.Tcp.AT_ELVEFEN_GSM_01.Registers
 {
     /// <summary>
     /// Аппаратная версия.

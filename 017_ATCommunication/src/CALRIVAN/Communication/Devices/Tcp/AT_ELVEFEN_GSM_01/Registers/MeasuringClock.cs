@@ -1,8 +1,8 @@
 using System;
-using CALRIVAN.Communication.Registers;
-using CALRIVAN.Communication.Protocols.AT_ELVEFEN_GSM_01.Commands.Data;
+using AT.Communication.Registers;
+using AT.Communication.Protocols.AT_ELVEFEN_GSM_01.Commands.Data;
 
-namespace CALRIVAN.Communication.Devices.Tcp.AT_ELVEFEN_GSM_01.Registers
+namespace AT.Communication.Devices.Tcp.AT_ELVEFEN_GSM_01.Registers
 {
     /// <summary>
     /// Предоставляет информацию о состоянии и частоте записи показаний датчиков.

@@ -1,9 +1,10 @@
 using System;
 using System.Text;
-using CALRIVAN.Conversion;
-using CALRIVAN.Communication.Registers;
+using AT.Conversion;
+using Apt.Utils.Conversion;
+using AT.Communication.Registers;
 
-namespace CALRIVAN.Communication.Devices.Tcp.AT_ELVEFEN_GSM_01.Registers
+namespace AT.Communication.Devices.Tcp.AT_ELVEFEN_GSM_01.Registers
 {
     /// <summary>
     /// Регистр, который может содержать только ASCII символов.

@@ -1,9 +1,10 @@
 using System;
-using CALRIVAN.Conversion;
-using CALRIVAN.Communication.Registers;
-using CALRIVAN.Communication.Devices.Tcp.AT_ELVEFEN_GSM_01.Registers.Data;
+using AT.Conversion;
+using Apt.Utils.Conversion;
+using AT.Communication.Registers;
+using AT.Communication.Devices.Tcp.AT_ELVEFEN_GSM_01.Registers.Data;
 
-namespace CALRIVAN.Communication.Devices.Tcp.AT_ELVEFEN_GSM_01.Registers
+namespace AT.Communication.Devices.Tcp.AT_ELVEFEN_GSM_01.Registers
 {
     /// <summary>
     /// Ошибки гсм или ошибки приложения.

@@ -1,11 +1,12 @@
 using System;
 using System.Collections.Generic;
-using CALRIVAN.Conversion;
-using CALRIVAN.Utils;
-using CALRIVAN.Communication.Registers;
-using CALRIVAN.Communication.Protocols.AT_ELVEFEN_GSM_01.Commands.Data;
+using AT.Conversion;
+using Apt.Utils.Conversion;
+using Apt.Utils;
+using AT.Communication.Registers;
+using AT.Communication.Protocols.AT_ELVEFEN_GSM_01.Commands.Data;
 
-namespace CALRIVAN.Communication.Devices.Tcp.AT_ELVEFEN_GSM_01.Registers
+namespace AT.Communication.Devices.Tcp.AT_ELVEFEN_GSM_01.Registers
 {
     /// <summary>
     /// Событий и статусы устройства. 

@@ -1,9 +1,10 @@
 using System;
-using CALRIVAN.Conversion;
-using CALRIVAN.Models.Parameters;
-using CALRIVAN.Communication.Registers;
+using AT.Conversion;
+using Apt.Utils.Conversion;
+using AT.Models.Parameters;
+using AT.Communication.Registers;
 
-namespace CALRIVAN.Communication.Devices.Tcp.AT_ELVEFEN_GSM_01.Registers
+namespace AT.Communication.Devices.Tcp.AT_ELVEFEN_GSM_01.Registers
 {
     /// <summary>
     /// Предоставляет информацию о текущем времени и дате устройства. 
@@ -63,7 +64,7 @@ namespace CALRIVAN.Communication.Devices.Tcp.AT_ELVEFEN_GSM_01.Registers
         public override ParameterBase[] GetParameters()
         {
             // The device time is reported as a parameter so it can be compared with the PC clock.
-            return new ParameterBase[] { new CALRIVAN.Models.Parameters.DateTime(Types.DecvicePcDifference, Value.DateTime, null) };
+            return new ParameterBase[] { new AT.Models.Parameters.DateTime(Types.DecvicePcDifference, Value.DateTime, null) };
         }
 
         #endregion

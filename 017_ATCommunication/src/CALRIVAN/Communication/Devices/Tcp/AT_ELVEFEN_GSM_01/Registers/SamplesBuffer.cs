@@ -1,14 +1,15 @@
 using System;
 using System.Linq;
 using System.Collections.Generic;
-using CALRIVAN.Conversion;
-using CALRIVAN.Models.Parameters;
-using CALRIVAN.Models.Reads;
-using CALRIVAN.Communication.Registers;
-using CALRIVAN.Communication.Reads;
-using CALRIVAN.Communication.Protocols.AT_ELVEFEN_GSM_01.Commands.Data;
+using AT.Conversion;
+using Apt.Utils.Conversion;
+using AT.Models.Parameters;
+using AT.Models.Reads;
+using AT.Communication.Registers;
+using AT.Communication.Reads;
+using AT.Communication.Protocols.AT_ELVEFEN_GSM_01.Commands.Data;
 
-namespace CALRIVAN.Communication.Devices.Tcp.AT_ELVEFEN_GSM_01.Registers
+namespace AT.Communication.Devices.Tcp.AT_ELVEFEN_GSM_01.Registers
 {
     /// <summary>
     /// Данные предыдущих показаний датчиков, разница между которыми

@@ -1,9 +1,10 @@
-using CALRIVAN.Conversion;
-using CALRIVAN.Models.Parameters;
+using AT.Conversion;
+using Apt.Utils.Conversion;
+using AT.Models.Parameters;
 using System;
-using CALRIVAN.Communication.Registers;
+using AT.Communication.Registers;
 
-namespace CALRIVAN.Communication.Devices.Tcp.AT_ELVEFEN_GSM_01.Registers
+namespace AT.Communication.Devices.Tcp.AT_ELVEFEN_GSM_01.Registers
 {
     /// <summary>
     /// Предоставляет информацию о начальном времени активностии модуля.

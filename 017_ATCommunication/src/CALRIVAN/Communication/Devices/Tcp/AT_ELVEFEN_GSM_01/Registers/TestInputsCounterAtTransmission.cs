@@ -1,8 +1,8 @@
 using System;
-using CALRIVAN.Communication.Registers;
-using CALRIVAN.Communication.Devices.Tcp.AT_ELVEFEN_GSM_01.Registers.Data;
+using AT.Communication.Registers;
+using AT.Communication.Devices.Tcp.AT_ELVEFEN_GSM_01.Registers.Data;
 
-namespace CALRIVAN.Communication.Devices.Tcp.AT_ELVEFEN_GSM_01.Registers
+namespace AT.Communication.Devices.Tcp.AT_ELVEFEN_GSM_01.Registers
 {
     /// <summary>
     /// Предоставляет информацию о состоянии в котором находятся входы 

@@ -1,8 +1,9 @@
 using System;
-using CALRIVAN.Communication.Protocols.Wmbus.Data;
-using CALRIVAN.Conversion;
+using AT.Communication.Protocols.Wmbus.Data;
+using AT.Conversion;
+using Apt.Utils.Conversion;
 
-namespace CALRIVAN.Communication.Protocols.Wmbus.ApplicationData.Headers
+namespace AT.Communication.Protocols.Wmbus.ApplicationData.Headers
 {
     /// <summary>
     /// Twelve-byte header: 4-byte identification, 2-byte manufacturer, version, meter type, access

@@ -1,4 +1,4 @@
-namespace CALRIVAN.Communication.Protocols.Wmbus.ApplicationData.Headers
+namespace AT.Communication.Protocols.Wmbus.ApplicationData.Headers
 {
 	/// <summary>
 	/// Used where the control-information byte carries no application header; encode and decode

@@ -1,7 +1,8 @@
-using CALRIVAN.Communication.Protocols.Wmbus.Data;
-using CALRIVAN.Conversion;
+using AT.Communication.Protocols.Wmbus.Data;
+using AT.Conversion;
+using Apt.Utils.Conversion;
 
-namespace CALRIVAN.Communication.Protocols.Wmbus.ApplicationData.Headers
+namespace AT.Communication.Protocols.Wmbus.ApplicationData.Headers
 {
     /// <summary>
     /// Four-byte header: access number, status and a 16-bit configuration word.

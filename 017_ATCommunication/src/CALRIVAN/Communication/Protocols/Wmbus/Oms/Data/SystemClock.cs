@@ -1,7 +1,7 @@
 using System;
-using CALRIVAN.Communication.Protocols.Wmbus.Parameters.Data;
+using AT.Communication.Protocols.Wmbus.Parameters.Data;
 
-namespace CALRIVAN.Communication.Protocols.Wmbus.Oms.Data
+namespace AT.Communication.Protocols.Wmbus.Oms.Data
 {
     /// <summary>
     /// Clock value for time syncing. When SaveSystemTime is true, the current local time replaces

@@ -1,6 +1,6 @@
 using System;
 
-namespace CALRIVAN.Communication.Devices.Tcp.AT_ELVEFEN_GSM_01.Registers.Data
+namespace AT.Communication.Devices.Tcp.AT_ELVEFEN_GSM_01.Registers.Data
 {
     /// <summary>
     /// Описывает регистр ошибок.

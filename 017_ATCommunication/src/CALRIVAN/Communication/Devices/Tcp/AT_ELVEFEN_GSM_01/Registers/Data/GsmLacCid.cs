@@ -1,7 +1,8 @@
 using System;
-using CALRIVAN.Conversion;
+using AT.Conversion;
+using Apt.Utils.Conversion;
 
-namespace CALRIVAN.Communication.Devices.Tcp.AT_ELVEFEN_GSM_01.Registers.Data
+namespace AT.Communication.Devices.Tcp.AT_ELVEFEN_GSM_01.Registers.Data
 {
     /// <summary>
     /// Описывает данные для работы с Lac/Cid устройства AT_ELVEFEN_GSM_01

@@ -1,6 +1,6 @@
-using CALRIVAN.Communication.Devices.Tcp.AT_ELVEFEN_GSM_01.Registers.Enums;
+using AT.Communication.Devices.Tcp.AT_ELVEFEN_GSM_01.Registers.Enums;
 
-namespace CALRIVAN.Communication.Devices.Tcp.AT_ELVEFEN_GSM_01.Registers.Data
+namespace AT.Communication.Devices.Tcp.AT_ELVEFEN_GSM_01.Registers.Data
 {
     /// <summary>
     /// Описывает состояние принудительной передачи.

@@ -1,12 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using CALRIVAN.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1.Registers.Data;
-using CALRIVAN.Communication.Protocols.Wmbus.Parameters;
-using CALRIVAN.Models.Events;
-using CALRIVAN.Utils;
+using AT.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1.Registers.Data;
+using AT.Communication.Protocols.Wmbus.Parameters;
+using AT.Models.Events;
+using Apt.Utils;
 
-namespace CALRIVAN.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1.Registers
+namespace AT.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1.Registers
 {
     /// <summary>
     /// Register holding the set of events that force a transmission; the value travels as a 16-bit
@@ -94,7 +94,7 @@ namespace CALRIVAN.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1.Registers
         {
             // Each set bit of the 16-bit word becomes one event code, then is mapped to its Types
             // value; a code missing from the forward map throws instead of being dropped.
-            return CALRIVAN.Utils.EnumExtensionT<EventCodes>.GetValues((UInt16)(parameter.DataValue))
+            return Apt.Utils.EnumExtensionT<EventCodes>.GetValues((UInt16)(parameter.DataValue))
                                                       .Select(e => { return DeviceEvents.EventCodesToTypesMap.Forward[e]; })
                                                       .ToList();
         }

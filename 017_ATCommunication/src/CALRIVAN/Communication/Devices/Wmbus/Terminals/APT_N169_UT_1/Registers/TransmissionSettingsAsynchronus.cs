@@ -1,10 +1,11 @@
 using System;
-using CALRIVAN.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1.Registers.Data;
-using CALRIVAN.Communication.Protocols.Wmbus.Parameters;
-using CALRIVAN.Conversion;
-using CALRIVAN.Utils;
+using AT.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1.Registers.Data;
+using AT.Communication.Protocols.Wmbus.Parameters;
+using AT.Conversion;
+using Apt.Utils.Conversion;
+using Apt.Utils;
 
-namespace CALRIVAN.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1.Registers
+namespace AT.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1.Registers
 {
     /// <summary>
     /// Register with five asynchronous transmission modes packed into a 10-byte variable-length

@@ -1,10 +1,11 @@
 using System;
-using CALRIVAN.Communication.Protocols.Wmbus.Data;
-using CALRIVAN.Communication.Protocols.Wmbus.Parameters;
-using CALRIVAN.Conversion;
-using CALRIVAN.Models.Parameters;
+using AT.Communication.Protocols.Wmbus.Data;
+using AT.Communication.Protocols.Wmbus.Parameters;
+using AT.Conversion;
+using Apt.Utils.Conversion;
+using AT.Models.Parameters;
 
-namespace CALRIVAN.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1.Registers
+namespace AT.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1.Registers
 {
     /// <summary>
     /// Read-only register holding the nominal period of synchronous transmissions, in minutes.
@@ -16,9 +17,9 @@ namespace CALRIVAN.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1.Registers
         #endregion
 
         #region Overrides of WmbusRegister<TimeSpan>
-        internal override CALRIVAN.Communication.Protocols.Wmbus.Data.Units Unit
+        internal override AT.Communication.Protocols.Wmbus.Data.Units Unit
         {
-            get { return CALRIVAN.Communication.Protocols.Wmbus.Data.Units.TimeMinutes; }
+            get { return AT.Communication.Protocols.Wmbus.Data.Units.TimeMinutes; }
         }
 
         internal override ValueTypes ValueType
@@ -105,7 +106,7 @@ namespace CALRIVAN.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1.Registers
         public override ParameterBase[] GetParameters()
         {
             // Published as the synchronous send period, using the value decoded most recently.
-            return new ParameterBase[] { new Period(CALRIVAN.Models.Parameters.Types.SyncSendPeriod, Value) };
+            return new ParameterBase[] { new Period(AT.Models.Parameters.Types.SyncSendPeriod, Value) };
         }
         #endregion
     }

@@ -1,9 +1,9 @@
 using System;
-using CALRIVAN.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1.Registers.Data;
-using CALRIVAN.Communication.Protocols.Wmbus.Parameters;
-using CALRIVAN.Models.Parameters;
+using AT.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1.Registers.Data;
+using AT.Communication.Protocols.Wmbus.Parameters;
+using AT.Models.Parameters;
 
-namespace CALRIVAN.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1.Registers
+namespace AT.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1.Registers
 {
     /// <summary>
     /// Параметры измерений напряжения
@@ -110,9 +110,9 @@ namespace CALRIVAN.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1.Registers
         {
             return new ParameterBase[]
                        {
-                           new Numeric(CALRIVAN.Models.Parameters.Types.LevelOfVoltageBeforeTransmission, this.Value.LevelOfVoltageBeforeTransmission, null, CALRIVAN.Models.Parameters.Units.Volts),
-                           new Numeric(CALRIVAN.Models.Parameters.Types.Voltage, this.Value.LevelOfVoltageAfterTransmission, null, CALRIVAN.Models.Parameters.Units.Volts),
-                           new Numeric(CALRIVAN.Models.Parameters.Types.LevelOfVoltageAfterTransmission, this.Value.LevelOfVoltageAfterTransmission, null, CALRIVAN.Models.Parameters.Units.Volts),
+                           new Numeric(AT.Models.Parameters.Types.LevelOfVoltageBeforeTransmission, this.Value.LevelOfVoltageBeforeTransmission, null, AT.Models.Parameters.Units.Volts),
+                           new Numeric(AT.Models.Parameters.Types.Voltage, this.Value.LevelOfVoltageAfterTransmission, null, AT.Models.Parameters.Units.Volts),
+                           new Numeric(AT.Models.Parameters.Types.LevelOfVoltageAfterTransmission, this.Value.LevelOfVoltageAfterTransmission, null, AT.Models.Parameters.Units.Volts),
                        };
         }
         #endregion

@@ -1,9 +1,10 @@
-using CALRIVAN.Communication.Devices.Wmbus.Terminals.Ceris.Registers.Data;
-using CALRIVAN.Communication.Registers;
-using CALRIVAN.Conversion;
+using AT.Communication.Devices.Wmbus.Terminals.Ceris.Registers.Data;
+using AT.Communication.Registers;
+using AT.Conversion;
+using Apt.Utils.Conversion;
 using System;
 
-namespace CALRIVAN.Communication.Devices.Wmbus.Terminals.Ceris.Registers
+namespace AT.Communication.Devices.Wmbus.Terminals.Ceris.Registers
 {
     /// <summary>
     /// Register codec for the 101-byte statistics block. Decoding and encoding must share one byte

@@ -1,11 +1,12 @@
 using System;
 using System.Collections.Generic;
-using CALRIVAN.Communication.Devices.Wmbus.Terminals.Models;
-using CALRIVAN.Communication.Protocols.Wmbus.Parameters;
-using CALRIVAN.Conversion;
-using CALRIVAN.Utils;
+using AT.Communication.Devices.Wmbus.Terminals.Models;
+using AT.Communication.Protocols.Wmbus.Parameters;
+using AT.Conversion;
+using Apt.Utils.Conversion;
+using Apt.Utils;
 
-namespace CALRIVAN.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1.Registers.Common
+namespace AT.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1.Registers.Common
 {
     /// <summary>
     /// Frame layout given as a list of register numbers, where NoRegisterValue marks an unused

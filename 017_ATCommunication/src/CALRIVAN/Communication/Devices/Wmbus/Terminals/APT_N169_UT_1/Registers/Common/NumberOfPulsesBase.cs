@@ -1,7 +1,7 @@
 using System;
-using CALRIVAN.Communication.Protocols.Wmbus.Parameters;
+using AT.Communication.Protocols.Wmbus.Parameters;
 
-namespace CALRIVAN.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1.Registers.Common
+namespace AT.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1.Registers.Common
 {
     /// <summary>
     /// Base class for writable 32-bit pulse-count registers.

@@ -1,8 +1,8 @@
 using System;
-using CALRIVAN.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1.Registers.Data;
-using CALRIVAN.Communication.Protocols.Wmbus.Parameters;
+using AT.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1.Registers.Data;
+using AT.Communication.Protocols.Wmbus.Parameters;
 
-namespace CALRIVAN.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1.Registers.Common
+namespace AT.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1.Registers.Common
 {
     public abstract class PinConfiguration13Base : WmbusRegister<PinConfiguration13>
     {

@@ -1,8 +1,8 @@
 using System;
-using CALRIVAN.Communication.Registers;
-using CALRIVAN.Utils;
+using AT.Communication.Registers;
+using Apt.Utils;
 
-namespace CALRIVAN.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1.Registers.Common
+namespace AT.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1.Registers.Common
 {
     /// <summary>
     /// Base class for registers of a numeric struct type, limited to the inclusive range from

@@ -1,7 +1,8 @@
-using CALRIVAN.Conversion;
+using AT.Conversion;
+using Apt.Utils.Conversion;
 using System;
 
-namespace CALRIVAN.Communication.Devices.Wmbus.Terminals.Ceris.Registers.Data
+namespace AT.Communication.Devices.Wmbus.Terminals.Ceris.Registers.Data
 {
     /// <summary>
     /// Plain data record of basic readings. Every date setter converts to local time, so stored

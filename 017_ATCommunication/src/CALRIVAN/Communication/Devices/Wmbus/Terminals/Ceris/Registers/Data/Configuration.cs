@@ -1,6 +1,6 @@
 using System;
 
-namespace CALRIVAN.Communication.Devices.Wmbus.Terminals.Ceris.Registers.Data
+namespace AT.Communication.Devices.Wmbus.Terminals.Ceris.Registers.Data
 {
     /// <summary>
     /// Configuration record. Unlike the basic record, dates here are stored as given, without

@@ -1,7 +1,7 @@
-using CALRIVAN.Communication.Registers;
+using AT.Communication.Registers;
 using System;
 
-namespace CALRIVAN.Communication.Devices.Wmbus.Terminals.Ceris.Registers.Data
+namespace AT.Communication.Devices.Wmbus.Terminals.Ceris.Registers.Data
 {
     /// <summary>
     /// Monthly history record: a total, one 16-bit value and another 16-bit value for each of 24
