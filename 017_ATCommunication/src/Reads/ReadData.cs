@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
-using AT.Conversion;
 using Apt.Utils.Conversion;
 using AT.Models.Events;
 using AT.Models.Parameters;

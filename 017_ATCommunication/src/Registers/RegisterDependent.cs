@@ -1,6 +1,5 @@
 using System;
 using System.ComponentModel;
-using AT.Conversion;
 using Apt.Utils.Conversion;
 
 namespace AT.Communication.Registers

@@ -1,5 +1,4 @@
 using System;
-using AT.Conversion;
 using Apt.Utils.Conversion;
 
 namespace AT.Communication.Registers

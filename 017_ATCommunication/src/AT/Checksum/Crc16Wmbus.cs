@@ -1,4 +1,4 @@
-using AT.Conversion;
+using Apt.Utils.Checksum;
 using Apt.Utils.Conversion;
 
 namespace AT.Checksum
@@ -10,7 +10,7 @@ namespace AT.Checksum
 	{
 		#region Properties
 
-		public override InitialValue InitialValueType { get { return AT.Checksum.InitialValue.Zeros; } }
+		public override InitialValue InitialValueType { get { return Apt.Utils.Checksum.InitialValue.Zeros; } }
 		public override ushort Polynomial { get { return 0x3D65; } }
 		
 		#endregion

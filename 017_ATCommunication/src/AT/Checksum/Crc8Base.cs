@@ -2,6 +2,8 @@ using System;
 
 using AT.Checksum;
 
+using Apt.Utils.Checksum;
+
 
 namespace AT.Checksum
 {

@@ -1,9 +1,9 @@
 using System;
 using AT.Checksum;
+using Apt.Utils.Checksum;
 using AT.Communication.Protocols.APT_GSM_UT_1.Commands.Requests;
 using AT.Communication.Protocols.APT_GSM_UT_1.Commands.Responses;
 using AT.Communication.Protocols.CommandsData;
-using AT.Conversion;
 using Apt.Utils.Conversion;
 
 namespace AT.Communication.Protocols.APT_GSM_UT_1

@@ -2,11 +2,12 @@ using System;
 
 using AT.Checksum;
 
+using Apt.Utils.Checksum;
+
 using AT.Communication.Protocols.APT_GSM_UT_1.Commands.Requests;
 using AT.Communication.Protocols.AT_ELVEFEN_GSM_01.Commands.Answers;
 using AT.Communication.Protocols.AT_ELVEFEN_GSM_01.Commands.Requests;
 using AT.Communication.Protocols.CommandsData;
-using AT.Conversion;
 using Apt.Utils.Conversion;
 
 

@@ -1,10 +1,10 @@
 using System;
 using AT.Checksum;
+using Apt.Utils.Checksum;
 using AT.Communication.Protocols.APT_VERTI_1.Commands.Commands;
 using Responses = AT.Communication.Protocols.APT_VERTI_1.Commands.Responses;
 using AT.Communication.Protocols.CommandsData;
 using AT.Communication.Protocols.Frames;
-using AT.Conversion;
 using Apt.Utils.Conversion;
 
 namespace AT.Communication.Protocols.APT_VERTI_1

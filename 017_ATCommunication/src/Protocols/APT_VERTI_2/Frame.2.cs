@@ -1,10 +1,10 @@
 using System;
 using AT.Checksum;
+using Apt.Utils.Checksum;
 using Answers = AT.Communication.Protocols.APT_VERTI_2.Commands.Answers;
 using AT.Communication.Protocols.APT_VERTI_2.Commands.Commands;
 using AT.Communication.Protocols.CommandsData;
 using AT.Communication.Protocols.Frames;
-using AT.Conversion;
 using Apt.Utils.Conversion;
 
 namespace AT.Communication.Protocols.APT_VERTI_2

@@ -4,7 +4,7 @@ namespace AT.Communication.Protocols.APT_VERTI_2
 	using System.Linq;
 	using Checksum;
 	using CommandsData;
-	using Conversion;
+	using Apt.Utils.Conversion;
 	using Frames;
 
 	/// <summary>

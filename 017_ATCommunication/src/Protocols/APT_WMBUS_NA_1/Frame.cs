@@ -4,7 +4,6 @@ using AT.Communication.Protocols.APT_WMBUS_NA_1.Commands;
 using AT.Communication.Protocols.Wmbus;
 using AT.Communication.Protocols.Wmbus.ApplicationData;
 using AT.Communication.Protocols.Wmbus.DataLinkLayer;
-using AT.Conversion;
 using Apt.Utils.Conversion;
 using AT.Models;
 using AT.Prototypes;

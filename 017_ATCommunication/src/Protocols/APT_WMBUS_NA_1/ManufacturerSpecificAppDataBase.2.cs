@@ -2,7 +2,6 @@ using System;
 using AT.Communication.Protocols.Wmbus.ApplicationData;
 using AT.Communication.Protocols.Wmbus.Data;
 using AT.Prototypes;
-using AT.Conversion;
 using Apt.Utils.Conversion;
 
 namespace AT.Communication.Protocols.APT_WMBUS_NA_1

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using AT.Checksum;
+using Apt.Utils.Checksum;
 using AT.Communication.Protocols.APT_WMBUS_NA_1_PROG.Commands;
 using AT.Communication.Protocols.APT_WMBUS_NA_1_PROG.Commands.Responses;
 using AT.Communication.Protocols.Frames;

@@ -1,10 +1,10 @@
 using System;
 using AT.Checksum;
+using Apt.Utils.Checksum;
 using AT.Communication.Protocols.AT_ELVEFEN_GSM_01.Commands.Answers;
 using AT.Communication.Protocols.AT_ELVEFEN_GSM_01.Commands.Requests;
 using AT.Communication.Protocols.CommandsData;
 using AT.Communication.Protocols.Frames;
-using AT.Conversion;
 using Apt.Utils.Conversion;
 
 namespace AT.Communication.Protocols.AT_ELVEFEN_GSM_01

@@ -4,7 +4,7 @@ using AT.Communication.Protocols.AT_ELVEFEN_GSM_01RS.Commands.Requests;
 using AT.Communication.Protocols.CommandsData;
 using AT.Communication.Protocols.Frames;
 using AT.Checksum;
-using AT.Conversion;
+using Apt.Utils.Checksum;
 using Apt.Utils.Conversion;
 
 namespace AT.Communication.Protocols.AT_ELVEFEN_GSM_01RS

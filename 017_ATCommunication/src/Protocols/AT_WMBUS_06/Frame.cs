@@ -7,9 +7,9 @@ using AT.Communication.Protocols.AT_WMBUS_06.Commands.Requests;
 using AT.Communication.Protocols.AT_WMBUS_06.Commands.Responses;
 using AT.Communication.Protocols.CommandsData;
 using AT.Communication.Protocols.Frames;
-using AT.Conversion;
 using Apt.Utils.Conversion;
 using AT.Checksum;
+using Apt.Utils.Checksum;
 
 namespace AT.Communication.Protocols.AT_WMBUS_06
 {

@@ -2,7 +2,6 @@ using AT.Communication.Protocols.AT_WMBUS_06_1.Commands.Requests;
 using AT.Communication.Protocols.AT_WMBUS_06_1.Commands.Responses;
 using AT.Communication.Protocols.AT_WMBUS_06_1.Data;
 using AT.Communication.Protocols.Frames;
-using AT.Conversion;
 using Apt.Utils.Conversion;
 
 namespace AT.Communication.Protocols.AT_WMBUS_06_1

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using AT.Communication.Protocols.AT_WMBUS_06_1.Data;
 using AT.Communication.Protocols.Frames;
-using AT.Conversion;
 using Apt.Utils.Conversion;
 using CommandData = AT.Communication.Protocols.AT_WMBUS_06_1.Data.CommandData;
 

@@ -1,5 +1,6 @@
 using System;
 using AT.Checksum;
+using Apt.Utils.Checksum;
 using AT.Communication.Protocols.AT_WMBUS_16_PROG.Commands;
 using AT.Communication.Protocols.Frames;
 

@@ -1,11 +1,11 @@
 using System;
 using AT.Checksum;
+using Apt.Utils.Checksum;
 using AT.Communication.Protocols;
 using AT.Communication.Protocols.AptN169Kr1;
 using AT.Communication.Protocols.AptN169Kr1.Commands.Responses;
 using AT.Communication.Protocols.CommandsData;
 using AT.Communication.Protocols.Frames;
-using AT.Conversion;
 using Apt.Utils.Conversion;
 
 namespace AT.Communication.Protocols.AptN169Kr1

@@ -1,10 +1,10 @@
 using System;
 using AT.Checksum;
+using Apt.Utils.Checksum;
 using AT.Communication.Exceptions;
 using AT.Communication.Protocols.AptN169Ut1NfcV.Commands;
 using AT.Communication.Protocols.CommandsData;
 using AT.Communication.Protocols.Frames;
-using AT.Conversion;
 using Apt.Utils.Conversion;
 
 namespace AT.Communication.Protocols.AptN169Ut1NfcV

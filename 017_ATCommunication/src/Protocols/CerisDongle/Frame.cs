@@ -3,7 +3,6 @@ using AT.Communication.Protocols.CerisDongle.Commands.Commands;
 using AT.Communication.Protocols.CerisDongle.Commands.Responses;
 using AT.Communication.Protocols.CommandsData;
 using AT.Communication.Protocols.Frames;
-using AT.Conversion;
 using Apt.Utils.Conversion;
 using System;
 

@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using AT.Checksum;
+using Apt.Utils.Checksum;
 using AT.Communication.Protocols.CommandsData;
 using AT.Communication.Protocols.Frames;
 using Answers = AT.Communication.Protocols.Danfoss.Commands.Answers;

@@ -1,5 +1,6 @@
 using System;
 using AT.Checksum;
+using Apt.Utils.Checksum;
 using AT.Communication.Protocols.CommandsData;
 using Answers = AT.Communication.Protocols.Danfoss.Commands.Answers;
 using Requests = AT.Communication.Protocols.Danfoss.Commands.Requests;

@@ -1,8 +1,8 @@
 using System;
 using AT.Checksum;
+using Apt.Utils.Checksum;
 using AT.Communication.Protocols.CommandsData;
 using AT.Communication.Protocols.Frames;
-using AT.Conversion;
 using Apt.Utils.Conversion;
 using Requests = AT.Communication.Protocols.Gprs2Uart.Commands.Requests;
 using Responses = AT.Communication.Protocols.Gprs2Uart.Commands.Responses;

@@ -1,5 +1,6 @@
 using System;
 using AT.Checksum;
+using Apt.Utils.Checksum;
 using AT.Communication.Protocols.CommandsData;
 using AT.Communication.Protocols.Frames;
 using AT.Communication.Protocols.Gprs2Uart;
@@ -7,7 +8,6 @@ using AT.Communication.Protocols.Gprts2Uart3Gth.Commands.Requests;
 using Requests = AT.Communication.Protocols.Gprs2Uart.Commands.Requests;
 using Responses = AT.Communication.Protocols.Gprs2Uart.Commands.Responses;
 using AT.Communication.Protocols.Gprts2Uart3Gth;
-using AT.Conversion;
 using Apt.Utils.Conversion;
 
 namespace AT.Communication.Protocols.Gprts2Uart3Gth

@@ -1,6 +1,7 @@
 using AT.Communication.Protocols.Wmbus.ApplicationData;
 using AT.Communication.Protocols.Wmbus.DataLinkLayer;
 using AT.Checksum;
+using Apt.Utils.Checksum;
 using CiFieldTypes = AT.Communication.Protocols.Wmbus.Data.CiFieldTypes;
 
 namespace AT.Communication.Protocols.Wmbus

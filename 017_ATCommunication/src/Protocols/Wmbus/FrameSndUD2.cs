@@ -2,6 +2,7 @@ using AT.Communication.Protocols.Wmbus.ApplicationData;
 using CiFieldTypes = AT.Communication.Protocols.Wmbus.Data.CiFieldTypes;
 using AT.Communication.Protocols.Wmbus.DataLinkLayer;
 using AT.Checksum;
+using Apt.Utils.Checksum;
 
 namespace AT.Communication.Protocols.Wmbus
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using AT.Communication.Exceptions;
-using AT.Conversion;
 using Apt.Utils.Conversion;
 
 namespace AT.Communication.Registers.Coders

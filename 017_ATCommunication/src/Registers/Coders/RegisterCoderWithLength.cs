@@ -1,5 +1,4 @@
 using AT.Communication.Exceptions;
-using AT.Conversion;
 using Apt.Utils.Conversion;
 using System;
 using System.Collections.Generic;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
-using AT.Conversion;
 using Apt.Utils.Conversion;
 using Apt.Utils.HexFormats.TiHex.Data;
 

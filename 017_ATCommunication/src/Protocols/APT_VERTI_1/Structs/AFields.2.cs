@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using AT.Communication.Protocols.Wmbus.Data;
-using AT.Conversion;
 using Apt.Utils.Conversion;
 
 namespace AT.Communication.Protocols.APT_VERTI_1.Structs

@@ -2,7 +2,7 @@ namespace AT.Communication.Protocols.APT_VERTI_1.Structs
 {
 	using System;
 	using System.Linq;
-	using Conversion;
+	using Apt.Utils.Conversion;
 	using Wmbus.Data;
 
 	/// <summary>

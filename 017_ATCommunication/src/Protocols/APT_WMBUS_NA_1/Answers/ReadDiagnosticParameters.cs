@@ -1,6 +1,5 @@
 using System;
 
-using AT.Conversion;
 
 using Apt.Utils.Conversion;
 using AT.Prototypes;

@@ -2,7 +2,6 @@ using System;
 using AT.Communication.Protocols.APT_WMBUS_NA_1.Commands.Bases;
 using AT.Communication.Protocols.APT_WMBUS_NA_1.Data;
 using AT.Communication.Protocols.Wmbus.Data;
-using AT.Conversion;
 using Apt.Utils.Conversion;
 using AT.Prototypes;
 

@@ -4,7 +4,6 @@ using AT.Communication.Protocols.APT_WMBUS_NA_1.Data;
 using AT.Communication.Protocols.APT_WMBUS_NA_1.Fields;
 using AT.Communication.Protocols.APT_WMBUS_NA_1.Fields.FieldGroups;
 using AT.Communication.Protocols.Wmbus.Data;
-using AT.Conversion;
 using Apt.Utils.Conversion;
 using AT.Prototypes;
 using TimeZone = AT.Communication.Protocols.APT_WMBUS_NA_1.Fields.TimeZone;

@@ -1,6 +1,5 @@
 using System;
 using AT.Communication.Protocols.APT_WMBUS_NA_1.Fields.Bases;
-using AT.Conversion;
 using Apt.Utils.Conversion;
 
 namespace AT.Communication.Protocols.APT_WMBUS_NA_1.Fields

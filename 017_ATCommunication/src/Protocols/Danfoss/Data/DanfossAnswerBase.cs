@@ -1,7 +1,7 @@
 using System;
 using AT.Checksum;
+using Apt.Utils.Checksum;
 using AT.Communication.Protocols.CommandsData;
-using AT.Conversion;
 using Apt.Utils.Conversion;
 
 namespace AT.Communication.Protocols.Danfoss.Data

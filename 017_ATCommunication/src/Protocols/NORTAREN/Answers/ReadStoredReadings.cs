@@ -4,7 +4,6 @@ using AT.Communication.Protocols.NORTAREN.Data;
 using AT.Communication.Protocols.NORTAREN.Fields.Data;
 using AT.Communication.Protocols.NORTAREN.Fields.FieldGroups;
 using AT.Communication.Protocols.Wmbus.Data;
-using AT.Conversion;
 using Apt.Utils.Conversion;
 using AT.Prototypes;
 

@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using AT.Conversion;
 using Apt.Utils.Conversion;
 
 namespace AT.Communication.Protocols.NfcV.Commands

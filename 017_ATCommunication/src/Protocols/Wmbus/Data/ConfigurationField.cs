@@ -1,4 +1,3 @@
-using AT.Conversion;
 using Apt.Utils.Conversion;
 using System.Text;
 

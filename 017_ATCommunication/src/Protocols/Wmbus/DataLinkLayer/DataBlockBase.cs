@@ -1,8 +1,8 @@
 using System;
 using AT.Communication.Protocols.EncodedData;
-using AT.Conversion;
 using Apt.Utils.Conversion;
 using AT.Checksum;
+using Apt.Utils.Checksum;
 
 namespace AT.Communication.Protocols.Wmbus.DataLinkLayer
 {

@@ -1,6 +1,5 @@
 using AT.Communication.Protocols.Wmbus.Parameters.Data;
 using AT.Communication.Protocols.Wmbus.Parameters.Data.Profile;
-using AT.Conversion;
 using Apt.Utils.Conversion;
 using System;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Text;
-using AT.Conversion;
 using Apt.Utils.Conversion;
 using AT.Communication.Protocols.Wmbus.Parameters.Data;
 

@@ -1,4 +1,3 @@
-using AT.Conversion;
 using Apt.Utils.Conversion;
 using AT.Communication.Protocols.Wmbus.Data;
 using System;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
-using AT.Conversion;
 using Apt.Utils.Conversion;
 
 namespace AT.Utils.IntelHex.Data

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using AT.Conversion;
 using Apt.Utils.Conversion;
 
 namespace AT.Utils.TiHex.Data

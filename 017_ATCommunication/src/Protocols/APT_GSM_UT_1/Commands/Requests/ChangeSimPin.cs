@@ -1,7 +1,6 @@
 using System;
 using System.Text;
 
-using AT.Conversion;
 
 using Apt.Utils.Conversion;
 

@@ -2,7 +2,6 @@ using System;
 using AT.Communication.Exceptions;
 using AT.Communication.Protocols.CommandsData;
 using AT.Communication.Devices.Tcp.APT_GSM_UT_1.Registers.Data;
-using AT.Conversion;
 using Apt.Utils.Conversion;
 
 namespace AT.Communication.Protocols.APT_GSM_UT_1.Commands.Requests

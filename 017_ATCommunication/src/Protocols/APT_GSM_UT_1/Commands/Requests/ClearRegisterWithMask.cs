@@ -1,7 +1,6 @@
 using System;
 
 using AT.Communication.Devices.Tcp.APT_GSM_UT_1.Registers.Data;
-using AT.Conversion;
 using Apt.Utils.Conversion;
 
 

@@ -1,7 +1,6 @@
 using System;
 using AT.Communication.Protocols.AT_ELVEFEN_GSM_01.Commands.Requests;
 using AT.Communication.Protocols.CommandsData;
-using AT.Conversion;
 using Apt.Utils.Conversion;
 
 namespace AT.Communication.Protocols.APT_GSM_UT_1.Commands.Requests

@@ -74,7 +74,7 @@ namespace AT.Communication.Protocols.APT_VERTI_1.Commands.Commands
         /// Each code is cast to one byte. A command built without a list encodes as an empty
         /// payload.
         /// </summary>
-        protected override byte[] OnEncode() => _regList != null ? RegList.Select(code => (byte)code).ToArray() : AT.Conversion.ArrayExtension.Empty;
+        protected override byte[] OnEncode() => _regList != null ? RegList.Select(code => (byte)code).ToArray() : Apt.Utils.Conversion.ArrayExtension.Empty;
         #endregion
     }
 }

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using AT.Communication.Devices.Wmbus.Converters.APT_VERTI_1.Enums;
 using AT.Communication.Protocols.APT_VERTI_1.Enums;
-using AT.Conversion;
 using Apt.Utils.Conversion;
 
 namespace AT.Communication.Protocols.APT_VERTI_1.Commands.Commands

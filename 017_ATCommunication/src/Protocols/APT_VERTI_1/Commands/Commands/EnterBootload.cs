@@ -1,7 +1,6 @@
 using AT;
 using AT.Communication;
 using AT.Communication.Protocols;
-using AT.Conversion;
 using Apt.Utils.Conversion;
 
 

@@ -3,7 +3,6 @@ using AT.Communication.Protocols.APT_VERTI_1.Enums;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using AT.Conversion;
 using Apt.Utils.Conversion;
 
 namespace AT.Communication.Protocols.APT_VERTI_1.Commands.Commands

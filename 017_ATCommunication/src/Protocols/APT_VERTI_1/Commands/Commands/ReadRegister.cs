@@ -95,7 +95,7 @@ namespace AT.Communication.Protocols.APT_VERTI_1.Commands.Commands
         {
             // One byte per register, so each code is cast to a byte. A null list encodes as an
             // empty payload rather than failing. RegList returns a fresh copy on every read.
-            return _regList != null ? RegList.Select(code => (byte) code).ToArray() : AT.Conversion.ArrayExtension.Empty;
+            return _regList != null ? RegList.Select(code => (byte) code).ToArray() : Apt.Utils.Conversion.ArrayExtension.Empty;
         }
 
 

@@ -1,5 +1,4 @@
 using AT.Communication.Protocols.APT_VERTI_1.Enums;
-using AT.Conversion;
 using Apt.Utils.Conversion;
 using System;
 

@@ -2,7 +2,6 @@ using System;
 using AT.Communication.Protocols.APT_VERTI_1.Commands.Commands;
 using AT.Communication.Protocols.APT_VERTI_1.Enums;
 using AT.Communication.Protocols.APT_VERTI_1.Structs;
-using AT.Conversion;
 using Apt.Utils.Conversion;
 
 namespace AT.Communication.Protocols.APT_VERTI_1.Commands.Na1BootloaderCommands

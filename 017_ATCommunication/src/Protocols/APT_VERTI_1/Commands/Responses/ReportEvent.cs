@@ -1,11 +1,11 @@
 using AT.Communication.Devices.Wmbus.Converters.APT_VERTI_1.Enums;
 using AT.Communication.Protocols.APT_VERTI_1.Enums;
-using AT.Conversion;
 using Apt.Utils.Conversion;
 using System;
 
 namespace AT.Communication.Protocols.APT_VERTI_1.Commands.Responses
 {
+    using Events = AT.Communication.Devices.Wmbus.Converters.APT_VERTI_1.Enums.Events;
     /// <summary>
     /// APT Report event response
     /// </summary>

@@ -2,7 +2,6 @@ using AT.Communication.Protocols.APT_VERTI_1.Enums;
 using AT.Communication.Protocols.APT_VERTI_1.Structs;
 using AT.Communication.Protocols.Wmbus;
 using AT.Communication.Protocols.Wmbus.DataLinkLayer;
-using AT.Conversion;
 using Apt.Utils.Conversion;
 using System;
 

@@ -1,6 +1,5 @@
 using System;
 using AT.Communication.Protocols.APT_VERTI_1.Enums;
-using AT.Conversion;
 using Apt.Utils.Conversion;
 
 namespace AT.Communication.Protocols.APT_VERTI_1.Commands.Responses

@@ -1,6 +1,5 @@
 using AT.Communication.Protocols.APT_VERTI_1.Enums;
 using AT.Communication.Protocols.APT_VERTI_1.Structs;
-using AT.Conversion;
 using Apt.Utils.Conversion;
 using System;
 

@@ -1,7 +1,6 @@
 using System;
 using AT.Communication.Protocols.APT_VERTI_1.Enums;
 using AT.Communication.Protocols.APT_VERTI_1.Structs;
-using AT.Conversion;
 using Apt.Utils.Conversion;
 
 namespace AT.Communication.Protocols.APT_VERTI_1.Commands.Responses

@@ -1,7 +1,7 @@
 namespace AT.Communication.Protocols.APT_VERTI_2.Commands.Answers
 {
 	using System;
-	using Conversion;
+	using Apt.Utils.Conversion;
 	using Devices.Tcp.APT_VERTI_2;
 
 	/// <summary>

@@ -1,7 +1,6 @@
 using System;
 using AT.Communication.Devices.Tcp.APT_VERTI_2;
 using AT.Communication.Protocols.CommandsData;
-using AT.Conversion;
 using Apt.Utils.Conversion;
 
 namespace AT.Communication.Protocols.APT_VERTI_2.Commands.Commands

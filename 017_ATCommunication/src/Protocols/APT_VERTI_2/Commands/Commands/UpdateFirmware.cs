@@ -2,7 +2,7 @@ namespace AT.Communication.Protocols.APT_VERTI_2.Commands.Commands
 {
 	using System;
 	using CommandsData;
-	using Conversion;
+	using Apt.Utils.Conversion;
 
 	/// <summary>
 	/// Class representing update firmware command.

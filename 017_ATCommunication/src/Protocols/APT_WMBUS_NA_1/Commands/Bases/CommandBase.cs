@@ -1,5 +1,4 @@
 using AT.Communication.Protocols.Wmbus.Data;
-using AT.Conversion;
 using Apt.Utils.Conversion;
 using AT.Prototypes;
 using System;

@@ -1,6 +1,5 @@
 using AT.Communication.Protocols.APT_WMBUS_NA_1.Data;
 using AT.Communication.Protocols.Wmbus.Data;
-using AT.Conversion;
 using Apt.Utils.Conversion;
 using AT.Prototypes;
 using System;

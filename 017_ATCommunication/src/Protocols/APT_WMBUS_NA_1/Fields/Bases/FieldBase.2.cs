@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using AT.Communication.Protocols.Wmbus.Data;
-using AT.Conversion;
 using Apt.Utils.Conversion;
 using Apt.Utils;
 using AT.Communication.Registers;

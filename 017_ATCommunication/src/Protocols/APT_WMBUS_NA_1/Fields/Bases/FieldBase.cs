@@ -7,7 +7,7 @@ namespace AT.Communication.Protocols.APT_WMBUS_NA_1.Fields.Bases
     /// <summary>
     /// A base class for all fields.
     /// </summary>
-    public abstract class FieldBase : Utils.DisposableBase, IRegister
+    public abstract class FieldBase : Apt.Utils.DisposableBase, IRegister
     {
         /// <summary>
         /// A filed length in bits.

@@ -1,6 +1,5 @@
 using System;
 using System.Text;
-using AT.Conversion;
 using Apt.Utils.Conversion;
 
 namespace AT.Communication.Protocols.APT_WMBUS_NA_1_PROG.Commands.Responses

@@ -1,4 +1,3 @@
-using AT.Conversion;
 using Apt.Utils.Conversion;
 using System;
 namespace AT.Communication.Protocols.APT_WMBUS_NA_1_PROG.Commands.Responses

@@ -1,6 +1,5 @@
 using System;
 using AT.Communication.Protocols.CommandsData;
-using AT.Conversion;
 using Apt.Utils.Conversion;
 
 namespace AT.Communication.Protocols.AT_ELVEFEN_GSM_01.Commands.Answers

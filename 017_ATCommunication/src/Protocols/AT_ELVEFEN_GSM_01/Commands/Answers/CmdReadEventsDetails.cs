@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using AT.Communication.Protocols.AT_ELVEFEN_GSM_01.Commands.Data;
 using AT.Communication.Protocols.CommandsData;
-using AT.Conversion;
 using Apt.Utils.Conversion;
 
 namespace AT.Communication.Protocols.AT_ELVEFEN_GSM_01.Commands.Answers

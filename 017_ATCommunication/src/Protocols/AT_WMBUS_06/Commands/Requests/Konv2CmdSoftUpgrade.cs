@@ -1,8 +1,8 @@
 using System;
 using AT.Communication.Protocols.CommandsData;
-using AT.Conversion;
 using Apt.Utils.Conversion;
 using AT.Checksum;
+using Apt.Utils.Checksum;
 
 namespace AT.Communication.Protocols.AT_WMBUS_06.Commands.Requests
 {

@@ -3,7 +3,7 @@ using AT.Communication.Protocols.CommandsData;
 using AT.Communication.Protocols.AT_WMBUS_06.Data;
 using System.Collections.Generic;
 using AT.Checksum;
-using AT.Conversion;
+using Apt.Utils.Checksum;
 using Apt.Utils.Conversion;
 
 namespace AT.Communication.Protocols.AT_WMBUS_06.Commands.Requests

@@ -1,6 +1,6 @@
 using System;
 using AT.Checksum;
-using AT.Conversion;
+using Apt.Utils.Checksum;
 using Apt.Utils.Conversion;
 using AT.Communication.Protocols.AT_WMBUS_06.Data;
 using AT.Communication.Protocols.CommandsData;

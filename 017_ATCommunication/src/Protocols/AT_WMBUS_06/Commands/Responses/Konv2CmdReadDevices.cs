@@ -1,8 +1,8 @@
 using System;
 using AT.Checksum;
+using Apt.Utils.Checksum;
 using AT.Communication.Protocols.AT_WMBUS_06.Data;
 using AT.Communication.Protocols.CommandsData;
-using AT.Conversion;
 using Apt.Utils.Conversion;
 using AT.Communication.Protocols.Wmbus;
 using AT.Communication.Protocols.Wmbus.Data;

@@ -1,5 +1,4 @@
 using AT.Communication.Protocols.AT_WMBUS_06_1.Data;
-using AT.Conversion;
 using Apt.Utils.Conversion;
 
 namespace AT.Communication.Protocols.AT_WMBUS_06_1.Commands.Requests

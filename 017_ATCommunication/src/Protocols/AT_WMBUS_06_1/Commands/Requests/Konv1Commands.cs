@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using AT.Communication.Protocols.AT_WMBUS_06_1.Data;
-using AT.Conversion;
 using Apt.Utils.Conversion;
 using Apt.Utils;
 

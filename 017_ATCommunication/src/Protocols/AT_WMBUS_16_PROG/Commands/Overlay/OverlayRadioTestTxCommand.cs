@@ -1,6 +1,5 @@
 using System;
 using AT.Communication.Protocols.AT_WMBUS_16_PROG.Data;
-using AT.Conversion;
 using Apt.Utils.Conversion;
 
 namespace AT.Communication.Protocols.AT_WMBUS_16_PROG.Commands.Overlay

@@ -1,5 +1,4 @@
 using System;
-using AT.Conversion;
 using Apt.Utils.Conversion;
 using AT.Communication.Protocols.AptN169Kr1.Commands;
 using AT.Communication.Protocols.CommandsData;

@@ -1,6 +1,5 @@
 using System;
 using AT.Communication.Protocols.BT1.Commands.Data;
-using AT.Conversion;
 using Apt.Utils.Conversion;
 
 namespace AT.Communication.Protocols.BT1.Commands.Answers

@@ -1,6 +1,6 @@
 using System;
 using AT.Checksum;
-using AT.Conversion;
+using Apt.Utils.Checksum;
 using Apt.Utils.Conversion;
 
 namespace AT.Communication.Protocols.BT1.Commands.Answers

@@ -1,5 +1,4 @@
 using AT.Communication.Protocols.BT1.Commands.Data;
-using AT.Conversion;
 using Apt.Utils.Conversion;
 
 namespace AT.Communication.Protocols.BT1.Commands.Requests

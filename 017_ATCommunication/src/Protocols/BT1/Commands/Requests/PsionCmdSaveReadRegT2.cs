@@ -2,7 +2,6 @@ using System;
 using AT.Communication.Protocols.Wmbus.ApplicationData;
 using AT.Communication.Protocols.Wmbus.ApplicationData.Headers;
 using AT.Communication.Protocols.Wmbus.Data;
-using AT.Conversion;
 using Apt.Utils.Conversion;
 
 namespace AT.Communication.Protocols.BT1.Commands.Requests

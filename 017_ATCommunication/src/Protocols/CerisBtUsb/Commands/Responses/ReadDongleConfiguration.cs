@@ -3,7 +3,6 @@ using System;
 using AT.Communication.Protocols.CerisDongle.Data;
 using global::AT.Communication.Protocols.CerisDongle.Commands.Responses;
 using System.Text;
-using AT.Conversion;
 using Apt.Utils.Conversion;
 
 namespace AT.Communication.Protocols.CerisBtUsb.Commands.Responses

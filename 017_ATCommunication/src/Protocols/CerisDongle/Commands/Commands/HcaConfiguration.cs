@@ -1,7 +1,6 @@
 using System;
 using System.Collections.ObjectModel;
 using System.Text;
-using AT.Conversion;
 using Apt.Utils.Conversion;
 using AT.Communication.Devices.Wmbus.Terminals.Ceris.Registers.Data;
 using AT.Communication.Devices.Wmbus.Terminals.Ceris.WmbusParameters;

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using AT.Conversion;
 using Apt.Utils.Conversion;
 using AT.Communication.Protocols.CerisDongle.Data;
 

@@ -1,5 +1,4 @@
 using AT.Communication.Protocols.CerisDongle.Data;
-using AT.Conversion;
 using Apt.Utils.Conversion;
 using System;
 using System.Text;

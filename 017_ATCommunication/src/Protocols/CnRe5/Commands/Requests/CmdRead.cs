@@ -1,6 +1,5 @@
 using AT.Communication.Protocols.CnRe5.Commands;
 using AT.Communication.Protocols.CommandsData;
-using AT.Conversion;
 using Apt.Utils.Conversion;
 
 namespace AT.Communication.Protocols.CnRe5.Commands.Requests

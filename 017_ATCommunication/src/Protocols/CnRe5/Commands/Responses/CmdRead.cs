@@ -1,7 +1,6 @@
 using System;
 using AT.Communication.Protocols.CnRe5.Commands;
 using AT.Communication.Protocols.CommandsData;
-using AT.Conversion;
 using Apt.Utils.Conversion;
 
 namespace AT.Communication.Protocols.CnRe5.Commands.Responses

@@ -1,6 +1,5 @@
 using System;
 using AT.Communication.Protocols.CommandsData;
-using AT.Conversion;
 using Apt.Utils.Conversion;
 
 namespace AT.Communication.Protocols.Gprs2Uart.Commands.Requests

@@ -1,7 +1,6 @@
 using System;
 using AT.Communication.Protocols.CommandsData;
 using AT.Communication.Protocols.Gprs2Uart.Commands.Data;
-using AT.Conversion;
 using Apt.Utils.Conversion;
 
 namespace AT.Communication.Protocols.Gprs2Uart.Commands.Requests

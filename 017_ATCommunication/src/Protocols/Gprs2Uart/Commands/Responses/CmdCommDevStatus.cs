@@ -2,7 +2,6 @@ using System;
 using System.Text.RegularExpressions;
 using AT.Communication.Protocols.CommandsData;
 using AT.Communication.Protocols.Gprs2Uart.Commands.Data;
-using AT.Conversion;
 using Apt.Utils.Conversion;
 
 namespace AT.Communication.Protocols.Gprs2Uart.Commands.Responses

@@ -1,5 +1,6 @@
 using System;
 using AT.Checksum;
+using Apt.Utils.Checksum;
 using AT.Communication.Protocols.CommandsData;
 
 namespace AT.Communication.Protocols.Modbus.Rtu.Data

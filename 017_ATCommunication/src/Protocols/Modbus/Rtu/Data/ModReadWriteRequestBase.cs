@@ -1,8 +1,8 @@
 using System;
 using AT.Checksum;
+using Apt.Utils.Checksum;
 using AT.Communication.Protocols.CommandsData;
 using AT.Communication.Protocols.Modbus.Rtu.Commands;
-using AT.Conversion;
 using Apt.Utils.Conversion;
 
 namespace AT.Communication.Protocols.Modbus.Rtu.Data

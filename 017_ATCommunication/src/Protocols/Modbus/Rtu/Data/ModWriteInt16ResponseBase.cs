@@ -1,7 +1,6 @@
 using System;
 using AT.Communication.Protocols.CommandsData;
 using AT.Communication.Protocols.Modbus.Rtu.Commands;
-using AT.Conversion;
 using Apt.Utils.Conversion;
 
 namespace AT.Communication.Protocols.Modbus.Rtu.Data

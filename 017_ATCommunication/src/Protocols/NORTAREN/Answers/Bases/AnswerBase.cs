@@ -3,7 +3,6 @@ using System;
 using AT.Communication.Protocols.NORTAREN.Answers.Interfaces;
 using AT.Communication.Protocols.Wmbus.Data;
 using AT.Prototypes;
-using AT.Conversion;
 using Apt.Utils.Conversion;
 
 namespace AT.Communication.Protocols.NORTAREN.Answers.Bases

@@ -1,6 +1,5 @@
 using AT.Communication.Protocols.AT_WMBUS_06;
 using AT.Communication.Protocols.CommandsData;
-using AT.Conversion;
 using Apt.Utils.Conversion;
 
 namespace AT.Communication.Protocols.St1.Commands.Responses

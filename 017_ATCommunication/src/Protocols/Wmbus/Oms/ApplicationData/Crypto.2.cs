@@ -2,7 +2,6 @@ using System;
 using AT.Communication.Protocols.Wmbus.ApplicationData.Headers;
 using AT.Communication.Protocols.Wmbus.Data;
 using AT.Communication.Protocols.Wmbus.DataLinkLayer;
-using AT.Conversion;
 using Apt.Utils.Conversion;
 using AT.Prototypes;
 

@@ -3,7 +3,6 @@ using AT.Communication.Exceptions;
 using AT.Communication.Protocols.Wmbus.ApplicationData.Headers;
 using AT.Communication.Protocols.Wmbus.Data;
 using AT.Communication.Protocols.Wmbus.DataLinkLayer;
-using AT.Conversion;
 using Apt.Utils.Conversion;
 using AT.Prototypes;
 

@@ -1,7 +1,6 @@
 using System;
 using AT.Communication.Protocols.Wmbus.Data;
 using AT.Communication.Protocols.Wmbus.DataLinkLayer;
-using AT.Conversion;
 using Apt.Utils.Conversion;
 using AT.Prototypes;
 

@@ -4,7 +4,6 @@ using AT.Communication.Protocols.Wmbus.DataLinkLayer;
 using AT.Communication.Protocols.Wmbus.Oms.Data;
 using AT.Communication.Protocols.Wmbus.Parameters;
 using AT.Communication.Protocols.Wmbus.Parameters.Data;
-using AT.Conversion;
 using Apt.Utils.Conversion;
 using AT.Prototypes;
 using System;

@@ -2,8 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using AT.Checksum;
+using Apt.Utils.Checksum;
 using AT.Communication.Protocols.Modbus.Rtu.Data;
-using AT.Conversion;
 using Apt.Utils.Conversion;
 using Math = System.Math;
 

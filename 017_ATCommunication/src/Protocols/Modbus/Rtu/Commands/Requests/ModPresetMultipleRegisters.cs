@@ -1,8 +1,8 @@
 using System;
 using System.Collections.Generic;
 using AT.Checksum;
+using Apt.Utils.Checksum;
 using AT.Communication.Protocols.Modbus.Rtu.Data;
-using AT.Conversion;
 using Apt.Utils.Conversion;
 
 namespace AT.Communication.Protocols.Modbus.Rtu.Commands.Requests

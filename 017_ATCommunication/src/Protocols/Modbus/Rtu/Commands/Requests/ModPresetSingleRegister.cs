@@ -1,6 +1,5 @@
 using System;
 using AT.Communication.Protocols.Modbus.Rtu.Data;
-using AT.Conversion;
 using Apt.Utils.Conversion;
 
 namespace AT.Communication.Protocols.Modbus.Rtu.Commands.Requests

@@ -1,5 +1,4 @@
 using System;
-using AT.Conversion;
 using Apt.Utils.Conversion;
 using AT.Communication.Registers;
 using AT.Communication.Devices.Tcp.AT_ELVEFEN_GSM_01.Registers.Data;

@@ -1,6 +1,5 @@
 using System;
 using System.Text;
-using AT.Conversion;
 using Apt.Utils.Conversion;
 using AT.Communication.Registers;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Collections.Generic;
-using AT.Conversion;
 using Apt.Utils.Conversion;
 using AT.Models.Parameters;
 using AT.Models.Reads;

@@ -1,6 +1,5 @@
 using System;
 using AT.Communication.Protocols.Wmbus.Data;
-using AT.Conversion;
 using Apt.Utils.Conversion;
 
 namespace AT.Communication.Protocols.Wmbus.ApplicationData.Headers

@@ -1,5 +1,4 @@
 using AT.Communication.Protocols.Wmbus.Data;
-using AT.Conversion;
 using Apt.Utils.Conversion;
 
 namespace AT.Communication.Protocols.Wmbus.ApplicationData.Headers
