@@ -1,5 +1,5 @@
-using AT.Conversion;
-using AT.Utils;
+using Apt.Utils.Conversion;
+using Apt.Utils;
 
 namespace AT.Communication.Protocols.BT1.Data
 {

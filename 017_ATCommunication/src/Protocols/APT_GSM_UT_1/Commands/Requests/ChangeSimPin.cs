@@ -1,7 +1,8 @@
 using System;
 using System.Text;
 
-using AT.Conversion;
+
+using Apt.Utils.Conversion;
 
 
 
@@ -47,7 +48,7 @@ namespace AT.Communication.Protocols.APT_GSM_UT_1.Commands.Requests
 
         protected override byte[] OnEncode()
         {
-            return AT.Conversion.BitConverterExtension.GetBytes(_newPin);
+            return Apt.Utils.Conversion.BitConverterExtension.GetBytes(_newPin);
         }
 
 
