@@ -1,7 +1,6 @@
 using System;
 using AT.Communication.Protocols.Frames;
 using AT.Prototypes;
-using AT.Threading;
 
 namespace AT.Communication.Devices
 {

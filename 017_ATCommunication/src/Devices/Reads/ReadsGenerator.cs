@@ -8,8 +8,6 @@ using AT.Events;
 using AT.Models.Events;
 using AT.Models.Parameters;
 using AT.Models.Reads;
-using AT.Models.Setups;
-using AT.TaskService;
 
 namespace AT.Communication.Devices.Reads
 {

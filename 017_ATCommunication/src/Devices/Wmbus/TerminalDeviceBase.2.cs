@@ -93,7 +93,7 @@ namespace AT.Communication.Devices.Wmbus
     /// frame, then GetReads builds the instant read, the logged reads and the alarms from the
     /// decoded data.
     /// </summary>
-    public abstract class TerminalDeviceBase : DeviceBase, IWmbusDevice, IDevice, ITerminalDevice
+    public abstract class TerminalDeviceBase : DeviceBase, IWmbusDevice, Interfaces.IDevice, ITerminalDevice
     {
         #region Constants
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using AT.Communication.Protocols.Wmbus.Data;
-using AT.Communication.Protocols.Wmbus.Logging;
 using AT.Communication.Protocols.Wmbus.Parameters;
 using AT.Communication.Registers;
 using AT.Enums;

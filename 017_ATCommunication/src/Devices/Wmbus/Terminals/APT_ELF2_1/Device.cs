@@ -19,6 +19,7 @@ using AT.Prototypes;
 using AT.Utils;
 using IRegister = AT.Communication.Registers.IRegister;
 using Types = AT.Communication.Protocols.Wmbus.Parameters.VIF_CODES;
+using DateTime = System.DateTime;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.APT_ELF2_1
 {
@@ -51,11 +52,11 @@ namespace AT.Communication.Devices.Wmbus.Terminals.APT_ELF2_1
 		{
 			get
 			{
-				switch ((Models.Devices.Models.AptElf21)Model)
+				switch ((global::AT.Models.Devices.Models.AptElf21)Model)
 				{
-					case Models.Devices.Models.AptElf21.NornelinElf21x:
+					case global::AT.Models.Devices.Models.AptElf21.NornelinElf21x:
 						return 12;
-					case Models.Devices.Models.AptElf21.NornelinElf21xv:
+					case global::AT.Models.Devices.Models.AptElf21.NornelinElf21xv:
 					default:
 						return 4;
 				}
@@ -88,18 +89,18 @@ namespace AT.Communication.Devices.Wmbus.Terminals.APT_ELF2_1
 			get { return new[] { (byte)66 }; }
 		}
 
-		public override Models.Devices.Types Type
+		public override global::AT.Models.Devices.Types Type
 		{
 			get
 			{
-				switch ((Models.Devices.Models.AptElf21)Model)
+				switch ((global::AT.Models.Devices.Models.AptElf21)Model)
 				{
-					case Models.Devices.Models.AptElf21.NornelinElf21x:
-						return Models.Devices.Types.ResidentialHeat;
-					case Models.Devices.Models.AptElf21.NornelinElf21xv:
-						return Models.Devices.Types.ResidentialHeatCooling;
+					case global::AT.Models.Devices.Models.AptElf21.NornelinElf21x:
+						return global::AT.Models.Devices.Types.ResidentialHeat;
+					case global::AT.Models.Devices.Models.AptElf21.NornelinElf21xv:
+						return global::AT.Models.Devices.Types.ResidentialHeatCooling;
 					default:
-						return Models.Devices.Types.ResidentialHeat;
+						return global::AT.Models.Devices.Types.ResidentialHeat;
 				}
 			}
 		}
@@ -112,7 +113,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.APT_ELF2_1
 			}
 		}
 
-		public Device(Models.Devices.Models.AptElf21 model, CryptoEngineBase cryptoEngine, byte[] cryptographicKey) 
+		public Device(global::AT.Models.Devices.Models.AptElf21 model, CryptoEngineBase cryptoEngine, byte[] cryptographicKey) 
             : base(cryptoEngine: cryptoEngine, cryptographicKey: cryptographicKey)
 		{
 			Model = model;
@@ -135,13 +136,13 @@ namespace AT.Communication.Devices.Wmbus.Terminals.APT_ELF2_1
 
                 if (status.Value.HasFlag(StatusCodes.IsPowerLow))
                 {
-                    var batteryEvent = eventColl.GetOrCreateAlarm(Models.Events.Types.BatteryLow);
+                    var batteryEvent = eventColl.GetOrCreateAlarm(global::AT.Models.Events.Types.BatteryLow);
                     batteryEvent.IsCurrent = true;
                     batteryEvent.Occurred = true;
                 }
                 if (status.Value.HasFlag(StatusCodes.IsPermanentError))
                 {
-                    var hardwareFaultEvent = eventColl.GetOrCreateAlarm(Models.Events.Types.HardwareFault);
+                    var hardwareFaultEvent = eventColl.GetOrCreateAlarm(global::AT.Models.Events.Types.HardwareFault);
                     hardwareFaultEvent.IsCurrent = true;
                     hardwareFaultEvent.Occurred = true;
                 }
@@ -150,20 +151,20 @@ namespace AT.Communication.Devices.Wmbus.Terminals.APT_ELF2_1
                 var elfStatus = (ApplicationDataHeaderStatusCodes)status.Value;
                 if (elfStatus.HasFlag(ApplicationDataHeaderStatusCodes.MeasurementTrackError))
                 {
-                    var measurementTrackEvent = eventColl.GetOrCreateAlarm(Models.Events.Types.MeasurementTrackError);
+                    var measurementTrackEvent = eventColl.GetOrCreateAlarm(global::AT.Models.Events.Types.MeasurementTrackError);
                     measurementTrackEvent.IsCurrent = true;
                     measurementTrackEvent.Occurred = true;
                 }
                 if (elfStatus.HasFlag(ApplicationDataHeaderStatusCodes.CoilsDamaged))
                 {
-                    var coilDamageEvent = eventColl.GetOrCreateAlarm(Models.Events.Types.CoilsDamaged);
+                    var coilDamageEvent = eventColl.GetOrCreateAlarm(global::AT.Models.Events.Types.CoilsDamaged);
                     coilDamageEvent.IsCurrent = true;
                     coilDamageEvent.Occurred = true;
                 }
                 if (elfStatus.HasFlag(ApplicationDataHeaderStatusCodes.ReverseFlow))
                 {
                     // Reverse flow is reported as PipeDisconnected on device path "1".
-                    var backFlowEvent = eventColl.GetOrCreateAlarm(Models.Events.Types.PipeDisconnected, "1");
+                    var backFlowEvent = eventColl.GetOrCreateAlarm(global::AT.Models.Events.Types.PipeDisconnected, "1");
                     backFlowEvent.IsCurrent = true;
                     backFlowEvent.Occurred = true;
                 }
@@ -203,7 +204,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.APT_ELF2_1
 		protected override Alphanumeric GetParameterMeterFabricalNumber()
 		{
 			// The serial number is taken from the decoded A-field.
-			return new Alphanumeric(Models.Parameters.Types.SerialNumber, DecodeAField(AField).ToString());
+			return new Alphanumeric(global::AT.Models.Parameters.Types.SerialNumber, DecodeAField(AField).ToString());
 		}
 
 		protected override RegistersCollection GetRegisters()
@@ -304,28 +305,28 @@ namespace AT.Communication.Devices.Wmbus.Terminals.APT_ELF2_1
 			}
 		}
 
-		protected override IEnumerable<Models.Events.Types> OnGetAvailableEvents()
+		protected override IEnumerable<global::AT.Models.Events.Types> OnGetAvailableEvents()
 		{
-			yield return Models.Events.Types.ReverseFlow;
-			yield return Models.Events.Types.RadioDisabled;
-			yield return Models.Events.Types.MagneticFieldOn;
-			yield return Models.Events.Types.MagneticFieldOff;
-			yield return Models.Events.Types.EncoderAbsent;
-			yield return Models.Events.Types.PermanentDataCorrupted;
-			yield return Models.Events.Types.FlashMemoryDataCorrupted;
-			yield return Models.Events.Types.BatteryLow;
-			yield return Models.Events.Types.HighSupplyTemperature;
-			yield return Models.Events.Types.LowSupplyTemperature;
-			yield return Models.Events.Types.HighReturnTemperature;
-			yield return Models.Events.Types.LowReturnTemperature;
-			yield return Models.Events.Types.MaximumDifferenceTemperature;
-			yield return Models.Events.Types.MinimumDifferenceTemperature;
-			yield return Models.Events.Types.MaximumTemperatureExceeded;
-			yield return Models.Events.Types.MinimumTemperatureExceeded;
-			yield return Models.Events.Types.MeasurementTrackError;
-			yield return Models.Events.Types.CoilsDamaged;
-			yield return Models.Events.Types.PipeDisconnected;
-			yield return Models.Events.Types.HardwareFault;
+			yield return global::AT.Models.Events.Types.ReverseFlow;
+			yield return global::AT.Models.Events.Types.RadioDisabled;
+			yield return global::AT.Models.Events.Types.MagneticFieldOn;
+			yield return global::AT.Models.Events.Types.MagneticFieldOff;
+			yield return global::AT.Models.Events.Types.EncoderAbsent;
+			yield return global::AT.Models.Events.Types.PermanentDataCorrupted;
+			yield return global::AT.Models.Events.Types.FlashMemoryDataCorrupted;
+			yield return global::AT.Models.Events.Types.BatteryLow;
+			yield return global::AT.Models.Events.Types.HighSupplyTemperature;
+			yield return global::AT.Models.Events.Types.LowSupplyTemperature;
+			yield return global::AT.Models.Events.Types.HighReturnTemperature;
+			yield return global::AT.Models.Events.Types.LowReturnTemperature;
+			yield return global::AT.Models.Events.Types.MaximumDifferenceTemperature;
+			yield return global::AT.Models.Events.Types.MinimumDifferenceTemperature;
+			yield return global::AT.Models.Events.Types.MaximumTemperatureExceeded;
+			yield return global::AT.Models.Events.Types.MinimumTemperatureExceeded;
+			yield return global::AT.Models.Events.Types.MeasurementTrackError;
+			yield return global::AT.Models.Events.Types.CoilsDamaged;
+			yield return global::AT.Models.Events.Types.PipeDisconnected;
+			yield return global::AT.Models.Events.Types.HardwareFault;
 		}
 
 		protected override ReadData[] OnGetLoggedReads(DateTime readDate, bool isSureReading)
@@ -376,32 +377,32 @@ namespace AT.Communication.Devices.Wmbus.Terminals.APT_ELF2_1
 				// Without a known unit the raw register value is reported with no unit or prefix.
 				if (pulseOutputRegister == null || pulseOutputRegister.HasError)
 				{
-					numeric = new Numeric(Models.Parameters.Types.GeneralCounter, megaWhReg.Value, "1");
+					numeric = new Numeric(global::AT.Models.Parameters.Types.GeneralCounter, megaWhReg.Value, "1");
 					list.Add(numeric);
 				}
 				else
 				{
 					// Units outside the switch keep Wh with no prefix.
-					Models.Parameters.Units? energyUnits = Models.Parameters.Units.EnergyWh;
+					global::AT.Models.Parameters.Units? energyUnits = global::AT.Models.Parameters.Units.EnergyWh;
 					SiPrefixes? multiplier = null;
 					switch (pulseOutputRegister.Value)
 					{
 					case PulseOutputUnits.Gj:
-						energyUnits = Models.Parameters.Units.EnergyGj;
+						energyUnits = global::AT.Models.Parameters.Units.EnergyGj;
 						multiplier = megaWhReg.Multiplier.GetPrefix();
 						break;
 					case PulseOutputUnits.Wh:
-						energyUnits = Models.Parameters.Units.EnergyWh;
+						energyUnits = global::AT.Models.Parameters.Units.EnergyWh;
 						multiplier = megaWhReg.Multiplier.GetPrefix();
 						break;
 					case PulseOutputUnits.Kcal:
-						energyUnits = Models.Parameters.Units.EnergykCal;
+						energyUnits = global::AT.Models.Parameters.Units.EnergykCal;
 						multiplier = megaWhReg.Multiplier.GetPrefix();
 						break;
 					}
 					numeric = (energyUnits != null)
-						? new Numeric(Models.Parameters.Types.GeneralCounter, megaWhReg.GetValue(), multiplier, energyUnits.Value, "1")
-						: new Numeric(Models.Parameters.Types.GeneralCounter, megaWhReg.GetValue(), "1");
+						? new Numeric(global::AT.Models.Parameters.Types.GeneralCounter, megaWhReg.GetValue(), multiplier, energyUnits.Value, "1")
+						: new Numeric(global::AT.Models.Parameters.Types.GeneralCounter, megaWhReg.GetValue(), "1");
 					list.Add(numeric);
 				}
 			}
@@ -432,66 +433,66 @@ namespace AT.Communication.Devices.Wmbus.Terminals.APT_ELF2_1
 						// unit or prefix.
 						if (compoundUnit == null)
 						{
-							list.Add(new Numeric(Models.Parameters.Types.GeneralCounter, megaWhReg.Value, "1"));
+							list.Add(new Numeric(global::AT.Models.Parameters.Types.GeneralCounter, megaWhReg.Value, "1"));
 							break;
 						}
-						Models.Parameters.Units? energyUnit = Models.Parameters.Units.EnergyWh;
+						global::AT.Models.Parameters.Units? energyUnit = global::AT.Models.Parameters.Units.EnergyWh;
 						SiPrefixes? multiplier1 = null;
 						switch (compoundUnit.Value)
 						{
 						case PulseOutputUnits.Gj:
-							energyUnit = Models.Parameters.Units.EnergyGj;
+							energyUnit = global::AT.Models.Parameters.Units.EnergyGj;
 							multiplier1 = megaWhReg.Multiplier.GetPrefix();
 							break;
 						case PulseOutputUnits.Wh:
-							energyUnit = Models.Parameters.Units.EnergyWh;
+							energyUnit = global::AT.Models.Parameters.Units.EnergyWh;
 							multiplier1 = megaWhReg.Multiplier.GetPrefix();
 							break;
 						case PulseOutputUnits.Kcal:
-							energyUnit = Models.Parameters.Units.EnergykCal;
+							energyUnit = global::AT.Models.Parameters.Units.EnergykCal;
 							multiplier1 = megaWhReg.Multiplier.GetPrefix();
 							break;
 						}
 						ParameterBase parameterBase = (energyUnit != null)
-							? new Numeric(Models.Parameters.Types.GeneralCounter, megaWhReg.GetValue(), multiplier1, energyUnit.Value, "1")
-							: new Numeric(Models.Parameters.Types.GeneralCounter, megaWhReg.GetValue(), "1");
+							? new Numeric(global::AT.Models.Parameters.Types.GeneralCounter, megaWhReg.GetValue(), multiplier1, energyUnit.Value, "1")
+							: new Numeric(global::AT.Models.Parameters.Types.GeneralCounter, megaWhReg.GetValue(), "1");
 						list.Add(parameterBase);
 						break;
 						}
 					case RegisterCodes.Volume:
 						{
 							var volumeRegister = register as Register<decimal>;
-							list.Add(new Numeric(Models.Parameters.Types.IndexValueM3, volumeRegister.GetValue(), volumeRegister.Multiplier.GetPrefix(), Models.Parameters.Units.VolumeCubicMeter, "1"));
+							list.Add(new Numeric(global::AT.Models.Parameters.Types.IndexValueM3, volumeRegister.GetValue(), volumeRegister.Multiplier.GetPrefix(), global::AT.Models.Parameters.Units.VolumeCubicMeter, "1"));
 							break;
 						}
 					case RegisterCodes.Flow:
 						{
 							var flowRegister = register as Register<decimal>;
-							list.Add(new Numeric(Models.Parameters.Types.CurrentFlowM3H, flowRegister.GetValue(), flowRegister.Multiplier.GetPrefix(), Models.Parameters.Units.VolumeFlowCubicMeterPerHour, "1"));
+							list.Add(new Numeric(global::AT.Models.Parameters.Types.CurrentFlowM3H, flowRegister.GetValue(), flowRegister.Multiplier.GetPrefix(), global::AT.Models.Parameters.Units.VolumeFlowCubicMeterPerHour, "1"));
 							break;
 						}
 					case RegisterCodes.Power:
 						{
 							var powerRegister = register as Register<decimal>;
-							list.Add(new Numeric(Models.Parameters.Types.CurrentValue, powerRegister.GetValue(), powerRegister.Multiplier.GetPrefix(), Models.Parameters.Units.EnergykW, "1"));
+							list.Add(new Numeric(global::AT.Models.Parameters.Types.CurrentValue, powerRegister.GetValue(), powerRegister.Multiplier.GetPrefix(), global::AT.Models.Parameters.Units.EnergykW, "1"));
 							break;
 						}
 					case RegisterCodes.SupplyTemperature:
 						{
 							var pulseSettings = register as Register<decimal>;
-							list.Add(new Numeric(Models.Parameters.Types.SupplyTemperature, pulseSettings.GetValue() * pulseSettings.Multiplier, pulseSettings.Multiplier.GetPrefix(), Models.Parameters.Units.Celsius, "1"));
+							list.Add(new Numeric(global::AT.Models.Parameters.Types.SupplyTemperature, pulseSettings.GetValue() * pulseSettings.Multiplier, pulseSettings.Multiplier.GetPrefix(), global::AT.Models.Parameters.Units.Celsius, "1"));
 							break;
 						}
 					case RegisterCodes.ReturnTemperature:
 						{
 							var energyCounterSettings = register as Register<decimal>;
-							list.Add(new Numeric(Models.Parameters.Types.ReturnTemperature, energyCounterSettings.GetValue() * energyCounterSettings.Multiplier, energyCounterSettings.Multiplier.GetPrefix(), Models.Parameters.Units.Celsius, "1"));
+							list.Add(new Numeric(global::AT.Models.Parameters.Types.ReturnTemperature, energyCounterSettings.GetValue() * energyCounterSettings.Multiplier, energyCounterSettings.Multiplier.GetPrefix(), global::AT.Models.Parameters.Units.Celsius, "1"));
 							break;
 						}
 					case RegisterCodes.DeviceErrorFlags:
 						{
 							var deviceErrorField = register as Register<UInt16>;
-							list.Add(new Numeric(Models.Parameters.Types.DeviceErrorFlags, deviceErrorField.GetValue()));
+							list.Add(new Numeric(global::AT.Models.Parameters.Types.DeviceErrorFlags, deviceErrorField.GetValue()));
 							break;
 						}
 					case RegisterCodes.PulseInput1Value:
@@ -520,10 +521,10 @@ namespace AT.Communication.Devices.Wmbus.Terminals.APT_ELF2_1
 			switch (pulseInputUnit.Value)
 			{
 				case PulseInputUnits.L:
-					parameterList.Add(new Numeric(Models.Parameters.Types.IndexValueM3, pulseInput.Value, pulseInput.Multiplier.GetPrefix(), Models.Parameters.Units.VolumeCubicMeter, devicePath));
+					parameterList.Add(new Numeric(global::AT.Models.Parameters.Types.IndexValueM3, pulseInput.Value, pulseInput.Multiplier.GetPrefix(), global::AT.Models.Parameters.Units.VolumeCubicMeter, devicePath));
 					break;
 				case PulseInputUnits.Wh:
-					parameterList.Add(new Numeric(Models.Parameters.Types.GeneralCounter, pulseInput.Value, pulseInput.Multiplier.GetPrefix(), Models.Parameters.Units.EnergyWh, devicePath));
+					parameterList.Add(new Numeric(global::AT.Models.Parameters.Types.GeneralCounter, pulseInput.Value, pulseInput.Multiplier.GetPrefix(), global::AT.Models.Parameters.Units.EnergyWh, devicePath));
 					break;
 			}
 		}

@@ -6,6 +6,8 @@ using AT.Communication.Registers;
 using AT.Conversion;
 using AT.Models.Parameters;
 using AT.Communication.Registers.Coders;
+using ValueTypes = AT.Communication.Protocols.Wmbus.Data.ValueTypes;
+using Units = AT.Communication.Protocols.Wmbus.Data.Units;
 
 
 namespace AT.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1

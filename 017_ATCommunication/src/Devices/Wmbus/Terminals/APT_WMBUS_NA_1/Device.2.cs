@@ -1,4 +1,3 @@
-using AT.Communication.Devices.Bases;
 using AT.Communication.Protocols.APT_WMBUS_NA_1.Fields.Bases;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.APT_WMBUS_NA_1

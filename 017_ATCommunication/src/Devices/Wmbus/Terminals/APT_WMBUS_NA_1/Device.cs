@@ -79,7 +79,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.APT_WMBUS_NA_1
         /// <summary>
         /// Тип устройства.
         /// </summary>
-        public override Models.Devices.Types Type { get { return Models.Devices.Types.APT_WMBUS_NA_1; } }
+        public override global::AT.Models.Devices.Types Type { get { return global::AT.Models.Devices.Types.APT_WMBUS_NA_1; } }
 
         /// <summary>
         /// Версия аппаратного обеспечения.
@@ -351,23 +351,23 @@ namespace AT.Communication.Devices.Wmbus.Terminals.APT_WMBUS_NA_1
         /// Получение типов имеющихся у устройства событий.
         /// </summary>
         /// <returns>Список типов событий.</returns>
-        protected override IEnumerable<Models.Events.Types> OnGetAvailableEvents()
+        protected override IEnumerable<global::AT.Models.Events.Types> OnGetAvailableEvents()
         {
             return new[]
                     {
-                        Models.Events.Types.BackflowStart,
-                        Models.Events.Types.BackflowEnd,
-                        Models.Events.Types.ColdAmbientTemperature,
-                        Models.Events.Types.ColdOverflowStart,
-                        Models.Events.Types.ColdOverflowEnd,
-                        Models.Events.Types.CounterBreak,
-                        Models.Events.Types.StartEngineInBackwardRotation,
-                        Models.Events.Types.EndEngineInBackwardRotation,
-                        Models.Events.Types.MagneticField,
-                        Models.Events.Types.ConstantLeakages,
-                        Models.Events.Types.WaterLeakage,
-                        Models.Events.Types.BatteryDischarge,
-                        Models.Events.Types.WatherWithoutFlow
+                        global::AT.Models.Events.Types.BackflowStart,
+                        global::AT.Models.Events.Types.BackflowEnd,
+                        global::AT.Models.Events.Types.ColdAmbientTemperature,
+                        global::AT.Models.Events.Types.ColdOverflowStart,
+                        global::AT.Models.Events.Types.ColdOverflowEnd,
+                        global::AT.Models.Events.Types.CounterBreak,
+                        global::AT.Models.Events.Types.StartEngineInBackwardRotation,
+                        global::AT.Models.Events.Types.EndEngineInBackwardRotation,
+                        global::AT.Models.Events.Types.MagneticField,
+                        global::AT.Models.Events.Types.ConstantLeakages,
+                        global::AT.Models.Events.Types.WaterLeakage,
+                        global::AT.Models.Events.Types.BatteryDischarge,
+                        global::AT.Models.Events.Types.WatherWithoutFlow
                     };
         }
 
@@ -431,7 +431,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.APT_WMBUS_NA_1
             return meterNumber == null
                 // ReSharper disable once PossibleInvalidCastException
                 ? null
-                : new Alphanumeric(Models.Parameters.Types.FabricalNumberUnderStuff1, meterNumber.ValueObject.ToString(), "1");
+                : new Alphanumeric(global::AT.Models.Parameters.Types.FabricalNumberUnderStuff1, meterNumber.ValueObject.ToString(), "1");
         }
 
         /// <summary>

@@ -45,7 +45,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_01
             return EnumExtensionT<AtWmbus01>.GetAvailableValues().ToArray();
         }
 
-        protected override IEnumerable<Models.Events.Types> OnGetAvailableEvents()
+        protected override IEnumerable<global::AT.Models.Events.Types> OnGetAvailableEvents()
         {
             return Registers.DeviceEvents.StaticAvailableEvents;
         }
@@ -70,7 +70,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_01
         ///<summary>
         ///Device type.
         ///</summary>
-        public override Models.Devices.Types Type { get { return Models.Devices.Types.AT_Wmbus_01; } }
+        public override global::AT.Models.Devices.Types Type { get { return global::AT.Models.Devices.Types.AT_Wmbus_01; } }
 
         ///<summary>
         ///Device model.

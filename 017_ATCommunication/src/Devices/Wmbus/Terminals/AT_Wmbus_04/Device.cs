@@ -115,9 +115,9 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_04
             get { return _supportedSw ?? (_supportedSw = new HashSet<byte> {4}); }
         }
 
-        public override Models.Devices.Types Type
+        public override global::AT.Models.Devices.Types Type
         {
-            get { return Models.Devices.Types.WMbus_04; }
+            get { return global::AT.Models.Devices.Types.WMbus_04; }
         }
 
         public override ICollection<WaterMeterPulseTypes> AvailablePulseWeights

@@ -70,7 +70,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_07
             return EnumExtensionT<AtWmbus07>.GetAvailableValues().ToArray();
         }
 
-        protected override IEnumerable<Models.Events.Types> OnGetAvailableEvents() => DeviceEvents.StaticAvailableEvents;
+        protected override IEnumerable<global::AT.Models.Events.Types> OnGetAvailableEvents() => DeviceEvents.StaticAvailableEvents;
 
         public override byte Hw => 2;
 

@@ -22,6 +22,8 @@ using AT.Utils;
 using EventTypes = AT.Models.Events.Types;
 using ParameterTypes = AT.Models.Parameters.Types;
 using RegistersCollectionHeaderA0 = AT.Communication.Devices.Wmbus.Terminals.Registers.RegistersCollectionHeaderA0;
+using DateTime = System.DateTime;
+using Types = AT.Models.Devices.Types;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_08
 {
@@ -123,7 +125,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_08
 
         public override Types Type
         {
-            get { return Models.Devices.Types.AT_Wmbus_08; }
+            get { return global::AT.Models.Devices.Types.AT_Wmbus_08; }
         }
 
         public override MeterTypes MeterType

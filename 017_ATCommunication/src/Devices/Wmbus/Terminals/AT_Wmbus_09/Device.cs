@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using AT.Communication.Devices.Wmbus.Terminals.Registers;
-using AT.Communication.Dlms.Wps;
 using AT.Communication.Registers.Coders;
 using AT.Enums;
 using AT.Meters;

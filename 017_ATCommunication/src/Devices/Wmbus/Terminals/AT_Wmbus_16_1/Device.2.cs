@@ -9,7 +9,6 @@ using AT.Communication.Protocols.Wmbus.Oms;
 using AT.Communication.Reads;
 using AT.Communication.Registers;
 using AT.Enums;
-using AT.Models.Compatibilities;
 using AT.Models.Devices;
 using AT.Models.Devices.Models;
 using AT.Models.Events;
@@ -25,6 +24,7 @@ using AT.Models.Parameters;
 using AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_16_1.Exceptions;
 using AT.Events;
 using Types = AT.Models.Events.Types;
+using DateTime = System.DateTime;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_16_1
 {

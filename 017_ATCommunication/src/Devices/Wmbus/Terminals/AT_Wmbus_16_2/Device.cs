@@ -23,24 +23,24 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_16_2
     /// <summary>
     /// 设备冠名
     /// </summary>
-    public override Models.Devices.Types Type
+    public override global::AT.Models.Devices.Types Type
     {
       get
       {
-        return Models.Devices.Types.AT_Wmbus_16_2;
+        return global::AT.Models.Devices.Types.AT_Wmbus_16_2;
       }
     }
 
     /// <summary>
     /// 设备类型
     /// </summary>
-    public new Models.Devices.Models.AtWmbus162 Model
+    public new global::AT.Models.Devices.Models.AtWmbus162 Model
     {
       get
       {
         // The value is kept in the base property, so this cast reads back whatever was stored
         // there as an AtWmbus162.
-        return (Models.Devices.Models.AtWmbus162)base.Model;
+        return (global::AT.Models.Devices.Models.AtWmbus162)base.Model;
       }
       set
       {
@@ -51,11 +51,11 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_16_2
     /// 设备支持的型号
     /// </summary>
     /// <returns>设备支持的所有型号</returns>
-    public new Models.Devices.Models.AtWmbus162[] GetAvailableModels()
+    public new global::AT.Models.Devices.Models.AtWmbus162[] GetAvailableModels()
     {
       // This hides the base method rather than overriding it, so a caller holding the base type
       // still gets the base class's model list.
-      return Utils.EnumExtensionT<Models.Devices.Models.AtWmbus162>.GetAvailableValues().ToArray();
+      return Utils.EnumExtensionT<global::AT.Models.Devices.Models.AtWmbus162>.GetAvailableValues().ToArray();
     }
 
     #region 构造
@@ -71,7 +71,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_16_2
         cryptoEngine, cryptographicKey)
     {
       // The base constructor runs first, so this assignment replaces any model the base set.
-      this.Model = Models.Devices.Models.AtWmbus162.物理地址16BCD;
+      this.Model = global::AT.Models.Devices.Models.AtWmbus162.物理地址16BCD;
     }
     /// <summary>
     /// 初始化
@@ -83,7 +83,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_16_2
       base(cryptoEngine, cryptographicKey)
     {
       // Same default model as the other constructors, so every overload starts in the same state.
-      this.Model = Models.Devices.Models.AtWmbus162.物理地址16BCD;
+      this.Model = global::AT.Models.Devices.Models.AtWmbus162.物理地址16BCD;
     }
     /// <summary>
     /// 初始化
@@ -98,7 +98,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_16_2
     {
       // A TimeSpan argument binds to the non-nullable overload; a null literal picks this one and
       // turns off time synchronisation.
-      this.Model = Models.Devices.Models.AtWmbus162.物理地址16BCD;
+      this.Model = global::AT.Models.Devices.Models.AtWmbus162.物理地址16BCD;
     }
     #endregion
   }

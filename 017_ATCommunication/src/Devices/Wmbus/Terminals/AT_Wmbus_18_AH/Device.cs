@@ -11,7 +11,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_18_AH
     /// <summary>
     /// Base of the 18-BH device. The 0x09 here is the same value that SupportedSw returns.
     /// </summary>
-    [AssemblyDevice(Models.Devices.Types.AT_Wmbus_18_AH, 0x09, 25)]
+    [AssemblyDevice(global::AT.Models.Devices.Types.AT_Wmbus_18_AH, 0x09, 25)]
     [ModelDevice((byte)AtWmbus18Ah.V001, "Wmbus-18-AH")]
     [Serializable]
     public class Device : AT_Wmbus_16_1.Device
@@ -36,7 +36,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_18_AH
         }
 
         public new AtWmbus18Ah Model { get { return (AtWmbus18Ah)((DeviceBase)this).Model; } set { ((DeviceBase)this).Model = value; } }
-        public override Models.Devices.Types Type { get { return Models.Devices.Types.AT_Wmbus_18_AH; } }
+        public override global::AT.Models.Devices.Types Type { get { return global::AT.Models.Devices.Types.AT_Wmbus_18_AH; } }
 
         public Device(TimeSpan timeSynchronizationThreshold, CryptoEngineBase cryptoEngine, Byte[] cryptographicKey)
             : base(timeSynchronizationThreshold, cryptoEngine, cryptographicKey)

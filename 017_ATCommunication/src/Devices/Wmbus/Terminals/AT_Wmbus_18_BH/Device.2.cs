@@ -7,6 +7,7 @@ using AT.Models.Devices;
 using AT.Models.Devices.Models;
 using AT.Models.Parameters;
 using AT.Prototypes;
+using Types = AT.Models.Devices.Types;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_18_BH
 {

@@ -19,13 +19,13 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_18_BH
     /// Inherits the 18-AH UnsupportedRegisters list, which contains 0xB9, so the pulse weight here
     /// is fixed instead of read from a watermeter register.
     /// </summary>
-    [AssemblyDevice(Models.Devices.Types.AT_Wmbus_18_BH, 0x0A, 34)]
+    [AssemblyDevice(global::AT.Models.Devices.Types.AT_Wmbus_18_BH, 0x0A, 34)]
     [ModelDevice((byte)AtWmbus18Bh.V001, "Wmbus-18-BH")]
     [Serializable]
     public class Device : AT_Wmbus_18_AH.Device
     {
         public new AtWmbus18Bh Model { get { return (AtWmbus18Bh)((DeviceBase)this).Model; } set { ((DeviceBase)this).Model = value; } }
-        public override Models.Devices.Types Type { get { return Models.Devices.Types.AT_Wmbus_18_BH; } }
+        public override global::AT.Models.Devices.Types Type { get { return global::AT.Models.Devices.Types.AT_Wmbus_18_BH; } }
 
         public Device(TimeSpan timeSynchronizationThreshold, CryptoEngineBase cryptoEngine, Byte[] cryptographicKey)
             : base(timeSynchronizationThreshold, cryptoEngine, cryptographicKey)
@@ -88,38 +88,38 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_18_BH
             // this model's own class is used; its 10 is the averaging duration period and 0 the
             // flow decimal places.
             return new IRegister[] { 
-            new Volume(pulseWeight, 10, Models.Parameters.Units.CubicM, 0), 
-            new Flow(pulseWeight, 10, Models.Parameters.Units.CubicMPerH, 2),
+            new Volume(pulseWeight, 10, global::AT.Models.Parameters.Units.CubicM, 0), 
+            new Flow(pulseWeight, 10, global::AT.Models.Parameters.Units.CubicMPerH, 2),
             new DetectorsIntantageousValues(),
             new Voltage(),
             new BatteryEnergy(),
             new WorkingDays(),
             new ThresholdsOfDetectors(),
             new TipPosition(),
-            new VolumeSavedMonth((byte)0x70, clock, pulseWeight, Models.Parameters.Units.CubicM),
-            new VolumeSavedMonth((byte)0x71, clock, pulseWeight, Models.Parameters.Units.CubicM),
-            new VolumeSavedMonth((byte)0x72, clock, pulseWeight, Models.Parameters.Units.CubicM),
-            new VolumeSavedMonth((byte)0x73, clock, pulseWeight, Models.Parameters.Units.CubicM),
-            new VolumeSavedMonth((byte)0x74, clock, pulseWeight, Models.Parameters.Units.CubicM),
-            new VolumeSavedMonth((byte)0x75, clock, pulseWeight, Models.Parameters.Units.CubicM),
-            new VolumeSavedMonth((byte)0x76, clock, pulseWeight, Models.Parameters.Units.CubicM),
-            new VolumeSavedMonth((byte)0x77, clock, pulseWeight, Models.Parameters.Units.CubicM),
-            new VolumeSavedMonth((byte)0x78, clock, pulseWeight, Models.Parameters.Units.CubicM),
-            new VolumeSavedMonth((byte)0x79, clock, pulseWeight, Models.Parameters.Units.CubicM),
-            new VolumeSavedMonth((byte)0x7a, clock, pulseWeight, Models.Parameters.Units.CubicM),
-            new VolumeSavedMonth((byte)0x7b, clock, pulseWeight, Models.Parameters.Units.CubicM),
-            new VolumeSavedMonth((byte)0x7c, clock, pulseWeight, Models.Parameters.Units.CubicM),
-            new VolumeSavedMonth((byte)0x7d, clock, pulseWeight, Models.Parameters.Units.CubicM),
-            new VolumeSavedMonth((byte)0x7e, clock, pulseWeight, Models.Parameters.Units.CubicM),
-            new VolumeSavedMonth((byte)0x7f, clock, pulseWeight, Models.Parameters.Units.CubicM),
+            new VolumeSavedMonth((byte)0x70, clock, pulseWeight, global::AT.Models.Parameters.Units.CubicM),
+            new VolumeSavedMonth((byte)0x71, clock, pulseWeight, global::AT.Models.Parameters.Units.CubicM),
+            new VolumeSavedMonth((byte)0x72, clock, pulseWeight, global::AT.Models.Parameters.Units.CubicM),
+            new VolumeSavedMonth((byte)0x73, clock, pulseWeight, global::AT.Models.Parameters.Units.CubicM),
+            new VolumeSavedMonth((byte)0x74, clock, pulseWeight, global::AT.Models.Parameters.Units.CubicM),
+            new VolumeSavedMonth((byte)0x75, clock, pulseWeight, global::AT.Models.Parameters.Units.CubicM),
+            new VolumeSavedMonth((byte)0x76, clock, pulseWeight, global::AT.Models.Parameters.Units.CubicM),
+            new VolumeSavedMonth((byte)0x77, clock, pulseWeight, global::AT.Models.Parameters.Units.CubicM),
+            new VolumeSavedMonth((byte)0x78, clock, pulseWeight, global::AT.Models.Parameters.Units.CubicM),
+            new VolumeSavedMonth((byte)0x79, clock, pulseWeight, global::AT.Models.Parameters.Units.CubicM),
+            new VolumeSavedMonth((byte)0x7a, clock, pulseWeight, global::AT.Models.Parameters.Units.CubicM),
+            new VolumeSavedMonth((byte)0x7b, clock, pulseWeight, global::AT.Models.Parameters.Units.CubicM),
+            new VolumeSavedMonth((byte)0x7c, clock, pulseWeight, global::AT.Models.Parameters.Units.CubicM),
+            new VolumeSavedMonth((byte)0x7d, clock, pulseWeight, global::AT.Models.Parameters.Units.CubicM),
+            new VolumeSavedMonth((byte)0x7e, clock, pulseWeight, global::AT.Models.Parameters.Units.CubicM),
+            new VolumeSavedMonth((byte)0x7f, clock, pulseWeight, global::AT.Models.Parameters.Units.CubicM),
             new MagneticFieldEvent(clock, deviceEvents),
             new StrongLightingEvent(clock, deviceEvents),
             new DeviceRemovedEvent(clock, deviceEvents),
             new NoFlowEvent(clock, deviceEvents),
-            new MinFlowEvent(clock, deviceEvents, pulseWeight, Models.Parameters.Units.CubicM, 0),
-            new MaxFlowEvent(clock, deviceEvents, pulseWeight, 10, Models.Parameters.Units.CubicM, Models.Parameters.Units.CubicMPerH, 0, 1),
-            new ReverseFlowEvent(clock, deviceEvents, pulseWeight, Models.Parameters.Units.CubicM, 0),
-            new WaterLeakageEvent(clock, deviceEvents, pulseWeight, Models.Parameters.Units.CubicM, 0),
+            new MinFlowEvent(clock, deviceEvents, pulseWeight, global::AT.Models.Parameters.Units.CubicM, 0),
+            new MaxFlowEvent(clock, deviceEvents, pulseWeight, 10, global::AT.Models.Parameters.Units.CubicM, global::AT.Models.Parameters.Units.CubicMPerH, 0, 1),
+            new ReverseFlowEvent(clock, deviceEvents, pulseWeight, global::AT.Models.Parameters.Units.CubicM, 0),
+            new WaterLeakageEvent(clock, deviceEvents, pulseWeight, global::AT.Models.Parameters.Units.CubicM, 0),
             new ProcessorResetEvent(clock, deviceEvents),
             new ErrorTipEvent(clock, deviceEvents),
             new LowBatteryVoltageEvent(clock, deviceEvents),
@@ -128,16 +128,16 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_18_BH
             new AccessErrorEvent(clock, deviceEvents),
             new InstructionExecutedEvent(clock),
             new CfgManufacturerNumber(),
-            new CfgVolume(pulseWeight, 10, Models.Parameters.Units.CubicM, 0),
+            new CfgVolume(pulseWeight, 10, global::AT.Models.Parameters.Units.CubicM, 0),
             new CfgDayOfLogin(),
             new CfgClock(),
             new CfgAutoreset(),
             new CfgStrongLightingEventThreshold(),
-            new CfgNoFlowEventThreshold(pulseWeight,Models.Parameters.Units.CubicM,Models.Parameters.Units.CubicM,0),
-            new CfgMinFlowEventThreshold(pulseWeight, 10, Models.Parameters.Units.CubicM, Models.Parameters.Units.CubicMPerH, 0, 2),
-            new CfgMaxFlowEventThreshold(pulseWeight, 10, Models.Parameters.Units.CubicMPerH, 1),
-            new CfgReverseFlowEventThreshold(pulseWeight, 10, Models.Parameters.Units.CubicM, 0),
-            new AT_Wmbus_18_BH.Registers.CfgWaterLeakEventThreshold(pulseWeight, 10, Models.Parameters.Units.CubicMPerH, 0),
+            new CfgNoFlowEventThreshold(pulseWeight,global::AT.Models.Parameters.Units.CubicM,global::AT.Models.Parameters.Units.CubicM,0),
+            new CfgMinFlowEventThreshold(pulseWeight, 10, global::AT.Models.Parameters.Units.CubicM, global::AT.Models.Parameters.Units.CubicMPerH, 0, 2),
+            new CfgMaxFlowEventThreshold(pulseWeight, 10, global::AT.Models.Parameters.Units.CubicMPerH, 1),
+            new CfgReverseFlowEventThreshold(pulseWeight, 10, global::AT.Models.Parameters.Units.CubicM, 0),
+            new AT_Wmbus_18_BH.Registers.CfgWaterLeakEventThreshold(pulseWeight, 10, global::AT.Models.Parameters.Units.CubicMPerH, 0),
             new CfgLowBatteryVoltageThreshold(),
             new CfgWorkingTimeExceedBatteryLifeEventThreshold(),
             new CfgBatteryPowerOverflowEventThreshold(),

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using AT.Communication.Registers;
 using AT.Communication.Registers.Coders;
 using AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_16_1.Registers;
-using AT.Communication.Registers.RegistersMapSorters;
 using AT.Enums;
 using AT.Models.Parameters;
 using System.Linq;

@@ -53,7 +53,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_19
         }
 
         public new AtWmbus19 Model { get { return (AtWmbus19)base.Model; } set { base.Model = value; } }
-        public override Models.Devices.Types Type { get { return Models.Devices.Types.AT_WMBUS_19; } }
+        public override global::AT.Models.Devices.Types Type { get { return global::AT.Models.Devices.Types.AT_WMBUS_19; } }
         public override IEnumerable<byte> SupportedSw { get { return new byte[] { 18 }; } }
         public override byte Hw { get { return 7; } }
         public override string ManufacturerCode { get { return "APA"; } }

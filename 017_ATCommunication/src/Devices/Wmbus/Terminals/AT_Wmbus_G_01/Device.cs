@@ -12,11 +12,6 @@ using AT.Communication.Protocols.Wmbus.Oms.Data;
 using AT.Communication.Protocols.Wmbus.Parameters;
 using AT.Communication.Reads;
 using AT.Communication.Registers;
-using AT.Communication.Shared.Parsers;
-using AT.Communication.Shared.Parsers.N43;
-using AT.Communication.Shared.Parsers.N44;
-using AT.Communication.Shared.Parsers.N63;
-using AT.Devices;
 using AT.Models.Devices;
 using AT.Models.Devices.Models;
 using AT.Prototypes;
@@ -210,7 +205,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_G_01
             return CreateSndUdFrame(acc, parameter, 0, confWord);
         }
 
-        protected override Models.Parameters.Alphanumeric GetParameterMeterFabricalNumber()
+        protected override global::AT.Models.Parameters.Alphanumeric GetParameterMeterFabricalNumber()
         {
             HashSet<Parameter> parameters;
             // Only parameters stored under key 0 are searched; null means no fabrication number
@@ -222,7 +217,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_G_01
                 if (parameter != null && parameter.DataValue != null && parameter.DataValue.HasValue)
                 {
                     string value = parameter.DataValue.ToString();
-                    return new Models.Parameters.Alphanumeric(Models.Parameters.Types.DeviceNumber, value, Version.Version_1);
+                    return new global::AT.Models.Parameters.Alphanumeric(global::AT.Models.Parameters.Types.DeviceNumber, value, Version.Version_1);
                 }
             }
             return null;
@@ -248,20 +243,20 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_G_01
             {
                 case ValueTypes.FabricationNo:
                     var serialNumber = parameter.DataValue.ToString();
-                    return new Models.Parameters.Alphanumeric(Models.Parameters.Types.DeviceNumber, serialNumber, Version.Version_1);
+                    return new global::AT.Models.Parameters.Alphanumeric(global::AT.Models.Parameters.Types.DeviceNumber, serialNumber, Version.Version_1);
 
                 case ValueTypes.Energy:
                     switch (parameter.VIB.Unit)
                     {
                         case Units.EnergyGj:
-                            return new Models.Parameters.Numeric(Models.Parameters.Types.EnergyIndication, (decimal)parameter.DataValue * parameter.VIB.Multiplier,
-                                                                 Models.Parameters.SiPrefixes.Giga, Models.Parameters.Units.Joule, Version.Version_1_1);
+                            return new global::AT.Models.Parameters.Numeric(global::AT.Models.Parameters.Types.EnergyIndication, (decimal)parameter.DataValue * parameter.VIB.Multiplier,
+                                                                 global::AT.Models.Parameters.SiPrefixes.Giga, global::AT.Models.Parameters.Units.Joule, Version.Version_1_1);
                         case Units.EnergyKj:
-                            return new Models.Parameters.Numeric(Models.Parameters.Types.EnergyIndication, (decimal)parameter.DataValue * parameter.VIB.Multiplier,
-                                                                 Models.Parameters.SiPrefixes.Kilo, Models.Parameters.Units.Joule, Version.Version_1_1);
+                            return new global::AT.Models.Parameters.Numeric(global::AT.Models.Parameters.Types.EnergyIndication, (decimal)parameter.DataValue * parameter.VIB.Multiplier,
+                                                                 global::AT.Models.Parameters.SiPrefixes.Kilo, global::AT.Models.Parameters.Units.Joule, Version.Version_1_1);
                         case Units.EnergyWh:
-                            return new Models.Parameters.Numeric(Models.Parameters.Types.EnergyIndication, (decimal)parameter.DataValue * parameter.VIB.Multiplier,
-                                                                 null, Models.Parameters.Units.WattHour, Version.Version_1_1);
+                            return new global::AT.Models.Parameters.Numeric(global::AT.Models.Parameters.Types.EnergyIndication, (decimal)parameter.DataValue * parameter.VIB.Multiplier,
+                                                                 null, global::AT.Models.Parameters.Units.WattHour, Version.Version_1_1);
                     }
                     break;
 
@@ -273,8 +268,8 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_G_01
                     {
                         byte? tariff = parameter.DIB.Tariff != 0 ? (byte?)parameter.DIB.Tariff : null;
                         decimal pulseWeight = WmbusWaterMeterPulse.GetPulseWeight(parameter);
-                        return new Models.Parameters.Numeric(Models.Parameters.Types.CountOfPulses, pulseWeight * (decimal)parameter.DataValue,
-                                                             null, Models.Parameters.Units.CubicMeter, Version.Version_1_1, tariff);
+                        return new global::AT.Models.Parameters.Numeric(global::AT.Models.Parameters.Types.CountOfPulses, pulseWeight * (decimal)parameter.DataValue,
+                                                             null, global::AT.Models.Parameters.Units.CubicMeter, Version.Version_1_1, tariff);
                     }
                     else
                     {
@@ -288,8 +283,8 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_G_01
                                 case FunctionFields.InstantaneousValue:
                                     {
                                         decimal pulseWeight = WmbusWaterMeterPulse.GetPulseWeight(parameter);
-                                        return new Models.Parameters.Numeric(Models.Parameters.Types.ValueGasVolume, pulseWeight * (decimal)parameter.DataValue,
-                                                                             null, Models.Parameters.Units.CubicMeter, Version.Version_1_1);
+                                        return new global::AT.Models.Parameters.Numeric(global::AT.Models.Parameters.Types.ValueGasVolume, pulseWeight * (decimal)parameter.DataValue,
+                                                                             null, global::AT.Models.Parameters.Units.CubicMeter, Version.Version_1_1);
                                     }
                             }
                         }
@@ -300,7 +295,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_G_01
                     // The raw value is read as a number of days, so 3650 becomes a battery life of
                     // 3650 days.
                     var period = (decimal)parameter.DataValue;
-                    return new Models.Parameters.Period(Models.Parameters.Types.BatteryLifeParameter, TimeSpan.FromDays((double)period), Version.Version_1_1);
+                    return new global::AT.Models.Parameters.Period(global::AT.Models.Parameters.Types.BatteryLifeParameter, TimeSpan.FromDays((double)period), Version.Version_1_1);
 
                 case ValueTypes.Datetime:
                     // Only storage 0 is used as the measurement time; stored or historical dates
@@ -308,23 +303,23 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_G_01
                     if (parameter.DIB.Storage == 0)
                     {
                         DateTime value = (DateTime)parameter.DataValue;
-                        return new Models.Parameters.DateTime(Models.Parameters.Types.MeasurementDateTime, value, Version.Version_1);
+                        return new global::AT.Models.Parameters.DateTime(global::AT.Models.Parameters.Types.MeasurementDateTime, value, Version.Version_1);
                     }
                     break;
 
                 case ValueTypes.ModelVersion:
                     var style = parameter.DataValue.ToString();
-                    return new Models.Parameters.Alphanumeric(Models.Parameters.Types.MeterModel, style, Version.Version_1);
+                    return new global::AT.Models.Parameters.Alphanumeric(global::AT.Models.Parameters.Types.MeterModel, style, Version.Version_1);
 
                 case ValueTypes.ParameterSetIdentification:
                     var appVersion = (decimal)parameter.DataValue;
-                    return new Models.Parameters.Numeric(Models.Parameters.Types.Firmware, appVersion, Version.Version_1);
+                    return new global::AT.Models.Parameters.Numeric(global::AT.Models.Parameters.Types.Firmware, appVersion, Version.Version_1);
 
                 case ValueTypes.Unknown:
                     // An unknown type is only mapped to the changes counter when it is an 8-bit
                     // integer with VIF 0x7F.
                     if (parameter.DIB.DataField.Type == DataFieldTypes.DIF_8_BIT_INTEGER && parameter.VIB.Vif == 0x7F)
-                        return new Models.Parameters.Numeric(Models.Parameters.Types.ChangesCounter, (decimal)parameter.DataValue, Version.Version_1);                    
+                        return new global::AT.Models.Parameters.Numeric(global::AT.Models.Parameters.Types.ChangesCounter, (decimal)parameter.DataValue, Version.Version_1);                    
                     break;
 
                 case ValueTypes.SpecialSuplierInformation:
@@ -334,7 +329,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_G_01
                     // This cast assumes DataValue holds a byte; any other boxed type throws
                     // InvalidCastException.
                     _deviceStatus = (EventCodes?)var;
-                    return new Models.Parameters.Numeric(Models.Parameters.Types.StateFlags, var, Version.Version_1);
+                    return new global::AT.Models.Parameters.Numeric(global::AT.Models.Parameters.Types.StateFlags, var, Version.Version_1);
 
                 case ValueTypes.EnhIdentification:
                     break;
@@ -390,7 +385,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_G_01
 
                 if (alCurrent || alStored)
                 {
-                    Events.Event ev = collection.GetOrCreateAlarm(Models.Events.Types.ErrorOfMagneticField, Version.Version_1);
+                    Events.Event ev = collection.GetOrCreateAlarm(global::AT.Models.Events.Types.ErrorOfMagneticField, Version.Version_1);
                     // IsStored is set from the stored flag and then forced to true below, so every
                     // raised alarm ends up marked as stored.
                     ev.IsStored = alStored;
@@ -400,7 +395,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_G_01
                 }
                 if (cur1Current || cur1Stored || cur2Current || cur2Stored)
                 {
-                    Events.Event ev = collection.GetOrCreateAlarm(Models.Events.Types.FlowLimitOverrunAlarm, Version.Version_1);
+                    Events.Event ev = collection.GetOrCreateAlarm(global::AT.Models.Events.Types.FlowLimitOverrunAlarm, Version.Version_1);
                     // Both current-alarm channels are merged into one flow-limit alarm.
                     ev.IsStored = cur1Stored || cur2Stored;
                     ev.IsCurrent = cur1Current || cur2Current;
@@ -409,27 +404,27 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_G_01
                 }
                 if (plusMiss)
                 {
-                    Events.Event ev = collection.GetOrCreateAlarm(Models.Events.Types.DetectionCounterError, Version.Version_1);
+                    Events.Event ev = collection.GetOrCreateAlarm(global::AT.Models.Events.Types.DetectionCounterError, Version.Version_1);
                     ev.Occurred = true;
                     ev.IsStored = true;
                 }
                 if (remove)
                 {
-                    Events.Event ev = collection.GetOrCreateAlarm(Models.Events.Types.DeviceRemoved, Version.Version_1);
+                    Events.Event ev = collection.GetOrCreateAlarm(global::AT.Models.Events.Types.DeviceRemoved, Version.Version_1);
                     ev.Occurred = true;
                     ev.IsStored = true;
                 }
             }
         }
 
-        protected override System.Collections.Generic.IEnumerable<Models.Events.Types> OnGetAvailableEvents()
+        protected override System.Collections.Generic.IEnumerable<global::AT.Models.Events.Types> OnGetAvailableEvents()
         {
-            return new HashSet<Models.Events.Types>
+            return new HashSet<global::AT.Models.Events.Types>
             {
-                Models.Events.Types.ErrorOfMagneticField,
-                Models.Events.Types.FlowLimitOverrunAlarm,
-                Models.Events.Types.DetectionCounterError,
-                Models.Events.Types.DeviceRemoved
+                global::AT.Models.Events.Types.ErrorOfMagneticField,
+                global::AT.Models.Events.Types.FlowLimitOverrunAlarm,
+                global::AT.Models.Events.Types.DetectionCounterError,
+                global::AT.Models.Events.Types.DeviceRemoved
             };
         }
 
@@ -443,16 +438,16 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_G_01
                 paramters = data.Parameters;
             // Working hours come from registers only when the frame parameters did not supply
             // them. The work time with error register takes priority over plain work time.
-            if (!paramters.Any(p => p.Type == Models.Parameters.Types.WorkingHours))
+            if (!paramters.Any(p => p.Type == global::AT.Models.Parameters.Types.WorkingHours))
             {
                 WorkTimeWithError workTimeRegister = (WorkTimeWithError)Registers.GetReadRegister(RegisterCodes.WorkTimeWithError);
                 if (workTimeRegister != null)
-                    paramters.Add(new Models.Parameters.Period(Models.Parameters.Types.WorkingHours, workTimeRegister.Value));
+                    paramters.Add(new global::AT.Models.Parameters.Period(global::AT.Models.Parameters.Types.WorkingHours, workTimeRegister.Value));
                 else
                 {
                     WorkTime workTimeWithouErrorRegister = (WorkTime)Registers.GetReadRegister(RegisterCodes.WorkTime);
                     if (workTimeWithouErrorRegister != null)
-                        paramters.Add(new Models.Parameters.Period(Models.Parameters.Types.WorkingHours, workTimeWithouErrorRegister.Value));
+                        paramters.Add(new global::AT.Models.Parameters.Period(global::AT.Models.Parameters.Types.WorkingHours, workTimeWithouErrorRegister.Value));
                 }
             }
             return data;

@@ -1,22 +1,19 @@
 using System;
 using System.Collections.Generic;
-using AT.Models.Communication;
 using AT.Communication.Protocols.Wmbus.Data;
 using AT.Communication.Protocols.Wmbus;
 using AT.Models.Parameters;
-using AT.Models.Protocols.Wmbus.ApplicationLayer.Data.Apns;
-using AT.Communication.Persisters.Wmbus;
 using AT.Communication.Devices.Wmbus.Terminals.HeatMeters;
 using AT.Communication.Reads;
 using AT.Communication.Registers;
 using AT.Communication.Protocols.Wmbus.DataLinkLayer;
 using AT.Communication.Registers.Coders;
 using AT.Communication.Protocols.Wmbus.ApplicationData;
-using AT.Exceptions;
 using AT.Events;
-using AT.Communication.Querible;
 using AT.Models.Devices.Models;
 using AT.Models.Devices;
+using DateTime = System.DateTime;
+using Types = AT.Models.Devices.Types;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_Mr_01
 {
@@ -36,7 +33,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_Mr_01
             this.Model = AtWmbusMr01.AT_Wmbus_Mr_01;
         }
 
-        public override IEnumerable<Models.Events.Types> AvailableEvents
+        public override IEnumerable<global::AT.Models.Events.Types> AvailableEvents
         {
             get
             {
@@ -155,7 +152,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_Mr_01
             this.HeatMeter.DecodeHeader(header);
         }
 
-        internal override IEnumerable<Models.Events.IEvent> GetEventsDetails(DateTime readDate, ReadData[] loggedReads)
+        internal override IEnumerable<global::AT.Models.Events.IEvent> GetEventsDetails(DateTime readDate, ReadData[] loggedReads)
         {
             return this.HeatMeter.GetEventsDetails(readDate, loggedReads);
         }
@@ -207,13 +204,13 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_Mr_01
             throw new NotImplementedException();
         }
 
-        protected override IEnumerable<Models.Events.Types> OnGetAvailableEvents()
+        protected override IEnumerable<global::AT.Models.Events.Types> OnGetAvailableEvents()
         {
-            return new List<Models.Events.Types>() 
+            return new List<global::AT.Models.Events.Types>() 
                         { 
-                            Models.Events.Types.M04_Potres, 
-                            Models.Events.Types.M31_EngPrekMagneta, 
-                            Models.Events.Types.M32_EngPovrMagneta 
+                            global::AT.Models.Events.Types.M04_Potres, 
+                            global::AT.Models.Events.Types.M31_EngPrekMagneta, 
+                            global::AT.Models.Events.Types.M32_EngPovrMagneta 
                         };
         }
 

@@ -1,5 +1,4 @@
 using System;
-using AT.Models.Communication;
 using AT.Communication.Protocols.Wmbus.Data;
 using AT.Models.Devices.Models;
 using AT.Models.Devices;

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using AT.Models.Communication;
 using AT.Communication.Protocols.Wmbus.Data;
 using AT.Communication.Devices.Wmbus.Terminals.HeatMeters;
 using AT.Communication.Registers;

@@ -18,7 +18,6 @@ using AT.Models.Devices.Models;
 using AT.Models.Events;
 using AT.Models.Reads;
 using AT.Prototypes;
-using AT.Result;
 using AT.Utils;
 using Frame = AT.Communication.Protocols.Wmbus.Oms.Frame;
 using ParameterDateTime = AT.Models.Parameters.DateTime;
@@ -353,14 +352,14 @@ namespace AT.Communication.Devices.Wmbus.Terminals.Ceris
                 {
                     if (((StatusCodes)readStatus).HasFlag(StatusCodes.IsPowerLow))
                     {
-                        var modificationEvent = eventCollection.GetOrCreateAlarm(Models.Events.Types.BatteryLowCurrent, null);
+                        var modificationEvent = eventCollection.GetOrCreateAlarm(global::AT.Models.Events.Types.BatteryLowCurrent, null);
                         modificationEvent.IsCurrent = true;
                         modificationEvent.Occurred = true;
                     }
                     // U Ceris jest nieobecne! Do użycia w EITN30v6
                     if (((StatusCodes)readStatus).HasFlag(StatusCodes.IsPermanentError))
                     {
-                        var modificationEvent = eventCollection.GetOrCreateAlarm(Models.Events.Types.CommonAlarmCurrent, null);
+                        var modificationEvent = eventCollection.GetOrCreateAlarm(global::AT.Models.Events.Types.CommonAlarmCurrent, null);
                         modificationEvent.IsCurrent = true;
                         modificationEvent.Occurred = true;
                     }
@@ -368,7 +367,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.Ceris
                     var melmerelStatus = (MelmerelStatus)readStatus;
                     if (melmerelStatus.HasFlag(MelmerelStatus.SealStatus))
                     {
-                        var modificationEvent = eventCollection.GetOrCreateAlarm(Models.Events.Types.SealAlarmCurrent, null);
+                        var modificationEvent = eventCollection.GetOrCreateAlarm(global::AT.Models.Events.Types.SealAlarmCurrent, null);
                         modificationEvent.IsCurrent = true;
                         modificationEvent.Occurred = true;
                     }

@@ -96,7 +96,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.Ceris
         public Device(Prototypes.CryptoEngineBase cryptoEngine, Byte[] cryptographicKey)
             : base(cryptoEngine, cryptographicKey)
         {
-            this.Model = Models.Ceris.Ritm1;
+            this.Model = global::AT.Models.Devices.Models.Ceris.Ritm1;
         }
 
         #endregion

@@ -5,7 +5,6 @@ using AT.Communication.Registers;
 using AT.Communication.Protocols.Wmbus;
 using AT.Communication.Reads;
 using AT.Models.Parameters;
-using AT.Models.Destinations;
 using AT.Models.Devices.Models;
 using AT.Models.Reads;
 using AT.Utils;
@@ -72,9 +71,9 @@ namespace AT.Communication.Devices.Wmbus.Terminals.E_ITN_30_51
         /// <summary>
         /// Configuration security type.
         /// </summary>
-        public override Models.Devices.TypeOfConfigurationSecurity ConfigurationSecurity
+        public override global::AT.Models.Devices.TypeOfConfigurationSecurity ConfigurationSecurity
         {
-            get { return Models.Devices.TypeOfConfigurationSecurity.None; }
+            get { return global::AT.Models.Devices.TypeOfConfigurationSecurity.None; }
         }
 
         /// <summary>
@@ -104,9 +103,9 @@ namespace AT.Communication.Devices.Wmbus.Terminals.E_ITN_30_51
         /// <summary>
         /// Gets device's type.
         /// </summary>
-        public override Models.Devices.Types Type
+        public override global::AT.Models.Devices.Types Type
         {
-            get { return Models.Devices.Types.Eitn301Lm; }
+            get { return global::AT.Models.Devices.Types.Eitn301Lm; }
         }
 
         /// <summary>
@@ -167,16 +166,16 @@ namespace AT.Communication.Devices.Wmbus.Terminals.E_ITN_30_51
         /// Gets available events.
         /// </summary>
         /// <returns>Returns available events.</returns>
-        protected override IEnumerable<Models.Events.Types> OnGetAvailableEvents()
+        protected override IEnumerable<global::AT.Models.Events.Types> OnGetAvailableEvents()
         {
             return Alarms;
         }
 
-        private readonly static HashSet<Models.Events.Types> Alarms = new HashSet<Models.Events.Types>() {
-            Models.Events.Types.PowerOffEvent,
-            Models.Events.Types.Error,
-            Models.Events.Types.PowerOn,
-            Models.Events.Types.MagnetPresent
+        private readonly static HashSet<global::AT.Models.Events.Types> Alarms = new HashSet<global::AT.Models.Events.Types>() {
+            global::AT.Models.Events.Types.PowerOffEvent,
+            global::AT.Models.Events.Types.Error,
+            global::AT.Models.Events.Types.PowerOn,
+            global::AT.Models.Events.Types.MagnetPresent
         };
 
         protected override AT.Communication.Registers.RegistersCollection GetRegisters()

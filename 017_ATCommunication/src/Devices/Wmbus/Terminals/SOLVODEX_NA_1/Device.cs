@@ -8,7 +8,6 @@ using AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Registers;
 using AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Status;
 using AT.Communication.Exceptions;
 using AT.Communication.Procedures.Bases;
-using AT.Communication.Protocols.Oms.Data;
 using AT.Communication.Protocols.Wmbus;
 using AT.Communication.Protocols.Wmbus.ApplicationData;
 using AT.Communication.Protocols.Wmbus.Data;
@@ -28,6 +27,7 @@ using TcFields = AT.Communication.Protocols.Wmbus.Oms.Data.TcFields;
 using ReadData = AT.Communication.Reads.ReadData;
 using Parameter = AT.Communication.Protocols.Wmbus.Parameters.Parameter;
 using DateAndTimeTypeBase = AT.Communication.Protocols.Wmbus.Parameters.Data.DateAndTimeTypeBase;
+using DateTime = System.DateTime;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1
 {
@@ -104,7 +104,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1
             : base(timeSynchronizationThreshold, cryptoEngine, cryptographicKey)
         {
             this._softwareType = softwareType;
-            this.Model = Models.Devices.Models.CalviVo.All;
+            this.Model = global::AT.Models.Devices.Models.CalviVo.All;
         }
 
         /// <summary>
@@ -114,7 +114,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1
             : base(null, cryptoEngine, cryptographicKey)
         {
             this._softwareType = softwareType;
-            this.Model = Models.Devices.Models.CalviVo.All;
+            this.Model = global::AT.Models.Devices.Models.CalviVo.All;
         }
 
         /// <summary>
@@ -140,14 +140,14 @@ namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1
 
         #region Overridden and virtual methods
 
-        public override Models.Devices.Types Type
+        public override global::AT.Models.Devices.Types Type
         {
-            get { return Models.Devices.Types.CalviVo; }
+            get { return global::AT.Models.Devices.Types.CalviVo; }
         }
 
-        public new Models.Devices.Models.CalviVo Model
+        public new global::AT.Models.Devices.Models.CalviVo Model
         {
-            get { return (Models.Devices.Models.CalviVo)base.Model; }
+            get { return (global::AT.Models.Devices.Models.CalviVo)base.Model; }
             // Stored in the base as a plain Enum. The getter casts back, so the base value must be
             // an CalviVo.
             set { base.Model = (Enum)value; }
@@ -164,9 +164,9 @@ namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1
             get { return 99999999U; }
         }
 
-        public override Models.Devices.TypeOfConfigurationSecurity ConfigurationSecurity
+        public override global::AT.Models.Devices.TypeOfConfigurationSecurity ConfigurationSecurity
         {
-            get { return Models.Devices.TypeOfConfigurationSecurity.Pin; }
+            get { return global::AT.Models.Devices.TypeOfConfigurationSecurity.Pin; }
         }
 
         public override byte Hw
@@ -232,9 +232,9 @@ namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1
             return false;
         }
 
-        public Models.Devices.Models.CalviVo[] GetAvailableModels()
+        public global::AT.Models.Devices.Models.CalviVo[] GetAvailableModels()
         {
-            return EnumExtensionT<Models.Devices.Models.CalviVo>.GetAvailableValues().ToArray();
+            return EnumExtensionT<global::AT.Models.Devices.Models.CalviVo>.GetAvailableValues().ToArray();
         }
 
         /// <summary>
@@ -297,7 +297,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1
             }
         }
 
-        protected override IEnumerable<Models.Events.Types> OnGetAvailableEvents()
+        protected override IEnumerable<global::AT.Models.Events.Types> OnGetAvailableEvents()
         {
             return DeviceEvents.StaticAvailableEvents;
         }
@@ -313,43 +313,43 @@ namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1
                 var configurationProvider = (Events.IEventTypeConfigurationProvider)this.Registers.GetOrCreateRegister(AlarmMemory.Number);
                 if ((this.ApplicationAlarmCode & AlarmCodes.MagneticField) > 0)
                 {
-                    var @event = collection.GetOrCreateAlarm(configurationProvider.EventConfiguration(Models.Events.Types.MagneticField1));
+                    var @event = collection.GetOrCreateAlarm(configurationProvider.EventConfiguration(global::AT.Models.Events.Types.MagneticField1));
                     @event.IsCurrent = true;
                     @event.Occurred = true;
                 }
                 if ((this.ApplicationAlarmCode & AlarmCodes.MinFlow) > 0)
                 {
-                    var @event = collection.GetOrCreateAlarm(configurationProvider.EventConfiguration(Models.Events.Types.MinFlow2));
+                    var @event = collection.GetOrCreateAlarm(configurationProvider.EventConfiguration(global::AT.Models.Events.Types.MinFlow2));
                     @event.IsCurrent = true;
                     @event.Occurred = true;
                 }
                 if ((this.ApplicationAlarmCode & AlarmCodes.MaxFlow) > 0)
                 {
-                    var @event = collection.GetOrCreateAlarm(configurationProvider.EventConfiguration(Models.Events.Types.MaxFlow1));
+                    var @event = collection.GetOrCreateAlarm(configurationProvider.EventConfiguration(global::AT.Models.Events.Types.MaxFlow1));
                     @event.IsCurrent = true;
                     @event.Occurred = true;
                 }
                 if ((this.ApplicationAlarmCode & AlarmCodes.ReverseFlow) > 0)
                 {
-                    var @event = collection.GetOrCreateAlarm(configurationProvider.EventConfiguration(Models.Events.Types.ReverseFlow));
+                    var @event = collection.GetOrCreateAlarm(configurationProvider.EventConfiguration(global::AT.Models.Events.Types.ReverseFlow));
                     @event.IsCurrent = true;
                     @event.Occurred = true;
                 }
                 if ((this.ApplicationAlarmCode & AlarmCodes.WaterLeakage) > 0)
                 {
-                    var @event = collection.GetOrCreateAlarm(configurationProvider.EventConfiguration(Models.Events.Types.WaterLeak));
+                    var @event = collection.GetOrCreateAlarm(configurationProvider.EventConfiguration(global::AT.Models.Events.Types.WaterLeak));
                     @event.IsCurrent = true;
                     @event.Occurred = true;
                 }
                 if ((this.ApplicationAlarmCode & AlarmCodes.ProcessorReset) > 0)
                 {
-                    var @event = collection.GetOrCreateAlarm(configurationProvider.EventConfiguration(Models.Events.Types.ProcessorReset));
+                    var @event = collection.GetOrCreateAlarm(configurationProvider.EventConfiguration(global::AT.Models.Events.Types.ProcessorReset));
                     @event.IsCurrent = true;
                     @event.Occurred = true;
                 }
                 if ((this.ApplicationAlarmCode & AlarmCodes.Autotest) > 0)
                 {
-                    var @event = collection.GetOrCreateAlarm(configurationProvider.EventConfiguration(Models.Events.Types.Autotest));
+                    var @event = collection.GetOrCreateAlarm(configurationProvider.EventConfiguration(global::AT.Models.Events.Types.Autotest));
                     @event.IsCurrent = true;
                     @event.Occurred = true;
                 }

@@ -36,7 +36,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_2
         {
         }
 
-        public override Models.Devices.Types Type => Models.Devices.Types.SOLVODEX_NA_2;
+        public override global::AT.Models.Devices.Types Type => global::AT.Models.Devices.Types.SOLVODEX_NA_2;
 
         public new SolvoDexNa2 Model
         {

@@ -13,7 +13,6 @@ using AT.Communication.Registers;
 using AT.Conversion;
 using AT.Models.Devices;
 using AT.Models.Parameters;
-using AT.Models.Parameters.Collections;
 using AT.Models.Reads;
 using AT.Prototypes;
 using AT.Communication.Reads;
@@ -226,7 +225,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.Ultrimis
                     new System.DateTime(monthOfReport, dayOfReport, System.DateTime.DaysInMonth(monthOfReport, dayOfReport), 23, 59, 59, readDate.Kind),
                     ReadTypes.Monthly, new List<ParameterBase>
                     {
-                        new Numeric(Models.Parameters.Types.Channel1, readRegister.Value, SiPrefixes.None, Models.Parameters.Units.Liter,"1")
+                        new Numeric(global::AT.Models.Parameters.Types.Channel1, readRegister.Value, SiPrefixes.None, global::AT.Models.Parameters.Units.Liter,"1")
                     }, isSureReading)
             };
         }

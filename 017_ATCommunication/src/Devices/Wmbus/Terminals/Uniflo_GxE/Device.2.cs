@@ -38,10 +38,10 @@ namespace AT.Communication.Devices.Wmbus.Terminals.Uniflo_GxE
         /// </summary>
         private static readonly EventsTypesCollection<EventCodes> PrivateEventsConfiguration = new EventsTypesCollection<EventCodes>()
         {
-            {EventCodes.SystemPowerPulseError, new EventTypeDevicePathPair(Models.Events.Types.DeviceError, null)},
-            {EventCodes.BatteryLow, new EventTypeDevicePathPair(Models.Events.Types.LowBatteryLevel, null)},
-            {EventCodes.FlowMaxConsumption, new EventTypeDevicePathPair(Models.Events.Types.HighFlow, "1")},
-            {EventCodes.MotorAdChargeError, new EventTypeDevicePathPair(Models.Events.Types.ManipulationDevice, null)},
+            {EventCodes.SystemPowerPulseError, new EventTypeDevicePathPair(global::AT.Models.Events.Types.DeviceError, null)},
+            {EventCodes.BatteryLow, new EventTypeDevicePathPair(global::AT.Models.Events.Types.LowBatteryLevel, null)},
+            {EventCodes.FlowMaxConsumption, new EventTypeDevicePathPair(global::AT.Models.Events.Types.HighFlow, "1")},
+            {EventCodes.MotorAdChargeError, new EventTypeDevicePathPair(global::AT.Models.Events.Types.ManipulationDevice, null)},
         };
         
         public Device(TimeSpan timeSynchronizationThreshold)
@@ -82,9 +82,9 @@ namespace AT.Communication.Devices.Wmbus.Terminals.Uniflo_GxE
             }
         }
         
-        public override Models.Devices.Types Type
+        public override global::AT.Models.Devices.Types Type
         {
-            get { return Models.Devices.Types.UnifloGxE; }
+            get { return global::AT.Models.Devices.Types.UnifloGxE; }
         }
         
         public override bool IsRotaryRegister
@@ -171,7 +171,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.Uniflo_GxE
                 if (p != null && p.DataValue != null && p.DataValue.HasValue)
                 {
                     String fabricalNumber = p.DataValue.ToString();
-                    return new Alphanumeric(Models.Parameters.Types.FabricalNumber, fabricalNumber, null);
+                    return new Alphanumeric(global::AT.Models.Parameters.Types.FabricalNumber, fabricalNumber, null);
                 }
             }
             
@@ -191,7 +191,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.Uniflo_GxE
                 case ValueTypes.FabricationNo:
                     {
                         String fabricalNumber = parameter.DataValue.ToString();
-                        return new Alphanumeric(Models.Parameters.Types.FabricalNumber, fabricalNumber, null);
+                        return new Alphanumeric(global::AT.Models.Parameters.Types.FabricalNumber, fabricalNumber, null);
                     }
                 case ValueTypes.Energy:
                     switch (parameter.VIB.Unit)
@@ -199,26 +199,26 @@ namespace AT.Communication.Devices.Wmbus.Terminals.Uniflo_GxE
                         case AT.Communication.Protocols.Wmbus.Data.Units.EnergyGj:
                             return
                                 new Numeric(
-                                    Models.Parameters.Types.TotalHeatEnergyInGj,
+                                    global::AT.Models.Parameters.Types.TotalHeatEnergyInGj,
                                     (Decimal) parameter.DataValue*parameter.VIB.Multiplier,
                                     SiPrefixes.Giga,
-                                    Models.Parameters.Units.Joule,
+                                    global::AT.Models.Parameters.Units.Joule,
                                     "1");
                         case AT.Communication.Protocols.Wmbus.Data.Units.EnergyKj:
                             return
                                 new Numeric(
-                                    Models.Parameters.Types.TotalHeatEnergyInGj,
+                                    global::AT.Models.Parameters.Types.TotalHeatEnergyInGj,
                                     (Decimal) parameter.DataValue * parameter.VIB.Multiplier,
                                     SiPrefixes.Kilo,
-                                    Models.Parameters.Units.Joule,
+                                    global::AT.Models.Parameters.Units.Joule,
                                     "1");
                         case AT.Communication.Protocols.Wmbus.Data.Units.EnergyWh:
                             return
                                 new Numeric(
-                                    Models.Parameters.Types.TotalHeatEnergyInGj,
+                                    global::AT.Models.Parameters.Types.TotalHeatEnergyInGj,
                                     (Decimal) parameter.DataValue * parameter.VIB.Multiplier,
                                     null,
-                                    Models.Parameters.Units.WattHour,
+                                    global::AT.Models.Parameters.Units.WattHour,
                                     "1");
                         }
 
@@ -234,8 +234,8 @@ namespace AT.Communication.Devices.Wmbus.Terminals.Uniflo_GxE
                         // instead of zero.
                         Byte? tariff = (parameter.DIB.Tariff == 0) ? null : (Byte?) parameter.DIB.Tariff;
                         Decimal pulseWeght = WmbusWaterMeterPulse.GetPulseWeight(parameter);
-                        return new Numeric(Models.Parameters.Types.ActualVolume, pulseWeght * (Decimal) parameter.DataValue,
-                            null, Models.Parameters.Units.CubicMeter, "1", tariff);
+                        return new Numeric(global::AT.Models.Parameters.Types.ActualVolume, pulseWeght * (Decimal) parameter.DataValue,
+                            null, global::AT.Models.Parameters.Units.CubicMeter, "1", tariff);
                     }
 
                     // Only instantaneous volume without a tariff is reported as total volume.
@@ -246,8 +246,8 @@ namespace AT.Communication.Devices.Wmbus.Terminals.Uniflo_GxE
                         {
                             case FunctionFields.InstantaneousValue:
                                 Decimal pulseWeght = WmbusWaterMeterPulse.GetPulseWeight(parameter);
-                                return new Numeric(Models.Parameters.Types.TotalVolume, pulseWeght * (Decimal) parameter.DataValue,
-                                    null, Models.Parameters.Units.CubicMeter, "1");
+                                return new Numeric(global::AT.Models.Parameters.Types.TotalVolume, pulseWeght * (Decimal) parameter.DataValue,
+                                    null, global::AT.Models.Parameters.Units.CubicMeter, "1");
                             case FunctionFields.MaximumValue:
                                 break;
                         }
@@ -272,7 +272,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.Uniflo_GxE
                     if (parameter.DIB.Storage == 0)
                     {
                         DateTime dateTime = (DateTime) parameter.DataValue;
-                        return new AT.Models.Parameters.DateTime(Models.Parameters.Types.MeterRightAwayClockTime, dateTime,
+                        return new AT.Models.Parameters.DateTime(global::AT.Models.Parameters.Types.MeterRightAwayClockTime, dateTime,
                             null);
                     }
                     break;
@@ -283,7 +283,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.Uniflo_GxE
                     // that matches a mapped code becomes an alarm there. Bits with no mapping are
                     // still reported in the numeric device status but raise nothing.
                     _deviceStatus = (EventCodes)deviceStatus;
-                    return new Numeric(Models.Parameters.Types.DeviceStatus, deviceStatus);
+                    return new Numeric(global::AT.Models.Parameters.Types.DeviceStatus, deviceStatus);
                 
                 case ValueTypes.DigitalOutput:
                     break;
@@ -334,35 +334,35 @@ namespace AT.Communication.Devices.Wmbus.Terminals.Uniflo_GxE
             {
                 if ((_deviceStatus & EventCodes.SystemPowerPulseError) != EventCodes.None)
                 {
-                    Event e = collection.GetOrCreateAlarm(EventConfiguration(Models.Events.Types.DeviceError));
+                    Event e = collection.GetOrCreateAlarm(EventConfiguration(global::AT.Models.Events.Types.DeviceError));
                     e.Occurred = true;
                     e.IsStored = true;
                 }
                 
                 if ((_deviceStatus & EventCodes.BatteryLow) != EventCodes.None)
                 {
-                    Event e = collection.GetOrCreateAlarm(EventConfiguration(Models.Events.Types.LowBatteryLevel));
+                    Event e = collection.GetOrCreateAlarm(EventConfiguration(global::AT.Models.Events.Types.LowBatteryLevel));
                     e.Occurred = true;
                     e.IsStored = true;
                 }
                 
                 if ((_deviceStatus & EventCodes.FlowMaxConsumption) != EventCodes.None)
                 {
-                    Event e = collection.GetOrCreateAlarm(EventConfiguration(Models.Events.Types.HighFlow));
+                    Event e = collection.GetOrCreateAlarm(EventConfiguration(global::AT.Models.Events.Types.HighFlow));
                     e.Occurred = true;
                     e.IsStored = true;
                 }
                 
                 if ((_deviceStatus & EventCodes.MotorAdChargeError) != EventCodes.None)
                 {
-                    Event e = collection.GetOrCreateAlarm(EventConfiguration(Models.Events.Types.ManipulationDevice));
+                    Event e = collection.GetOrCreateAlarm(EventConfiguration(global::AT.Models.Events.Types.ManipulationDevice));
                     e.Occurred = true;
                     e.IsStored = true;
                 }
             }
         }
         
-        protected override IEnumerable<Models.Events.Types> OnGetAvailableEvents()
+        protected override IEnumerable<global::AT.Models.Events.Types> OnGetAvailableEvents()
         {
             // The available events are exactly the four alarm types mapped above.
             return PrivateEventsConfiguration.EventsTypes;

@@ -15,7 +15,6 @@ using AT.Events;
 using AT.Models.Devices;
 using AT.Models.Devices.Models;
 using AT.Models.Events;
-using AT.Models.Logger;
 using AT.Models.Parameters;
 using AT.Models.Reads;
 using AT.Utils;
@@ -107,9 +106,9 @@ namespace AT.Communication.Devices.Wmbus.Terminals.Uniflo_GxE
         /// <summary>
         /// Тип прибора.
         /// </summary>
-        public override Models.Devices.Types Type
+        public override global::AT.Models.Devices.Types Type
         {
-            get { return Models.Devices.Types.UnifloGxE; }
+            get { return global::AT.Models.Devices.Types.UnifloGxE; }
         } // Type
 
         /// <summary>
@@ -242,7 +241,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.Uniflo_GxE
                 // Returns null both when no parameter has key zero and when the matching parameter
                 // has no value.
                 if (parameter?.DataValue != null && parameter.DataValue.HasValue)
-                    return new Alphanumeric(Models.Parameters.Types.SerialNumber, parameter.DataValue.ToString());
+                    return new Alphanumeric(global::AT.Models.Parameters.Types.SerialNumber, parameter.DataValue.ToString());
             }
 
             return null;
@@ -263,7 +262,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.Uniflo_GxE
             {
                 case ValueTypes.FabricationNo:
                     string indicationValue = parameter.DataValue.ToString();
-                    return new Alphanumeric(Models.Parameters.Types.SerialNumber, indicationValue);
+                    return new Alphanumeric(global::AT.Models.Parameters.Types.SerialNumber, indicationValue);
 
                 case ValueTypes.Energy:
                     switch (parameter.VIB.Unit)
@@ -272,16 +271,16 @@ namespace AT.Communication.Devices.Wmbus.Terminals.Uniflo_GxE
                             // The raw value is scaled by the VIB multiplier; GJ and kJ keep their
                             // SI prefix, while any other energy unit falls through and returns
                             // null.
-                            return new Numeric(Models.Parameters.Types.Energy1, (decimal) parameter.DataValue * parameter.VIB.Multiplier,
-                                SiPrefixes.Giga, Models.Parameters.Units.Joule, "1");
+                            return new Numeric(global::AT.Models.Parameters.Types.Energy1, (decimal) parameter.DataValue * parameter.VIB.Multiplier,
+                                SiPrefixes.Giga, global::AT.Models.Parameters.Units.Joule, "1");
 
                         case Protocols.Wmbus.Data.Units.EnergyKj:
-                            return new Numeric(Models.Parameters.Types.Energy1, (decimal) parameter.DataValue * parameter.VIB.Multiplier,
-                                SiPrefixes.Kilo, Models.Parameters.Units.Joule, "1");
+                            return new Numeric(global::AT.Models.Parameters.Types.Energy1, (decimal) parameter.DataValue * parameter.VIB.Multiplier,
+                                SiPrefixes.Kilo, global::AT.Models.Parameters.Units.Joule, "1");
 
                         case Protocols.Wmbus.Data.Units.EnergyWh:
-                            return new Numeric(Models.Parameters.Types.Energy1, (decimal) parameter.DataValue * parameter.VIB.Multiplier,
-                                null, Models.Parameters.Units.Watthour, "1");
+                            return new Numeric(global::AT.Models.Parameters.Types.Energy1, (decimal) parameter.DataValue * parameter.VIB.Multiplier,
+                                null, global::AT.Models.Parameters.Units.Watthour, "1");
                     } // switch
 
                     break;
@@ -294,7 +293,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.Uniflo_GxE
                         // Tariff 0 means no tariff, so it is passed as null rather than 0.
                         byte? tariff = parameter.DIB.Tariff == 0 ? (byte?) null : (byte) parameter.DIB.Tariff;
                         decimal pulseWeight = WmbusWaterMeterPulse.GetPulseWeight(parameter);
-                        return new Numeric(Models.Parameters.Types.Channel1,  pulseWeight * (decimal)parameter.DataValue, null, Models.Parameters.Units.Meter3, "1", tariff);
+                        return new Numeric(global::AT.Models.Parameters.Types.Channel1,  pulseWeight * (decimal)parameter.DataValue, null, global::AT.Models.Parameters.Units.Meter3, "1", tariff);
                     }
                     else if (parameter.DIB.Tariff == 0)
                     {
@@ -304,8 +303,8 @@ namespace AT.Communication.Devices.Wmbus.Terminals.Uniflo_GxE
                         {
                             case FunctionFields.InstantaneousValue:
                                 decimal pulseWeight = WmbusWaterMeterPulse.GetPulseWeight(parameter);
-                                return new Numeric(Models.Parameters.Types.Channel0, pulseWeight * (decimal)parameter.DataValue,
-                                null, Models.Parameters.Units.Meter3, "1");
+                                return new Numeric(global::AT.Models.Parameters.Types.Channel0, pulseWeight * (decimal)parameter.DataValue,
+                                null, global::AT.Models.Parameters.Units.Meter3, "1");
                         }
                     }
                     else if (parameter.DIB.Tariff == 3 && parameter.DIB.Storage == 0)
@@ -313,7 +312,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.Uniflo_GxE
                         // Tariff 3 at storage 0 holds a count of days reported as Age, e.g. 400
                         // gives a 400-day period.
                         decimal periodValue = (decimal)parameter.DataValue;
-                        return new Period((Models.Parameters.Types.Age), TimeSpan.FromDays((double)periodValue));
+                        return new Period((global::AT.Models.Parameters.Types.Age), TimeSpan.FromDays((double)periodValue));
                     }
                     break;
 
@@ -324,7 +323,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.Uniflo_GxE
                     if (parameter.DIB.Storage == 0)
                     {                    
                         System.DateTime dt = (System.DateTime)parameter.DataValue;
-                        return new Models.Parameters.DateTime(Models.Parameters.Types.DateTimeUtc, dt);
+                        return new global::AT.Models.Parameters.DateTime(global::AT.Models.Parameters.Types.DateTimeUtc, dt);
                     }
                     break;
 
@@ -333,7 +332,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.Uniflo_GxE
                     // from the alarm code, and OnGetEventsDetails uses whichever value was written
                     // last.
                     _deviceStatus = (EventCodes)(byte) parameter.DataValue;
-                	return new Models.Parameters.Numeric(Models.Parameters.Types.ErrorFlags, (byte)_deviceStatus);
+                	return new global::AT.Models.Parameters.Numeric(global::AT.Models.Parameters.Types.ErrorFlags, (byte)_deviceStatus);
 
                 case ValueTypes.DigitalOutput:
                 case ValueTypes.SpecialSuplierInformation:
@@ -378,10 +377,10 @@ namespace AT.Communication.Devices.Wmbus.Terminals.Uniflo_GxE
         /// </summary>
         private static readonly EventsTypesCollection<EventCodes> PrivateEventsConfiguration = new EventsTypesCollection<EventCodes>
         {
-            { EventCodes.SystemPowerPulseError, new EventTypeDevicePathPair(Models.Events.Types.InternalSensorError, null) },
-            { EventCodes.BatteryLow, new EventTypeDevicePathPair(Models.Events.Types.BatteryLow, null) },
-            { EventCodes.FlowMaxConsumption, new EventTypeDevicePathPair(Models.Events.Types.MaximalChannelReading, "1") },
-            { EventCodes.MotorAdChargeError, new EventTypeDevicePathPair(Models.Events.Types.ListLimitsEvents, null) }
+            { EventCodes.SystemPowerPulseError, new EventTypeDevicePathPair(global::AT.Models.Events.Types.InternalSensorError, null) },
+            { EventCodes.BatteryLow, new EventTypeDevicePathPair(global::AT.Models.Events.Types.BatteryLow, null) },
+            { EventCodes.FlowMaxConsumption, new EventTypeDevicePathPair(global::AT.Models.Events.Types.MaximalChannelReading, "1") },
+            { EventCodes.MotorAdChargeError, new EventTypeDevicePathPair(global::AT.Models.Events.Types.ListLimitsEvents, null) }
         };
 
         /// <summary>
@@ -389,7 +388,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.Uniflo_GxE
         /// </summary>
         /// <param name="key">Код события.</param>
         /// <returns>Тип события и его путь.</returns>
-        private EventTypeDevicePathPair EventConfiguration(Models.Events.Types key)
+        private EventTypeDevicePathPair EventConfiguration(global::AT.Models.Events.Types key)
         {
             // Only the four event types configured above are looked up here.
             return PrivateEventsConfiguration[key];
@@ -407,28 +406,28 @@ namespace AT.Communication.Devices.Wmbus.Terminals.Uniflo_GxE
                 // value. A cleared bit does not reset an alarm raised earlier.
                 if ((_deviceStatus & EventCodes.SystemPowerPulseError) != 0)
                 {
-                    Event evtDevicetError = collection.GetOrCreateAlarm(EventConfiguration(Models.Events.Types.InternalSensorError));
+                    Event evtDevicetError = collection.GetOrCreateAlarm(EventConfiguration(global::AT.Models.Events.Types.InternalSensorError));
                     evtDevicetError.Occurred = true;
                     evtDevicetError.IsStored = true;
                 }
 
                 if ((_deviceStatus & EventCodes.BatteryLow) != 0)
                 {
-                    Event evtDevicetError = collection.GetOrCreateAlarm(EventConfiguration(Models.Events.Types.BatteryLow));
+                    Event evtDevicetError = collection.GetOrCreateAlarm(EventConfiguration(global::AT.Models.Events.Types.BatteryLow));
                     evtDevicetError.Occurred = true;
                     evtDevicetError.IsStored = true;
                 }
 
                 if ((_deviceStatus & EventCodes.FlowMaxConsumption) != 0)
                 {
-                    Event evtDevicetError = collection.GetOrCreateAlarm(EventConfiguration(Models.Events.Types.MaximalChannelReading));
+                    Event evtDevicetError = collection.GetOrCreateAlarm(EventConfiguration(global::AT.Models.Events.Types.MaximalChannelReading));
                     evtDevicetError.Occurred = true;
                     evtDevicetError.IsStored = true;
                 }
 
                 if ((_deviceStatus & EventCodes.MotorAdChargeError) != 0)
                 {
-                    Event evtDevicetError = collection.GetOrCreateAlarm(EventConfiguration(Models.Events.Types.ListLimitsEvents));
+                    Event evtDevicetError = collection.GetOrCreateAlarm(EventConfiguration(global::AT.Models.Events.Types.ListLimitsEvents));
                     evtDevicetError.Occurred = true;
                     evtDevicetError.IsStored = true;
                 }
@@ -439,7 +438,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.Uniflo_GxE
         /// Перечислить доступные события.
         /// </summary>
         /// <returns>Перечень доступных событий.</returns>
-        protected override IEnumerable<Models.Events.Types> OnGetAvailableEvents()
+        protected override IEnumerable<global::AT.Models.Events.Types> OnGetAvailableEvents()
         {
             // Exactly the event types configured in PrivateEventsConfiguration.
             return PrivateEventsConfiguration.EventsTypes;

@@ -3,7 +3,6 @@ using AT.Communication.Registers.Coders;
 using AT.Conversion;
 using AT.Events;
 using AT.Models.Events;
-using AT.Models.Misc;
 using System;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.APT_ELF2_1.Registers

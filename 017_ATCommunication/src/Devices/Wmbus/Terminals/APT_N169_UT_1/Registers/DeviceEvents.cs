@@ -11,6 +11,7 @@ using AT.Events;
 using AT.Models.Parameters;
 using AC=AT.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1;
 using EventTypes=AT.Models.Events.Types;
+using ValueTypes = AT.Communication.Protocols.Wmbus.Data.ValueTypes;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1.Registers
 {

@@ -10,6 +10,7 @@ using AT.Models.Parameters;
 using BaseTypes = AT.Models.Parameters.Types;
 using AT.Models.Reads;
 using AT.Communication.Reads;
+using DateTime = System.DateTime;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1.Registers
 {

@@ -2,6 +2,7 @@ using AT.Communication.Protocols.Wmbus.Data;
 using AT.Communication.Protocols.Wmbus.Parameters;
 using AT.Models.Parameters;
 using BaseTypes = AT.Models.Parameters.Types;
+using ValueTypes = AT.Communication.Protocols.Wmbus.Data.ValueTypes;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1.Registers
 {

@@ -3,6 +3,7 @@ using AT.Communication.Protocols.Wmbus.Parameters;
 using AT.Models.Parameters;
 using BaseTypes = AT.Models.Parameters.Types;
 using Units = AT.Communication.Protocols.Wmbus.Data.Units;
+using ValueTypes = AT.Communication.Protocols.Wmbus.Data.ValueTypes;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1.Registers
 {

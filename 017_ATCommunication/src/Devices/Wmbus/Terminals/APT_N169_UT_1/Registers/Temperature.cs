@@ -2,9 +2,7 @@ using AT.Communication.Protocols.Wmbus.Data;
 using AT.Communication.Protocols.Wmbus.Parameters;
 using AT.Models.Parameters;
 using AT.Utils;
-using AT.Communication.Devices.Core;
 using AT.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1.Registers.Data;
-using AT.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1.Exceptions;
 using AT.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1.Registers.Common;
 using System;
 

@@ -102,7 +102,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_01.Registers
         }
 
         ///<summary>
-        ///Determines whether the register is an event. If true, then <see cref = "Events.Event" /> class with <see cref = "Models.Events.Types.Type" /> will be created.
+        ///Determines whether the register is an event. If true, then <see cref = "Events.Event" /> class with <see cref = "global::AT.Models.Events.Types.Type" /> will be created.
         ///</summary>
         public override bool IsEvent
         {
@@ -135,7 +135,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_01.Registers
         {
             return new ParameterBase[]
 			{
-				new Numeric(Models.Parameters.Types.BITMAP_STATE, ErrorCode)
+				new Numeric(global::AT.Models.Parameters.Types.BITMAP_STATE, ErrorCode)
 			};
         }
 

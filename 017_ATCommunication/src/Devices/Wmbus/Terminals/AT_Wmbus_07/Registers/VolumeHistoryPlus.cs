@@ -7,6 +7,7 @@ using AT.Conversion;
 using AT.Models.Parameters;
 using AT.Models.Reads;
 using AT.Utils;
+using DateTime = System.DateTime;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_07.Registers
 {

@@ -28,7 +28,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_08.Registers {
     /// </summary>
     public override ParameterBase[] GetParameters() {
       return new ParameterBase[] {
-          new Period(Models.Parameters.Types.BatteryRemainingLife, TimeSpan.FromDays(Value)),
+          new Period(global::AT.Models.Parameters.Types.BatteryRemainingLife, TimeSpan.FromDays(Value)),
       };
     }
     internal override bool HasInstantReadParameters { get { return true; } }

@@ -16,7 +16,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_08.Registers {
 
     public override ParameterBase[] GetParameters() {
       return new ParameterBase[] {
-          new Alphanumeric(Models.Parameters.Types.ClientDeviceNumber, Value.ToString(CultureInfo.InvariantCulture), "1"),
+          new Alphanumeric(global::AT.Models.Parameters.Types.ClientDeviceNumber, Value.ToString(CultureInfo.InvariantCulture), "1"),
       };
     }
     internal override bool HasInstantReadParameters { get { return true; } }

@@ -11,6 +11,7 @@ using AT.Models.Parameters;
 using AT.Models.Reads;
 using AT.Utils;
 using EventTypes = AT.Models.Events.Types;
+using DateTime = System.DateTime;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_08.Registers
 {

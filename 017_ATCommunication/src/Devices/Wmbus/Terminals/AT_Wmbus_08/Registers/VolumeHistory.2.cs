@@ -12,6 +12,7 @@ using AT.Models.Reads;
 using AT.Utils;
 using Types = AT.Models.Parameters.Types;
 using Units = AT.Models.Parameters.Units;
+using DateTime = System.DateTime;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_08.Registers
 {

@@ -1,6 +1,5 @@
 using System;
 using AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_16_1.Registers.Bases;
-using AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_16_1.Values;
 using AT.Communication.Exceptions;
 using AT.Communication.Registers;
 using AT.Enums;

@@ -5,7 +5,7 @@ using AT.Communication.Protocols.Wmbus.Oms.ApplicationData;
 using AT.Communication.Protocols.Wmbus.Parameters;
 using AT.Prototypes;
 
-namespace AT.Communication.Devices.Wmbus.Terminals.CALVIVO.Bootloader
+namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Bootloader
 {
     /// <summary>
     /// Bootloader frame carrying one firmware page behind a 4-byte access code, with a CI field of

@@ -5,9 +5,9 @@ using AT.Communication.Protocols.Wmbus.Data;
 using AT.Communication.Protocols.Wmbus.Parameters;
 using AT.Communication.Protocols.Wmbus.Records;
 using AT.Models.Parameters;
-using AT.Communication.Devices.Wmbus.Terminals.CALVIVO.Registers.Common;
+using AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Registers.Common;
 
-namespace AT.Communication.Devices.Wmbus.Terminals.CALVIVO.Registers
+namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Registers
 {
     /// <summary>
     /// Working-days counter register, read-only, sent as a 16-bit integer with an

@@ -10,7 +10,6 @@ using AT.Communication.Procedures.Bases;
 using AT.Communication.Procedures.Bases.Commands;
 using AT.Communication.Protocols.Wmbus.Oms.Data;
 using AT.Communication.Registers;
-using AT.Threading;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Procedures
 {

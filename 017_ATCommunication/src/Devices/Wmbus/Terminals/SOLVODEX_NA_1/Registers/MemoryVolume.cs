@@ -3,11 +3,7 @@ using AT.Communication.Protocols.Wmbus.Parameters;
 using AT.Communication.Registers;
 using AT.Conversion;
 using AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Registers.Common;
-using AT.DeviceSerializator.Metadata;
-using AT.Types;
 using AT.Utils;
-using AT.Communication.Protocols.Mbus.Codes;
-using AT.Communication.Protocols.Wmbus.VifExt;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Registers
 {

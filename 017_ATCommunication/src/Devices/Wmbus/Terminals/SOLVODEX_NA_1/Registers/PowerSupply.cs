@@ -3,11 +3,8 @@ using AT.Communication.Protocols.Wmbus.Data;
 using AT.Communication.Protocols.Wmbus.Parameters;
 using AT.Conversion;
 using AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Registers.Common;
-using AT.DeviceSerializator.Metadata;
-using AT.Types;
 using AT.Utils;
 using System.Collections.Generic;
-using AT.Communication.Protocols.Mbus.Codes;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Registers
 {

@@ -1,8 +1,6 @@
 using AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Registers.Data;
 using AT.Communication.Protocols.Wmbus.Parameters;
 using AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Registers.Common;
-using AT.DeviceSerializator.Metadata;
-using AT.Types;
 using AT.Utils;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Registers

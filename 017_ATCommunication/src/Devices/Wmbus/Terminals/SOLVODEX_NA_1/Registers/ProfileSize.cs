@@ -2,11 +2,8 @@ using AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Registers.Data;
 using AT.Communication.Protocols.Wmbus.Data;
 using AT.Communication.Protocols.Wmbus.Parameters;
 using AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Registers.Common;
-using AT.DeviceSerializator.Metadata;
 using AT.Utils;
-using AT.Types;
 using System;
-using AT.Communication.Protocols.Mbus.Codes;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Registers
 {

@@ -1,5 +1,4 @@
 using AT.Communication.Protocols.Wmbus.Parameters;
-using AT.DeviceSerializator.Metadata;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Registers
 {

@@ -5,6 +5,7 @@ using AT.Models.Parameters;
 using System;
 using System.Globalization;
 using Parameter = AT.Communication.Protocols.Wmbus.Parameters.Parameter;
+using ValueTypes = AT.Communication.Protocols.Wmbus.Data.ValueTypes;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Registers
 {

@@ -8,6 +8,7 @@ using System;
 using AT.Models.Parameters;
 using Parameter = AT.Communication.Protocols.Wmbus.Parameters.Parameter;
 using Units = AT.Communication.Protocols.Wmbus.Data.Units;
+using ValueTypes = AT.Communication.Protocols.Wmbus.Data.ValueTypes;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Registers
 {

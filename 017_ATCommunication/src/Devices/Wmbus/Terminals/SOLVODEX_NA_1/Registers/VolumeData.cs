@@ -13,6 +13,7 @@ using AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Registers.Data;
 using AT.Communication.Protocols.Wmbus.Parameters.Data;
 using AT.Utils;
 using Units = AT.Communication.Protocols.Wmbus.Data.Units;
+using ValueTypes = AT.Communication.Protocols.Wmbus.Data.ValueTypes;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Registers
 {
@@ -150,7 +151,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Registers
                 readDataCollection[index] = new ReadData(date, ReadTypes.DATA,
                     new List<ParameterBase>()
                     {
-                        new Numeric(AT.Models.Parameters.Types.VOLUME, value, null, Models.Parameters.Units.L, "1.1", null),
+                        new Numeric(AT.Models.Parameters.Types.VOLUME, value, null, global::AT.Models.Parameters.Units.L, "1.1", null),
                     });
 
                 index++;

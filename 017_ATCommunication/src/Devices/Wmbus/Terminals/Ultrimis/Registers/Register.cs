@@ -2,7 +2,6 @@ using System;
 using AT.Communication.Registers;
 using AT.Conversion;
 using AT.Events;
-using AT.MBus;
 using AT.Models.Devices;
 using AT.Models.Events;
 using AT.Models.Parameters;

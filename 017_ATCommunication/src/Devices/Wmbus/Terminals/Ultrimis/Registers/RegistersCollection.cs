@@ -1,6 +1,5 @@
 using AT.Communication.Registers;
 using AT.Communication.Registers.Coders;
-using AT.Communication.Ultrimis;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.Ultrimis.Registers
 {

@@ -1,5 +1,4 @@
 using AT.Communication.Registers;
-using AT.MBus;
 using AT.Models.Devices;
 using AT.Models.Parameters;
 using AT.Utils;

@@ -1,7 +1,5 @@
 using AT.Communication.Registers;
-using AT.Communication.Ultrimis;
 using AT.Conversion;
-using AT.MBus;
 using AT.Models.Devices;
 using AT.Utils;
 

@@ -1,7 +1,6 @@
 using System;
 using AT.Communication.Protocols.Wmbus.Parameters;
 using AT.Communication.Registers;
-using AT.Devices.Converters;
 using AT.Events;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1.Registers.Common

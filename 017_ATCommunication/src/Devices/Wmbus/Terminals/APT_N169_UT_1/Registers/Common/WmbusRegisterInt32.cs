@@ -1,4 +1,3 @@
-using AT.Devices.Registers;
 using System;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1.Registers.Common

@@ -3,6 +3,7 @@ using AT.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1.Registers.Data;
 using AT.Events;
 using AT.Models.Parameters;
 using AT.Models.Events;
+using Types = AT.Models.Events.Types;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1.Registers.Events
 {

@@ -17,7 +17,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_16_1.Procedures.Comm
     {
         private readonly byte _profileId;
         private readonly ControlByte _controlByte;
-        private readonly IEnumerable<Models.Events.Types> _eventsToReset;
+        private readonly IEnumerable<global::AT.Models.Events.Types> _eventsToReset;
         private readonly IEnumerable<byte> _numbersOfRegistersToWrite;
 
         #region Constructors
@@ -27,7 +27,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_16_1.Procedures.Comm
         /// are stored without being enumerated, so a lazy query is evaluated when the frame is
         /// built, not here.
         /// </summary>
-        public WriteRegistersCommand(Device terminalDevice, byte profileId, ControlByte controlByte, IEnumerable<Models.Events.Types> eventsToReset, IEnumerable<byte> numbersOfRegistersToWrite) : base(terminalDevice)
+        public WriteRegistersCommand(Device terminalDevice, byte profileId, ControlByte controlByte, IEnumerable<global::AT.Models.Events.Types> eventsToReset, IEnumerable<byte> numbersOfRegistersToWrite) : base(terminalDevice)
         {
             _profileId               = profileId;
             _controlByte             = controlByte;

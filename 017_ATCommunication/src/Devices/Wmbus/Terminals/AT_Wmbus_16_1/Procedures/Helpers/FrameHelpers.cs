@@ -78,7 +78,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_16_1.Procedures.Help
             {
                 // Define the length of the biggest of registers from the "CfgEvents".
                 int biggestLengthOfUserRegister = 0;
-                foreach (Models.Events.Types eventType in cfgEvents.Value)
+                foreach (global::AT.Models.Events.Types eventType in cfgEvents.Value)
                 {
                     // Every configured event type needs an entry in EventCodeToRegisterNrMap.
                     byte registerNumber = DeviceEvents.EventCodeToRegisterNrMap[eventType];

@@ -1,6 +1,7 @@
 namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_16_1.Registers.Bases
 {
     using System;
+    using DateTime = System.DateTime;
     using System.Collections.Generic;
 
     using AT.Communication.Devices.Wmbus.Terminals.Models;

@@ -5,7 +5,7 @@ using AT.Models.Events;
 using AT.Utils;
 using System.Linq;
 
-namespace AT.Communication.Devices.Wmbus.Terminals.CALVIVO.Registers.Data
+namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Registers.Data
 {
     /// <summary>
     /// Keeps the stored event flags twice, as a 16-bit mask and as a mapped list; Encode rebuilds

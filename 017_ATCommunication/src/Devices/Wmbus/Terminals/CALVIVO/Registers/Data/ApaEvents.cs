@@ -8,7 +8,7 @@ using AT.Utils;
 
 using BitConverter = AT.Conversion.BitConverterExtension;
 
-namespace AT.Communication.Devices.Wmbus.Terminals.CALVIVO.Registers.Data
+namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Registers.Data
 {
     /// <summary>
     /// Class helps to encode status data and check it.

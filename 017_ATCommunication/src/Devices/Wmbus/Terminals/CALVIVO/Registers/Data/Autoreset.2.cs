@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using AT.Models.Events;
 
-namespace AT.Communication.Devices.Wmbus.Terminals.CALVIVO.Registers.Data
+namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Registers.Data
 {
     /// <summary>
     /// Settings for automatic clearing of the listed events after a period or a volume.

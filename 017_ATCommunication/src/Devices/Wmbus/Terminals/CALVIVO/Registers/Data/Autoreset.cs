@@ -2,7 +2,7 @@ using System.Collections.Generic;
 
 using AT.Models.Events;
 
-namespace AT.Communication.Devices.Wmbus.Terminals.CALVIVO.Registers.Data
+namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Registers.Data
 {
     /// <summary>
     /// This holds auto-reset settings with no checks. StorageMode 0 is data reset and 1 is

@@ -4,7 +4,7 @@ using System.Linq;
 using AT.Communication.Devices.Wmbus.Terminals.Models;
 using AT.Communication.Devices.Wmbus.Terminals.Models.Events;
 
-namespace AT.Communication.Devices.Wmbus.Terminals.CALVIVO.Registers.Data
+namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Registers.Data
 {
     /// <summary>
     /// Remote diagnosis test event data.

@@ -2,7 +2,7 @@ using AT.Communication.Devices.Wmbus.Terminals.Models;
 using AT.Communication.Devices.Wmbus.Terminals.Models.Events;
 using AT.Models.Events;
 
-namespace AT.Communication.Devices.Wmbus.Terminals.CALVIVO.Registers.Data
+namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Registers.Data
 {
     /// <summary>
     /// Device events data holder.

@@ -1,6 +1,6 @@
 using AT.Communication.Devices.Wmbus.Terminals.Models;
 
-namespace AT.Communication.Devices.Wmbus.Terminals.CALVIVO.Registers.Data
+namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Registers.Data
 {
     /// <summary>
     /// Reset counters packed into four bytes: a total, then six 4-bit counters, high nibble first.

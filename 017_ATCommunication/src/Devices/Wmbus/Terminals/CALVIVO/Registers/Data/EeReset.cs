@@ -3,7 +3,7 @@ using System;
 using AT.Communication.Devices.Wmbus.Terminals.Models;
 using AT.Conversion;
 
-namespace AT.Communication.Devices.Wmbus.Terminals.CALVIVO.Registers.Data
+namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Registers.Data
 {
     /// <summary>
     /// Number of possible resets.

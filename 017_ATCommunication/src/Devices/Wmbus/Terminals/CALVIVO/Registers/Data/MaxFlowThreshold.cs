@@ -2,7 +2,7 @@ using System;
 
 using AT.Conversion;
 
-namespace AT.Communication.Devices.Wmbus.Terminals.CALVIVO.Registers.Data
+namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Registers.Data
 {
     /// <summary>
     /// Thresholds for maximum flow event (alerts).

@@ -3,7 +3,7 @@ using System.Linq;
 
 using AT.Communication.Devices.Wmbus.Terminals.Watermeters;
 
-namespace AT.Communication.Devices.Wmbus.Terminals.CALVIVO.Registers.Data
+namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Registers.Data
 {
     /// <summary>
     /// Thresholds for no flow event (from time memorized in the meter).

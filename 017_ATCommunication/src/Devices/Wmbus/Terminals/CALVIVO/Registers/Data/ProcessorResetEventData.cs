@@ -4,7 +4,7 @@ using AT.Communication.Devices.Wmbus.Terminals.Models;
 using AT.Communication.Devices.Wmbus.Terminals.Models.Events;
 using AT.Conversion;
 
-namespace AT.Communication.Devices.Wmbus.Terminals.CALVIVO.Registers.Data
+namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Registers.Data
 {
     /// <summary>
     /// Remote diagnosis test event data.

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 
-namespace AT.Communication.Devices.Wmbus.Terminals.CALVIVO.Registers.Data
+namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Registers.Data
 {
     /// <summary>
     /// Transmission schedule as bit masks in ten bytes: hours in bytes 0-2, weekdays in byte 3,

@@ -4,7 +4,7 @@ using AT.Enums;
 using AT.Meters;
 using AT.Utils;
 
-namespace AT.Communication.Devices.Wmbus.Terminals.CALVIVO.Registers.Data
+namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Registers.Data
 {
     /// <summary>
     /// Meter settings packed into one byte: bit 7 tip lighting, bit 6 averaging, bits 5-4 pulse

@@ -2,10 +2,10 @@ using AT.Models;
 using AT.Models.Events;
 using AT.Communication.Protocols.Wmbus.Parameters;
 using AT.Communication.Protocols.Wmbus.Records;
-using AT.Communication.Devices.Wmbus.Terminals.CALVIVO.Registers.Common;
+using AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Registers.Common;
 using AT.Communication.Devices.Wmbus.Terminals.Models.Events;
 
-namespace AT.Communication.Devices.Wmbus.Terminals.CALVIVO.Registers.Events
+namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Registers.Events
 {
     /// <summary>
     /// Magnetic field alarm record with dates, duration and count.

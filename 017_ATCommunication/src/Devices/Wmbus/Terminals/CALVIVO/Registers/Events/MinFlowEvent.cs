@@ -1,13 +1,14 @@
-using AT.Communication.Devices.Wmbus.Terminals.CALVIVO.Registers.Common;
-using AT.Communication.Devices.Wmbus.Terminals.CALVIVO.Registers.Data;
+using AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Registers.Common;
+using AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Registers.Data;
 using AT.Communication.Devices.Wmbus.Terminals.Models.Events;
 using AT.Communication.Devices.Wmbus.Terminals.Watermeters;
 using AT.Enums;
 using AT.Events;
 using AT.Models.Events;
 using AT.Models.Parameters;
+using Types = AT.Models.Events.Types;
 
-namespace AT.Communication.Devices.Wmbus.Terminals.CALVIVO.Registers.Events
+namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Registers.Events
 {
     /// <summary>
     /// Flow minimum event.

@@ -1,12 +1,12 @@
 using System;
 
-using AT.Communication.Devices.Wmbus.Terminals.CALVIVO.Registers.Common;
-using AT.Communication.Devices.Wmbus.Terminals.CALVIVO.Registers.Data;
+using AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Registers.Common;
+using AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Registers.Data;
 using AT.Events;
 using AT.Models.Events;
 using AT.Models.Parameters;
 
-namespace AT.Communication.Devices.Wmbus.Terminals.CALVIVO.Registers.Events
+namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Registers.Events
 {
     /// <summary>
     /// Processor restart event.

@@ -1,11 +1,11 @@
-using AT.Communication.Devices.Wmbus.Terminals.CALVIVO.Registers.Common;
+using AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Registers.Common;
 using AT.Communication.Devices.Wmbus.Terminals.Models.Events;
 using AT.Events;
 using AT.Models.Events;
 
 using Event = AT.Events.Event;
 
-namespace AT.Communication.Devices.Wmbus.Terminals.CALVIVO.Registers.Events
+namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Registers.Events
 {
     /// <summary>
     /// Tip error event.

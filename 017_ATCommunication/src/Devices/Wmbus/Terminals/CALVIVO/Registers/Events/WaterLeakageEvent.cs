@@ -1,10 +1,10 @@
-using AT.Communication.Devices.Wmbus.Terminals.CALVIVO.Registers.Common;
-using AT.Communication.Devices.Wmbus.Terminals.CALVIVO.Registers.Data;
+using AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Registers.Common;
+using AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Registers.Data;
 using AT.Communication.Devices.Wmbus.Terminals.Models.Events;
 using AT.Events;
 using AT.Models.Events;
 
-namespace AT.Communication.Devices.Wmbus.Terminals.CALVIVO.Registers.Events
+namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Registers.Events
 {
     /// <summary>
     /// Water leakage event.

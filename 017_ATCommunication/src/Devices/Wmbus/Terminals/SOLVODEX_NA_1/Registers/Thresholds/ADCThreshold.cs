@@ -5,7 +5,6 @@ using AT.Communication.Protocols.Wmbus.Parameters;
 using AT.Communication.Protocols.Wmbus.Parameters.Data;
 using AT.Communication.Registers;
 using AT.Conversion;
-using AT.Converters;
 using AT.Models.Parameters;
 using System;
 

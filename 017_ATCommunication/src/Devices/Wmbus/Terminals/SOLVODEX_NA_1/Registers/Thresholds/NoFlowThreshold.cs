@@ -2,7 +2,6 @@ using System.Linq;
 using AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Registers.Common;
 using AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Registers.Data;
 using AT.Communication.Protocols.Wmbus;
-using AT.Communication.Protocols.Wmbus.Devices.Terminals;
 using AT.Communication.Protocols.Wmbus.Parameters;
 using AT.Conversion;
 using AT.Utils;

@@ -1,7 +1,6 @@
 using AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Registers.Common;
 using AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Registers.Data;
 using AT.Communication.Protocols.Wmbus;
-using AT.Communication.Protocols.Wmbus.Devices.Terminals;
 using AT.Communication.Protocols.Wmbus.Parameters;
 using AT.Utils;
 using ReverseFlowThresholdData = AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Registers.Data.ReverseFlowThreshold;

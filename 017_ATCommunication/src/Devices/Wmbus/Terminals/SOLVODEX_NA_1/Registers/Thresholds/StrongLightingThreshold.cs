@@ -1,6 +1,5 @@
 using AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Registers.Common;
 using AT.Communication.Protocols.Wmbus;
-using AT.Communication.Protocols.Wmbus.Devices.Terminals;
 using AT.Communication.Protocols.Wmbus.Parameters;
 using AT.Utils;
 
