@@ -1,9 +1,8 @@
-using AT.Collections;
 using AT.Communication.Protocols.APT_WMBUS_NA_1_PROG;
 using AT.Communication.Protocols.APT_WMBUS_NA_1_PROG.Commands;
 using AT.Communication.Protocols.APT_WMBUS_NA_1_PROG.Commands.Responses;
 using AT.Prototypes;
-using AT.Threading;
+using Apt.Utils.Threading;
 using System;
 using System.Collections.Generic;
 using System.Linq;

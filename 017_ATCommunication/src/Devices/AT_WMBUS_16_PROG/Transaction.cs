@@ -4,7 +4,7 @@ using System.Linq;
 using AT.Communication.Protocols.AT_WMBUS_16_PROG;
 using AT.Communication.Protocols.AT_WMBUS_16_PROG.Commands;
 using AT.Prototypes;
-using AT.Threading;
+using Apt.Utils.Threading;
 
 namespace AT.Communication.Devices.AT_WMBUS_16_PROG
 {

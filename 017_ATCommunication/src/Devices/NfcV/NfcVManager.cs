@@ -4,7 +4,6 @@ using AT.Communication.Protocols.AptN169Ut1NfcV;
 using AT.Communication.Protocols.AptN169Ut1NfcV.Commands.Requests;
 using AT.Communication.Protocols.AptN169Ut1NfcV.Commands.Responses;
 using AT.Prototypes;
-using AT.TaskService;
 
 namespace AT.Communication.Devices.NfcV
 {

@@ -12,7 +12,6 @@ using AT.Communication.Protocols.CommandsData;
 using AT.Communication.Protocols.Frames;
 using AT.Communication.Protocols.St1.Commands.Requests;
 using AT.Communication.Registers.Coders;
-using AT.Communication.Registers.Exceptions;
 using AT.Models.Devices;
 using AT.Models.Devices.Models;
 using AT.Models.Events;

@@ -6,7 +6,7 @@ using AT.Communication.Protocols.BT1.Commands.Answers;
 using AT.Communication.Protocols.Net0;
 using AT.Conversion;
 using AT.Prototypes;
-using AT.Utils;
+using Apt.Utils;
 
 namespace AT.Communication.Devices.Wmbus.Converters
 {
@@ -14,7 +14,7 @@ namespace AT.Communication.Devices.Wmbus.Converters
     /// Feeds raw chunks from the data source into a Net0 reader. FrameReceived is raised only for
     /// wM-Bus listen frames that BT1 decoding accepts without error.
     /// </summary>
-    public class WmbusReader: AT.Utils.DisposableBase
+    public class WmbusReader: Apt.Utils.DisposableBase
     {
         IDataSource _dataSource;
 

@@ -1,4 +1,3 @@
-using AT.Communication.Attributes;
 using AT.Communication.Registers;
 using AT.Conversion;
 using System;

@@ -1,9 +1,7 @@
-using AT.Communication.Attributes;
-using AT.Communication.Enums;
 using AT.Communication.Registers;
 using AT.Events;
 using AT.Models.Events;
-using AT.Utils;
+using Apt.Utils;
 using System;
 using System.Linq;
 

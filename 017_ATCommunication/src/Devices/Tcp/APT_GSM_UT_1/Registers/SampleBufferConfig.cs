@@ -1,7 +1,6 @@
-using AT.Communication.Attributes;
 using AT.Communication.Devices.Tcp.APT_GSM_UT_1.Registers.Data;
 using AT.Communication.Registers;
-using AT.Utils;
+using Apt.Utils;
 
 namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1.Registers
 {

@@ -1,4 +1,3 @@
-using AT.Communication.Attributes;
 using AT.Communication.Devices.Tcp.APT_GSM_UT_1.Registers.Data;
 using AT.Communication.Registers;
 using AT.Conversion;

@@ -1,6 +1,5 @@
-using AT.Communication.Attributes;
 using AT.Communication.Registers;
-using AT.Utils;
+using Apt.Utils;
 
 namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1.Registers
 {

@@ -1,8 +1,7 @@
 using System;
-using AT.Communication.Attributes;
 using AT.Communication.Devices.Tcp.AT_ELVEFEN_GSM_01.Registers.Enums;
 using AT.Communication.Registers;
-using AT.Utils;
+using Apt.Utils;
 
 namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1.Registers
 {

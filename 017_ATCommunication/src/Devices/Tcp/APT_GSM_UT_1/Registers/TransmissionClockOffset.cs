@@ -1,5 +1,4 @@
 using System;
-using AT.Communication.Attributes;
 using AT.Communication.Registers;
 using AT.Conversion;
 

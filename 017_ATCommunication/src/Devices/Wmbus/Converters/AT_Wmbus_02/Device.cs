@@ -6,15 +6,13 @@ using AT.Communication.Protocols.BT1.Commands;
 using AT.Communication.Protocols.BT1.Commands.Answers;
 using AT.Communication.Protocols.BT1.Commands.Data;
 using AT.Communication.Protocols.BT1.Commands.Requests;
-using AT.Communication.Protocols.BT1.Serializers;
 using AT.Communication.Protocols.Wmbus.Data;
 using AT.Conversion;
-using AT.Extensions;
+using Apt.Utils;
 using AT.Models.Devices;
 using AT.Models.Devices.Models;
 using AT.Prototypes;
-using AT.Security.Cryptography;
-using AT.Utils;
+using Apt.Utils;
 
 namespace AT.Communication.Devices.Wmbus.Converters.AT_Wmbus_02
 {

@@ -1,7 +1,6 @@
 using System;
 using AT.Communication.Devices;
 using AT.Communication.Protocols.BT1;
-using AT.Communication.Protocols.BT1.Encryption;
 using AT.Prototypes;
 
 namespace AT.Communication.Devices.Wmbus.Converters.AT_Wmbus_02

@@ -6,7 +6,6 @@ using AT.Communication.Protocols.BT1.Commands.Requests;
 using AT.Communication.Protocols.Wmbus;
 using AT.Communication.Protocols.Wmbus.Data;
 using AT.Conversion;
-using AT.Security.Cryptography;
 using AT.Models.Devices;
 using AT.Models.Devices.Models;
 using AT.Prototypes;

@@ -6,8 +6,7 @@ using AT.Communication.Protocols.BT1.Commands.Requests;
 using AT.Models.Devices;
 using AT.Models.Devices.Models;
 using AT.Prototypes;
-using AT.Security.Cryptography;
-using AT.Utils;
+using Apt.Utils;
 
 namespace AT.Communication.Devices.Wmbus.Converters.AT_Wmbus_Usb_01
 {

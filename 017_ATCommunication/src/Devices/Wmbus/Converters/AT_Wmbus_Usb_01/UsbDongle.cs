@@ -1,6 +1,6 @@
 using AT.Prototypes;
-using AT.Threading;
-using AT.Utils;
+using Apt.Utils.Threading;
+using Apt.Utils;
 
 namespace AT.Communication.Devices.Wmbus.Converters.AT_Wmbus_Usb_01
 {

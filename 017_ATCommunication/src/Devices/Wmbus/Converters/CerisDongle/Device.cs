@@ -14,10 +14,9 @@ using AT.Communication.Protocols.Net0;
 using AT.Communication.Protocols.Wmbus;
 using AT.Communication.Protocols.Wmbus.ApplicationData.Headers;
 using AT.Conversion;
-using AT.Devices;
 using AT.Models.Devices.Models;
 using AT.Prototypes;
-using AT.Utils;
+using Apt.Utils;
 using Frame = AT.Communication.Protocols.Wmbus.Frame;
 
 namespace AT.Communication.Devices.Wmbus.Converters.CerisDongle

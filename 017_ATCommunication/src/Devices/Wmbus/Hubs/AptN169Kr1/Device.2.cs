@@ -4,7 +4,7 @@ using AT.Communication.Protocols;
 using AT.Models.Devices;
 using AT.Communication.Protocols.Net0;
 using AT.Communication.Protocols.Frames;
-using AT.Utils;
+using Apt.Utils;
 
 namespace AT.Communication.Devices.Wmbus.Hubs.AptN169Kr1
 {

@@ -8,7 +8,7 @@ using AT.Models.Devices.Models;
 using AT.Communication.Protocols.Frames;
 using AT.Communication.Protocols.AT_WMBUS_06_1;
 using AT.Conversion;
-using AT.Utils;
+using Apt.Utils;
 
 namespace AT.Communication.Devices.Wmbus.Hubs.AtWmbus061
 {

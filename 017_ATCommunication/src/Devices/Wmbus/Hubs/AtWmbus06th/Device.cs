@@ -2,7 +2,7 @@ using AT.Communication.Protocols.AT_WMBUS_06;
 using AT.Communication.Protocols.Frames;
 using AT.Models.Devices;
 using AT.Models.Devices.Models;
-using AT.Utils;
+using Apt.Utils;
 using System.Linq;
 using AtWmbus06thModel = AT.Models.Devices.Models.AtWmbus06th;
 

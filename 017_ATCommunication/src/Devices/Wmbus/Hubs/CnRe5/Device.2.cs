@@ -7,7 +7,7 @@ using AT.Communication.Protocols.Net0;
 using AT.Models.Devices.Models;
 using AT.Communication.Protocols.Frames;
 using AT.Communication.Protocols.CnRe5;
-using AT.Utils;
+using Apt.Utils;
 
 namespace AT.Communication.Devices.Wmbus.Hubs.CnRe5
 {

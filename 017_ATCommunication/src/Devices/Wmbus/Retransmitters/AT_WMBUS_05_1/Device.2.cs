@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
 using AT.Conversion;
-using AT.Utils;
+using Apt.Utils;
 using AT.Communication.Registers;
 using AT.Models.Devices;
 using AT.Models.Devices.Models;

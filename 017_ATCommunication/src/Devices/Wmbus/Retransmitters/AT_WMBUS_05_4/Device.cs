@@ -2,7 +2,7 @@ using AT.Communication.Devices.Wmbus.Retransmitters.Data;
 using AT.Models.Devices;
 using AT.Models.Devices.Models;
 using AT.Prototypes;
-using AT.Utils;
+using Apt.Utils;
 
 namespace AT.Communication.Devices.Wmbus.Retransmitters.AT_WMBUS_05_4
 {

@@ -1,6 +1,4 @@
-using AT.Communication.Attributes;
 using AT.Communication.Registers;
-using AT.Communication.EventTypes;
 using System;
 using System.Collections.Generic;
 using AT.Models.Events;

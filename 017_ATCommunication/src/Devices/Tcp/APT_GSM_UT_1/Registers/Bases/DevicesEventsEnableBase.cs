@@ -1,7 +1,5 @@
-using AT.Communication.Attributes;
 using AT.Communication.Registers;
-using AT.Communication.EventTypes;
-using AT.Utils;
+using Apt.Utils;
 using System;
 using System.Collections.Generic;
 using System.Linq;

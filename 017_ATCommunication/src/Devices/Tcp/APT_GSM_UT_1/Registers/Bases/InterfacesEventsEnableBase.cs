@@ -1,11 +1,8 @@
-using AT.Communication.Attributes;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using AT.Communication.EventTypes;
-using AT.Utils;
+using Apt.Utils;
 using AT.Communication.Registers;
-using AT.Communication.Data;
 using AT.Models.Events;
 
 namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1.Registers.Bases
