@@ -8,6 +8,8 @@ using AT.Communication.Devices.MiveTro.Data;
 using AT.Communication.Devices.MiveTro.Data.Groups.Configuration;
 using AT.Communication.Devices.MiveTro.Enums;
 using AT.Communication.Devices.MiveTro.Registers.Enums;
+using CustomerLocation = AT.Communication.Devices.MiveTro.Enums.CustomerLocation;
+using WorkMode = AT.Communication.Devices.MiveTro.Enums.WorkMode;
 
 namespace AT.Communication.Devices.MiveTro.ManufacturerSpecificStructures
 {
@@ -699,7 +701,7 @@ namespace AT.Communication.Devices.MiveTro.ManufacturerSpecificStructures
                     // The type name is fully qualified because inside this class the simple name
                     // SettingsNumber resolves to the ushort property, which this static method
                     // cannot use.
-                    var buffer = AT.Communication.Devices.MiveTro.ManufacturerSpecificStructures.SettingsNumber.Decode(encodedData, configurationStartIndex);
+                    var buffer = AT.Communication.Devices.MiveTro.Data.SettingsNumber.Decode(encodedData, configurationStartIndex);
                     // The value and its type come from the same two bytes. SettingsNumberType has
                     // no flag of its own and is only filled in here.
                     configuration.SettingsNumber = buffer.Value;

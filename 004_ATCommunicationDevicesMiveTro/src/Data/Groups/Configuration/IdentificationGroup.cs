@@ -1,5 +1,4 @@
 using AT.Communication.Devices.MiveTro.Enums;
-using AT.Communication.Devices.MiveTro.Exceptions;
 
 namespace AT.Communication.Devices.MiveTro.Data.Groups.Configuration
 {

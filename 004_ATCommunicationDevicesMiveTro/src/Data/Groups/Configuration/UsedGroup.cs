@@ -1,4 +1,3 @@
-using AT.Communication.Devices.MiveTro.Data.Groups.Service;
 using AT.Communication.Devices.MiveTro.Enums;
 
 namespace AT.Communication.Devices.MiveTro.Data.Groups.Configuration
