@@ -1,0 +1,11 @@
+using System;
+
+namespace AT.Platforms.Communication.Devices.Bluetooth
+{
+    /// <summary>
+    /// The platform's socket output stream, as IStreamSocket hands it out.
+    /// </summary>
+    public interface IOutputStream : IDisposable
+    {
+    }
+}
