@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using AT.Platforms.Communication.Devices.Bluetooth;
+using AT.Platforms.Cryptography;
 using AT.Prototypes;
 using Xunit;
 
@@ -10,6 +11,23 @@ namespace Torroza.Tests
 {
     public class PlatformDevicesTests
     {
+        static byte[] Hex(string s) => Enumerable.Range(0, s.Length / 2).Select(i => Convert.ToByte(s.Substring(i * 2, 2), 16)).ToArray();
+
+        [Fact]
+        public void AesCbcMatchesNistVector()
+        {
+            // NIST SP 800-38A, F.2.1/F.2.2 CBC-AES128, first two blocks.
+            var key = Hex("2b7e151628aed2a6abf7158809cf4f3c");
+            var iv = Hex("000102030405060708090a0b0c0d0e0f");
+            var plain = Hex("6bc1bee22e409f96e93d7e117393172aae2d8a571e03ac9c9eb76fac45af8e51");
+            var cipher = Hex("7649abac8119b246cee98e9b12e9197d5086cb9b507219ee95db113a917678b2");
+            CryptoEngineBase aes = new Aes();
+
+            Assert.Equal(cipher, aes.Encrypt(plain, key, iv));
+            Assert.Equal(plain, aes.Decrypt(cipher, key, iv));
+            Assert.Throws<ArgumentNullException>(() => aes.Encrypt(null, key, iv));
+        }
+
         class TestDevice : BtDeviceInfoBase { }
 
         // Device stand-in: records what is stored, answers Connect as told.
