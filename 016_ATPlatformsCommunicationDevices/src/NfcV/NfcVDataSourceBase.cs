@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using AT.Communication.Devices.NfcV;
 using AT.Communication.Protocols.AptN169Ut1NfcV;
 using AT.Communication.Protocols.NfcV.Commands;
