@@ -12,7 +12,7 @@ using RestSharp;
 namespace Torroza.Services {
     public class SonarServerService
         : ISonarServerService {
-        private static readonly string _authenticateServerUrl = "https://license-server.example";
+        private static string _authenticateServerUrl => (string)Torroza.Assets.Settings.SettingsManager.LoadSetting(Torroza.Assets.Settings.Types.LicenceServerAddress);
         private static readonly string _authenticateSubPath    = "/api/api-token-auth/";
         private static readonly string _credentialManagementSecret = "f9221ed8-aa78-41eb-b876-cc02226e1b70";
 

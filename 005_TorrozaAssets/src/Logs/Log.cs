@@ -28,7 +28,7 @@ namespace Torroza.Assets.Logs
             _innerExceptionSeparator = new string('=', 30);
             // The folder is created up front because File.AppendAllText creates a missing file but
             // not a missing directory.
-            string localAppData = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData) + "\\Inkasent PC4";
+            string localAppData = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Inkasent PC4");
             if(!Directory.Exists(localAppData))
                 Directory.CreateDirectory(localAppData);
             _logFilePath = Path.Combine(localAppData, ErrorLogFileName);

@@ -534,6 +534,28 @@ namespace Torroza.Assets.Properties {
             }
         }
         
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("http://127.0.0.1:8088")]
+        public string LicenceServerAddress {
+            get {
+                return ((string)(this["LicenceServerAddress"]));
+            }
+            set {
+                this["LicenceServerAddress"] = value;
+            }
+        }
+        
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("http://software.updates.example/inkasentpc4/")]
+        public string UpdaterAddress {
+            get {
+                return ((string)(this["UpdaterAddress"]));
+            }
+            set {
+                this["UpdaterAddress"] = value;
+            }
+        }
+        
         private void SettingChangingEventHandler(object sender, global::System.Configuration.SettingChangingEventArgs e) {
         }
         

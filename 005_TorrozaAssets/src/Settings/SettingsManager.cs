@@ -290,6 +290,13 @@ namespace Torroza.Assets.Settings
                     SetAddressStructureWidthSettingValue(value);
                     break;
 
+                case Types.LicenceServerAddress:
+                case Types.UpdaterAddress:
+                    if (!(value is string)) ThrowWrongSettingException();
+                    Torroza.Assets.Properties.Settings.Default[settingType.ToString()] = value;
+                    Torroza.Assets.Properties.Settings.Default.Save();
+                    break;
+
                 // Any setting type not listed above is treated as invalid.
                 default:
                     ThrowWrongSettingException();
@@ -354,6 +361,10 @@ namespace Torroza.Assets.Settings
 
                 case Types.AddressStructureWidth:
                     return Torroza.Assets.Properties.Settings.Default.AddressStructureWidth;
+
+                case Types.LicenceServerAddress:
+                case Types.UpdaterAddress:
+                    return Torroza.Assets.Properties.Settings.Default[settingType.ToString()];
                     #endregion
             }
 

@@ -66,6 +66,10 @@ namespace Torroza.Assets.Settings
         /// <summary>
         /// Adding new identifiers after this one leaves existing numeric values unchanged.
         /// </summary>
-        AddressStructureWidth
+        AddressStructureWidth,
+
+        LicenceServerAddress,
+
+        UpdaterAddress
     }
 }

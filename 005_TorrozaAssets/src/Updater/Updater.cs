@@ -11,7 +11,6 @@ namespace Torroza.Assets.Updater
     /// </summary>
     public class Updater : AT.Updater.Updater
     {
-        private const string SoftwareWebPath = "http://software.updates.example/inkasentpc4/";
-        public Updater() : base(SoftwareWebPath) { }
+        public Updater() : base((string)Settings.SettingsManager.LoadSetting(Settings.Types.UpdaterAddress)) { }
     }
 }

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Reflection;
-using AT.Terminal;
 using Autofac;
 using Torroza.Models.Maps;
 using Torroza.Models.Models.ReadsCollectors;

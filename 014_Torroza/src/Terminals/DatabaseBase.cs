@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Threading;
-using System.Windows.Threading;
 using Torroza.Models.Routes;
 
 namespace Torroza.Terminals
@@ -42,9 +41,8 @@ namespace Torroza.Terminals
 
         public void SaveChanges()
         {
-            // Dispatcher.CurrentDispatcher belongs to the calling thread, so the save runs there
-            // and the call blocks until it is done.
-            Dispatcher.CurrentDispatcher.Invoke(DispatcherPriority.Background, new Action(() =>
+            // The save runs on the calling thread and the call blocks until it is done.
+            Invoke(new Action(() =>
             {
                 try
                 { 

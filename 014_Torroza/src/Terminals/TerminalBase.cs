@@ -1,18 +1,17 @@
 using System;
 using System.Collections.Generic;
 using System.Threading;
-using System.Windows.Threading;
 using AT.Models.Devices;
 
 namespace Torroza.Terminals
 {
     /// <summary>
     /// Base for handheld terminals. Connect and Disconnect do their work on a new thread and raise
-    /// Connected or Disconnected on the dispatcher of the thread that created the instance.
+    /// Connected or Disconnected on the synchronization context of the thread that created the instance.
     /// </summary>
     public abstract class TerminalBase : IDisposable
     {
-        private readonly Dispatcher _dispatcher;
+        private readonly SynchronizationContext _context = SynchronizationContext.Current ?? new SynchronizationContext();
 
         public abstract event TerminalEventHandler IsAvaibleChanged;
 	    public abstract bool IsAvaible { get; }
@@ -39,15 +38,6 @@ namespace Torroza.Terminals
         public bool HasError => Error != null;
 
         public Exception Error { get; private set; }
-
-        protected TerminalBase()
-        {
-            // Captures the creating thread's dispatcher, so construct on the UI thread if handlers
-            // must run there.
-            _dispatcher = Dispatcher.CurrentDispatcher;
-        }
-
-
 
         ~TerminalBase()
         {
@@ -81,12 +71,12 @@ namespace Torroza.Terminals
         }
 
         /// <summary>
-        /// Dispatcher.Invoke blocks the calling worker thread until the action has run on the
-        /// dispatcher thread.
+        /// Send blocks the calling worker thread until the action has run on the creating thread's
+        /// context (inline where that thread had none).
         /// </summary>
         protected void Invoke(Action action)
         {
-            _dispatcher?.Invoke(action);
+            _context.Send(_ => action(), null);
         }
 
         public void SetConnectionParameter(string parameter)

@@ -4,8 +4,6 @@ using Torroza.Terminals;
 
 namespace Torroza.Models.Terminals
 {
-    using AT.Terminal;
-
     public class CommunicationWriteException : Exception
     {
         /// <summary>

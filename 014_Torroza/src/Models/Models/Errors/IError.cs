@@ -1,4 +1,3 @@
-using AT.Models.Data;
 using AT.Models.Devices;
 using System;
 

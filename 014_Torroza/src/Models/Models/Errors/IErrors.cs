@@ -1,4 +1,3 @@
-using AT.Models.Data;
 using System.Collections.Generic;
 
 namespace Torroza.Models.Models.Errors
