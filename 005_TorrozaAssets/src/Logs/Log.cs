@@ -71,12 +71,10 @@ namespace Torroza.Assets.Logs
         private string GetDllsData()
         {
             string retVal = "";
-            var startPath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase);
+            // CodeBase is a file URI; LocalPath turns it into a plain path.
+            var startPath = Path.GetDirectoryName(new Uri(Assembly.GetExecutingAssembly().GetName().CodeBase).LocalPath);
             if (startPath != null)
             {
-                // CodeBase is a file URI, so GetDirectoryName returns something like
-                // "file:\C:\App"; dropping the first six characters leaves "C:\App".
-                startPath = startPath.Substring(6);
                 foreach (var file in Directory.GetFileSystemEntries(startPath)
                     .Where(e => e.EndsWith(".dll") || e.EndsWith(".exe"))
                     .OrderBy(e => e))

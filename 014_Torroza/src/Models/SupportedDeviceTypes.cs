@@ -29,11 +29,11 @@ namespace Torroza.Models
                 // even when they measure the value.
                 Helper.DeviceTypeMeasuredValue.Where(e => e.Value == elem
                                     && e.Key != Types.AtWmbus02
-                                    && e.Key != Types.AtWmbus05
+                                    && e.Key != Types.AtWmbus051
                                     && e.Key != (Types)128
                                     && e.Key != (Types)129
                                     && e.Key != (Types)130
-                                    && e.Key != Types.AtWmbus06
+                                    && e.Key != Types.AtWmbus061
                                     && e.Key != (Types)132
                                     && e.Key != (Types)133
                                     && e.Key != (Types)344

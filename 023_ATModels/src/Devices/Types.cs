@@ -313,6 +313,11 @@ namespace AT.Models.Devices
     CerisWmbus = 304,
     Ceris = 308,
     AptVerti2 = 317,
-    InvonicH = 318
+    InvonicH = 318,
+    Invonic2,
+    AptElf21,
+    AptElf21Sn,
+    MiveTro,
+    SolvoDex4Na2
   }
 }

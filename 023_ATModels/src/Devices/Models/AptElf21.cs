@@ -1,0 +1,7 @@
+namespace AT.Models.Devices.Models
+{
+  public enum AptElf21
+  {
+    Basic = 0,
+  }
+}

@@ -1,0 +1,7 @@
+namespace AT.Models.Devices.Models
+{
+  public enum MiveTro
+  {
+    Basic = 0,
+  }
+}
