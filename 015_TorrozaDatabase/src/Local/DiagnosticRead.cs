@@ -1,6 +1,7 @@
 using System;
 using Torroza.Models.Reads;
 using AT.Models.Parameters;
+using DateTime = System.DateTime;
 
 namespace Torroza.Database.Local
 {

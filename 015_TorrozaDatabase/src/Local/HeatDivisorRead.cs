@@ -1,6 +1,7 @@
 using System;
 using AT.Models.Reads;
 using Torroza.Models.Reads;
+using IRead = Torroza.Models.Reads.IRead;
 
 namespace Torroza.Database.Local
 {

@@ -10,11 +10,8 @@ using System.Linq;
 using AT.Models.Devices;
 
 using Torroza.Models;
-using Torroza.Models.Debts;
 using Torroza.Models.Reads;
 using Torroza.Models.Routes;
-using Torroza.Models.Reports;
-using Torroza.Models.Users;
 
 using Torroza.Database.Helpers;
 

@@ -1,7 +1,5 @@
 using AT.Models.Devices;
 using AT.Models.Parameters;
-using Torroza.Database.Files;
-using Torroza.Models.Devices;
 using Torroza.Models.Reads;
 using System;
 using System.Collections.Generic;
@@ -20,16 +18,8 @@ namespace Torroza.Database.Local
     /// SaveChanges and then raises OnCollectionChange, so listeners only hear about data that has
     /// already been stored.
     /// </summary>
-    public class Model : Entities
+    public partial class Model : Entities
     {
-        /// <summary>
-        /// File name passed to the standing water meter alarm clearing.
-        /// </summary>
-        private readonly string _tmpFileName;
-        /// <summary>
-        /// Set once PreloadData has loaded the address nodes and measurement points.
-        /// </summary>
-        private bool _isPreloaded;
         /// <summary>
         /// Dodawanie odczytu
         /// </summary>

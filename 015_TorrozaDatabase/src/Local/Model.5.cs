@@ -1,14 +1,9 @@
-using System.Data.Metadata.Edm;
-using System.Data.Objects;
 using System.Data.SqlServerCe;
 using System.Linq;
 
-using Torroza.Models.Base;
 using Torroza.Models.Routes;
-using Torroza.Models.Settings;
 using Torroza.Database.Local.Views;
 using System.Data.Entity;
-using AT.Entity;
 
 namespace Torroza.Database.Local
 {

@@ -75,7 +75,7 @@ namespace Torroza.Database.Local
         /// Returns null, not an empty query, when no parameter types are given; callers must check
         /// for null.
         /// </summary>
-        public IQueryable<ReadAdditionalData> GetViewDiagnosticAdditionalData(Guid readId, Parameters.Types[] parametersTypes)
+        public IQueryable<ReadAdditionalData> GetViewDiagnosticAdditionalData(Guid readId, AT.Models.Parameters.Types[] parametersTypes)
         {
             if (parametersTypes == null)
                 return null;

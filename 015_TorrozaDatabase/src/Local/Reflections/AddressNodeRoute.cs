@@ -1,4 +1,3 @@
-using Torroza.Database.Local.Extensions;
 using Torroza.Models;
 using Torroza.Models.Routes;
 using System;

@@ -10,6 +10,7 @@ using ErikEJ.SqlCe;
 using AT.Models.Devices;
 using AT.Models.Parameters;
 using System.Data.Entity;
+using DateTime = System.DateTime;
 
 namespace Torroza.Database.Local.Reflections
 {

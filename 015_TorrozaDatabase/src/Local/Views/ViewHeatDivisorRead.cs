@@ -6,6 +6,8 @@ using Torroza.Models.Reads;
 using Torroza.Models.Routes;
 using System.Data.Entity.Core.Objects.DataClasses;
 using Torroza.Assets.Languages;
+using ReadTypes = Torroza.Models.Reads.ReadTypes;
+using Types = AT.Models.Devices.Types;
 
 namespace Torroza.Database.Local.Views
 {

@@ -5,6 +5,7 @@ using AT.Models.Reads;
 using Torroza.Models.Reads;
 using Torroza.Models.Routes;
 using System.Data.Entity.Core.Objects.DataClasses;
+using ReadTypes = Torroza.Models.Reads.ReadTypes;
 
 namespace Torroza.Database.Local.Views
 {

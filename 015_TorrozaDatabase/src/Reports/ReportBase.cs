@@ -1,0 +1,133 @@
+using System;
+using System.IO;
+using System.Linq;
+using iTextSharp.text;
+using iTextSharp.text.pdf;
+using Torroza.Database.Reports.DocumentData;
+using Font = iTextSharp.text.Font;
+
+namespace Torroza.Database.Reports
+{
+    /// <summary>
+    /// A report: OnGetContent fills DocumentData, Serve writes it as a PDF with a page header and
+    /// footer into PdfResultFile.
+    /// </summary>
+    public abstract class ReportBase : IDisposable
+    {
+        protected ReportBase(string title, bool showPageHeader = true, bool showPageFooter = true)
+        {
+            Title = title;
+            ShowPageHeader = showPageHeader;
+            ShowPageFooter = showPageFooter;
+            HeaderFont = GetFont(8, Font.NORMAL);
+            FooterFont = GetFont(8, Font.NORMAL, showPageFooter ? BaseColor.BLACK : BaseColor.WHITE);
+            TitleFont = GetFont(12, Font.BOLD);
+            CellFont = GetFont(7, Font.NORMAL);
+        }
+
+        public string Title { get; }
+        public bool ShowPageHeader { get; }
+        public bool ShowPageFooter { get; }
+        public DateTime? DateFromDataBound { get; set; }
+        public DateTime? DateToDataBound { get; set; }
+        public DocumentData.DocumentData DocumentData { get; private set; } = new DocumentData.DocumentData();
+
+        public float MarginLeft { get; set; } = 30;
+        public float MarginRight { get; set; } = 30;
+        public float MarginTop { get; set; } = 30;
+        public float MarginBottom { get; set; } = 30;
+        public Font HeaderFont { get; set; }
+        public Font FooterFont { get; set; }
+        public Font TitleFont { get; set; }
+        public Font CellFont { get; set; }
+        public PdfPTable PageHeader { get; private set; }
+        public PdfPTable PageFooter { get; private set; }
+
+        public Rectangle PageSize => DocumentData.PageRotate ? iTextSharp.text.PageSize.A4.Rotate() : iTextSharp.text.PageSize.A4;
+
+        public byte[] PdfResultFile { get; private set; }
+
+        protected abstract void OnGetContent();
+
+        public void Serve()
+        {
+            OnGetContent();
+            PdfResultFile = GetPdf();
+        }
+
+        private static Font GetFont(float size, int style, BaseColor color = null) =>
+            new Font(BaseFont.CreateFont(BaseFont.HELVETICA, BaseFont.CP1250, false), size, style, color ?? BaseColor.BLACK);
+
+        private static int ToElement(Align align) =>
+            align == Align.Right ? Element.ALIGN_RIGHT : align == Align.Center ? Element.ALIGN_CENTER : Element.ALIGN_LEFT;
+
+        private PdfPTable GetBand(Font font, params string[] texts)
+        {
+            var table = new PdfPTable(texts.Length) { WidthPercentage = 100 };
+            table.DefaultCell.Border = Rectangle.NO_BORDER;
+            for (var i = 0; i < texts.Length; i++)
+                table.AddCell(new PdfPCell(new Phrase(texts[i], font)) { Border = Rectangle.NO_BORDER, HorizontalAlignment = i == 0 ? Element.ALIGN_LEFT : Element.ALIGN_RIGHT });
+            return table;
+        }
+
+        private byte[] GetPdf()
+        {
+            var period = DateFromDataBound == null ? string.Empty : $"{DateFromDataBound:d} - {DateToDataBound:d}";
+            PageHeader = GetBand(HeaderFont, ShowPageHeader ? Title : string.Empty, ShowPageHeader ? period : string.Empty);
+            PageFooter = GetBand(FooterFont, ShowPageFooter ? DateTime.Now.ToString("g") : string.Empty);
+            PageHeader.TotalWidth = PageFooter.TotalWidth = PageSize.Width - MarginLeft - MarginRight;
+
+            using (var stream = new MemoryStream())
+            {
+                var document = new Document(PageSize, MarginLeft, MarginRight, MarginTop + PageHeader.TotalHeight + 5, MarginBottom + PageFooter.TotalHeight + 5);
+                var writer = PdfWriter.GetInstance(document, stream);
+                writer.PageEvent = new Footer(this);
+                document.Open();
+                document.Add(new Paragraph(Title, TitleFont) { Alignment = Element.ALIGN_CENTER, SpacingAfter = 10 });
+                foreach (var element in DocumentData.Elements)
+                {
+                    if (element is ParagraphData paragraph)
+                        document.Add(new Paragraph(paragraph.Text, GetFont(paragraph.FontSize, (int)paragraph.FontStyle)) { Alignment = ToElement(paragraph.Alignment), SpacingAfter = paragraph.SpacingAfter });
+                    else if (element is TableData table && table.Enabled && table.ColumnCount > 0)
+                        document.Add(GetTable(table, document));
+                }
+                document.Close();
+                return stream.ToArray();
+            }
+        }
+
+        private IElement GetTable(TableData tableData, Document document)
+        {
+            if (tableData.NewPage) document.NewPage();
+            var table = new PdfPTable(tableData.ColumnCount) { WidthPercentage = 100, HeaderRows = 2, SpacingBefore = tableData.SpacingBefore, SpacingAfter = tableData.SpacingAfter };
+            if (tableData.ColumnWidth != null) table.SetWidths(tableData.ColumnWidth);
+            table.AddCell(new PdfPCell(new Phrase(tableData.Title ?? string.Empty, HeaderFont)) { Colspan = tableData.ColumnCount, HorizontalAlignment = ToElement(tableData.TitleAlignment), Border = Rectangle.NO_BORDER });
+            var names = tableData.ColumnNames ?? tableData.ColumnDescriptions.Select(e => e.ToString()).ToList();
+            for (var i = 0; i < tableData.ColumnCount; i++)
+                table.AddCell(new PdfPCell(new Phrase(i < names.Count ? names[i] : string.Empty, HeaderFont)) { BackgroundColor = BaseColor.LIGHT_GRAY });
+            foreach (var row in tableData.Data)
+                for (var i = 0; i < tableData.ColumnCount; i++)
+                {
+                    var value = i < row.Count ? row[i] : null;
+                    var cell = value as Cell;
+                    table.AddCell(new PdfPCell(new Phrase(cell != null ? cell.Value : value?.ToString() ?? string.Empty, CellFont))
+                    {
+                        HorizontalAlignment = ToElement(cell?.Alignment ?? Align.Left),
+                        Border = tableData.GridLines ? Rectangle.BOX : Rectangle.NO_BORDER
+                    });
+                }
+            return table;
+        }
+
+        public void Dispose()
+        {
+            Dispose(true);
+        }
+
+        public virtual void Dispose(bool disposing)
+        {
+            if (disposing) DocumentData?.Dispose();
+            DocumentData = null;
+        }
+    }
+}
