@@ -352,180 +352,31 @@ namespace Torroza.Terminals.WindowsMobile.Database
 
         protected override void CreateTables()
         {
-            ExecuteNonQuery(@"
-                           CREATE TABLE [Device] (
-	[Id] int NOT NULL PRIMARY KEY, 
-	[Route_Id] int NOT NULL, 
-	[Node_Id] int NOT NULL, 
-	[MeterType] tinyint NOT NULL, 
-	[Number] bigint NOT NULL, 
-	[Adres] nvarchar(100) NOT NULL, 
-	[Location] nvarchar(100), 
-	[DeviceType] tinyint NOT NULL, 
-	FOREIGN KEY ([Route_Id])
-		REFERENCES [Route] ([Id])
-		ON UPDATE CASCADE ON DELETE CASCADE
-)
-GO
-CREATE UNIQUE INDEX [UQ__Device__000000000000031A]
-	ON [Device] (
-	[Id]
-)
-GO
-
-CREATE TABLE [Employee] (
-	[Id] int NOT NULL PRIMARY KEY, 
-	[Route_Id] int NOT NULL, 
-	[EmployeeId] int, 
-	[Name] nvarchar(100) NOT NULL, 
-	[LastName] nvarchar(100) NOT NULL, 
-	[PasswordMd5] nvarchar(100), 
-	FOREIGN KEY ([Route_Id])
-		REFERENCES [Route] ([Id])
-		ON UPDATE CASCADE ON DELETE CASCADE
-)
-GO
-CREATE UNIQUE INDEX [UQ__Employee__000000000000034C]
-	ON [Employee] (
-	[Id]
-)
-GO
-
-CREATE TABLE [Faults] (
-	[Id] int NOT NULL PRIMARY KEY, 
-	[Route_Id] int NOT NULL, 
-	[FaultId] int, 
-	[Value] nvarchar(100) NOT NULL, 
-	FOREIGN KEY ([Route_Id])
-		REFERENCES [Route] ([Id])
-		ON UPDATE CASCADE ON DELETE CASCADE
-)
-GO
-CREATE UNIQUE INDEX [UQ__Faults__000000000000035C]
-	ON [Faults] (
-	[Id]
-)
-GO
-
-CREATE TABLE [GasMeterRead] (
-	[Id] int NOT NULL PRIMARY KEY, 
-	[Route_Id] int NOT NULL, 
-	[Read_Id] int NOT NULL, 
-	[Volume] numeric(18, 3), 
-	[VolumeCorrected] numeric(18, 0), 
-	[Energy] numeric(18, 0), 
-	[BatteryDaysLeft] numeric(18, 0), 
-	[VolumeTariff1] numeric(18, 0), 
-	[VolumeTariff2] numeric(18, 0)
-)
-GO
-CREATE UNIQUE INDEX [UQ__GasMeterRead__000000000000036C]
-	ON [GasMeterRead] (
-	[Id]
-)
-GO
-
-CREATE TABLE [HeatMeterRead] (
-	[Id] int NOT NULL PRIMARY KEY, 
-	[Route_Id] int NOT NULL, 
-	[Read_Id] int NOT NULL, 
-	[Volume] numeric(18, 3), 
-	[Energy] numeric(18, 3), 
-	[BatteryDaysLeft] numeric(18, 0), 
-	[FlowTemperature] numeric(18, 3), 
-	[ReturnTemperature] numeric(18, 3), 
-	[ExternalTemperature] numeric(18, 3), 
-	[Voltage] numeric(18, 3)
-)
-GO
-CREATE UNIQUE INDEX [UQ__GasMeterRead__000000000000037C]
-	ON [HeatMeterRead] (
-	[Id]
-)
-GO
-
-CREATE TABLE [Node] (
-	[Id] int NOT NULL PRIMARY KEY, 
-	[Route_Id] int NOT NULL, 
-	[Node_Id] int, 
-	[Type] tinyint NOT NULL, 
-	[Name] nvarchar(100) NOT NULL, 
-	[Description] nvarchar(100) NOT NULL, 
-	[Comment] nvarchar(100), 
-	[Order] int, 
-	[Owner] nvarchar(100), 
-	FOREIGN KEY ([Route_Id])
-		REFERENCES [Route] ([Id])
-		ON UPDATE CASCADE ON DELETE CASCADE
-)
-GO
-
-CREATE TABLE [Notes] (
-	[Id] int NOT NULL PRIMARY KEY, 
-	[Route_Id] int NOT NULL, 
-	[NoteId] int, 
-	[Value] nvarchar(100) NOT NULL, 
-	FOREIGN KEY ([Route_Id])
-		REFERENCES [Route] ([Id])
-		ON UPDATE CASCADE ON DELETE CASCADE
-)
-GO
-CREATE UNIQUE INDEX [UQ__Notes__000000000000038E]
-	ON [Notes] (
-	[Id]
-)
-GO
-
-CREATE TABLE [Read] (
-	[Id] uniqueidentifier NOT NULL PRIMARY KEY, 
-	[Route_Id] int NOT NULL, 
-	[Device_Id] int NOT NULL, 
-	[Employee_Id] int, 
-	[Fault_Id] int, 
-	[Note_Id] int, 
-	[ReadType_Id] tinyint NOT NULL, 
-	[SystemDate] datetime NOT NULL, 
-	[MeterDate] datetime, 
-	[HasError] bit NOT NULL, 
-	[Note] nvarchar(100), 
-	FOREIGN KEY ([Route_Id])
-		REFERENCES [Route] ([Id])
-		ON UPDATE CASCADE ON DELETE CASCADE
-)
-GO
-
-CREATE TABLE [ReadAlarm] (
-	[Id] uniqueidentifier NOT NULL, 
-	[Read_Id] uniqueidentifier NOT NULL, 
-	[Type] int NOT NULL, 
-	[Duration] bigint, 
-	[Count] int, 
-	[Volume] numeric(38, 3), 
-	[FirstOcurence] datetime, 
-	[LastOcurence] datetime, 
-	FOREIGN KEY ([Read_Id])
-		REFERENCES [Read] ([Id])
-		ON UPDATE CASCADE ON DELETE CASCADE
-)
-GO
-
-CREATE TABLE [ReadData] (
-	[Id] uniqueidentifier NOT NULL PRIMARY KEY, 
-	[Read_Id] uniqueidentifier NOT NULL, 
-	[ParameterType_Id] int NOT NULL, 
-	[Value] nvarchar(50), 
-	FOREIGN KEY ([Read_Id])
-		REFERENCES [Read] ([Id])
-		ON UPDATE CASCADE ON DELETE CASCADE
-)
-GO
-
-CREATE TABLE [Route] (
-	[Id] int NOT NULL PRIMARY KEY, 
-	[Name] nvarchar(100), 
-	[Data] binary(300)
-)
-GO");
+            foreach (var table in new[]
+            {
+                "[Route] ([Id] int NOT NULL PRIMARY KEY, [Name] nvarchar(100), [Data] ntext, [DataExported] bit NOT NULL, [ClientName] nvarchar(100) NOT NULL, [IsExportByMetis] bit NOT NULL, [IsExportByInkasentMT] bit NOT NULL, [IsExportByInkasentPc3] bit NOT NULL)",
+                "[Node] ([Id] int NOT NULL PRIMARY KEY, [Route_Id] int NOT NULL REFERENCES [Route] ([Id]) ON UPDATE CASCADE ON DELETE CASCADE, [Node_Id] int, [Type] tinyint NOT NULL, [Name] nvarchar(100) NOT NULL, [Comment] nvarchar(100), [Order] int, [Owner] nvarchar(100), [Description] nvarchar(100) NOT NULL, [Data] ntext)",
+                "[Employee] ([Id] int NOT NULL PRIMARY KEY, [Route_Id] int NOT NULL REFERENCES [Route] ([Id]) ON UPDATE CASCADE ON DELETE CASCADE, [EmployeeId] int, [Name] nvarchar(100) NOT NULL, [LastName] nvarchar(100) NOT NULL, [PasswordMd5] nvarchar(100))",
+                "[Faults] ([Id] int NOT NULL PRIMARY KEY, [Route_Id] int NOT NULL REFERENCES [Route] ([Id]) ON UPDATE CASCADE ON DELETE CASCADE, [FaultId] int, [Value] nvarchar(100) NOT NULL)",
+                "[Notes] ([Id] int NOT NULL PRIMARY KEY, [Route_Id] int NOT NULL REFERENCES [Route] ([Id]) ON UPDATE CASCADE ON DELETE CASCADE, [NoteId] int, [Value] nvarchar(100) NOT NULL)",
+                "[Device] ([Id] int NOT NULL PRIMARY KEY, [Route_Id] int NOT NULL REFERENCES [Route] ([Id]) ON UPDATE CASCADE ON DELETE CASCADE, [Node_Id] int NOT NULL, [MeterType] tinyint NOT NULL, [Location] nvarchar(100), [Adres] nvarchar(100) NOT NULL, [DeviceType] int NOT NULL, [DeviceModel] tinyint, [AesKey] varbinary(16), [RadioNumber] bigint NOT NULL, [SerialNumber] nvarchar(100) NOT NULL, [HasReadEvent] bit NOT NULL, [HasReadErrors] bit NOT NULL, [HasReads] bit NOT NULL, [Comment] nvarchar(100))",
+                "[Read] ([Id] int NOT NULL PRIMARY KEY, [Route_Id] int NOT NULL, [Device_Id] int NOT NULL, [Employee_Id] int, [ReadType_Id] tinyint NOT NULL, [SystemDate] datetime NOT NULL, [MeterDate] datetime, [HasError] bit NOT NULL, [HasDiagnosticAlarm] bit NOT NULL, [HasDeviceAlarm] bit NOT NULL, [IsUncertain] bit NOT NULL)",
+                "[ReadAlarm] ([Read_Id] int NOT NULL, [Type] int NOT NULL, [Duration] bigint, [Count] int, [Volume] numeric(38, 3), [FirstOcurence] datetime, [LastOcurence] datetime, [IsCurrent] bit, [DevicePath] nvarchar(200), [IsDeviceAlarm] bit, [IsService] bit, [IsStored] bit, [Occurred] bit, [Route_Id] int NOT NULL)",
+                "[ReadData] ([Read_Id] int NOT NULL, [Type] tinyint NOT NULL, [Value] nvarchar(50), [ValueType] tinyint, [Unit] tinyint, [Tariff] tinyint, [Prefix] smallint, [DevicePath] nvarchar(200), [BillingPeriodType] tinyint, [Route_Id] int NOT NULL)",
+                "[ReadAdditions] ([Read_Id] int NOT NULL, [Fault_Id] int, [Note_Id] int, [Note] nvarchar(100), [Route_Id] int NOT NULL)",
+                "[Version] ([Database] nvarchar(20) NOT NULL, [Software] nvarchar(20) NOT NULL)"
+            })
+            {
+                ExecuteNonQuery("CREATE TABLE " + table);
+            }
+            // A new file carries this assembly's database version and the caller's software
+            // version, and is then checked like an opened one.
+            Command.Parameters.Add("Database", Assembly.GetExecutingAssembly().GetName().Version.ToString(3));
+            Command.Parameters.Add("Software", SupportSoftwareVersion.ToString(3));
+            ExecuteNonQuery("INSERT INTO [Version] ([Database], [Software]) VALUES (@Database, @Software)");
+            Command.Parameters.Clear();
+            CheckVersion();
+            OpenConnection();
         }
 
         /// <summary>
@@ -569,7 +420,7 @@ GO");
             return w.ToArray();
         }
 
-        public byte[] GetAesKeyByDevice(Types deviceType, uint radioNumber)
+        public byte[] GetAesKeyByDevice(AT.Models.Devices.Types deviceType, uint radioNumber)
         {
             ThrowNoSuportVersion();
             byte[] w;

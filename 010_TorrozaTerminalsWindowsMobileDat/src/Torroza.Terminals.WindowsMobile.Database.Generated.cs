@@ -332,22 +332,22 @@ namespace Torroza.Terminals.WindowsMobile.Database {
             }
             
             [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-            public bool IsExportByTorrozaMT {
+            public bool IsExportByInkasentMT {
                 get {
-                    return ((bool)(this[this.tableRoute.IsExportByTorrozaMTColumn]));
+                    return ((bool)(this[this.tableRoute.IsExportByInkasentMTColumn]));
                 }
                 set {
-                    this[this.tableRoute.IsExportByTorrozaMTColumn] = value;
+                    this[this.tableRoute.IsExportByInkasentMTColumn] = value;
                 }
             }
             
             [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-            public bool IsExportByTorrozaPc3 {
+            public bool IsExportByInkasentPc3 {
                 get {
-                    return ((bool)(this[this.tableRoute.IsExportByTorrozaPc3Column]));
+                    return ((bool)(this[this.tableRoute.IsExportByInkasentPc3Column]));
                 }
                 set {
-                    this[this.tableRoute.IsExportByTorrozaPc3Column] = value;
+                    this[this.tableRoute.IsExportByInkasentPc3Column] = value;
                 }
             }
             

@@ -11,7 +11,8 @@ using AT.Models.Devices;
 using AT.Models.Events;
 using AT.Models.Parameters;
 using AT.Models.Reads;
-using AT.Platforms.DotNet.Cryptography;
+using AT.Platforms.Cryptography;
+using DateTime = System.DateTime;
 using Torroza.Terminals.WindowsMobile.Database.Models;
 using DataSet = Torroza.Terminals.WindowsMobile.Database.DataSet;
 

@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using AT.LogManager;
 using AT.Models.Parameters;
 using AT.Models.Reads;
 using AT.Models.Events;

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using AT;
-using AT.Utils;
+using Apt.Utils;
 
 namespace Torroza.Terminals.WindowsMobile.Database.Models
 {

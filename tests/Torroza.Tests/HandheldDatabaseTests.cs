@@ -1,0 +1,91 @@
+using System;
+using System.Data.SqlServerCe;
+using System.IO;
+using System.Linq;
+using Torroza.Terminals.WindowsMobile.Database;
+using HandheldDatabase = Torroza.Terminals.WindowsMobile.Database.Database;
+using Xunit;
+
+namespace Torroza.Tests
+{
+    public class HandheldDatabaseTests : IDisposable
+    {
+        private static readonly Version Software = new Version(1, 8, 8);
+        private static readonly byte[] Key = Enumerable.Range(1, 16).Select(i => (byte)i).ToArray();
+        private readonly string _dir = Path.Combine(Path.GetTempPath(), "handheld-" + Guid.NewGuid());
+
+        public HandheldDatabaseTests()
+        {
+            Directory.CreateDirectory(_dir);
+            CopySqliteEngine();
+        }
+
+        /// <summary> xunit runs shadow copies of the assemblies; SQLite's native engine stays in the output folder. </summary>
+        internal static void CopySqliteEngine()
+        {
+            var target = Path.Combine(Path.GetDirectoryName(typeof(System.Data.SQLite.SQLiteConnection).Assembly.Location), "SQLite.Interop.dll");
+            if (!File.Exists(target)) File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SQLite.Interop.dll"), target);
+        }
+
+        public void Dispose()
+        {
+            Directory.Delete(_dir, true);
+        }
+
+        /// <summary> A new file with one route, one building and two water meters of the given radio numbers. </summary>
+        internal static string CreateDatabase(string dir, int deviceType = 13, long radio1 = 12345678, long radio2 = 87654321)
+        {
+            var path = Path.Combine(dir, Guid.NewGuid() + ".sdf");
+            using (var db = new HandheldDatabase(path, Software))
+            {
+                Assert.False(db.DatabaseIsSupportVersion);
+                var ds = db.DataSet;
+                var route = ds.Tables["Route"].Rows.Add(null, "Route 1", null, false, "", false, false, true);
+                var node = ds.Tables["Node"].Rows.Add(null, route["Id"], null, (byte)5, "Building 1", null, 1, null, "Main St 1", null);
+                ds.Tables["Device"].Rows.Add(null, route["Id"], node["Id"], (byte)1, null, "Flat 1", deviceType, null, Key, radio1, "W1", false, false, false, null);
+                ds.Tables["Device"].Rows.Add(null, route["Id"], node["Id"], (byte)1, null, "Flat 2", deviceType, null, null, radio2, "W2", false, false, false, null);
+                db.Save();
+                Assert.True(db.DatabaseIsSupportVersion);
+            }
+            return path;
+        }
+
+        [Fact]
+        public void NewDatabaseOpensWithItsRoutesAndIsRefusedOnOtherVersions()
+        {
+            var path = CreateDatabase(_dir);
+            using (var db = new HandheldDatabase(path, Software))
+            {
+                Assert.True(db.DatabaseIsSupportVersion && db.SoftwareIsSupportVersion);
+                db.Load();
+                var route = db.DataSet.Tables["Route"].Rows.Cast<DataSet.RouteRow>().Single();
+                Assert.Equal("Route 1", route.Name);
+                Assert.Equal(new[] { "W1", "W2" }, route.GetNodeRows().Single().GetDeviceRows().Select(d => d.SerialNumber));
+            }
+            using (var db = new HandheldDatabase(path, new Version(1, 9, 0)))
+                Assert.False(db.SoftwareIsSupportVersion);
+
+            using (var connection = new SqlCeConnection("Data Source=" + path))
+            {
+                connection.Open();
+                new SqlCeCommand("UPDATE [Version] SET [Database] = '1.0.0'", connection).ExecuteNonQuery();
+            }
+            using (var db = new HandheldDatabase(path, Software))
+            {
+                Assert.False(db.DatabaseIsSupportVersion);
+                Assert.Throws<Exception>(() => { db.Load(); });
+            }
+        }
+
+        [Fact]
+        public void AesKeyIsFoundByDeviceTypeAndRadioNumber()
+        {
+            using (var db = new HandheldDatabase(CreateDatabase(_dir), Software))
+            {
+                Assert.Equal(Key, db.GetAesKeyByDevice((AT.Models.Devices.Types)13, 12345678));
+                Assert.Empty(db.GetAesKeyByDevice((AT.Models.Devices.Types)13, 87654321));
+                Assert.Null(db.GetAesKeyByDevice((AT.Models.Devices.Types)13, 1));
+            }
+        }
+    }
+}
