@@ -18,10 +18,10 @@ namespace Torroza.Terminals.Remote
                 return CheckLicence();
             }
         }
-        public override event Torroza.Models.TerminalBase.TerminalEventHandler IsAvaibleChanged;
-        public override Torroza.Models.TerminalBase.Types Type
+        public override event TerminalEventHandler IsAvaibleChanged;
+        public override Torroza.Terminals.Types Type
         {
-            get { return Torroza.Models.TerminalBase.Types.Remote; }
+            get { return Torroza.Terminals.Types.Remote; }
         }
         internal TerminalDatabase Database
         {

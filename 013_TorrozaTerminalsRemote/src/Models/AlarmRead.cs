@@ -2,6 +2,7 @@ using System;
 using AT.Models.Devices;
 using AT.Models.Events;
 using AT.Models.Parameters;
+using DateTime = System.DateTime;
 using Torroza.Models.Reads;
 using Types = AT.Models.Events.Types;
 
@@ -13,7 +14,7 @@ namespace Torroza.Terminals.Remote.Models
     /// </summary>
     public class AlarmRead : ReadData, IAlarmRead
     {
-        public Types AlarmType { get; set; }
+        public AT.Models.Events.Types AlarmType { get; set; }
         public TimeSpan? Duration { get; set; }
         public int? Count { get; set; }
         public decimal? Volume { get; set; }

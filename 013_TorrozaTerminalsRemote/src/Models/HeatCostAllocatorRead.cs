@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using AT.Models.Events;
 using AT.Models.Parameters;
+using DateTime = System.DateTime;
 using AT.Models.Reads;
 using Torroza.Models.Reads;
 

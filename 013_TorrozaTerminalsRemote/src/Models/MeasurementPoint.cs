@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
-using AT.Cryptography;
 using AT.Models.Devices;
 using Torroza.Assets.Languages;
 using Torroza.Models.Reads;
@@ -21,7 +20,7 @@ namespace Torroza.Terminals.Remote.Models
         #region Properties and Fields
         public string Name { get; set; }
         public uint RadioNumber { get; set; }
-        public Types Type { get; set; }
+        public AT.Models.Devices.Types Type { get; set; }
         [JsonIgnore]
         public Enum Model { get; set; }
         public MeasuredValue MeasuredValue { get; set; }

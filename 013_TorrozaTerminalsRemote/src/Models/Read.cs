@@ -4,6 +4,7 @@ using System.Linq;
 using AT.Communication.Reads;
 using AT.Models.Devices;
 using AT.Models.Parameters;
+using DateTime = System.DateTime;
 using Torroza.Models.Reads;
 using Torroza.Models.Routes;
 using Types = AT.Models.Devices.Types;

@@ -43,7 +43,7 @@ namespace Torroza.Terminals.Remote.Im4Models.Entities
         /// The order gets a new Guid on every call, so two conversions of the same route give
         /// different orders.
         /// </summary>
-        public static Order AsOrder(this Models.Routes.IRoute route)
+        public static Order AsOrder(this Torroza.Models.Routes.IRoute route)
         {
             var order = Order.Create(Guid.NewGuid(), route.Name);
             // Only three levels are walked: buildings, their staircases, then flats under
@@ -123,7 +123,7 @@ namespace Torroza.Terminals.Remote.Im4Models.Entities
             return aggregateNode;
         }
 
-        public static AggregateNode AsNode(this Models.Routes.IAddressNode addressNode, WalkRoute route)
+        public static AggregateNode AsNode(this Torroza.Models.Routes.IAddressNode addressNode, WalkRoute route)
         {
             var coordinate = default(IGpsCoordinate);
             if (addressNode.Latitude.HasValue)
@@ -149,7 +149,7 @@ namespace Torroza.Terminals.Remote.Im4Models.Entities
             return aggregateNode;
         }
 
-        public static AggregateNode AsNode(this Models.Routes.IAddressNode addressNode, WalkRoute route, AggregateNode parent)
+        public static AggregateNode AsNode(this Torroza.Models.Routes.IAddressNode addressNode, WalkRoute route, AggregateNode parent)
         {
             var coordinate = default(IGpsCoordinate);
             if (addressNode.Latitude.HasValue)
@@ -203,7 +203,7 @@ namespace Torroza.Terminals.Remote.Im4Models.Entities
             return mp;
         }
 
-        public static MeasurementPoint AsMeasurementPointNode(this Models.Routes.IMeasurementPoint measurementPoint, WalkRoute route,
+        public static MeasurementPoint AsMeasurementPointNode(this Torroza.Models.Routes.IMeasurementPoint measurementPoint, WalkRoute route,
             AggregateNode node)
         {
             byte deviceMeasurementType = (byte)measurementPoint.MeasuredValue;
@@ -240,7 +240,7 @@ namespace Torroza.Terminals.Remote.Im4Models.Entities
             return device;
         }
 
-        public static RouteDevice AsDeviceNode(this Models.Routes.IMeasurementPoint measurementPoint, MeasurementPoint node)
+        public static RouteDevice AsDeviceNode(this Torroza.Models.Routes.IMeasurementPoint measurementPoint, MeasurementPoint node)
         {
             var device = new RouteDevice(Guid.NewGuid(), node, (int)measurementPoint.Type, measurementPoint.RadioNumber,
                 measurementPoint.AesKey);
