@@ -83,25 +83,25 @@ namespace Torroza
             DataGridControl dataGrid = null;
             switch (panelType)
             {
-                case PanelType.Alarms:
+                case PanelType.AlarmsPanel:
                     dataGrid = ((MainWindow) Application.Current.MainWindow)?.MainTabControl.AlarmReadsControl.DataGridControl;
                     break;
-                case PanelType.Diagnostics:
+                case PanelType.DiagnosticsPanel:
                     dataGrid = ((MainWindow)Application.Current.MainWindow)?.MainTabControl.DiagnosticReadsControl.DataGridControl;
                     break;
-                case PanelType.Gasmeter:
+                case PanelType.GasmeterPanel:
                     dataGrid = ((MainWindow)Application.Current.MainWindow)?.MainTabControl.GasmeterReadsControl.DataGridControl;
                     break;
-                case PanelType.Heatmeter:
+                case PanelType.HeatmeterPanel:
                     dataGrid = ((MainWindow)Application.Current.MainWindow)?.MainTabControl.HeatmeterReadsControl.DataGridControl;
                     break;
-                case PanelType.Heatdivisor:
+                case PanelType.HeatdivisorsPanel:
                     dataGrid = ((MainWindow)Application.Current.MainWindow)?.MainTabControl.HeatdivisorReadsControl.DataGridControl;
                     break;
-                case PanelType.Watermeter:
+                case PanelType.WatermeterPanel:
                     dataGrid = ((MainWindow)Application.Current.MainWindow)?.MainTabControl.WatermeterReadsControl.DataGridControl;
                     break;
-                case PanelType.WatermeterMonths:
+                case PanelType.WatermeterMonthlyReport:
                     dataGrid = ((MainWindow)Application.Current.MainWindow)?.MainTabControl.WatermeterMonthsReportControl.DataGridControl;
                     break;
                 default:
@@ -250,7 +250,7 @@ namespace Torroza
         {
             switch (panelToActivate)
             {
-                case PanelType.MeasurementStructure:
+                case PanelType.AddressStructurePanel:
                     MainTabControl.MeasurementStructureTab.IsSelected = true;
                     break;
                 default:

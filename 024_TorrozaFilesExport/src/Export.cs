@@ -196,7 +196,7 @@ namespace Torroza.Files.Export
             List<ExportTypes> supportedTypes = new List<ExportTypes>();
 
 			// Alarm, diagnostic and monthly panels each offer only their own dedicated export.
-			if ( _panelType == PanelType.Alarms )
+			if ( _panelType == PanelType.AlarmsPanel )
 			{
 			    supportedTypes = AddAlarmExportType(supportedTypes);
 
@@ -208,7 +208,7 @@ namespace Torroza.Files.Export
 
 				filter = string.Join("|", supportedTypes.Select(e => _exports[e].FileFilter));
 			}
-			else if ( _panelType == PanelType.DiagnosticEvents )
+			else if ( _panelType == PanelType.DiagnosticsPanel )
 			{
 				supportedTypes = AddDiagnosticsExportType(supportedTypes);
 
@@ -220,7 +220,7 @@ namespace Torroza.Files.Export
 
 				filter = string.Join("|", supportedTypes.Select(e => _exports[e].FileFilter));
 			}
-			else if ( _panelType == PanelType.MonthlyReadings )
+			else if ( _panelType == PanelType.WatermeterMonthlyReport )
 			{
 				supportedTypes = new List<ExportTypes>{ExportTypes.MonthlyWatermeterReadsReport};
 			    filter = string.Join("|", supportedTypes.Select(e => _exports[e].FileFilter));

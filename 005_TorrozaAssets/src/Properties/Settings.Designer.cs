@@ -556,6 +556,17 @@ namespace Torroza.Assets.Properties {
             }
         }
         
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("")]
+        public string Im4Licence {
+            get {
+                return ((string)(this["Im4Licence"]));
+            }
+            set {
+                this["Im4Licence"] = value;
+            }
+        }
+        
         private void SettingChangingEventHandler(object sender, global::System.Configuration.SettingChangingEventArgs e) {
         }
         

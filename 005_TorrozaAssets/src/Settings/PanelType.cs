@@ -54,7 +54,12 @@ namespace Torroza.Assets.Settings
         ///<summary>
         /// AddresStructure
         ///</summary> 
-        AddressStructurePanel
+        AddressStructurePanel,
+
+        ///<summary>
+        /// Reads not tied to one panel
+        ///</summary> 
+        Readings
     }
 
     /// <summary>

@@ -292,6 +292,7 @@ namespace Torroza.Assets.Settings
 
                 case Types.LicenceServerAddress:
                 case Types.UpdaterAddress:
+                case Types.Im4Licence:
                     if (!(value is string)) ThrowWrongSettingException();
                     Torroza.Assets.Properties.Settings.Default[settingType.ToString()] = value;
                     Torroza.Assets.Properties.Settings.Default.Save();
@@ -364,6 +365,7 @@ namespace Torroza.Assets.Settings
 
                 case Types.LicenceServerAddress:
                 case Types.UpdaterAddress:
+                case Types.Im4Licence:
                     return Torroza.Assets.Properties.Settings.Default[settingType.ToString()];
                     #endregion
             }

@@ -70,6 +70,8 @@ namespace Torroza.Assets.Settings
 
         LicenceServerAddress,
 
-        UpdaterAddress
+        UpdaterAddress,
+
+        Im4Licence
     }
 }

@@ -113,16 +113,16 @@ namespace Torroza.Controls.FilteringControl
             {
                 _panelType = value;
 
-                ChangeAlarmFiltersVisibility(PanelType == Assets.Settings.PanelType.Watermeter);
-                ChangeAccountingPeriodFilterVisibility(PanelType == Assets.Settings.PanelType.Room);
-                ChangeIsActiveVisivility(PanelType == Assets.Settings.PanelType.Mini);
+                ChangeAlarmFiltersVisibility(PanelType == Assets.Settings.PanelType.WatermeterPanel);
+                ChangeAccountingPeriodFilterVisibility(PanelType == Assets.Settings.PanelType.HeatdivisorsPanel);
+                ChangeIsActiveVisivility(PanelType == Assets.Settings.PanelType.AlarmsPanel);
                 RefreshDictionaries();
             }
         }
 
         private string GetCbContentByPanelType(Assets.Settings.PanelType panelType)
         {
-            if (panelType == Assets.Settings.PanelType.Watermeter)
+            if (panelType == Assets.Settings.PanelType.WatermeterPanel)
             {
                 FiltrDevNumberCheckBox.Visibility = Visibility.Visible;
                 FiltrDevNumberTextBox.Visibility = Visibility.Visible;
@@ -143,21 +143,21 @@ namespace Torroza.Controls.FilteringControl
 
             switch (PanelType)
             {
-                case Assets.Settings.PanelType.Watermeter:
+                case Assets.Settings.PanelType.WatermeterPanel:
                     resultList.Add(MeasuredValue.Volume);
                     resultList.Add(MeasuredValue.Alarm);
                     break;
-                case Assets.Settings.PanelType.Messenger:
+                case Assets.Settings.PanelType.GasmeterPanel:
                     resultList.Add(MeasuredValue.ImpulsesNumber);
                     break;
-                case Assets.Settings.PanelType.Room:
+                case Assets.Settings.PanelType.HeatdivisorsPanel:
                     resultList.Add(MeasuredValue.ConditionName);
                     break;
-                case Assets.Settings.PanelType.Concentrator:
+                case Assets.Settings.PanelType.HeatmeterPanel:
                     resultList.Add(MeasuredValue.Temperature);
                     break;
-                case Assets.Settings.PanelType.Gateway:
-                case Assets.Settings.PanelType.Mini:
+                case Assets.Settings.PanelType.DiagnosticsPanel:
+                case Assets.Settings.PanelType.AlarmsPanel:
                     {
                         Enum.GetValues(typeof (MeasuredValue)).Cast<MeasuredValue>().ToList().ForEach(resultList.Add);
                     }

@@ -181,26 +181,26 @@ namespace Torroza.ViewModels
             ?? (_exportAddressStructureCommand = new ExportAddressStructureCommand(_owner, this));
 
         public ExportReadsCommand ExportWatermeterReadsCommand => _exportWatermeterReadsCommand
-            ?? (_exportWatermeterReadsCommand = new ExportReadsCommand(_owner, this, PanelType.WaterMeterReads));
+            ?? (_exportWatermeterReadsCommand = new ExportReadsCommand(_owner, this, PanelType.WatermeterPanel));
 
         public ExportReadsCommand ExportWatermeterReportCommand => _exportWatermeterReportCommand
             ?? (_exportWatermeterReportCommand =
-                new ExportReadsCommand(_owner, this, PanelType.WaterMeterMonthlyReport));
+                new ExportReadsCommand(_owner, this, PanelType.WatermeterMonthlyReport));
 
         public ExportReadsCommand ExportGasmeterReadsCommand => _exportGasmeterReadsCommand
-            ?? (_exportGasmeterReadsCommand = new ExportReadsCommand(_owner, this, PanelType.GasMeterReads));
+            ?? (_exportGasmeterReadsCommand = new ExportReadsCommand(_owner, this, PanelType.GasmeterPanel));
 
         public ExportReadsCommand ExportHeatmeterReadsCommand => _exportHeatmeterReadsCommand
-            ?? (_exportHeatmeterReadsCommand = new ExportReadsCommand(_owner, this, PanelType.HeatMeterReads));
+            ?? (_exportHeatmeterReadsCommand = new ExportReadsCommand(_owner, this, PanelType.HeatmeterPanel));
 
         public ExportReadsCommand ExportHeatdivisorReadsCommand => _exportHeatdivisorReadsCommand
-            ?? (_exportHeatdivisorReadsCommand = new ExportReadsCommand(_owner, this, PanelType.HeatDivisorReads));
+            ?? (_exportHeatdivisorReadsCommand = new ExportReadsCommand(_owner, this, PanelType.HeatdivisorsPanel));
 
         public ExportReadsCommand ExportDiagnosticReadsCommand => _exportDiagnosticReadsCommand
-            ?? (_exportDiagnosticReadsCommand = new ExportReadsCommand(_owner, this, PanelType.DiagnosticReads));
+            ?? (_exportDiagnosticReadsCommand = new ExportReadsCommand(_owner, this, PanelType.DiagnosticsPanel));
 
         public ExportReadsCommand ExportDiagnosticAlarmsCommand => _exportDiagnosticAlarmsCommand
-            ?? (_exportDiagnosticAlarmsCommand = new ExportReadsCommand(_owner, this, PanelType.DiagAlarms));
+            ?? (_exportDiagnosticAlarmsCommand = new ExportReadsCommand(_owner, this, PanelType.AlarmDiagnosticsPanel));
 
         public HelpCommand HelpCommand => _helpCommand ?? (_helpCommand = new HelpCommand(_owner));
 
@@ -763,11 +763,11 @@ namespace Torroza.ViewModels
                 switch (request.ReadKind)
                 {
                     case ReadKind.Alarm:
-                        SelectedPanel = PanelType.DiagAlarms;
+                        SelectedPanel = PanelType.AlarmDiagnosticsPanel;
                         ShowAlarmReadsCommand.Execute(request);
                         break;
                     case ReadKind.Diagnostic:
-                        SelectedPanel = PanelType.DiagnosticReads;
+                        SelectedPanel = PanelType.DiagnosticsPanel;
                         ShowDiagnosticReadsCommand.Execute(request);
                         break;
                     case ReadKind.Primary:
@@ -776,19 +776,19 @@ namespace Torroza.ViewModels
                             // Both water volume kinds are shown in the same water meter panel.
                             case MeasuredValue.WaterMeterVolume:
                             case MeasuredValue.WaterDividerVolume:
-                                SelectedPanel = PanelType.WaterMeterReads;
+                                SelectedPanel = PanelType.WatermeterPanel;
                                 ShowWaterMeterReadsCommand.Execute(request);
                                 break;
                             case MeasuredValue.GasMeterVolume:
-                                SelectedPanel = PanelType.GasMeterReads;
+                                SelectedPanel = PanelType.GasmeterPanel;
                                 ShowGasMeterReadsCommand.Execute(request);
                                 break;
                             case MeasuredValue.EnergyHeatMaximetr:
-                                SelectedPanel = PanelType.HeatMeterReads;
+                                SelectedPanel = PanelType.HeatmeterPanel;
                                 ShowHeatMeterReadsCommand.Execute(request);
                                 break;
                             case MeasuredValue.EnergyDividerHeatIndication:
-                                SelectedPanel = PanelType.HeatDivisorReads;
+                                SelectedPanel = PanelType.HeatdivisorsPanel;
                                 ShowHeatDivisorReadsCommand.Execute(request);
                                 break;
                             default:
@@ -966,7 +966,7 @@ namespace Torroza.ViewModels
 
             if (OnChangeActiveTab != null)
             {
-                OnChangeActiveTab(PanelType.RoutesBrowsePanel);
+                OnChangeActiveTab(PanelType.AddressStructurePanel);
             }
         }
 

@@ -221,32 +221,32 @@ namespace Torroza.Controls.ReadDetailsWindow.ViewModels
             var type = read.GetType();
             if (type == typeof(ViewWaterMeterRead))
             {
-                PanelType = PanelType.WaterMeter;
+                PanelType = PanelType.WatermeterPanel;
                 return;
             }
             if (type == typeof(ViewHeatMeterRead))
             {
-                PanelType = PanelType.HeatMeter;
+                PanelType = PanelType.HeatmeterPanel;
                 return;
             }
             if (type == typeof(ViewHeatDivisorRead))
             {
-                PanelType = PanelType.HeatDistributor;
+                PanelType = PanelType.HeatdivisorsPanel;
                 return;
             }
             if (type == typeof(ViewGasMeterRead))
             {
-                PanelType = PanelType.GasMeter;
+                PanelType = PanelType.GasmeterPanel;
                 return;
             }
             if (type == typeof(ViewAlarmRead))
             {
-                PanelType = PanelType.Alarm;
+                PanelType = PanelType.AlarmsPanel;
                 return;
             }
             if (type == typeof(ViewDiagnosticRead))
             {
-                PanelType = PanelType.Diagnostic;
+                PanelType = PanelType.DiagnosticsPanel;
                 LoadAdditionalData();
                 return;
             }

@@ -39,14 +39,14 @@ namespace Torroza.Controls.ReadDetailsWindow.Views
         private void DetailsWindow_Loaded(object sender, RoutedEventArgs e)
         {
             // Если это Аквастат, то отключить группу Тревоги
-            if (ViewModel.PanelType == PanelType.Aquastat)
+            if (ViewModel.PanelType == PanelType.HeatdivisorsPanel)
             {
                 // Hidden, not Collapsed, so the group keeps its space in the layout.
                 AlarmGroupBox.Visibility = Visibility.Hidden;
             }
 
             // Если тепло, то единицы измерения брать из ридов
-            if (ViewModel.PanelType == PanelType.Heat)
+            if (ViewModel.PanelType == PanelType.HeatmeterPanel)
             {
               
                 // The cast assumes a Heat panel always supplies a ViewHeatMeterRead; any other

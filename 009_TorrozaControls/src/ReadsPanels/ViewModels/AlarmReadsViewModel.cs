@@ -24,7 +24,7 @@ namespace Torroza.Controls.ReadsPanels.ViewModels
         /// <summary>
         /// Получает тип панели.
         /// </summary>
-        public override PanelType PanelType => PanelType.AlarmReads;
+        public override PanelType PanelType => PanelType.AlarmsPanel;
 
         /// <summary>
         /// Получает запрос основной панели.

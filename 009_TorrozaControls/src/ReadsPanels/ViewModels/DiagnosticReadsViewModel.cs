@@ -17,7 +17,7 @@ namespace Torroza.Controls.ReadsPanels.ViewModels
 	{
 		#region Overrides
 		public override IColumnHeaderManager ColumnHeaderManager { get; }
-		public override PanelType PanelType => PanelType.Diagnostic;
+		public override PanelType PanelType => PanelType.DiagnosticsPanel;
 		public override IQueryable<IViewRead> OnQuery => Database?.GetViewDiagnosticReads();
 		#endregion
 		public DiagnosticReadsViewModel(FrameworkElement frameworkElement) : base(frameworkElement)

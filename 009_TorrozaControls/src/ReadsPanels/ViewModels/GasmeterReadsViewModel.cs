@@ -16,7 +16,7 @@ namespace Torroza.Controls.ReadsPanels.ViewModels
 	{
 		#region Overrides
 		public override IColumnHeaderManager ColumnHeaderManager { get; }
-		public override PanelType PanelType => PanelType.Gasmeter;
+		public override PanelType PanelType => PanelType.GasmeterPanel;
 		public override IQueryable<IViewRead> OnQuery => Database?.GetViewGasMeterReads();
 		#endregion
 

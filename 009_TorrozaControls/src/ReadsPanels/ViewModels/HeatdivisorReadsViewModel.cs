@@ -17,7 +17,7 @@ namespace Torroza.Controls.ReadsPanels.ViewModels
 	{
 		#region Overrides
 		public override IColumnHeaderManager ColumnHeaderManager { get; }
-		public override PanelType PanelType => PanelType.HeatDivisor;
+		public override PanelType PanelType => PanelType.HeatdivisorsPanel;
 		public override IQueryable<IViewRead> OnQuery => Database?.GetViewHeatDivisorReads();
 		#endregion
 		public HeatdivisorReadsViewModel(FrameworkElement frameworkElement) : base(frameworkElement)

@@ -17,13 +17,13 @@ namespace Torroza.Controls.ReadsPanels.ViewModels
 	public sealed class HeatmeterReadsViewModel : PanelViewModelBase
 	{
 		#region Overrides
-		public override PanelType PanelType => PanelType.HeatMeter;
+		public override PanelType PanelType => PanelType.HeatmeterPanel;
 		public override IColumnHeaderManager ColumnHeaderManager { get; }
 		public override IQueryable<IViewRead> OnQuery => Database?.GetViewHeatMeterReads();
 		#endregion
 		public HeatmeterReadsViewModel(FrameworkElement frameworkElement) : base(frameworkElement)
 		{
-			// The manager comes from the shared collection keyed by PanelType.HeatMeter.
+			// The manager comes from the shared collection keyed by PanelType.HeatmeterPanel.
 			ColumnHeaderManager = ColumnHeaderManagerCollection.Current.GetManager(PanelType);
 		}
 		private void SaveSettings()

@@ -55,7 +55,7 @@ namespace Torroza.Controls.ReadsPanels.ViewModels
         /// <summary>
         /// Получает тип панели.
         /// </summary>
-        public override PanelType PanelType => PanelType.Counter;
+        public override PanelType PanelType => PanelType.WatermeterMonthlyReport;
 
         /// <summary>
         /// Получает запрос основной панели.

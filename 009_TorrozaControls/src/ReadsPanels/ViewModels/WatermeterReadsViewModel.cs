@@ -30,8 +30,8 @@ namespace Torroza.Controls.ReadsPanels.ViewModels
 		/// Unlike the other panels, the manager is looked up on every access rather than stored
 		/// once.
 		/// </summary>
-		public override IColumnHeaderManager ColumnHeaderManager => _managerCollection.GetManager(PanelType.Watermeters);
-		public override PanelType PanelType => PanelType.Watermeters;
+		public override IColumnHeaderManager ColumnHeaderManager => _managerCollection.GetManager(PanelType.WatermeterPanel);
+		public override PanelType PanelType => PanelType.WatermeterPanel;
 		/// <summary>
 		/// Created lazily on first access. Its enabled state depends on Selected and is re-queried
 		/// in OnSelectedChanged.

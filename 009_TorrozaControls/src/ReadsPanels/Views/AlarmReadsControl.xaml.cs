@@ -255,7 +255,7 @@ namespace Torroza.Controls.ReadsPanels.Views
         {
             if (!_disableSaving)
             {
-                ColumnSettingHelper.SaveColumnSettings(DataGrid, PanelType.Alarm);
+                ColumnSettingHelper.SaveColumnSettings(DataGrid, PanelType.AlarmsPanel);
             }
         }
 
@@ -266,7 +266,7 @@ namespace Torroza.Controls.ReadsPanels.Views
             // layout is half applied.
             _disableSaving = true;
             ResetColumns();
-            ColumnSettingHelper.LoadColumnSettings(DataGrid, PanelType.Alarm, _columnMenuItems);
+            ColumnSettingHelper.LoadColumnSettings(DataGrid, PanelType.AlarmsPanel, _columnMenuItems);
             _disableSaving = false;
         }
 

@@ -308,7 +308,7 @@ namespace Torroza.Controls.ReadsPanels.Views
                 return;
             }
 
-            ColumnSettingHelper.SaveColumnSettings(DataGrid, PanelType.DiagnosticReadsPanel);
+            ColumnSettingHelper.SaveColumnSettings(DataGrid, PanelType.DiagnosticsPanel);
         }
 
         /// <summary>
@@ -321,7 +321,7 @@ namespace Torroza.Controls.ReadsPanels.Views
 
             ResetColumns();
 
-            ColumnSettingHelper.LoadColumnSettings(DataGrid, PanelType.DiagnosticReadsPanel, _columnMenuItems);
+            ColumnSettingHelper.LoadColumnSettings(DataGrid, PanelType.DiagnosticsPanel, _columnMenuItems);
 
             _disableSaving = false;
         }

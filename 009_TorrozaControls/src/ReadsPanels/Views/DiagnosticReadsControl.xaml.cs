@@ -52,7 +52,7 @@ namespace Torroza.Controls.ReadsPanels.Views
 
         #region Properties
 
-        public PanelType PanelType => PanelType.DiagnosticReads;
+        public PanelType PanelType => PanelType.DiagnosticsPanel;
 
         public DataGridControl DataGridControl => DataGrid;
 
@@ -219,7 +219,7 @@ namespace Torroza.Controls.ReadsPanels.Views
         {
             if (!_disableSaving)
             {
-                ColumnSettingHelper.SaveColumnSettings(DataGrid, PanelType.DiagnosticReads);
+                ColumnSettingHelper.SaveColumnSettings(DataGrid, PanelType.DiagnosticsPanel);
             }
         }
 
@@ -230,7 +230,7 @@ namespace Torroza.Controls.ReadsPanels.Views
             _disableSaving = true;
             ResetColumns();
 
-            ColumnSettingHelper.LoadColumnSettings(DataGrid, PanelType.DiagnosticReads, _columnMenuItems);
+            ColumnSettingHelper.LoadColumnSettings(DataGrid, PanelType.DiagnosticsPanel, _columnMenuItems);
             _disableSaving = false;
         }
 

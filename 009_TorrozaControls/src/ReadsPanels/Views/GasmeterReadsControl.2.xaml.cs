@@ -259,7 +259,7 @@ namespace Torroza.Controls.ReadsPanels.Views
 		private void SaveColumnSettings()
 		{
 			if (!_disableSaving)
-				ColumnSettingHelper.SaveColumnSettings(DataGrid, PanelType.Gasmeter);
+				ColumnSettingHelper.SaveColumnSettings(DataGrid, PanelType.GasmeterPanel);
 		}
 
 		/// <summary>
@@ -271,7 +271,7 @@ namespace Torroza.Controls.ReadsPanels.Views
 		{
 			_disableSaving = true;
 			ResetColumns();
-			ColumnSettingHelper.LoadColumnSettings(DataGrid, PanelType.Gasmeter, _columnMenuItems);
+			ColumnSettingHelper.LoadColumnSettings(DataGrid, PanelType.GasmeterPanel, _columnMenuItems);
 			_disableSaving = false;
 		}
 

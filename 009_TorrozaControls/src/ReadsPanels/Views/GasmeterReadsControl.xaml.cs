@@ -63,7 +63,7 @@ namespace Torroza.Controls.ReadsPanels.Views
         /// <summary>
         /// Also used as the key for stored column settings and for the export template window.
         /// </summary>
-        public PanelType PanelType => PanelType.GasMeterReads;
+        public PanelType PanelType => PanelType.GasmeterPanel;
 
         public DataGridControl DataGridControl => DataGrid;
 
@@ -261,7 +261,7 @@ namespace Torroza.Controls.ReadsPanels.Views
 
         private void OpenExportConfig(object sender, RoutedEventArgs e)
         {
-            var window = new ExportTemplateConfigurationWindow(PanelType.GasMeterReads);
+            var window = new ExportTemplateConfigurationWindow(PanelType.GasmeterPanel);
             window.Show();
         }
 
@@ -288,7 +288,7 @@ namespace Torroza.Controls.ReadsPanels.Views
         {
             if (!_disableSaving)
             {
-                ColumnSettingHelper.SaveColumnSettings(DataGrid, PanelType.GasMeterReads);
+                ColumnSettingHelper.SaveColumnSettings(DataGrid, PanelType.GasmeterPanel);
             }
         }
 
@@ -300,7 +300,7 @@ namespace Torroza.Controls.ReadsPanels.Views
 
             ResetColumns();
 
-            ColumnSettingHelper.LoadColumnSettings(DataGrid, PanelType.GasMeterReads, _columnMenuItems);
+            ColumnSettingHelper.LoadColumnSettings(DataGrid, PanelType.GasmeterPanel, _columnMenuItems);
             _disableSaving = false;
         }
 

@@ -338,7 +338,7 @@ namespace Torroza.Controls.ReadsPanels.Views
 		{
 			if (!_disableSaving)
 			{
-				ColumnSettingHelper.SaveColumnSettings(DataGrid, PanelType.HeatdivisorReads);
+				ColumnSettingHelper.SaveColumnSettings(DataGrid, PanelType.HeatdivisorsPanel);
 			}
 		}
 
@@ -349,7 +349,7 @@ namespace Torroza.Controls.ReadsPanels.Views
 			// of a half-applied layout through the menu clicks and position listeners.
 			_disableSaving = true;
 			ResetColumns();
-			ColumnSettingHelper.LoadColumnSettings(DataGrid, PanelType.HeatdivisorReads, _columnMenuItems);
+			ColumnSettingHelper.LoadColumnSettings(DataGrid, PanelType.HeatdivisorsPanel, _columnMenuItems);
 			_disableSaving = false;
 		}
 

@@ -72,7 +72,7 @@ namespace Torroza.Controls.ReadsPanels.Views
             }
         }
         public FilteringControl.FilteringPanel Filter => FilteringPanel;
-        public PanelType PanelType => PanelType.Heatdivisor;
+        public PanelType PanelType => PanelType.HeatdivisorsPanel;
         public DataGridControl DataGridControl => DataGrid;
         public Model ModelsSet
         {
@@ -181,7 +181,7 @@ namespace Torroza.Controls.ReadsPanels.Views
 
         private void OpenExportConfig(object sender, RoutedEventArgs e)
         {
-            var window = new Export.ExportTemplateConfiguration.Views.ExportTemplateConfigurationWindow(PanelType.Heatdivisor);
+            var window = new Export.ExportTemplateConfiguration.Views.ExportTemplateConfigurationWindow(PanelType.HeatdivisorsPanel);
             // Shown modeless, so the panel stays usable while the window is open.
             window.Show();
         }
@@ -204,7 +204,7 @@ namespace Torroza.Controls.ReadsPanels.Views
             // Saving is off while a reset or a load runs, so a half-applied layout is never
             // written to the stored settings.
             if (!_disableSaving)
-                ColumnSettingHelper.SaveColumnSettings(DataGrid, PanelType.Heatdivisor);
+                ColumnSettingHelper.SaveColumnSettings(DataGrid, PanelType.HeatdivisorsPanel);
         }
 
         private void LoadColumnSettings()
@@ -213,7 +213,7 @@ namespace Torroza.Controls.ReadsPanels.Views
             // default state.
             _disableSaving = true;
             ResetColumns();
-            ColumnSettingHelper.LoadColumnSettings(DataGrid, PanelType.Heatdivisor, _columnMenuItems);
+            ColumnSettingHelper.LoadColumnSettings(DataGrid, PanelType.HeatdivisorsPanel, _columnMenuItems);
             _disableSaving = false;
         }
 

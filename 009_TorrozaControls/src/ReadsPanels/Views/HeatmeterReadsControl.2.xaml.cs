@@ -340,7 +340,7 @@ namespace Torroza.Controls.ReadsPanels.Views
             // The save is skipped while a load or reset is in progress.
             if (_disableSaving == false)
             {
-                ColumnSettingHelper.SaveColumnSettings(DataGrid, PanelType.ReadsHm);
+                ColumnSettingHelper.SaveColumnSettings(DataGrid, PanelType.HeatmeterPanel);
             }
         }
 
@@ -354,7 +354,7 @@ namespace Torroza.Controls.ReadsPanels.Views
             _disableSaving = true; // Отключаем запись
             ResetColumns();
 
-            ColumnSettingHelper.LoadColumnSettings(DataGrid, PanelType.ReadsHm, _columnMenuItems);
+            ColumnSettingHelper.LoadColumnSettings(DataGrid, PanelType.HeatmeterPanel, _columnMenuItems);
 
             // Включаем запись
             _disableSaving = false;

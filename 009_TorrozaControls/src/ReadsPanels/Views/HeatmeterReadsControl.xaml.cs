@@ -71,7 +71,7 @@ namespace Torroza.Controls.ReadsPanels.Views
         /// Used as the key for the saved column settings and for the export templates of this
         /// panel.
         /// </summary>
-        public PanelType PanelType { get { return PanelType.HeatmeterRead; } }
+        public PanelType PanelType { get { return PanelType.HeatmeterPanel; } }
 
         /// <summary>
         /// Returns null whenever DataContext holds anything other than a HeatmeterReadsViewModel.
@@ -219,7 +219,7 @@ namespace Torroza.Controls.ReadsPanels.Views
         void SaveColumnSettings()
         {
             if (!_disableSaving)
-                ColumnSettingHelper.SaveColumnSettings(DataGrid, PanelType.HeatmeterRead);
+                ColumnSettingHelper.SaveColumnSettings(DataGrid, PanelType.HeatmeterPanel);
         }
         void LoadColumnSettings()
         {
@@ -227,7 +227,7 @@ namespace Torroza.Controls.ReadsPanels.Views
             // defaults.
             _disableSaving = true;
             ResetColumns();
-            ColumnSettingHelper.LoadColumnSettings(DataGrid, PanelType.HeatmeterRead, _columnMenuItems);
+            ColumnSettingHelper.LoadColumnSettings(DataGrid, PanelType.HeatmeterPanel, _columnMenuItems);
 
             _disableSaving = false;
         }
@@ -349,7 +349,7 @@ namespace Torroza.Controls.ReadsPanels.Views
         private void OpenExportConfig(object sender, RoutedEventArgs e)
         {
             // Opens a new non-modal window on every click.
-            ExportTemplateConfigurationWindow exportConfigurationsWindow = new ExportTemplateConfigurationWindow(PanelType.HeatmeterRead);
+            ExportTemplateConfigurationWindow exportConfigurationsWindow = new ExportTemplateConfigurationWindow(PanelType.HeatmeterPanel);
             exportConfigurationsWindow.Show();
         }
 

@@ -354,7 +354,7 @@ namespace Torroza.Controls.ReadsPanels.Views
         {
             if (!_disableSaving)
             {
-                ColumnSettingHelper.SaveColumnSettings(this.DataGrid, PanelType.MonthsReads);
+                ColumnSettingHelper.SaveColumnSettings(this.DataGrid, PanelType.WatermeterMonthlyReport);
             }
         }
 
@@ -369,7 +369,7 @@ namespace Torroza.Controls.ReadsPanels.Views
 
             ResetColumns();
 
-            ColumnSettingHelper.LoadColumnSettings(this.DataGrid, PanelType.MonthsReads, _columnMenuItems);
+            ColumnSettingHelper.LoadColumnSettings(this.DataGrid, PanelType.WatermeterMonthlyReport, _columnMenuItems);
 
             _disableSaving = false;
         }

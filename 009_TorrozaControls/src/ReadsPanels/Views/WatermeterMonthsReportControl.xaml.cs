@@ -205,7 +205,7 @@ namespace Torroza.Controls.ReadsPanels.Views
         {
             if (!_disableSaving)
             {
-                ColumnSettingHelper.SaveColumnSettings(DataGrid, PanelType.MainDataGrid);
+                ColumnSettingHelper.SaveColumnSettings(DataGrid, PanelType.WatermeterMonthlyReport);
             }
         }
 
@@ -216,7 +216,7 @@ namespace Torroza.Controls.ReadsPanels.Views
             _disableSaving = true;
 
             ResetColumns();
-            ColumnSettingHelper.LoadColumnSettings(DataGrid, PanelType.MainDataGrid, _columnMenuItems);
+            ColumnSettingHelper.LoadColumnSettings(DataGrid, PanelType.WatermeterMonthlyReport, _columnMenuItems);
 
             _disableSaving = false;
         }
@@ -284,7 +284,7 @@ namespace Torroza.Controls.ReadsPanels.Views
             }));
         }
 
-        public PanelType PanelType => PanelType.WmMonthsReport;
+        public PanelType PanelType => PanelType.WatermeterMonthlyReport;
 
         public DataGridControl DataGridControl => DataGrid;
 
@@ -383,7 +383,7 @@ namespace Torroza.Controls.ReadsPanels.Views
 
         private void OpenExportConfig(object sender, RoutedEventArgs e)
         {
-            var view = new ExportTemplateConfigurationWindow(PanelType.WmMonthsReport);
+            var view = new ExportTemplateConfigurationWindow(PanelType.WatermeterMonthlyReport);
             view.Show();
         }
 

@@ -259,7 +259,7 @@ namespace Torroza.Controls.ReadsPanels.Views
       ResetColumns();
 
       // Runs after ResetColumns so stored settings are applied on top of the default layout.
-      ColumnSettingHelper.LoadColumnSettings(DataGrid, PanelType.Watermeter, _columnMenuItems);
+      ColumnSettingHelper.LoadColumnSettings(DataGrid, PanelType.WatermeterPanel, _columnMenuItems);
 
       _disableSaving = false;
     }
@@ -441,7 +441,7 @@ namespace Torroza.Controls.ReadsPanels.Views
     {
       // Skipped while _disableSaving is set by a load or reset in progress.
       if (!_disableSaving)
-        ColumnSettingHelper.SaveColumnSettings(DataGrid, PanelType.Watermeter);
+        ColumnSettingHelper.SaveColumnSettings(DataGrid, PanelType.WatermeterPanel);
     }
   }
 }

@@ -63,7 +63,7 @@ namespace Torroza.Controls.ReadsPanels.Views
 
         public PanelType PanelType
         {
-            get { return PanelType.Reads; }
+            get { return PanelType.WatermeterPanel; }
         }
 
         public DataGridControl DataGridControl
@@ -225,9 +225,9 @@ namespace Torroza.Controls.ReadsPanels.Views
         {
             if (!_disableSaving)
             {
-                // Column settings are stored under PanelType.WatermeterReads, while the PanelType
+                // Column settings are stored under PanelType.WatermeterPanel, while the PanelType
                 // property reports Reads and export templates are opened for Reads.
-                ColumnSettingHelper.SaveColumnSettings(DataGrid, PanelType.WatermeterReads);
+                ColumnSettingHelper.SaveColumnSettings(DataGrid, PanelType.WatermeterPanel);
             }
         }
 
@@ -241,7 +241,7 @@ namespace Torroza.Controls.ReadsPanels.Views
             // user's settings.
             _disableSaving = true;
             ResetColumns();
-            ColumnSettingHelper.LoadColumnSettings(DataGrid, PanelType.WatermeterReads, _columnMenuItems);
+            ColumnSettingHelper.LoadColumnSettings(DataGrid, PanelType.WatermeterPanel, _columnMenuItems);
             _disableSaving = false;
         }
 
@@ -339,7 +339,7 @@ namespace Torroza.Controls.ReadsPanels.Views
 
         private void OpenExportConfig(object sender, RoutedEventArgs e)
         {
-            var window = new ExportTemplateConfigurationWindow(PanelType.Reads);
+            var window = new ExportTemplateConfigurationWindow(PanelType.WatermeterPanel);
             window.Show();
         }
         #region Handle dependency property changes

@@ -59,7 +59,7 @@ namespace Torroza.Controls.SettingsPanel.ViewModels
         public void SaveChanges()
         {
             SettingsManager.SaveSetting(Types.ExportDateFormat, ExportDateFormat);
-            SettingsManager.SaveSetting(Types.ExportTotalDecimalPlaces, ExportVolumeDecimalPlaces);
+            SettingsManager.SaveSetting(Types.ExportVolumeDecimalPlaces, ExportVolumeDecimalPlaces);
         }
 
         private string GetExportDateFormat()
@@ -71,7 +71,7 @@ namespace Torroza.Controls.SettingsPanel.ViewModels
         {
             // The loaded object must be a boxed int. Null throws NullReferenceException, and any
             // other type throws InvalidCastException.
-            return (int)SettingsManager.LoadSetting(Types.ExportTotalDecimalPlaces);
+            return (int)SettingsManager.LoadSetting(Types.ExportVolumeDecimalPlaces);
         }
     }
 }

@@ -224,7 +224,7 @@ namespace Torroza.Controls.SettingsPanel.ViewModels
 
         private Types GetInitialTerminalType()
         {
-            var initTerminal = SettingsManager.LoadSetting(Torroza.Assets.Settings.Types.TerminalSetting);
+            var initTerminal = SettingsManager.LoadSetting(Torroza.Assets.Settings.Types.Terminal);
             // With no stored setting the value stays 0. The cast needs the stored object to be
             // this enum or its underlying integer type.
             Types retVal = 0;
@@ -299,7 +299,7 @@ namespace Torroza.Controls.SettingsPanel.ViewModels
 
         public void SaveChanges()
         {
-            SettingsManager.SaveSetting(Torroza.Assets.Settings.Types.TerminalSetting, GetSelectedTerminal());
+            SettingsManager.SaveSetting(Torroza.Assets.Settings.Types.Terminal, GetSelectedTerminal());
         }
 
         private void OnCanSelectWindowsMobileChanged()

@@ -63,7 +63,7 @@ namespace Torroza.ViewModels.Commands
                 // Only TemplateBasedPDF exports get a header, taken from the simple meter reads
                 // panel; other export types get null.
                 if (exportData.ExportType == Files.Export.Classes.ExportTypes.TemplateBasedPDF)
-                    exportHeader = columnHeadersService.GetExportHeader(Assets.Settings.PanelType.SimpleMetersReads);
+                    exportHeader = columnHeadersService.GetExportHeader(Assets.Settings.PanelType.WatermeterPanel);
                 export = new Export(ViewModel.CurrentModelsSet, exportHeader, reads,
                                     new[] { exportData.ExportType });
             }

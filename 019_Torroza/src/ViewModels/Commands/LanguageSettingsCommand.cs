@@ -38,7 +38,7 @@ namespace Torroza.ViewModels.Commands
         {
             // Read before the window opens, so the Closed handler can tell whether accepting the
             // dialog really changed the setting.
-            string initialLanguage = SettingsManager.LoadSetting(Types.LanguageSettings).ToString();
+            string initialLanguage = SettingsManager.LoadSetting(Types.DefaultLanguage).ToString();
             LanguageSelectionWindow win = new LanguageSelectionWindow()
             {
                 Owner = Owner,
@@ -51,7 +51,7 @@ namespace Torroza.ViewModels.Commands
                     // differs from the captured one, and the user answers Yes.
                     if (win.DialogResult.HasValue)
                     {
-                        if (win.DialogResult.Value && SettingsManager.LoadSetting(Types.LanguageSettings).ToString() != initialLanguage && MessageBox.Show(Owner, LanguageManager.Current.GetString("RestartQuestion"), LanguageManager.Current.GetString("Question"), MessageBoxButton.YesNo, MessageBoxImage.Warning) == MessageBoxResult.Yes)
+                        if (win.DialogResult.Value && SettingsManager.LoadSetting(Types.DefaultLanguage).ToString() != initialLanguage && MessageBox.Show(Owner, LanguageManager.Current.GetString("RestartQuestion"), LanguageManager.Current.GetString("Question"), MessageBoxButton.YesNo, MessageBoxImage.Warning) == MessageBoxResult.Yes)
                         {
                             // With unsaved changes: Yes saves, using Save when the set has a file
                             // name and Save As otherwise. Cancel, or closing the box, aborts the

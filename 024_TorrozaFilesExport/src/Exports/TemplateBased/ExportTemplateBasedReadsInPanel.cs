@@ -87,7 +87,7 @@ namespace Torroza.Files.Export.Exports.TemplateBased
 
             switch (_panelType)
             {
-                case PanelType.Watermeter:
+                case PanelType.WatermeterPanel:
                     var converterWaterMeter = new MeasuredValueToShortcatConverter();
                     var convertReadType = new ReadTypeToStringConverter();
                     foreach (var watermeterRead in Reads.OfType<ViewWaterMeterRead>())
@@ -103,7 +103,7 @@ namespace Torroza.Files.Export.Exports.TemplateBased
                     return dataRows;
                 // The report uses the same water meter views as the Watermeter panel, but builds
                 // rows with the monthly report builder, which supplies Months and Volumes.
-                case PanelType.WatermeterReport:
+                case PanelType.WatermeterMonthlyReport:
                     var converterWaterMeterReport = new MeasuredValueToShortcatConverter();
                     foreach (var waterMeterRead in Reads.OfType<ViewWaterMeterRead>())
                     {
@@ -116,7 +116,7 @@ namespace Torroza.Files.Export.Exports.TemplateBased
                         }
                     }
                     return dataRows;
-                case PanelType.Gasmeter:
+                case PanelType.GasmeterPanel:
                     var converter = new ReadTypeToStringConverter();
                     foreach (var gasmeterRead in Reads.OfType<ViewGasMeterRead>())
                     {
@@ -129,7 +129,7 @@ namespace Torroza.Files.Export.Exports.TemplateBased
                         }
                     }
                     return dataRows;
-                case PanelType.HeatDivisor:
+                case PanelType.HeatdivisorsPanel:
                     var heatDivisorConverter = new ReadTypeToStringConverter();
                     foreach (var read in Reads.OfType<ViewHeatDivisorRead>())
                     {
@@ -141,7 +141,7 @@ namespace Torroza.Files.Export.Exports.TemplateBased
                         }
                     }
                     return dataRows;
-                case PanelType.HeatMeter:
+                case PanelType.HeatmeterPanel:
                     var heatMeterConverter = new ReadTypeToStringConverter();
                     foreach (var read in Reads.OfType<ViewHeatMeterRead>())
                     {
@@ -185,7 +185,7 @@ namespace Torroza.Files.Export.Exports.TemplateBased
             // Only the monthly report gets extra header columns. Their count comes from the
             // longest Months array among the rows. A row whose Volumes is shorter produces fewer
             // fields than the header has.
-            if (_panelType == PanelType.WatermeterReport)
+            if (_panelType == PanelType.WatermeterMonthlyReport)
             {
                 // Rows with a null Months array are left out. When no row has months,
                 // maxMothsCount stays 0 and no month columns are added.
@@ -274,19 +274,19 @@ namespace Torroza.Files.Export.Exports.TemplateBased
 
                 switch (_panelType)
                 {
-                    case PanelType.Watermeter:
+                    case PanelType.WatermeterPanel:
                         return GetWaterMeterLine(obj as DataWatermeterRead, visibleColumns.ToList());
 
-                    case PanelType.HeatMeter:
+                    case PanelType.HeatmeterPanel:
                         return GetHeatMeterLine(obj as DataHeatmeterRead, visibleColumns.ToList());
 
-                    case PanelType.HeatDivisor:
+                    case PanelType.HeatdivisorsPanel:
                         return GetHeatDivisorLine(obj as DataHeatdivisorRead, visibleColumns.ToList());
 
-                    case PanelType.Gasmeter:
+                    case PanelType.GasmeterPanel:
                         return GetGasMeterLine(obj as DataGasmeterRead, visibleColumns.ToList());
 
-                    case PanelType.WatermeterReport:
+                    case PanelType.WatermeterMonthlyReport:
                         return GetWaterMeterReportLine(obj as DataWatermeterRead, visibleColumns.ToList());
 
                     default: return line;

@@ -45,19 +45,19 @@ namespace Torroza.Controls.Export.ExportTemplateConfiguration.Views
             // built for it.
             switch (_panelType)
             {
-                case PanelType.Water:
+                case PanelType.WatermeterPanel:
                     propertyName = LanguageManager.String("Water");
                     break;
-                case PanelType.MonthlyReport:
+                case PanelType.WatermeterMonthlyReport:
                     propertyName = LanguageManager.String("MonthlyReport");
                     break;
-                case PanelType.Heatmeters:
+                case PanelType.HeatmeterPanel:
                     propertyName = LanguageManager.String("HeatmetersReads");
                     break;
-                case PanelType.Divisors:
+                case PanelType.HeatdivisorsPanel:
                     propertyName = LanguageManager.String("DivisorsReads");
                     break;
-                case PanelType.Gas:
+                case PanelType.GasmeterPanel:
                     propertyName = LanguageManager.String("Gas");
                     break;
                 default:
