@@ -151,6 +151,11 @@ namespace AT.Models.Parameters
     WorkingTimeInTemperatureRangeIII = 996,
     WorkingTimeInTemperatureRangeIV = 997,
     WorkingTimeInTemperatureRangeV = 998,
-    WorkingTimeInTemperatureOutOfRangeRange = 999
+    WorkingTimeInTemperatureOutOfRangeRange = 999,
+    BatteryRunOutTime, CycleBatteryRunOutTime,
+    VolumeAverageMonth01, VolumeAverageMonth02, VolumeAverageMonth03, VolumeAverageMonth04, VolumeAverageMonth05, VolumeAverageMonth06, VolumeAverageMonth07, VolumeAverageMonth08, VolumeAverageMonth09, VolumeAverageMonth10, VolumeAverageMonth11, VolumeAverageMonth12,
+    CountAlarmBackFlow, CountAlarmBurst, CountAlarmLeak, CountAlarmMagnetic, CountAlarmOutOfService, CountAlarmSabotage, CountAlarmTemperature, CountAlarmTube, CountAlarmTubeError, CountAlarmUsageNonOptimal, CountAlarmUsageProhibited, CountAlarmUsageNonOptimalTamper,
+    AlarmBackFlowDuration, AlarmBurstDuration, AlarmLeakDuration, AlarmMagneticDuration, AlarmOutOfServiceDurationPast, AlarmSabotageDuration, AlarmTemperatureDuration, AlarmTubeDuration, AlarmTubeErrorDuration, AlarmUsageNonOptimalDuration, AlarmUsageProhibitedDuration, AlarmUsageNonOptimalTamperDuration,
+    CumulativeAlarmBackFlowDuration, CumulativeAlarmBurstDuration, CumulativeAlarmLeakDuration, CumulativeAlarmMagneticDuration, CumulativeAlarmOutOfServiceDurationPast, CumulativeAlarmSabotageDuration, CumulativeAlarmTemperatureDuration, CumulativeAlarmTubeDuration, CumulativeAlarmTubeErrorDuration, CumulativeAlarmUsageNonOptimalDuration, CumulativeAlarmUsageProhibitedDuration, CumulativeAlarmUsageNonOptimalTamperDuration
   }
 }
