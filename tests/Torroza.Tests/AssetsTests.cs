@@ -53,6 +53,7 @@ namespace Torroza.Tests
                 Assert.True(manager.IsPlCulture());
                 Assert.StartsWith("Group;Building;", Torroza.Assets.Properties.Resources.importTemplateFromCsvPl);
                 Assert.EndsWith(";Route;Latitude;Longitude", Torroza.Assets.Properties.Resources.importTemplateFromCsvWithGeoLocationsEn);
+                Assert.Equal("DeviceType;SerialNumber;AesKey", System.Text.Encoding.ASCII.GetString(Torroza.Assets.Properties.Resources.AesKeysSampleFileEn));
             }
             finally { LanguageManager.PropertyChangedStatic -= handler; }
         }
