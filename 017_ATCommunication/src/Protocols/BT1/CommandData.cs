@@ -4,13 +4,13 @@ using AT.Communication.Protocols.EncodedData;
 namespace AT.Communication.Protocols.BT1
 {
     /// <summary>
-    /// Starts with AnswerCodes.None until a decoded response sets it.
+    /// Starts with AnswerCodes.Ok until a decoded response sets it.
     /// </summary>
     public abstract class CommandData : EncodedDataBase
     {
         protected CommandData()
         {
-            AnswerCodes = AnswerCodes.None;
+            AnswerCodes = AnswerCodes.Ok;
         }
 
         public AnswerCodes AnswerCodes { get; protected set; }

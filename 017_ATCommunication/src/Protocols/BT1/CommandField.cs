@@ -42,7 +42,7 @@ namespace AT.Communication.Protocols.BT1
             IsAnswer = ((data & IsAnswerMask) > 0);
             var isAnswerError = ((data & AnswerErrorMask) > 0);
             CommandCode = (CommandCode)(isAnswerError ? -1 : data & CommandMask);
-            AnswerCode = (AnswerCodes) (isAnswerError ? data & AnswerCodeMask : (int) AnswerCodes.None); 
+            AnswerCode = (AnswerCodes) (isAnswerError ? data & AnswerCodeMask : (int) AnswerCodes.Ok); 
         }
 
         #endregion

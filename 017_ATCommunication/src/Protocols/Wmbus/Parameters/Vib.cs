@@ -367,7 +367,7 @@ namespace AT.Communication.Protocols.Wmbus.Parameters
             // zero-length one.
             if (length == 0)
             {
-                return Conversion.ArrayExtension.Empty;
+                return ArrayExtension.Empty;
             }
 
             byte[] result = new byte[length];

@@ -19,6 +19,7 @@ namespace AT.Communication.Protocols.Wmbus.Parameters
         DelayedAction,
         FreezeData,
         AddToReadoutList,
-        DeleteFromReadoutList
+        DeleteFromReadoutList,
+        None = 0xFF
     }
 }

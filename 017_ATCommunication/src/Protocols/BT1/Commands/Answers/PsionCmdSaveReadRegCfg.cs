@@ -52,7 +52,7 @@ namespace AT.Communication.Protocols.BT1.Commands.Answers
                 Array.Copy(encodedData, 9, Data, 0, Data.Length);
             }
             // Runs after every field is filled; a device error then throws from the decode.
-            if(DeviceError != DeviceErrors.Ok) {
+            if(DeviceError != DeviceErrors.NoErrors) {
                 throw new Bt1Exception(DeviceError);
             }
         }

@@ -7,6 +7,10 @@ using AT.Communication.Protocols.Wmbus.Oms.ApplicationData;
 using AT.Prototypes;
 using ShortHeaderApplicationData = AT.Communication.Protocols.Wmbus.Oms.ApplicationData.ShortHeaderApplicationData;
 using LongHeaderApplicationData = AT.Communication.Protocols.Wmbus.Oms.ApplicationData.LongHeaderApplicationData;
+using ShortHeaderApplicationErrorData = AT.Communication.Protocols.Wmbus.Oms.ApplicationData.ShortHeaderApplicationErrorData;
+using LongHeaderApplicationErrorData = AT.Communication.Protocols.Wmbus.Oms.ApplicationData.LongHeaderApplicationErrorData;
+using ShortHeaderApplicationAlarmCodeData = AT.Communication.Protocols.Wmbus.Oms.ApplicationData.ShortHeaderApplicationAlarmCodeData;
+using LongHeaderApplicationAlarmCodeData = AT.Communication.Protocols.Wmbus.Oms.ApplicationData.LongHeaderApplicationAlarmCodeData;
 
 namespace AT.Communication.Protocols.Wmbus.Oms
 {

@@ -14,7 +14,7 @@ namespace AT.Communication.Protocols.Wmbus.Oms
     {
         public FrameReqUd1(byte[] aField, byte hw, byte sw, string mField, ApplicationDataBase applicationData, bool hasCrc)
         {
-            Header = new Header((byte)DataLinkLayer.CFieldTypes.ReqUd1_0x5A, aField, hw, sw, mField, hasCrc);
+            Header = new Header((byte)Wmbus.Data.CFieldTypes.ReqUd1, aField, hw, sw, mField, hasCrc);
             HasCrc = hasCrc;
             ApplicationData = applicationData;
             // Only short-header data needs the link-layer header for its addressing; other kinds

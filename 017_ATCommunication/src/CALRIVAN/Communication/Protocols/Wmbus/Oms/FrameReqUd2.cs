@@ -15,7 +15,7 @@ namespace AT.Communication.Protocols.Wmbus.Oms
         
         public FrameReqUd2(byte[] aField, byte hw, byte sw, string mField, ApplicationDataBase applicationData, bool hasCrc)
         {
-            Header = new Header((byte)DataLinkLayer.CFieldTypes.ReqUd2_0x5B, aField, hw, sw, mField, hasCrc);
+            Header = new Header((byte)Wmbus.Data.CFieldTypes.ReqUd2, aField, hw, sw, mField, hasCrc);
             HasCrc = hasCrc;
             ApplicationData = applicationData;
             // The link is set after the header is built, so the data refers to this frame's header

@@ -23,7 +23,7 @@ namespace AT.Communication.Protocols.Wmbus.Oms
 
         public FrameSndNke(byte[] comAField, byte comHw, byte comSw, string comMField, byte[] meterAField, byte meterHw, byte meterSw, string meterMField, byte status, ConfigurationField configuration, byte accessNumber, bool hasCrc, CryptoEngineBase cryptoEngine, byte[] cryptographicKey)
         {
-            Header = new Header((byte)DataLinkLayer.CFieldTypes.SndNke_0x40, comAField, comHw, comSw, comMField, hasCrc);
+            Header = new Header((byte)Wmbus.Data.CFieldTypes.SndNke, comAField, comHw, comSw, comMField, hasCrc);
             HasCrc = hasCrc;
             // Null is passed as the data, so the frame holds only the long header.
             ApplicationData = new ApplicationData.LongHeaderApplicationData(CiFieldTypes.TransportLayerToDevice_0x80, meterAField, meterHw, meterSw, meterMField, accessNumber, status, configuration, null, cryptoEngine, cryptographicKey);

@@ -13,7 +13,7 @@ namespace AT.Communication.Protocols.Wmbus.Oms
     {
         public FrameSndUd1(byte[] aField, byte hw, byte sw, string mField, Oms.ApplicationData.LongHeaderApplicationData applicationData, bool hasCrc)
         {
-            Header = new Header((byte)DataLinkLayer.CFieldTypes.SndUd1_0x53, aField, hw, sw, mField, hasCrc);
+            Header = new Header((byte)Wmbus.Data.CFieldTypes.SndUd1, aField, hw, sw, mField, hasCrc);
             HasCrc = hasCrc;
             ApplicationData = applicationData;
         }

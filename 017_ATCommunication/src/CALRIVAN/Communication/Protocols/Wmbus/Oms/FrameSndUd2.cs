@@ -15,7 +15,7 @@ namespace AT.Communication.Protocols.Wmbus.Oms
     {
         public FrameSndUd2(byte[] aField, byte hw, byte sw, string mField, Oms.ApplicationData.LongHeaderApplicationData applicationData, bool hasCrc)
         {
-            Header = new Header((byte)DataLinkLayer.CFieldTypes.SndUd2_0x43, aField, hw, sw, mField, hasCrc);
+            Header = new Header((byte)Wmbus.Data.CFieldTypes.SndUd2, aField, hw, sw, mField, hasCrc);
             HasCrc = hasCrc;
             ApplicationData = applicationData;
         }
