@@ -2,6 +2,9 @@ using  System;
 
 using AT.Checksum;
 
+using Apt.Utils.Checksum;
+
+
 namespace AT.Checksum
 {
 	/// <summary>

@@ -1,4 +1,4 @@
-using AT.Conversion;
+using Apt.Utils.Conversion;
 using AT.Communication.Protocols.Wmbus.Data;
 using System;
 
@@ -367,7 +367,7 @@ namespace AT.Communication.Protocols.Wmbus.Parameters
             // zero-length one.
             if (length == 0)
             {
-                return Conversion.ArrayExtension.Empty;
+                return ArrayExtension.Empty;
             }
 
             byte[] result = new byte[length];

@@ -1,6 +1,7 @@
 using System;
 
-using AT.Conversion;
+
+using Apt.Utils.Conversion;
 
 
 

@@ -1,10 +1,10 @@
-using CALRIVAN.Communication.Protocols.Wmbus.ApplicationData;
-using CALRIVAN.Communication.Protocols.Wmbus.ApplicationData.Headers;
-using CALRIVAN.Communication.Protocols.Wmbus.Data;
-using CALRIVAN.Communication.Protocols.Wmbus.DataLinkLayer;
-using CALRIVAN.Prototypes;
+using AT.Communication.Protocols.Wmbus.ApplicationData;
+using AT.Communication.Protocols.Wmbus.ApplicationData.Headers;
+using AT.Communication.Protocols.Wmbus.Data;
+using AT.Communication.Protocols.Wmbus.DataLinkLayer;
+using AT.Prototypes;
 
-namespace CALRIVAN.Communication.Protocols.Wmbus.Oms
+namespace AT.Communication.Protocols.Wmbus.Oms
 {
     /// <summary>
     /// Send frame of type 0x53 with long-header data taken as given.
@@ -13,7 +13,7 @@ namespace CALRIVAN.Communication.Protocols.Wmbus.Oms
     {
         public FrameSndUd1(byte[] aField, byte hw, byte sw, string mField, Oms.ApplicationData.LongHeaderApplicationData applicationData, bool hasCrc)
         {
-            Header = new Header((byte)DataLinkLayer.CFieldTypes.SndUd1_0x53, aField, hw, sw, mField, hasCrc);
+            Header = new Header((byte)Wmbus.Data.CFieldTypes.SndUd1, aField, hw, sw, mField, hasCrc);
             HasCrc = hasCrc;
             ApplicationData = applicationData;
         }
