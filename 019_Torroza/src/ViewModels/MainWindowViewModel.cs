@@ -200,7 +200,7 @@ namespace Torroza.ViewModels
             ?? (_exportDiagnosticReadsCommand = new ExportReadsCommand(_owner, this, PanelType.DiagnosticsPanel));
 
         public ExportReadsCommand ExportDiagnosticAlarmsCommand => _exportDiagnosticAlarmsCommand
-            ?? (_exportDiagnosticAlarmsCommand = new ExportReadsCommand(_owner, this, PanelType.AlarmDiagnosticsPanel));
+            ?? (_exportDiagnosticAlarmsCommand = new ExportReadsCommand(_owner, this, PanelType.AlarmsPanel));
 
         public HelpCommand HelpCommand => _helpCommand ?? (_helpCommand = new HelpCommand(_owner));
 
@@ -763,7 +763,7 @@ namespace Torroza.ViewModels
                 switch (request.ReadKind)
                 {
                     case ReadKind.Alarm:
-                        SelectedPanel = PanelType.AlarmDiagnosticsPanel;
+                        SelectedPanel = PanelType.AlarmsPanel;
                         ShowAlarmReadsCommand.Execute(request);
                         break;
                     case ReadKind.Diagnostic:
