@@ -12,6 +12,8 @@ using Torroza.Terminals.Remote.Im4Models.Entities;
 
 namespace Torroza.Terminals.Remote.Extensions
 {
+    using Types = AT.Models.Devices.Types;
+
     public static class RouteExtensions
     {
         /// <summary>

@@ -11,6 +11,8 @@ using Torroza.Terminals.Remote.Im4Models.Interfaces;
 
 namespace Torroza.Terminals.Remote.Im4Models
 {
+    using Types = AT.Models.Devices.Types;
+
     public static class ExtensionMethods
     {
         /// <summary>

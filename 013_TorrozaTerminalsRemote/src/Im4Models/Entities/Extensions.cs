@@ -6,6 +6,8 @@ using System.Linq;
 
 namespace Torroza.Terminals.Remote.Im4Models.Entities
 {
+    using Types = AT.Models.Devices.Types;
+
     /// <summary>
     /// Converts both route models into terminal entities. Most objects get a fresh Guid, so
     /// converting the same input twice gives objects that are not Equal.
