@@ -107,12 +107,13 @@ namespace Torroza.Tests
             {
                 var terminal = new EmptyTerminal();
                 Thread raisedOn = null;
-                terminal.Connected += (t, d) => raisedOn = null;
+                var connected = false;
+                terminal.Connected += (t, d) => connected = true;
                 terminal.Disconnected += t => raisedOn = Thread.CurrentThread;
                 terminal.Connect();
                 RunNext(context);
                 Assert.Same(Thread.CurrentThread, raisedOn);
-                Assert.False(terminal.IsConnected);
+                Assert.False(connected || terminal.IsConnected);
                 Assert.Equal("EmptyTerminal cannot connect to database", terminal.Error.Message);
                 Assert.Throws<ApplicationException>(() => terminal.Disconnect());
                 return 0;
