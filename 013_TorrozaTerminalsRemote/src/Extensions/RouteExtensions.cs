@@ -26,9 +26,9 @@ namespace Torroza.Terminals.Remote.Extensions
             {
                 Name = im4Request.Route.Name,
                 ClientName = string.Empty,
-                IsExportByTorrozaMT = false,
+                IsExportByInkasentMT = false,
                 IsExportByMetis = false,
-                IsExportByTorrozaPc3 = true
+                IsExportByInkasentPc3 = true
             };
 
             // The lambda captures this counter, so buildings get order numbers 0, 1, 2… in the

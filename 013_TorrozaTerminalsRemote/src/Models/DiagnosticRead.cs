@@ -42,7 +42,7 @@ namespace Torroza.Terminals.Remote.Models
                 if (parameter?.Value is TimeSpan)
                     BatteryTimeLeft = (TimeSpan)parameter.Value;
 
-                parameter = finder.Find(AT.Models.Parameters.Types.Date);
+                parameter = finder.Find(AT.Models.Parameters.Types.DeviceDate);
                 if (parameter?.Value is DateTime)
                     DeviceDate = (DateTime)parameter.Value;
 

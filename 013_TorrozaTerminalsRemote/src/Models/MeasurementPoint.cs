@@ -97,27 +97,27 @@ namespace Torroza.Terminals.Remote.Models
         #region Methods
         /// <summary>
         /// Maps a wM-Bus meter type to the measured value. Water and cold water meters both map to
-        /// WaterVolume, and any other type throws.
+        /// ColdWaterVolume, and any other type throws.
         /// </summary>
         private MeasuredValue GetMeasuredValue(AT.Communication.Protocols.Wmbus.Data.MeterTypes meterType)
         {
             switch (meterType)
             {
-                case AT.Communication.Protocols.Wmbus.Data.MeterTypes.GasMeter:
+                case AT.Communication.Protocols.Wmbus.Data.MeterTypes.Gas:
                     return MeasuredValue.GasVolume;
 
-                case AT.Communication.Protocols.Wmbus.Data.MeterTypes.HeatMeterReturnFlow:
-                    return MeasuredValue.HeatVolume;
+                case AT.Communication.Protocols.Wmbus.Data.MeterTypes.Heat:
+                    return MeasuredValue.HeatEnergyConsumption;
 
                 case AT.Communication.Protocols.Wmbus.Data.MeterTypes.HeatCostAllocator:
-                    return MeasuredValue.HeatCostAllocator;
+                    return MeasuredValue.HeatEnergyCosts;
 
-                case AT.Communication.Protocols.Wmbus.Data.MeterTypes.HotWaterMeter:
+                case AT.Communication.Protocols.Wmbus.Data.MeterTypes.HotWater:
                     return MeasuredValue.HotWaterVolume;
 
-                case AT.Communication.Protocols.Wmbus.Data.MeterTypes.WaterMeter:
-                case AT.Communication.Protocols.Wmbus.Data.MeterTypes.ColdWaterMeter:
-                    return MeasuredValue.WaterVolume;
+                case AT.Communication.Protocols.Wmbus.Data.MeterTypes.Water:
+                case AT.Communication.Protocols.Wmbus.Data.MeterTypes.ColdWater:
+                    return MeasuredValue.ColdWaterVolume;
 
                 default:
                     throw new ArgumentOutOfRangeException(nameof(meterType));
@@ -127,7 +127,7 @@ namespace Torroza.Terminals.Remote.Models
 
         /// <summary>
         /// Accepts either the enum name or its translated display name, trying the enum name first.
-        /// No match yields TreatmentPlanet. Matching is case-sensitive, and a null locationString
+        /// No match yields Unknown. Matching is case-sensitive, and a null locationString
         /// throws ArgumentNullException from TryGetValue.
         /// </summary>
         private LocationTypes GetLocation(string locationString)
@@ -136,7 +136,7 @@ namespace Torroza.Terminals.Remote.Models
             // If two values translate to the same text, ToDictionary throws ArgumentException.
             // Both dictionaries are rebuilt on every call.
             var typesNamesDictionary = Enum.GetValues(typeof(LocationTypes)).OfType<LocationTypes>().ToDictionary(e => LanguageManager.Current.GetString(e.ToString(), false), e => e);
-            var type = LocationTypes.TreatmentPlanet;
+            var type = LocationTypes.Unknown;
             if (types.TryGetValue(locationString, out LocationTypes ret)) type = ret;
             else if (typesNamesDictionary.TryGetValue(locationString, out ret)) type = ret;
 

@@ -7,11 +7,12 @@ using AT.Models.Parameters;
 using DateTime = System.DateTime;
 using Torroza.Models.Reads;
 using Torroza.Models.Routes;
-using Types = AT.Models.Devices.Types;
 
 
 namespace Torroza.Terminals.Remote.Models
 {
+    using Types = AT.Models.Devices.Types;
+
     /// <summary>
     /// One read of a measurement point. Data holds every record derived from it.
     /// </summary>
@@ -39,9 +40,8 @@ namespace Torroza.Terminals.Remote.Models
 
             DeviceType = measurementPoint.Type;
             RadioNumber = measurementPoint.RadioNumber;
-            ReadType = readData.Type;
-            // Stored inverted: true here when the source reports false.
-            SureReading = !readData.SureReading;
+            ReadType = (ReadTypes)readData.Type;
+            SureReading = readData.SureReading;
             MeasurementDate = readData.ReadDate;
 
             var list = new List<IReadData>();

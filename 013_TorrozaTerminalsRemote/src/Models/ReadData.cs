@@ -47,7 +47,7 @@ namespace Torroza.Terminals.Remote.Models
             }
             else
             {
-                prefix = AT.Utils.SiExtension.GetMultiplier(value.Prefix.Value, AT.Models.Parameters.SiPrefixes.Unit);
+                prefix = Apt.Utils.SiExtension.GetMultiplier(value.Prefix.Value, AT.Models.Parameters.SiPrefixes.Unit);
             }
             decimal multiplier = prefix;
             decimal baseValue = (decimal)value.Value;
@@ -95,7 +95,7 @@ namespace Torroza.Terminals.Remote.Models
             {
                 // The multiplier is taken relative to SiPrefixes.Mili, not SiPrefixes.Unit as in
                 // GetValueM3.
-                prefix = AT.Utils.SiExtension.GetMultiplier(value.Prefix.Value, AT.Models.Parameters.SiPrefixes.Mili);
+                prefix = Apt.Utils.SiExtension.GetMultiplier(value.Prefix.Value, AT.Models.Parameters.SiPrefixes.Mili);
             }
             decimal multiplier = prefix;
             decimal baseValue = (decimal)value.Value;

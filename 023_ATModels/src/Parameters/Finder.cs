@@ -18,7 +18,7 @@ namespace AT.Models.Parameters
             _dictionary = parameters.GroupBy(e => e.Type).ToDictionary(e => e.Key, v2 => v2.ToList());
         }
 
-        public IParameter Find(Types type, string devicePath, byte? tariff)
+        public IParameter Find(Types type, string devicePath, byte? tariff = null)
         {
             // After Dispose the dictionary is null, so every lookup throws.
             if (_dictionary == null)
@@ -34,7 +34,7 @@ namespace AT.Models.Parameters
         }
 
 
-        public IParameter Find(Types type, byte? tariff)
+        public IParameter Find(Types type, byte? tariff = null)
         {
             if (_dictionary == null)
                 throw new ObjectDisposedException("_dictionary");

@@ -5,6 +5,8 @@ using Torroza.Terminals.Remote.Im4Models.Interfaces;
 
 namespace Torroza.Terminals.Remote.Im4Models.Entities
 {
+    using Types = AT.Models.Devices.Types;
+
     /// <summary>
     /// A meter point hung under an aggregate node; ParentId is always the node id passed in.
     /// </summary>
