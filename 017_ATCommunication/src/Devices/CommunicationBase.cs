@@ -1,6 +1,7 @@
 using System;
 using AT.Prototypes;
-using AT.Utils;
+using Apt.Utils;
+using Apt.Utils.Conversion;
 
 namespace AT.Communication.Devices
 {

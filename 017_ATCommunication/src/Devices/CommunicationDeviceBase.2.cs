@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using AT.Communication.Protocols.Frames;
 using AT.Prototypes;
-using AT.Threading;
+using Apt.Utils.Threading;
 
 namespace AT.Communication.Devices
 {

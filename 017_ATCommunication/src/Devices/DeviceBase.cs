@@ -1,7 +1,8 @@
 using System;
 using AT.Models.Devices;
 using AT.Prototypes;
-using AT.Utils;
+using Apt.Utils;
+using Apt.Utils.Conversion;
 
 namespace AT.Communication.Devices
 {

@@ -1,6 +1,7 @@
 using System;
 using AT.Communication.Protocols.Frames;
 using AT.Prototypes;
+using Apt.Utils.Threading;
 
 namespace AT.Communication.Devices
 {

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using AT.Communication.Devices.Wmbus;
 using AT.Communication.Reads;
-using AT.Conversion;
+using Apt.Utils.Conversion;
 using AT.Events;
 using AT.Models.Events;
 using AT.Models.Parameters;

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 using AT.Communication.Procedures.Bases;
 using AT.Communication.Registers;
 using AT.Communication.Reads;
-using AT.Conversion;
+using Apt.Utils.Conversion;
 using AT.Events;
 using AT.Models.Parameters;
 using AT.Models.Reads;

@@ -12,14 +12,15 @@ using AT.Communication.Protocols.Wmbus.Data;
 using AT.Communication.Protocols.Wmbus.DataLinkLayer;
 using AT.Communication.Reads;
 using AT.Communication.Registers;
-using AT.Conversion;
+using Apt.Utils.Conversion;
 using AT.Events;
 using AT.Models.Devices;
 using AT.Models.Events;
 using AT.Models.Parameters;
 using AT.Models.Reads;
 using AT.Prototypes;
-using AT.Utils;
+using Apt.Utils;
+using Apt.Utils.Conversion;
 using Types = AT.Models.Events.Types;
 using ParameterTypes = AT.Models.Parameters.Types;
 using DateTime = System.DateTime;
@@ -339,7 +340,7 @@ namespace AT.Communication.Devices.Wmbus
         {
             if (MFieldCodingBit)
                 return aField.ToUInt32(0, true);
-            return AT.Conversion.Bcd.ToUInt32(aField, 0, 4, true);
+            return Apt.Utils.Conversion.Bcd.ToUInt32(aField, 0, 4, true);
         }
 
         protected byte[] EncodeAField(uint deviceNumber)
@@ -347,7 +348,7 @@ namespace AT.Communication.Devices.Wmbus
             if (MFieldCodingBit)
                 return deviceNumber.GetBytes(true);
             // The cast to int wraps radio numbers above int.MaxValue to a negative value.
-            return AT.Conversion.Bcd.GetBytes((int) deviceNumber, true);
+            return Apt.Utils.Conversion.Bcd.GetBytes((int) deviceNumber, true);
         }
 
         protected byte GetAcc()

@@ -15,13 +15,14 @@ using AT.Communication.Interfaces;
 using AT.Communication.Registers;
 using AT.Communication.Reads;
 using AT.Models.Parameters;
-using Bcd = AT.Conversion.Bcd;
+using Bcd = Apt.Utils.Conversion.Bcd;
 using DateTime = System.DateTime;
 using AT.Models.Events;
 using AT.Events;
 using AT.Communication.Devices;
-using AT.Conversion;
-using AT.Utils;
+using Apt.Utils.Conversion;
+using Apt.Utils;
+using Apt.Utils.Conversion;
 
 namespace AT.Communication.Devices.Wmbus
 {
@@ -343,7 +344,7 @@ namespace AT.Communication.Devices.Wmbus
 		/// <returns></returns>
 		public byte[] GetHash()
 		{
-			byte[] rNum = AT.Conversion.BitConverterExtension.GetBytes(RadioNumber);
+			byte[] rNum = Apt.Utils.Conversion.BitConverterExtension.GetBytes(RadioNumber);
 
 			// Layout is Hw byte, then the M-field bytes, then the radio number bytes.
 			var bytes = new byte[1 + MField.Length + rNum.Length];
@@ -634,7 +635,7 @@ namespace AT.Communication.Devices.Wmbus
 		{
 			if (this.MFieldCodingBit)
 			{
-				return AT.Conversion.BitConverterExtension.GetBytes(deviceNumber, true);
+				return Apt.Utils.Conversion.BitConverterExtension.GetBytes(deviceNumber, true);
 			}
 			else
 			{

@@ -15,7 +15,7 @@ using AT.Communication.Registers;
 using AT.Communication.Registers.APT_WMBUS_NA_1;
 using AT.Communication.Registers.Bases;
 using AT.Communication.Registers.Events;
-using AT.Conversion;
+using Apt.Utils.Conversion;
 using AT.Events;
 using AT.Models.Devices;
 using AT.Models.Devices.Models;

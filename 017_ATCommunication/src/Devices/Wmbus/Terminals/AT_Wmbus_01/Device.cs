@@ -8,7 +8,8 @@ using AT.Communication.Registers.Coders;
 using AT.Communication.Devices.Wmbus.Terminals.Registers;
 using AT.Enums;
 using AT.Models.Devices;
-using AT.Utils;
+using Apt.Utils;
+using Apt.Utils.Conversion;
 using AT.Models.Events;
 using AT.Models.Devices.Models;
 

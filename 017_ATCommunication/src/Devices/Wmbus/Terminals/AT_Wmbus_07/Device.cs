@@ -6,7 +6,8 @@ using AT.Communication.Devices.Wmbus.Terminals.Registers;
 using AT.Communication.Registers.Coders;
 using AT.Enums;
 using AT.Models.Devices.Models;
-using AT.Utils;
+using Apt.Utils;
+using Apt.Utils.Conversion;
 using DeviceEvents = AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_07.Registers.DeviceEvents;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_07

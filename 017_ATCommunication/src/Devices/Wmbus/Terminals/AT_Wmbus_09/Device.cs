@@ -7,7 +7,8 @@ using AT.Enums;
 using AT.Meters;
 using AT.Models.Devices;
 using AT.Models.Devices.Models;
-using AT.Utils;
+using Apt.Utils;
+using Apt.Utils.Conversion;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_09
 {

@@ -1,6 +1,7 @@
 using AT.Models.Devices;
 using AT.Models.Devices.Models;
-using AT.Utils;
+using Apt.Utils;
+using Apt.Utils.Conversion;
 
 using System;
 using System.Collections.Generic;

@@ -1,7 +1,8 @@
 using System;
 using System.Linq;
 using AT.Models.Devices.Models;
-using AT.Utils;
+using Apt.Utils;
+using Apt.Utils.Conversion;
 using AT.Communication.Protocols.Wmbus;
 using AT.Devices.Models.Wmbus.ApplicationData.MeasurementPoints.LF;
 using AT.Exceptions;

@@ -6,7 +6,8 @@ using AT.Communication.Registers.Coders;
 using AT.Enums;
 using AT.Models.Devices;
 using AT.Models.Devices.Models;
-using AT.Utils;
+using Apt.Utils;
+using Apt.Utils.Conversion;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_11_2
 {

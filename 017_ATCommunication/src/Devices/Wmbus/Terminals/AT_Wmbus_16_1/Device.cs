@@ -23,7 +23,8 @@ using AT.Models.Devices.Models;
 using AT.Models.Events;
 using AT.Models.Parameters;
 using AT.Prototypes;
-using AT.Utils;
+using Apt.Utils;
+using Apt.Utils.Conversion;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_16_1
 {

@@ -3,7 +3,8 @@ using AT.Models.Devices.Models;
 using System;
 using System.Linq;
 using AT.Prototypes;
-using AT.Utils;
+using Apt.Utils;
+using Apt.Utils.Conversion;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_16_2
 {

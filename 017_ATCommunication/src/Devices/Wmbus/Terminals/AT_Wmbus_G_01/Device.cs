@@ -15,7 +15,8 @@ using AT.Communication.Registers;
 using AT.Models.Devices;
 using AT.Models.Devices.Models;
 using AT.Prototypes;
-using AT.Utils;
+using Apt.Utils;
+using Apt.Utils.Conversion;
 using ParameterBase = AT.Models.Parameters.ParameterBase;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_G_01

@@ -16,9 +16,11 @@ using AT.Communication.Reads;
 using AT.Communication.Registers;
 using AT.Events;
 using AT.Models.Events;
-using AT.Conversion;
+using Apt.Utils.Conversion;
 using AT.Checksum;
-using AT.Utils;
+using Apt.Utils.Checksum;
+using Apt.Utils;
+using Apt.Utils.Conversion;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.Ceris
 {

@@ -8,7 +8,7 @@ using AT.Communication.Protocols.Wmbus.Parameters.Data;
 using AT.Communication.Protocols.Wmbus.Parameters.Data.Profile;
 using AT.Communication.Registers;
 using AT.Communication.Registers.Coders;
-using AT.Conversion;
+using Apt.Utils.Conversion;
 using System;
 using System.Collections.Generic;
 using System.Linq;

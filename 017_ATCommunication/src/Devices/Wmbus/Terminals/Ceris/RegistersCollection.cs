@@ -7,7 +7,7 @@ using AT.Communication.Protocols.Wmbus.Parameters;
 using AT.Communication.Protocols.Wmbus.Parameters.Data.Profile;
 using AT.Communication.Registers;
 using AT.Communication.Registers.Coders;
-using AT.Conversion;
+using Apt.Utils.Conversion;
 using Enums = AT.Communication.Devices.Wmbus.Terminals.Ceris.Enums;
 using Registers = AT.Communication.Devices.Wmbus.Terminals.Ceris.Registers;
 using E_ITN_30_51_Registers = AT.Communication.Devices.Wmbus.Terminals.E_ITN_30_51.Registers;

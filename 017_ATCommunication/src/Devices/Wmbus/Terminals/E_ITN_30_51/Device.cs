@@ -7,9 +7,11 @@ using AT.Communication.Reads;
 using AT.Models.Parameters;
 using AT.Models.Devices.Models;
 using AT.Models.Reads;
-using AT.Utils;
+using Apt.Utils;
+using Apt.Utils.Conversion;
 using AT.Communication.Devices.Wmbus.Terminals.E_ITN_30_51.Registers;
 using DateTime = System.DateTime;
+using AT.Prototypes;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.E_ITN_30_51
 {

@@ -1,7 +1,7 @@
 using System;
 using AT.Communication.Registers;
 using AT.Communication.Devices.Wmbus.Terminals.E_ITN_30_51.Registers;
-using AT.Conversion;
+using Apt.Utils.Conversion;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.E_ITN_30_51
 {

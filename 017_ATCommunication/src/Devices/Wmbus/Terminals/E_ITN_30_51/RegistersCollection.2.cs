@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using AT.Communication.Registers;
 using AT.Communication.Registers.Coders;
 using AT.Communication.Devices.Wmbus.Terminals.E_ITN_30_51.Registers;
-using AT.Conversion;
+using Apt.Utils.Conversion;
 using AT.Communication.Protocols.Wmbus.ApplicationData;
 using AT.Communication.Protocols.Wmbus;
 

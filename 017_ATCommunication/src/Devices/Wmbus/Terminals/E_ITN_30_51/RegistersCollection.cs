@@ -6,7 +6,7 @@ using AT.Communication.Protocols.Wmbus.ApplicationData;
 using AT.Communication.Protocols.Wmbus.Parameters;
 using AT.Communication.Registers;
 using AT.Communication.Registers.Coders;
-using AT.Conversion;
+using Apt.Utils.Conversion;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.E_ITN_30_51
 {

@@ -2,7 +2,7 @@ using AT.Communication.Devices.Wmbus.Terminals.E_ITN_30_6.Registers;
 using AT.Communication.Protocols.Wmbus;
 using AT.Communication.Protocols.Wmbus.ApplicationData;
 using AT.Communication.Registers;
-using AT.Conversion;
+using Apt.Utils.Conversion;
 using System;
 using System.Collections.Generic;
 namespace AT.Communication.Devices.Wmbus.Terminals.E_ITN_30_6

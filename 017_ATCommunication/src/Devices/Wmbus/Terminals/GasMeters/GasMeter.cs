@@ -4,7 +4,7 @@ using System.Linq;
 using AT.Prototypes;
 using AT.Models.Reads;
 using AT.Models.Parameters;
-using AT.Conversion;
+using Apt.Utils.Conversion;
 using AT.Communication.Registers;
 using AT.Communication.Protocols.Wmbus;
 using AT.Communication.Protocols.Wmbus.Parameters;

@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using AT.Conversion;
+using Apt.Utils.Conversion;
 using AT.Communication.Protocols.Wmbus.Parameters;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.GasMeters

@@ -11,7 +11,7 @@ using AT.Communication.Protocols.Wmbus.Parameters;
 using AT.Communication.Protocols.Wmbus.Parameters.Data;
 using AT.Communication.Reads;
 using AT.Communication.Registers;
-using AT.Conversion;
+using Apt.Utils.Conversion;
 using AT.Events;
 using AT.Models.Devices;
 using AT.Models.Events;

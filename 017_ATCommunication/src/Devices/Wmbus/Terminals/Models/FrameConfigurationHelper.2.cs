@@ -4,7 +4,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.Models
 	using System.Collections.Generic;
 	using System.Linq;
 
-	using AT.Conversion;
+	using Apt.Utils.Conversion;
 
 	/// <summary>
 	/// Pads or rejects byte lists so that every register write has exactly regLenght bytes.

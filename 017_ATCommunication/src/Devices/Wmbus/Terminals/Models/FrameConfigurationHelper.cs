@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using AT.Communication.Protocols.Wmbus.Parameters.Data;
-using AT.Conversion;
+using Apt.Utils.Conversion;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.Models
 {

@@ -3,7 +3,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.Models
 	using System;
 	using System.Collections.Generic;
 
-	using AT.Conversion;
+	using Apt.Utils.Conversion;
 
 	/// <summary>
 	/// Normal and economic mode activation hours plus the days of week, days of month and months

@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using AT.Conversion;
+using Apt.Utils.Conversion;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.Models
 {

@@ -1,8 +1,9 @@
 using System;
 using AT.Enums;
 using AT.Communication.Protocols.Wmbus.Parameters;
-using AT.Utils;
-using AT.Conversion;
+using Apt.Utils;
+using Apt.Utils.Conversion;
+using Apt.Utils.Conversion;
 using AT.Communication.Registers;
 using AT.Communication.Registers.Coders;
 using AT.Communication.Protocols.Wmbus.Data;

@@ -10,7 +10,7 @@ using AT.Communication.Protocols.Wmbus;
 using AT.Communication.Protocols.Wmbus.Data;
 using AT.Communication.Protocols.Wmbus.Parameters;
 using AT.Communication.Registers;
-using AT.Conversion;
+using Apt.Utils.Conversion;
 using AT.Enums;
 
 

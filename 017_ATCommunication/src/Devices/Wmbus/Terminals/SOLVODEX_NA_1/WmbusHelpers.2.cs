@@ -8,9 +8,10 @@ using AT.Communication.Registers;
 using AT.Communication.Registers.Coders;
 using AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Registers;
 using AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Registers.Data;
-using AT.Conversion;
+using Apt.Utils.Conversion;
 using AT.Models.Events;
-using AT.Utils;
+using Apt.Utils;
+using Apt.Utils.Conversion;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1
 {

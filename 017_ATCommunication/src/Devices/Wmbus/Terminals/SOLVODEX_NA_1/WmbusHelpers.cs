@@ -6,6 +6,7 @@ using AT.Communication.Protocols.Wmbus.Parameters;
 using AT.Communication.Registers;
 using System;
 using System.Linq;
+using AT.Communication.Devices.MiveTro.Data;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1
 {

@@ -2,7 +2,7 @@ using AT.Communication.Exceptions;
 using AT.Communication.Protocols.Wmbus.Data;
 using AT.Communication.Protocols.Wmbus.Parameters;
 using AT.Communication.Registers;
-using AT.Conversion;
+using Apt.Utils.Conversion;
 using System;
 using AT.Communication.Protocols.Wmbus.Helpers;
 

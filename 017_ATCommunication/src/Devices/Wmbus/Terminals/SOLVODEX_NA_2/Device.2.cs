@@ -9,7 +9,8 @@ namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_2
 
     using AT.Enums;
     using AT.Prototypes;
-    using AT.Utils;
+    using Apt.Utils;
+    using Apt.Utils.Conversion;
 
     public class Device : SOLVODEX_NA_1.Device
     {

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using AT.Checksum;
+using Apt.Utils.Checksum;
 using AT.Communication.Devices.Wmbus.Terminals.Ultrimis.Registers;
 using AT.Communication.Exceptions;
 using AT.Communication.Protocols.Wmbus;
@@ -10,7 +11,7 @@ using AT.Communication.Protocols.Wmbus.Oms.ApplicationData;
 using AT.Communication.Protocols.Wmbus.Parameters;
 using AT.Communication.Protocols.Wmbus.Parameters.Data;
 using AT.Communication.Registers;
-using AT.Conversion;
+using Apt.Utils.Conversion;
 using AT.Models.Devices;
 using AT.Models.Parameters;
 using AT.Models.Reads;

@@ -9,13 +9,14 @@ namespace AT.Communication.Devices.Wmbus.Terminals.Uniflo_GxE
     using AT.Communication.Protocols.Wmbus.Oms.TransportLayers;
     using AT.Communication.Protocols.Wmbus.Parameters;
     using AT.Communication.Registers;
-    using AT.Conversion;
+    using Apt.Utils.Conversion;
     using AT.Events;
     using AT.Models.Devices;
     using AT.Models.Devices.Models;
     using AT.Models.Events;
     using AT.Models.Parameters;
-    using AT.Utils;
+    using Apt.Utils;
+    using Apt.Utils.Conversion;
     using System;
     using System.Collections.Generic;
     using System.Linq;

@@ -2,7 +2,8 @@ using System;
 using AT.Enums;
 using AT.Meters;
 using AT.Models.Parameters;
-using AT.Utils;
+using Apt.Utils;
+using Apt.Utils.Conversion;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.Watermeters
 {

@@ -1,6 +1,6 @@
 using AT.Communication.Devices.Wmbus.Terminals.APT_ELF2_1.Registers.Enums;
 using AT.Communication.Registers.Coders;
-using AT.Conversion;
+using Apt.Utils.Conversion;
 using AT.Events;
 using AT.Models.Events;
 using System;

@@ -1,9 +1,10 @@
 using AT.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1.Registers.Common;
 using AT.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1.Registers.Data;
 using AT.Communication.Protocols.Wmbus.Parameters;
-using AT.Conversion;
+using Apt.Utils.Conversion;
 using AT.Models.Parameters;
-using AT.Utils;
+using Apt.Utils;
+using Apt.Utils.Conversion;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1.Registers
 {

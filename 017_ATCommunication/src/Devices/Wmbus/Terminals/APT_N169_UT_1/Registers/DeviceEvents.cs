@@ -1,12 +1,12 @@
 using System.Collections.Generic;
 using System.Linq;
-using AT.Collections.Dictionaries;
+using Apt.Utils.Collections.Dictionaries;
 using AT.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1.Registers.Common;
 using AT.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1.Registers.Data;
 using AT.Communication.Protocols.Wmbus.Data;
 using AT.Communication.Protocols.Wmbus.Parameters;
 using AT.Communication.Protocols.Wmbus.Parameters.Data;
-using AT.Conversion;
+using Apt.Utils.Conversion;
 using AT.Events;
 using AT.Models.Parameters;
 using AC=AT.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1;

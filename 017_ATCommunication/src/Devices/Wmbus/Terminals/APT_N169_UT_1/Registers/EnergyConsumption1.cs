@@ -1,8 +1,9 @@
 using AT.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1.Registers.Common;
 using AT.Communication.Protocols.Wmbus.Parameters;
 using AT.Communication.Registers;
-using AT.Conversion;
-using AT.Utils;
+using Apt.Utils.Conversion;
+using Apt.Utils;
+using Apt.Utils.Conversion;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -164,7 +165,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1.Registers
         {
             // Each raw step is 46603 * 0.01 / 1000 = 0.46603, rounded to 3 decimals. Raw 10 gives
             // 4.660, and raw 255 gives 118.838.
-            return MathExtension.Round(46603 * 0.01m * rawValue / 1000, 3);
+            return MathExtensions.Round(46603 * 0.01m * rawValue / 1000, 3);
         }
 
         protected override byte[] OnEncode(Data.EnergyConsumption1 value)

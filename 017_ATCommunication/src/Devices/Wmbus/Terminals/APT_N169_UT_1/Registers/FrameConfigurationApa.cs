@@ -1,9 +1,10 @@
 using AT.Communication.Protocols.Wmbus.Parameters;
 using AT.Communication.Devices.Wmbus.Terminals.Models;
-using AT.Utils;
+using Apt.Utils;
+using Apt.Utils.Conversion;
 using BaseTypes = AT.Models.Parameters.Types;
 using AT.Models.Parameters;
-using AT.Conversion;
+using Apt.Utils.Conversion;
 using AT.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1.Registers.Common;
 using AT.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1.Registers.Data;
 using BaseTypes2 = AT.Models.Events.Types;

@@ -2,10 +2,11 @@ using AT.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1.Registers.Common;
 using AT.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1.Registers.Data;
 using AT.Communication.Devices.Wmbus.Terminals.Models;
 using AT.Communication.Protocols.Wmbus.Parameters;
-using AT.Conversion;
+using Apt.Utils.Conversion;
 using AT.Communication.Registers;
 using AT.Models.Parameters;
-using AT.Utils;
+using Apt.Utils;
+using Apt.Utils.Conversion;
 using BaseTypes = AT.Models.Parameters.Types;
 using BaseTypes2 = AT.Models.Events.Types;
 

@@ -1,7 +1,8 @@
 using AT.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1.Registers.Common;
 using AT.Communication.Protocols.Wmbus.Parameters;
 using System;
-using AT.Utils;
+using Apt.Utils;
+using Apt.Utils.Conversion;
 using AT.Models.Parameters;
 using BaseTypes = AT.Models.Parameters.Types;
 
@@ -54,12 +55,12 @@ namespace AT.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1.Registers
 
         public override decimal MinValue
         {
-            get { return MathExtension.Round(0, 1); }
+            get { return MathExtensions.Round(0, 1); }
         }
 
         public override decimal MaxValue
         {
-            get { return MathExtension.Round(311.10m, 1); }
+            get { return MathExtensions.Round(311.10m, 1); }
         }
 
         private readonly static decimal Multiplier = 0.122m;
@@ -68,7 +69,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1.Registers
         {
             // The cast to sbyte makes raw bytes above 127 negative. Raw 0xFF gives -1 * 0.122 =
             // -0.1, and raw 100 gives 12.2.
-            return MathExtension.Round((sbyte)parameter.Data[0] * Multiplier, 1);
+            return MathExtensions.Round((sbyte)parameter.Data[0] * Multiplier, 1);
         }
 
         protected override void ValidateOnEncode(decimal value)
@@ -80,9 +81,9 @@ namespace AT.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1.Registers
         {
             // The value is rounded to one decimal first, so the encoded step matches what is
             // shown. For example, 12.2 / 0.122 = 100.
-            value = MathExtension.Round(value, 1);
+            value = MathExtensions.Round(value, 1);
 
-            sbyte data = (sbyte)MathExtension.Round(value / Multiplier, 0);
+            sbyte data = (sbyte)MathExtensions.Round(value / Multiplier, 0);
 
             Parameter.Encode(data);
             return Parameter.Data;

@@ -5,7 +5,8 @@ using AT.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1.Registers.Data;
 using AT.Communication.Protocols.Wmbus.Data;
 using AT.Communication.Protocols.Wmbus.Parameters;
 using AT.Models.Parameters;
-using AT.Utils;
+using Apt.Utils;
+using Apt.Utils.Conversion;
 using ValueTypes = AT.Communication.Protocols.Wmbus.Data.ValueTypes;
 using Units = AT.Communication.Protocols.Wmbus.Data.Units;
 

@@ -1,7 +1,8 @@
 using AT.Communication.Protocols.Wmbus.Data;
 using AT.Communication.Protocols.Wmbus.Parameters;
 using AT.Models.Parameters;
-using AT.Utils;
+using Apt.Utils;
+using Apt.Utils.Conversion;
 using AT.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1.Registers.Data;
 using AT.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1.Registers.Common;
 using System;

@@ -1,13 +1,14 @@
 using AT.Models;
-using AT.Collections.Dictionaries;
+using Apt.Utils.Collections.Dictionaries;
 using AT.Models.Events;
 using AT.Models.Parameters;
 using AT.Events;
-using AT.Conversion;
+using Apt.Utils.Conversion;
 using System.Collections.Generic;
 using System.Linq;
 using AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_01.Registers.Data;
-using AT.Utils;
+using Apt.Utils;
+using Apt.Utils.Conversion;
 using AT.Communication.Registers;
 using Types = AT.Models.Events.Types;
 using Parameters = AT.Models.Parameters.Types;

@@ -1,7 +1,7 @@
 using System;
 using System.ComponentModel;
 using AT.Communication.Registers;
-using AT.Conversion;
+using Apt.Utils.Conversion;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_01.Registers
 {

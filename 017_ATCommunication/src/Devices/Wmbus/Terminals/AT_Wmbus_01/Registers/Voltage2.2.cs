@@ -1,6 +1,7 @@
 using AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_07.Registers;
 using AT.Models.Parameters;
-using AT.Utils;
+using Apt.Utils;
+using Apt.Utils.Conversion;
 using ParameterTypes = AT.Models.Parameters.Types;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_01.Registers

@@ -1,5 +1,6 @@
 using AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_07.Registers;
-using AT.Utils;
+using Apt.Utils;
+using Apt.Utils.Conversion;
 using AT.Models.Parameters;
 using Parameters = AT.Models.Parameters.Types;
 

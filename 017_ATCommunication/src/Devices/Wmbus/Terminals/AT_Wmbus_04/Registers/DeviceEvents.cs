@@ -2,11 +2,12 @@ using System.Collections.Generic;
 using System.Linq;
 using AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_04.Registers.Data;
 using AT.Communication.Registers;
-using AT.Conversion;
+using Apt.Utils.Conversion;
 using AT.Events;
 using AT.Models.Events;
 using AT.Models.Parameters;
-using AT.Utils;
+using Apt.Utils;
+using Apt.Utils.Conversion;
 using Types = AT.Models.Events.Types;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_04.Registers
@@ -21,7 +22,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_04.Registers
         /// Decode looks codes up in Forward and encode looks types up in Reverse. A code or type
         /// without an entry here cannot be converted, and each pairing must be one-to-one.
         /// </summary>
-        internal static Collections.Dictionaries.BidirectionalDictionary<EventCodes, Types> EventCodesToTypesMap = new Collections.Dictionaries.BidirectionalDictionary<EventCodes, Types>
+        internal static Apt.Utils.Collections.Dictionaries.BidirectionalDictionary<EventCodes, Types> EventCodesToTypesMap = new Apt.Utils.Collections.Dictionaries.BidirectionalDictionary<EventCodes, Types>
         {
             {EventCodes.MaxFlow, Types.MaxFlow},
             {EventCodes.MinFlow, Types.MinFlow},

@@ -3,7 +3,8 @@ using System.ComponentModel;
 using AT.Communication.Exceptions;
 using AT.Communication.Registers;
 using AT.Communication.Registers.Coders;
-using AT.Utils;
+using Apt.Utils;
+using Apt.Utils.Conversion;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_04.Registers
 {

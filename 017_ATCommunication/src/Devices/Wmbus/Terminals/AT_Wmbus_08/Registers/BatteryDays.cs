@@ -1,5 +1,5 @@
 using AT.Communication.Registers;
-using AT.Conversion;
+using Apt.Utils.Conversion;
 using AT.Models.Parameters;
 using System;
 

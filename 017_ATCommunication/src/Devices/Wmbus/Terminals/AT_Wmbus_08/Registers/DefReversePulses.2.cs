@@ -1,6 +1,7 @@
 using System;
 using AT.Communication.Registers;
-using AT.Utils;
+using Apt.Utils;
+using Apt.Utils.Conversion;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_08.Registers
 {
@@ -58,14 +59,14 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_08.Registers
 
 			// Inverse of CalculateValue: with pulse weight 0.01, a value of 300 gives 300 / 1000 /
 			// 0.01 = 30 pulses.
-			int i = (int)MathExtension.Round(value / (decimal)1000 / PulseWeight, 0);
+			int i = (int)MathExtensions.Round(value / (decimal)1000 / PulseWeight, 0);
 			NumberOfPulses = i;
 			return new[] { (byte)NumberOfPulses };
 		}
 
 		public decimal CalculateValue(byte regValue)
 		{
-			return MathExtension.Round(regValue * PulseWeight * 1000, 0);
+			return MathExtensions.Round(regValue * PulseWeight * 1000, 0);
 		}
 	}
 }

@@ -1,6 +1,7 @@
 using AT.Communication.Registers;
 using AT.Models.Parameters;
-using AT.Utils;
+using Apt.Utils;
+using Apt.Utils.Conversion;
 using System;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_08.Registers
@@ -65,14 +66,14 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_08.Registers
 
 			// Inverse of CalculateValue: 300 with PulseWeight 0.01 gives 300 / 1000 / 0.01 = 30
 			// pulses.
-			var pulses = (int)MathExtension.Round(value / 1000m / PulseWeight, 0);
+			var pulses = (int)MathExtensions.Round(value / 1000m / PulseWeight, 0);
 			this.NumberOfPulses = pulses;
 			return new byte[] { (byte)this.NumberOfPulses };
 		}
 
 		public decimal CalculateValue(byte regValue)
 		{
-			return MathExtension.Round(regValue * this.PulseWeight * 1000.0M, 0);
+			return MathExtensions.Round(regValue * this.PulseWeight * 1000.0M, 0);
 		}
 	}
 }

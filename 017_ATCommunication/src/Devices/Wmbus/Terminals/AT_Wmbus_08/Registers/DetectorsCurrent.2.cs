@@ -1,6 +1,7 @@
 using System;
 using AT.Communication.Registers;
-using AT.Utils;
+using Apt.Utils;
+using Apt.Utils.Conversion;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_08.Registers
 {
@@ -23,8 +24,8 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_08.Registers
 			// 16) * 0.228557 ≈ 61.9.
 			return new[]
 			{
-				MathExtension.Round((data[1] * 255 + data[0]) * Multiplier, 1),
-				MathExtension.Round((data[3] * 255 + data[2]) * Multiplier, 1)
+				MathExtensions.Round((data[1] * 255 + data[0]) * Multiplier, 1),
+				MathExtensions.Round((data[3] * 255 + data[2]) * Multiplier, 1)
 			};
 		}
 

@@ -1,5 +1,6 @@
 using AT.Communication.Registers;
-using AT.Utils;
+using Apt.Utils;
+using Apt.Utils.Conversion;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_08.Registers
 {
@@ -12,7 +13,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_08.Registers
         {
             // Each reading is data[1] × 255 + data[0], scaled by Multiplier and rounded to one
             // decimal: bytes 0x10, 0x02 give 526 × 0.228557 = 120.2.
-            return new decimal[] { MathExtension.Round((decimal)(data[1] * 255 + data[0]) * Multiplier, 1), MathExtension.Round((decimal)(data[3] * 255 + data[2]) * Multiplier, 1) };
+            return new decimal[] { MathExtensions.Round((decimal)(data[1] * 255 + data[0]) * Multiplier, 1), MathExtensions.Round((decimal)(data[3] * 255 + data[2]) * Multiplier, 1) };
         }
         private const decimal Multiplier = 0.228557M;
 

@@ -1,11 +1,12 @@
-using AT.Collections.Dictionaries;
+using Apt.Utils.Collections.Dictionaries;
 using AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_08.Registers.Data;
 using AT.Communication.Registers;
-using AT.Conversion;
+using Apt.Utils.Conversion;
 using AT.Events;
 using AT.Models.Events;
 using AT.Models.Parameters;
-using AT.Utils;
+using Apt.Utils;
+using Apt.Utils.Conversion;
 using System.Collections.Generic;
 using System.Linq;
 

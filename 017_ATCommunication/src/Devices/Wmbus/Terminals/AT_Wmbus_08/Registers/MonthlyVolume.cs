@@ -5,11 +5,12 @@ using System.Linq;
 using AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_08.Registers.Bases;
 using AT.Communication.Exceptions;
 using AT.Communication.Reads;
-using AT.Conversion;
+using Apt.Utils.Conversion;
 using AT.Events;
 using AT.Models.Parameters;
 using AT.Models.Reads;
-using AT.Utils;
+using Apt.Utils;
+using Apt.Utils.Conversion;
 using EventTypes = AT.Models.Events.Types;
 using DateTime = System.DateTime;
 
@@ -141,7 +142,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_08.Registers
             // reference date.
             IsReadDateInvalid = !LoggedReadDateValidator.IsValid(dateTime, readDateTime, assignedPeriodEndDate);
 
-            var volume = MathExtension.Round(NumberOfPulses * PulseWeight, 3);
+            var volume = MathExtensions.Round(NumberOfPulses * PulseWeight, 3);
             var parameters = new List<ParameterBase>
                                  {
                                      new Numeric(Types.NumberOfPulses,NumberOfPulses,"1.1"),

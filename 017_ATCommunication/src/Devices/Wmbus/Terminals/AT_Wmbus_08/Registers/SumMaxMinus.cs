@@ -1,6 +1,6 @@
 using System;
 using AT.Communication.Registers;
-using AT.Conversion;
+using Apt.Utils.Conversion;
 using AT.Events;
 using AT.Models.Events;
 

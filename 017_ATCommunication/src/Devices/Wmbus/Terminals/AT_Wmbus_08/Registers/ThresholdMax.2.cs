@@ -1,6 +1,7 @@
 using System;
 using AT.Communication.Registers;
-using AT.Utils;
+using Apt.Utils;
+using Apt.Utils.Conversion;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_08.Registers
 {
@@ -97,14 +98,14 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_08.Registers
                 regValue = 1;
             }
             // Example: step 10 at weight 0.01 gives 360 * 10 * 0.01 = 36.000.
-            return MathExtension.Round((360 * regValue) * PulseWeight, 3);
+            return MathExtensions.Round((360 * regValue) * PulseWeight, 3);
         }
 
         protected virtual Byte CalculateRegValue(Decimal value)
         {
             // Inverse of CalculateValue, rounded and clamped to 0 to 255; the range check in
             // OnEncode already keeps it at 1 or more.
-            var regValue = MathExtension.Round(value / PulseWeight / 360, 0);
+            var regValue = MathExtensions.Round(value / PulseWeight / 360, 0);
             if (regValue > 255)
             {
                 regValue = 255;

@@ -1,7 +1,8 @@
 using System;
 using AT.Communication.Exceptions;
 using AT.Communication.Registers;
-using AT.Utils;
+using Apt.Utils;
+using Apt.Utils.Conversion;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_08.Registers
 {
@@ -83,13 +84,13 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_08.Registers
             {
                 regValue = 1;
             }
-            return MathExtension.Round((360*regValue)*PulseWeight, 3);
+            return MathExtensions.Round((360*regValue)*PulseWeight, 3);
         }
 
         protected virtual byte CalculateRegValue(decimal value)
         {
             // Rounds to the nearest step, and the clamp keeps the byte cast in range.
-            decimal rawValue = MathExtension.Round(value/PulseWeight/360, 0);
+            decimal rawValue = MathExtensions.Round(value/PulseWeight/360, 0);
             if (rawValue>255)
             {
                 rawValue = 255;

@@ -1,6 +1,7 @@
 using System;
 using AT.Communication.Registers;
-using AT.Utils;
+using Apt.Utils;
+using Apt.Utils.Conversion;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_08.Registers
 {
@@ -98,7 +99,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_08.Registers
             }
             // 7200 / regValue is integer division, truncated before scaling; example: step 7 gives
             // 1028 * 0.01 = 10.280.
-            return MathExtension.Round((7200/regValue)*PulseWeight, 3);
+            return MathExtensions.Round((7200/regValue)*PulseWeight, 3);
         }
 
         protected virtual Byte CalculateRegValue(Decimal value)
@@ -108,7 +109,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_08.Registers
             {
                 // Example: 10.28 at weight 0.01 gives 7200 / 10.28 * 0.01, about 7.0, so 7;
                 // results are clamped to 1 to 255.
-                var regValue = MathExtension.Round(new decimal(7200) / value * PulseWeight, 0);
+                var regValue = MathExtensions.Round(new decimal(7200) / value * PulseWeight, 0);
                 if (regValue > 255)
                 {
                     regValue = 255;

@@ -1,7 +1,8 @@
 using System;
 using AT.Communication.Exceptions;
 using AT.Communication.Registers;
-using AT.Utils;
+using Apt.Utils;
+using Apt.Utils.Conversion;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_08.Registers
 {
@@ -80,7 +81,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_08.Registers
             }
             // 7200 / regValue divides integers, so the quotient is truncated before scaling. At
             // weight 0.01, reg 1 gives 72 and reg 255 gives 28 × 0.01 = 0.28.
-            return MathExtension.Round((7200 / regValue) * PulseWeight, 3);
+            return MathExtensions.Round((7200 / regValue) * PulseWeight, 3);
         }
 
         protected virtual byte CalculateRegValue(decimal value)
@@ -90,7 +91,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_08.Registers
             {
                 // Clamped to 1..255 so 0 is never written for a positive value; zero or negative
                 // values become 255.
-                var number = MathExtension.Round(7200/value*PulseWeight, 0);
+                var number = MathExtensions.Round(7200/value*PulseWeight, 0);
                 if (number > 255)
                 {
                     number = 255;

@@ -1,7 +1,8 @@
 using System;
 using AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_08.Registers.Base;
-using AT.Conversion;
-using AT.Utils;
+using Apt.Utils.Conversion;
+using Apt.Utils;
+using Apt.Utils.Conversion;
 using AT.Resources;
 using System.ComponentModel;
 using AT.Communication.Registers;
@@ -43,7 +44,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_08.Registers
             {
                 // The largest register gives the smallest value; rounding up keeps this limit at
                 // or above what register 255 decodes to, e.g. 4.7 becomes 5.
-                return CalculateValue(MaxRegValue, MathExtension.Ceiling);
+                return CalculateValue(MaxRegValue, MathExtensions.Ceiling);
             }
         }
         public virtual Decimal DefaultValue
@@ -102,7 +103,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_08.Registers
         #region Methods
         public Byte CalculateRegValue(Decimal value)
         {
-            Decimal reg = MathExtension.Round((120 / value * (this.PulseWeight * 1000)), 0);
+            Decimal reg = MathExtensions.Round((120 / value * (this.PulseWeight * 1000)), 0);
             // Clamp to 1..255; Convert.ToByte throws above 255, and 0 is not a valid register.
             if (reg > 255)
             {
@@ -117,7 +118,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_08.Registers
 
         public Decimal CalculateValue(Byte rejestr)
         {
-            return CalculateValue(rejestr, MathExtension.Round);
+            return CalculateValue(rejestr, MathExtensions.Round);
         }
         #endregion
         #region PrivateMethods

@@ -1,7 +1,8 @@
 using System.ComponentModel;
 using AT.Communication.Registers;
-using AT.Conversion;
-using AT.Utils;
+using Apt.Utils.Conversion;
+using Apt.Utils;
+using Apt.Utils.Conversion;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_08.Registers
 {
@@ -20,7 +21,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_08.Registers
         /// Rounded up so that MinValue still encodes inside 1..255. With weight 0.01, 120 / 255 ×
         /// 10 ≈ 4.71 becomes 5, which encodes as 240.
         /// </summary>
-        public decimal MinValue { get { return CalculateValue(MaxRegValue, MathExtension.Ceiling); } }
+        public decimal MinValue { get { return CalculateValue(MaxRegValue, MathExtensions.Ceiling); } }
 
         public virtual decimal DefaultValue
         {
@@ -89,7 +90,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_08.Registers
         {
             // Results outside 1..255 are clamped here; the range check itself happens in
             // ValidateOnEncode.
-            var number = MathExtension.Round(120/value*(PulseWeight*1000), 0);
+            var number = MathExtensions.Round(120/value*(PulseWeight*1000), 0);
             if (number > MaxRegValue)
             {
                 number = MaxRegValue;
@@ -103,7 +104,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_08.Registers
 
         public decimal CalculateValue(byte rejestr)
         {
-            return CalculateValue(rejestr, MathExtension.Round);
+            return CalculateValue(rejestr, MathExtensions.Round);
         }
 
         private decimal CalculateValue(byte rejestr, System.Func<decimal, int, decimal> round)

@@ -1,6 +1,7 @@
 using AT.Communication.Registers;
 using AT.Models.Parameters;
-using AT.Utils;
+using Apt.Utils;
+using Apt.Utils.Conversion;
 using Units = AT.Models.Parameters.Units;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_08.Registers

@@ -1,6 +1,7 @@
 using AT.Communication.Registers;
 using AT.Models.Parameters;
-using AT.Utils;
+using Apt.Utils;
+using Apt.Utils.Conversion;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_08.Registers
 {
@@ -41,9 +42,9 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_08.Registers
         {
             // Example: byte 70 gives 70 / 21.10 ≈ 3.32 V.
             return new[]{
-                MathExtension.Round(data[0] / Multiplier, 2),
-                MathExtension.Round(data[1] / Multiplier, 2),
-                MathExtension.Round(data[2] / Multiplier, 2)
+                MathExtensions.Round(data[0] / Multiplier, 2),
+                MathExtensions.Round(data[1] / Multiplier, 2),
+                MathExtensions.Round(data[2] / Multiplier, 2)
             };
         }
 

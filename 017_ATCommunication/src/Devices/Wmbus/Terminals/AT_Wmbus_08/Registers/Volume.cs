@@ -1,8 +1,9 @@
 using System;
 using AT.Communication.Registers;
-using AT.Conversion;
+using Apt.Utils.Conversion;
 using AT.Models.Parameters;
-using AT.Utils;
+using Apt.Utils;
+using Apt.Utils.Conversion;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_08.Registers
 {
@@ -103,12 +104,12 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_08.Registers
         protected int GetNumberOfPulses(decimal value)
         {
             // Rounds to whole pulses. Example: 12.344 at weight 0.01 becomes 1234.
-            return (int)MathExtension.Round(value / PulseWeight, 0);
+            return (int)MathExtensions.Round(value / PulseWeight, 0);
         }
 
         protected decimal CalculateValue(int numberOfPulses)
         {
-            return MathExtension.Round((decimal)numberOfPulses * PulseWeight, 3);
+            return MathExtensions.Round((decimal)numberOfPulses * PulseWeight, 3);
         }
 
         public override ParameterBase[] GetParameters()

@@ -2,11 +2,12 @@ using System;
 using AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_08.Registers.Bases;
 using AT.Communication.Exceptions;
 using AT.Communication.Reads;
-using AT.Conversion;
+using Apt.Utils.Conversion;
 using AT.Events;
 using AT.Models.Parameters;
 using AT.Models.Reads;
-using AT.Utils;
+using Apt.Utils;
+using Apt.Utils.Conversion;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
@@ -137,7 +138,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_08.Registers
                 var newDate = DateTimeExtension.AddMonths(readDate, -i);
                 var index = (newDate.Month-1)*4;
                 var rawValue = BitConverterExtension.ToInt32(data, 2+index, true);
-                var value = MathExtension.Round(rawValue*PulseWeight, 3);
+                var value = MathExtensions.Round(rawValue*PulseWeight, 3);
                 var parameters = new List<ParameterBase>{
                     new Numeric(Types.NumberOfPulses, rawValue),
                     new Numeric(Types.Volume, value, Units: Units.Meter3)

@@ -2,7 +2,8 @@ using System;
 using AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_08.Registers.Bases;
 using AT.Events;
 using AT.Models.Events;
-using AT.Utils;
+using Apt.Utils;
+using Apt.Utils.Conversion;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_08.Registers
 {

@@ -1,7 +1,8 @@
 using System.Collections.Generic;
 using AT.Communication.Devices.Wmbus.Terminals.Models; 
 using AT.Communication.Registers; 
-using AT.Utils;
+using Apt.Utils;
+using Apt.Utils.Conversion;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_08.Registers
 {

@@ -1,7 +1,8 @@
 using AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_08.Registers.Data;
 using AT.Communication.Registers;
-using AT.Conversion;
-using AT.Utils;
+using Apt.Utils.Conversion;
+using Apt.Utils;
+using Apt.Utils.Conversion;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_08.Registers
 {

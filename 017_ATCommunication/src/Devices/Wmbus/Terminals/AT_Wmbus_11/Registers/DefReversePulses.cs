@@ -1,6 +1,7 @@
 using AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_08.Registers;
 using AT.Communication.Registers;
-using AT.Utils;
+using Apt.Utils;
+using Apt.Utils.Conversion;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_11.Registers
 {

@@ -1,4 +1,5 @@
-using AT.Utils;
+using Apt.Utils;
+using Apt.Utils.Conversion;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_11.Registers
 {
@@ -27,7 +28,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_11.Registers
         protected override byte CalculateRegValue(decimal value)
         {
             var regValue = ((value/PulseWeight)/3600)*240;
-            regValue = MathExtension.Round(regValue, 0);
+            regValue = MathExtensions.Round(regValue, 0);
 
             if (regValue > MaxRegValue)
                 regValue = MaxRegValue;
@@ -45,7 +46,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_11.Registers
             if (regValue < MinRegValue)
                 regValue = MinRegValue;
 
-            return MathExtension.Round(15 * regValue * PulseWeight, 3);
+            return MathExtensions.Round(15 * regValue * PulseWeight, 3);
         }
     }
 }

@@ -1,4 +1,5 @@
-using AT.Utils;
+using Apt.Utils;
+using Apt.Utils.Conversion;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_11.Registers
 {
@@ -25,7 +26,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_11.Registers
             if (value > 0)
             {
                 var regValue = (120 / value) * PulseWeight;
-                regValue = MathExtension.Round(regValue, 0);
+                regValue = MathExtensions.Round(regValue, 0);
 
                 if (regValue > MaxRegValue)
                     regValue = MaxRegValue;
@@ -46,7 +47,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_11.Registers
             if (regValue == 0)
                 regValue = 1;
 
-            return MathExtension.Round(120m / regValue * PulseWeight, 3);
+            return MathExtensions.Round(120m / regValue * PulseWeight, 3);
         }
     }
 }

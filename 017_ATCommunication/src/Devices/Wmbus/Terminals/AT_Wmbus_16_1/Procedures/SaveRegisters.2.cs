@@ -13,7 +13,8 @@ using AT.Communication.Procedures.Bases.Procedures;
 using AT.Communication.Registers;
 using AT.Models.Events;
 using AT.Communication.Registers.Helpers;
-using AT.Utils;
+using Apt.Utils;
+using Apt.Utils.Conversion;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_16_1.Procedures
 {

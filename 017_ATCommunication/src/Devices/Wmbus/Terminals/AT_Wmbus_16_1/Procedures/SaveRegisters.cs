@@ -12,7 +12,8 @@ using AT.Communication.Procedures.Bases;
 using AT.Communication.Procedures.Bases.Commands;
 using AT.Communication.Procedures.Bases.Procedures;
 using AT.Communication.Registers;
-using AT.Utils;
+using Apt.Utils;
+using Apt.Utils.Conversion;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_16_1.Procedures
 {

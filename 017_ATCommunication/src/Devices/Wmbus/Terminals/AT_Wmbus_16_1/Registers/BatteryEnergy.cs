@@ -1,7 +1,7 @@
 namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_16_1.Registers {
     using System;
     using AT.Communication.Registers;
-    using AT.Conversion;
+    using Apt.Utils.Conversion;
     using AT.Models.Parameters;
     using Utils;
 

@@ -8,8 +8,8 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_16_1.WmbusParameters
     using AT.Communication.Registers.Coders;
     using System.Collections.Generic;
     using AT.Communication.Exceptions;
-    using AT.Utils;
-    using Conversion;
+    using Apt.Utils;
+    using Apt.Utils.Conversion;
     using Devices.Wmbus.Terminals.AT_Wmbus_16_1.Registers;
     using AT.Communication.Devices.Wmbus.Terminals.Models;
 

@@ -4,7 +4,8 @@ using AT.Communication.Exceptions;
 using AT.Communication.Registers;
 using AT.Enums;
 using AT.Models.Parameters;
-using AT.Utils;
+using Apt.Utils;
+using Apt.Utils.Conversion;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_17.Registers
 {
@@ -23,7 +24,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_17.Registers
             // Largest value shown for this counter: pulse weight times 1000 times int.MaxValue,
             // divided by 10 to the decimal places and floored to those places. With weight 0.001
             // and 3 places: 0.001 × 1000 × 2147483647 / 1000 = 2147483.647.
-            get { return MathExtension.Floor(WatermeterValue.PulseWeight * 1000.0m * int.MaxValue / (decimal)Math.Pow(10, ValueDecimalPlaces), ValueDecimalPlaces); }
+            get { return MathExtensions.Floor(WatermeterValue.PulseWeight * 1000.0m * int.MaxValue / (decimal)Math.Pow(10, ValueDecimalPlaces), ValueDecimalPlaces); }
         }
 
         public override sbyte ValueDecimalPlaces

@@ -1,7 +1,8 @@
 using AT.Communication.Devices.Wmbus.Terminals.Base;
 using AT.Communication.Devices.Wmbus.Terminals.Models;
 using AT.Communication.Registers;
-using AT.Utils;
+using Apt.Utils;
+using Apt.Utils.Conversion;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_17.Registers
 {

@@ -3,7 +3,8 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_19.Registers
     using System.ComponentModel;
     using AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_19.Registers.Data;
     using AT.Communication.Registers;
-    using AT.Utils;
+    using Apt.Utils;
+    using Apt.Utils.Conversion;
 
     /// <summary>
     /// Watermeter configuration.

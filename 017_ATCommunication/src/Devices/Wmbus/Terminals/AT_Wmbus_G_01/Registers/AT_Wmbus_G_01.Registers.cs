@@ -1,6 +1,6 @@
 using AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_G_01.Registers.Data;
 using AT.Communication.Registers;
-using AT.Conversion;
+using Apt.Utils.Conversion;
 using System;
 using System.Text;
 

@@ -3,8 +3,9 @@ using System.Linq;
 using System.Collections.Generic;
 using System.Text;
 
-using AT.Utils;
-using AT.Conversion;
+using Apt.Utils;
+using Apt.Utils.Conversion;
+using Apt.Utils.Conversion;
 using AT.Communication.Registers;
 
 using AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_G_01.Registers.Data;

@@ -3,8 +3,9 @@ using System.Collections.Generic;
 using System.Linq;
 using AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_G_01.Registers.Data;
 using AT.Communication.Registers;
-using AT.Conversion;
-using AT.Utils;
+using Apt.Utils.Conversion;
+using Apt.Utils;
+using Apt.Utils.Conversion;
 namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_G_01.Registers
 {
     /// <summary>

@@ -2,8 +2,9 @@ using System;
 using System.Linq;
 using System.Collections.Generic;
 
-using AT.Utils;
-using AT.Conversion;
+using Apt.Utils;
+using Apt.Utils.Conversion;
+using Apt.Utils.Conversion;
 using AT.Communication.Registers;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_G_01.Registers

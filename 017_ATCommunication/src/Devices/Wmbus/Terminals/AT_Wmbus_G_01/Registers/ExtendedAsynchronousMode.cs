@@ -1,7 +1,7 @@
 using System;
 using AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_G_01.Registers.Data;
 using AT.Communication.Registers;
-using AT.Conversion;
+using Apt.Utils.Conversion;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_G_01.Registers
 {

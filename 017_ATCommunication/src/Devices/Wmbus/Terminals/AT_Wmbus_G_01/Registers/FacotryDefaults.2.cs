@@ -2,8 +2,9 @@ using System;
 using System.Text;
 using System.Collections.Generic;
 
-using AT.Utils;
-using AT.Conversion;
+using Apt.Utils;
+using Apt.Utils.Conversion;
+using Apt.Utils.Conversion;
 using AT.Communication.Registers;
 
 

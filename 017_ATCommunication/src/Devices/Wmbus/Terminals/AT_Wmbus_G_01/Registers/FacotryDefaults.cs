@@ -1,4 +1,4 @@
-using System;using AT.Communication.Registers;using AT.Conversion;using System.Text;
+using System;using AT.Communication.Registers;using Apt.Utils.Conversion;using System.Text;
 namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_G_01.Registers
 {
     /// <summary>

@@ -1,7 +1,8 @@
 using System;
 
-using AT.Utils;
-using AT.Conversion;
+using Apt.Utils;
+using Apt.Utils.Conversion;
+using Apt.Utils.Conversion;
 using AT.Communication.Registers;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_G_01.Registers

@@ -1,4 +1,4 @@
-using System;using System.Collections.Generic;using System.Linq;using System.Text;using System.Threading.Tasks;using AT.Communication.Registers;using AT.Conversion;
+using System;using System.Collections.Generic;using System.Linq;using System.Text;using System.Threading.Tasks;using AT.Communication.Registers;using Apt.Utils.Conversion;
 namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_G_01.Registers
 {
     /// <summary>

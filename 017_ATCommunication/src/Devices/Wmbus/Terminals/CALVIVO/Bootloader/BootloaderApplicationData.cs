@@ -1,5 +1,6 @@
 using System;
 using AT.Checksum;
+using Apt.Utils.Checksum;
 using AT.Communication.Protocols.Wmbus.Data;
 using AT.Communication.Protocols.Wmbus.Oms.ApplicationData;
 using AT.Communication.Protocols.Wmbus.Parameters;

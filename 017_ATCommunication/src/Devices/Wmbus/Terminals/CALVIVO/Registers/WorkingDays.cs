@@ -1,6 +1,6 @@
 using System;
 using System.Text;
-using AT.Conversion;
+using Apt.Utils.Conversion;
 using AT.Communication.Protocols.Wmbus.Data;
 using AT.Communication.Protocols.Wmbus.Parameters;
 using AT.Communication.Protocols.Wmbus.Records;

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Text;
 using AT.Communication.Devices.Wmbus.Terminals.Ceris.Registers.Data;
 using AT.Communication.Registers;
-using AT.Conversion;
+using Apt.Utils.Conversion;
 using AT.Events;
 using AT.Models.Events;
 

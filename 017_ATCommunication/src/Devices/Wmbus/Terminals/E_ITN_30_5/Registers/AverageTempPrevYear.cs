@@ -1,4 +1,4 @@
-using AT.Conversion;
+using Apt.Utils.Conversion;
 using AT.Communication.Registers;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.E_ITN_30_5.Registers

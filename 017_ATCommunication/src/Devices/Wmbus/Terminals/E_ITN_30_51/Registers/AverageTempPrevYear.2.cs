@@ -1,5 +1,5 @@
 using System.Text;
-using AT.Conversion;
+using Apt.Utils.Conversion;
 using AT.Communication.Registers;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.E_ITN_30_51.Registers

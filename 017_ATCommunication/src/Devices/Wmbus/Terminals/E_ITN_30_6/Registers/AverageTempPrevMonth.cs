@@ -1,6 +1,6 @@
 using AT.Communication.Protocols.Wmbus.Parameters;
 using AT.Communication.Registers;
-using AT.Conversion;
+using Apt.Utils.Conversion;
 using System;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.E_ITN_30_6.Registers

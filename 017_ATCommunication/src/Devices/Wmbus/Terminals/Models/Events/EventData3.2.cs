@@ -2,7 +2,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.Models.Events
 {
 	using System;
 
-	using AT.Conversion;
+	using Apt.Utils.Conversion;
 
 	public class EventData3 : EventDataBase
 	{

@@ -4,9 +4,10 @@ namespace AT.Communication.Devices.Wmbus.Terminals.Models.Events
 
 	using AT.Communication.Devices.Wmbus.Terminals.Watermeters;
 	using AT.Models.Parameters;
-	using AT.Conversion;
+	using Apt.Utils.Conversion;
 	using AT.Enums;
-	using AT.Utils;
+	using Apt.Utils;
+	using Apt.Utils.Conversion;
 
 	/// <summary>
 	/// Records a volume instead of a duration. Pulse type, volume unit and decimal places are fixed
@@ -71,7 +72,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.Models.Events
 			Count = encodedData[6];
 			uint volume = encodedData.ToUInt32(7, 3, true);
 			decimal fullValue = VolumeCalculator.CalculateVolume(PulseType, VolumeUnit, volume);
-			Volume = MathExtension.Round(fullValue, _volumeDecimalPlaces);
+			Volume = MathExtensions.Round(fullValue, _volumeDecimalPlaces);
 		}
 
 		public override string ToString()

@@ -1,9 +1,10 @@
 using System;
 using AT.Communication.Devices.Wmbus.Terminals.Watermeters;
-using AT.Conversion;
+using Apt.Utils.Conversion;
 using AT.Enums;
 using AT.Models.Parameters;
-using AT.Utils;
+using Apt.Utils;
+using Apt.Utils.Conversion;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.Models.Events
 {
@@ -59,7 +60,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.Models.Events
             // The pulse type and unit are read through virtual properties so derived types can
             // override them.
             decimal volume = VolumeCalculator.CalculateVolume(PulseType, VolumeUnit, value);
-            Volume = MathExtension.Round(volume, _volumeDecimalPlaces);
+            Volume = MathExtensions.Round(volume, _volumeDecimalPlaces);
         }
 
         public override string ToString()

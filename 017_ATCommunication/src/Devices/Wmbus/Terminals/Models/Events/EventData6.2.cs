@@ -1,5 +1,6 @@
 using AT.Enums;
-using AT.Utils;
+using Apt.Utils;
+using Apt.Utils.Conversion;
 using Parameters = AT.Models.Parameters;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.Models.Events
@@ -60,7 +61,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.Models.Events
             var maxFlow = Watermeters.ManufacturerFlowCalculator.CalculateFlowDv3600_900000(PulseType,
                 AverageDurationPeriod, FlowUnit, maxFlowProgressive);
 
-            MaxFlow = MathExtension.Round(maxFlow, _flowDecimalPlaces);
+            MaxFlow = MathExtensions.Round(maxFlow, _flowDecimalPlaces);
         }
 
         #endregion

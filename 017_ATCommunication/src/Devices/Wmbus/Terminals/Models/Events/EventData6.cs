@@ -1,7 +1,8 @@
 using AT.Communication.Devices.Wmbus.Terminals.Watermeters;
 using AT.Enums;
 using AT.Models.Parameters;
-using AT.Utils;
+using Apt.Utils;
+using Apt.Utils.Conversion;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.Models.Events
 {
@@ -44,7 +45,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.Models.Events
             // The raw flow is one byte (0 to 255). It is converted using the pulse type, averaging
             // period and flow unit, then rounded to the flow decimal places.
             decimal flow = ManufacturerFlowCalculator.CalculateFlowDv3600_900000(PulseType, AverageDurationPeriod, FlowUnit, (decimal)encodedFLow);
-            MaxFlow = MathExtension.Round(flow, _flowDecimalPlaces);
+            MaxFlow = MathExtensions.Round(flow, _flowDecimalPlaces);
         }
 
         public override string ToString()

@@ -2,7 +2,8 @@ namespace AT.Communication.Devices.Wmbus.Terminals.Models.Thresholds
 {
 	using System;
 
-	using AT.Utils;
+	using Apt.Utils;
+	using Apt.Utils.Conversion;
 
 	/// <summary>
 	/// Each threshold is stored as a byte inversely proportional to voltage, 313.3 / voltage
@@ -115,12 +116,12 @@ namespace AT.Communication.Devices.Wmbus.Terminals.Models.Thresholds
 		/// </summary>
 		public byte CalculateRegister(decimal voltage)
 		{
-			return (byte)MathExtension.Round(313.3M / voltage, 0);
+			return (byte)MathExtensions.Round(313.3M / voltage, 0);
 		}
 
 		public decimal CalculateVoltage(byte value)
 		{
-			return MathExtension.Round(313.3M / value, 2);
+			return MathExtensions.Round(313.3M / value, 2);
 		}
 
 		public override string ToString()

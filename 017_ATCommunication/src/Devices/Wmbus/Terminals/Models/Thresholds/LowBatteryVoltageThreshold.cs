@@ -1,5 +1,6 @@
 using System;
-using AT.Utils;
+using Apt.Utils;
+using Apt.Utils.Conversion;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.Models.Thresholds
 {

@@ -2,7 +2,7 @@ using System;
 using AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Procedures.Commands;
 using AT.Communication.Procedures.Bases;
 using AT.Communication.Protocols.Wmbus.Oms.Data;
-using AT.Threading;
+using Apt.Utils.Threading;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Procedures
 {

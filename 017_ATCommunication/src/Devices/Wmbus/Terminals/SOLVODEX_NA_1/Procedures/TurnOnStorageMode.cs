@@ -3,7 +3,7 @@ using AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Procedures.Commands
 using AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Registers;
 using AT.Communication.Procedures.Bases;
 using AT.Communication.Procedures.Bases.Commands;
-using AT.Threading;
+using Apt.Utils.Threading;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Procedures
 {

@@ -7,11 +7,12 @@ using System;
 using AT.Models;
 using AT.Models.Reads;
 using System.Collections.Generic;
-using AT.Conversion;
+using Apt.Utils.Conversion;
 using AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Profiles;
 using AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Registers.Data;
 using AT.Communication.Protocols.Wmbus.Parameters.Data;
-using AT.Utils;
+using Apt.Utils;
+using Apt.Utils.Conversion;
 using Units = AT.Communication.Protocols.Wmbus.Data.Units;
 using ValueTypes = AT.Communication.Protocols.Wmbus.Data.ValueTypes;
 

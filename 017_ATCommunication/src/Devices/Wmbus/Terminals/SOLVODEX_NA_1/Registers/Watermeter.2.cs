@@ -98,7 +98,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Registers
                 return false;
             }
 
-            return AT.Conversion.ArrayExtension.AreEqual(data1, data2);
+            return Apt.Utils.Conversion.ArrayExtension.AreEqual(data1, data2);
         }
 
         public override bool Encode(Data.Watermeter value)

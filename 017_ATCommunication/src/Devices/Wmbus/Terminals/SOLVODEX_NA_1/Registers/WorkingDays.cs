@@ -1,7 +1,7 @@
 using AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Registers.Common;
 using AT.Communication.Protocols.Wmbus.Data;
 using AT.Communication.Protocols.Wmbus.Parameters;
-using AT.Conversion;
+using Apt.Utils.Conversion;
 using AT.Models.Parameters;
 using System;
 using Units = AT.Communication.Protocols.Wmbus.Data.Units;

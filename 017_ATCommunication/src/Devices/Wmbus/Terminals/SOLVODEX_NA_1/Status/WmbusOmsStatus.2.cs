@@ -2,7 +2,8 @@ using System.Collections.Generic;
 using System.Linq;
 using AT.Communication.Protocols.Wmbus.Data;
 using AT.Models.Events;
-using AT.Utils;
+using Apt.Utils;
+using Apt.Utils.Conversion;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Status
 {

@@ -1,6 +1,7 @@
 using AT.Communication.Protocols.Wmbus.Data;
 using AT.Models.Events;
-using AT.Utils;
+using Apt.Utils;
+using Apt.Utils.Conversion;
 using System.Collections.Generic;
 using System.Linq;
 

@@ -1,8 +1,9 @@
 using AT.Communication.Registers;
-using AT.Conversion;
+using Apt.Utils.Conversion;
 using AT.Events;
 using AT.Models.Events;
-using AT.Utils;
+using Apt.Utils;
+using Apt.Utils.Conversion;
 using Types = AT.Models.Events.Types;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.Ultrimis.Registers

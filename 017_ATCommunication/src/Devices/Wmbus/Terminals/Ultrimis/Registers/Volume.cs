@@ -1,7 +1,8 @@
 using AT.Communication.Registers;
 using AT.Models.Devices;
 using AT.Models.Parameters;
-using AT.Utils;
+using Apt.Utils;
+using Apt.Utils.Conversion;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.Ultrimis.Registers
 {

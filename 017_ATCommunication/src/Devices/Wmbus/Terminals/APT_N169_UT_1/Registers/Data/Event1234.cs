@@ -1,7 +1,7 @@
 using AT.Communication.Devices.Wmbus.Terminals.Models;
 using AT.Communication.Devices.Wmbus.Terminals.Models.Events;
 using System;
-using AT.Conversion;
+using Apt.Utils.Conversion;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1.Registers.Data
 {

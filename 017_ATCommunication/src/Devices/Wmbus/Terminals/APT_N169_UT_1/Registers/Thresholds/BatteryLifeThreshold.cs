@@ -1,7 +1,8 @@
 using AT.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1.Registers.Data;
 using AT.Communication.Protocols.Wmbus.Parameters;
 using AT.Models.Parameters;
-using AT.Utils;
+using Apt.Utils;
+using Apt.Utils.Conversion;
 using System;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1.Registers.Thresholds
@@ -93,7 +94,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1.Registers.Thres
 
             // Rounded up so a decode gives back at least the same months, e.g. 5 years 6 months
             // gives 5.5*365 = 2007.5, stored as 2008.
-            ushort days = (ushort)MathExtension.Ceiling((value.Year + value.Month / 12.0m) * 365, 0);
+            ushort days = (ushort)MathExtensions.Ceiling((value.Year + value.Month / 12.0m) * 365, 0);
 
             Parameter.Encode(days);
             return Parameter.Data;

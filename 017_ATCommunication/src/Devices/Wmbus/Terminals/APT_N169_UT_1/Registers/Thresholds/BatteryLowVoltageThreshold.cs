@@ -1,7 +1,8 @@
 using AT.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1.Registers.Data;
 using AT.Communication.Protocols.Wmbus.Parameters;
 using AT.Models.Parameters;
-using AT.Utils;
+using Apt.Utils;
+using Apt.Utils.Conversion;
 using System;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1.Registers.Thresholds
@@ -76,14 +77,14 @@ namespace AT.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1.Registers.Thres
         public decimal CalculateValue(byte registerValue)
         {
             // E.g. byte 100 gives 3.185 V. A byte of 0 throws DivideByZeroException.
-            return MathExtension.Round(Multiplier/registerValue, 3);
+            return MathExtensions.Round(Multiplier/registerValue, 3);
         }
 
         public byte CalculateRegisterValue(decimal value)
         {
             // E.g. 3.2 V gives 99.52, rounded to 99. A voltage of 0 throws, and results above 255
             // throw on the byte cast.
-            return (byte)MathExtension.Round(Multiplier/ value, 0);
+            return (byte)MathExtensions.Round(Multiplier/ value, 0);
         }
 
         public override AT.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1.Registers.Data.LowVoltageThresholds OnDecode(AT.Communication.Protocols.Wmbus.Parameters.Parameter parameter)

@@ -1,5 +1,6 @@
-using AT.Conversion;
-using AT.Utils;
+using Apt.Utils.Conversion;
+using Apt.Utils;
+using Apt.Utils.Conversion;
 using System;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1.Registers.Thresholds
@@ -81,14 +82,14 @@ namespace AT.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1.Registers.Thres
 
         public decimal CalculateValue(ushort registerValue)
         {
-            return MathExtension.Round(registerValue * Multiplier, 3);
+            return MathExtensions.Round(registerValue * Multiplier, 3);
         }
 
         public ushort CalculateRegisterValue(decimal value)
         {
             // Values above about 30541 exceed 65535 and throw OverflowException on the ushort
             // cast.
-            return (ushort)MathExtension.Round(value / Multiplier, 0);
+            return (ushort)MathExtensions.Round(value / Multiplier, 0);
         }
     }
 }

@@ -2,7 +2,8 @@ using System;
 using AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_08.Registers.Data;
 using AT.Communication.Registers;
 using AT.Models.Parameters;
-using AT.Utils;
+using Apt.Utils;
+using Apt.Utils.Conversion;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_08.Registers.Bases
 {

@@ -4,11 +4,12 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_16_1.Registers.Bases
 
     using AT.Communication.Devices.Wmbus.Terminals.Watermeters;
     using AT.Communication.Registers;
-    using AT.Conversion;
+    using Apt.Utils.Conversion;
     using AT.Enums;
     using AT.Meters;
     using AT.Models.Parameters;
-    using AT.Utils;
+    using Apt.Utils;
+    using Apt.Utils.Conversion;
 
     /// <summary>
     /// Writable volume register stored as a 4-byte pulse count and shown as a rounded volume in
@@ -28,7 +29,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_16_1.Registers.Bases
         /// Caps the volume so its scaled integer fits in an int. With 3 decimal places:
         /// int.MaxValue / 1000, floored, gives 2147483.
         /// </summary>
-        public override decimal MaxValue => MathExtension.Floor(int.MaxValue / (decimal)Math.Pow(10, this.ValueDecimalPlaces), 0);
+        public override decimal MaxValue => MathExtensions.Floor(int.MaxValue / (decimal)Math.Pow(10, this.ValueDecimalPlaces), 0);
 
         public override decimal MinValue => 0.0M;
 

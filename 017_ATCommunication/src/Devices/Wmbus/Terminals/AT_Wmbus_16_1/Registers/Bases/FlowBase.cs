@@ -6,7 +6,8 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_16_1.Registers.Bases
     using AT.Communication.Registers;
     using AT.Enums;
     using AT.Models.Parameters;
-    using AT.Utils;
+    using Apt.Utils;
+    using Apt.Utils.Conversion;
 
     /// <summary>
     /// Szybkość zużycia.

@@ -9,7 +9,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_16_1.Registers.Bases
     using AT.Communication.Exceptions;
     using AT.Communication.Reads;
     using AT.Communication.Registers;
-    using AT.Conversion;
+    using Apt.Utils.Conversion;
     using AT.Enums;
     using AT.Events;
     using AT.Meters;

@@ -5,12 +5,13 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_16_1.Registers.Cfg
     using System.Diagnostics.CodeAnalysis;
     using System.Linq;
 
-    using AT.Conversion;
+    using Apt.Utils.Conversion;
     using AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_16_1.Registers.Data;
     using AT.Models.Events;
     using AT.Models.Parameters;
     using AT.Communication.Registers;
-    using AT.Utils;
+    using Apt.Utils;
+    using Apt.Utils.Conversion;
 
     using Types = AT.Models.Events.Types;
 

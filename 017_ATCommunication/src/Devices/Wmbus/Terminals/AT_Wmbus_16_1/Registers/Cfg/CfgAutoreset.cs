@@ -3,9 +3,10 @@ using System.Collections.Generic;
 using System.Linq;
 using AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_16_1.Registers.Data;
 using AT.Communication.Registers;
-using AT.Conversion;
+using Apt.Utils.Conversion;
 using AT.Models.Events;
-using AT.Utils;
+using Apt.Utils;
+using Apt.Utils.Conversion;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_16_1.Registers.Cfg
 {

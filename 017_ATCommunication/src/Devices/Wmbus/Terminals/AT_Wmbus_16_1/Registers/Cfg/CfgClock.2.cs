@@ -3,7 +3,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_16_1.Registers.Cfg
     using System;
 
     using AT.Communication.Protocols.Wmbus.Parameters.Data;
-    using AT.Conversion;
+    using Apt.Utils.Conversion;
     using AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_16_1.Registers.Data;
     using AT.Communication.Devices.Wmbus.Terminals.Models;
     using AT.Models.Parameters;

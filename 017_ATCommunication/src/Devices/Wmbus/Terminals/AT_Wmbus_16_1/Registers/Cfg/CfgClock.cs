@@ -1,7 +1,7 @@
 using System;
 using AT.Communication.Protocols.Wmbus.Parameters.Data;
 using AT.Communication.Registers;
-using AT.Conversion;
+using Apt.Utils.Conversion;
 using Clock = AT.Communication.Devices.Wmbus.Terminals.Models.Clock;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_16_1.Registers.Cfg

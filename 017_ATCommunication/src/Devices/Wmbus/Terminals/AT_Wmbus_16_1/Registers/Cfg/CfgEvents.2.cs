@@ -8,10 +8,11 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_16_1.Registers.Cfg
     using AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_16_1.Registers.Bases;
     using AT.Communication.Devices.Wmbus.Terminals.Models;
     using AT.Communication.Registers;
-    using AT.Conversion;
+    using Apt.Utils.Conversion;
     using AT.Models.Events;
     using AT.Models.Parameters;
-    using AT.Utils;
+    using Apt.Utils;
+    using Apt.Utils.Conversion;
 
     using Types = AT.Models.Events.Types;
 

@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using AT.Conversion;
+using Apt.Utils.Conversion;
 using AT.Models.Events;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_16_1.Registers.Data

@@ -3,7 +3,8 @@ using AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_16_1.Registers.Bases;
 using AT.Communication.Registers;
 using AT.Enums;
 using AT.Models.Parameters;
-using AT.Utils;
+using Apt.Utils;
+using Apt.Utils.Conversion;
 using AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_17.Registers.Data;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_17.Registers.Cfg

@@ -7,7 +7,8 @@ using AT.Communication.Registers;
 using AT.Enums;
 using AT.Models;
 using AT.Models.Parameters;
-using AT.Utils;
+using Apt.Utils;
+using Apt.Utils.Conversion;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_19.Registers.Thresholds
 {

@@ -1,6 +1,6 @@
 using System;
 
-using AT.Conversion;
+using Apt.Utils.Conversion;
 
 
 namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_G_01.Registers.Data

@@ -1,8 +1,9 @@
 using System;
 using System.Collections.Generic;
-using AT.Conversion;
+using Apt.Utils.Conversion;
 using AT.Models.Events;
-using AT.Utils;
+using Apt.Utils;
+using Apt.Utils.Conversion;
 using System.Linq;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Registers.Data

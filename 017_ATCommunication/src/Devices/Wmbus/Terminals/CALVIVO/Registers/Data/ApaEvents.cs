@@ -2,11 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-using AT.Conversion;
+using Apt.Utils.Conversion;
 using AT.Models.Events;
-using AT.Utils;
+using Apt.Utils;
+using Apt.Utils.Conversion;
 
-using BitConverter = AT.Conversion.BitConverterExtension;
+using BitConverter = Apt.Utils.Conversion.BitConverterExtension;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Registers.Data
 {

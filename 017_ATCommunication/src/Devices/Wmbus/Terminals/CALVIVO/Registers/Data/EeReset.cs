@@ -1,7 +1,7 @@
 using System;
 
 using AT.Communication.Devices.Wmbus.Terminals.Models;
-using AT.Conversion;
+using Apt.Utils.Conversion;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Registers.Data
 {

@@ -2,7 +2,7 @@ using System;
 
 using AT.Communication.Devices.Wmbus.Terminals.Models;
 using AT.Communication.Devices.Wmbus.Terminals.Models.Events;
-using AT.Conversion;
+using Apt.Utils.Conversion;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Registers.Data
 {

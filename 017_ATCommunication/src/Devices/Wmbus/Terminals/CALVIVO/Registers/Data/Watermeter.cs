@@ -2,7 +2,8 @@ using System;
 using AT.Communication.Protocols.Wmbus.Parameters;
 using AT.Enums;
 using AT.Meters;
-using AT.Utils;
+using Apt.Utils;
+using Apt.Utils.Conversion;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Registers.Data
 {
@@ -223,32 +224,32 @@ namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Registers.Data
 
         internal decimal RoundDm3(decimal value)
         {
-            return MathExtension.Round(value, DecimalPlacesDm3);
+            return MathExtensions.Round(value, DecimalPlacesDm3);
         }
 
         internal decimal FloorDm3(decimal value)
         {
-            return MathExtension.Floor(value, DecimalPlacesDm3);
+            return MathExtensions.Floor(value, DecimalPlacesDm3);
         }
 
         internal decimal CeilingDm3(decimal value)
         {
-            return MathExtension.Ceiling(value, DecimalPlacesDm3);
+            return MathExtensions.Ceiling(value, DecimalPlacesDm3);
         }
 
         internal decimal Round(decimal value)
         {
-            return MathExtension.Round(value, DecimalPlaces);
+            return MathExtensions.Round(value, DecimalPlaces);
         }
 
         internal decimal Floor(decimal value)
         {
-            return MathExtension.Floor(value, DecimalPlaces);
+            return MathExtensions.Floor(value, DecimalPlaces);
         }
 
         internal decimal Ceiling(decimal value)
         {
-            return MathExtension.Ceiling(value, DecimalPlaces);
+            return MathExtensions.Ceiling(value, DecimalPlaces);
         }
 
         public static byte GetValue(AveragingDurations period)

@@ -1,5 +1,5 @@
 using System;
-using AT.Conversion;
+using Apt.Utils.Conversion;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.Ceris.Registers.Data
 {

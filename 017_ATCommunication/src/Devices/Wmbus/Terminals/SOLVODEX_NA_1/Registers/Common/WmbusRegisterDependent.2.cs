@@ -49,7 +49,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Registers.Commo
                 throw new ArgumentNullException("notifier");
             }
 
-            this.Notifiers = this.Notifiers == null ? new[] { notifier } : AT.Conversion.ArrayExtension.Merge(Notifiers, new[] { notifier });
+            this.Notifiers = this.Notifiers == null ? new[] { notifier } : Apt.Utils.Conversion.ArrayExtension.Merge(Notifiers, new[] { notifier });
         }
 
         public override bool Decode(byte[] data, bool isRead)

@@ -1,5 +1,6 @@
 using AT.Communication.Protocols.Wmbus.Parameters;
-using AT.Utils;
+using Apt.Utils;
+using Apt.Utils.Conversion;
 using System;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Registers.Common

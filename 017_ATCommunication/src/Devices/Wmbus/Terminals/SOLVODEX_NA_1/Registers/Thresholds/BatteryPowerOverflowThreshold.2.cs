@@ -1,7 +1,8 @@
 using System;
 using AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Registers.Common;
 using AT.Communication.Protocols.Wmbus.Parameters;
-using AT.Utils;
+using Apt.Utils;
+using Apt.Utils.Conversion;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Registers.Thresholds
 {
@@ -78,7 +79,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Registers.Thres
         /// </summary>
         public UInt16 CalculateEnergy(UInt16 value)
 		{
-            return (UInt16)MathExtension.Round((Multiplier * value) / 1000, 0); 
+            return (UInt16)MathExtensions.Round((Multiplier * value) / 1000, 0); 
 		}
 
         /// <summary>

@@ -1,8 +1,9 @@
 using AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Registers.Common;
 using AT.Communication.Protocols.Wmbus.Data;
 using AT.Communication.Protocols.Wmbus.Parameters;
-using AT.Conversion;
-using AT.Utils;
+using Apt.Utils.Conversion;
+using Apt.Utils;
+using Apt.Utils.Conversion;
 using System;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Registers.Thresholds
@@ -92,7 +93,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Registers.Thres
         public ushort CalculateEnergy(ushort value)
         {
 
-            return (ushort)MathExtension.Round((((Multiplier * value) / 1000)), 0);
+            return (ushort)MathExtensions.Round((((Multiplier * value) / 1000)), 0);
         }
 
         /// <summary>

@@ -2,9 +2,10 @@ using AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Registers.Common;
 using AT.Communication.Protocols.Wmbus.Data;
 using AT.Communication.Protocols.Wmbus.Parameters;
 using AT.Communication.Protocols.Wmbus.Parameters.Data;
-using AT.Conversion;
+using Apt.Utils.Conversion;
 using AT.Models.Parameters;
-using AT.Utils;
+using Apt.Utils;
+using Apt.Utils.Conversion;
 using System;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Registers.Thresholds
@@ -136,7 +137,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Registers.Thres
         /// </summary>
         public byte CalculateRegisterByteFromThresholdV1(decimal voltage)
         {
-            return (byte)MathExtension.Round((313.3M / (voltage)), 0);
+            return (byte)MathExtensions.Round((313.3M / (voltage)), 0);
         }
 
         public byte CalculateRegisterByteFromThresholdV2(decimal voltage)
@@ -150,12 +151,12 @@ namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Registers.Thres
         /// </summary>
         public decimal CalculateThresholdV1(byte value)
         {
-            return MathExtension.Round(313.3M / value, 1);
+            return MathExtensions.Round(313.3M / value, 1);
         }
 
         public decimal CalculateThresholdV2(byte value)
         {
-            return MathExtension.Round(313.3M / value, 1);
+            return MathExtensions.Round(313.3M / value, 1);
         }
 
 

@@ -4,9 +4,10 @@ using AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Registers.Common;
 using AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Registers.Data;
 using AT.Communication.Protocols.Wmbus;
 using AT.Communication.Protocols.Wmbus.Parameters;
-using AT.Conversion;
-using AT.Utils;
-using MathExtension = AT.Utils.MathExtension;
+using Apt.Utils.Conversion;
+using Apt.Utils;
+using Apt.Utils.Conversion;
+using MathExtension = Apt.Utils.MathExtensions;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Registers.Thresholds
 {

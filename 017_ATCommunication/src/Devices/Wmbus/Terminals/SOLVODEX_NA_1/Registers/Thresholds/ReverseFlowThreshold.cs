@@ -2,7 +2,8 @@ using AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Registers.Common;
 using AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Registers.Data;
 using AT.Communication.Protocols.Wmbus;
 using AT.Communication.Protocols.Wmbus.Parameters;
-using AT.Utils;
+using Apt.Utils;
+using Apt.Utils.Conversion;
 using ReverseFlowThresholdData = AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Registers.Data.ReverseFlowThreshold;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Registers.Thresholds

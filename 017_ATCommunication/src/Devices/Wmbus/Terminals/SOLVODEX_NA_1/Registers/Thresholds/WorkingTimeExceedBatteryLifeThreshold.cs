@@ -2,8 +2,9 @@ using AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Registers.Common;
 using AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Registers.Data;
 using AT.Communication.Protocols.Wmbus;
 using AT.Communication.Protocols.Wmbus.Parameters;
-using AT.Conversion;
-using AT.Utils;
+using Apt.Utils.Conversion;
+using Apt.Utils;
+using Apt.Utils.Conversion;
 using WorkingTimeExceedBatteryLifeThresholdData = AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Registers.Data.WorkingTimeExceedBatteryLifeThreshold;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Registers.Thresholds
@@ -117,7 +118,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Registers.Thres
         {
             // Ceiling pairs with the truncation in OnDecode: 5 years 1 month gives 1855.4, which
             // becomes 1856, and that decodes to 1.02, so month 1.
-            var dataField = (ushort)MathExtension.Ceiling(((decimal)value.Year + (decimal)value.Month/12) * 365, 0);
+            var dataField = (ushort)MathExtensions.Ceiling(((decimal)value.Year + (decimal)value.Month/12) * 365, 0);
             Parameter.Encode(dataField);
 
             return Parameter.Data;

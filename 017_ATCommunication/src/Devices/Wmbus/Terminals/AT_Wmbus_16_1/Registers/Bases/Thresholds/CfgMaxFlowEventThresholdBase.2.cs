@@ -5,7 +5,8 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_16_1.Registers.Bases
     using AT.Communication.Registers;
     using AT.Enums;
     using AT.Models.Parameters;
-    using AT.Utils;
+    using Apt.Utils;
+    using Apt.Utils.Conversion;
 
     /// <summary>
     /// Szybkość zużycia w kolejnych pomiarach.
@@ -36,9 +37,9 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_16_1.Registers.Bases
         /// The limits are taken from the raw extremes 1 and 255, rounded inward (Ceiling for the
         /// minimum, Floor for the maximum), so both limits still encode within the byte.
         /// </summary>
-        public decimal MinFlowThresholdDv => this.CalculateFlow(1, MathExtension.Ceiling);
+        public decimal MinFlowThresholdDv => this.CalculateFlow(1, MathExtensions.Ceiling);
 
-        public decimal MaxFlowThresholdDv => this.CalculateFlow(255, MathExtension.Floor);
+        public decimal MaxFlowThresholdDv => this.CalculateFlow(255, MathExtensions.Floor);
 
         public sbyte FlowThresholdDvDecimalPlaces => this.flowDecimalPlaces;
 
@@ -88,12 +89,12 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_16_1.Registers.Bases
 
         public decimal CalculateFlow(byte rawValue)
         {
-            return this.CalculateFlow(rawValue, MathExtension.Round);
+            return this.CalculateFlow(rawValue, MathExtensions.Round);
         }
 
         public byte CalculateFlowRegisterValue(decimal flow)
         {
-            flow = MathExtension.Round(flow, this.flowDecimalPlaces);
+            flow = MathExtensions.Round(flow, this.flowDecimalPlaces);
             // The value is rounded the same way decode rounds, so a value that was read
             // round-trips. The cast relies on the range check made earlier.
             return (byte)ManufacturerFlowCalculator.CalculateRegisterValueDv3600_900000(this.PulseType, this.AverageDurationPeriod, this.FlowThresholdDvUnit, flow);

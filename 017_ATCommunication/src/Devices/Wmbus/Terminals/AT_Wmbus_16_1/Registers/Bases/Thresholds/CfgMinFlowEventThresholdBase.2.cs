@@ -5,7 +5,8 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_16_1.Registers.Bases
     using AT.Communication.Registers;
     using AT.Enums;
     using AT.Models.Parameters;
-    using AT.Utils;
+    using Apt.Utils;
+    using Apt.Utils.Conversion;
 
     /// <summary>
     /// Szybkość zużycia w kolejnych pomiarach.
@@ -34,13 +35,13 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_16_1.Registers.Bases
         /// Time-based flow falls as the raw byte rises, so the minimum comes from 254 and the
         /// maximum from 1. The method is virtual so subclasses can move the minimum.
         /// </summary>
-        public virtual decimal MinFlowThresholdDt => this.CalculateFlow(254, MathExtension.Ceiling);
+        public virtual decimal MinFlowThresholdDt => this.CalculateFlow(254, MathExtensions.Ceiling);
 
-        public decimal MaxFlowThresholdDt => this.CalculateFlow(1, MathExtension.Floor);
+        public decimal MaxFlowThresholdDt => this.CalculateFlow(1, MathExtensions.Floor);
 
-        public decimal MinVolume => this.CalculateVolume(1, MathExtension.Ceiling);
+        public decimal MinVolume => this.CalculateVolume(1, MathExtensions.Ceiling);
 
-        public decimal MaxVolume => this.CalculateVolume(255, MathExtension.Floor);
+        public decimal MaxVolume => this.CalculateVolume(255, MathExtensions.Floor);
 
         public sbyte FlowThresholdDtDecimalPlaces => this.flowDecimalPlaces;
 
@@ -94,12 +95,12 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_16_1.Registers.Bases
 
         public decimal CalculateVolume(byte rawValue)
         {
-            return this.CalculateVolume(rawValue, MathExtension.Round);
+            return this.CalculateVolume(rawValue, MathExtensions.Round);
         }
 
         public byte CalculateVolumeRegisterValue(decimal volume)
         {
-            volume = MathExtension.Round(volume, this.volumeDecimalPlaces);
+            volume = MathExtensions.Round(volume, this.volumeDecimalPlaces);
             // The cast truncates, and it relies on ValidateOnEncode having kept the volume in
             // range.
             return (byte)VolumeCalculator.CalculateRegisterValue(this.PulseType, this.VolumePerMeasurementUnit, volume);
@@ -118,12 +119,12 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_16_1.Registers.Bases
 
         public decimal CalculateFlow(byte rawValue)
         {
-            return this.CalculateFlow(rawValue, MathExtension.Round);
+            return this.CalculateFlow(rawValue, MathExtensions.Round);
         }
 
         public byte CalculateFlowRegisterValue(decimal flow)
         {
-            flow = MathExtension.Round(flow, this.flowDecimalPlaces);
+            flow = MathExtensions.Round(flow, this.flowDecimalPlaces);
             // The cast to byte relies on the earlier check against the 1..254 range of the limits.
             return (byte)ManufacturerFlowCalculator.CalculateRegisterValueDt0_3600(this.PulseType, this.AverageDurationPeriod, this.FlowThresholdDtUnit, flow);
         }

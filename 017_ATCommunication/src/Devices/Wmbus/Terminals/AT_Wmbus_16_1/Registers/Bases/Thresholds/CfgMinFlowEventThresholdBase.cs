@@ -5,7 +5,8 @@ using AT.Communication.Devices.Wmbus.Terminals.Watermeters;
 using AT.Communication.Registers;
 using AT.Enums;
 using AT.Models.Parameters;
-using AT.Utils;
+using Apt.Utils;
+using Apt.Utils.Conversion;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_16_1.Registers.Bases.Thresholds
 {
@@ -33,12 +34,12 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_16_1.Registers.Bases
 		{
 			// The minimum comes from raw 1, rounded up, and the maximum from raw 254, rounded
 			// down. This is the reverse of the max-flow and leakage threshold registers.
-			get { return CalculateFlow(1, MathExtension.Ceiling); }
+			get { return CalculateFlow(1, MathExtensions.Ceiling); }
 		}
 
 		public decimal MaxFlowThresholdDt
 		{
-			get { return CalculateFlow(254, MathExtension.Floor); }
+			get { return CalculateFlow(254, MathExtensions.Floor); }
 		}
 
 		[SuppressMessage("NDepend", "ND1601:UseCorrectCapitalizationOnIdentifiers", MessageId="Threshold", Justification="Threshold is correct")]
@@ -99,7 +100,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_16_1.Registers.Bases
 
 		public decimal CalculateFlow(byte rawValue)
 		{
-			return CalculateFlow(rawValue, MathExtension.Round);
+			return CalculateFlow(rawValue, MathExtensions.Round);
 		}
 		
 		/// <summary>
@@ -108,10 +109,10 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_16_1.Registers.Bases
 		/// </summary>
 		public byte CalculateFlowRegisterValue(decimal flow)
 		{
-			flow = MathExtension.Round(flow, DecimalPlaces);
+			flow = MathExtensions.Round(flow, DecimalPlaces);
 			// The calculator result is rounded to a whole number before the byte cast, so a
 			// fractional register value is not just cut off.
-			return (byte)MathExtension.Round(ManufacturerFlowCalculator.CalculateRegisterValueDt0_3600(PulseType, AverageDurationPeriod, FlowThresholdDtUnit, flow), 0);
+			return (byte)MathExtensions.Round(ManufacturerFlowCalculator.CalculateRegisterValueDt0_3600(PulseType, AverageDurationPeriod, FlowThresholdDtUnit, flow), 0);
 		}
 
 		#endregion

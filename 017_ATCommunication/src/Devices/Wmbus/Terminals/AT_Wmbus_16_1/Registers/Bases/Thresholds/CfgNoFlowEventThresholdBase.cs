@@ -5,7 +5,8 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_16_1.Registers.Bases
     using AT.Communication.Registers;
     using AT.Enums;
     using AT.Models.Parameters;
-    using AT.Utils;
+    using Apt.Utils;
+    using Apt.Utils.Conversion;
 
     /// <summary>
     /// Szybkość zużycia w kolejnych pomiarach.
@@ -32,13 +33,13 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_16_1.Registers.Bases
 
         public byte MinMeasurementTime => 1;
 
-        public decimal MaxVolumePerDay => this.CalculateVolume(255, this.VolumePerDayUnit, MathExtension.Floor);
+        public decimal MaxVolumePerDay => this.CalculateVolume(255, this.VolumePerDayUnit, MathExtensions.Floor);
 
-        public decimal MinVolumePerDay => this.CalculateVolume(1, this.VolumePerDayUnit, MathExtension.Ceiling);
+        public decimal MinVolumePerDay => this.CalculateVolume(1, this.VolumePerDayUnit, MathExtensions.Ceiling);
 
-        public decimal MaxVolumePerMeasurement => this.CalculateVolume(255, this.VolumePerMeasurementUnit, MathExtension.Floor);
+        public decimal MaxVolumePerMeasurement => this.CalculateVolume(255, this.VolumePerMeasurementUnit, MathExtensions.Floor);
 
-        public decimal MinVolumePerMeasurement => this.CalculateVolume(1, this.VolumePerMeasurementUnit, MathExtension.Ceiling);
+        public decimal MinVolumePerMeasurement => this.CalculateVolume(1, this.VolumePerMeasurementUnit, MathExtensions.Ceiling);
 
         /// <summary>
         /// Both volumes share one decimal-places setting, even though they can use different units.
@@ -83,12 +84,12 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_16_1.Registers.Bases
 
         private decimal CalculateVolume(byte rawValue, Units unit)
         {
-            return this.CalculateVolume(rawValue, unit, MathExtension.Round);
+            return this.CalculateVolume(rawValue, unit, MathExtensions.Round);
         }
 
         private byte CalculateRegisterValue(decimal volume, Units unit)
         {
-            volume = MathExtension.Round(volume, this.volumeDecimalPlaces);
+            volume = MathExtensions.Round(volume, this.volumeDecimalPlaces);
             // The cast truncates. Validation keeps the volume inside what raw 1..255 can hold.
             return (byte)VolumeCalculator.CalculateRegisterValue(this.PulseType, unit, volume);
         }

@@ -4,7 +4,8 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_16_1.Registers.Bases
     using AT.Communication.Registers;
     using AT.Enums;
     using AT.Models.Parameters;
-    using AT.Utils;
+    using Apt.Utils;
+    using Apt.Utils.Conversion;
 
     /// <summary>
     /// Szybkość zużycia w kolejnych pomiarach.
@@ -28,9 +29,9 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_16_1.Registers.Bases
         /// The limits come from raw 1 and 255 rounded inward, so any value that passes validation
         /// fits in the single byte.
         /// </summary>
-        public override decimal MinValue => this.CalculateVolume(1, MathExtension.Ceiling);
+        public override decimal MinValue => this.CalculateVolume(1, MathExtensions.Ceiling);
 
-        public override decimal MaxValue => this.CalculateVolume(255, MathExtension.Floor);
+        public override decimal MaxValue => this.CalculateVolume(255, MathExtensions.Floor);
 
         public sbyte ValueDecimalPlaces => this.volumeDecimalPlaces;
 
@@ -71,12 +72,12 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_16_1.Registers.Bases
 
         public decimal CalculateVolume(byte rawValue)
         {
-            return this.CalculateVolume(rawValue, MathExtension.Round);
+            return this.CalculateVolume(rawValue, MathExtensions.Round);
         }
 
         public byte CalculateVolumeRegisterValue(decimal volume)
         {
-            volume = MathExtension.Round(volume, this.volumeDecimalPlaces);
+            volume = MathExtensions.Round(volume, this.volumeDecimalPlaces);
             return (byte)VolumeCalculator.CalculateRegisterValue(this.PulseType, this.Unit, volume);
         }
 

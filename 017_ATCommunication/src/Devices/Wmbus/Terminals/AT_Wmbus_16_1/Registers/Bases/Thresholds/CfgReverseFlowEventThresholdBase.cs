@@ -3,7 +3,8 @@ using AT.Communication.Devices.Wmbus.Terminals.Watermeters;
 using AT.Communication.Registers;
 using AT.Enums;
 using AT.Models.Parameters;
-using AT.Utils;
+using Apt.Utils;
+using Apt.Utils.Conversion;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_16_1.Registers.Bases.Thresholds
 {
@@ -28,7 +29,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_16_1.Registers.Bases
 		/// </summary>
 		public override decimal MinValue
 		{
-			get { return CalculateVolume(1, MathExtension.Ceiling); }
+			get { return CalculateVolume(1, MathExtensions.Ceiling); }
 		}
 
 		/// <summary>
@@ -37,7 +38,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_16_1.Registers.Bases
 		/// </summary>
 		public override decimal MaxValue
 		{
-			get { return CalculateVolume(255, MathExtension.Floor); }
+			get { return CalculateVolume(255, MathExtensions.Floor); }
 		}
 
 		#endregion
@@ -80,7 +81,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_16_1.Registers.Bases
 
 		public decimal CalculateVolume(byte rawValue)
 		{
-			return CalculateVolume(rawValue, MathExtension.Round);
+			return CalculateVolume(rawValue, MathExtensions.Round);
 		}
 
 		/// <summary>
@@ -89,7 +90,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_16_1.Registers.Bases
 		/// </summary>
 		public byte CalculateVolumeRegisterValue(decimal volume)
 		{
-			volume = MathExtension.Round(volume, _volumeDecimalPlaces);
+			volume = MathExtensions.Round(volume, _volumeDecimalPlaces);
 			return (byte)VolumeCalculator.CalculateRegisterValue(PulseType, Unit, volume);
 		}
 

@@ -8,7 +8,8 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_16_1.Registers.Bases
     using AT.Enums;
     using AT.Models.Parameters;
     using AT.Communication.Registers;
-    using AT.Utils;
+    using Apt.Utils;
+    using Apt.Utils.Conversion;
 
     /// <summary>
     /// Water leak event threshold register base class.
@@ -70,7 +71,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_16_1.Registers.Bases
             {
                 // A larger raw value gives a smaller flow, so raw 254 gives the minimum. Ceiling
                 // keeps the rounded minimum inside the range the register can hold.
-                return CalculateFlow(254, MathExtension.Ceiling);
+                return CalculateFlow(254, MathExtensions.Ceiling);
             }
         }
 
@@ -86,7 +87,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_16_1.Registers.Bases
             {
                 // Raw 1 gives the largest flow. Floor keeps the rounded maximum from going past
                 // what raw 1 stands for.
-                return CalculateFlow(1, MathExtension.Floor);
+                return CalculateFlow(1, MathExtensions.Floor);
             }
         }
 
@@ -234,7 +235,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_16_1.Registers.Bases
         {
             // Decoding rounds to nearest at DecimalPlaces, so encoding a decoded value gives back
             // the same raw byte only if the flow calculations map each other back.
-            return CalculateFlow(rawValue, MathExtension.Round);
+            return CalculateFlow(rawValue, MathExtensions.Round);
         }
 
         /// <summary>
@@ -255,13 +256,13 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_16_1.Registers.Bases
         {
             // The flow is rounded to the display precision before conversion, so values that
             // differ only beyond DecimalPlaces encode to the same byte.
-            flow = MathExtension.Round(flow, DecimalPlaces);
+            flow = MathExtensions.Round(flow, DecimalPlaces);
 
             // The cast to byte wraps instead of clamping, so this relies on the flow already lying
             // between MinFlowThresholdDt and MaxFlowThresholdDt.
             return
                 (byte)
-                MathExtension.Round(
+                MathExtensions.Round(
                     ManufacturerFlowCalculator.CalculateRegisterValueDt0_3600(
                         PulseType,
                         AverageDurationPeriod,

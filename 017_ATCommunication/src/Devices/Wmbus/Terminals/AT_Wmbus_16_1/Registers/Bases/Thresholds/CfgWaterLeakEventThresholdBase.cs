@@ -5,7 +5,8 @@ using AT.Communication.Devices.Wmbus.Terminals.Watermeters;
 using AT.Communication.Registers;
 using AT.Enums;
 using AT.Models.Parameters;
-using AT.Utils;
+using Apt.Utils;
+using Apt.Utils.Conversion;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_16_1.Registers.Bases.Thresholds
 {
@@ -36,12 +37,12 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_16_1.Registers.Bases
 		/// </summary>
 		public virtual decimal MinFlowThresholdDt
 		{
-			get { return CalculateFlow(254, MathExtension.Ceiling); }
+			get { return CalculateFlow(254, MathExtensions.Ceiling); }
 		}
 
 		public decimal MaxFlowThresholdDt
 		{
-			get { return CalculateFlow(1, MathExtension.Floor); }
+			get { return CalculateFlow(1, MathExtensions.Floor); }
 		}
 
 		/// <summary>
@@ -102,15 +103,15 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_16_1.Registers.Bases
 
 		public decimal CalculateFlow(byte rawValue)
 		{
-			return CalculateFlow(rawValue, MathExtension.Round);
+			return CalculateFlow(rawValue, MathExtensions.Round);
 		}
 
 		public byte CalculateFlowRegisterValue(decimal flow)
 		{
-			flow = MathExtension.Round(flow, DecimalPlaces);
+			flow = MathExtensions.Round(flow, DecimalPlaces);
 			// The calculator result is rounded to a whole number before the byte cast, so a
 			// fractional register value is not just cut off.
-			return (byte)MathExtension.Round(ManufacturerFlowCalculator.CalculateRegisterValueDt0_3600(PulseType, AverageDurationPeriod, FlowThresholdDtUnit, flow), 0);
+			return (byte)MathExtensions.Round(ManufacturerFlowCalculator.CalculateRegisterValueDt0_3600(PulseType, AverageDurationPeriod, FlowThresholdDtUnit, flow), 0);
 		}
 
 		#endregion
