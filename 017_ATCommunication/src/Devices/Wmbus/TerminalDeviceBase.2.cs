@@ -1,3 +1,4 @@
+using Frame = AT.Communication.Protocols.Wmbus.Frame;
 #region Using Directives
 
 using System;

@@ -18,6 +18,7 @@ using AT.Prototypes;
 using Apt.Utils;
 using Apt.Utils.Conversion;
 using ParameterBase = AT.Models.Parameters.ParameterBase;
+using Frame = AT.Communication.Protocols.Wmbus.Frame;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_G_01
 {

@@ -14,6 +14,7 @@ using AT.Models.Devices.Models;
 using AT.Models.Devices;
 using DateTime = System.DateTime;
 using Types = AT.Models.Devices.Types;
+using Frame = AT.Communication.Protocols.Wmbus.Frame;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_Mr_01
 {

@@ -12,6 +12,7 @@ using AT.Communication.Protocols.Wmbus.Parameters.Data;
 using AT.Communication.Protocols.Wmbus.Oms;
 using AT.Communication.Reads;
 using DateTime = System.DateTime;
+using Frame = AT.Communication.Protocols.Wmbus.Frame;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.GasMeters
 {

@@ -24,6 +24,7 @@ using ParameterTypes = AT.Models.Parameters.Types;
 using ParameterUnits = AT.Models.Parameters.Units;
 using Types = AT.Models.Devices.Types;
 using Units = AT.Communication.Protocols.Wmbus.Data.Units;
+using Frame = AT.Communication.Protocols.Wmbus.Frame;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.HeatMeters {
     public class HeatMeterDevice : Device<EmptyRegistersCollection> {

@@ -29,6 +29,7 @@ using ReadData = AT.Communication.Reads.ReadData;
 using Parameter = AT.Communication.Protocols.Wmbus.Parameters.Parameter;
 using DateAndTimeTypeBase = AT.Communication.Protocols.Wmbus.Parameters.Data.DateAndTimeTypeBase;
 using DateTime = System.DateTime;
+using Frame = AT.Communication.Protocols.Wmbus.Frame;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1
 {

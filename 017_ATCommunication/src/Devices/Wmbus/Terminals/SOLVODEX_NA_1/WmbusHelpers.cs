@@ -7,6 +7,7 @@ using AT.Communication.Registers;
 using System;
 using System.Linq;
 using AT.Communication.Devices.MiveTro.Data;
+using ProfileSize = AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Registers.ProfileSize;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1
 {

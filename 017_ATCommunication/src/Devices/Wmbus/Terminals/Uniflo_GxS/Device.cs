@@ -25,6 +25,7 @@ using System.Collections.Concurrent;
 using DateTime = System.DateTime;
 using Types = AT.Models.Events.Types;
 using Units = AT.Communication.Protocols.Wmbus.Data.Units;
+using Frame = AT.Communication.Protocols.Wmbus.Frame;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.Uniflo_GxS
 {

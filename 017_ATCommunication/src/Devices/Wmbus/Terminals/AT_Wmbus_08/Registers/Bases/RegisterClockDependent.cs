@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using AT.Communication.Exceptions;
 using AT.Communication.Registers;
-using AT.Communication.Devices.Wmbus.Terminals.Models;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_08.Registers.Bases
 {

@@ -3,7 +3,6 @@ using System.ComponentModel;
 using AT.Communication.Exceptions;
 using AT.Communication.Registers;
 using AT.Models;
-using AT.Communication.Devices.Wmbus.Terminals.Models;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_17.Registers.Common
 {

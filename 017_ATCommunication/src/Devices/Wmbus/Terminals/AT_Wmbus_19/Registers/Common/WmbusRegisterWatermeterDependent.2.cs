@@ -3,7 +3,6 @@ using System.ComponentModel;
 using AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_19.Registers.Thresholds;
 using AT.Communication.Exceptions;
 using AT.Communication.Registers;
-using AT.Communication.Devices.Wmbus.Terminals.Models;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_19.Registers.Common
 {

@@ -7,7 +7,7 @@ using AT.Communication.Registers;
 using AT.Enums;
 using AT.Events;
 using AT.Models.Parameters;
-using Watermeter = AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_19.Registers.Thresholds.Watermeter;
+using Watermeter = AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_19.Registers.Watermeter;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_19.Registers.Events
 {

@@ -1,7 +1,7 @@
 using System;
 using AT.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1.Registers.Data;
 using AT.Communication.Protocols.Wmbus.Parameters;
-using AT.Conversion;
+using Apt.Utils.Conversion;
 using Apt.Utils.Conversion;
 using Apt.Utils;
 

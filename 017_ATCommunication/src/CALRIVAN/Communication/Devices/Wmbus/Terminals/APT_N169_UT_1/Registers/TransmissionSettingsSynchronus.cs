@@ -1,9 +1,10 @@
 using System;
 using AT.Communication.Protocols.Wmbus.Data;
 using AT.Communication.Protocols.Wmbus.Parameters;
-using AT.Conversion;
+using Apt.Utils.Conversion;
 using Apt.Utils.Conversion;
 using AT.Models.Parameters;
+using ValueTypes = AT.Communication.Protocols.Wmbus.Data.ValueTypes;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1.Registers
 {

@@ -1,6 +1,6 @@
 using AT.Communication.Devices.Wmbus.Terminals.Ceris.Registers.Data;
 using AT.Communication.Registers;
-using AT.Conversion;
+using Apt.Utils.Conversion;
 using Apt.Utils.Conversion;
 using System;
 

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using AT.Communication.Devices.Wmbus.Terminals.Models;
 using AT.Communication.Protocols.Wmbus.Parameters;
-using AT.Conversion;
+using Apt.Utils.Conversion;
 using Apt.Utils.Conversion;
 using Apt.Utils;
 

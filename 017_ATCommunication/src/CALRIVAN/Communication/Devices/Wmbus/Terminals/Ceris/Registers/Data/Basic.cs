@@ -1,4 +1,4 @@
-using AT.Conversion;
+using Apt.Utils.Conversion;
 using Apt.Utils.Conversion;
 using System;
 
