@@ -33,7 +33,7 @@ namespace AT.Communication.Registers
                 throw new ArgumentNullException("notifier");
 
             // Added notifiers are stored but not subscribed, so they never trigger a re-run.
-            Notifiers = Notifiers == null ? new[] { notifier } : Notifiers.Merge(notifier);
+            Notifiers = Notifiers == null ? new[] { notifier } : Notifiers.Merge(new[] { notifier });
         }
 
         public override bool Decode(byte[] data)

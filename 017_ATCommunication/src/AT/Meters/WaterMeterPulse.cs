@@ -23,13 +23,13 @@ public static int GetImpulsesCount(decimal volume, WaterMeterPulseTypes pulseTyp
 		decimal pulseWeight = GetPulseWeight(pulseTypes);
 		// Volume is in cubic metres here, so 0.05 m3 at 10 L per pulse gives 0.05 / 0.01 = 5
 		// pulses.
-		return (int) MathExtension.Round(volume/pulseWeight, 0);
+		return (int) MathExtensions.Round(volume/pulseWeight, 0);
 	}
 
 public static int GetImpulsesCountLiters(decimal volume, WaterMeterPulseTypes pulseTypes)
 	{
 		decimal pulseWeight = GetPulseWeightLiters(pulseTypes);
-		return (int) MathExtension.Round(volume/pulseWeight, 0);
+		return (int) MathExtensions.Round(volume/pulseWeight, 0);
 	}
 
 public static decimal GetVolume(int impulses, WaterMeterPulseTypes pulseTypes)
@@ -37,7 +37,7 @@ public static decimal GetVolume(int impulses, WaterMeterPulseTypes pulseTypes)
 		decimal pulseWeight = GetPulseWeight(pulseTypes);
 		// Rounded to three decimals, so 7 pulses at 0.3333... L each gives 2.333 in litres; in
 		// cubic metres that precision is one litre.
-		return MathExtension.Round((impulses * pulseWeight), 3);
+		return MathExtensions.Round((impulses * pulseWeight), 3);
 	}
 
 ///<summary>
@@ -46,7 +46,7 @@ public static decimal GetVolume(int impulses, WaterMeterPulseTypes pulseTypes)
 public static decimal GetVolumeLiters(int impulses, WaterMeterPulseTypes pulseTypes)
 	{
 		decimal pulseWeight = GetPulseWeightLiters(pulseTypes);
-		return MathExtension.Round((impulses * pulseWeight), 3);
+		return MathExtensions.Round((impulses * pulseWeight), 3);
 	}
 
 ///<summary>

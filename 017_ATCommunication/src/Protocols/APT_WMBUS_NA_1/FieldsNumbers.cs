@@ -147,5 +147,6 @@ namespace AT.Communication.Protocols.APT_WMBUS_NA_1
         /// This is the highest number used; the byte base type allows values up to 255.
         /// </summary>
         TheLevelOfAfc = 91,
+        StoredReadDateTimeDifference = 92,
     }
 }

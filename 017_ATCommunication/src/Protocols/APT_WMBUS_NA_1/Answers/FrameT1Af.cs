@@ -22,7 +22,7 @@ namespace AT.Communication.Protocols.APT_WMBUS_NA_1.Answers
         /// Encoding ORs their bytes together, so two entries sharing an argument would merge into
         /// one.
         /// </summary>
-        public IDictionary<TestEventCodes, FieldBaseT<bool>> TestEvents { get; } = new Collections.Dictionaries.ReadOnlyDictionary<TestEventCodes, FieldBaseT<bool>>(new Dictionary<TestEventCodes, FieldBaseT<bool>>
+        public IDictionary<TestEventCodes, FieldBaseT<bool>> TestEvents { get; } = new Apt.Utils.Collections.Dictionaries.ReadOnlyDictionary<TestEventCodes, FieldBaseT<bool>>(new Dictionary<TestEventCodes, FieldBaseT<bool>>
         {
             [TestEventCodes.IsCurrentWaterInWithinArea] = new IsCurrentFlagSet(0),
             [TestEventCodes.IsCurrentUnknownMagnet] = new IsCurrentFlagSet(1),

@@ -208,7 +208,7 @@ namespace AT.Communication.Protocols.APT_WMBUS_NA_1.Answers
 
                     return dateTimeWeek;
 
-                case Fields.Data.ReadingsPeriod.Day_Obsolete:
+                case Fields.Data.ReadingsPeriod.Month1:
                     // This period yields no date; the entry keeps default(DateTime).
                     return default(DateTime);
 

@@ -15,7 +15,7 @@ namespace AT.Communication.Protocols.APT_WMBUS_NA_1.Commands
         /// Request constructor. No crypto engine or key is passed to the base.
         /// </summary>
         public EndFacMode(Address address, byte acc)
-            : base(null, null, address, acc, CiFieldTypes.EndFacMode)
+            : base(null, null, address, acc, CiFieldTypes.ManufacturerSpecyfic_0xB6)
         {
             if (address == null)
             {
@@ -27,7 +27,7 @@ namespace AT.Communication.Protocols.APT_WMBUS_NA_1.Commands
         /// Creates an instance with no address, crypto engine or key.
         /// </summary>
         public EndFacMode()
-            : base(null, null, CiFieldTypes.EndFacMode)
+            : base(null, null, CiFieldTypes.ManufacturerSpecyfic_0xB6)
         {
         }
 

@@ -14,7 +14,7 @@ namespace AT.Communication.Protocols.APT_WMBUS_NA_1.Commands
         /// Request constructor.
         /// </summary>
         public ReadConfiguration(CryptoEngineBase cryptoEngine, byte[] cryptographicKey, Address address, byte acc)
-            : base(cryptoEngine, cryptographicKey, address, acc, ReadCommandsCodes.ReadConfiguration, null)
+            : base(cryptoEngine, cryptographicKey, address, acc, ReadCommandsCodes.Configuration, null)
         {
         }
 

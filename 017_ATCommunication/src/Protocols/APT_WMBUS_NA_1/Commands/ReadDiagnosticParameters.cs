@@ -17,7 +17,7 @@ namespace AT.Communication.Protocols.APT_WMBUS_NA_1.Commands
         /// </summary>
         public ReadDiagnosticParameters(CryptoEngineBase cryptoEngine, byte[] cryptographicKey, Address address,
             byte acc)
-            : base(cryptoEngine, cryptographicKey, address, acc, ReadCommandsCodes.ReadDiagnosticParameters, null)
+            : base(cryptoEngine, cryptographicKey, address, acc, ReadCommandsCodes.DiagnosticParameters, null)
         {
         }
 

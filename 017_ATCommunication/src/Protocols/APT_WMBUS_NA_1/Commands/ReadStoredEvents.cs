@@ -16,7 +16,7 @@ namespace AT.Communication.Protocols.APT_WMBUS_NA_1.Commands
         /// </summary>
         public ReadStoredEvents(CryptoEngineBase cryptoEngine, byte[] cryptographicKey, Address address,
             byte acc, ReadEventsFlags events)
-            : base(cryptoEngine, cryptographicKey, address, acc, ReadCommandsCodes.ReadStoredEvents, events)
+            : base(cryptoEngine, cryptographicKey, address, acc, ReadCommandsCodes.StoredEvents, events)
         {
         }
 

@@ -16,7 +16,7 @@ namespace AT.Communication.Protocols.APT_WMBUS_NA_1.Commands
         /// </summary>
         public ReadStoredReadings(CryptoEngineBase cryptoEngine, byte[] cryptographicKey, Address address,
             byte acc)
-            : base(cryptoEngine, cryptographicKey, address, acc, ReadCommandsCodes.ReadStoredReadings, null)
+            : base(cryptoEngine, cryptographicKey, address, acc, ReadCommandsCodes.StoredReadings, null)
         {
         }
 

@@ -15,7 +15,7 @@ namespace AT.Communication.Protocols.APT_WMBUS_NA_1.Commands
 	{
         public IList<ResetEventEntry> EventsSettings { get; } = new List<ResetEventEntry>();
 
-		public ResetEvents(CryptoEngineBase cryptoEngine, byte[] cryptographicKey, Address address, byte acc, IList<ResetEventEntry> eventsSettings) : base(cryptoEngine, cryptographicKey, address, acc, Wmbus.Data.CiFieldTypes.ResetEvents)
+		public ResetEvents(CryptoEngineBase cryptoEngine, byte[] cryptographicKey, Address address, byte acc, IList<ResetEventEntry> eventsSettings) : base(cryptoEngine, cryptographicKey, address, acc, Wmbus.Data.CiFieldTypes.ManufacturerSpecyfic_0xB2)
 		{
 			if (address == null)
 			{
@@ -30,7 +30,7 @@ namespace AT.Communication.Protocols.APT_WMBUS_NA_1.Commands
 		    EventsSettings = eventsSettings;
 		}
 
-	    public ResetEvents(CryptoEngineBase cryptoEngine, byte[] cryptoGraphicKey) : base(cryptoEngine, cryptoGraphicKey, Wmbus.Data.CiFieldTypes.ResetEvents)
+	    public ResetEvents(CryptoEngineBase cryptoEngine, byte[] cryptoGraphicKey) : base(cryptoEngine, cryptoGraphicKey, Wmbus.Data.CiFieldTypes.ManufacturerSpecyfic_0xB2)
 	    {
 	    }
 

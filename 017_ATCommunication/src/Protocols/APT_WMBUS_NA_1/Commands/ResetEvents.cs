@@ -24,7 +24,7 @@ namespace AT.Communication.Protocols.APT_WMBUS_NA_1.Commands
         /// </summary>
         public ResetEvents(CryptoEngineBase cryptoEngine, byte[] cryptographicKey, Address address,
             byte acc, IList<ResetEventEntry> eventsSettings)
-            : base(cryptoEngine, cryptographicKey, address, acc, CiFieldTypes.ResetEvents)
+            : base(cryptoEngine, cryptographicKey, address, acc, CiFieldTypes.ManufacturerSpecyfic_0xB2)
         {
             if (address == null)
             {
@@ -44,7 +44,7 @@ namespace AT.Communication.Protocols.APT_WMBUS_NA_1.Commands
         /// Response constructor.
         /// </summary>
         public ResetEvents(CryptoEngineBase cryptoEngine, byte[] cryptoGraphicKey)
-            : base(cryptoEngine, cryptoGraphicKey, CiFieldTypes.ResetEvents)
+            : base(cryptoEngine, cryptoGraphicKey, CiFieldTypes.ManufacturerSpecyfic_0xB2)
         {
         }
 

@@ -14,7 +14,7 @@ namespace AT.Communication.Protocols.APT_WMBUS_NA_1.Commands
 
         public byte[] VerificationCode { get; private set; }
 
-        public SetAesKey(CryptoEngineBase cryptoEngine, byte[] cryptographicKey, byte[] verificationCode, Address address, byte acc, byte[] cryptographicKeyToSet) : base(cryptoEngine, cryptographicKey, address, acc, Wmbus.Data.CiFieldTypes.SetAesKey)
+        public SetAesKey(CryptoEngineBase cryptoEngine, byte[] cryptographicKey, byte[] verificationCode, Address address, byte acc, byte[] cryptographicKeyToSet) : base(cryptoEngine, cryptographicKey, address, acc, Wmbus.Data.CiFieldTypes.ManufacturerSpecyfic_0xB5)
 		{
 			if (address == null)
 			{
@@ -25,7 +25,7 @@ namespace AT.Communication.Protocols.APT_WMBUS_NA_1.Commands
             VerificationCode = verificationCode;
         }
 
-	    public SetAesKey(CryptoEngineBase cryptoEngine, byte[] cryptoGraphicKey) : base(cryptoEngine, cryptoGraphicKey, Wmbus.Data.CiFieldTypes.SetAesKey)
+	    public SetAesKey(CryptoEngineBase cryptoEngine, byte[] cryptoGraphicKey) : base(cryptoEngine, cryptoGraphicKey, Wmbus.Data.CiFieldTypes.ManufacturerSpecyfic_0xB5)
         {
         }
 

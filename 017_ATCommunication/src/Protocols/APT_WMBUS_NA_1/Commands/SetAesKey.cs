@@ -19,7 +19,7 @@ namespace AT.Communication.Protocols.APT_WMBUS_NA_1.Commands
         /// Request constructor.
         /// </summary>
         public SetAesKey(CryptoEngineBase cryptoEngine, byte[] cryptographicKey, byte[] verificationCode, Address address, byte acc, byte[] cryptographicKeyToSet)
-            : base(cryptoEngine, cryptographicKey, address, acc, CiFieldTypes.SetAesKey)
+            : base(cryptoEngine, cryptographicKey, address, acc, CiFieldTypes.ManufacturerSpecyfic_0xB5)
         {
             if (address == null)
             {
@@ -34,7 +34,7 @@ namespace AT.Communication.Protocols.APT_WMBUS_NA_1.Commands
         /// Response constructor.
         /// </summary>
         public SetAesKey(CryptoEngineBase cryptoEngine, byte[] cryptoGraphicKey)
-            : base(cryptoEngine, cryptoGraphicKey, CiFieldTypes.SetAesKey)
+            : base(cryptoEngine, cryptoGraphicKey, CiFieldTypes.ManufacturerSpecyfic_0xB5)
         {
         }
 

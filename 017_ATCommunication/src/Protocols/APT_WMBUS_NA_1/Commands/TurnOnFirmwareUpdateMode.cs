@@ -16,7 +16,7 @@ namespace AT.Communication.Protocols.APT_WMBUS_NA_1.Commands
         /// Request constructor. A null address is rejected only after the base constructor has run.
         /// </summary>
         public TurnOnFirmwareUpdateMode(CryptoEngineBase cryptoEngine, byte[] cryptographicKey, Address address, byte acc)
-            : base(cryptoEngine, cryptographicKey, address, acc, CiFieldTypes.TurnOnFirmwareUpdateMode)
+            : base(cryptoEngine, cryptographicKey, address, acc, CiFieldTypes.ManufacturerSpecyfic_0xB7)
         {
             if (address == null)
             {
@@ -28,7 +28,7 @@ namespace AT.Communication.Protocols.APT_WMBUS_NA_1.Commands
         /// Response constructor.
         /// </summary>
         public TurnOnFirmwareUpdateMode(CryptoEngineBase cryptoEngine, byte[] cryptoGraphicKey)
-            : base(cryptoEngine, cryptoGraphicKey, CiFieldTypes.TurnOnFirmwareUpdateMode)
+            : base(cryptoEngine, cryptoGraphicKey, CiFieldTypes.ManufacturerSpecyfic_0xB7)
         {
         }
 
@@ -36,7 +36,7 @@ namespace AT.Communication.Protocols.APT_WMBUS_NA_1.Commands
         /// Creates an instance with no address, crypto engine or key.
         /// </summary>
         public TurnOnFirmwareUpdateMode()
-            : base(null, null, CiFieldTypes.TurnOnFirmwareUpdateMode)
+            : base(null, null, CiFieldTypes.ManufacturerSpecyfic_0xB7)
         {
         }
 

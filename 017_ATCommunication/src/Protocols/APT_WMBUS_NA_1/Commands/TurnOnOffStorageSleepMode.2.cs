@@ -15,7 +15,7 @@ namespace AT.Communication.Protocols.APT_WMBUS_NA_1.Commands
         public byte Minutes { get; private set; }
 
         public TurnOnOffStorageSleepMode(CryptoEngineBase cryptoEngine, byte[] cryptographicKey, Address address, byte acc, TurnOnStorageModeCommandsCodes code, byte minutes)
-            : base(cryptoEngine, cryptographicKey, address, acc, Wmbus.Data.CiFieldTypes.TurnOnOffStorageSleepMode)
+            : base(cryptoEngine, cryptographicKey, address, acc, Wmbus.Data.CiFieldTypes.ManufacturerSpecyfic_0xB4)
         {
             const int MaximumAllowedMinutes = 31;
             // Minutes must fit in 5 bits (up to 31), and a zero code needs a nonzero minute count.
@@ -35,7 +35,7 @@ namespace AT.Communication.Protocols.APT_WMBUS_NA_1.Commands
             }
         }
 
-        public TurnOnOffStorageSleepMode(CryptoEngineBase cryptoEngine, byte[] cryptoGraphicKey) : base(cryptoEngine, cryptoGraphicKey, Wmbus.Data.CiFieldTypes.TurnOnOffStorageSleepMode)
+        public TurnOnOffStorageSleepMode(CryptoEngineBase cryptoEngine, byte[] cryptoGraphicKey) : base(cryptoEngine, cryptoGraphicKey, Wmbus.Data.CiFieldTypes.ManufacturerSpecyfic_0xB4)
         {
         }
 

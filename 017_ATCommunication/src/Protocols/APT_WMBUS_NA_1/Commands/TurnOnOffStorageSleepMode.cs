@@ -30,7 +30,7 @@ namespace AT.Communication.Protocols.APT_WMBUS_NA_1.Commands
         /// </summary>
         public TurnOnOffStorageSleepMode(CryptoEngineBase cryptoEngine, byte[] cryptographicKey, Address address,
             byte acc, TurnOnStorageModeCommandsCodes code, byte minutes)
-            : base (cryptoEngine, cryptographicKey, address, acc, CiFieldTypes.TurnOnOffStorageSleepMode)
+            : base (cryptoEngine, cryptographicKey, address, acc, CiFieldTypes.ManufacturerSpecyfic_0xB4)
         {
             // && binds tighter than ||. Minutes must fit five bits, so anything above 31 is
             // rejected. Zero minutes is rejected only when code is also zero.
@@ -51,7 +51,7 @@ namespace AT.Communication.Protocols.APT_WMBUS_NA_1.Commands
         /// Response constructor.
         /// </summary>
         public TurnOnOffStorageSleepMode(CryptoEngineBase cryptoEngine, byte[] cryptoGraphicKey)
-            : base(cryptoEngine, cryptoGraphicKey, CiFieldTypes.TurnOnOffStorageSleepMode)
+            : base(cryptoEngine, cryptoGraphicKey, CiFieldTypes.ManufacturerSpecyfic_0xB4)
         {
         }
 

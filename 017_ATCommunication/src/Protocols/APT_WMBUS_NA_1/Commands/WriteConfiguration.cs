@@ -85,12 +85,12 @@ namespace AT.Communication.Protocols.APT_WMBUS_NA_1.Commands
 		#region Construction
 
 		public WriteConfiguration(CryptoEngineBase cryptoEngine, byte[] cryptographicKey, Address address, byte acc)
-			: base(cryptoEngine, cryptographicKey, address, acc, CiFieldTypes.WriteCmd)
+			: base(cryptoEngine, cryptographicKey, address, acc, CiFieldTypes.ManufacturerSpecyfic_0xB3)
 		{
 		}
 
 		public WriteConfiguration(CryptoEngineBase cryptoEngine, byte[] cryptoGraphicKey)
-			: base(cryptoEngine, cryptoGraphicKey, CiFieldTypes.WriteCmd)
+			: base(cryptoEngine, cryptoGraphicKey, CiFieldTypes.ManufacturerSpecyfic_0xB3)
 		{
 		}
 

@@ -36,6 +36,19 @@ namespace AT.Communication.Protocols.APT_WMBUS_NA_1.Data
 
         ProgramError,
         
-        TipError
+        TipError,
+        MagneticFieldFlag,
+        VersionChecksumError,
+        LeakageFlag,
+        OvercurrentFlag,
+        EEPROMdataError,
+        BatteryLow,
+        MissingVoltage,
+        SabotageFlag,
+        BackflowFlag,
+        OverflowFlag,
+        RTCResetFlag,
+        PowerFailure,
+        HardwareError
     }
 }

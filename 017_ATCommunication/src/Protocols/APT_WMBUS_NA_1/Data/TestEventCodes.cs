@@ -8,7 +8,11 @@ namespace AT.Communication.Protocols.APT_WMBUS_NA_1.Data
         Nfc=0,
         CommunicationWithMemory=1,
         MagneticFieldStored = 2,
-        MagneticFieldCurrent = 3
+        MagneticFieldCurrent = 3,
+        IsCurrentWaterInWithinArea = 4,
+        IsCurrentUnknownMagnet = 5,
+        DryDetectionFlag = 6,
+        RadioDataSendMark = 7
 
     }
 }

@@ -19,7 +19,7 @@ namespace AT.Communication.Protocols.APT_WMBUS_NA_1.Fields
 
         public override byte Number
         {
-            get { return (byte)FieldsNumbers.NumberOfPulses1; }
+            get { return (byte)FieldsNumbers.NumberOfPulses112; }
         }
 
         public override PermissionTypes Permissions

@@ -24,7 +24,7 @@ namespace AT.Communication.Protocols.APT_WMBUS_NA_1.Fields
 
         public override byte Number
         {
-            get { return (byte) FieldsNumbers.ReadingsPeriod; }
+            get { return (byte) FieldsNumbers.ReadingPeriod; }
         }
 
         public override PermissionTypes Permissions

@@ -19,7 +19,7 @@ namespace AT.Communication.Protocols.APT_WMBUS_NA_1.Fields
 
         public override byte Number
         {
-            get { return (byte)FieldsNumbers.ReverseErrors; }
+            get { return (byte)FieldsNumbers.ReverseVolumeThreshold; }
         }
 
         public override PermissionTypes Permissions

@@ -82,7 +82,7 @@ namespace AT.Communication.Protocols.APT_WMBUS_NA_1.Fields
         /// <summary>
         /// Restituisce il moltiplicatore corrispondente al valore del campo (potenza di 10).
         /// </summary>
-        public decimal Multiplier => MathExtension.PowerOf10((byte)Value);
+        public decimal Multiplier => MathExtensions.PowerOf10((byte)Value);
 
         #endregion
 

@@ -23,7 +23,7 @@ namespace AT.Communication.Protocols.APT_WMBUS_NA_1.Commands.Bases
 		#region Construction
 
 		public ReadCommandBase(CryptoEngineBase cryptoEngine, byte[] cryptographicKey, Address address, byte acc, ReadCommandsCodes code, ReadEventsFlags? readEventsFlags)
-			: base(cryptoEngine, cryptographicKey, address, acc, CiFieldTypes.ReadCmd)
+			: base(cryptoEngine, cryptographicKey, address, acc, CiFieldTypes.ManufacturerSpecyfic_0xB0)
 		{
 			// The address is checked only after the base constructor has run, because encoding
 			// needs an address.
@@ -35,7 +35,7 @@ namespace AT.Communication.Protocols.APT_WMBUS_NA_1.Commands.Bases
 		}
 
 		public ReadCommandBase(CryptoEngineBase cryptoEngine, byte[] cryptographicKey)
-			: base(cryptoEngine, cryptographicKey, CiFieldTypes.ReadCmd)
+			: base(cryptoEngine, cryptographicKey, CiFieldTypes.ManufacturerSpecyfic_0xB0)
 		{
 		}
 

@@ -68,7 +68,7 @@ namespace AT.Communication.Protocols.APT_WMBUS_NA_1.Fields.Bases
 		{
 			// Number of whole bytes the field spans, rounding partial bytes up; e.g. a 24-bit
 			// field with no offset needs 3 bytes, a 16-bit field at bit offset 4 needs 3.
-			int nBytes = (int)MathExtension.Ceiling((decimal)(Length + BitOffset) / Bit.NumberOfBitsInByte, 0);
+			int nBytes = (int)MathExtensions.Ceiling((decimal)(Length + BitOffset) / Bit.NumberOfBitsInByte, 0);
 
 			// A too-short buffer marks the field as read and records the error before throwing, so
 			// HasError reflects the failure even if the caller catches it.

@@ -34,7 +34,7 @@ namespace CALRIVAN.Communication.Devices.Wmbus.Terminals.AT_Wmbus_17.Registers
             get
             {
                 return
-                    MathExtension.Floor(WatermeterValue.PulseWeight * 1000.0M * int.MaxValue / (decimal)Math.Pow(10, ValueDecimalPlaces), ValueDecimalPlaces);
+                    MathExtensions.Floor(WatermeterValue.PulseWeight * 1000.0M * int.MaxValue / (decimal)Math.Pow(10, ValueDecimalPlaces), ValueDecimalPlaces);
             }
         }
 
