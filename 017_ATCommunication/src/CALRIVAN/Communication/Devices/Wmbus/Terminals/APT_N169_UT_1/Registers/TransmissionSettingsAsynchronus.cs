@@ -2,7 +2,6 @@ using System;
 using AT.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1.Registers.Data;
 using AT.Communication.Protocols.Wmbus.Parameters;
 using Apt.Utils.Conversion;
-using Apt.Utils.Conversion;
 using Apt.Utils;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1.Registers

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using AT.Communication.Devices.Wmbus.Terminals.Models;
 using AT.Communication.Protocols.Wmbus.Parameters;
 using Apt.Utils.Conversion;
-using Apt.Utils.Conversion;
 using Apt.Utils;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1.Registers.Common

@@ -1,5 +1,4 @@
 using Apt.Utils.Conversion;
-using Apt.Utils.Conversion;
 using System;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.Ceris.Registers.Data
