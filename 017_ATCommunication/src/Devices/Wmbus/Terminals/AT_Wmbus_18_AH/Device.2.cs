@@ -109,7 +109,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_18_AH
         /// Vrací registry, které daný vodoměr buď podporuje nebo nepodporuje
         /// </summary>
         /// <returns>Registry, které daný vodoměr buď podporuje nebo nepodporuje</returns>
-        protected override RegistersCollection GetRegisters()
+        protected override AT_Wmbus_16_1.RegistersCollection GetRegisters()
         {
             // Uses the shared AT-Wmbus-16-1 register set together with this device's
             // unsupported-register list.

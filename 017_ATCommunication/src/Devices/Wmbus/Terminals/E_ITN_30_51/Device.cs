@@ -78,6 +78,16 @@ namespace AT.Communication.Devices.Wmbus.Terminals.E_ITN_30_51
             get { return global::AT.Models.Devices.TypeOfConfigurationSecurity.None; }
         }
 
+        public override Protocols.Wmbus.Data.MeterTypes MeterType
+        {
+            get { return Protocols.Wmbus.Data.MeterTypes.HeatCostAllocator; }
+        }
+
+        public override Protocols.Wmbus.Data.EncryptionModes EncryptionMode
+        {
+            get { return Protocols.Wmbus.Data.EncryptionModes.NoEncryption; }
+        }
+
         /// <summary>
         /// Shows which device is implemeted.
         /// </summary>

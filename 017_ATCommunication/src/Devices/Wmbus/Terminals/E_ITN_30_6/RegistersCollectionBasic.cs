@@ -2,6 +2,7 @@ using AT.Communication.Devices.Wmbus.Terminals.E_ITN_30_6.Registers;
 using AT.Communication.Protocols.Wmbus;
 using AT.Communication.Protocols.Wmbus.ApplicationData;
 using AT.Communication.Registers;
+using AT.Communication.Registers.Coders;
 using Apt.Utils.Conversion;
 using System;
 using System.Collections.Generic;
@@ -14,6 +15,8 @@ namespace AT.Communication.Devices.Wmbus.Terminals.E_ITN_30_6
 	public class RegistersCollectionBasic : RegistersCollection
 	{
 		public ManufacturerSpecificBasic ManufacturerSpecific { get; private set; }
+
+		public override UnsupportedRegisters UnsupportedRegisters { get { return null; } }
 
 		protected override IList<IRegister> GetRegisters()
 		{

@@ -178,6 +178,11 @@ namespace AT.Communication.Devices.Wmbus.Terminals.Uniflo_GxE
         /// </summary>
         /// <param name="acc">Счетчик кадров.</param>
         /// <returns>Фрейм-запрос.</returns>
+        public override Frame GetFrameUd2ToReadManufacturerSpecificData(byte acc)
+        {
+            throw new NotSupportedException();
+        }
+
         public override Frame GetFrameToResetErrors(byte acc)
         {
             Dib dib = new Dib(0x01, ArrayExtension.Empty);

@@ -209,6 +209,11 @@ namespace AT.Communication.Devices.Wmbus.Terminals.Uniflo_GxS
         /// </summary>
         /// <param name="acc">localnie przechowywany acc.</param>
         /// <returns>Ramka <see cref="Frame"/></returns>
+        public override Frame GetFrameUd2ToReadManufacturerSpecificData(byte acc)
+        {
+            throw new NotSupportedException();
+        }
+
         public override Frame GetFrameToResetErrors(byte acc)
         {
             // Inicjalizacja nowego parametru VIB/DIB.

@@ -60,6 +60,11 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_07.Registers
 
         public virtual decimal PulseWeight { get; protected set; }
 
+        protected override byte[] OnEncode(decimal value)
+        {
+            throw new NotSupportedException();
+        }
+
         protected override decimal OnDecode(byte[] data)
         {
             // Three bytes, least significant first, form an unsigned 24-bit pulse count scaled by

@@ -84,6 +84,11 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_08.Registers
 
         #region Methods
 
+        protected override byte[] OnEncode(decimal value)
+        {
+            throw new NotSupportedException();
+        }
+
         protected override Decimal OnDecode(Byte[] data)
         {
             // Bytes are little-endian, low byte first; example: 10 27 00 is 0x2710 = 10000 pulses,

@@ -82,6 +82,11 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_08.Registers
 
         #region Methods
 
+        protected override byte[] OnEncode(decimal value)
+        {
+            throw new NotSupportedException();
+        }
+
         protected override Decimal OnDecode(Byte[] data)
         {
             // Reads 3 bytes from offset 0, little-endian, then converts pulses to volume with the

@@ -83,6 +83,11 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_08.Registers
 
         #region Methods
 
+        protected override byte[] OnEncode(decimal value)
+        {
+            throw new NotSupportedException();
+        }
+
         protected override Decimal OnDecode(Byte[] data)
         {
             var value = data.ToInt32(0, 3, true);

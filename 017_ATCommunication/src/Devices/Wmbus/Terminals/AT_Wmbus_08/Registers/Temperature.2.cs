@@ -39,6 +39,11 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_08.Registers
         /// <summary>
         /// Example: raw 0x0113 = 275 gives (275 - 268.68) / 0.9839, about 6.42.
         /// </summary>
+        protected override byte[] OnEncode(decimal value)
+        {
+            throw new NotSupportedException();
+        }
+
         protected override Decimal OnDecode(Byte[] data)
         {
             //Tinternal =(measure?268.68)/0.9839
