@@ -15,8 +15,10 @@ using AT.Communication.Registers;
 using AT.Models.Devices;
 using AT.Models.Devices.Models;
 using AT.Prototypes;
-using AT.Utils;
+using Apt.Utils;
+using Apt.Utils.Conversion;
 using ParameterBase = AT.Models.Parameters.ParameterBase;
+using Frame = AT.Communication.Protocols.Wmbus.Frame;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_G_01
 {

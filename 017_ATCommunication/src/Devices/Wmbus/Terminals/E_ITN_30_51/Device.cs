@@ -7,9 +7,11 @@ using AT.Communication.Reads;
 using AT.Models.Parameters;
 using AT.Models.Devices.Models;
 using AT.Models.Reads;
-using AT.Utils;
+using Apt.Utils;
+using Apt.Utils.Conversion;
 using AT.Communication.Devices.Wmbus.Terminals.E_ITN_30_51.Registers;
 using DateTime = System.DateTime;
+using AT.Prototypes;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.E_ITN_30_51
 {
@@ -74,6 +76,16 @@ namespace AT.Communication.Devices.Wmbus.Terminals.E_ITN_30_51
         public override global::AT.Models.Devices.TypeOfConfigurationSecurity ConfigurationSecurity
         {
             get { return global::AT.Models.Devices.TypeOfConfigurationSecurity.None; }
+        }
+
+        public override Protocols.Wmbus.Data.MeterTypes MeterType
+        {
+            get { return Protocols.Wmbus.Data.MeterTypes.HeatCostAllocator; }
+        }
+
+        public override Protocols.Wmbus.Data.EncryptionModes EncryptionMode
+        {
+            get { return Protocols.Wmbus.Data.EncryptionModes.NoEncryption; }
         }
 
         /// <summary>

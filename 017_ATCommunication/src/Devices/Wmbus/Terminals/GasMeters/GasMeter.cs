@@ -4,7 +4,7 @@ using System.Linq;
 using AT.Prototypes;
 using AT.Models.Reads;
 using AT.Models.Parameters;
-using AT.Conversion;
+using Apt.Utils.Conversion;
 using AT.Communication.Registers;
 using AT.Communication.Protocols.Wmbus;
 using AT.Communication.Protocols.Wmbus.Parameters;
@@ -12,6 +12,7 @@ using AT.Communication.Protocols.Wmbus.Parameters.Data;
 using AT.Communication.Protocols.Wmbus.Oms;
 using AT.Communication.Reads;
 using DateTime = System.DateTime;
+using Frame = AT.Communication.Protocols.Wmbus.Frame;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.GasMeters
 {

@@ -20,7 +20,8 @@ using AT.Models.Events;
 using AT.Models.Parameters;
 using AT.Models.Reads;
 using AT.Prototypes;
-using AT.Utils;
+using Apt.Utils;
+using Apt.Utils.Conversion;
 using CiFieldTypes = AT.Communication.Protocols.Wmbus.Data.CiFieldTypes;
 using SystemClock = AT.Communication.Protocols.Wmbus.Oms.Data.SystemClock;
 using TcFields = AT.Communication.Protocols.Wmbus.Oms.Data.TcFields;
@@ -28,6 +29,7 @@ using ReadData = AT.Communication.Reads.ReadData;
 using Parameter = AT.Communication.Protocols.Wmbus.Parameters.Parameter;
 using DateAndTimeTypeBase = AT.Communication.Protocols.Wmbus.Parameters.Data.DateAndTimeTypeBase;
 using DateTime = System.DateTime;
+using Frame = AT.Communication.Protocols.Wmbus.Frame;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1
 {

@@ -10,7 +10,7 @@ using AT.Communication.Protocols.Wmbus.DataLinkLayer;
 using AT.Communication.Protocols.Wmbus.Oms;
 using AT.Communication.Protocols.Wmbus.Oms.ApplicationData;
 using AT.Communication.Protocols.Wmbus.Parameters;
-using AT.Conversion;
+using Apt.Utils.Conversion;
 using AT.Events;
 using AT.Models.Devices;
 using AT.Models.Devices.Models;
@@ -18,12 +18,14 @@ using AT.Models.Events;
 using AT.Models.Parameters;
 using AT.Models.Reads;
 using AT.Prototypes;
-using AT.Utils;
+using Apt.Utils;
+using Apt.Utils.Conversion;
 using AT.Communication.Registers;
 using System.Collections.Concurrent;
 using DateTime = System.DateTime;
 using Types = AT.Models.Events.Types;
 using Units = AT.Communication.Protocols.Wmbus.Data.Units;
+using Frame = AT.Communication.Protocols.Wmbus.Frame;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.Uniflo_GxS
 {
@@ -207,6 +209,11 @@ namespace AT.Communication.Devices.Wmbus.Terminals.Uniflo_GxS
         /// </summary>
         /// <param name="acc">localnie przechowywany acc.</param>
         /// <returns>Ramka <see cref="Frame"/></returns>
+        public override Frame GetFrameUd2ToReadManufacturerSpecificData(byte acc)
+        {
+            throw new NotSupportedException();
+        }
+
         public override Frame GetFrameToResetErrors(byte acc)
         {
             // Inicjalizacja nowego parametru VIB/DIB.

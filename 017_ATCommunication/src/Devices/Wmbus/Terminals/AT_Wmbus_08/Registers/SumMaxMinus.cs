@@ -1,6 +1,6 @@
 using System;
 using AT.Communication.Registers;
-using AT.Conversion;
+using Apt.Utils.Conversion;
 using AT.Events;
 using AT.Models.Events;
 
@@ -82,6 +82,11 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_08.Registers
         #endregion Constructors
 
         #region Methods
+
+        protected override byte[] OnEncode(decimal value)
+        {
+            throw new NotSupportedException();
+        }
 
         protected override Decimal OnDecode(Byte[] data)
         {
