@@ -177,17 +177,17 @@ namespace Torroza.Terminals.Remote.Im4Models
                     return typeof(AtWmbus18Ah);
                 case Types.AtWmbus18Bh:
                     return typeof(AtWmbus18Bh);
-                case Types.AtWmbusNa1:
+                case Types.CalviVo:
                     return typeof(CalviVo);
-                case Types.AtWmbusNa2:
+                case Types.SolvoDexNa2:
                     return typeof(SolvoDexNa2);
-                case Types.AtWmbusNa3:
+                case Types.SolvoDexNa3:
                     return typeof(SolvoDexNa3);
-                case Types.AtWmbusNa4:
+                case Types.SolvoDexNa4:
                     return typeof(SolvoDexNa4);
-                case Types.AtWmbusNa5:
+                case Types.SolvoDexNa5:
                     return typeof(SolvoDexNa5);
-                case Types.AtWmbusNa6:
+                case Types.SolvoDexNa6:
                     return typeof(SolvoDexNa6);
                 case Types.AtWmbusMr01:
                     return typeof(AtWmbusMr01);
@@ -219,9 +219,9 @@ namespace Torroza.Terminals.Remote.Im4Models
                     return typeof(Eitn3051);
                 case Types.Eitn306:
                     return typeof(Eitn306);
-                case Types.Unifloxs:
+                case Types.UnifloGxS:
                     return typeof(UnifloGxS);
-                case Types.Unifloxe:
+                case Types.UnifloGxE:
                     return typeof(UnifloGxE);
                 case Types.AtWmbusG01:
                     return typeof(AtWmbusG01);
@@ -229,7 +229,7 @@ namespace Torroza.Terminals.Remote.Im4Models
                     return typeof(AtWmbus19);
                 case Types.Ultrimis:
                     return typeof(Ultrimis);
-                case Types.Wmbusna1:
+                case Types.AptWmbusNa1:
                     return typeof(AptWmbusNa1);
                 case Types.CerisWmbus:
                     return typeof(CerisWmbus);
@@ -237,9 +237,9 @@ namespace Torroza.Terminals.Remote.Im4Models
                     return typeof(InvonicH);
                 case Types.Invonic2:
                     return typeof(Invonic2);
-                case Types.AdvancedMsgCrc16Elf21Aw:
+                case Types.AptElf21Sn:
                     return typeof(AptElf21);
-                case Types.AdvancedMsgCrc16Elf21:
+                case Types.AptElf21:
                     return typeof(AptElf21);
                 default:
                     throw new ApplicationException("No Type found");
