@@ -64,24 +64,23 @@ namespace Torroza.Terminals.Remote.Models
                 // Checked by value type, not runtime type. Value must be a boxed decimal, or the
                 // unbox throws InvalidCastException. The fraction is truncated, so 3.9 gives 3,
                 // and a value outside int range throws OverflowException.
-                if (parameter?.ValueType == ValueTypes.Number)
+                if (parameter?.ValueType == ValueTypes.Numeric)
                     ErrorCode = (int)(decimal)parameter.Value;
 
-                // Rssi is filled from the VifDirectionVector parameter, with the fraction cut off.
-                parameter = finder.Find(AT.Models.Parameters.Types.VifDirectionVector);
+                // Rssi is filled with the fraction cut off.
+                parameter = finder.Find(AT.Models.Parameters.Types.Rssi);
                 if (parameter?.Value is decimal?)
                 {
                     var vifDirectionVector = (decimal?)parameter.Value;
                     Rssi = vifDirectionVector == null ? (int?)null : (int)vifDirectionVector.Value;
                 }
 
-                parameter = finder.Find(AT.Models.Parameters.Types.VifActiveFrequencyCorrection);
+                parameter = finder.Find(AT.Models.Parameters.Types.Afc);
                 if (parameter?.Value is decimal?)
                     Afc = (decimal?)parameter.Value;
 
-                // ManufacturerCode comes from the ManufacturerDate2 parameter when it holds a
-                // string.
-                parameter = finder.Find(AT.Models.Parameters.Types.ManufacturerDate2);
+                // ManufacturerCode is filled when the parameter holds a string.
+                parameter = finder.Find(AT.Models.Parameters.Types.ManufacturerCode);
                 if (parameter?.Value is string)
                     ManufacturerCode = (string)parameter.Value;
             }

@@ -33,7 +33,7 @@ namespace Torroza.Terminals.Remote.Models
                 if (parameter?.Value is decimal)
                     Volume = GetValueM3(parameter);
 
-                parameter = finder.Find(AT.Models.Parameters.Types.VolumeAtBaseConditions);
+                parameter = finder.Find(AT.Models.Parameters.Types.VolumeCorrected);
                 if (parameter?.Value is decimal)
                     VolumeCorrected = GetValueM3(parameter);
 

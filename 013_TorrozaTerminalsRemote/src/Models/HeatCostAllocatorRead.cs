@@ -24,7 +24,7 @@ namespace Torroza.Terminals.Remote.Models
             {
                 AccountingPeriodType = billingPeriodType;
 
-                var parameter = finder.Find(AT.Models.Parameters.Types.HeatCostAllocatorIndications, billingPeriodType);
+                var parameter = finder.Find(AT.Models.Parameters.Types.Bearing, billingPeriodType);
                 if (parameter?.Value is decimal)
                 {
                     // Going from decimal to uint drops the fraction, e.g. 123.7 becomes 123. A
@@ -32,25 +32,25 @@ namespace Torroza.Terminals.Remote.Models
                     Indication = (uint)(decimal)parameter.Value;
                 }
 
-                parameter = finder.Find(AT.Models.Parameters.Types.HeatCostAllocatorFirstDateTime, billingPeriodType);
+                parameter = finder.Find(AT.Models.Parameters.Types.SettlementDate, billingPeriodType);
                 if (parameter?.Value is DateTime)
                 {
                     AccountingPeriodStartDate = (DateTime)parameter.Value;
                 }
 
-                parameter = finder.Find(AT.Models.Parameters.Types.HeatCostAllocatorAverageTemperature, billingPeriodType);
+                parameter = finder.Find(AT.Models.Parameters.Types.AverageTemperature, billingPeriodType);
                 if (parameter?.Value is decimal)
                 {
                     AverageCurrentTemperature = (decimal)parameter.Value;
                 }
 
-                parameter = finder.Find(AT.Models.Parameters.Types.HeatCostAllocatorIndicationsBalancingPeriod, billingPeriodType);
+                parameter = finder.Find(AT.Models.Parameters.Types.PreviousPeriodBearing, billingPeriodType);
                 if (parameter?.Value is decimal)
                 {
                     PreviousAccountingPeriodIndication = (uint)(decimal)parameter.Value;
                 }
 
-                parameter = finder.Find(AT.Models.Parameters.Types.HeatCostAllocatorAverageTemperatureBalancingPeriod, billingPeriodType);
+                parameter = finder.Find(AT.Models.Parameters.Types.PreviousPeriodAverageTemperature, billingPeriodType);
                 if (parameter?.Value is decimal)
                 {
                     PreviousAccountingAverageTemperature = (decimal)parameter.Value;
@@ -61,7 +61,7 @@ namespace Torroza.Terminals.Remote.Models
             // the sequence wins.
             foreach (var alarmRead in alarmReads)
             {
-                if (alarmRead.AlarmType != AT.Models.Events.Types.Unsealing)
+                if (alarmRead.AlarmType != AT.Models.Events.Types.SealDamaged)
                     continue;
 
                 if (alarmRead.LastOcurence.HasValue)

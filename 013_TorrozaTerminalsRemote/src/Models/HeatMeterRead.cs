@@ -39,11 +39,11 @@ namespace Torroza.Terminals.Remote.Models
                 if (parameter?.Value is decimal)
                     Volume = GetValueM3(parameter);
 
-                parameter = finder.Find(AT.Models.Parameters.Types.HeatEnergy);
+                parameter = finder.Find(AT.Models.Parameters.Types.Energy);
                 if (parameter?.Value is decimal)
                     Energy = GetEnergyValue(parameter);
 
-                parameter = finder.Find(AT.Models.Parameters.Types.VolumeFlow);
+                parameter = finder.Find(AT.Models.Parameters.Types.Flow);
                 if (parameter?.Value is decimal)
                     Flow = GetValueM3(parameter);
 
@@ -66,13 +66,13 @@ namespace Torroza.Terminals.Remote.Models
                 if (parameter?.Value is decimal)
                     ReturnTemperature = (decimal?)parameter.Value;
 
-                parameter = finder.Find(AT.Models.Parameters.Types.HeatMeterClientNumber);
+                parameter = finder.Find(AT.Models.Parameters.Types.CientNumber);
                 // Convert.ToInt64 rounds half to even, so 12.5 gives 12 and 13.5 gives 14.
                 // Out-of-range values throw OverflowException.
                 if (parameter?.Value is decimal)
                     ClientNumber = Convert.ToInt64(parameter.Value);
 
-                parameter = finder.Find(AT.Models.Parameters.Types.HeatMeterManufacturerNumber);
+                parameter = finder.Find(AT.Models.Parameters.Types.MeasurementDeviceNumber);
                 if (parameter?.Value is decimal)
                     ManufacturerNumber = Convert.ToInt64(parameter.Value);
             }

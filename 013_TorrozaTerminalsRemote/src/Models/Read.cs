@@ -58,7 +58,7 @@ namespace Torroza.Terminals.Remote.Models
 
             switch (measurementPoint.MeasuredValue)
             {
-                case MeasuredValue.WaterVolume:
+                case MeasuredValue.ColdWaterVolume:
                 case MeasuredValue.HotWaterVolume:
                     list.Add(new WaterMeterRead(this, atParameters));
                     break;
@@ -67,11 +67,11 @@ namespace Torroza.Terminals.Remote.Models
                     list.Add(new GasMeterRead(this, atParameters));
                     break;
 
-                case MeasuredValue.HeatVolume:
+                case MeasuredValue.HeatEnergyConsumption:
                     list.Add(new HeatMeterRead(this, atParameters));
                     break;
 
-                case MeasuredValue.HeatCostAllocator:
+                case MeasuredValue.HeatEnergyCosts:
                     // Heat cost allocators get two records, one for the last and one for the
                     // actual billing period, and both receive the alarms.
                     list.Add(new HeatCostAllocatorRead(this, atParameters, alarms, AT.Models.Reads.BillingPeriodType.Last));

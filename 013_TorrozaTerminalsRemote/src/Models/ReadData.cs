@@ -22,7 +22,7 @@ namespace Torroza.Terminals.Remote.Models
 
         /// <summary>
         /// Accepts only the five volume and flow types and a decimal Value. The prefix scales the
-        /// value, and the unit decides the final step. Any unit other than the four listed throws,
+        /// value, and the unit decides the final step. Any unit other than the two listed throws,
         /// so a missing unit is an error, not a silent zero.
         /// </summary>
         protected decimal GetValueM3(AT.Models.Parameters.IParameter value)
@@ -31,7 +31,7 @@ namespace Torroza.Terminals.Remote.Models
             {
                 throw new ArgumentNullException("value");
             }
-            else if (value.Type != AT.Models.Parameters.Types.Volume && value.Type != AT.Models.Parameters.Types.SupplyVolume && value.Type != AT.Models.Parameters.Types.Flow && value.Type != AT.Models.Parameters.Types.ConsumptionVolume && value.Type != AT.Models.Parameters.Types.MomentaryFlow)
+            else if (value.Type != AT.Models.Parameters.Types.Volume && value.Type != AT.Models.Parameters.Types.Volume && value.Type != AT.Models.Parameters.Types.Flow && value.Type != AT.Models.Parameters.Types.ReverseVolume && value.Type != AT.Models.Parameters.Types.Flow)
             {
                 throw new ApplicationException("Parameter is not Volume or Flow");
             }
@@ -40,24 +40,24 @@ namespace Torroza.Terminals.Remote.Models
                 throw new ApplicationException("Parameter is decimal");
             }
             decimal prefix;
-            // With no prefix the multiplier is 1, so 12.5 in CubicMeter comes back as 12.5.
+            // With no prefix the multiplier is 1, so 12.5 in M3 comes back as 12.5.
             if (!value.Prefix.HasValue)
             {
                 prefix = decimal.One;
             }
             else
             {
-                prefix = Apt.Utils.SiExtension.GetMultiplier(value.Prefix.Value, AT.Models.Parameters.SiPrefixes.Unit);
+                prefix = Apt.Utils.SiExtension.GetMultiplier(value.Prefix.Value, AT.Models.Parameters.SiPrefixes.NoPrefix);
             }
             decimal multiplier = prefix;
             decimal baseValue = (decimal)value.Value;
 
 
-            if (value.Unit == AT.Models.Parameters.Units.KiloCubicMeters || value.Unit == AT.Models.Parameters.Units.KilometerCubed)
+            if (value.Unit == AT.Models.Parameters.Units.L)
             {
                 return baseValue * multiplier / 1000m;
             }
-            if (value.Unit == AT.Models.Parameters.Units.CubicMeter || value.Unit == AT.Models.Parameters.Units.Meter3)
+            if (value.Unit == AT.Models.Parameters.Units.M3)
             {
                 return baseValue * multiplier;
             }
@@ -77,7 +77,7 @@ namespace Torroza.Terminals.Remote.Models
             {
                 throw new ArgumentNullException("value");
             }
-            else if (value.Type != AT.Models.Parameters.Types.Volume && value.Type != AT.Models.Parameters.Types.HeatEnergy && value.Type != AT.Models.Parameters.Types.HeatPower)
+            else if (value.Type != AT.Models.Parameters.Types.Volume && value.Type != AT.Models.Parameters.Types.Energy && value.Type != AT.Models.Parameters.Types.Power)
             {
                 throw new ApplicationException("Parameter is not Energy");
             }
@@ -93,7 +93,7 @@ namespace Torroza.Terminals.Remote.Models
             }
             else
             {
-                // The multiplier is taken relative to SiPrefixes.Mili, not SiPrefixes.Unit as in
+                // The multiplier is taken relative to SiPrefixes.Mili, not SiPrefixes.NoPrefix as in
                 // GetValueM3.
                 prefix = Apt.Utils.SiExtension.GetMultiplier(value.Prefix.Value, AT.Models.Parameters.SiPrefixes.Mili);
             }

@@ -32,14 +32,14 @@ namespace Torroza.Terminals.Remote.Models
         {
             using (var finder = new Finder(parameters))
             {
-                IParameter parameter = finder.Find(Types.Volume);
+                IParameter parameter = finder.Find(AT.Models.Parameters.Types.Volume);
                 if (parameter != null && parameter.Value is decimal)
                 {
                     this.Volume = base.GetValueM3(parameter);
                 }
 
-                // ReversVolume is filled from the ConsumptionVolume parameter.
-                parameter = finder.Find(Types.ConsumptionVolume);
+                // ReversVolume is filled from the ReverseVolume parameter.
+                parameter = finder.Find(AT.Models.Parameters.Types.ReverseVolume);
                 if (parameter != null && parameter.Value is decimal)
                 {
                     this.ReversVolume = base.GetValueM3(parameter);
@@ -47,7 +47,7 @@ namespace Torroza.Terminals.Remote.Models
 
                 // ManufacturerNumber is never null after this constructor; it falls back to an
                 // empty string.
-                parameter = finder.Find(Types.Number);
+                parameter = finder.Find(AT.Models.Parameters.Types.MeasurementDeviceNumber);
                 if (parameter != null && parameter.Value is string)
                 {
                     this.ManufacturerNumber = (string)parameter.Value;

@@ -8,7 +8,7 @@ namespace AT.Models.Parameters
         /// The tariff reaches only Alphanumeric and Bit, and siPrefix is never used; the other
         /// kinds are built without tariff, prefix or unit.
         /// </summary>
-        public static ParameterBase CreateParameter(ValueTypes valueType, Types type, string stringValue, string devicePath, byte? tariff, SiPrefixes? siPrefix)
+        public static ParameterBase CreateParameter(this ValueTypes valueType, Types type, string stringValue, string devicePath, byte? tariff, SiPrefixes? siPrefix)
         {
             switch (valueType)
             {
