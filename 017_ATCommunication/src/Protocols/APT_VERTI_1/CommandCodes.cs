@@ -18,6 +18,9 @@ namespace AT.Communication.Protocols.APT_VERTI_1
         TaskListClear = 0x22,
         TaskListStatus = 0x23,
 
+        SyncTimestamps = 0x30,
+        ReportEvent = 0x31,
+
         EnterBootload = 0x3f,
         Na1UploadImage = 0x40,
         Na1VerifyImage = 0x41,

@@ -3,6 +3,7 @@ namespace AT.Communication.Protocols.APT_VERTI_1
 	using System;
 	using System.Linq;
 	using Checksum;
+	using Apt.Utils.Checksum;
 	using CommandsData;
 	using Apt.Utils.Conversion;
 	using Frames;
@@ -105,6 +106,12 @@ namespace AT.Communication.Protocols.APT_VERTI_1
 				case CommandCodes.Na1ProgrammingProgress:
 					return new Commands.Responses.Na1ProgrammingProgress( encodedData );
 
+				case CommandCodes.SyncTimestamps:
+					return new Commands.Responses.SyncTimestamps( encodedData );
+
+				case CommandCodes.ReportEvent:
+					return new Commands.Responses.ReportEvent( encodedData );
+
 				case CommandCodes.EnterBootload:
 					return new Commands.Responses.EnterBootload( encodedData );
 
@@ -147,6 +154,9 @@ namespace AT.Communication.Protocols.APT_VERTI_1
 
 				case CommandCodes.TaskListStatus:
 					return new Commands.Commands.TaskListStatus( encodedData );
+
+				case CommandCodes.SyncTimestamps:
+					return new Commands.Commands.SyncTimestamps( encodedData );
 
 				case CommandCodes.EnterBootload:
 					return new Commands.Commands.EnterBootload( encodedData );

@@ -3,6 +3,7 @@ namespace AT.Communication.Protocols.APT_VERTI_2
 	using System;
 	using System.Linq;
 	using Checksum;
+	using Apt.Utils.Checksum;
 	using CommandsData;
 	using Apt.Utils.Conversion;
 	using Frames;

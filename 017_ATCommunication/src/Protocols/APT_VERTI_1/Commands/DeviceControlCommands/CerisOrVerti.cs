@@ -43,7 +43,7 @@ namespace AT.Communication.Protocols.APT_VERTI_1.Commands.DeviceControlCommands
         /// <summary>
         /// Код команды.
         /// </summary>
-        public override Enums.DeviceControlCommands Code { get { return Enums.DeviceControlCommands.CerisOrVerti; } }
+        public override Enums.DeviceControlCommands Code { get { return Enums.DeviceControlCommands.AppSelect; } }
 
         /// <summary>
         /// Позволяет разбирать полученную команду в обьект.

@@ -58,7 +58,7 @@ namespace AT.Communication.Protocols.APT_VERTI_1.Commands.Responses
             // The frame length comes from Header.GetExpectedLength applied to byte 9, and any
             // bytes beyond that length are ignored.
             var frameLength = Header.GetExpectedLength(encodedData[9], 2);
-            var frame = new Frame(encodedData.GetSubArray(9, frameLength), true);
+            var frame = new Wmbus.Frame(encodedData.GetSubArray(9, frameLength), true);
 
             SniffedFrame = new SniffedFrame(timestamp, afc, rssi, frame);
         }
