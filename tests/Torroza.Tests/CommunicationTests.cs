@@ -1,0 +1,160 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Security.Cryptography;
+using Apt.Utils.Checksum;
+using AT.Checksum;
+using AT.Communication.Devices.Tcp.AT_ELVEFEN_GSM_01.Registers;
+using AT.Communication.Exceptions;
+using AT.Communication.Registers;
+using AT.Communication.Registers.Coders;
+using AT.Communication.Protocols.Wmbus.Data;
+using AT.Communication.Protocols.Wmbus.Parameters;
+using AT.Prototypes;
+using Xunit;
+using OmsData = AT.Communication.Protocols.Wmbus.Oms.ApplicationData;
+using Bt1 = AT.Communication.Protocols.BT1;
+
+namespace Torroza.Tests
+{
+    public class CommunicationTests
+    {
+        // AES-128 CBC without padding, as OMS mode 5 needs (016's Aes is not built yet).
+        class TestAes : CryptoEngineBase
+        {
+            static byte[] Run(bool enc, byte[] data, byte[] key, byte[] iv)
+            {
+                using (var aes = Aes.Create())
+                {
+                    aes.Mode = CipherMode.CBC;
+                    aes.Padding = PaddingMode.None;
+                    using (var t = enc ? aes.CreateEncryptor(key, iv) : aes.CreateDecryptor(key, iv))
+                        return t.TransformFinalBlock(data, 0, data.Length);
+                }
+            }
+
+            public override byte[] Encrypt(byte[] data, byte[] key, byte[] iv) => Run(true, data, key, iv);
+            public override byte[] Decrypt(byte[] data, byte[] key, byte[] iv) => Run(false, data, key, iv);
+        }
+
+        // A meter's SND-NR telegram with a short application header (CI 0x7A).
+        class MeterFrame : AT.Communication.Protocols.Wmbus.Oms.Frame
+        {
+            public MeterFrame(OmsData.ShortHeaderApplicationData data)
+                : base(CFieldTypes.SndNr, new byte[] { 0x78, 0x56, 0x34, 0x12 }, 0x07, 0x01, "APT", data, true) { }
+        }
+
+        static readonly byte[] Key = Enumerable.Range(1, 16).Select(i => (byte)i).ToArray();
+
+        // Volume in litres (VIF 0x13: 10^-3 m3) as a 32-bit integer: 12345.
+        static byte[] Records => new byte[] { 0x04, 0x13, 0x39, 0x30, 0x00, 0x00 };
+
+        static byte[] EncodeTelegram(EncryptionModes mode)
+        {
+            var conf = new ConfigurationField { EncryptionMode = mode, NumberOfEncryptedBlocks = (byte)(mode == EncryptionModes.NoEncryption ? 0 : 1) };
+            var app = new OmsData.ShortHeaderApplicationData(CiFieldTypes.ResponseFromDevice_0x7A, 0x21, 0x00, conf,
+                new ParametersCollection(Records), new TestAes(), Key);
+            var frame = new MeterFrame(app);
+            frame.Encode();
+            Assert.False(frame.HasError, frame.Exception?.ToString());
+            return frame.EncodedData;
+        }
+
+        static AT.Communication.Protocols.Wmbus.Oms.Frame DecodeTelegram(byte[] telegram, byte[] key)
+        {
+            var frame = new AT.Communication.Protocols.Wmbus.Oms.Frame(telegram, new TestAes(), key);
+            Assert.False(frame.HasError, frame.Exception?.ToString());
+            frame.DecodeApplicationData();
+            return frame;
+        }
+
+        [Fact]
+        public void WmbusTelegramDecodesToValueAndUnit()
+        {
+            var telegram = EncodeTelegram(EncryptionModes.NoEncryption);
+            var frame = DecodeTelegram(telegram, null);
+            Assert.Equal("APT", frame.Header.MField);
+            var p = frame.ApplicationData.Parameters.Parameters.First();
+            Assert.Equal(12345m, (decimal)p.DataValue);
+            Assert.Equal(Units.VolumeL, p.VIB.Unit);
+            Assert.Equal(1m, p.VIB.Multiplier);
+        }
+
+        [Fact]
+        public void AesMode5TelegramNeedsTheRightKey()
+        {
+            var telegram = EncodeTelegram(EncryptionModes.AesCbcVZmienny);
+            var frame = DecodeTelegram(telegram, Key);
+            Assert.False(frame.HasError, frame.Exception?.ToString());
+            Assert.Equal(12345m, (decimal)frame.ApplicationData.Parameters.Parameters.First().DataValue);
+
+            var wrong = DecodeTelegram(telegram, new byte[16]);
+            Assert.True(wrong.HasError);
+            Assert.Equal(AtErrorCodes.InvalidEncryptionKey, Assert.IsType<AtException>(wrong.Exception).ErrorCode);
+        }
+
+        [Fact]
+        public void ChecksumsOf017()
+        {
+            var data = System.Text.Encoding.ASCII.GetBytes("123456789");
+            var wmbus = new Crc16Wmbus();
+            Assert.Equal(new byte[] { 0xC2, 0xB7 }, wmbus.CalculateCrc(data, 0, data.Length));
+            var framed = wmbus.AppendCrc(data);
+            Assert.True(wmbus.CheckCrc(framed));
+            framed[3] ^= 0x01;
+            Assert.False(wmbus.CheckCrc(framed));
+
+            // M-Bus short frame SND_NKE to address 1: the checksum is C + A.
+            Assert.Equal(0x41, new CrcMbus().CalculateCrc(new byte[] { 0x10, 0x40, 0x01 }, 1, 2));
+            Assert.Equal(0x31, new Crc8().CalculateCrc(data, 0, data.Length));
+            Assert.True(new Crc8().CheckCrc(new Crc8().AppendCrc(data)));
+        }
+
+        [Fact]
+        public void Bt1FramesEncodeAndDecode()
+        {
+            var request = new Bt1.Frame(new Bt1.Commands.Requests.PsionCmdGetBtname(1, 2));
+            request.Encode();
+            Assert.Equal(new byte[] { 0x0B, 0, 0, 0 }, request.EncodedData.Take(4));
+            Assert.True(new Crc16().CheckCrc(request.EncodedData));
+
+            var answer = new Crc16().AppendCrc(new byte[] { 0x8B, 4, (byte)'B', (byte)'T', (byte)'-', (byte)'1' });
+            var frame = Bt1.Frame.Find(new TestAes(), answer);
+            Assert.False(frame.HasError, frame.Exception?.ToString());
+            Assert.True(frame.CommandField.IsAnswer);
+            Assert.Equal("BT-1", Assert.IsType<Bt1.Commands.Answers.PsionCmdGetBtname>(frame.CommandData).Name);
+
+            // One stray byte before the frame is skipped; a broken checksum is reported.
+            Assert.False(Bt1.Frame.Find(new TestAes(), new byte[] { 0x55 }.Concat(answer).ToArray()).HasError);
+            answer[2] ^= 0xFF;
+            Assert.True(Bt1.Frame.Find(new TestAes(), answer).HasError);
+        }
+
+        class GsmRegisters : RegistersCollection
+        {
+            public override UnsupportedRegisters UnsupportedRegisters { get; } = new UnsupportedRegisters();
+            protected override IList<IRegister> GetRegisters() => new List<IRegister> { new GsmNumberOfPhones(), new GsmNumberOfRetransmissions() };
+        }
+
+        [Fact]
+        public void RegisterSetRoundTripsThroughRegisterCoder()
+        {
+            var phones = new GsmNumberOfPhones();
+            var retries = new GsmNumberOfRetransmissions();
+            Assert.True(phones.Encode(3));
+            Assert.True(retries.Encode(5));
+            var coder = new RegisterCoderWithLength(true);
+            var bytes = coder.Encode(new List<IRegister> { phones, retries });
+            Assert.Equal(new byte[] { 0x2A, 1, 3, 0x38, 1, 5 }, bytes);
+
+            var target = new GsmRegisters();
+            target.UnsupportedRegisters.Add(0x70, 2);
+            var decoder = new RegisterCoderWithLength(true);
+            decoder.Decode(target, bytes.Concat(new byte[] { 0x70, 2, 9, 9 }).ToArray());
+            Assert.Equal(new object[] { (byte)3, (byte)5 }, decoder.DecodedRegisters.Select(r => r.ValueObject));
+
+            var unknown = Assert.Throws<RegisterException>(() => new RegisterCoderWithLength(true).Decode(new GsmRegisters(), new byte[] { 0x71, 1, 0 }));
+            Assert.Equal(AtErrorCodes.RegisterNotFound, unknown.ErrorCode);
+        }
+    }
+}
