@@ -6,7 +6,8 @@ using AT.Communication.Devices.Wmbus.Terminals.Registers;
 using AT.Communication.Registers.Coders;
 using AT.Enums;
 using AT.Models.Devices.Models;
-using AT.Utils;
+using Apt.Utils;
+using Apt.Utils.Conversion;
 using DeviceEvents = AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_07.Registers.DeviceEvents;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_07
@@ -70,7 +71,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_07
             return EnumExtensionT<AtWmbus07>.GetAvailableValues().ToArray();
         }
 
-        protected override IEnumerable<Models.Events.Types> OnGetAvailableEvents() => DeviceEvents.StaticAvailableEvents;
+        protected override IEnumerable<global::AT.Models.Events.Types> OnGetAvailableEvents() => DeviceEvents.StaticAvailableEvents;
 
         public override byte Hw => 2;
 

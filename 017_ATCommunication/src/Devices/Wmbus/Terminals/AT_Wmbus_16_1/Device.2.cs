@@ -9,12 +9,12 @@ using AT.Communication.Protocols.Wmbus.Oms;
 using AT.Communication.Reads;
 using AT.Communication.Registers;
 using AT.Enums;
-using AT.Models.Compatibilities;
 using AT.Models.Devices;
 using AT.Models.Devices.Models;
 using AT.Models.Events;
 using AT.Prototypes;
-using AT.Utils;
+using Apt.Utils;
+using Apt.Utils.Conversion;
 using AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_16_1.Procedures.Validators;
 using AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_16_1.Registers.Bases;
 using AT.Communication.Registers.Coders;
@@ -25,6 +25,7 @@ using AT.Models.Parameters;
 using AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_16_1.Exceptions;
 using AT.Events;
 using Types = AT.Models.Events.Types;
+using DateTime = System.DateTime;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_16_1
 {

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using AT.Checksum;
+using Apt.Utils.Checksum;
 using AT.Communication.Devices.Wmbus.Terminals.Ceris.Enums;
 using AT.Communication.Devices.Wmbus.Terminals.Ceris.Registers;
 using AT.Communication.Devices.Wmbus.Terminals.Ceris.Registers.Data;
@@ -13,13 +14,13 @@ using AT.Communication.Protocols.Wmbus.DataLinkLayer;
 using AT.Communication.Protocols.Wmbus.Oms.ApplicationData;
 using AT.Communication.Reads;
 using AT.Communication.Registers;
-using AT.Conversion;
+using Apt.Utils.Conversion;
 using AT.Models.Devices.Models;
 using AT.Models.Events;
 using AT.Models.Reads;
 using AT.Prototypes;
-using AT.Result;
-using AT.Utils;
+using Apt.Utils;
+using Apt.Utils.Conversion;
 using Frame = AT.Communication.Protocols.Wmbus.Oms.Frame;
 using ParameterDateTime = AT.Models.Parameters.DateTime;
 
@@ -353,14 +354,14 @@ namespace AT.Communication.Devices.Wmbus.Terminals.Ceris
                 {
                     if (((StatusCodes)readStatus).HasFlag(StatusCodes.IsPowerLow))
                     {
-                        var modificationEvent = eventCollection.GetOrCreateAlarm(Models.Events.Types.BatteryLowCurrent, null);
+                        var modificationEvent = eventCollection.GetOrCreateAlarm(global::AT.Models.Events.Types.BatteryLowCurrent, null);
                         modificationEvent.IsCurrent = true;
                         modificationEvent.Occurred = true;
                     }
                     // U Ceris jest nieobecne! Do użycia w EITN30v6
                     if (((StatusCodes)readStatus).HasFlag(StatusCodes.IsPermanentError))
                     {
-                        var modificationEvent = eventCollection.GetOrCreateAlarm(Models.Events.Types.CommonAlarmCurrent, null);
+                        var modificationEvent = eventCollection.GetOrCreateAlarm(global::AT.Models.Events.Types.CommonAlarmCurrent, null);
                         modificationEvent.IsCurrent = true;
                         modificationEvent.Occurred = true;
                     }
@@ -368,7 +369,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.Ceris
                     var melmerelStatus = (MelmerelStatus)readStatus;
                     if (melmerelStatus.HasFlag(MelmerelStatus.SealStatus))
                     {
-                        var modificationEvent = eventCollection.GetOrCreateAlarm(Models.Events.Types.SealAlarmCurrent, null);
+                        var modificationEvent = eventCollection.GetOrCreateAlarm(global::AT.Models.Events.Types.SealAlarmCurrent, null);
                         modificationEvent.IsCurrent = true;
                         modificationEvent.Occurred = true;
                     }

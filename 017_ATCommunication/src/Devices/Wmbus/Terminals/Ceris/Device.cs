@@ -16,9 +16,11 @@ using AT.Communication.Reads;
 using AT.Communication.Registers;
 using AT.Events;
 using AT.Models.Events;
-using AT.Conversion;
+using Apt.Utils.Conversion;
 using AT.Checksum;
-using AT.Utils;
+using Apt.Utils.Checksum;
+using Apt.Utils;
+using Apt.Utils.Conversion;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.Ceris
 {
@@ -96,7 +98,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.Ceris
         public Device(Prototypes.CryptoEngineBase cryptoEngine, Byte[] cryptographicKey)
             : base(cryptoEngine, cryptographicKey)
         {
-            this.Model = Models.Ceris.Ritm1;
+            this.Model = global::AT.Models.Devices.Models.Ceris.Ritm1;
         }
 
         #endregion

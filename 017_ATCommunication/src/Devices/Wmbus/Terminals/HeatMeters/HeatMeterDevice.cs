@@ -11,7 +11,7 @@ using AT.Communication.Protocols.Wmbus.Parameters;
 using AT.Communication.Protocols.Wmbus.Parameters.Data;
 using AT.Communication.Reads;
 using AT.Communication.Registers;
-using AT.Conversion;
+using Apt.Utils.Conversion;
 using AT.Events;
 using AT.Models.Devices;
 using AT.Models.Events;
@@ -24,6 +24,7 @@ using ParameterTypes = AT.Models.Parameters.Types;
 using ParameterUnits = AT.Models.Parameters.Units;
 using Types = AT.Models.Devices.Types;
 using Units = AT.Communication.Protocols.Wmbus.Data.Units;
+using Frame = AT.Communication.Protocols.Wmbus.Frame;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.HeatMeters {
     public class HeatMeterDevice : Device<EmptyRegistersCollection> {

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using AT.Checksum;
+using Apt.Utils.Checksum;
 using AT.Communication.Devices.Wmbus.Terminals.Ultrimis.Registers;
 using AT.Communication.Exceptions;
 using AT.Communication.Protocols.Wmbus;
@@ -10,10 +11,9 @@ using AT.Communication.Protocols.Wmbus.Oms.ApplicationData;
 using AT.Communication.Protocols.Wmbus.Parameters;
 using AT.Communication.Protocols.Wmbus.Parameters.Data;
 using AT.Communication.Registers;
-using AT.Conversion;
+using Apt.Utils.Conversion;
 using AT.Models.Devices;
 using AT.Models.Parameters;
-using AT.Models.Parameters.Collections;
 using AT.Models.Reads;
 using AT.Prototypes;
 using AT.Communication.Reads;
@@ -226,7 +226,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.Ultrimis
                     new System.DateTime(monthOfReport, dayOfReport, System.DateTime.DaysInMonth(monthOfReport, dayOfReport), 23, 59, 59, readDate.Kind),
                     ReadTypes.Monthly, new List<ParameterBase>
                     {
-                        new Numeric(Models.Parameters.Types.Channel1, readRegister.Value, SiPrefixes.None, Models.Parameters.Units.Liter,"1")
+                        new Numeric(global::AT.Models.Parameters.Types.Channel1, readRegister.Value, SiPrefixes.None, global::AT.Models.Parameters.Units.Liter,"1")
                     }, isSureReading)
             };
         }

@@ -1,9 +1,8 @@
 using AT.Communication.Devices.Wmbus.Terminals.APT_ELF2_1.Registers.Enums;
 using AT.Communication.Registers.Coders;
-using AT.Conversion;
+using Apt.Utils.Conversion;
 using AT.Events;
 using AT.Models.Events;
-using AT.Models.Misc;
 using System;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.APT_ELF2_1.Registers

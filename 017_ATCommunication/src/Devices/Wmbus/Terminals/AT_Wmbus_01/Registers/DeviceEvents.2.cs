@@ -2,14 +2,15 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq;
-using AT.Collections.Dictionaries;
+using Apt.Utils.Collections.Dictionaries;
 using AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_01.Registers.Data;
 using AT.Communication.Registers;
-using AT.Conversion;
+using Apt.Utils.Conversion;
 using AT.Events;
 using AT.Models.Events;
 using AT.Models.Parameters;
-using AT.Utils;
+using Apt.Utils;
+using Apt.Utils.Conversion;
 using Types = AT.Models.Events.Types;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_01.Registers
@@ -102,7 +103,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_01.Registers
         }
 
         ///<summary>
-        ///Determines whether the register is an event. If true, then <see cref = "Events.Event" /> class with <see cref = "Models.Events.Types.Type" /> will be created.
+        ///Determines whether the register is an event. If true, then <see cref = "Events.Event" /> class with <see cref = "global::AT.Models.Events.Types.Type" /> will be created.
         ///</summary>
         public override bool IsEvent
         {
@@ -135,7 +136,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_01.Registers
         {
             return new ParameterBase[]
 			{
-				new Numeric(Models.Parameters.Types.BITMAP_STATE, ErrorCode)
+				new Numeric(global::AT.Models.Parameters.Types.BITMAP_STATE, ErrorCode)
 			};
         }
 

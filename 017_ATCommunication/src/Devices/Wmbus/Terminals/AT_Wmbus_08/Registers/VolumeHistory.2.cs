@@ -4,14 +4,16 @@ using System.Linq;
 using AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_08.Registers.Bases;
 using AT.Communication.Exceptions;
 using AT.Communication.Reads;
-using AT.Conversion;
+using Apt.Utils.Conversion;
 using AT.Events;
 using AT.Models.Events;
 using AT.Models.Parameters;
 using AT.Models.Reads;
-using AT.Utils;
+using Apt.Utils;
+using Apt.Utils.Conversion;
 using Types = AT.Models.Parameters.Types;
 using Units = AT.Models.Parameters.Units;
+using DateTime = System.DateTime;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_08.Registers
 {

@@ -1,11 +1,12 @@
 using System;
 using AT.Checksum;
+using Apt.Utils.Checksum;
 using AT.Communication.Protocols.Wmbus.Data;
 using AT.Communication.Protocols.Wmbus.Oms.ApplicationData;
 using AT.Communication.Protocols.Wmbus.Parameters;
 using AT.Prototypes;
 
-namespace AT.Communication.Devices.Wmbus.Terminals.CALVIVO.Bootloader
+namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Bootloader
 {
     /// <summary>
     /// Bootloader frame carrying one firmware page behind a 4-byte access code, with a CI field of

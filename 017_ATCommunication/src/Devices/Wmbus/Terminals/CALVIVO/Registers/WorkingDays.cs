@@ -1,13 +1,13 @@
 using System;
 using System.Text;
-using AT.Conversion;
+using Apt.Utils.Conversion;
 using AT.Communication.Protocols.Wmbus.Data;
 using AT.Communication.Protocols.Wmbus.Parameters;
 using AT.Communication.Protocols.Wmbus.Records;
 using AT.Models.Parameters;
-using AT.Communication.Devices.Wmbus.Terminals.CALVIVO.Registers.Common;
+using AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Registers.Common;
 
-namespace AT.Communication.Devices.Wmbus.Terminals.CALVIVO.Registers
+namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Registers
 {
     /// <summary>
     /// Working-days counter register, read-only, sent as a 16-bit integer with an

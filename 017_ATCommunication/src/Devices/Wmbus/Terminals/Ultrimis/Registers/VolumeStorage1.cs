@@ -1,9 +1,8 @@
 using AT.Communication.Registers;
-using AT.Communication.Ultrimis;
-using AT.Conversion;
-using AT.MBus;
+using Apt.Utils.Conversion;
 using AT.Models.Devices;
-using AT.Utils;
+using Apt.Utils;
+using Apt.Utils.Conversion;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.Ultrimis.Registers
 {

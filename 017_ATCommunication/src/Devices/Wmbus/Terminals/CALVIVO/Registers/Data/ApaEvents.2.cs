@@ -1,11 +1,12 @@
 using System;
 using System.Collections.Generic;
-using AT.Conversion;
+using Apt.Utils.Conversion;
 using AT.Models.Events;
-using AT.Utils;
+using Apt.Utils;
+using Apt.Utils.Conversion;
 using System.Linq;
 
-namespace AT.Communication.Devices.Wmbus.Terminals.CALVIVO.Registers.Data
+namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Registers.Data
 {
     /// <summary>
     /// Keeps the stored event flags twice, as a 16-bit mask and as a mapped list; Encode rebuilds

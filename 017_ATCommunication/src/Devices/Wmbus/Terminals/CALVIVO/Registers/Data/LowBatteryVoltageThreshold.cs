@@ -1,8 +1,8 @@
 using System;
 
-using AT.Conversion;
+using Apt.Utils.Conversion;
 
-namespace AT.Communication.Devices.Wmbus.Terminals.CALVIVO.Registers.Data
+namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Registers.Data
 {
     /// <summary>
     /// Voltage threshold.

@@ -1,9 +1,9 @@
 using System;
 
 using AT.Communication.Devices.Wmbus.Terminals.Watermeters;
-using AT.Conversion;
+using Apt.Utils.Conversion;
 
-namespace AT.Communication.Devices.Wmbus.Terminals.CALVIVO.Registers.Data
+namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Registers.Data
 {
     /// <summary>
     /// Thresholds for miminum flow event (leakage).
