@@ -16,7 +16,7 @@ namespace AT.Communication.Protocols.AT_WMBUS_16_PROG
 		private const int UsartSynByte0 = 0x71;
 		private const int UsartSynByte1 = 0x0B;
 		private const int UsartSynByte2 = 0x71;
-		private const int MinFrameLength = 7;
+		private const byte MinFrameLength = 7;
 
 		private static readonly Crc16Fletcher8 Crc16Fletcher8 = new Crc16Fletcher8();
 		#endregion

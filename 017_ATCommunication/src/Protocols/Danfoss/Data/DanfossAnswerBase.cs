@@ -62,7 +62,7 @@ namespace AT.Communication.Protocols.Danfoss.Data
             var toSend = new byte[4];
             toSend[0] = (byte)StatusCode;
             toSend[1] = (byte)Code;
-            Array.Copy(Data.GetBytes(), 0, toSend, 2, 2);
+            Array.Copy(Data.GetBytes(false), 0, toSend, 2, 2);
             var crc = new Crc8();
             return crc.AppendCrc(toSend);
         }

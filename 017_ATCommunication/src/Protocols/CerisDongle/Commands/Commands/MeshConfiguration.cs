@@ -105,12 +105,12 @@ namespace AT.Communication.Protocols.CerisDongle.Commands.Commands
       encodedData[2] = 0xFF;
       encodedData[3] = 21;
       Sn.GetBytes(false, encodedData, 4);
-      ((ushort)((Configuration.Acs << 14) | (Configuration.Ans & 0b0011111111111111))).GetBytes(2, false, encodedData, 8);
+      ((ushort)((Configuration.Acs << 14) | (Configuration.Ans & 0b0011111111111111))).GetBytes(false, encodedData, 8);
       encodedData[12] = Configuration.Nas;
       Configuration.Nns.GetBytes(false, encodedData, 13);
       Configuration.OapIpeJp.GetBytes(false, encodedData, 15);
-      ((byte)(((Configuration.Ls << 3) | Configuration.Mle) & 0b00111111)).GetBytes(1, false, encodedData, 17);
-      ((ushort)((Configuration.Lzw << 12) | ((Configuration.Gpz & 0b00011111) << (12 - 5)) | (Configuration.Mpz & 0b00111111))).GetBytes(2, false, encodedData, 18);
+      encodedData[17] = (byte)(((Configuration.Ls << 3) | Configuration.Mle) & 0b00111111);
+      ((ushort)((Configuration.Lzw << 12) | ((Configuration.Gpz & 0b00011111) << (12 - 5)) | (Configuration.Mpz & 0b00111111))).GetBytes(false, encodedData, 18);
       encodedData[19] = Configuration.Rwo;
       // Only years 2000 to 2099 round-trip through this single BCD byte.
       encodedData[20] = Bcd.GetByte(Configuration.Ping.Year % 2000);

@@ -63,7 +63,7 @@ namespace AT.Communication.Devices.Tcp.AT_ELVEFEN_GSM_01.Registers
         public override ParameterBase[] GetParameters()
         {
             // The device time is reported as a parameter so it can be compared with the PC clock.
-            return new ParameterBase[] { new AT.Models.Parameters.DateTime(Types.DecvicePcDifference, Value.DateTime, null) };
+            return new ParameterBase[] { new AT.Models.Parameters.DateTime(Types.DeviceDate, Value.DateTime, null) };
         }
 
         #endregion
