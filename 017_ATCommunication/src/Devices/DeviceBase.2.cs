@@ -386,7 +386,7 @@ namespace AT.Communication.Devices
 
                 #region AtWmbusMr01Z
 
-                case Types.AtWmbusMr01Z:
+                case Types.AtWmbusMr01z:
                     switch ((AtWmbusMr01z) modelEnum)
                     {
                         case AtWmbusMr01z.Repeater:
@@ -414,7 +414,7 @@ namespace AT.Communication.Devices
 
                 #region AtWmbusMr02Z
 
-                case Types.AtWmbusMr02Z:
+                case Types.AtWmbusMr02z:
                     switch ((AtWmbusMr02z) modelEnum)
                     {
                         case AtWmbusMr02z.Repeater:
@@ -428,7 +428,7 @@ namespace AT.Communication.Devices
 
                 #region AtWmbusMr03Z
 
-                case Types.AtWmbusMr03Z:
+                case Types.AtWmbusMr03z:
                     switch ((AtWmbusMr03z) modelEnum)
                     {
                         case AtWmbusMr03z.Repeater:
@@ -442,7 +442,7 @@ namespace AT.Communication.Devices
 
                 #region AtWmbusMr04Z
 
-                case Types.AtWmbusMr04Z:
+                case Types.AtWmbusMr04z:
                     switch ((AtWmbusMr04z) modelEnum)
                     {
                         case AtWmbusMr04z.Repeater:
@@ -456,7 +456,7 @@ namespace AT.Communication.Devices
 
                 #region AtWmbusMr05Z
 
-                case Types.AtWmbusMr05Z:
+                case Types.AtWmbusMr05z:
                     switch ((AtWmbusMr05z) modelEnum)
                     {
                         case AtWmbusMr05z.Repeater:
@@ -470,7 +470,7 @@ namespace AT.Communication.Devices
 
                 #region AtWmbusMr06Z
 
-                case Types.AtWmbusMr06Z:
+                case Types.AtWmbusMr06z:
                     switch ((AtWmbusMr06z) modelEnum)
                     {
                         case AtWmbusMr06z.Repeater:
@@ -484,7 +484,7 @@ namespace AT.Communication.Devices
 
                 #region AtWmbusMr07Z
 
-                case Types.AtWmbusMr07Z:
+                case Types.AtWmbusMr07z:
                     switch ((AtWmbusMr07z) modelEnum)
                     {
                         case AtWmbusMr07z.Repeater:
@@ -498,7 +498,7 @@ namespace AT.Communication.Devices
 
                 #region AtWmbusMr08Z
 
-                case Types.AtWmbusMr08Z:
+                case Types.AtWmbusMr08z:
                     switch ((AtWmbusMr08z) modelEnum)
                     {
                         case AtWmbusMr08z.Repeater:
@@ -512,7 +512,7 @@ namespace AT.Communication.Devices
 
                 #region AtWmbusMr09Z
 
-                case Types.AtWmbusMr09Z:
+                case Types.AtWmbusMr09z:
                     switch ((AtWmbusMr09z) modelEnum)
                     {
                         case AtWmbusMr09z.Repeater:
@@ -819,7 +819,7 @@ namespace AT.Communication.Devices
 
                 #region AtWmbusMr01Z
 
-                case Types.AtWmbusMr01Z:
+                case Types.AtWmbusMr01z:
                     return
                         new Wmbus.Terminals.AT_Wmbus_Mr_01Z.Device();
 
@@ -835,7 +835,7 @@ namespace AT.Communication.Devices
 
                 #region AtWmbusMr02Z
 
-                case Types.AtWmbusMr02Z:
+                case Types.AtWmbusMr02z:
                     return
                         new Wmbus.Terminals.AT_Wmbus_Mr_02Z.Device();
 
@@ -843,7 +843,7 @@ namespace AT.Communication.Devices
 
                 #region AtWmbusMr03Z
 
-                case Types.AtWmbusMr03Z:
+                case Types.AtWmbusMr03z:
                     return
                         new Wmbus.Terminals.AT_Wmbus_Mr_03Z.Device();
 
@@ -851,7 +851,7 @@ namespace AT.Communication.Devices
 
                 #region AtWmbusMr04Z
 
-                case Types.AtWmbusMr04Z:
+                case Types.AtWmbusMr04z:
                     return
                         new Wmbus.Terminals.AT_Wmbus_Mr_04Z.Device();
 
@@ -859,7 +859,7 @@ namespace AT.Communication.Devices
 
                 #region AtWmbusMr05Z
 
-                case Types.AtWmbusMr05Z:
+                case Types.AtWmbusMr05z:
                     return
                         new Wmbus.Terminals.AT_Wmbus_Mr_05Z.Device();
 
@@ -867,7 +867,7 @@ namespace AT.Communication.Devices
 
                 #region AtWmbusMr06Z
 
-                case Types.AtWmbusMr06Z:
+                case Types.AtWmbusMr06z:
                     return
                         new Wmbus.Terminals.AT_Wmbus_Mr_06Z.Device();
 
@@ -875,7 +875,7 @@ namespace AT.Communication.Devices
 
                 #region AtWmbusMr07Z
 
-                case Types.AtWmbusMr07Z:
+                case Types.AtWmbusMr07z:
                     return
                         new Wmbus.Terminals.AT_Wmbus_Mr_07Z.Device();
 
@@ -883,7 +883,7 @@ namespace AT.Communication.Devices
 
                 #region AtWmbusMr08Z
 
-                case Types.AtWmbusMr08Z:
+                case Types.AtWmbusMr08z:
                     return
                         new Wmbus.Terminals.AT_Wmbus_Mr_08Z.Device();
 
@@ -891,7 +891,7 @@ namespace AT.Communication.Devices
 
                 #region AtWmbusMr09Z
 
-                case Types.AtWmbusMr09Z:
+                case Types.AtWmbusMr09z:
                     return
                         new Wmbus.Terminals.AT_Wmbus_Mr_09Z.Device();
 

@@ -318,6 +318,8 @@ namespace AT.Models.Devices
     AptElf21,
     AptElf21Sn,
     MiveTro,
-    SolvoDex4Na2
+    SolvoDex4Na2,
+    AtHwaWmbusM0 = 324,
+    AtWmbusMr09 = 325,
   }
 }

@@ -29,6 +29,15 @@ namespace AT.Models.Parameters
     dBm = 18,
     bytes = 19,
 
-    HZ=20
+    HZ=20,
+    CubicMetersPerMinute = 21,
+    HourVolume = 22,
+    KilogramPower = 23,
+    MassWeight = 24,
+    MillilitreVolume = 25,
+    MinutesVolume = 26,
+    QuantityFlowRate = 27,
+    VOLUME_NORM = 28,
+    Volume = 29,
   }
 }

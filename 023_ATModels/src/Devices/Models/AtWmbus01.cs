@@ -7,5 +7,8 @@ namespace AT.Models.Devices.Models
   {
     Basic = 0,
     _1 = 1,
+    None = 2,
+    Repeater = 3,
+    Station = 4,
   }
 }

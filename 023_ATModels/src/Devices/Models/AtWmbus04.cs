@@ -6,6 +6,9 @@ namespace AT.Models.Devices.Models
   public enum AtWmbus04
   {
     Basic = 0,
-    _1 = 1
+    _1 = 1,
+    Repeater = 2,
+    Station = 3,
+    Universal = 4,
   }
 }

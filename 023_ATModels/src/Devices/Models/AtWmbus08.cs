@@ -7,6 +7,10 @@ namespace AT.Models.Devices.Models
   {
     Basic = 0,
     _H = 1,
-    _1 = 2
+    _1 = 2,
+    A = 3,
+    Repeater = 4,
+    Station = 5,
+    Terminal = 6,
   }
 }

@@ -7,6 +7,10 @@ namespace AT.Models.Devices.Models
   {
     Basic = 0,
     _H = 1,
-    _1 = 2
+    _1 = 2,
+    Repeater = 3,
+    Station = 4,
+    Terminal = 5,
+    Wmbus110 = 6,
   }
 }

@@ -6,5 +6,6 @@ namespace AT.Models.Devices.Models
   public enum AtWmbus161
   {
     Basic = 0,
+    Station = 1,
   }
 }

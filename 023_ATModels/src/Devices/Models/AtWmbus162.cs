@@ -10,5 +10,11 @@ namespace AT.Models.Devices.Models
     _H = 2,
     _A = 3,
     _A_1 = 4,
+    AtWmbus162 = 5,
+    Repeater = 6,
+    Sos = 7,
+    Station = 8,
+    StationWired = 9,
+    Terminal = 10,
   }
 }

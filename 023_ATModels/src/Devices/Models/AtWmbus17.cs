@@ -6,5 +6,7 @@ namespace AT.Models.Devices.Models
   public enum AtWmbus17
   {
     Basic = 0,
+    AT_WMBUS = 1,
+    Mixer = 2,
   }
 }

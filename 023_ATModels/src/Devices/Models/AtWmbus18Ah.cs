@@ -6,5 +6,7 @@ namespace AT.Models.Devices.Models
   public enum AtWmbus18Ah
   {
     Basic = 0,
+    AtWmbus18Ah_53 = 1,
+    Mixer = 2,
   }
 }

@@ -6,5 +6,7 @@ namespace AT.Models.Devices.Models
   public enum AtWmbus18Bh
   {
     Basic = 0,
+    AtWmbus18Bh_53 = 1,
+    Mixer = 2,
   }
 }

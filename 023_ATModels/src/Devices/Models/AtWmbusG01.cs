@@ -6,5 +6,6 @@ namespace AT.Models.Devices.Models
   public enum AtWmbusG01
   {
     Basic = 0,
+    Communication = 1,
   }
 }

@@ -6,5 +6,7 @@ namespace AT.Models.Devices.Models
   public enum AtWmbusMr01
   {
     Basic = 0,
+    AT_Wmbus_Mr_01 = 1,
+    Notification = 2,
   }
 }

@@ -6,5 +6,7 @@ namespace AT.Models.Devices.Models
   public enum AtWmbusMr01z
   {
     Basic = 0,
+    AT_Wmbus_Mr_01Z = 1,
+    Repeater = 2,
   }
 }

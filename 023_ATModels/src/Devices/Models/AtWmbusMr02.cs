@@ -6,5 +6,7 @@ namespace AT.Models.Devices.Models
   public enum AtWmbusMr02
   {
     Basic = 0,
+    AT_Wmbus_Mr_02 = 1,
+    Notification = 2,
   }
 }

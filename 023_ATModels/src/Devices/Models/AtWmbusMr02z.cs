@@ -6,5 +6,7 @@ namespace AT.Models.Devices.Models
   public enum AtWmbusMr02z
   {
     Basic = 0,
+    AT_Wmbus_Mr_02Z = 1,
+    Repeater = 2,
   }
 }

@@ -6,5 +6,7 @@ namespace AT.Models.Devices.Models
   public enum AtWmbusMr03z
   {
     Basic = 0,
+    Default = 1,
+    Repeater = 2,
   }
 }

@@ -6,5 +6,7 @@ namespace AT.Models.Devices.Models
   public enum AtWmbusMr06z
   {
     Basic = 0,
+    AT_Wmbus_Mr_06ZC = 1,
+    Repeater = 2,
   }
 }

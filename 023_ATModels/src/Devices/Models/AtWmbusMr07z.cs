@@ -6,5 +6,7 @@ namespace AT.Models.Devices.Models
   public enum AtWmbusMr07z
   {
     Basic = 0,
+    AT_Wmbus_Mr_07ZC = 1,
+    Repeater = 2,
   }
 }

@@ -6,5 +6,7 @@ namespace AT.Models.Devices.Models
   public enum AtWmbusMr08z
   {
     Basic = 0,
+    AtWmbusMr08z = 1,
+    Repeater = 2,
   }
 }

@@ -6,5 +6,7 @@ namespace AT.Models.Devices.Models
   public enum AtWmbusMr09z
   {
     Basic = 0,
+    AT_Wmbus_Mr_09ZC = 1,
+    Repeater = 2,
   }
 }

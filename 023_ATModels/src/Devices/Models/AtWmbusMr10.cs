@@ -6,5 +6,7 @@ namespace AT.Models.Devices.Models
   public enum AtWmbusMr10
   {
     Basic = 0,
+    AT_Wmbus_Mr_10C = 1,
+    Station = 2,
   }
 }

@@ -6,5 +6,6 @@ namespace AT.Models.Devices.Models
   public enum CalviVo
   {
     _02_21_1_1_01 = 0,
+    Universal = 1,
   }
 }

@@ -6,5 +6,7 @@ namespace AT.Models.Devices.Models
   public enum Ceris
   {
     Basic = 0,
+    Ceris = 1,
+    MBus = 2,
   }
 }

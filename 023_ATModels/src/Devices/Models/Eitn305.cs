@@ -6,5 +6,7 @@ namespace AT.Models.Devices.Models
   public enum Eitn305
   {
     Basic = 0,
+    Station = 1,
+    v10 = 2,
   }
 }

@@ -6,5 +6,6 @@ namespace AT.Models.Devices.Models
   public enum SolvoDexNa2
   {
     _01_21_1_1_02 = 0,
+    Universal = 1,
   }
 }

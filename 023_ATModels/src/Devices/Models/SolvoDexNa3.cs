@@ -6,5 +6,6 @@ namespace AT.Models.Devices.Models
   public enum SolvoDexNa3
   {
     _01_21_1_1_03 = 0,
+    Universal = 1,
   }
 }

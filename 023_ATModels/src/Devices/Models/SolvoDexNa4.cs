@@ -6,5 +6,6 @@ namespace AT.Models.Devices.Models
   public enum SolvoDexNa4
   {
     _01_21_1_1_04 = 0,
+    Universal = 1,
   }
 }

@@ -6,5 +6,6 @@ namespace AT.Models.Devices.Models
   public enum SolvoDexNa5
   {
     _01_24_1_1_05 = 0,
+    Universal = 1,
   }
 }

@@ -6,5 +6,6 @@ namespace AT.Models.Devices.Models
   public enum SolvoDexNa6
   {
     _01_24_1_1_06 = 0,
+    Universal = 1,
   }
 }

@@ -6,5 +6,7 @@ namespace AT.Models.Devices.Models
   public enum UnifloGxE
   {
     Basic = 0,
+    Station = 1,
+    Unknown = 2,
   }
 }

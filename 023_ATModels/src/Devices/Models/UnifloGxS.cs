@@ -6,5 +6,7 @@ namespace AT.Models.Devices.Models
   public enum UnifloGxS
   {
     Basic = 0,
+    Station_M_Bus = 1,
+    _2 = 2,
   }
 }

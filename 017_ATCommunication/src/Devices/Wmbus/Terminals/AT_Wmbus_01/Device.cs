@@ -71,7 +71,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_01
         ///<summary>
         ///Device type.
         ///</summary>
-        public override global::AT.Models.Devices.Types Type { get { return global::AT.Models.Devices.Types.AT_Wmbus_01; } }
+        public override global::AT.Models.Devices.Types Type { get { return global::AT.Models.Devices.Types.AtWmbus01; } }
 
         ///<summary>
         ///Device model.

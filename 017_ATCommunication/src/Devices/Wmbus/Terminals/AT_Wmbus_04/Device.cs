@@ -118,7 +118,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_04
 
         public override global::AT.Models.Devices.Types Type
         {
-            get { return global::AT.Models.Devices.Types.WMbus_04; }
+            get { return global::AT.Models.Devices.Types.AtWmbus04; }
         }
 
         public override ICollection<WaterMeterPulseTypes> AvailablePulseWeights

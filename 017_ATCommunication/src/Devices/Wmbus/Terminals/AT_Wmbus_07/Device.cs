@@ -81,7 +81,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_07
             get { return _supportedSw ?? (_supportedSw = new HashSet<byte> {2}); }
         }
 
-        public override AT.Models.Devices.Types Type => AT.Models.Devices.Types.WMBUS_H07;
+        public override AT.Models.Devices.Types Type => AT.Models.Devices.Types.AtWmbus07;
 
         #endregion
         #region Overrides of Device

@@ -126,7 +126,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_08
 
         public override Types Type
         {
-            get { return global::AT.Models.Devices.Types.AT_Wmbus_08; }
+            get { return global::AT.Models.Devices.Types.AtWmbus08; }
         }
 
         public override MeterTypes MeterType

@@ -55,7 +55,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_09
         /// <summary>
         /// The hardware code equals the only software code in SupportedSw.
         /// </summary>
-        public override byte Hw => (byte) Types.AT_Wmbus_09;
+        public override byte Hw => (byte) Types.AtWmbus09;
 
         private static HashSet<byte> _supportedSw;
 
@@ -63,9 +63,9 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_09
         /// Created on first access and then shared by every instance of this type.
         /// </summary>
         public override System.Collections.Generic.IEnumerable<byte> SupportedSw
-            => _supportedSw ?? (_supportedSw = new HashSet<byte> {(byte) Types.AT_Wmbus_09});
+            => _supportedSw ?? (_supportedSw = new HashSet<byte> {(byte) Types.AtWmbus09});
 
-        public override Types Type => Types.AT_Wmbus_09;
+        public override Types Type => Types.AtWmbus09;
 
         public override ICollection<WaterMeterPulseTypes> AvailablePulseWeights => AvailablePulseWeightsLis;
 

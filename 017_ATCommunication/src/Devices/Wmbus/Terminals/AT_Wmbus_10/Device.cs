@@ -54,7 +54,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_10
         /// <summary>
         /// The hardware code and the only accepted software code are the same Types value.
         /// </summary>
-        public override byte Hw => (byte)Types.AT_Wmbus_10;
+        public override byte Hw => (byte)Types.AtWmbus10;
 
         private static HashSet<byte> _supportedSw;
         /// <summary>
@@ -62,10 +62,10 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_10
         /// </summary>
         public override System.Collections.Generic.IEnumerable<byte> SupportedSw => _supportedSw ?? (_supportedSw = new HashSet<byte>()
         {
-            (byte)Types.AT_Wmbus_10
+            (byte)Types.AtWmbus10
         });
 
-        public override Types Type => Types.AT_Wmbus_10;
+        public override Types Type => Types.AtWmbus10;
 
         public override ICollection<WaterMeterPulseTypes> AvailablePulseWeights => AvailablePulseWeightsLis;
 

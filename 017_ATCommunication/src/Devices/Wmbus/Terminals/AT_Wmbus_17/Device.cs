@@ -106,7 +106,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_17
 		/// <summary>
 		/// Gets the type of the device.
 		/// </summary>
-		public override Types Type => Types.AT_WMBUS_17;
+		public override Types Type => Types.AtWmbus17;
 	    
 	    /// <summary>
 	    /// Gets the supported S/W versions.

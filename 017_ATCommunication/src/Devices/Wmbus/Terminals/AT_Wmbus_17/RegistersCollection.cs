@@ -67,7 +67,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_17
             return new IRegister[]
             {
                 new Volume(watermeter, Units.L, 3),
-                new Flow(watermeter, Units.lh, 3),
+                new Flow(watermeter, Units.LperH, 3),
                 
                 new DetectorsIntantageousValues(),
                 new Voltage(),
@@ -98,7 +98,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_17
                 new DeviceRemovedEvent(clock, deviceEvents),
                 new NoFlowEvent(clock, deviceEvents),
                 new MinFlowEvent(clock, deviceEvents, watermeter, Units.L, 3),
-                new MaxFlowEvent(clock, deviceEvents, watermeter, Units.L, Units.lh, 3, 3),
+                new MaxFlowEvent(clock, deviceEvents, watermeter, Units.L, Units.LperH, 3, 3),
                 new ReverseFlowEvent(clock, deviceEvents, watermeter, Units.L, 3),
                 new WaterLeakageEvent(clock, deviceEvents, watermeter, Units.L, 3),
                 new ProcessorResetEvent(clock, deviceEvents),
@@ -115,11 +115,11 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_17
                 new CfgClock(),
                 new CfgAutoreset(),
                 new CfgStrongLightingEventThreshold(),
-                new CfgNoFlowEventThreshold(watermeter, Units.m3, Units.m3, 0),
-                new CfgMinFlowEventThreshold(watermeter, Units.L, Units.m3h, 3, 2),
-                new CfgMaxFlowEventThreshold(watermeter, Units.lh, 3),
+                new CfgNoFlowEventThreshold(watermeter, Units.M3, Units.M3, 0),
+                new CfgMinFlowEventThreshold(watermeter, Units.L, Units.M3perH, 3, 2),
+                new CfgMaxFlowEventThreshold(watermeter, Units.LperH, 3),
                 new CfgReverseFlowEventThreshold(watermeter, Units.L, 3),
-                new CfgWaterLeakEventThreshold(watermeter, Units.m3h, 0),
+                new CfgWaterLeakEventThreshold(watermeter, Units.M3perH, 0),
                 new CfgLowBatteryVoltageThreshold(),
                 new CfgWorkingTimeExceedBatteryLifeEventThreshold(),
                 new CfgBatteryPowerOverflowEventThreshold(),

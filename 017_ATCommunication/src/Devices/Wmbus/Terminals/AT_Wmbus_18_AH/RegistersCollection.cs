@@ -57,7 +57,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_18_AH
             return new IRegister[]
             {
                 new Volume(pulseWeight, 10, Units.L, 1),
-                new Flow(pulseWeight, 10, Units.lh, 3),
+                new Flow(pulseWeight, 10, Units.LperH, 3),
 
                 new DetectorsIntantageousValues(),
                 new Voltage(),
@@ -88,7 +88,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_18_AH
                 new DeviceRemovedEvent(clock, deviceEvents),
                 new NoFlowEvent(clock, deviceEvents),
                 new MinFlowEvent(clock, deviceEvents, pulseWeight, Units.L, 1),
-                new MaxFlowEvent(clock, deviceEvents, pulseWeight, 10, Units.L, Units.lh, 1, 2),
+                new MaxFlowEvent(clock, deviceEvents, pulseWeight, 10, Units.L, Units.LperH, 1, 2),
                 new ReverseFlowEvent(clock, deviceEvents, pulseWeight, Units.L, 1),
                 new WaterLeakageEvent(clock, deviceEvents, pulseWeight, Units.L, 1),
                 new ProcessorResetEvent(clock, deviceEvents),
@@ -105,10 +105,10 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_18_AH
                 new CfgAutoreset(),
                 new CfgStrongLightingEventThreshold(),
                 new CfgNoFlowEventThreshold(pulseWeight, Units.L, Units.L, 1),
-                new CfgMinFlowEventThreshold(pulseWeight, 10, Units.L, Units.lh, 1, 3),
-                new CfgMaxFlowEventThreshold(pulseWeight, 10, Units.lh, 2),
+                new CfgMinFlowEventThreshold(pulseWeight, 10, Units.L, Units.LperH, 1, 3),
+                new CfgMaxFlowEventThreshold(pulseWeight, 10, Units.LperH, 2),
                 new CfgReverseFlowEventThreshold(pulseWeight, 10, Units.L, 1),
-                new CfgWaterLeakEventThreshold(pulseWeight, 10, Units.lh, 2),
+                new CfgWaterLeakEventThreshold(pulseWeight, 10, Units.LperH, 2),
                 new CfgLowBatteryVoltageThreshold(),
                 new CfgWorkingTimeExceedBatteryLifeEventThreshold(),
                 new CfgBatteryPowerOverflowEventThreshold(),

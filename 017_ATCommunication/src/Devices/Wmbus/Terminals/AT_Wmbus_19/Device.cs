@@ -88,7 +88,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_19
         {
             get
             {
-                return Types.AT_Wmbus_19;
+                return Types.AtWmbus19;
             }
         }
 

@@ -79,7 +79,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_G_01
 
         public override Types Type
         {
-            get { return Types.GasMeterAtWmbus; }
+            get { return Types.AtWmbusG01; }
         }
 
         public override bool IsRotaryRegister
@@ -252,13 +252,13 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_G_01
                     {
                         case Units.EnergyGj:
                             return new global::AT.Models.Parameters.Numeric(global::AT.Models.Parameters.Types.EnergyIndication, (decimal)parameter.DataValue * parameter.VIB.Multiplier,
-                                                                 global::AT.Models.Parameters.SiPrefixes.Giga, global::AT.Models.Parameters.Units.Joule, Version.Version_1_1);
+                                                                 global::AT.Models.Parameters.SiPrefixes.Giga, global::AT.Models.Parameters.Units.J, Version.Version_1_1);
                         case Units.EnergyKj:
                             return new global::AT.Models.Parameters.Numeric(global::AT.Models.Parameters.Types.EnergyIndication, (decimal)parameter.DataValue * parameter.VIB.Multiplier,
-                                                                 global::AT.Models.Parameters.SiPrefixes.Kilo, global::AT.Models.Parameters.Units.Joule, Version.Version_1_1);
+                                                                 global::AT.Models.Parameters.SiPrefixes.Kilo, global::AT.Models.Parameters.Units.J, Version.Version_1_1);
                         case Units.EnergyWh:
                             return new global::AT.Models.Parameters.Numeric(global::AT.Models.Parameters.Types.EnergyIndication, (decimal)parameter.DataValue * parameter.VIB.Multiplier,
-                                                                 null, global::AT.Models.Parameters.Units.WattHour, Version.Version_1_1);
+                                                                 null, global::AT.Models.Parameters.Units.Wh, Version.Version_1_1);
                     }
                     break;
 
@@ -271,7 +271,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_G_01
                         byte? tariff = parameter.DIB.Tariff != 0 ? (byte?)parameter.DIB.Tariff : null;
                         decimal pulseWeight = WmbusWaterMeterPulse.GetPulseWeight(parameter);
                         return new global::AT.Models.Parameters.Numeric(global::AT.Models.Parameters.Types.CountOfPulses, pulseWeight * (decimal)parameter.DataValue,
-                                                             null, global::AT.Models.Parameters.Units.CubicMeter, Version.Version_1_1, tariff);
+                                                             null, global::AT.Models.Parameters.Units.M3, Version.Version_1_1, tariff);
                     }
                     else
                     {
@@ -286,7 +286,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_G_01
                                     {
                                         decimal pulseWeight = WmbusWaterMeterPulse.GetPulseWeight(parameter);
                                         return new global::AT.Models.Parameters.Numeric(global::AT.Models.Parameters.Types.ValueGasVolume, pulseWeight * (decimal)parameter.DataValue,
-                                                                             null, global::AT.Models.Parameters.Units.CubicMeter, Version.Version_1_1);
+                                                                             null, global::AT.Models.Parameters.Units.M3, Version.Version_1_1);
                                     }
                             }
                         }

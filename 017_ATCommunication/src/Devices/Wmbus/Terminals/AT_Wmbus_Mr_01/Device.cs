@@ -55,7 +55,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_Mr_01
         {
             get
             {
-                return Types.AT_Wmbus_Mr_01;
+                return Types.AtWmbusMr01;
             }
         }
 
@@ -162,7 +162,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_Mr_01
         {
             // Defaults for MR-01 are manufacturer code "APA", the value 55 and software version 17
             // only. Subclasses change the version set.
-            return new HeatMeters.HeatMeterDevice(Types.Device, "APA", 55, new HashSet<byte>() { 17 });
+            return new HeatMeters.HeatMeterDevice(Types.AtWmbusMr09, "APA", 55, new HashSet<byte>() { 17 });
         }
 
         public override ReadData[] GetReads(DateTime readDate)

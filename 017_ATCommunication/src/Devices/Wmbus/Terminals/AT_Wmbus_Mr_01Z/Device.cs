@@ -15,7 +15,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_Mr_01Z
         {
             get
             {
-                return Types.AT_Wmbus_Mr_01Z;
+                return Types.AtWmbusMr01z;
             }
         }
 

@@ -19,7 +19,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_Mr_02
         {
             get
             {
-                return AT.Models.Devices.Types.AT_Wmbus_Mr_02;
+                return AT.Models.Devices.Types.AtWmbusMr02;
             }
         }
 
@@ -41,7 +41,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_Mr_02
         protected override HeatMeterDevice GetHeatMeter()
         {
             // Software version 15 is the only accepted value.
-            return new HeatMeters.HeatMeterDevice(Types.Device, "APA", 55, new HashSet<byte>() { 15});
+            return new HeatMeters.HeatMeterDevice(Types.AtWmbusMr09, "APA", 55, new HashSet<byte>() { 15});
         }
     }
 }

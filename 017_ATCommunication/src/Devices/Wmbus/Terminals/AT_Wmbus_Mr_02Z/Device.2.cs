@@ -15,7 +15,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_Mr_02Z
         {
             get
             {
-                return Types.AT_Wmbus_Mr_02Z;
+                return Types.AtWmbusMr02z;
             }
         }
         public new AtWmbusMr02z Model { get { return (AtWmbusMr02z)base.Model; } set { base.Model = value; } }

@@ -17,7 +17,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_Mr_06Z
         {
             get
             {
-                return Types.AT_Wmbus_Mr_06Z;
+                return Types.AtWmbusMr06z;
             }
         }
 
@@ -39,7 +39,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_Mr_06Z
         protected override HeatMeterDevice GetHeatMeter()
         {
             // Same accepted software version as MR-07Z, so only Type and Model tell the two apart.
-            return new HeatMeters.HeatMeterDevice(Types.Device, "APA", 55, new HashSet<byte>() { 18});
+            return new HeatMeters.HeatMeterDevice(Types.AtWmbusMr09, "APA", 55, new HashSet<byte>() { 18});
         }
     }
 }

@@ -18,7 +18,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_Mr_07Z
         {
             get
             {
-                return Types.AT_Wmbus_Mr_07Z;
+                return Types.AtWmbusMr07z;
             }
         }
 
@@ -40,7 +40,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_Mr_07Z
         protected override HeatMeterDevice GetHeatMeter()
         {
             // Software version 18 is the only accepted value, and MR-06Z accepts the same version.
-            return new HeatMeters.HeatMeterDevice(Types.Device, "APA", 55, new HashSet<byte>() { 18 });
+            return new HeatMeters.HeatMeterDevice(Types.AtWmbusMr09, "APA", 55, new HashSet<byte>() { 18 });
         }
     }
 }

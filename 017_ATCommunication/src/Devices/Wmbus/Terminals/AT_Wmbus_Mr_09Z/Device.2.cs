@@ -17,7 +17,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_Mr_09Z
         {
             get
             {
-                return Types.AT_Wmbus_Mr_09Z;
+                return Types.AtWmbusMr09z;
             }
         }
         public new AtWmbusMr09z Model { get { return (AtWmbusMr09z)base.Model; } set { base.Model = value; } }
@@ -38,7 +38,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_Mr_09Z
         protected override HeatMeterDevice GetHeatMeter()
         {
             // Software version 14 is the only accepted value.
-            return new HeatMeters.HeatMeterDevice(Types.Device, "APA",  55, new HashSet<byte>() { 14 });
+            return new HeatMeters.HeatMeterDevice(Types.AtWmbusMr09, "APA",  55, new HashSet<byte>() { 14 });
         }
     }
 }

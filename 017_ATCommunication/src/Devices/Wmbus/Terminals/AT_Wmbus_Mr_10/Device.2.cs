@@ -17,7 +17,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_Mr_10
         {
             get
             {
-                return Types.AT_Wmbus_Mr_10;
+                return Types.AtWmbusMr10;
             }
         }
         public new AtWmbusMr10 Model { get { return (AtWmbusMr10)base.Model; } set { base.Model = value; } }
@@ -39,7 +39,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_Mr_10
         {
             // Software version 20 is the only accepted value. The other arguments match the MR-01
             // defaults.
-            return new HeatMeters.HeatMeterDevice(Types.Device, "APA", 55, new HashSet<byte>() { 20 });
+            return new HeatMeters.HeatMeterDevice(Types.AtWmbusMr09, "APA", 55, new HashSet<byte>() { 20 });
         }
     }
 }

@@ -101,7 +101,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.Ceris
          
         public override AT.Models.Devices.Types Type
         {
-            get { return AT.Models.Devices.Types.TerminalCeris; }
+            get { return AT.Models.Devices.Types.Ceris; }
         }
 
         protected override void OnDecode(Protocols.Wmbus.Frame frame)

@@ -57,7 +57,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.E_ITN_30_5
 
         public override AT.Models.Devices.Types Type
         {
-            get { return AT.Models.Devices.Types.E_ITN_30_5; }
+            get { return AT.Models.Devices.Types.Eitn305; }
         }
 
         protected override AT.Communication.Registers.RegistersCollection GetRegisters()

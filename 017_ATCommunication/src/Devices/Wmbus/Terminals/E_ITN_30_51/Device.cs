@@ -117,7 +117,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.E_ITN_30_51
         /// </summary>
         public override global::AT.Models.Devices.Types Type
         {
-            get { return global::AT.Models.Devices.Types.Eitn301Lm; }
+            get { return global::AT.Models.Devices.Types.Eitn3051; }
         }
 
         /// <summary>
@@ -164,7 +164,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.E_ITN_30_51
             if (billingPeriodType == null || billingPeriodType == BillingPeriodType.Current)
             {
                 if (bearingsPrevYear != null) parameters.Add(new Numeric(Types.VolumeT1Previus, bearingsPrevYear.Value, "1"));
-                if(averageTemp != null) parameters.Add(new Numeric(Types.HoursTemperature, averageTemp.Value, null, Units.DegreeCelsius, "1"));
+                if(averageTemp != null) parameters.Add(new Numeric(Types.HoursTemperature, averageTemp.Value, null, Units.TempC, "1"));
                 // Example: logged at 31.12.2013 23:59:59.999 gives 01.01.2013 00:00:00.000, the
                 // start of the year that ended then.
                 var lastYearDateTime = readLoggedTime.AddYears(-1).AddMilliseconds(1);
@@ -224,16 +224,16 @@ namespace AT.Communication.Devices.Wmbus.Terminals.E_ITN_30_51
                         parameters.Add(new Numeric(Types.VolumeT1Previus, Convert.ToDecimal(register.ValueObject), "1"));
                         break;
                     case (byte)EitnApplicationData.PowerPrevious:
-                        parameters.Add(new Numeric(Types.HoursTemperature, Convert.ToDecimal(register.ValueObject), null, Units.DegreeCelsius, "1", null, BillingPeriodType.Previous));
+                        parameters.Add(new Numeric(Types.HoursTemperature, Convert.ToDecimal(register.ValueObject), null, Units.TempC, "1", null, BillingPeriodType.Previous));
                         break;
                     case (byte)EitnApplicationData.BearingsPreviousYear:
                         parameters.Add(new Numeric(Types.VolumeFlow1Previous, Convert.ToDecimal(register.ValueObject), "1"));
                         break;
                     case (byte)EitnApplicationData.PreviousAverageTemperature:
-                        parameters.Add(new Numeric(Types.VolumeFlow1, Convert.ToDecimal(register.ValueObject), null, Units.DegreeCelsius, "1"));
+                        parameters.Add(new Numeric(Types.VolumeFlow1, Convert.ToDecimal(register.ValueObject), null, Units.TempC, "1"));
                         break;
                     case (byte)EitnApplicationData.PeakPowerUsagePrevious:
-                        parameters.Add(new Numeric(Types.VolumeFlow1, Convert.ToDecimal(register.ValueObject), null, Units.DegreeCelsius, "1", null, BillingPeriodType.Previous));
+                        parameters.Add(new Numeric(Types.VolumeFlow1, Convert.ToDecimal(register.ValueObject), null, Units.TempC, "1", null, BillingPeriodType.Previous));
                         break;
                 }
             }

@@ -161,11 +161,11 @@ namespace AT.Communication.Devices.Wmbus.Terminals.HeatMeters {
         private KeyValuePair<ParameterUnits, SiPrefixes?> GetEnergyUnitAndPrefix(Units unit) {
             switch (unit) {
                 case Units.EnergyGj:
-                    return new KeyValuePair<ParameterUnits, SiPrefixes?>(ParameterUnits.PowerWh, SiPrefixes.Giga);
+                    return new KeyValuePair<ParameterUnits, SiPrefixes?>(ParameterUnits.Wh, SiPrefixes.Giga);
                 case Units.EnergyKj:
-                    return new KeyValuePair<ParameterUnits, SiPrefixes?>(ParameterUnits.PowerWh, SiPrefixes.Kilo);
+                    return new KeyValuePair<ParameterUnits, SiPrefixes?>(ParameterUnits.Wh, SiPrefixes.Kilo);
                 case Units.EnergyWh:
-                    return new KeyValuePair<ParameterUnits, SiPrefixes?>(ParameterUnits.EnergyWh, null);
+                    return new KeyValuePair<ParameterUnits, SiPrefixes?>(ParameterUnits.Wh, null);
                 default:
                     throw  new ArgumentOutOfRangeException("unit");
             }
@@ -251,7 +251,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.HeatMeters {
                         case Units.VolumeL:
                             return new Numeric(ParameterTypes.Volume, p.VIB.Multiplier * (decimal)p.DataValue, null, ParameterUnits.Volume, itemNumber, tariff);
                         case Units.VolumeM3:
-                            return new Numeric(ParameterTypes.Volume, p.VIB.Multiplier * (decimal)p.DataValue, null, ParameterUnits.VolumeMeter, itemNumber, tariff);
+                            return new Numeric(ParameterTypes.Volume, p.VIB.Multiplier * (decimal)p.DataValue, null, ParameterUnits.M3, itemNumber, tariff);
                     }
                     break;
                 case ValueTypes.VolumeFlow:
@@ -305,27 +305,27 @@ namespace AT.Communication.Devices.Wmbus.Terminals.HeatMeters {
                     break;
                 case ValueTypes.FlowTemp:
                     if (p.VIB.Unit == Units.TempC) {
-                        return new Numeric(ParameterTypes.FlowTemperature, p.VIB.Multiplier * (decimal)p.DataValue, null, ParameterUnits.DegreeCelsiusTemp, "1.1", tariff);
+                        return new Numeric(ParameterTypes.FlowTemperature, p.VIB.Multiplier * (decimal)p.DataValue, null, ParameterUnits.TempC, "1.1", tariff);
                     }
                     break;
                 case ValueTypes.ExternalTemp:
                     if (p.VIB.Unit == Units.TempC) {
-                        return new Numeric(ParameterTypes.ExternalTemperature, p.VIB.Multiplier * (decimal)p.DataValue, null, ParameterUnits.DegreeCelsiusTemp, null, tariff);
+                        return new Numeric(ParameterTypes.ExternalTemperature, p.VIB.Multiplier * (decimal)p.DataValue, null, ParameterUnits.TempC, null, tariff);
                     }
                     break;
                 case ValueTypes.ReturnTemp:
                     if (p.VIB.Unit == Units.TempC) {
-                        return new Numeric(ParameterTypes.ReturnTemperature, p.VIB.Multiplier * (decimal)p.DataValue, null, ParameterUnits.DegreeCelsiusTemp, "1.1", tariff);
+                        return new Numeric(ParameterTypes.ReturnTemperature, p.VIB.Multiplier * (decimal)p.DataValue, null, ParameterUnits.TempC, "1.1", tariff);
                     }
                     break;
                 case ValueTypes.Power:
                     switch (p.VIB.Unit) {
                         case Units.PowerW:
                             if (p.DIB.FunctionField == 0) {
-                                return new Numeric(ParameterTypes.ValueOfLastMonthPowerFlow, p.VIB.Multiplier * (decimal)p.DataValue, null, ParameterUnits.PowerWatt, "1.1", tariff);
+                                return new Numeric(ParameterTypes.ValueOfLastMonthPowerFlow, p.VIB.Multiplier * (decimal)p.DataValue, null, ParameterUnits.W, "1.1", tariff);
                             }
                             if (p.DIB.FunctionField == FunctionFields.MaximumValue) {
-                                return new Numeric(ParameterTypes.AllTimeMaxPowerFlow, p.VIB.Multiplier * (decimal)p.DataValue, null, ParameterUnits.PowerWatt, "1.1", tariff);
+                                return new Numeric(ParameterTypes.AllTimeMaxPowerFlow, p.VIB.Multiplier * (decimal)p.DataValue, null, ParameterUnits.W, "1.1", tariff);
                             }
                             break;
                         case Units.PowerKjH:
@@ -340,7 +340,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.HeatMeters {
                     break;
                 case ValueTypes.Voltage:
                     if (p.VIB.Unit == Units.VoltageV) {
-                        return new Numeric(ParameterTypes.Voltage, (decimal)p.DataValue * p.VIB.Multiplier, null, ParameterUnits.Voltage, null, tariff);
+                        return new Numeric(ParameterTypes.V, (decimal)p.DataValue * p.VIB.Multiplier, null, ParameterUnits.V, null, tariff);
                     }
                     break;
                 case ValueTypes.OnTime:

@@ -278,15 +278,15 @@ namespace AT.Communication.Devices.Wmbus.Terminals.Uniflo_GxE
                             // SI prefix, while any other energy unit falls through and returns
                             // null.
                             return new Numeric(global::AT.Models.Parameters.Types.Energy1, (decimal) parameter.DataValue * parameter.VIB.Multiplier,
-                                SiPrefixes.Giga, global::AT.Models.Parameters.Units.Joule, "1");
+                                SiPrefixes.Giga, global::AT.Models.Parameters.Units.J, "1");
 
                         case Protocols.Wmbus.Data.Units.EnergyKj:
                             return new Numeric(global::AT.Models.Parameters.Types.Energy1, (decimal) parameter.DataValue * parameter.VIB.Multiplier,
-                                SiPrefixes.Kilo, global::AT.Models.Parameters.Units.Joule, "1");
+                                SiPrefixes.Kilo, global::AT.Models.Parameters.Units.J, "1");
 
                         case Protocols.Wmbus.Data.Units.EnergyWh:
                             return new Numeric(global::AT.Models.Parameters.Types.Energy1, (decimal) parameter.DataValue * parameter.VIB.Multiplier,
-                                null, global::AT.Models.Parameters.Units.Watthour, "1");
+                                null, global::AT.Models.Parameters.Units.Wh, "1");
                     } // switch
 
                     break;
@@ -299,7 +299,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.Uniflo_GxE
                         // Tariff 0 means no tariff, so it is passed as null rather than 0.
                         byte? tariff = parameter.DIB.Tariff == 0 ? (byte?) null : (byte) parameter.DIB.Tariff;
                         decimal pulseWeight = WmbusWaterMeterPulse.GetPulseWeight(parameter);
-                        return new Numeric(global::AT.Models.Parameters.Types.Channel1,  pulseWeight * (decimal)parameter.DataValue, null, global::AT.Models.Parameters.Units.Meter3, "1", tariff);
+                        return new Numeric(global::AT.Models.Parameters.Types.Channel1,  pulseWeight * (decimal)parameter.DataValue, null, global::AT.Models.Parameters.Units.M3, "1", tariff);
                     }
                     else if (parameter.DIB.Tariff == 0)
                     {
@@ -310,7 +310,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.Uniflo_GxE
                             case FunctionFields.InstantaneousValue:
                                 decimal pulseWeight = WmbusWaterMeterPulse.GetPulseWeight(parameter);
                                 return new Numeric(global::AT.Models.Parameters.Types.Channel0, pulseWeight * (decimal)parameter.DataValue,
-                                null, global::AT.Models.Parameters.Units.Meter3, "1");
+                                null, global::AT.Models.Parameters.Units.M3, "1");
                         }
                     }
                     else if (parameter.DIB.Tariff == 3 && parameter.DIB.Storage == 0)

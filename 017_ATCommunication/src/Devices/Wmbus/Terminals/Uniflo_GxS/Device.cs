@@ -142,7 +142,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.Uniflo_GxS
         /// <returns>Typ <see cref="AT.Models.Devices.Types"/></returns>
         public override AT.Models.Devices.Types Type
         {
-            get { return AT.Models.Devices.Types.UnifloGxL; }
+            get { return AT.Models.Devices.Types.UnifloGxS; }
         }
         
         /// <summary>
@@ -362,7 +362,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.Uniflo_GxS
 
                                 return new Numeric(AT.Models.Parameters.Types.ActualNotCorrectedWaterVolume,
                                                    uncorrectedVolumeWeight*(decimal) parameter.DataValue,
-                                                   null, AT.Models.Parameters.Units.Cubic_Meter, tariffNumber: tariff);
+                                                   null, AT.Models.Parameters.Units.M3, tariffNumber: tariff);
 
                             default:
                                 // Instantaneous and error-state values both map to the same actual
@@ -375,14 +375,14 @@ namespace AT.Communication.Devices.Wmbus.Terminals.Uniflo_GxS
                                         var pulseWeight = WmbusWaterMeterPulse.GetPulseWeight(parameter);
                                         return new Numeric(AT.Models.Parameters.Types.ActualWaterVolume,
                                                            pulseWeight*(decimal) parameter.DataValue,
-                                                           null, AT.Models.Parameters.Units.Cubic_Meter);
+                                                           null, AT.Models.Parameters.Units.M3);
                                     }
                                     if (parameter.DIB.FunctionField == FunctionFields.ValueDuringErrState)
                                     {
                                         var pulseWeight = WmbusWaterMeterPulse.GetPulseWeight(parameter);
                                         return new Numeric(AT.Models.Parameters.Types.ActualWaterVolume,
                                                            pulseWeight*(decimal) parameter.DataValue,
-                                                           null, AT.Models.Parameters.Units.Cubic_Meter);
+                                                           null, AT.Models.Parameters.Units.M3);
                                     }
                                 }
                                 else if (parameter.DIB.Tariff == 3 && parameter.DIB.Storage == 0x0)

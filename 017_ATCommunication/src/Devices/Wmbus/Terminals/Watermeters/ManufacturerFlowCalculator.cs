@@ -17,7 +17,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.Watermeters
 		{
 			switch (unit)
 			{
-				case Units.CubicMetersPerHour:
+				case Units.M3perH:
 					return 1.0M;
 				case Units.CubicMetersPerMinute:
 					return 0.001M;

@@ -17,12 +17,12 @@ namespace AT.Communication.Devices.Wmbus.Terminals.Watermeters
             {
             switch (unit)
                 {
-                case Units.VOLUME_L:
-                case Units.VOLUME_DM3:
+                case Units.L:
+                case Units.L:
                     {
                     return (sbyte) -GetDecimalPlacesDm3(pulseType);
                     }
-                case Units.VOLUME_M3:
+                case Units.M3:
                 case Units.VOLUME_NORM:
                     {
                     return GetDecimalPlacesM3(pulseType);

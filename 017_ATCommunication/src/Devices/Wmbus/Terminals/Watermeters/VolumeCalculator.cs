@@ -17,10 +17,10 @@ namespace AT.Communication.Devices.Wmbus.Terminals.Watermeters
             {
             switch (unit)
                 {
-                case Units.VOLUME_DM3:
+                case Units.L:
                     return new decimal(10, 0, 0, false, 1);
 
-                case Units.VOLUME_M3:
+                case Units.M3:
                     return new decimal(1, 0, 0, false, 3);
 
                 default:

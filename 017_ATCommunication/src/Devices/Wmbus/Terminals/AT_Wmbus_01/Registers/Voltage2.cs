@@ -29,7 +29,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_01.Registers
 		{
 			return new ParameterBase[]
 			{
-				new Numeric(Parameters.Battery2, Value[0], null, Units.Volt)
+				new Numeric(Parameters.Battery2, Value[0], null, Units.V)
 			};
 		}
 

@@ -75,7 +75,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_07.Registers
             var parameters = new List<ParameterBase>
                              {
                                  new Numeric(Types.NumberOfPulses, NumberOfPulses, "1.1", null),
-                                 new Numeric(Types.Volume, pulses, default(SiPrefixes?), Units.m3, "1.1", null)
+                                 new Numeric(Types.Volume, pulses, default(SiPrefixes?), Units.M3, "1.1", null)
                              };
             var readData = new ReadData(readDate, ReadTypes.Scheduled, parameters, isSureReading);
             // Value is set here so the register holds the last decoded read.

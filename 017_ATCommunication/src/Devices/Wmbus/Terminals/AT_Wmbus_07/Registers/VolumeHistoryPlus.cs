@@ -74,7 +74,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_07.Registers
                 var parameters = new List<ParameterBase>
                                  {
                                      new Numeric(Types.NumberOfPulses, numberOfPulses, "1.1", null),
-                                     new Numeric(Types.Volume, pulses, default(SiPrefixes?), Units.m3, "1.1", null)
+                                     new Numeric(Types.Volume, pulses, default(SiPrefixes?), Units.M3, "1.1", null)
                                  };
 
                 readDatas[i] = new ReadData(dataReadDate, ReadTypes.Scheduled, parameters, isSureReading);

@@ -146,7 +146,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_08.Registers
             var parameters = new List<ParameterBase>
                                  {
                                      new Numeric(Types.NumberOfPulses,NumberOfPulses,"1.1"),
-                                     new Numeric(Types.Volume, volume,null, Units.CubicMeter, "1.1")
+                                     new Numeric(Types.Volume, volume,null, Units.M3, "1.1")
                                  };
 
             var readData = new ReadData(readDateTime, ReadTypes.VolumeHistory, parameters, isSureReading);

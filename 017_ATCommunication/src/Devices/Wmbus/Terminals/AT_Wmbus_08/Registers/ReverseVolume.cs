@@ -32,7 +32,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_08.Registers
         {
             return new ParameterBase[] {
                 new Numeric(Types.ReverseNumberOfPulses,NumberOfPulses,"1.1"),
-                new Numeric(Types.ReverseVolume, Value, null, Units.CubicMeter, "1.1")
+                new Numeric(Types.ReverseVolume, Value, null, Units.M3, "1.1")
             };
         }
 

@@ -52,7 +52,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_08.Registers
 
         public override ParameterBase[] GetParameters()
         {
-            return new ParameterBase[] { new Numeric(Types.Temperature, Value, null, Units.Celcius, "1.1") };
+            return new ParameterBase[] { new Numeric(Types.Temperature, Value, null, Units.TempC, "1.1") };
         }
 
         internal override bool HasInstantReadParameters

@@ -64,9 +64,9 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_08.Registers
         {
             return new[]
             {
-                new Numeric(Types.VoltageLevel1, Value[0], null, Units.Volt, null),
-                new Numeric(Types.VoltageLevel2, Value[1], null, Units.Volt, null),
-                new Numeric(Types.VoltageLevel3, Value[2], null, Units.Volt, null)
+                new Numeric(Types.VoltageLevel1, Value[0], null, Units.V, null),
+                new Numeric(Types.VoltageLevel2, Value[1], null, Units.V, null),
+                new Numeric(Types.VoltageLevel3, Value[2], null, Units.V, null)
             };
         }
 

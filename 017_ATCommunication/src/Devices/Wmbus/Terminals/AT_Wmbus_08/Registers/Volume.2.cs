@@ -111,7 +111,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_08.Registers
 			return new ParameterBase[]
 			       {
 				       new Numeric(Types.PulseCount, NumberOfPulses, format: "1.1"),
-				       new Numeric(Types.Volume, Value, unit: Units.CubicMeters, format: "1.1")
+				       new Numeric(Types.Volume, Value, unit: Units.M3, format: "1.1")
 			       };
 		}
 

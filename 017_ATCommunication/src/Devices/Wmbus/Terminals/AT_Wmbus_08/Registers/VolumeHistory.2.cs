@@ -141,7 +141,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_08.Registers
 				var parameters = new List<ParameterBase> 
 								 { 
 									 new Numeric(volumeType, pulseCount, format: "1.1"), 
-									 new Numeric(Types.Volume, volume, unit: Units.CubicMeters, format: "1.1") 
+									 new Numeric(Types.Volume, volume, unit: Units.M3, format: "1.1") 
 								 };
 				readDatas[monthIndex] = new ReadData(date, ReadTypes.Monthly, parameters, isSureReading);
 			}
