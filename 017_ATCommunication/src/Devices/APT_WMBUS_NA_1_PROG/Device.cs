@@ -20,6 +20,10 @@ namespace AT.Communication.Devices.APT_WMBUS_NA_1_PROG
 
         public IDataSource SerialPort { get; private set; }
 
+        public override Types Type => throw new NotSupportedException();
+
+        public override byte Hw => throw new NotSupportedException();
+
         public override byte Sw { get; set; }
 
         /// <summary>

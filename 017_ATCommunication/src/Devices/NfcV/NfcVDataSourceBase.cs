@@ -5,7 +5,7 @@ using AT.Communication.Protocols.NfcV.Commands;
 using AT.Communication.Protocols.NfcV.Exceptions;
 using AT.Prototypes;
 using AT.Communication.Protocols.AptN169Ut1NfcV;
-using AT.Conversion;
+using Apt.Utils.Conversion;
 using EventHandler = AT.Prototypes.EventHandler<byte>;
 
 namespace AT.Communication.Devices.NfcV

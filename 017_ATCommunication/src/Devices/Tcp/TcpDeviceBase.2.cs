@@ -10,7 +10,7 @@ namespace AT.Communication.Devices.Tcp
     using AT.Communication.Protocols.St1.Commands.Requests;
     using AT.Communication.Protocols.St1.Commands.Responses;
     using AT.Prototypes;
-    using Conversion;
+    using Apt.Utils.Conversion;
 
     /// <summary>
     /// Defines device using TCP to communication.

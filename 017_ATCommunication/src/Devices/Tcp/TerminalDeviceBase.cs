@@ -13,6 +13,7 @@ namespace AT.Communication.Devices.Tcp
     using AT.Events;
     using AT.Models.Devices;
     using AT.Models.Events;
+    using AT.Prototypes;
 
     /// <summary>
     /// Defines level two physical device.

@@ -6,7 +6,7 @@ using AT.Communication.Protocols.CommandsData;
 using AT.Communication.Protocols.APT_GSM_UT_1;
 using AT.Communication.Protocols.APT_GSM_UT_1.Commands.Responses;
 using AT.Communication.Protocols.Frames;
-using AT.Conversion;
+using Apt.Utils.Conversion;
 using AT.Communication.Devices.Tcp.APT_GSM_UT_1.Registers;
 using AT.Communication.Devices.Tcp.APT_GSM_UT_1.Registers.Bases;
 using AT.Communication.Devices.Tcp.APT_GSM_UT_1.Registers.Data;
@@ -248,7 +248,7 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
             return (DeviceDateAndTime) null;
         }
 
-        protected override RegistersCollection GetRegisters()
+        protected override AT.Communication.Registers.RegistersCollection GetRegisters()
         {
             return new RegistersCollection();
         }

@@ -5,7 +5,7 @@ using AT.Communication.Protocols.APT_VERTI_2.Commands.Commands;
 using AT.Communication.Protocols.APT_VERTI_2.Enums;
 using AT.Communication.Protocols.CommandsData;
 using AT.Communication.Protocols.Frames;
-using AT.Conversion;
+using Apt.Utils.Conversion;
 using AT.Models.Devices;
 using AT.Prototypes;
 

@@ -21,10 +21,11 @@ using AT.Prototypes;
 using AT.Communication.Reads;
 using AT.Communication.Devices.Wmbus;
 using AT.Communication.Registers;
-using AT.Conversion;
+using Apt.Utils.Conversion;
 using System.Globalization;
 using DeviceTypes = AT.Models.Devices.Types;
 using EventTypes = AT.Models.Events.Types;
+using DateTime = System.DateTime;
 
 namespace AT.Communication.Devices.Tcp.AT_ELVEFEN_GSM_01
 {

@@ -6,7 +6,7 @@ namespace AT.Communication.Devices.Tcp.AT_K_ETHRS232
     using AT.Communication.Protocols.Net0;
     using AT.Communication.Protocols.St1;
     using AT.Communication.Protocols.St1.Commands.Requests;
-    using AT.Conversion;
+    using Apt.Utils.Conversion;
     using AT.Prototypes;
 
 

@@ -4,7 +4,7 @@ namespace AT.Communication.Devices.Tcp.AT_K_GSMRS232_3Gth
     using System.Text.RegularExpressions;
     using AT.Communication.Protocols.St1;
     using AT.Communication.Protocols.St1.Commands.Requests;
-    using AT.Conversion;
+    using Apt.Utils.Conversion;
     using AT.Models.Devices;
     using AT.Prototypes;
 

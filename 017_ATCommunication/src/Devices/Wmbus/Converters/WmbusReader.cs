@@ -1,10 +1,10 @@
 using System;
-using AT.Checksum;
+using Apt.Utils.Checksum;
 using AT.Communication.Protocols.BT1;
 using AT.Communication.Protocols.BT1.Commands;
 using AT.Communication.Protocols.BT1.Commands.Answers;
 using AT.Communication.Protocols.Net0;
-using AT.Conversion;
+using Apt.Utils.Conversion;
 using AT.Prototypes;
 using Apt.Utils;
 

@@ -1,7 +1,7 @@
 using System;
 using AT.Communication.Devices.Tcp.APT_GSM_UT_1.Registers.Data;
 using AT.Communication.Registers;
-using AT.Conversion;
+using Apt.Utils.Conversion;
 
 namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1.Registers
 {

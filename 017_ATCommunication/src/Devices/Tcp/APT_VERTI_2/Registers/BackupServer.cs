@@ -1,5 +1,5 @@
 using AT.Communication.Registers;
-using AT.Conversion;
+using Apt.Utils.Conversion;
 
 namespace AT.Communication.Devices.Tcp.APT_VERTI_2.Registers
 {

@@ -2,7 +2,7 @@ using System;
 using System.Text;
 using AT.Communication.Devices.Tcp.APT_VERTI_2.Registers.Data;
 using AT.Communication.Registers;
-using AT.Conversion;
+using Apt.Utils.Conversion;
 
 namespace AT.Communication.Devices.Tcp.APT_VERTI_2.Registers
 {

@@ -1,7 +1,7 @@
 using System;
 using System.Text;
 using AT.Communication.Registers;
-using AT.Conversion;
+using Apt.Utils.Conversion;
 
 namespace AT.Communication.Devices.Tcp.AT_ELVEFEN_GSM_01.Registers
 {

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using AT.Communication.Registers;
 using AT.Communication.Protocols.AT_ELVEFEN_GSM_01.Commands.Data;
-using AT.Conversion;
+using Apt.Utils.Conversion;
 using AT.Events;
 
 namespace AT.Communication.Devices.Tcp.AT_ELVEFEN_GSM_01.Registers

@@ -1,6 +1,6 @@
 using AT.Communication.Registers;
 using AT.Models.Parameters;
-using AT.Conversion;
+using Apt.Utils.Conversion;
 using AT.Communication.Devices.Tcp.AT_ELVEFEN_GSM_01.Registers.Enums;
 using AT.Communication.Protocols.AT_ELVEFEN_GSM_01.Commands.Data;
 using AT.Models.Events;

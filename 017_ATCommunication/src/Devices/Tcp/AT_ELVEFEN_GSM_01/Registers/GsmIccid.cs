@@ -1,6 +1,6 @@
 using AT.Communication.Registers;
 using AT.Models.Parameters;
-using AT.Conversion;
+using Apt.Utils.Conversion;
 
 namespace AT.Communication.Devices.Tcp.AT_ELVEFEN_GSM_01.Registers
 {

@@ -3,7 +3,7 @@ namespace AT.Communication.Devices.Tcp.AT_K_GSMRS232_3Gth.Registers
     using System;
     using System.Text.RegularExpressions;
     using AT.Communication.Registers;
-    using AT.Conversion;
+    using Apt.Utils.Conversion;
     using AT.Models.Parameters;
 
     /// <summary>

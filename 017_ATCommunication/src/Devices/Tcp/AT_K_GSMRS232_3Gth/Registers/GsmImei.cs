@@ -1,7 +1,7 @@
 namespace AT.Communication.Devices.Tcp.AT_K_GSMRS232_3Gth.Registers
 {
     using AT.Communication.Registers;
-    using AT.Conversion;
+    using Apt.Utils.Conversion;
     using AT.Models.Parameters;
 
     /// <summary>

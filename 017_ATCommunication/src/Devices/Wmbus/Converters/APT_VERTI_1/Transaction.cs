@@ -19,6 +19,10 @@ namespace AT.Communication.Devices.Wmbus.Converters.APT_VERTI_1
         /// </summary>
         protected override void OnDataRecived(byte[] dataReceived) { }
 
+        protected override bool IsBufferingData => false;
+
+        protected override APT.Frame GetResponse(byte[] dataReceived, APT.Frame request) { throw new NotSupportedException(); }
+
         /// <summary>
         /// Outgoing bytes are wrapped in a Net0 frame before the base sends them.
         /// </summary>

@@ -7,7 +7,7 @@ using AT.Communication.Protocols.BT1.Commands.Answers;
 using AT.Communication.Protocols.BT1.Commands.Data;
 using AT.Communication.Protocols.BT1.Commands.Requests;
 using AT.Communication.Protocols.Wmbus.Data;
-using AT.Conversion;
+using Apt.Utils.Conversion;
 using Apt.Utils;
 using AT.Models.Devices;
 using AT.Models.Devices.Models;

@@ -5,7 +5,7 @@ using AT.Communication.Protocols.BT1.Commands;
 using AT.Communication.Protocols.BT1.Commands.Requests;
 using AT.Communication.Protocols.Wmbus;
 using AT.Communication.Protocols.Wmbus.Data;
-using AT.Conversion;
+using Apt.Utils.Conversion;
 using AT.Models.Devices;
 using AT.Models.Devices.Models;
 using AT.Prototypes;

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Timers;
-using AT.Checksum;
+using Apt.Utils.Checksum;
 using AT.Communication.Protocols.CerisBtUsb;
 using AT.Communication.Protocols.CerisDongle;
 using AT.Communication.Protocols.CerisDongle.Commands;
@@ -13,7 +13,7 @@ using AT.Communication.Protocols.Frames;
 using AT.Communication.Protocols.Net0;
 using AT.Communication.Protocols.Wmbus;
 using AT.Communication.Protocols.Wmbus.ApplicationData.Headers;
-using AT.Conversion;
+using Apt.Utils.Conversion;
 using AT.Models.Devices.Models;
 using AT.Prototypes;
 using Apt.Utils;
@@ -485,6 +485,8 @@ namespace AT.Communication.Devices.Wmbus.Converters.CerisDongle
         {
             get { return false; }
         }
+
+        protected override FrameBase GetResponse(byte[] dataReceived, FrameBase request) { throw new NotSupportedException(); }
 
         /// <summary>
         /// True only when the frame matches this request, which stops the device offering it to

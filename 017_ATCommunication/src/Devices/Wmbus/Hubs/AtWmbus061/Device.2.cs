@@ -7,7 +7,7 @@ using AT.Communication.Protocols.Net0;
 using AT.Models.Devices.Models;
 using AT.Communication.Protocols.Frames;
 using AT.Communication.Protocols.AT_WMBUS_06_1;
-using AT.Conversion;
+using Apt.Utils.Conversion;
 using Apt.Utils;
 
 namespace AT.Communication.Devices.Wmbus.Hubs.AtWmbus061

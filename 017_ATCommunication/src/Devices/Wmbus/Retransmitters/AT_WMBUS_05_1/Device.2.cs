@@ -1,6 +1,6 @@
 using System;
 using System.Linq;
-using AT.Conversion;
+using Apt.Utils.Conversion;
 using Apt.Utils;
 using AT.Communication.Registers;
 using AT.Models.Devices;

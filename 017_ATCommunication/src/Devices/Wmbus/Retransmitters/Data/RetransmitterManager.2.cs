@@ -6,7 +6,7 @@ using AT.Communication.Devices.Wmbus.Retransmitters.Data.Header;
 using AT.Communication.Protocols.Wmbus;
 using AT.Communication.Protocols.Wmbus.ApplicationData;
 using AT.Communication.Protocols.Wmbus.Data;
-using AT.Conversion;
+using Apt.Utils.Conversion;
 using AT.Prototypes;
 
 #endregion

@@ -1,6 +1,6 @@
 using System;
 using AT.Communication.Protocols.EncodedData;
-using AT.Conversion;
+using Apt.Utils.Conversion;
 
 namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1.Registers.Bases
 {

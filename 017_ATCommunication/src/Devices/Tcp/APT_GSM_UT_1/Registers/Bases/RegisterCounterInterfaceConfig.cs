@@ -1,6 +1,6 @@
 using AT.Communication.Devices.Tcp.APT_GSM_UT_1.Registers.Data;
 using AT.Communication.Registers;
-using AT.Conversion;
+using Apt.Utils.Conversion;
 using System;
 
 namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1.Registers.Bases

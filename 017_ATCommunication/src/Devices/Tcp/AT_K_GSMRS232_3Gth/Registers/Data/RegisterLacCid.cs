@@ -1,6 +1,6 @@
 using System;
 using AT.Communication.Registers;
-using AT.Conversion;
+using Apt.Utils.Conversion;
 
 namespace AT.Communication.Devices.Tcp.AT_K_GSMRS232_3Gth.Registers.Data
 {

@@ -2,7 +2,7 @@ using System;
 
 using AT.Communication.Registers;
 using AT.Communication.Devices.Wmbus.Converters.APT_VERTI_1.Enums;
-using AT.Conversion;
+using Apt.Utils.Conversion;
 
 using Strs = AT.Communication.Devices.Wmbus.Converters.APT_VERTI_1.Structs;
 

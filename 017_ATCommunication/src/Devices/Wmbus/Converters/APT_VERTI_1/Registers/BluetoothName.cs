@@ -1,7 +1,7 @@
 using System;
 
 using AT.Communication.Registers;
-using AT.Conversion;
+using Apt.Utils.Conversion;
 
 namespace AT.Communication.Devices.Wmbus.Converters.APT_VERTI_1.Registers
 {

@@ -1,6 +1,6 @@
 using System;
 using AT.Communication.Registers;
-using AT.Conversion;
+using Apt.Utils.Conversion;
 
 using Strs = AT.Communication.Devices.Wmbus.Converters.APT_VERTI_1.Structs;
 

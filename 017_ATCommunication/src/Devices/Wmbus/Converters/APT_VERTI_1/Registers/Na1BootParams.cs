@@ -1,7 +1,7 @@
 using AT.Communication.Registers;
 
 using Strs = AT.Communication.Devices.Wmbus.Converters.APT_VERTI_1.Structs;
-using AT.Conversion;
+using Apt.Utils.Conversion;
 using System;
 
 namespace AT.Communication.Devices.Wmbus.Converters.APT_VERTI_1.Registers

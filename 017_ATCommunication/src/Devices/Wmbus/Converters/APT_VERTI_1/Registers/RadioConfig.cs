@@ -1,4 +1,4 @@
-using AT.Conversion;
+using Apt.Utils.Conversion;
 #region Using Directives
 
 using System;

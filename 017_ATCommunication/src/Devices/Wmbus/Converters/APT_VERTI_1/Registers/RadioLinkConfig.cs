@@ -1,5 +1,5 @@
 using System;
-using AT.Conversion;
+using Apt.Utils.Conversion;
 using AT.Communication.Devices.Wmbus.Converters.APT_VERTI_1.Structs;
 using AT.Communication.Registers;
 

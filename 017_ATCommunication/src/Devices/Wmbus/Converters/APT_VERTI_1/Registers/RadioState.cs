@@ -1,4 +1,4 @@
-using AT.Conversion;
+using Apt.Utils.Conversion;
 namespace AT.Communication.Devices.Wmbus.Converters.APT_VERTI_1.Registers
 {
     using System;

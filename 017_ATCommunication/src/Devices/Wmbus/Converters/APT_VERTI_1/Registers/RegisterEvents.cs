@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using AT.Communication.Registers;
-using AT.Conversion;
+using Apt.Utils.Conversion;
 using AT.Communication.Devices.Wmbus.Converters.APT_VERTI_1.Enums;
 
 namespace AT.Communication.Devices.Wmbus.Converters.APT_VERTI_1.Registers

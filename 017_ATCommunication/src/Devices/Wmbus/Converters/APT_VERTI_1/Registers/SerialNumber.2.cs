@@ -1,5 +1,5 @@
 using AT.Communication.Registers;
-using AT.Conversion;
+using Apt.Utils.Conversion;
 using System;
 
 namespace AT.Communication.Devices.Wmbus.Converters.APT_VERTI_1.Registers

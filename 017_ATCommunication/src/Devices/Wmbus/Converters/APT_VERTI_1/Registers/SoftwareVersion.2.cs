@@ -1,6 +1,6 @@
 using AT.Communication.Protocols.Wmbus.Data;
 using AT.Communication.Registers;
-using AT.Conversion;
+using Apt.Utils.Conversion;
 using System;
 
 namespace AT.Communication.Devices.Wmbus.Converters.APT_VERTI_1.Registers

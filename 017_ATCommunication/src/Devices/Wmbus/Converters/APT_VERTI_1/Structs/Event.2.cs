@@ -11,7 +11,7 @@ namespace AT.Communication.Devices.Wmbus.Converters.APT_VERTI_1.Structs
     {
         private readonly byte[] _eventValue;
 
-        public Event(ushort source, Events eventCode, DateTime firstOccurrence, DateTime lastOccurrence, DateTime lastOccurrenceEnd, ushort eventCount, byte[] eventValue)
+        public Event(ushort source, Enums.Events eventCode, DateTime firstOccurrence, DateTime lastOccurrence, DateTime lastOccurrenceEnd, ushort eventCount, byte[] eventValue)
         {
             Source = source;
             EventCode = eventCode;
@@ -23,7 +23,7 @@ namespace AT.Communication.Devices.Wmbus.Converters.APT_VERTI_1.Structs
         }
 
         public UInt16 Source { get; private set; }
-        public Events EventCode { get; private set; }
+        public Enums.Events EventCode { get; private set; }
         public DateTime FirstOccurrence { get; private set; }
         public DateTime LastOccurrence { get; private set; }
         public DateTime LastOccurrenceEnd { get; private set; }

@@ -1,4 +1,4 @@
-using AT.Conversion;
+using Apt.Utils.Conversion;
 
 namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1.Registers.Data.Events
 {

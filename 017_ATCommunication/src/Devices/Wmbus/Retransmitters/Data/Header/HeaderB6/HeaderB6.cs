@@ -1,5 +1,5 @@
 using AT.Communication.Protocols.Wmbus.Data;
-using AT.Conversion;
+using Apt.Utils.Conversion;
 using System;
 using System.Collections.Generic;
 
