@@ -1,12 +1,10 @@
-namespace AT.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1_Nfc
+namespace AT.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1
 {
     using System;
     using System.Collections.Generic;
-    using AT.Communication.Assertions;
     using AT.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1;
     using AT.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1.Registers;
     using AT.Events;
-    using AT.Communication.Parameters.Units;
     using AT.Communication.Protocols.AptN169Ut1NfcV;
     using AT.Communication.Protocols.Wmbus;
     using AT.Communication.Protocols.Wmbus.Data;
@@ -17,7 +15,6 @@ namespace AT.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1_Nfc
     using AT.Models.Devices;
     using AT.Models.Devices.Models;
     using AT.Models.Events;
-    using AT.Models.Wmbus;
     using AT.Prototypes;
 
     /// <summary>
@@ -135,12 +132,12 @@ namespace AT.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1_Nfc
             base.Model = AptN169Ut1.Standard;
         }
 
-        protected override IEnumerable<Models.Events.Types> OnGetAvailableEvents()
+        protected override IEnumerable<global::AT.Models.Events.Types> OnGetAvailableEvents()
         {
             // Available events are the union of current and stored events. Each type appears once.
             var eventsRegister = (DeviceEvents)this.Registers.GetOrCreateRegister(RegisterCodes.DeviceEvents);
 
-            var availableEvents = new HashSet<Models.Events.Types>(eventsRegister.AvailableCurrentEvents);
+            var availableEvents = new HashSet<global::AT.Models.Events.Types>(eventsRegister.AvailableCurrentEvents);
             foreach (var t in eventsRegister.AvailableStoredEvents)
             {
                 if (!availableEvents.Contains(t))
@@ -179,7 +176,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1_Nfc
 
             if (this.ReadMField != null)
             {
-                readData.Parameters.Add(new Models.Parameters.Alphanumeric(Models.Parameters.Types.MeterManufacturerCode, this.ReadMField));
+                readData.Parameters.Add(new global::AT.Models.Parameters.Alphanumeric(global::AT.Models.Parameters.Types.MeterManufacturerCode, this.ReadMField));
             }
 
             if (this.ReadSerialNumber != null)
@@ -187,7 +184,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1_Nfc
                 // The serial number is decoded from the raw header address field and reported as
                 // the meter's fabrication number.
                 var serialnNumberRegisterValue = DecodeAField(this.ReadSerialNumber);
-                readData.Parameters.Add(new Models.Parameters.Numeric(Models.Parameters.Types.MeterFabricalNumber, serialnNumberRegisterValue));
+                readData.Parameters.Add(new global::AT.Models.Parameters.Numeric(global::AT.Models.Parameters.Types.MeterFabricalNumber, serialnNumberRegisterValue));
             }
 
             return readData;
@@ -203,11 +200,11 @@ namespace AT.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1_Nfc
             {
                 // The date register is assumed to hold a value here. If it is empty, Value.Value
                 // throws.
-                var r1 = new ReadData(pulseHistoryDate1.Value.Value, Models.Reads.ReadTypes.HourHistory);
+                var r1 = new ReadData(pulseHistoryDate1.Value.Value, global::AT.Models.Reads.ReadTypes.HourHistory);
                 var pulseHistoryCount1 = (PulseHistoryCount1)this.Registers.GetReadRegister(RegisterCodes.PulseHistoryCount1);
                 if (pulseHistoryCount1 != null)
                 {
-                    r1.Parameters.Add(new Models.Parameters.Numeric(Models.Parameters.Types.StandardFlowRate, pulseHistoryCount1.Value, "1.1"));
+                    r1.Parameters.Add(new global::AT.Models.Parameters.Numeric(global::AT.Models.Parameters.Types.StandardFlowRate, pulseHistoryCount1.Value, "1.1"));
                 }
 
                 readDataList.Add(r1);
@@ -215,11 +212,11 @@ namespace AT.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1_Nfc
             var pulseHistoryDate2 = (PulseHistoryDate2)this.Registers.GetReadRegister(RegisterCodes.PulseHistoryDate2);
             if (pulseHistoryDate2 != null)
             {
-                var r2 = new ReadData(pulseHistoryDate2.Value.Value, Models.Reads.ReadTypes.HourHistory);
+                var r2 = new ReadData(pulseHistoryDate2.Value.Value, global::AT.Models.Reads.ReadTypes.HourHistory);
                 var pulseHistoryCount2 = (PulseHistoryCount2)this.Registers.GetReadRegister(RegisterCodes.PulseHistoryCount2);
                 if (pulseHistoryCount2 != null)
                 {
-                    r2.Parameters.Add(new Models.Parameters.Numeric(Models.Parameters.Types.StandardFlowRate, pulseHistoryCount2.Value, "3.1"));
+                    r2.Parameters.Add(new global::AT.Models.Parameters.Numeric(global::AT.Models.Parameters.Types.StandardFlowRate, pulseHistoryCount2.Value, "3.1"));
                 }
 
                 readDataList.Add(r2);
@@ -269,7 +266,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1_Nfc
             return readDataList.ToArray();
         }
 
-        protected override Models.Parameters.Alphanumeric GetParameterMeterFabricalNumber()
+        protected override global::AT.Models.Parameters.Alphanumeric GetParameterMeterFabricalNumber()
         {
             // Returning null means no fabrication number parameter is built here. The serial comes
             // from the instant read instead.
@@ -337,9 +334,9 @@ namespace AT.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1_Nfc
             return new DeviceDateAndTime(date, timeOfDay);
         }
 
-        public override Models.Devices.Types Type
+        public override global::AT.Models.Devices.Types Type
         {
-            get { return Models.Devices.Types.AptN169Ut1; }
+            get { return global::AT.Models.Devices.Types.AptN169Ut1; }
         }
 
         public override byte Hw

@@ -9,7 +9,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1_Nfc.NfcProcedur
     /// Adds registers with their dependencies. The caller's canAddRegister decides whether each
     /// register may be added.
     /// </summary>
-    internal class RegistersWithDependencies : Registers.Helpers.RegistersWithDependencies
+    internal class RegistersWithDependencies : AT.Communication.Registers.Helpers.RegistersWithDependencies
     {
         private readonly Func<IRegister, bool> _canAddRegister;
 
