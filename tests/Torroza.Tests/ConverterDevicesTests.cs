@@ -1,0 +1,48 @@
+using System;
+using System.Linq;
+using AT.Communication.Devices.Wmbus.Retransmitters.Data;
+using AT.Communication.Protocols.Wmbus.Data;
+using Xunit;
+using WmbusFrame = AT.Communication.Protocols.Wmbus.Frame;
+
+namespace Torroza.Tests
+{
+    public class ConverterDevicesTests
+    {
+        // L, C, M field of the retransmitter, its address (id, version, type)
+        static readonly byte[] RelayHeader = { 0, 0x44, 0x01, 0x06, 0x78, 0x56, 0x34, 0x12, 0x01, 0x07 };
+        // CI 0x7A, access number, status, configuration (no encryption), one 8-bit volume record
+        static readonly byte[] InnerData = { 0x7A, 0x21, 0x00, 0x00, 0x00, 0x01, 0x13, 0x2A };
+
+        static WmbusFrame Relayed(params byte[] manufacturerBlock)
+        {
+            var data = RelayHeader.Concat(manufacturerBlock).Concat(InnerData).ToArray();
+            data[0] = (byte)(data.Length - 1);
+            return new WmbusFrame(data, false);
+        }
+
+        [Fact]
+        public void RelayedFrameUnwrapsIntoTheMetersFrame()
+        {
+            // 0xB6 block: configuration length 6, the last two configuration bytes are the meter's M field
+            var frame = Relayed(0xB6, 6, 0x10, 0x20, 0x30, 0x40, 0x2D, 0x2C);
+            var inner = new RetransmitterManager().GetOrginalFrame(frame);
+
+            Assert.NotNull(inner);
+            var expected = RelayHeader.Concat(InnerData).ToArray();
+            expected[0] = (byte)(expected.Length - 1);
+            expected[2] = 0x2D; expected[3] = 0x2C;
+            Assert.Equal(expected, inner.GetEncodedData(false));
+            Assert.Equal(CiFieldTypes.ResponseFromDevice_0x7A, inner.ApplicationData.CiField);
+        }
+
+        [Fact]
+        public void OnlyAWholeB6BlockIsUnwrapped()
+        {
+            var manager = new RetransmitterManager();
+            // configuration length beyond the data, and a 0xB7 block, give no inner frame
+            Assert.Null(manager.GetOrginalFrame(Relayed(0xB6, 60, 0x10, 0x20, 0x30, 0x40, 0x2D, 0x2C)));
+            Assert.Null(manager.GetOrginalFrame(Relayed(0xB7, 6, 0x10, 0x20, 0x30, 0x40, 0x2D, 0x2C)));
+        }
+    }
+}
