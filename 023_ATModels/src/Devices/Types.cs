@@ -313,6 +313,19 @@ namespace AT.Models.Devices
     CerisWmbus = 304,
     Ceris = 308,
     AptVerti2 = 317,
-    InvonicH = 318
+    InvonicH = 318,
+
+    /// <summary>
+    /// Device kinds the BT1 converters list as supported.
+    /// </summary>
+    MasterAt_03 = 319,
+    MasterAt_06 = 320,
+    MasterAt_09 = 321,
+    MasterAt_13 = 322,
+    SlaveAt_05 = 323,
+    SlaveAt_06 = 324,
+    SlaveAt_09 = 325,
+    SlaveAt_13 = 326,
+    NZR23D_05 = 327
   }
 }

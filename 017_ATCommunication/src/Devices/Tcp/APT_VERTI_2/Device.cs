@@ -48,7 +48,7 @@ namespace AT.Communication.Devices.Tcp.APT_VERTI_2
 
         public override Types Type
         {
-            get { return Types.AtAptVerti2; }
+            get { return Types.AptVerti2; }
         }
 
         public void Disconnect()

@@ -39,7 +39,7 @@ namespace AT.Communication.Devices.Tcp.AT_K_GSMRS232_3Gth
         /// </summary>
         public override AT.Models.Devices.Types Type
         {
-            get { return Types.AT_K_GSM_RS232_3Gth; }
+            get { return Types.AtKGsmRs2323Gth; }
         }
 
         /// <summary>

@@ -44,8 +44,12 @@ namespace AT.Communication.Devices.Wmbus.Converters.APT_VERTI_1
 
         public override Types Type
         {
-            get { return Types.WMBusConverter; }
+            get { return Types.AptVerti1; }
         }
+
+        public override byte Hw => throw new NotImplementedException();
+
+        public override byte Sw { get => throw new NotImplementedException(); set => throw new NotImplementedException(); }
 
         public bool SnifferModeIsOn { get; private set; }
 
@@ -118,7 +122,7 @@ namespace AT.Communication.Devices.Wmbus.Converters.APT_VERTI_1
 
         public void SwitchToCerisDongle()
         {
-            RunRequest(new DeviceControl(new CerisOrVerti(DeviceModes.CerisDongle)),
+            RunRequest(new DeviceControl(new CerisOrVerti(DeviceModes.Ceris)),
                 result =>
                 {
                     if (result.CompletedSuccesful)
@@ -334,7 +338,7 @@ namespace AT.Communication.Devices.Wmbus.Converters.APT_VERTI_1
             RunRequest(new TaskListAdd(task),
                 result =>
                 {
-                    if (result.CompletedSuccesful && (result.Response.CommandData as Responses.TaskListAdd)?.StatusCode == StatusCodes.NoError)
+                    if (result.CompletedSuccesful && (result.Response.CommandData as Responses.TaskListAdd)?.StatusCode == StatusCodes.Success)
                     {
                         ushort? taskId = ((Responses.TaskListAdd)result.Response.CommandData).TaskId;
                         lock (_taskList)
@@ -591,7 +595,7 @@ namespace AT.Communication.Devices.Wmbus.Converters.APT_VERTI_1
 
         private void TaskListClearCallback(TransactionCompletedArgs<Frame> result)
         {
-            if (!result.CompletedSuccesful || ((Responses.ResponseBase)result.Response.CommandData).StatusCode != StatusCodes.NoError)
+            if (!result.CompletedSuccesful || ((Responses.ResponseBase)result.Response.CommandData).StatusCode != StatusCodes.Success)
                 return;
             lock (_taskList)
             {

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Apt.Utils.Checksum;
+using AT.Checksum;
 using AT.Communication.Protocols.APT_VERTI_1;
 using AT.Communication.Protocols.APT_VERTI_1.Commands.Commands;
 using AT.Communication.Protocols.APT_VERTI_1.Commands.DeviceControlCommands;
@@ -12,7 +12,7 @@ using AT.Communication.Protocols.APT_VERTI_1.Structs;
 using AT.Communication.Protocols.Net0;
 using AT.Communication.Protocols.Wmbus;
 using AT.Communication.Registers;
-using Apt.Utils.Conversion;
+using AT.Conversion;
 using AT.Prototypes;
 using System.Threading;
 using System.Threading.Tasks;

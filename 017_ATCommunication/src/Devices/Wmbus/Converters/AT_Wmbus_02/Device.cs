@@ -12,7 +12,10 @@ using Apt.Utils;
 using AT.Models.Devices;
 using AT.Models.Devices.Models;
 using AT.Prototypes;
-using Apt.Utils;
+using PsionCmdStatus = AT.Communication.Protocols.BT1.Commands.Requests.PsionCmdStatus;
+using PsionCmdSaveReadRegCfg = AT.Communication.Protocols.BT1.Commands.Requests.PsionCmdSaveReadRegCfg;
+using PsionCmdListienWmbus = AT.Communication.Protocols.BT1.Commands.Requests.PsionCmdListienWmbus;
+using PsionCmdSetAesKey = AT.Communication.Protocols.BT1.Commands.Requests.PsionCmdSetAesKey;
 
 namespace AT.Communication.Devices.Wmbus.Converters.AT_Wmbus_02
 {
@@ -122,7 +125,7 @@ namespace AT.Communication.Devices.Wmbus.Converters.AT_Wmbus_02
             }
             _cryptoEngine = cryptoEngine;
 
-            Model = AtWmbus02.AtWmbus02;
+            Model = AtWmbus02.Basic;
 
             // Capped at 5000 ms and kept 250 ms under the confirmation timeout, so a blocked write
             // fails before the acknowledge wait ends. With the default 2000 ms this gives 1750 ms.
@@ -294,7 +297,7 @@ namespace AT.Communication.Devices.Wmbus.Converters.AT_Wmbus_02
             {
                 throw new ArgumentNullException("device");
             }
-            if (device.ConfigurationSecurity != TypeOfConfigurationSecurity.AesBsl)
+            if (device.ConfigurationSecurity != TypeOfConfigurationSecurity.Full)
             {
                 throw new NotSupportedException(String.Format("Configuration security {0} is not supported", device.ConfigurationSecurity));
             }
@@ -308,7 +311,7 @@ namespace AT.Communication.Devices.Wmbus.Converters.AT_Wmbus_02
             {
                 throw new ArgumentNullException("device");
             }
-            if (device.ConfigurationSecurity != TypeOfConfigurationSecurity.AesBsl)
+            if (device.ConfigurationSecurity != TypeOfConfigurationSecurity.Full)
             {
                 throw new NotSupportedException(String.Format("Configuration security {0} is not supported", device.ConfigurationSecurity));
             }
@@ -322,7 +325,7 @@ namespace AT.Communication.Devices.Wmbus.Converters.AT_Wmbus_02
             {
                 throw new ArgumentNullException("device");
             }
-            if (device.ConfigurationSecurity != TypeOfConfigurationSecurity.AesBsl)
+            if (device.ConfigurationSecurity != TypeOfConfigurationSecurity.Full)
             {
                 throw new NotSupportedException(String.Format("Configuration security {0} is not supported", device.ConfigurationSecurity));
             }

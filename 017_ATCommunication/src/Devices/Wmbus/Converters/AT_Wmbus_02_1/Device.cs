@@ -23,7 +23,7 @@ namespace AT.Communication.Devices.Wmbus.Converters.AT_Wmbus_02_1
         {
             get
             {
-                return AtWmbus021.AtWmbus021;
+                return AtWmbus021.Basic;
             }
         }
 

@@ -29,7 +29,7 @@ namespace AT.Communication.Devices.Wmbus.Converters.AT_Wmbus_Usb_01
         {
             get
             {
-                return AtWmbusUsb01.AtWmbusUsb01;
+                return AtWmbusUsb01.Basic;
             }
         }
 

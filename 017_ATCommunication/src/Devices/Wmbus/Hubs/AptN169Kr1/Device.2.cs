@@ -29,7 +29,7 @@ namespace AT.Communication.Devices.Wmbus.Hubs.AptN169Kr1
 
         public Device()
         {
-            Model = AT.Models.Devices.Models.AptN169Kr1.AptN169Kr1;
+            Model = AT.Models.Devices.Models.AptN169Kr1.Basic;
         }
 
         public AT.Models.Devices.Models.AptN169Kr1[] GetAvailableModels()

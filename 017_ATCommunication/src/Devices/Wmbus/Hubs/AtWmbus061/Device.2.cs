@@ -29,7 +29,7 @@ namespace AT.Communication.Devices.Wmbus.Hubs.AtWmbus061
 
         public Device()
         {
-            Model = AT.Models.Devices.Models.AtWmbus061.Wmbus061;
+            Model = AT.Models.Devices.Models.AtWmbus061.Basic;
         }
 
         public AT.Models.Devices.Models.AtWmbus061[] GetAvailableModels()

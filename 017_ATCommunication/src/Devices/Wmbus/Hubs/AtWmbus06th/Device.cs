@@ -37,7 +37,7 @@ namespace AT.Communication.Devices.Wmbus.Hubs.AtWmbus06th
 
 		public Device()
 		{
-			Model = AtWmbus06thModel.AtWmbus06th;
+			Model = AtWmbus06thModel.Basic;
 		}
 		#endregion
 

@@ -31,7 +31,7 @@ namespace AT.Communication.Devices.Wmbus.Hubs.CnRe5
 
         public Device()
         {
-            Model = AT.Models.Devices.Models.CnRe5.CnRe5;
+            Model = AT.Models.Devices.Models.CnRe5.Basic;
         }
 
         public AT.Models.Devices.Models.CnRe5[] GetAvailableModels()

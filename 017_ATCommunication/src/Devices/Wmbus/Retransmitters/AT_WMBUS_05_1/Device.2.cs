@@ -19,7 +19,7 @@ namespace AT.Communication.Devices.Wmbus.Retransmitters.AT_WMBUS_05_1
         {
             get
             {
-                return AtWmbus051.Wmbus051;
+                return AtWmbus051.Basic;
             }
         }
 

@@ -21,7 +21,7 @@ namespace AT.Communication.Devices.Wmbus.Retransmitters.AT_WMBUS_05_2
         {
             get
             {
-                return AtWmbus052.AtWmbus052;
+                return AtWmbus052.Basic;
             }
         }
         public override Types Type

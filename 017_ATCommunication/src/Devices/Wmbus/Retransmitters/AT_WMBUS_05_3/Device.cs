@@ -21,7 +21,7 @@ namespace AT.Communication.Devices.Wmbus.Retransmitters.AT_WMBUS_05_3
         {
             get
             {
-                return AtWmbus053.AtWmbus053;
+                return AtWmbus053.Basic;
             }
         }
         public override Types Type

@@ -21,7 +21,7 @@ namespace AT.Communication.Devices.Wmbus.Retransmitters.AT_WMBUS_05_4
         {
             get
             {
-                return AtWmbus054.AtWmbus054;
+                return AtWmbus054.Basic;
             }
         }
         public override Types Type

@@ -19,6 +19,8 @@ namespace AT.Communication.Devices.Wmbus.Converters.APT_VERTI_1.Enums
 		RadioConfig = 0x20,
 		RadioState = 0x21,
 		BatteryState = 0x22,
-		SnifferConfig = 0x30
+		SnifferConfig = 0x30,
+		Na1BootloaderRadioLinkParams = 0x25,
+		Na1BootParams = 0x40
 	}
 }

@@ -12,7 +12,7 @@ namespace AT.Communication.Devices.Wmbus.Converters.APT_VERTI_1.Registers
     /// </summary>
     public abstract class RegisterEvents : Register<HashSet<Enums.Events>[]>
     {
-        #region Overrides of RegisterBase<HashSet<Events>[]>
+        #region Overrides of RegisterBase<HashSet<Enums.Events>[]>
         /// <summary>
         /// Indicates whether the register is read only
         /// </summary>
@@ -46,12 +46,12 @@ namespace AT.Communication.Devices.Wmbus.Converters.APT_VERTI_1.Registers
         {
             if (data.Length < Length)
                 throw new ArgumentOutOfRangeException("data");
-            var result = new HashSet<Events>[4];
+            var result = new HashSet<Enums.Events>[4];
             for (int i = 0; i < 4; i++)
             {
-                result[i] = new HashSet<Events>();
-                var events = (Events)data.ToUInt16(2 * i, true);
-                foreach (Events evt in Enum.GetValues(typeof (Events)))
+                result[i] = new HashSet<Enums.Events>();
+                var events = (Enums.Events)data.ToUInt16(2 * i, true);
+                foreach (Enums.Events evt in Enum.GetValues(typeof (Enums.Events)))
                 {
                     if (events.HasFlag(evt))
                         result[i].Add(evt);
