@@ -314,18 +314,25 @@ namespace AT.Models.Devices
     Ceris = 308,
     AptVerti2 = 317,
     InvonicH = 318,
+    Invonic2,
+    AptElf21,
+    AptElf21Sn,
+    MiveTro,
+    SolvoDex4Na2,
+    AtHwaWmbusM0 = 324,
+    AtWmbusMr09 = 325,
 
     /// <summary>
     /// Device kinds the BT1 converters list as supported.
     /// </summary>
-    MasterAt_03 = 319,
-    MasterAt_06 = 320,
-    MasterAt_09 = 321,
-    MasterAt_13 = 322,
-    SlaveAt_05 = 323,
-    SlaveAt_06 = 324,
-    SlaveAt_09 = 325,
-    SlaveAt_13 = 326,
-    NZR23D_05 = 327
+    MasterAt_03 = 326,
+    MasterAt_06 = 327,
+    MasterAt_09 = 328,
+    MasterAt_13 = 329,
+    SlaveAt_05 = 330,
+    SlaveAt_06 = 331,
+    SlaveAt_09 = 332,
+    SlaveAt_13 = 333,
+    NZR23D_05 = 334
   }
 }

@@ -39,6 +39,11 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_08.Registers
         /// <summary>
         /// Example: raw 0x0113 = 275 gives (275 - 268.68) / 0.9839, about 6.42.
         /// </summary>
+        protected override byte[] OnEncode(decimal value)
+        {
+            throw new NotSupportedException();
+        }
+
         protected override Decimal OnDecode(Byte[] data)
         {
             //Tinternal =(measure?268.68)/0.9839
@@ -47,7 +52,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_08.Registers
 
         public override ParameterBase[] GetParameters()
         {
-            return new ParameterBase[] { new Numeric(Types.Temperature, Value, null, Units.Celcius, "1.1") };
+            return new ParameterBase[] { new Numeric(Types.Temperature, Value, null, Units.TempC, "1.1") };
         }
 
         internal override bool HasInstantReadParameters
