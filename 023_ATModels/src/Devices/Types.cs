@@ -321,5 +321,18 @@ namespace AT.Models.Devices
     SolvoDex4Na2,
     AtHwaWmbusM0 = 324,
     AtWmbusMr09 = 325,
+
+    /// <summary>
+    /// Device kinds the BT1 converters list as supported.
+    /// </summary>
+    MasterAt_03 = 326,
+    MasterAt_06 = 327,
+    MasterAt_09 = 328,
+    MasterAt_13 = 329,
+    SlaveAt_05 = 330,
+    SlaveAt_06 = 331,
+    SlaveAt_09 = 332,
+    SlaveAt_13 = 333,
+    NZR23D_05 = 334
   }
 }

@@ -4,7 +4,7 @@ namespace AT.Communication.Devices.Tcp.AT_K_GSMRS232_3Gth
     using System.Text.RegularExpressions;
     using AT.Communication.Protocols.St1;
     using AT.Communication.Protocols.St1.Commands.Requests;
-    using AT.Conversion;
+    using Apt.Utils.Conversion;
     using AT.Models.Devices;
     using AT.Prototypes;
 
@@ -39,7 +39,7 @@ namespace AT.Communication.Devices.Tcp.AT_K_GSMRS232_3Gth
         /// </summary>
         public override AT.Models.Devices.Types Type
         {
-            get { return Types.AT_K_GSM_RS232_3Gth; }
+            get { return Types.AtKGsmRs2323Gth; }
         }
 
         /// <summary>

@@ -7,7 +7,7 @@ using AT.Communication.Protocols.Net0;
 using AT.Models.Devices.Models;
 using AT.Communication.Protocols.Frames;
 using AT.Communication.Protocols.AT_WMBUS_06_1;
-using AT.Conversion;
+using Apt.Utils.Conversion;
 using Apt.Utils;
 
 namespace AT.Communication.Devices.Wmbus.Hubs.AtWmbus061
@@ -29,7 +29,7 @@ namespace AT.Communication.Devices.Wmbus.Hubs.AtWmbus061
 
         public Device()
         {
-            Model = AT.Models.Devices.Models.AtWmbus061.Wmbus061;
+            Model = AT.Models.Devices.Models.AtWmbus061.Basic;
         }
 
         public AT.Models.Devices.Models.AtWmbus061[] GetAvailableModels()
