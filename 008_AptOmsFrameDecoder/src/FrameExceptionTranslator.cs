@@ -16,18 +16,18 @@ namespace Apt.OmsFrame.Decoder
             {
                 switch (atException.ErrorCode)
                 {
-                    case AtErrorCodes.ThereIsNoConvertionDateFoundInFrame:
+                    case AtErrorCodes.IncorrectReadDate:
                         return new IncorrectReadDateException();
-                    case AtErrorCodes.WmbusErrorCryptogramVerificationFailed:
+                    case AtErrorCodes.InvalidEncryptionKey:
                         return new InvalidEncryptionKeyException(cryptographicKey);
-                    case AtErrorCodes.WmbusErrorCryptogramVerificationNeedsAESKey:
+                    case AtErrorCodes.NoEncryptionKey:
                         return new MissingEncryptionKeyException();
                     default:
                         // Unmapped library codes keep their code on the wrapper.
                         return new DecodeWmbusFrameException(terminalException as AtException);
                 }
             }
-            // Exceptions not from the AT library are wrapped with ErrorCode NoError.
+            // Exceptions not from the AT library are wrapped with ErrorCode UnknownError.
             return new DecodeWmbusFrameException(terminalException);
         }
     }

@@ -8,7 +8,7 @@ namespace Apt.OmsFrame.Decoder.Exceptions
     class DecodeWmbusFrameException : Exception
     {
         /// <summary>
-        /// Copied from the wrapped AtException, or NoError when the cause came from outside the AT
+        /// Copied from the wrapped AtException, or UnknownError when the cause came from outside the AT
         /// library.
         /// </summary>
         public AtErrorCodes ErrorCode { get; set; }
@@ -21,11 +21,11 @@ namespace Apt.OmsFrame.Decoder.Exceptions
         }
 
         /// <summary>
-        /// Used for failures that carry no AT error code, so the message always shows NoError.
+        /// Used for failures that carry no AT error code, so the message always shows UnknownError.
         /// </summary>
-        public DecodeWmbusFrameException(Exception exception) : base($"On decode frame error occured:{AtErrorCodes.NoError}", exception)
+        public DecodeWmbusFrameException(Exception exception) : base($"On decode frame error occured:{AtErrorCodes.UnknownError}", exception)
         {
-            this.ErrorCode = AtErrorCodes.NoError;
+            this.ErrorCode = AtErrorCodes.UnknownError;
         }
     }
 }
