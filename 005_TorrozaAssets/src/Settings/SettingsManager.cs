@@ -290,6 +290,14 @@ namespace Torroza.Assets.Settings
                     SetAddressStructureWidthSettingValue(value);
                     break;
 
+                case Types.LicenceServerAddress:
+                case Types.UpdaterAddress:
+                case Types.Im4Licence:
+                    if (!(value is string)) ThrowWrongSettingException();
+                    Torroza.Assets.Properties.Settings.Default[settingType.ToString()] = value;
+                    Torroza.Assets.Properties.Settings.Default.Save();
+                    break;
+
                 // Any setting type not listed above is treated as invalid.
                 default:
                     ThrowWrongSettingException();
@@ -354,6 +362,11 @@ namespace Torroza.Assets.Settings
 
                 case Types.AddressStructureWidth:
                     return Torroza.Assets.Properties.Settings.Default.AddressStructureWidth;
+
+                case Types.LicenceServerAddress:
+                case Types.UpdaterAddress:
+                case Types.Im4Licence:
+                    return Torroza.Assets.Properties.Settings.Default[settingType.ToString()];
                     #endregion
             }
 
