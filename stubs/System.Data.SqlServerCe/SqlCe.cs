@@ -31,6 +31,14 @@ namespace System.Data.SqlServerCe
         internal readonly SQLiteConnection Inner = new SQLiteConnection();
         private string _connectionString, _dataSource;
 
+        // A shadow-copied System.Data.SQLite (as test runners load it) finds its native engine beside it only once copied there.
+        static SqlCeConnection()
+        {
+            var target = Path.Combine(Path.GetDirectoryName(typeof(SQLiteConnection).Assembly.Location), "SQLite.Interop.dll");
+            var source = Path.Combine(Path.GetDirectoryName(new Uri(typeof(SqlCeConnection).Assembly.CodeBase).LocalPath), "SQLite.Interop.dll");
+            if (!File.Exists(target) && File.Exists(source)) File.Copy(source, target);
+        }
+
         public SqlCeConnection() { Inner.StateChange += (s, e) => OnStateChange(e); }
         public SqlCeConnection(string connectionString) : this() { ConnectionString = connectionString; }
 
@@ -48,7 +56,7 @@ namespace System.Data.SqlServerCe
             {
                 _connectionString = value;
                 _dataSource = FileOf(value);
-                Inner.ConnectionString = new SQLiteConnectionStringBuilder { DataSource = _dataSource, FailIfMissing = true }.ConnectionString;
+                Inner.ConnectionString = new SQLiteConnectionStringBuilder { DataSource = _dataSource, FailIfMissing = true, ForeignKeys = true, BinaryGUID = true }.ConnectionString;
             }
         }
 

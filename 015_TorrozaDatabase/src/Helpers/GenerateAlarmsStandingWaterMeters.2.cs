@@ -40,7 +40,7 @@ namespace Torroza.Database.Helpers
             if (_alarmsStandingWaterMetersSettings.IsManualInkasentRead)
                 readTypes.Add(ReadTypes.ManualInkasent);
             if (_alarmsStandingWaterMetersSettings.IsManualReciverRead)
-                readTypes.Add(ReadTypes.ManualReceiver);
+                readTypes.Add(ReadTypes.ManualReciver);
             
             if (readTypes.Count==0)
                 return;

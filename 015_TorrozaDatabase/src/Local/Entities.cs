@@ -66,7 +66,7 @@ namespace Torroza.Database.Local
             modelBuilder.Entity<AddressNodeRoute>().Ignore(e => e.OrderNumer);
             modelBuilder.Entity<AddressNodeRoute>().HasRequired(e => e.AddressNode).WithMany(e => e.AddressNodeRoute).HasForeignKey(e => e.Addressnode_Id);
             modelBuilder.Entity<AddressNodeRoute>().HasRequired(e => e.Route).WithMany(e => e.AddressNodeRoute).HasForeignKey(e => e.Route_Id);
-            modelBuilder.Entity<MeasurementPoint>().HasRequired(e => e.AddressNode).WithMany(e => e.MeasurementPoint).HasForeignKey(e => e.AddressNode_Id);
+            modelBuilder.Entity<MeasurementPoint>().Ignore(e => e.Comments).HasOptional(e => e.AddressNode).WithMany(e => e.MeasurementPoint).HasForeignKey(e => e.AddressNode_Id);
             modelBuilder.Entity<MeasurementPoint>().HasOptional(e => e.MeasurementPoint2).WithMany(e => e.MeasurementPoint1).HasForeignKey(e => e.MeasurementPoint_Id);
             modelBuilder.Entity<Read>().HasRequired(e => e.MeasurementPoint).WithMany(e => e.Read).HasForeignKey(e => e.MeasurementPoint_Id);
             modelBuilder.Entity<WaterMeterRead>().HasKey(e => e.Read_Id).HasRequired(e => e.Read).WithOptional(e => e.WaterMeterRead);
@@ -91,7 +91,7 @@ namespace Torroza.Database.Local
 
         public Guid Id { get; set; }
         public string MeterNumber { get; set; }
-        public Guid AddressNode_Id { get; set; }
+        public Nullable<Guid> AddressNode_Id { get; set; }
         public int DeviceType_Id { get; set; }
         public int DeviceModel_Id { get; set; }
         public int RadioNumber { get; set; }
@@ -116,13 +116,18 @@ namespace Torroza.Database.Local
             set => throw new NotImplementedException();
         }
 
+        public string Comments
+        {
+            get => Comment;
+            set => throw new NotImplementedException();
+        }
+
         Types IDevice.Type => (Types)DeviceType_Id;
         Enum IDevice.Model => Helper.GetTypeModel((Types)DeviceType_Id, (byte)DeviceModel_Id);
         uint IWmbusDevice.RadioNumber => (uint)RadioNumber;
         MeasuredValue IMeasurementPoint.MeasuredValue { get => (MeasuredValue)MeasuredValue_Id; set => throw new NotImplementedException(); }
         IAddressNode IMeasurementPoint.AddressNode { get => AddressNode; set => throw new NotImplementedException(); }
         LocationTypes IMeasurementPoint.Location { get => (LocationTypes)Location_Id; set => throw new NotImplementedException(); }
-        string IMeasurementPoint.Comments { get => Comment; set => throw new NotImplementedException(); }
         ICollection<IRead> IMeasurementPoint.Reads { get => Read.ToArray(); set => throw new NotImplementedException(); }
     }
 

@@ -10,6 +10,7 @@ using System.Data.SqlClient;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using DateTime = System.DateTime;
 
 namespace Torroza.Database.Local
 {

@@ -3,7 +3,6 @@ using Torroza.Assets.Settings.Models;
 using Torroza.Models;
 using System;
 using System.Collections.Generic;
-using System.Data.Entity.SqlServerCompact;
 using System.Linq;
 using System.Security.Principal;
 
@@ -24,7 +23,7 @@ namespace Torroza.Database.Local
             if (alarmsStandingWaterMetersSettings.IsManualReciverRead) readTypesList.Add(2);
 
             if (readTypesList.Count == 0) return;
-             int diffVolume = alarmsStandingWaterMetersSettings.DiffVolume;
+             decimal diffVolume = alarmsStandingWaterMetersSettings.DiffVolume;
                 int diffDays = alarmsStandingWaterMetersSettings.DiffDays;
             int[] readTypesArray = readTypesList.ToArray();
 
@@ -32,7 +31,7 @@ namespace Torroza.Database.Local
             // reading's date minus DiffDays, so a reading on the 20th with DiffDays 7 gives a From
             // of the 13th.
             var standingMetersList =
-           Read
+           Read.AsEnumerable() // grouped in memory: SQLite has no APPLY for the newest read of each group
            .GroupBy(gb => gb.MeasurementPoint_Id)
            .Select(s =>
                new
@@ -50,7 +49,7 @@ namespace Torroza.Database.Local
                    MeasurementPoint_Id = s.MeasurementPoint_Id,
                    ReadToCorect = s.ReadToCorect
                                            .FirstOrDefault(),
-                   From = SqlCeFunctions.DateAdd("dd", (double?)(-1 * diffDays), s.ReadToCorect.Select(ss => ss.MeasurementDate).FirstOrDefault()),
+                   From = s.ReadToCorect.Select(ss => ss.MeasurementDate).FirstOrDefault().AddDays(-1 * diffDays),
 
                });
 

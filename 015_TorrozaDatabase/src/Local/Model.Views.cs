@@ -6,6 +6,7 @@ using AT.Models.Events;
 using Torroza.Assets.Settings;
 using Torroza.Database.Local.Views;
 using Torroza.Models.Routes;
+using Types = AT.Models.Events.Types;
 
 namespace Torroza.Database.Local
 {

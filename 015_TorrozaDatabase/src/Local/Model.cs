@@ -47,13 +47,13 @@ namespace Torroza.Database.Local
 
         #region -> GetDatabaseVersion
 
-        public static Version GetDatabaseVersion(string filePath)
+        public static System.Version GetDatabaseVersion(string filePath)
         {
             using (var dbConnection = new SqlCeConnection(string.Format(ConnStringPattern, filePath)))
             {
                 dbConnection.Open();
 
-                Version version;
+                System.Version version;
 
                 var dbCommand = dbConnection.CreateCommand();
 
@@ -62,13 +62,13 @@ namespace Torroza.Database.Local
                 try
                 {
                     var versionObject = dbCommand.ExecuteScalar();
-                    version           = new Version(versionObject.ToString());
+                    version           = new System.Version(versionObject.ToString());
                 }
                 catch (SqlCeException exception)
                 {
                     // NativeError 0 is reported as version 0.0.0. Any other SQL CE error gives
                     // null instead of throwing, so callers must handle a null result.
-                    if (exception.NativeError == 0) version = new Version(0, 0, 0);
+                    if (exception.NativeError == 0) version = new System.Version(0, 0, 0);
                     else version                            = null;
                 }
 
@@ -93,7 +93,7 @@ namespace Torroza.Database.Local
 
             using (var dbConnection = new SqlCeConnection(connectionString))
             {
-                Version version;
+                System.Version version;
 
                 dbConnection.Open();
 
@@ -104,13 +104,13 @@ namespace Torroza.Database.Local
                 try
                 {
                     var versionObject = dbCommand.ExecuteScalar();
-                    version = new Version(versionObject.ToString());
+                    version = new System.Version(versionObject.ToString());
                 }
                 catch (SqlCeException exception)
                 {
                     // NativeError 0 is taken as a file with no usable Version row and treated as
                     // version 0.0.0, so every script applies. Any other SQL CE error is rethrown.
-                    if (exception.NativeError == 0) version = new Version(0, 0, 0);
+                    if (exception.NativeError == 0) version = new System.Version(0, 0, 0);
                     else version = null;
 
                     if (version == null) throw;
@@ -122,7 +122,7 @@ namespace Torroza.Database.Local
                     Resources.ResourceManager.GetResourceSet(System.Globalization.CultureInfo.CurrentCulture, false, false)
                              .GetEnumerator();
 
-                Dictionary<Version, object> scriptValues = new Dictionary<Version, object>();
+                Dictionary<System.Version, object> scriptValues = new Dictionary<System.Version, object>();
 
                 while (dictionaryEnumerator.MoveNext())
                 {
@@ -131,7 +131,7 @@ namespace Torroza.Database.Local
                         // Key "updateTo_1_0_5" yields Version 1.0.5: the 9-character prefix is cut
                         // off and underscores become dots. A duplicate version key throws here, as
                         // does a suffix that Version cannot parse.
-                        scriptValues.Add(new Version(dictionaryEnumerator.Key.ToString().Substring(9).Replace('_', '.')), dictionaryEnumerator.Value);
+                        scriptValues.Add(new System.Version(dictionaryEnumerator.Key.ToString().Substring(9).Replace('_', '.')), dictionaryEnumerator.Value);
                     }
                 }
 
@@ -139,11 +139,11 @@ namespace Torroza.Database.Local
 
                 // A 1.0.2 file that already has the SureReading column is treated as 1.0.3, so the
                 // script that adds that column is not run a second time.
-                if (version == new Version(1, 0, 2) && SureReadingColumnExists(dbConnection)) version = new Version(1, 0, 3);
+                if (version == new System.Version(1, 0, 2) && SureReadingColumnExists(dbConnection)) version = new System.Version(1, 0, 3);
 
                 // Files older than 1.0.5 skip the 1.0.5 script entirely, while later scripts above
                 // their version still run.
-                if (version < new Version(1, 0, 5))
+                if (version < new System.Version(1, 0, 5))
                 {
                     skipScript105 = true;
                 }
@@ -158,7 +158,7 @@ namespace Torroza.Database.Local
                 foreach (string script in scriptValues
                                               .OrderBy(e => e.Key)
                                               .Where(e => e.Key > version)
-                                              .Where(e => !skipScript105 || e.Key != new Version(1, 0, 5))
+                                              .Where(e => !skipScript105 || e.Key != new System.Version(1, 0, 5))
                                               .Select(e => e.Value as string))
                 {
                     // Each script is split on the literal text "GO" anywhere in it, not only on
@@ -563,7 +563,15 @@ namespace Torroza.Database.Local
                 }
                 else
                 {
-                    File.WriteAllBytes(_tmpFileName, Resources.InkasentDatabase);
+                    // The empty database is an SQLite script: a new file is created and the script run on it.
+                    using (var dbConnection = new SqlCeConnection(string.Format(ConnStringPattern, _tmpFileName)))
+                    {
+                        new SqlCeEngine(dbConnection.ConnectionString).CreateDatabase();
+                        dbConnection.Open();
+                        var dbCommand = dbConnection.CreateCommand();
+                        dbCommand.CommandText = System.Text.Encoding.UTF8.GetString(Resources.TorrozaDatabase);
+                        dbCommand.ExecuteNonQuery();
+                    }
                 }
             }
 

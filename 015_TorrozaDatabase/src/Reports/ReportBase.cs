@@ -4,6 +4,7 @@ using System.Linq;
 using iTextSharp.text;
 using iTextSharp.text.pdf;
 using Torroza.Database.Reports.DocumentData;
+using Cell = Torroza.Database.Reports.DocumentData.Cell;
 using Font = iTextSharp.text.Font;
 
 namespace Torroza.Database.Reports
@@ -20,7 +21,7 @@ namespace Torroza.Database.Reports
             ShowPageHeader = showPageHeader;
             ShowPageFooter = showPageFooter;
             HeaderFont = GetFont(8, Font.NORMAL);
-            FooterFont = GetFont(8, Font.NORMAL, showPageFooter ? BaseColor.BLACK : BaseColor.WHITE);
+            FooterFont = GetFont(8, Font.NORMAL, showPageFooter ? BaseColor.Black : BaseColor.White);
             TitleFont = GetFont(12, Font.BOLD);
             CellFont = GetFont(7, Font.NORMAL);
         }
@@ -56,7 +57,7 @@ namespace Torroza.Database.Reports
         }
 
         private static Font GetFont(float size, int style, BaseColor color = null) =>
-            new Font(BaseFont.CreateFont(BaseFont.HELVETICA, BaseFont.CP1250, false), size, style, color ?? BaseColor.BLACK);
+            new Font(BaseFont.CreateFont(BaseFont.HELVETICA, BaseFont.CP1250, false), size, style, color ?? BaseColor.Black);
 
         private static int ToElement(Align align) =>
             align == Align.Right ? Element.ALIGN_RIGHT : align == Align.Center ? Element.ALIGN_CENTER : Element.ALIGN_LEFT;
@@ -96,7 +97,7 @@ namespace Torroza.Database.Reports
             }
         }
 
-        private IElement GetTable(TableData tableData, Document document)
+        private PdfPTable GetTable(TableData tableData, Document document)
         {
             if (tableData.NewPage) document.NewPage();
             var table = new PdfPTable(tableData.ColumnCount) { WidthPercentage = 100, HeaderRows = 2, SpacingBefore = tableData.SpacingBefore, SpacingAfter = tableData.SpacingAfter };
@@ -104,7 +105,7 @@ namespace Torroza.Database.Reports
             table.AddCell(new PdfPCell(new Phrase(tableData.Title ?? string.Empty, HeaderFont)) { Colspan = tableData.ColumnCount, HorizontalAlignment = ToElement(tableData.TitleAlignment), Border = Rectangle.NO_BORDER });
             var names = tableData.ColumnNames ?? tableData.ColumnDescriptions.Select(e => e.ToString()).ToList();
             for (var i = 0; i < tableData.ColumnCount; i++)
-                table.AddCell(new PdfPCell(new Phrase(i < names.Count ? names[i] : string.Empty, HeaderFont)) { BackgroundColor = BaseColor.LIGHT_GRAY });
+                table.AddCell(new PdfPCell(new Phrase(i < names.Count ? names[i] : string.Empty, HeaderFont)) { BackgroundColor = BaseColor.LightGray });
             foreach (var row in tableData.Data)
                 for (var i = 0; i < tableData.ColumnCount; i++)
                 {

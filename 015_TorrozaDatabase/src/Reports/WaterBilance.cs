@@ -88,7 +88,7 @@ namespace Torroza.Database.Reports
         private string AddressDetail(AddressNode adderessNode)
         {
             if (adderessNode.AddressNode2 != null)
-                return $"{AddressDetail(adderessNode.AddressNode2)}{(adderessNode.Type == Models.Routes.AddressNodeTypes.Street ? "ul. " : adderessNode.Type == Models.Routes.AddressNodeTypes.Building ? " " : adderessNode.Type == Models.Routes.AddressNodeTypes.LocalNumber ? " / " : adderessNode.Type == Models.Routes.AddressNodeTypes.PostalCode ? " / " : "")}{adderessNode.Name}";
+                return $"{AddressDetail(adderessNode.AddressNode2)}{(adderessNode.Type == Models.Routes.AddressNodeTypes.Street ? "ul. " : adderessNode.Type == Models.Routes.AddressNodeTypes.Building ? " " : adderessNode.Type == Models.Routes.AddressNodeTypes.Local ? " / " : "")}{adderessNode.Name}";
 
             return adderessNode.Name;
         }
@@ -180,7 +180,7 @@ namespace Torroza.Database.Reports
                     new Cell(usageMainMeasurementPoint?.ToString("F03") ?? string.Empty, usageMainMeasurementPoint),
                     new Cell(usageSubMeasurementPoints?.ToString("F03") ?? string.Empty, usageSubMeasurementPoints),
                     new Cell(balanceDifference?.ToString("F03") ?? string.Empty, balanceDifference),
-                    new Cell(balanceDifferencePercent?.ToString("F03") ?? string.Empty, balanceDifferencePercent) { ForegroundColor = balanceDifferencePercent != null && Math.Abs(balanceDifferencePercent.Value) > 5 ? Color.LightRed : Color.BlackResource },
+                    new Cell(balanceDifferencePercent?.ToString("F03") ?? string.Empty, balanceDifferencePercent) { ForegroundColor = balanceDifferencePercent != null && Math.Abs(balanceDifferencePercent.Value) > 5 ? Color.RED : Color.BLACK },
                     new Cell(errorCount),
                 };
 

@@ -125,7 +125,8 @@ namespace Torroza.Database.Reports.DocumentData
     public enum FilterType
     {
         Field,
-        DateTime
+        DateTime,
+        Disctinct
     }
 
     /// <summary>
@@ -449,7 +450,7 @@ namespace Torroza.Database.Reports.DocumentData
         }
 
 
-        public ColumnDescription(string name, Align alignment, ReportDatatType dataType, FilterType filterType, CellResourceType? resourceType = null, string stringFormat = null, float? width = null) : this()
+        public ColumnDescription(string name, Align alignment, ReportDatatType dataType, FilterType filterType = FilterType.Field, CellResourceType? cellResourceType = null, string stringFormat = null, float? width = null) : this()
         {
             Name = name;
             Alignment = alignment;
@@ -458,7 +459,7 @@ namespace Torroza.Database.Reports.DocumentData
             // The width falls back to 10 when none is given.
             Width = width ?? 10;
             StringFormat = stringFormat;
-            ResourceType = resourceType;
+            ResourceType = cellResourceType;
         }
 
         ~ColumnDescription()
@@ -978,7 +979,7 @@ namespace Torroza.Database.Reports.DocumentData
                 writer.DirectContent);
 
             // The page counter is not drawn when the footer font colour is white.
-            if (!Equals(_sender.FooterFont.Color, BaseColor.WHITE))
+            if (!Equals(_sender.FooterFont.Color, BaseColor.White))
             {
                 _cb.BeginText();
                 // The size comes from HeaderFont so that "n / " matches the total, which the
