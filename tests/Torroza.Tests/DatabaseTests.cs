@@ -63,6 +63,39 @@ namespace Torroza.Tests
             IRead IReadData.Read { get => this; set { } }
         }
 
+        private class RouteModel : IRoute
+        {
+            public string Name { get; set; }
+            public ICollection<IRouteAddressNode> Buildings { get; set; } = new List<IRouteAddressNode>();
+        }
+
+        private class RouteNode : IRouteAddressNode
+        {
+            public IRoute Route { get; set; }
+            public IAddressNode AddressNode { get; set; }
+            public int OrderNumer { get; set; }
+        }
+
+        private class Collection<T> : List<T>, IModelsCollection<T>
+        {
+            public Collection(IEnumerable<T> items) : base(items) { }
+            public event NotifyCollectionChangedEventHandler CollectionChanged;
+            void IModelsCollection<T>.Remove(T element) => Remove(element);
+            public void Dispose() { }
+        }
+
+        private class ModelsSet : IModelsSet
+        {
+            public IEnumerable<IPinDeviceType> PinDeviceTypeCollection { get; set; }
+            public IEnumerable<IRoute> RouteCollection { get; set; }
+            public IEnumerable<IMeasurementPoint> MeasurementPointCollection { get; set; }
+            public IEnumerable<IAddressNode> AddressNodeCollection { get; set; }
+            public IEnumerable<IRouteAddressNode> RouteAddressNodeCollection { get; set; }
+            public IEnumerable<IRead> ReadCollection { get; set; }
+            public IEnumerable<IPinDeviceType> PinDeviceType => PinDeviceTypeCollection;
+            public void Dispose() { }
+        }
+
         private readonly string _dir = Path.Combine(Path.GetTempPath(), "torroza-db-" + Guid.NewGuid().ToString("N"));
 
         public void Dispose()
@@ -104,6 +137,75 @@ namespace Torroza.Tests
                 Assert.Throws<InvalidDataException>(() => model.AddRead(NewRead(point, new DateTime(2024, 1, 1), 1m)));
                 model.Dispose();
             }
+        }
+    
+        [Fact]
+        public void AddModelsSetWritesTheWholeSetAndReportsProgress()
+        {
+            var street = new Node { Name = "Main", Type = AddressNodeTypes.Street };
+            var buildings = Enumerable.Range(1, 3).Select(i => new Node { Name = i.ToString(), Type = AddressNodeTypes.Building, Parent = street }).ToList();
+            var points = buildings.Select((b, i) => new Point { Name = "WM" + i, RadioNumber = (uint)(100 + i), AddressNode = b, AesKey = new byte[16] }).ToList();
+            var route = new RouteModel { Name = "R1" };
+            var routeNodes = buildings.Select((b, i) => new RouteNode { Route = route, AddressNode = b, OrderNumer = i }).ToList();
+            var reads = points.SelectMany(p => new[] { NewRead(p, new DateTime(2024, 1, 1), 1m), NewRead(p, new DateTime(2024, 1, 2), 2m) }).ToList();
+            var set = new ModelsSet
+            {
+                AddressNodeCollection = new Collection<IAddressNode>(new[] { street }.Concat(buildings)),
+                MeasurementPointCollection = new Collection<IMeasurementPoint>(points),
+                RouteCollection = new Collection<IRoute>(new[] { route }),
+                RouteAddressNodeCollection = new Collection<IRouteAddressNode>(routeNodes),
+                ReadCollection = new Collection<IRead>(reads),
+            };
+            var model = new Model(_dir);
+            var progress = new List<Dictionary<Enum, decimal>>();
+            model.Progress += (sender, p) => progress.Add(p.ProgressStatus);
+
+            model.AddModelsSet(set);
+
+            Assert.Equal(4, model.AddressNode.Count());
+            Assert.Equal(3, model.MeasurementPoint.Count(e => e.AddressNode.AddressNode2.Name == "Main"));
+            Assert.Equal(new[] { 0, 1, 2 }, model.Route.Single().AddressNodeRoute.OrderBy(e => e.OrderNumer).Select(e => e.OrderNumer));
+            Assert.Equal(6, model.WaterMeterRead.Count());
+            Assert.Contains(progress, p => p.TryGetValue(Progress.Collections.Read, out var v) && v == 100m);
+            Assert.Contains(progress, p => p.TryGetValue(Progress.Collections.AddressNode, out var v) && v == 100m);
+            model.Dispose();
+        }
+    
+        [Fact]
+        public void AddressStructureRoutesAndAesKeysAreEdited()
+        {
+            var streetA = new Node { Name = "A", Type = AddressNodeTypes.Street };
+            var streetB = new Node { Name = "B", Type = AddressNodeTypes.Street };
+            var building = new Node { Name = "1", Type = AddressNodeTypes.Building, Parent = streetA };
+            var point = new Point { Name = "WM", RadioNumber = 7, AddressNode = building };
+            var route = new RouteModel { Name = "R" };
+            var model = new Model(_dir);
+            model.AddAddressNode(building);
+            model.AddAddressNode(streetB);
+            model.AddMeasurementPoint(point);
+            model.AddRoute(route);
+
+            model.AddAddressNodeRoute(new RouteNode { Route = route, AddressNode = building, OrderNumer = 3 });
+            model.MoveAddressNode(building, streetB);
+            building.Parent = streetB;
+            point.Name = "WM-2";
+            model.ModifyMeasurementPoint(point, newRadionumber: 8);
+            var key = Enumerable.Range(1, 16).Select(i => (byte)i).ToArray();
+
+            Assert.True(model.FindAndUpdateMeasurementPoint((int)Types.AtWmbus01, 8, key));
+            Assert.False(model.FindAndUpdateMeasurementPoint((int)Types.AtWmbus01, 7, key));
+            var stored = model.MeasurementPoint.Single();
+            Assert.Equal(new object[] { "WM-2", 8, "B", 3 }, new object[] { stored.Name, stored.RadioNumber, stored.AddressNode.AddressNode2.Name, model.AddressNodeRoute.Single().OrderNumber });
+            Assert.Equal(key, model.MeasurementPoint.Single().AesKey);
+            Assert.Equal("B", model.AddressNodeChildren.Single(e => e.AddressNode1.Name == "1").AddressNode.Name);
+
+            point.RadioNumber = 8;
+            model.RemoveMeasurementPoint(point);
+            model.RemoveAddressNodeRoute(new RouteNode { Route = route, AddressNode = building, OrderNumer = 3 });
+            model.RemoveAddressNode(building);
+            Assert.Empty(model.MeasurementPoint);
+            Assert.Equal(new[] { "A", "B" }, model.AddressNode.Select(e => e.Name).OrderBy(e => e));
+            model.Dispose();
         }
     }
 }
