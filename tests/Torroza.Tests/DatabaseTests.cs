@@ -96,6 +96,14 @@ namespace Torroza.Tests
             public void Dispose() { }
         }
 
+        // The program sets Program.Current; settings read it (an empty version: nothing is saved).
+        private class TestProgram : Torroza.Models.Program
+        {
+            public TestProgram() { Current = this; }
+            public override string AssemblyVersion { get; protected set; } = string.Empty;
+            public override string FullSemVer { get; protected set; }
+        }
+
         private readonly string _dir = Path.Combine(Path.GetTempPath(), "torroza-db-" + Guid.NewGuid().ToString("N"));
 
         public void Dispose()
@@ -205,6 +213,39 @@ namespace Torroza.Tests
             model.RemoveAddressNode(building);
             Assert.Empty(model.MeasurementPoint);
             Assert.Equal(new[] { "A", "B" }, model.AddressNode.Select(e => e.Name).OrderBy(e => e));
+            model.Dispose();
+        }
+    
+        [Fact]
+        public void ReadsPanelViewsReturnTheReadsPutIn()
+        {
+            var building = new Node { Name = "1", Type = AddressNodeTypes.Building };
+            var model = new Model(_dir);
+            model.AddAddressNode(building);
+            var point = model.AddMeasurementPoint(new Point { Name = "P", RadioNumber = 9, AddressNode = building });
+            var date = new DateTime(2024, 3, 1);
+            new TestProgram();
+            var alarmType = AT.Models.Events.Types.MagneticField;
+            Torroza.Assets.Settings.SettingsManager.Current.AvailableAlarms = new[] { alarmType };
+            Read NewEntity(int day) => new Read { Id = Guid.NewGuid(), MeasurementDate = date.AddDays(day), SystemDate = date, ReadType_Id = (int)ReadTypes.Logged, MeasurementPoint_Id = point.Id };
+            var reads = Enumerable.Range(0, 5).Select(NewEntity).ToList();
+            reads[0].WaterMeterRead = new WaterMeterRead { Volume = 1.5m, ManufacturerNumber = "W1" };
+            reads[1].HeatMeterRead = new HeatMeterRead { Energy = 2.5m, ClientNumber = 42 };
+            reads[2].GasMeterRead = new GasMeterRead { Volume = 3.5m, VolumeTariff2 = 0.5m };
+            reads[3].HeatDivisorRead.Add(new HeatDivisorRead { AccountingPeriodType_Id = 1, Indication = 77, AverageCurrentTemperature = 21.5m });
+            reads[4].DiagnosticRead = new DiagnosticRead { Rssi = -70, BatteryTimeLeft = 3600, ManufacturerCode = "ATM" };
+            reads[0].AlarmRead.Add(new AlarmRead { Id = Guid.NewGuid(), AlarmType_Id = (int)alarmType, Count = 2, Duration = 90, IsActive = true });
+            reads.ForEach(e => model.Read.Add(e));
+            model.SaveChanges();
+
+            Assert.Equal(new object[] { 1.5m, "W1", "P" }, model.GetViewWaterMeterReads().AsEnumerable().Select(e => new object[] { e.Volume, e.WatermeterNumber, e.MeasurementPointName }).Single());
+            Assert.Equal(new object[] { 2.5m, 42L }, model.GetViewHeatMeterReads().AsEnumerable().Select(e => new object[] { e.Energy, e.ClientNumber }).Single());
+            Assert.Equal(new object[] { 3.5m, 0.5m }, model.GetViewGasMeterReads().AsEnumerable().Select(e => new object[] { e.Volume, e.VolumeTariff2 }).Single());
+            var divisor = model.GetViewHeatDivisorReads().Single();
+            Assert.Equal(new object[] { 77, 21.5, date.AddDays(3) }, new object[] { divisor.Indication, divisor.AverageCurrentTemperature, divisor.MeasuredDate });
+            Assert.Equal(new object[] { -70, 3600L, "ATM" }, model.GetViewDiagnosticReads().AsEnumerable().Select(e => new object[] { e.Rssi, e.BatterySecondLeft, e.ManufacturerCode }).Single());
+            var alarm = model.GetViewAlarmReads().Single();
+            Assert.Equal(new object[] { alarmType, 2, reads[0].Id }, new object[] { alarm.AlarmType, alarm.Count, alarm.Id });
             model.Dispose();
         }
     }
