@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Collections.Specialized;
+using System.Data.Entity;
 using System.IO;
 using System.Linq;
 using AT.Models.Devices;
@@ -246,6 +247,67 @@ namespace Torroza.Tests
             Assert.Equal(new object[] { -70, 3600L, "ATM" }, model.GetViewDiagnosticReads().AsEnumerable().Select(e => new object[] { e.Rssi, e.BatterySecondLeft, e.ManufacturerCode }).Single());
             var alarm = model.GetViewAlarmReads().Single();
             Assert.Equal(new object[] { alarmType, 2, reads[0].Id }, new object[] { alarm.AlarmType, alarm.Count, alarm.Id });
+            model.Dispose();
+        }
+    
+        [Fact]
+        public void StandingWaterMeterAlarmsAreGeneratedThenCleared()
+        {
+            var building = new Node { Name = "1", Type = AddressNodeTypes.Building };
+            var standing = new Point { Name = "S", RadioNumber = 1, AddressNode = building };
+            var moving = new Point { Name = "M", RadioNumber = 2, AddressNode = building };
+            var model = new Model(_dir);
+            model.AddAddressNode(building);
+            model.AddMeasurementPoint(standing);
+            model.AddMeasurementPoint(moving);
+            var day = new DateTime(2024, 1, 1);
+            model.AddRead(NewRead(standing, day, 10m));
+            model.AddRead(NewRead(standing, day.AddDays(30), 10.002m));
+            model.AddRead(NewRead(moving, day, 10m));
+            model.AddRead(NewRead(moving, day.AddDays(30), 11m));
+            model.AddRead(NewRead(moving, day.AddDays(31), 11m));
+            var settings = new Torroza.Assets.Settings.Models.AlarmsStandingWaterMetersSettings { IsGenerateAlarm = true, IsInstantRead = true, DiffDays = 20, DiffVolume = 0.003m };
+
+            model.GenerateStandingWaterMetersAlarms(settings);
+
+            var flagged = model.Read.AsNoTracking().Where(e => e.HasAlarmsStandingMeters == true).ToList();
+            Assert.Equal(new[] { "S" }, flagged.Select(e => model.MeasurementPoint.Find(e.MeasurementPoint_Id).Name));
+            Assert.Equal(day.AddDays(30), flagged.Single().MeasurementDate);
+            model.ClearStandingWaterMetersAlarms();
+            Assert.DoesNotContain(model.Read.AsNoTracking(), e => e.HasAlarmsStandingMeters == true);
+            model.Dispose();
+        }
+    
+        [Fact]
+        public void WaterBalanceOfAMainMeterIsCalculatedAndWrittenAsPdf()
+        {
+            new TestProgram();
+            var building = new Node { Name = "1", Type = AddressNodeTypes.Building, Parent = new Node { Name = "Main", Type = AddressNodeTypes.Street } };
+            var main = new Point { Name = "M", RadioNumber = 1, AddressNode = building, MainMeter = true };
+            var subs = new[] { new Point { Name = "S1", RadioNumber = 2, AddressNode = building }, new Point { Name = "S2", RadioNumber = 3, AddressNode = building } };
+            var model = new Model(_dir);
+            model.AddAddressNode(building);
+            foreach (var point in subs.Prepend(main)) model.AddMeasurementPoint(point);
+            model.AssignMainMeasurementPoint(subs, main);
+            DateTime from = new DateTime(2024, 1, 1), to = new DateTime(2024, 1, 31);
+            foreach (var (point, first, last) in new[] { (main, 100m, 130m), (subs[0], 10m, 20m), (subs[1], 5m, 20m) })
+            {
+                model.AddRead(NewRead(point, from.AddDays(1), first));
+                model.AddRead(NewRead(point, to, last));
+                model.AddRead(NewRead(point, from.AddDays(10), 0m));
+            }
+            var points = model.MeasurementPoint.ToList();
+            var reads = model.Read.ToList();
+            var readTypes = new List<ReadTypes> { ReadTypes.Instant };
+
+            var usages = Torroza.Database.Usage.Usages.Calculate(points, reads, readTypes, from, to, 10m, 10m);
+            var report = new Torroza.Database.Reports.WaterBilance("Balance", points, reads, readTypes, from, to);
+            report.Serve();
+
+            Assert.Equal(new decimal?[] { 30m, 10m, 15m }, new[] { "M", "S1", "S2" }.Select(n => usages.Single(e => e.MeasurementPoint.Name == n).Usage));
+            Assert.Equal(2, points.Count(e => e.MeasurementPoint2?.Name == "M"));
+            Assert.StartsWith("%PDF-", System.Text.Encoding.ASCII.GetString(report.PdfResultFile, 0, 5));
+            Assert.Empty(Torroza.Database.Usage.Usages.Calculate(points, reads, new List<ReadTypes> { ReadTypes.Logged }, from, to, 10m, 10m).Where(e => e.Usage != null));
             model.Dispose();
         }
     }

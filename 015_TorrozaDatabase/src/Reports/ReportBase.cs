@@ -100,14 +100,15 @@ namespace Torroza.Database.Reports
         private PdfPTable GetTable(TableData tableData, Document document)
         {
             if (tableData.NewPage) document.NewPage();
-            var table = new PdfPTable(tableData.ColumnCount) { WidthPercentage = 100, HeaderRows = 2, SpacingBefore = tableData.SpacingBefore, SpacingAfter = tableData.SpacingAfter };
-            if (tableData.ColumnWidth != null) table.SetWidths(tableData.ColumnWidth);
-            table.AddCell(new PdfPCell(new Phrase(tableData.Title ?? string.Empty, HeaderFont)) { Colspan = tableData.ColumnCount, HorizontalAlignment = ToElement(tableData.TitleAlignment), Border = Rectangle.NO_BORDER });
-            var names = tableData.ColumnNames ?? tableData.ColumnDescriptions.Select(e => e.ToString()).ToList();
-            for (var i = 0; i < tableData.ColumnCount; i++)
+            var columns = Enumerable.Range(0, tableData.ColumnCount).Where(i => tableData.ColumnDescriptions == null || i >= tableData.ColumnDescriptions.Count || !tableData.ColumnDescriptions[i].HideColumn).ToList();
+            var table = new PdfPTable(columns.Count) { WidthPercentage = 100, HeaderRows = 2, SpacingBefore = tableData.SpacingBefore, SpacingAfter = tableData.SpacingAfter };
+            if (tableData.ColumnWidth != null) table.SetWidths(columns.Select(i => tableData.ColumnWidth[i]).ToArray());
+            table.AddCell(new PdfPCell(new Phrase(tableData.Title ?? string.Empty, HeaderFont)) { Colspan = columns.Count, HorizontalAlignment = ToElement(tableData.TitleAlignment), Border = Rectangle.NO_BORDER });
+            var names = tableData.ColumnNames ?? tableData.ColumnDescriptions.Select(e => e.Name).ToList();
+            foreach (var i in columns)
                 table.AddCell(new PdfPCell(new Phrase(i < names.Count ? names[i] : string.Empty, HeaderFont)) { BackgroundColor = BaseColor.LightGray });
             foreach (var row in tableData.Data)
-                for (var i = 0; i < tableData.ColumnCount; i++)
+                foreach (var i in columns)
                 {
                     var value = i < row.Count ? row[i] : null;
                     var cell = value as Cell;
