@@ -310,5 +310,21 @@ namespace Torroza.Tests
             Assert.Empty(Torroza.Database.Usage.Usages.Calculate(points, reads, new List<ReadTypes> { ReadTypes.Logged }, from, to, 10m, 10m).Where(e => e.Usage != null));
             model.Dispose();
         }
+    
+        [Fact]
+        public void UpdateKeepsACurrentFileAndAForeignFileHasNoVersion()
+        {
+            var file = Path.Combine(_dir, "current.sdf");
+            var model = new Model(_dir);
+            model.SaveAs(file, false);
+            model.Dispose();
+            var foreign = Path.Combine(_dir, "foreign.sdf");
+            File.WriteAllText(foreign, "not a database file, just some text long enough to fill the header of one");
+
+            Model.UpdateDatabase(file);
+
+            Assert.Equal(new System.Version(2, 0, 5), Model.GetDatabaseVersion(file));
+            Assert.Null(Model.GetDatabaseVersion(foreign));
+        }
     }
 }
