@@ -1,9 +1,9 @@
-using CALRIVAN.Communication.Protocols.Wmbus.ApplicationData.Headers;
-using CALRIVAN.Communication.Protocols.Wmbus.Data;
-using CALRIVAN.Communication.Protocols.Wmbus.DataLinkLayer;
-using CALRIVAN.Prototypes;
+using AT.Communication.Protocols.Wmbus.ApplicationData.Headers;
+using AT.Communication.Protocols.Wmbus.Data;
+using AT.Communication.Protocols.Wmbus.DataLinkLayer;
+using AT.Prototypes;
 
-namespace CALRIVAN.Communication.Protocols.Wmbus.Oms
+namespace AT.Communication.Protocols.Wmbus.Oms
 {
 	/// <summary>
 	/// Reset frame carrying a long-header transport-layer block (0x80) with no payload, so meter
@@ -23,7 +23,7 @@ namespace CALRIVAN.Communication.Protocols.Wmbus.Oms
 
         public FrameSndNke(byte[] comAField, byte comHw, byte comSw, string comMField, byte[] meterAField, byte meterHw, byte meterSw, string meterMField, byte status, ConfigurationField configuration, byte accessNumber, bool hasCrc, CryptoEngineBase cryptoEngine, byte[] cryptographicKey)
         {
-            Header = new Header((byte)DataLinkLayer.CFieldTypes.SndNke_0x40, comAField, comHw, comSw, comMField, hasCrc);
+            Header = new Header((byte)Wmbus.Data.CFieldTypes.SndNke, comAField, comHw, comSw, comMField, hasCrc);
             HasCrc = hasCrc;
             // Null is passed as the data, so the frame holds only the long header.
             ApplicationData = new ApplicationData.LongHeaderApplicationData(CiFieldTypes.TransportLayerToDevice_0x80, meterAField, meterHw, meterSw, meterMField, accessNumber, status, configuration, null, cryptoEngine, cryptographicKey);

@@ -1,11 +1,11 @@
-using CALRIVAN.Communication.Protocols.Wmbus.ApplicationData;
-using CALRIVAN.Communication.Protocols.Wmbus.ApplicationData.Headers;
-using CALRIVAN.Communication.Protocols.Wmbus.Data;
-using CALRIVAN.Communication.Protocols.Wmbus.DataLinkLayer;
-using CALRIVAN.Prototypes;
+using AT.Communication.Protocols.Wmbus.ApplicationData;
+using AT.Communication.Protocols.Wmbus.ApplicationData.Headers;
+using AT.Communication.Protocols.Wmbus.Data;
+using AT.Communication.Protocols.Wmbus.DataLinkLayer;
+using AT.Prototypes;
 
 
-namespace CALRIVAN.Communication.Protocols.Wmbus.Oms
+namespace AT.Communication.Protocols.Wmbus.Oms
 {
     /// <summary>
     /// Send frame whose control field is fixed by its type; the application data is passed through
@@ -15,7 +15,7 @@ namespace CALRIVAN.Communication.Protocols.Wmbus.Oms
     {
         public FrameSndUd2(byte[] aField, byte hw, byte sw, string mField, Oms.ApplicationData.LongHeaderApplicationData applicationData, bool hasCrc)
         {
-            Header = new Header((byte)DataLinkLayer.CFieldTypes.SndUd2_0x43, aField, hw, sw, mField, hasCrc);
+            Header = new Header((byte)Wmbus.Data.CFieldTypes.SndUd2, aField, hw, sw, mField, hasCrc);
             HasCrc = hasCrc;
             ApplicationData = applicationData;
         }
