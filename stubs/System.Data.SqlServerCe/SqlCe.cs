@@ -122,6 +122,7 @@ namespace System.Data.SqlServerCe
         protected override DbParameter CreateDbParameter() => new SqlCeParameter();
         public override void Cancel() => Inner.Cancel();
         public override void Prepare() { }
+        protected override void Dispose(bool disposing) { if (disposing) Inner.Dispose(); base.Dispose(disposing); }
 
         private void Bind()
         {

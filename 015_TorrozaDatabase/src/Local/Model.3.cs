@@ -401,7 +401,7 @@ namespace Torroza.Database.Local
                 Unit_Id = (iReadParameter.Parameter.Unit == null) ? (byte?)null : (byte)iReadParameter.Parameter.Unit,
                 ValueType_Id = (byte)iReadParameter.Parameter.ValueType,
                 DevicePath = iReadParameter.Parameter.DevicePath,
-                Tariff = (byte)iReadParameter.Parameter.ValueType,
+                Tariff = iReadParameter.Parameter.Tariff,
                 SiPrefix_Id = (iReadParameter.Parameter.Prefix == null) ? (int?)null : (int)iReadParameter.Parameter.Prefix
             };
 
