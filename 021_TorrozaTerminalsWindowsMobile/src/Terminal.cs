@@ -56,7 +56,7 @@ namespace Torroza.Terminals.WindowsMobile {
             );
         }
 
-        public override Types Type { get { return Types.ActiveSync;} }
+        public override Types Type { get { return Types.WindowsMobile6;} }
 
         private string TerminalDatabasePath {
             get {

@@ -42,7 +42,7 @@ namespace Torroza.Terminals.WindowsMobile {
                     _db.Load();
                 } catch (Exception e) {
                     Log.Current.Write(e);
-                    throw new TerminalException(TerminalExceptionTypes.IncorrectData, e);
+                    throw new TerminalException(TerminalExceptionTypes.InvalidDatabaseStructure, e);
                 }
 
                 // Only routes flagged as exported by one of the two desktop programs are loaded;
@@ -54,10 +54,10 @@ namespace Torroza.Terminals.WindowsMobile {
                 // reported too new for the terminal; in every other unsupported case the terminal
                 // side is reported as too old.
                 if (_db.SupportDatabaseVersion > _db.DatabaseVersion || _db.SupportSoftwareVersion > _db.SoftwareVersion) {
-                    throw new TerminalException(TerminalExceptionTypes.INKAsiLowVersion);
+                    throw new TerminalException(TerminalExceptionTypes.TerminalSoftwareTooOld);
                 }
 
-                throw new TerminalException(TerminalExceptionTypes.MakTerminalLowVersion);
+                throw new TerminalException(TerminalExceptionTypes.TerminalSoftwareIsGreater);
             }
         }
 

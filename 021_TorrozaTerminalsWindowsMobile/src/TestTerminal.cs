@@ -28,7 +28,7 @@ namespace Torroza.Terminals.WindowsMobile {
             IsAvaibleChanged = null;
         }
 
-        public override Types Type { get { return Types.ActiveSync; } }
+        public override Types Type { get { return Types.WindowsMobile6; } }
 
         protected TerminalDatabase Database { get { return base.Database as TerminalDatabase; } }
 

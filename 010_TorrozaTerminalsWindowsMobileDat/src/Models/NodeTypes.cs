@@ -15,6 +15,7 @@ namespace Torroza.Terminals.WindowsMobile.Database.Models
         Lokal,
         PunktPomiarowy,
         Grupa,
-        Ulica
+        Ulica,
+        Unknown
     }
 }

@@ -42,6 +42,10 @@ namespace Torroza.Terminals.WindowsMobile.Models
 
         public ICollection<IRouteAddressNode> RouteAddressNode { get; set; }
 
+        public decimal? Latitude { get; set; }
+
+        public decimal? Longitude { get; set; }
+
         #endregion
 
         #region Public Constructors
@@ -87,7 +91,7 @@ namespace Torroza.Terminals.WindowsMobile.Models
             Comment = row.IsCommentNull() ? string.Empty : row.Comment;
 
             MeasurementPoints = row.GetDeviceRows()
-                .Select(e => new MeasurementPoint(e, this))
+                .Select(e => new MeasurementPoint(e, this, null))
                 .OrderBy(e => StringNaturalizer.Naturalize(e.Name))
                 .ToArray();
 
@@ -166,39 +170,44 @@ namespace Torroza.Terminals.WindowsMobile.Models
         #region Private Methods
 
         /// <summary>
-        /// Several stored node kinds (Root, Region, Area, House, Apartment) all collapse to
+        /// Stored node kinds with no desktop counterpart (root, region, area, well) collapse to
         /// Unknown, so a load-then-copy round trip stores them as NodeTypes.Unknown.
         /// </summary>
         private AddressNodeTypes GetAddressNodeType(NodeTypes type)
         {
             switch (type)
             {
-                case NodeTypes.Root: return AddressNodeTypes.Unknown;
+                case NodeTypes.GłównyWęzeł: return AddressNodeTypes.Unknown;
                 case NodeTypes.Unknown: return AddressNodeTypes.Unknown;
                 case NodeTypes.Region: return AddressNodeTypes.Unknown;
-                case NodeTypes.Area: return AddressNodeTypes.Unknown;
-                case NodeTypes.House: return AddressNodeTypes.Unknown;
-                case NodeTypes.Group: return AddressNodeTypes.Group;
-                case NodeTypes.Street: return AddressNodeTypes.Street;
-                case NodeTypes.Locality: return AddressNodeTypes.Locality;
-                case NodeTypes.Apartment: return AddressNodeTypes.Unknown;
-                case NodeTypes.MeasurementPoint: return AddressNodeTypes.MeasurementPoint;
+                case NodeTypes.Oddział: return AddressNodeTypes.Unknown;
+                case NodeTypes.Studzienka: return AddressNodeTypes.Unknown;
+                case NodeTypes.Budynek: return AddressNodeTypes.Building;
+                case NodeTypes.Klatka: return AddressNodeTypes.Staircase;
+                case NodeTypes.Grupa: return AddressNodeTypes.Group;
+                case NodeTypes.Ulica: return AddressNodeTypes.Street;
+                case NodeTypes.Miasto: return AddressNodeTypes.Locality;
+                case NodeTypes.Lokal: return AddressNodeTypes.Local;
+                case NodeTypes.PunktPomiarowy: return AddressNodeTypes.MeasurementPoint;
                 default: throw new ArgumentOutOfRangeException("type");
             }
         }
 
         /// <summary>
-        /// Inverse of GetAddressNodeType for the five domain kinds only.
+        /// Inverse of GetAddressNodeType.
         /// </summary>
         private NodeTypes GetNodeType(AddressNodeTypes type)
         {
             switch (type)
             {
                 case AddressNodeTypes.Unknown: return NodeTypes.Unknown;
-                case AddressNodeTypes.MeasurementPoint: return NodeTypes.MeasurementPoint;
-                case AddressNodeTypes.Group: return NodeTypes.Group;
-                case AddressNodeTypes.Street: return NodeTypes.Street;
-                case AddressNodeTypes.Locality: return NodeTypes.Locality;
+                case AddressNodeTypes.MeasurementPoint: return NodeTypes.PunktPomiarowy;
+                case AddressNodeTypes.Group: return NodeTypes.Grupa;
+                case AddressNodeTypes.Street: return NodeTypes.Ulica;
+                case AddressNodeTypes.Locality: return NodeTypes.Miasto;
+                case AddressNodeTypes.Building: return NodeTypes.Budynek;
+                case AddressNodeTypes.Staircase: return NodeTypes.Klatka;
+                case AddressNodeTypes.Local: return NodeTypes.Lokal;
                 default: throw new ArgumentOutOfRangeException("type");
             }
         }

@@ -2,6 +2,7 @@ namespace Torroza.Terminals.WindowsMobile.Models
 {
     using Torroza.Models.Reads;
     using System;
+    using DateTime = System.DateTime;
     using System.Collections.Generic;
     using System.Linq;
     using AT.Models.Parameters;
@@ -61,21 +62,21 @@ namespace Torroza.Terminals.WindowsMobile.Models
             // single time.
             using (var finder = new Finder(parameters.ToArray()))
             {
-                var parameter = finder.Find(Types.CurrentBatteryTime);
+                var parameter = finder.Find(Types.BatteryTimeLeft);
                 if (parameter != null
                     && parameter.Value is TimeSpan)
                 {
                     BatteryTimeLeft = (TimeSpan)parameter.Value;
                 }
 
-                parameter = finder.Find(Types.CurrentTime);
+                parameter = finder.Find(Types.DeviceDate);
                 if (parameter != null
                     && parameter.Value is DateTime)
                 {
                     DeviceDate = (DateTime)parameter.Value;
                 }
 
-                parameter = finder.Find(Types.DeviceBatteryVoltage);
+                parameter = finder.Find(Types.BatteryVoltage);
                 if (parameter != null
                     && parameter.Value is decimal)
                 {
@@ -83,7 +84,7 @@ namespace Torroza.Terminals.WindowsMobile.Models
                 }
                 // The primary battery voltage is used only when the device battery voltage gave
                 // nothing.
-                parameter = finder.Find(Types.PrimaryBatteryVoltage);
+                parameter = finder.Find(Types.VoltageBeforeFrameSent);
                 if (!BatteryVoltage.HasValue
                     && parameter != null
                     && parameter.Value is decimal)
@@ -91,7 +92,7 @@ namespace Torroza.Terminals.WindowsMobile.Models
                     BatteryVoltage = (decimal)parameter.Value;
                 }
 
-                parameter = finder.Find(Types.WorkingDuration);
+                parameter = finder.Find(Types.BatteryWorkTime);
                 if (parameter != null
                     && parameter.Value is TimeSpan)
                 {
@@ -102,14 +103,14 @@ namespace Torroza.Terminals.WindowsMobile.Models
                 // a boxed decimal, and the conversion to int drops the fraction.
                 parameter = finder.Find(Types.ErrorCode);
                 if (parameter != null
-                    && parameter.ValueType == ValueTypes.Decimal)
+                    && parameter.ValueType == ValueTypes.Numeric)
                 {
                     ErrorCode = (int)(decimal)parameter.Value;
                 }
 
                 // A boxed decimal? is either null or a decimal, so this check accepts any decimal.
                 // The fraction is truncated, for example -71.6 becomes -71.
-                parameter = finder.Find(Types.RSSI);
+                parameter = finder.Find(Types.Rssi);
                 if (parameter != null
                     && parameter.Value is decimal?)
                 {
@@ -117,14 +118,14 @@ namespace Torroza.Terminals.WindowsMobile.Models
                     Rssi = value.HasValue ? (int?)value.Value : null;
                 }
 
-                parameter = finder.Find(Types.AFC);
+                parameter = finder.Find(Types.Afc);
                 if (parameter != null
                     && parameter.Value is decimal?)
                 {
                     Afc = (decimal?)parameter.Value;
                 }
 
-                parameter = finder.Find(Types.ManufacturerDateCode);
+                parameter = finder.Find(Types.ManufacturerCode);
                 if (parameter != null
                     && parameter.Value is string)
                 {

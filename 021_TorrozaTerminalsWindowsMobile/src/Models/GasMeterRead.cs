@@ -36,14 +36,14 @@ namespace Torroza.Terminals.WindowsMobile.Models
             {
                 // The untariffed Type0 is the total volume. Tariff-indexed Type0 entries are
                 // looked up separately below.
-                var parameter = finder.Find(Types.Type0);
+                var parameter = finder.Find(Types.Volume);
                 if (parameter != null
                     && parameter.Value is decimal)
                 {
                     Volume = GetValueM3(parameter);
                 }
 
-                parameter = finder.Find(Types.Type02);
+                parameter = finder.Find(Types.VolumeCorrected);
                 if (parameter != null
                     && parameter.Value is decimal)
                 {
@@ -51,7 +51,7 @@ namespace Torroza.Terminals.WindowsMobile.Models
                 }
 
                 // Energy is taken from Type05 for gas, whereas the heat meter uses Type68.
-                parameter = finder.Find(Types.Type05);
+                parameter = finder.Find(Types.Energy);
                 if (parameter != null
                     && parameter.Value is decimal)
                 {
@@ -60,14 +60,14 @@ namespace Torroza.Terminals.WindowsMobile.Models
 
                 // Tariffs 1 and 2 are the same parameter type with the tariff index given to
                 // Finder.
-                parameter = finder.Find(Types.Type0, 1);
+                parameter = finder.Find(Types.Volume, 1);
                 if (parameter != null
                     && parameter.Value is decimal)
                 {
                     VolumeTariff1 = GetValueM3(parameter);
                 }
 
-                parameter = finder.Find(Types.Type0, 2);
+                parameter = finder.Find(Types.Volume, 2);
                 if (parameter != null
                     && parameter.Value is decimal)
                 {

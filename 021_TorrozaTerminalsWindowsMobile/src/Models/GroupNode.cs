@@ -20,5 +20,7 @@ namespace Torroza.Terminals.WindowsMobile.Models {
         public string Comment { get; set; }
         public string Owner { get; set; }
         public ICollection<IRouteAddressNode> RouteAddressNode { get; set; }
+        public decimal? Latitude { get; set; }
+        public decimal? Longitude { get; set; }
     }
 }

@@ -1,8 +1,10 @@
+using DateTime = System.DateTime;
 using System;
 using System.Collections.Generic;
 using AT.Models.Parameters;
 using AT.Models.Reads;
 using Torroza.Models.Reads;
+using IRead = Torroza.Models.Reads.IRead;
 using EventTypes = AT.Models.Events.Types;
 using ParameterTypes = AT.Models.Parameters.Types;
 

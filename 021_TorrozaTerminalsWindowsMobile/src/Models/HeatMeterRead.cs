@@ -33,6 +33,8 @@ namespace Torroza.Terminals.WindowsMobile.Models
 
         public Int64? ManufacturerNumber { get; set; }
 
+        public string Unit { get; set; }
+
         #endregion
 
         #region Public Constructors
@@ -43,21 +45,21 @@ namespace Torroza.Terminals.WindowsMobile.Models
         {
             using (var finder = new Finder(parameters))
             {
-                var parameter = finder.Find(Types.Type0);
+                var parameter = finder.Find(Types.Volume);
                 if (parameter != null
                     && parameter.Value is decimal)
                 {
                     Volume = GetValueM3(parameter);
                 }
 
-                parameter = finder.Find(Types.Type68);
+                parameter = finder.Find(Types.ThermalEnergy);
                 if (parameter != null
                     && parameter.Value is decimal)
                 {
                     Energy = GetEnergyValue(parameter);
                 }
 
-                parameter = finder.Find(Types.Type17);
+                parameter = finder.Find(Types.Flow);
                 if (parameter != null
                     && parameter.Value is decimal)
                 {
@@ -67,21 +69,21 @@ namespace Torroza.Terminals.WindowsMobile.Models
 
                 // Volume1 and Volume2 are Type0 entries picked by the given identifier rather than
                 // by tariff.
-                parameter = finder.Find(Types.Type0, "1.2.1");
+                parameter = finder.Find(Types.Volume, "1.2.1", null);
                 if (parameter != null
                     && parameter.Value is decimal)
                 {
                     Volume1 = GetValueM3(parameter);
                 }
 
-                parameter = finder.Find(Types.Type0, "1.3.1");
+                parameter = finder.Find(Types.Volume, "1.3.1", null);
                 if (parameter != null
                     && parameter.Value is decimal)
                 {
                     Volume2 = GetValueM3(parameter);
                 }
 
-                parameter = finder.Find(Types.Type21);
+                parameter = finder.Find(Types.FlowTemperature);
                 if (parameter != null
                     && parameter.Value is decimal)
                 {
@@ -89,14 +91,14 @@ namespace Torroza.Terminals.WindowsMobile.Models
                     FlowTemperature = (decimal)parameter.Value;
                 }
 
-                parameter = finder.Find(Types.Type23);
+                parameter = finder.Find(Types.ReturnTemperature);
                 if (parameter != null
                     && parameter.Value is decimal)
                 {
                     ReturnTemperature = (decimal)parameter.Value;
                 }
 
-                parameter = finder.Find(Types.Type42);
+                parameter = finder.Find(Types.CientNumber);
                 if (parameter != null
                     && parameter.Value is decimal)
                 {
@@ -105,7 +107,7 @@ namespace Torroza.Terminals.WindowsMobile.Models
                     ClientNumber = Convert.ToInt64(parameter.Value);
                 }
 
-                parameter = finder.Find(Types.Type03);
+                parameter = finder.Find(Types.MeasurementDeviceNumber);
                 if (parameter != null
                     && parameter.Value is decimal)
                 {

@@ -19,7 +19,7 @@ namespace Torroza.Terminals.WindowsMobile.Models
 
         public uint RadioNumber { get; set; }
 
-        public Types Type { get; set; }
+        public AT.Models.Devices.Types Type { get; set; }
 
         public Enum Model { get; set; }
 
@@ -41,6 +41,10 @@ namespace Torroza.Terminals.WindowsMobile.Models
 
         public IMeasurementPoint MainMeasurementPoint { get; set; }
 
+        public decimal? Latitude { get; set; }
+
+        public decimal? Longitude { get; set; }
+
         public List<WatermeterNumberError> Errors = new List<WatermeterNumberError>();
 
         #endregion [ Properties ]
@@ -51,12 +55,12 @@ namespace Torroza.Terminals.WindowsMobile.Models
         {
             Errors = new List<WatermeterNumberError>();
             AddressNode = addressNode;
-            Type = (Types)deviceRow.DeviceType;
+            Type = (AT.Models.Devices.Types)deviceRow.DeviceType;
             // Throws ArgumentOutOfRangeException for a stored meter type that GetMeasuredValue
             // does not map.
             MeasuredValue = GetMeasuredValue((AT.Communication.Protocols.Wmbus.Data.MeterTypes)deviceRow.MeterType);
             RadioNumber = (uint)deviceRow.RadioNumber;
-            Location = deviceRow.IsLocationNull() ? LocationTypes.Undefined : GetLocation(deviceRow.Location);
+            Location = deviceRow.IsLocationNull() ? LocationTypes.Unknown : GetLocation(deviceRow.Location);
             Comments = deviceRow.IsCommentNull() ? string.Empty : deviceRow.Comment;
             MainMeasurementPoint = mainMeasurementPoint;
             // Reads are sorted by meter date so each Read sees only the earlier reads in Reads as
@@ -162,18 +166,18 @@ namespace Torroza.Terminals.WindowsMobile.Models
             switch (meterType)
             {
                 case AT.Communication.Protocols.Wmbus.Data.MeterTypes.Gas:
-                    return MeasuredValue.Gas;
+                    return MeasuredValue.GasVolume;
                 case AT.Communication.Protocols.Wmbus.Data.MeterTypes.Heat:
-                    return MeasuredValue.Heat;
+                    return MeasuredValue.HeatEnergyConsumption;
                 case AT.Communication.Protocols.Wmbus.Data.MeterTypes.HeatCostAllocator:
-                    return MeasuredValue.HeatCostAllocator;
-                case AT.Communication.Protocols.Wmbus.Data.MeterTypes.WaterHot:
-                    return MeasuredValue.WaterHot;
+                    return MeasuredValue.HeatEnergyCosts;
+                case AT.Communication.Protocols.Wmbus.Data.MeterTypes.HotWater:
+                    return MeasuredValue.HotWaterVolume;
                 // Plain Water and WaterCold both map to WaterCold, so the mapping is not
                 // reversible for Water.
                 case AT.Communication.Protocols.Wmbus.Data.MeterTypes.Water:
-                case AT.Communication.Protocols.Wmbus.Data.MeterTypes.WaterCold:
-                    return MeasuredValue.WaterCold;
+                case AT.Communication.Protocols.Wmbus.Data.MeterTypes.ColdWater:
+                    return MeasuredValue.ColdWaterVolume;
                 default:
                     throw new ArgumentOutOfRangeException(nameof(meterType));
             }
@@ -183,15 +187,15 @@ namespace Torroza.Terminals.WindowsMobile.Models
         {
             switch (measuredValue)
             {
-                case MeasuredValue.WaterCold:
-                    return AT.Communication.Protocols.Wmbus.Data.MeterTypes.WaterCold;
-                case MeasuredValue.WaterHot:
-                    return AT.Communication.Protocols.Wmbus.Data.MeterTypes.WaterHot;
-                case MeasuredValue.Gas:
+                case MeasuredValue.ColdWaterVolume:
+                    return AT.Communication.Protocols.Wmbus.Data.MeterTypes.ColdWater;
+                case MeasuredValue.HotWaterVolume:
+                    return AT.Communication.Protocols.Wmbus.Data.MeterTypes.HotWater;
+                case MeasuredValue.GasVolume:
                     return AT.Communication.Protocols.Wmbus.Data.MeterTypes.Gas;
-                case MeasuredValue.Heat:
+                case MeasuredValue.HeatEnergyConsumption:
                     return AT.Communication.Protocols.Wmbus.Data.MeterTypes.Heat;
-                case MeasuredValue.HeatCostAllocator:
+                case MeasuredValue.HeatEnergyCosts:
                     return AT.Communication.Protocols.Wmbus.Data.MeterTypes.HeatCostAllocator;
                 default:
                     throw new ArgumentOutOfRangeException(nameof(measuredValue));
@@ -207,7 +211,7 @@ namespace Torroza.Terminals.WindowsMobile.Models
             var dict = Enum.GetValues(typeof(LocationTypes)).OfType<LocationTypes>().ToDictionary(e => e.ToString(), e => e);
             // ToDictionary throws if two locations share the same translated text.
             var dict2 = Enum.GetValues(typeof(LocationTypes)).OfType<LocationTypes>().ToDictionary(e => Assets.Languages.LanguageManager.Current.GetString(e.ToString(),false), e => e);
-            var retVal = LocationTypes.Undefined;
+            var retVal = LocationTypes.Unknown;
             LocationTypes locationType;
             if (dict.TryGetValue(locationString, out locationType))
             {

@@ -6,12 +6,14 @@ using AT.Models.Reads;
 using Torroza.Models.Reads;
 using Torroza.Models.Routes;
 using static Torroza.Terminals.WindowsMobile.Database.DataSet;
+using IRead = Torroza.Models.Reads.IRead;
+using ReadTypes = Torroza.Models.Reads.ReadTypes;
 
 namespace Torroza.Terminals.WindowsMobile.Models
 {
     public class Read : IRead
     {
-        public Types DeviceType { get; set; }
+        public AT.Models.Devices.Types DeviceType { get; set; }
 
         public uint RadioNumber { get; set; }
 
@@ -62,22 +64,22 @@ namespace Torroza.Terminals.WindowsMobile.Models
 
             switch (measurementPoint.MeasuredValue)
             {
-                case MeasuredValue.WaterCold:
-                case MeasuredValue.WaterHot:
+                case MeasuredValue.ColdWaterVolume:
+                case MeasuredValue.HotWaterVolume:
                     data.Add(new WaterMeterRead(this, parameters));
                     break;
-                case MeasuredValue.Gas:
+                case MeasuredValue.GasVolume:
                     data.Add(new GasMeterRead(this, parameters));
                     break;
-                case MeasuredValue.Heat:
+                case MeasuredValue.HeatEnergyConsumption:
                     data.Add(new HeatMeterRead(this, parameters));
                     break;
-                case MeasuredValue.HeatCostAllocator:
+                case MeasuredValue.HeatEnergyCosts:
                     var prevReads = previousReads.ToArray();
                     // An allocator read yields two values from the same data: one for the last
                     // value and one for the heating season.
-                    data.Add(new HeatCostAllocatorRead(this, parameters, prevReads, alarms,BillingPeriodType.LastValue));
-                    data.Add(new HeatCostAllocatorRead(this, parameters, prevReads, alarms,BillingPeriodType.HeatingSeason));
+                    data.Add(new HeatCostAllocatorRead(this, parameters, prevReads, alarms,BillingPeriodType.Month));
+                    data.Add(new HeatCostAllocatorRead(this, parameters, prevReads, alarms,BillingPeriodType.Year));
                     break;
                 default:
                     // A measured value with no mapping here makes the whole read fail.

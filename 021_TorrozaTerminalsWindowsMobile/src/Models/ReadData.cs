@@ -1,10 +1,11 @@
 using System;
 using AT.Models.Parameters;
-using AT.Utils;
+using Apt.Utils;
 using Torroza.Models.Reads;
 
 namespace Torroza.Terminals.WindowsMobile.Models
 {
+    using Types = AT.Models.Parameters.Types;
     public class ReadData : IReadData
     {
         public IRead Read { get; set; }
@@ -29,7 +30,7 @@ namespace Torroza.Terminals.WindowsMobile.Models
                 throw new ArgumentNullException(nameof(value));
             }
 
-            if (value.Type != Types.ActualVolume && value.Type != Types.ActualVolumeMeasurementPeriod && value.Type != Types.ActualVolumeMax && value.Type != Types.ActualVolumeMeasurementPeriodMax && value.Type != Types.ActualFlow)
+            if (value.Type != Types.Volume && value.Type != Types.VolumeCorrected && value.Type != Types.ReverseVolume && value.Type != Types.MaximumFlow && value.Type != Types.Flow)
             {
                 // Only volume and flow types are accepted; anything else throws.
                 throw new Exception("Parameter is not Volume or Flow");
@@ -41,18 +42,18 @@ namespace Torroza.Terminals.WindowsMobile.Models
             }
 
             // The multiplier is relative to a base of One. With no prefix it is 1.
-            var valueMultiplier = value.Prefix.HasValue ? value.Prefix.GetValueOrDefault().GetMultiplier(SiPrefixes.One) : 1;
+            var valueMultiplier = value.Prefix.HasValue ? value.Prefix.GetValueOrDefault().GetMultiplier(SiPrefixes.NoPrefix) : 1;
             var volume = (decimal)value.Value;
-            if (value.Unit == Units.Meter3 || value.Unit == Units.Meter3hr)
+            if (value.Unit == Units.L || value.Unit == Units.LperH)
             {
                 return volume * valueMultiplier / 1000;
             }
-            if (value.Unit == Units.Feet3 || value.Unit == Units.Feet3hr)
+            if (value.Unit == Units.M3 || value.Unit == Units.M3perH)
             {
                 return volume * valueMultiplier;
             }
             // A missing or other unit always throws. Volume readings get their own message.
-            if (value.Type == Types.ActualVolume)
+            if (value.Type == Types.Volume)
             {
                 throw new Exception("Błąd bazy danych - brak jednostki w odczycie objętości.");    
             }
@@ -71,7 +72,7 @@ namespace Torroza.Terminals.WindowsMobile.Models
             }
 
             // ActualVolume is accepted here as well as the two energy types.
-            if (value.Type != Types.ActualVolume && value.Type != Types.ActualEnergyInCurrentPhase && value.Type != Types.ActualEnergyCurrent)
+            if (value.Type != Types.Volume && value.Type != Types.Energy && value.Type != Types.ThermalEnergy)
             {
                 throw new Exception("Parameter is not Energy");
             }

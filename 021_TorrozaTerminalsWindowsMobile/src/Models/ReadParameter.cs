@@ -6,6 +6,7 @@ using static Torroza.Terminals.WindowsMobile.Database.DataSet;
 
 namespace Torroza.Terminals.WindowsMobile.Models
 {
+    using Types = AT.Models.Parameters.Types;
     public class ReadParameter : ReadData, IReadParameter
     {
         public IParameter Parameter { get; set; }

@@ -2,15 +2,13 @@ using System;
 using System.Collections.Generic;
 using Torroza.Models.Reads;
 using System.Diagnostics.CodeAnalysis;
-using Torroza.Terminals.WindowsMobile.Models.Base;
 using System.ComponentModel;
 using Torroza.Terminals.WindowsMobile.Database;
-using Torroza.Terminals.WindowsMobile.Classes.Objects;
-using Torroza.Terminals.WindowsMobile.BaseTerminal.Service;
 using AT.Models.Parameters;
 
 namespace Torroza.Terminals.WindowsMobile.Models
 {
+    using Types = AT.Models.Parameters.Types;
 	/// <summary>
 	/// Показания прибора учета воды.
 	/// </summary>
@@ -55,12 +53,12 @@ namespace Torroza.Terminals.WindowsMobile.Models
 		            Volume = GetValueM3(_parameter);
 		        // Reverse volume goes through the same m3 conversion as forward volume, and stays
 		        // null when absent.
-		        _parameter = _finder.Find(Types.Water_ReckonQuantityReverse);
+		        _parameter = _finder.Find(Types.ReverseVolume);
 		        if (null != _parameter && _parameter.Value is Decimal)
 		            ReversVolume = GetValueM3(_parameter);
 		        // The serial number never ends up null: a missing or non-string parameter gives an
 		        // empty string.
-		        _parameter = _finder.Find(Types.ManufacturerNumber);
+		        _parameter = _finder.Find(Types.MeasurementDeviceNumber);
 		        if (null != _parameter && _parameter.Value is String)
 		            ManufacturerNumber = (String)_parameter.Value;
 		        else

@@ -34,7 +34,7 @@ namespace AT.Models.Parameters
         }
 
 
-        public IParameter Find(Types type, byte? tariff)
+        public IParameter Find(Types type, byte? tariff = null)
         {
             if (_dictionary == null)
                 throw new ObjectDisposedException("_dictionary");

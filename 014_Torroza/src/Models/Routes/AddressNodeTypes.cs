@@ -10,5 +10,8 @@ namespace Torroza.Models.Routes
         Building = 0x3,
         Staircase = 0x4,
         Local = 0x5,
+        Unknown = 0x0,
+        MeasurementPoint = 0x6,
+        Locality = 0x7,
     }
 }
