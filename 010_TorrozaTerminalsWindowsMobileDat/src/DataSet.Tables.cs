@@ -48,8 +48,6 @@ namespace Torroza.Terminals.WindowsMobile.Database {
 
         private static void Key(DataColumn id) {
             id.AutoIncrement = true;
-            id.AutoIncrementSeed = -1;
-            id.AutoIncrementStep = -1;
             id.Table.Constraints.Add(new UniqueConstraint("Constraint1", new[] { id }, true));
         }
 

@@ -42,8 +42,9 @@ namespace Torroza.Tests
                 var ds = db.DataSet;
                 var route = ds.Tables["Route"].Rows.Add(null, "Route 1", null, false, "", false, false, true);
                 var node = ds.Tables["Node"].Rows.Add(null, route["Id"], null, (byte)5, "Building 1", null, 1, null, "Main St 1", null);
-                ds.Tables["Device"].Rows.Add(null, route["Id"], node["Id"], (byte)1, null, "Flat 1", deviceType, null, Key, radio1, "W1", false, false, false, null);
-                ds.Tables["Device"].Rows.Add(null, route["Id"], node["Id"], (byte)1, null, "Flat 2", deviceType, null, null, radio2, "W2", false, false, false, null);
+                var device = ds.Tables["Device"].Rows.Add(null, route["Id"], node["Id"], (byte)7, null, "Flat 1", deviceType, null, Key, radio1, "W1", false, false, false, null);
+                ds.Tables["Read"].Rows.Add(null, route["Id"], device["Id"], null, (byte)1, DateTime.Now, DateTime.Today, false, false, false, false);
+                ds.Tables["Device"].Rows.Add(null, route["Id"], node["Id"], (byte)7, null, "Flat 2", deviceType, null, null, radio2, "W2", false, false, false, null);
                 db.Save();
                 Assert.True(db.DatabaseIsSupportVersion);
             }
