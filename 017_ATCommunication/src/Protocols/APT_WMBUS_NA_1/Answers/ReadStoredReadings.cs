@@ -4,7 +4,6 @@ using AT.Communication.Protocols.APT_WMBUS_NA_1.Data;
 using AT.Communication.Protocols.APT_WMBUS_NA_1.Fields;
 using AT.Communication.Protocols.APT_WMBUS_NA_1.Fields.FieldGroups;
 using AT.Communication.Protocols.Wmbus.Data;
-using AT.Conversion;
 using Apt.Utils.Conversion;
 using AT.Prototypes;
 
@@ -209,7 +208,7 @@ namespace AT.Communication.Protocols.APT_WMBUS_NA_1.Answers
 
                     return dateTimeWeek;
 
-                case Fields.Data.ReadingsPeriod.Day_Obsolete:
+                case Fields.Data.ReadingsPeriod.Month1:
                     // This period yields no date; the entry keeps default(DateTime).
                     return default(DateTime);
 
