@@ -226,20 +226,17 @@ namespace Torroza.Terminals.WindowsMobile.Database.Models
             }
         }
 
-        public int RadioNumber { get { return DataRow.RadioNumber; } }
+        public int RadioNumber { get { return (int)DataRow.RadioNumber; } }
 
         private readonly AT.Models.Events.Types[] _systemDeviceEvents = new AT.Models.Events.Types[]
         {
-            AT.Models.Events.Types.RemovedBaseUnit,
-            AT.Models.Events.Types.MissingBaseUnit,
-            AT.Models.Events.Types.DischargedBatterySystemUnit,
-            AT.Models.Events.Types.DischargedBatteryBaseStation
+            AT.Models.Events.Types.DeviceRemoved,
+            AT.Models.Events.Types.LowBatteryState
         };
 
         private readonly AT.Models.Events.Types[] _systemDeviceErrors = new AT.Models.Events.Types[]
         {
-            AT.Models.Events.Types.DischargedBatterySystemUnit,
-            AT.Models.Events.Types.DischargedBatteryBaseStation
+            AT.Models.Events.Types.LowBatteryState
         };
 
         /// <summary>
@@ -368,15 +365,15 @@ namespace Torroza.Terminals.WindowsMobile.Database.Models
             if (!string.IsNullOrEmpty(manufacturerNumber))
             {
                 AddNewReadDataRow(readRow,
-                new Alphanumeric(AT.Models.Parameters.Types.ManufacturerNumber,
+                new Alphanumeric(AT.Models.Parameters.Types.MeasurementDeviceNumber,
                                  manufacturerNumber, "1"));
             }
 
             if (manualReadValue != null)
             {
                 AddNewReadDataRow(readRow,
-                new Numeric(AT.Models.Parameters.Types.Registers, manualReadValue.Value,
-                            null, AT.Models.Parameters.Units.Cubicm, "1.1", null));
+                new Numeric(AT.Models.Parameters.Types.Volume, manualReadValue.Value,
+                            null, AT.Models.Parameters.Units.M3, "1.1", null));
             }
 
             HasReads = true;
@@ -461,8 +458,8 @@ namespace Torroza.Terminals.WindowsMobile.Database.Models
                         result =
                             result.Where(alarm => (alarm.IsStored != null && alarm.IsStored.Value) || _systemDeviceEvents.Contains(alarm.Type)).ToArray();
                         // Second filter: of those, keep only alarms that are in AvaibleAlarms or
-                        // in the system error list. With AvaibleAlarms empty, only the two battery
-                        // errors survive.
+                        // in the system error list. With AvaibleAlarms empty, only the battery
+                        // error survives.
                         result =
                             result.Where(alarm => AvaibleAlarms.Contains(alarm.Type) || _systemDeviceErrors.Contains(alarm.Type)).ToArray();
                         #endregion
@@ -470,7 +467,7 @@ namespace Torroza.Terminals.WindowsMobile.Database.Models
                         var resultList = result.ToList();
                         resultList.ForEach(alarm => AddNewReadAlarmDataRow(readRow, alarm));
                         // A device alarm is any kept alarm outside both system lists. A diagnostic
-                        // alarm is any system event. The battery errors appear in both system
+                        // alarm is any system event. The battery error appears in both system
                         // lists and so count as diagnostic.
                         readRow.HasDeviceAlarm = resultList.Any(a => !_systemDeviceEvents.Contains(a.Type) && !_systemDeviceErrors.Contains(a.Type));
                         readRow.HasDiagnosticAlarm = resultList.Any(a => _systemDeviceEvents.Contains(a.Type));
@@ -488,14 +485,14 @@ namespace Torroza.Terminals.WindowsMobile.Database.Models
                     var AFC = this.WmbusDevice.Afc;
                     if (AFC != null)
                     {
-                        var numericValue = new Numeric(AT.Models.Parameters.Types.AFC_RSSI, this.WmbusDevice.Afc.Value, null);
+                        var numericValue = new Numeric(AT.Models.Parameters.Types.Afc, this.WmbusDevice.Afc.Value, null);
                         AddNewReadDataRow(readRow, numericValue);
                     }
                     var manufacturerCode = this.WmbusDevice.ManufacturerCode;
                     if (!string.IsNullOrEmpty(manufacturerCode))
                     {
-                        // The manufacturer code is stored under the BatteryYears parameter type.
-                        var alphaValue = new Alphanumeric(AT.Models.Parameters.Types.BatteryYears, manufacturerCode, null);
+                        // The manufacturer code is stored as the transmission device's manufacturer code.
+                        var alphaValue = new Alphanumeric(AT.Models.Parameters.Types.TransmissionDeviceManufacturerCode, manufacturerCode, null);
                         AddNewReadDataRow(readRow, alphaValue);
                     }
                 }

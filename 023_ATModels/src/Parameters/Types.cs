@@ -5,6 +5,7 @@ namespace AT.Models.Parameters
   /// </summary>
   public enum Types
   {
+    Mute = -1,
     Volume = 0,
     ReverseVolume = 1,
     VolumeCorrected = 2,

@@ -10,5 +10,6 @@ namespace AT.Models.Reads
     Instant = 3,
     Logged = 4,
     UnableToRead = 5,
+    Alarm = 6,
   }
 }
