@@ -79,6 +79,31 @@ namespace Torroza.Tests
         }
 
         [Fact]
+        public void DeviceReadsAndRoutesAreDeletedFromTheFile()
+        {
+            var path = CreateDatabase(_dir);
+            using (var db = new HandheldDatabase(path, Software))
+            {
+                db.Load();
+                var device = (DataSet.DeviceRow)db.DataSet.Tables["Device"].Rows[0];
+                Assert.Single(device.GetReadRows());
+                db.DeleteDeviceReads(device.Id);
+                Assert.Empty(device.GetReadRows());
+            }
+            using (var db = new HandheldDatabase(path, Software))
+            {
+                db.Load();
+                Assert.Equal(0, db.DataSet.Tables["Read"].Rows.Count);
+                db.DeleteRoute(((DataSet.RouteRow)db.DataSet.Tables["Route"].Rows[0]).Id);
+            }
+            using (var db = new HandheldDatabase(path, Software))
+            {
+                db.Load();
+                Assert.Equal(0, db.DataSet.Tables["Route"].Rows.Count + db.DataSet.Tables["Node"].Rows.Count + db.DataSet.Tables["Device"].Rows.Count);
+            }
+        }
+
+        [Fact]
         public void AesKeyIsFoundByDeviceTypeAndRadioNumber()
         {
             using (var db = new HandheldDatabase(CreateDatabase(_dir), Software))
