@@ -42,8 +42,9 @@ namespace Torroza.Tests
                 var ds = db.DataSet;
                 var route = ds.Tables["Route"].Rows.Add(null, "Route 1", null, false, "", false, false, true);
                 var node = ds.Tables["Node"].Rows.Add(null, route["Id"], null, (byte)5, "Building 1", null, 1, null, "Main St 1", null);
-                ds.Tables["Device"].Rows.Add(null, route["Id"], node["Id"], (byte)1, null, "Flat 1", deviceType, null, Key, radio1, "W1", false, false, false, null);
-                ds.Tables["Device"].Rows.Add(null, route["Id"], node["Id"], (byte)1, null, "Flat 2", deviceType, null, null, radio2, "W2", false, false, false, null);
+                var device = ds.Tables["Device"].Rows.Add(null, route["Id"], node["Id"], (byte)7, null, "Flat 1", deviceType, null, Key, radio1, "W1", false, false, false, null);
+                ds.Tables["Read"].Rows.Add(null, route["Id"], device["Id"], null, (byte)1, DateTime.Now, DateTime.Today, false, false, false, false);
+                ds.Tables["Device"].Rows.Add(null, route["Id"], node["Id"], (byte)7, null, "Flat 2", deviceType, null, null, radio2, "W2", false, false, false, null);
                 db.Save();
                 Assert.True(db.DatabaseIsSupportVersion);
             }
@@ -74,6 +75,31 @@ namespace Torroza.Tests
             {
                 Assert.False(db.DatabaseIsSupportVersion);
                 Assert.Throws<Exception>(() => { db.Load(); });
+            }
+        }
+
+        [Fact]
+        public void DeviceReadsAndRoutesAreDeletedFromTheFile()
+        {
+            var path = CreateDatabase(_dir);
+            using (var db = new HandheldDatabase(path, Software))
+            {
+                db.Load();
+                var device = (DataSet.DeviceRow)db.DataSet.Tables["Device"].Rows[0];
+                Assert.Single(device.GetReadRows());
+                db.DeleteDeviceReads(device.Id);
+                Assert.Empty(device.GetReadRows());
+            }
+            using (var db = new HandheldDatabase(path, Software))
+            {
+                db.Load();
+                Assert.Equal(0, db.DataSet.Tables["Read"].Rows.Count);
+                db.DeleteRoute(((DataSet.RouteRow)db.DataSet.Tables["Route"].Rows[0]).Id);
+            }
+            using (var db = new HandheldDatabase(path, Software))
+            {
+                db.Load();
+                Assert.Equal(0, db.DataSet.Tables["Route"].Rows.Count + db.DataSet.Tables["Node"].Rows.Count + db.DataSet.Tables["Device"].Rows.Count);
             }
         }
 
