@@ -2,9 +2,8 @@ namespace Torroza
 {
     using System;
     using System.Windows.Forms;
-    using CF_AT;
-    using Inkasent.Core.Languages;
-    using Inkasent.Core.Managers;
+    using Torroza.Core.Languages;
+    using Torroza.Core.Managers;
     using Torroza.Forms;
 
     /// <summary>

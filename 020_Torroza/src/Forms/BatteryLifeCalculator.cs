@@ -6,12 +6,8 @@ namespace Torroza.Forms
     using System.Drawing;
     using System.Text;
     using System.Windows.Forms;
-    using Inkasent.Core.Managers;
-    using CF_AT.Models.VU_PL;
-    using Inkasent.Core.Languages;
-    using Inkasent.ServiceMode;
-    using CF_AT.Models.VU_MT;
-    using CF_AT;
+    using Torroza.Core.Managers;
+    using Torroza.Core.Languages;
     using Torroza.Controls;
 
     /// <summary>

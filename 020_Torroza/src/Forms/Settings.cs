@@ -1,36 +1,19 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
-using System.Data;
 using System.Drawing;
 using System.IO.Ports;
-using System.Text;
 using System.Threading;
 using System.Windows.Forms;
-using AT.Communication.Devices;
-using AT.Communication.Devices.ModularGateway.Tasks;
 using AT.Communication.Devices.Wmbus.Converters.AT_Wmbus_02;
-using AT.Communication.Protocols.BT1;
 using AT.Communication.Protocols.BT1.Commands;
 using AT.Communication.Protocols.BT1.Commands.Answers;
-using AT.Utils;
-using Inkasent.Core;
-using Inkasent.Core.Devices;
-using Inkasent.Core.ExceptionLogs;
-using Inkasent.Core.Languages;
-using Inkasent.Core.Managers;
-using Inkasent.Core.Metis2Integration;
-using Inkasent.Core.Metis2Integration.ServiceData.Responses;
-using Inkasent.Core.Networks;
-using Inkasent.Core.Networks.Tasks;
-using Inkasent.Core.Permissions;
-using Inkasent.Core.Reports.Files;
-using Inkasent.Core.Reports.Table;
-using Inkasent.Core.Responses;
-using Inkasent.Core.Routes;
-using Inkasent.Core.Security.Tasks;
-using Inkasent.Core.Settings;
-using Inkasent.Core.Users;
+using Apt.Utils;
+using Torroza.Core.Languages;
+using Torroza.Core.Managers;
+using Torroza.Core.Metis2Integration;
+using Torroza.Core.Permissions;
+using Torroza.Core.Users;
 
 namespace Torroza.Forms
 {
@@ -340,7 +323,7 @@ namespace Torroza.Forms
                         var answer = transaction.Response.CommandData;
                         switch (answer.Code)
                         {
-                            case CommandCode.ReadStatus:
+                            case CommandCode.PsionCmdStatus:
                                 var readStatusAnswer = answer as PsionCmdStatus;
                                 if (readStatusAnswer != null)
                                 {
@@ -352,21 +335,21 @@ namespace Torroza.Forms
                                 }
                                 break;
 
-                            case CommandCode.GetAFC:
+                            case CommandCode.PsionCmdGetAfcOffset:
                                 var readAfcAnswer = answer as PsionCmdGetAfcOffset;
                                 if (readAfcAnswer != null)
                                 {
                                     // This rounds to a whole number for the NumericUpDown, which
                                     // has no decimal places.
-                                    var afc = MathExtension.Round(readAfcAnswer.Afc, 0);
+                                    var afc = MathExtensions.Round(readAfcAnswer.Afc, 0);
                                     numericUpDown_Afc.Value = afc;
                                     statusBar.Text = Language.GetString(1032);
                                 }
                                 break;
-                            case CommandCode.AES_KEY:
+                            case CommandCode.PsionCmdSetAesKey:
                                 statusBar.Text= Language.GetString(1031);
                                 break;
-                            case CommandCode.SetAFC:
+                            case CommandCode.PsionCmdSetAfcOffset:
                                 statusBar.Text = Language.GetString(1030);
                                 break;
 
@@ -491,9 +474,7 @@ namespace Torroza.Forms
                     return null;
 
                 int resultIdx = i / 2;
-                // Digits fill each byte low nibble first: for "A1", 'A' (10) lands in the low
-                // nibble and '1' lands in the high nibble, giving 0x1A.
-                if (i % 2 == 1)
+                if (i % 2 == 0)
                     result[resultIdx] |= (Byte)(b << 4);
                 else
                     result[resultIdx] |= b;

@@ -1,8 +1,8 @@
 using System.Windows.Forms;
 using Torroza.Controls;
-using Inkasent.Core.Languages;
+using Torroza.Core.Languages;
 using Torroza.Terminals.WindowsMobile.Database;
-using Inkasent.Core.Managers;
+using Torroza.Core.Managers;
 using System.Reflection;
 
 namespace Torroza.Forms

@@ -1,6 +1,6 @@
 using System.Windows.Forms;
-using Inkasent.Core.Managers;
-using Inkasent.Core.Languages;
+using Torroza.Core.Managers;
+using Torroza.Core.Languages;
 
 namespace Torroza.Forms
 {

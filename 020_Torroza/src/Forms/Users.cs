@@ -1,7 +1,7 @@
 using System;
 using System.Windows.Forms;
-using Inkasent.Core.Users;
-using Inkasent.Core.Languages;
+using Torroza.Core.Users;
+using Torroza.Core.Languages;
 
 namespace Torroza.Forms
 {
