@@ -42,7 +42,7 @@ namespace Torroza.Controls
         public CheckBox Add(string text, object tag)
         {
             var checkBox = new CheckBox { Text = text, Tag = tag, AutoSize = true, Location = new Point(0, Controls.Count * 22) };
-            checkBox.CheckStateChanged += (s, e) => { if (CheckBoxStateChanged != null) CheckBoxStateChanged(this, e); };
+            checkBox.CheckedChanged += (s, e) => { if (CheckBoxStateChanged != null) CheckBoxStateChanged(this, e); };
             Controls.Add(checkBox);
             return checkBox;
         }

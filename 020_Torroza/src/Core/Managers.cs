@@ -19,7 +19,7 @@ namespace Torroza.Core.Managers
 
         private FileManager()
         {
-            Folder = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
+            Folder = Path.GetDirectoryName(new Uri(Assembly.GetExecutingAssembly().CodeBase).LocalPath);
         }
 
         public void Initialize()
@@ -30,9 +30,20 @@ namespace Torroza.Core.Managers
                 // The database, settings, trial and logs are written here.
                 File.WriteAllText(Path.Combine(Folder, "write.test"), "");
                 File.Delete(Path.Combine(Folder, "write.test"));
+                // A missing database is made anew: saving its version row creates the file, tables and version.
+                if (!File.Exists(DatabaseFilePath))
+                {
+                    var version = Assembly.GetExecutingAssembly().GetName().Version.ToString(3);
+                    using (var database = new Torroza.Terminals.WindowsMobile.Database.Database(DatabaseFilePath, Assembly.GetExecutingAssembly().GetName().Version))
+                    {
+                        database.DataSet.Version.Rows.Add(version, version);
+                        database.Save();
+                    }
+                }
             }
-            catch (Exception)
+            catch (Exception exception)
             {
+                LogManager.Current.ErrorLoger.Write(exception);
                 HasError = true;
             }
         }

@@ -105,14 +105,44 @@ namespace Torroza.Forms
 
         private void PobierzUrządzenia()
         {
+            foreach (AT.Models.Devices.Types type in Enum.GetValues(typeof(AT.Models.Devices.Types)))
+                if (type != AT.Models.Devices.Types.Unknown)
+                    cbx_TypUrządzenia.Items.Add(new ComboBoxItem(type.ToString(), type));
+            cbx_TypUrządzenia.SelectedIndex = 0;
+
+            // The power lists hold dBm figures; each becomes an item carrying its value.
+            foreach (var cbx in new[] { cbx_MocRamkiCfg, cbx_MocWmbus })
+            {
+                var items = new object[cbx.Items.Count];
+                cbx.Items.CopyTo(items, 0);
+                cbx.Items.Clear();
+                foreach (string item in items)
+                    cbx.Items.Add(new ComboBoxItem(item, int.Parse(item)));
+                cbx.SelectedIndex = cbx.Items.Count - 1;
+            }
         }
 
         private void menuItem_Oblicz_Click(object sender, EventArgs e)
         {
+            // Frames sent in a month of the given working days and hours; the tree holds no rule for
+            // the charge a frame takes at a given power, so no battery life is derived from them.
+            decimal sekundyPracy = nud_LiczbaDniPracyWMiesiącu.Value * nud_LiczbaGodzinPracy.Value * 3600;
+            decimal ramkiWmbus = Math.Floor(sekundyPracy / nud_OkresRamkiWmbus.Value);
+            decimal ramkiCfg = Math.Floor(sekundyPracy / nud_OkresRamkiCfg.Value);
+            MessageBox.Show(string.Format(Language.GetString(297), ramkiWmbus, MocWmbus, ramkiWmbus * RozmiarRamkiWmbus(), ramkiCfg, MocCfg), Language.GetString(264));
         }
 
         private void cbx_TypUrządzenia_SelectedIndexChanged(object sender, EventArgs e)
         {
+            // The layers of a wM-Bus frame (017's WmbusFrameAvailableDataLengthProvider): link
+            // header and CI always, then the application header and AES verification as chosen.
+            checkBoxPanel_KonfiguracjaWmbus.Clear();
+            checkBoxPanel_KonfiguracjaWmbus.Add("Header (10 B)", 10).Checked = true;
+            checkBoxPanel_KonfiguracjaWmbus.Add("CI (1 B)", 1).Checked = true;
+            checkBoxPanel_KonfiguracjaWmbus.Add("Short header (4 B)", (int)AT.Communication.Protocols.Wmbus.Helpers.AppDataHeaderType.Short);
+            checkBoxPanel_KonfiguracjaWmbus.Add("Long header (12 B)", (int)AT.Communication.Protocols.Wmbus.Helpers.AppDataHeaderType.Long);
+            checkBoxPanel_KonfiguracjaWmbus.Add("AES (2 B + 16 B blocks)", -2);
+            this.tbx_LiczbaBajtów.Text = this.RozmiarRamkiWmbus().ToString();
         }
 
         #endregion Metody
@@ -135,7 +165,19 @@ namespace Torroza.Forms
         /// </summary>
         private byte RozmiarRamkiWmbus()
         {
-            return 0;
+            int rozmiar = 0, szyfrowane = -1;
+            foreach (var checkBox in checkBoxPanel_KonfiguracjaWmbus.CheckBoxes)
+                if (checkBox.Checked)
+                {
+                    if ((int)checkBox.Tag < 0)
+                        szyfrowane = -(int)checkBox.Tag;
+                    else
+                        rozmiar += (int)checkBox.Tag;
+                }
+            // The encrypted part (verification bytes) fills whole 16-byte AES blocks.
+            if (szyfrowane > 0)
+                rozmiar += (szyfrowane + 15) / 16 * 16;
+            return (byte)Math.Min(rozmiar, 255);
         }
 
         private void mi_Exit_Click(object sender, EventArgs e)
