@@ -307,6 +307,12 @@ namespace Torroza.Tests
             Assert.Equal(new decimal?[] { 30m, 10m, 15m }, new[] { "M", "S1", "S2" }.Select(n => usages.Single(e => e.MeasurementPoint.Name == n).Usage));
             Assert.Equal(2, points.Count(e => e.MeasurementPoint2?.Name == "M"));
             Assert.StartsWith("%PDF-", System.Text.Encoding.ASCII.GetString(report.PdfResultFile, 0, 5));
+            using (var xlsx = DocumentFormat.OpenXml.Packaging.SpreadsheetDocument.Open(new MemoryStream(report.XlsxResultFile), false))
+            {
+                var values = xlsx.WorkbookPart.WorksheetParts.Select(e => e.Worksheet.Descendants<DocumentFormat.OpenXml.Spreadsheet.CellValue>().Select(v => v.Text).ToList()).ToList();
+                Assert.Equal(2, values.Count);
+                Assert.Equal(new[] { "2", "30", "25", "5" }, values[0].Take(4));
+            }
             Assert.Empty(Torroza.Database.Usage.Usages.Calculate(points, reads, new List<ReadTypes> { ReadTypes.Logged }, from, to, 10m, 10m).Where(e => e.Usage != null));
             model.Dispose();
         }

@@ -1,6 +1,10 @@
 using System;
+using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
+using DocumentFormat.OpenXml.Packaging;
+using Xlsx = DocumentFormat.OpenXml.Spreadsheet;
 using iTextSharp.text;
 using iTextSharp.text.pdf;
 using Torroza.Database.Reports.DocumentData;
@@ -47,6 +51,7 @@ namespace Torroza.Database.Reports
         public Rectangle PageSize => DocumentData.PageRotate ? iTextSharp.text.PageSize.A4.Rotate() : iTextSharp.text.PageSize.A4;
 
         public byte[] PdfResultFile { get; private set; }
+        public byte[] XlsxResultFile { get; private set; }
 
         protected abstract void OnGetContent();
 
@@ -54,6 +59,47 @@ namespace Torroza.Database.Reports
         {
             OnGetContent();
             PdfResultFile = GetPdf();
+            XlsxResultFile = GetXlsx();
+        }
+
+        private static List<int> Columns(TableData tableData) =>
+            Enumerable.Range(0, tableData.ColumnCount).Where(i => tableData.ColumnDescriptions == null || i >= tableData.ColumnDescriptions.Count || !tableData.ColumnDescriptions[i].HideColumn).ToList();
+
+        private static List<string> Names(TableData tableData) => tableData.ColumnNames ?? tableData.ColumnDescriptions.Select(e => e.Name).ToList();
+
+        private static string Text(List<object> row, int i) => i >= row.Count ? string.Empty : row[i] is Cell cell ? cell.Value : row[i]?.ToString() ?? string.Empty;
+
+        /// <summary>
+        /// The tables as a workbook, one sheet each: column names, then the rows, numbers where a cell sorts by one.
+        /// </summary>
+        private byte[] GetXlsx()
+        {
+            using (var stream = new MemoryStream())
+            {
+                using (var document = SpreadsheetDocument.Create(stream, DocumentFormat.OpenXml.SpreadsheetDocumentType.Workbook))
+                {
+                    var workbook = document.AddWorkbookPart();
+                    workbook.Workbook = new Xlsx.Workbook(new Xlsx.Sheets());
+                    Xlsx.Cell XCell(string text, object sort) => sort is decimal || sort is int
+                        ? new Xlsx.Cell { DataType = Xlsx.CellValues.Number, CellValue = new Xlsx.CellValue(Convert.ToDecimal(sort).ToString(CultureInfo.InvariantCulture)) }
+                        : new Xlsx.Cell { DataType = Xlsx.CellValues.InlineString, InlineString = new Xlsx.InlineString(new Xlsx.Text(text ?? string.Empty)) };
+                    foreach (var tableData in DocumentData.Elements.OfType<TableData>().Where(e => e.Enabled && e.ColumnCount > 0))
+                    {
+                        var sheet = workbook.AddNewPart<WorksheetPart>();
+                        var rows = new Xlsx.SheetData();
+                        sheet.Worksheet = new Xlsx.Worksheet(rows);
+                        var sheets = workbook.Workbook.Sheets;
+                        var title = new string((tableData.SheetTitle ?? tableData.Title ?? string.Empty).Where(c => "[]:*?/\\".IndexOf(c) < 0).Take(27).ToArray());
+                        sheets.AppendChild(new Xlsx.Sheet { Id = workbook.GetIdOfPart(sheet), SheetId = (uint)sheets.ChildElements.Count + 1, Name = $"{sheets.ChildElements.Count + 1} {title}" });
+                        var columns = Columns(tableData);
+                        var names = Names(tableData);
+                        rows.AppendChild(new Xlsx.Row(columns.Select(i => XCell(i < names.Count ? names[i] : null, null))));
+                        foreach (var row in tableData.Data)
+                            rows.AppendChild(new Xlsx.Row(columns.Select(i => XCell(Text(row, i), i < row.Count ? (row[i] as Cell)?.ValueToSort ?? row[i] : null))));
+                    }
+                }
+                return stream.ToArray();
+            }
         }
 
         private static Font GetFont(float size, int style, BaseColor color = null) =>
@@ -100,24 +146,20 @@ namespace Torroza.Database.Reports
         private PdfPTable GetTable(TableData tableData, Document document)
         {
             if (tableData.NewPage) document.NewPage();
-            var columns = Enumerable.Range(0, tableData.ColumnCount).Where(i => tableData.ColumnDescriptions == null || i >= tableData.ColumnDescriptions.Count || !tableData.ColumnDescriptions[i].HideColumn).ToList();
+            var columns = Columns(tableData);
             var table = new PdfPTable(columns.Count) { WidthPercentage = 100, HeaderRows = 2, SpacingBefore = tableData.SpacingBefore, SpacingAfter = tableData.SpacingAfter };
             if (tableData.ColumnWidth != null) table.SetWidths(columns.Select(i => tableData.ColumnWidth[i]).ToArray());
             table.AddCell(new PdfPCell(new Phrase(tableData.Title ?? string.Empty, HeaderFont)) { Colspan = columns.Count, HorizontalAlignment = ToElement(tableData.TitleAlignment), Border = Rectangle.NO_BORDER });
-            var names = tableData.ColumnNames ?? tableData.ColumnDescriptions.Select(e => e.Name).ToList();
+            var names = Names(tableData);
             foreach (var i in columns)
                 table.AddCell(new PdfPCell(new Phrase(i < names.Count ? names[i] : string.Empty, HeaderFont)) { BackgroundColor = BaseColor.LightGray });
             foreach (var row in tableData.Data)
                 foreach (var i in columns)
-                {
-                    var value = i < row.Count ? row[i] : null;
-                    var cell = value as Cell;
-                    table.AddCell(new PdfPCell(new Phrase(cell != null ? cell.Value : value?.ToString() ?? string.Empty, CellFont))
+                    table.AddCell(new PdfPCell(new Phrase(Text(row, i), CellFont))
                     {
-                        HorizontalAlignment = ToElement(cell?.Alignment ?? Align.Left),
+                        HorizontalAlignment = ToElement((i < row.Count ? row[i] as Cell : null)?.Alignment ?? Align.Left),
                         Border = tableData.GridLines ? Rectangle.BOX : Rectangle.NO_BORDER
                     });
-                }
             return table;
         }
 
