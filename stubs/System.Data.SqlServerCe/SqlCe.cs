@@ -22,7 +22,8 @@ namespace System.Data.SqlServerCe
         internal static T Run<T>(Func<T> f)
         {
             try { return f(); }
-            catch (SQLiteException e) { throw new SqlCeException(e.Message, e.ErrorCode, e); }
+            // a statement SQL Server Compact cannot compile (as one naming a missing table) has NativeError 0 there
+            catch (SQLiteException e) { throw new SqlCeException(e.Message, e.ResultCode == SQLiteErrorCode.Error ? 0 : e.ErrorCode, e); }
         }
     }
 

@@ -318,7 +318,7 @@ namespace Torroza.Tests
         }
     
         [Fact]
-        public void UpdateKeepsACurrentFileAndAForeignFileHasNoVersion()
+        public void UpdateKeepsACurrentFileAndVersionsOfOtherFiles()
         {
             var file = Path.Combine(_dir, "current.sdf");
             var model = new Model(_dir);
@@ -331,6 +331,9 @@ namespace Torroza.Tests
 
             Assert.Equal(new System.Version(2, 0, 5), Model.GetDatabaseVersion(file));
             Assert.Null(Model.GetDatabaseVersion(foreign));
+            var empty = Path.Combine(_dir, "empty.sdf");
+            new System.Data.SqlServerCe.SqlCeEngine("Data Source=" + empty).CreateDatabase();
+            Assert.Equal(new System.Version(0, 0, 0), Model.GetDatabaseVersion(empty));
         }
     }
 }
