@@ -1,6 +1,5 @@
-using AT.Communication.Attributes;
 using AT.Communication.Registers;
-using AT.Conversion;
+using Apt.Utils.Conversion;
 using System;
 using System.Collections.Generic;
 

@@ -6,15 +6,16 @@ using AT.Communication.Protocols.BT1.Commands;
 using AT.Communication.Protocols.BT1.Commands.Answers;
 using AT.Communication.Protocols.BT1.Commands.Data;
 using AT.Communication.Protocols.BT1.Commands.Requests;
-using AT.Communication.Protocols.BT1.Serializers;
 using AT.Communication.Protocols.Wmbus.Data;
-using AT.Conversion;
-using AT.Extensions;
+using Apt.Utils.Conversion;
+using Apt.Utils;
 using AT.Models.Devices;
 using AT.Models.Devices.Models;
 using AT.Prototypes;
-using AT.Security.Cryptography;
-using AT.Utils;
+using PsionCmdStatus = AT.Communication.Protocols.BT1.Commands.Requests.PsionCmdStatus;
+using PsionCmdSaveReadRegCfg = AT.Communication.Protocols.BT1.Commands.Requests.PsionCmdSaveReadRegCfg;
+using PsionCmdListienWmbus = AT.Communication.Protocols.BT1.Commands.Requests.PsionCmdListienWmbus;
+using PsionCmdSetAesKey = AT.Communication.Protocols.BT1.Commands.Requests.PsionCmdSetAesKey;
 
 namespace AT.Communication.Devices.Wmbus.Converters.AT_Wmbus_02
 {
@@ -124,7 +125,7 @@ namespace AT.Communication.Devices.Wmbus.Converters.AT_Wmbus_02
             }
             _cryptoEngine = cryptoEngine;
 
-            Model = AtWmbus02.AtWmbus02;
+            Model = AtWmbus02.Basic;
 
             // Capped at 5000 ms and kept 250 ms under the confirmation timeout, so a blocked write
             // fails before the acknowledge wait ends. With the default 2000 ms this gives 1750 ms.
@@ -296,7 +297,7 @@ namespace AT.Communication.Devices.Wmbus.Converters.AT_Wmbus_02
             {
                 throw new ArgumentNullException("device");
             }
-            if (device.ConfigurationSecurity != TypeOfConfigurationSecurity.AesBsl)
+            if (device.ConfigurationSecurity != TypeOfConfigurationSecurity.Full)
             {
                 throw new NotSupportedException(String.Format("Configuration security {0} is not supported", device.ConfigurationSecurity));
             }
@@ -310,7 +311,7 @@ namespace AT.Communication.Devices.Wmbus.Converters.AT_Wmbus_02
             {
                 throw new ArgumentNullException("device");
             }
-            if (device.ConfigurationSecurity != TypeOfConfigurationSecurity.AesBsl)
+            if (device.ConfigurationSecurity != TypeOfConfigurationSecurity.Full)
             {
                 throw new NotSupportedException(String.Format("Configuration security {0} is not supported", device.ConfigurationSecurity));
             }
@@ -324,7 +325,7 @@ namespace AT.Communication.Devices.Wmbus.Converters.AT_Wmbus_02
             {
                 throw new ArgumentNullException("device");
             }
-            if (device.ConfigurationSecurity != TypeOfConfigurationSecurity.AesBsl)
+            if (device.ConfigurationSecurity != TypeOfConfigurationSecurity.Full)
             {
                 throw new NotSupportedException(String.Format("Configuration security {0} is not supported", device.ConfigurationSecurity));
             }

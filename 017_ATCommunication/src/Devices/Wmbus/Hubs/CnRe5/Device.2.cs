@@ -7,7 +7,7 @@ using AT.Communication.Protocols.Net0;
 using AT.Models.Devices.Models;
 using AT.Communication.Protocols.Frames;
 using AT.Communication.Protocols.CnRe5;
-using AT.Utils;
+using Apt.Utils;
 
 namespace AT.Communication.Devices.Wmbus.Hubs.CnRe5
 {
@@ -31,7 +31,7 @@ namespace AT.Communication.Devices.Wmbus.Hubs.CnRe5
 
         public Device()
         {
-            Model = AT.Models.Devices.Models.CnRe5.CnRe5;
+            Model = AT.Models.Devices.Models.CnRe5.Basic;
         }
 
         public AT.Models.Devices.Models.CnRe5[] GetAvailableModels()

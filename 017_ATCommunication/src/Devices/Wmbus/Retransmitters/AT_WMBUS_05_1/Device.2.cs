@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
-using AT.Conversion;
-using AT.Utils;
+using Apt.Utils.Conversion;
+using Apt.Utils;
 using AT.Communication.Registers;
 using AT.Models.Devices;
 using AT.Models.Devices.Models;
@@ -19,7 +19,7 @@ namespace AT.Communication.Devices.Wmbus.Retransmitters.AT_WMBUS_05_1
         {
             get
             {
-                return AtWmbus051.Wmbus051;
+                return AtWmbus051.Basic;
             }
         }
 

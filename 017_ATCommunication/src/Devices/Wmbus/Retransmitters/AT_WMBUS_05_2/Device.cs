@@ -2,7 +2,7 @@ using AT.Communication.Devices.Wmbus.Retransmitters.Data;
 using AT.Models.Devices;
 using AT.Models.Devices.Models;
 using AT.Prototypes;
-using AT.Utils;
+using Apt.Utils;
 
 namespace AT.Communication.Devices.Wmbus.Retransmitters.AT_WMBUS_05_2
 {
@@ -21,7 +21,7 @@ namespace AT.Communication.Devices.Wmbus.Retransmitters.AT_WMBUS_05_2
         {
             get
             {
-                return AtWmbus052.AtWmbus052;
+                return AtWmbus052.Basic;
             }
         }
         public override Types Type
