@@ -11,6 +11,10 @@ namespace AT.Models.Devices
     PinCode4B = 1 << 1,
     Minimal = PinCode4B,
     Limit = Aes256,
-    Full = Aes256 | PinCode4B
+    Full = Aes256 | PinCode4B,
+    AccessCode = 1 << 2,
+    Afe = 1 << 3,
+    Application = 1 << 4,
+    StaticWrite = 1 << 5
   }
 }

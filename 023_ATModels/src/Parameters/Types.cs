@@ -228,5 +228,6 @@ namespace AT.Models.Parameters
     VolumeT1Previus = 1118,
     WorkingHours = 1119,
     eventCode = 1120,
+    V = 1121,
   }
 }

@@ -8,6 +8,8 @@ namespace AT.Models.Reads
     Year = 0,
     Month = 1,
     Week = 2,
-    Day = 3
+    Day = 3,
+    Current = 4,
+    Previous = 5,
   }
 }

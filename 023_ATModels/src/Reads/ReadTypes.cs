@@ -10,5 +10,13 @@ namespace AT.Models.Reads
     Instant = 3,
     Logged = 4,
     UnableToRead = 5,
+    AutomaticRead = 6,
+    Average = 7,
+    Hourly = 8,
+    Monthly = 9,
+    Scheduled = 10,
+    StoredData = 11,
+    V1 = 12,
+    VolumeHistory = 13,
   }
 }

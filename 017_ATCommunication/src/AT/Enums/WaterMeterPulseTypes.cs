@@ -20,5 +20,6 @@ namespace AT.Enums
         PULSE_33_3_L_PER_IMP,
         PULSE_333_3_L_PER_IMP,
         PULSE_10000_L_PER_IMP,
+        Undefined = 12,
     }
 }

@@ -86,7 +86,7 @@ namespace AT.Communication.Devices.Wmbus
         protected override ReadData OnGetInstantRead(DateTime readDate)
         {
             List<ParameterBase> parameters = Registers.OnGetInstantReadParameters();
-            var instantRead = new ReadData(readDate, ReadTypes.InstantRead, parameters,
+            var instantRead = new ReadData(readDate, ReadTypes.Instant, parameters,
                                            true);
 
             return instantRead;

@@ -209,9 +209,9 @@ namespace AT.Communication.Devices.Wmbus
             }
             // Status bits come from the application data header of the last decoded frame and are
             // mapped to the general and battery alarms independently of each other.
-            if (ReadStatusWmbus.HasValue && ReadStatusWmbus.Value != StatusCodes.NoError)
+            if (ReadStatusWmbus.HasValue && ReadStatusWmbus.Value != StatusCodes.NoErrr)
             {
-                if (EnumExtensionT<StatusCodes>.IsSet(StatusCodes.AlarmDevice, ReadStatusWmbus.Value))
+                if (EnumExtensionT<StatusCodes>.IsSet(StatusCodes.AbnormalConditionAlarm, ReadStatusWmbus.Value))
                 {
                     Event dataChangedEvent = eventsCollection.GetOrCreateAlarm(Types.DeviceGeneralAlarm);
                     dataChangedEvent.IsCurrent = true;
@@ -606,7 +606,7 @@ namespace AT.Communication.Devices.Wmbus
             }
 
             if (instantRead == null)
-                instantRead = new ReadData(instantReadTime, ReadTypes.InstantRead, new List<ParameterBase>());
+                instantRead = new ReadData(instantReadTime, ReadTypes.Instant, new List<ParameterBase>());
 
             if (ReadStatusWmbus != null)
                 instantRead.Parameters.Add(new Numeric(ParameterTypes.DeviceReadStatusWMBus, (decimal) ReadStatusWmbus, null));

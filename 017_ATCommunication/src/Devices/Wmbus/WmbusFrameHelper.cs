@@ -26,7 +26,7 @@ namespace AT.Communication.Devices.Wmbus
 
 			// The frame-level addressing fields must match the application header, so both are
 			// taken from terminalDevice.
-			ApplicationDataBase applicationData = new LongHeaderAppResetApplicationData(CiFieldTypes.AppResetLongHeader, terminalDevice.AField, terminalDevice.Hw, terminalDevice.Sw,
+			ApplicationDataBase applicationData = new LongHeaderAppResetApplicationData(CiFieldTypes.ApplicationSelectToDevice_0x53, terminalDevice.AField, terminalDevice.Hw, terminalDevice.Sw,
 																				terminalDevice.ManufacturerCode, acc, 0,
 																				new ConfigurationField {EncryptionMode = terminalDevice.EncryptionMode},
 																				applicationSelect, cryptoEngine, cryptographicKey);
@@ -37,7 +37,7 @@ namespace AT.Communication.Devices.Wmbus
 		public static Frame CreateFrameSndUd2AppReset(TerminalDeviceBase terminalDevice, byte acc, byte applicationSelect, CryptoEngineBase cryptoEngine, byte[] cryptographicKey)
 		{
 
-			ApplicationDataBase applicationData = new LongHeaderAppResetApplicationData(CiFieldTypes.AppResetLongHeader, terminalDevice.AField, terminalDevice.Hw, terminalDevice.Sw,
+			ApplicationDataBase applicationData = new LongHeaderAppResetApplicationData(CiFieldTypes.ApplicationSelectToDevice_0x53, terminalDevice.AField, terminalDevice.Hw, terminalDevice.Sw,
 																				terminalDevice.ManufacturerCode, acc, 0,
 																				new ConfigurationField {EncryptionMode = terminalDevice.EncryptionMode},
 																				applicationSelect, cryptoEngine, cryptographicKey);
@@ -91,7 +91,7 @@ namespace AT.Communication.Devices.Wmbus
 		public static Frame CreateFrameReqUd1AlarmRequest(TerminalDeviceBase terminalDevice, byte acc, CryptoEngineBase cryptoEngine, byte[] cryptographicKey)
 		{
 			// A null parameters collection gives a header with no data records.
-			ApplicationDataBase applicationData = new LongHeaderApplicationData(CiFieldTypes.AlarmRequestLongData, terminalDevice.AField, terminalDevice.Hw, terminalDevice.Sw,
+			ApplicationDataBase applicationData = new LongHeaderApplicationData(CiFieldTypes.CMDToDevice12Bytes_0x5B, terminalDevice.AField, terminalDevice.Hw, terminalDevice.Sw,
 																				terminalDevice.ManufacturerCode, acc, 0,
 																				new ConfigurationField {EncryptionMode = terminalDevice.EncryptionMode},
 																				(ParametersCollection)null, cryptoEngine, cryptographicKey);
@@ -149,7 +149,7 @@ namespace AT.Communication.Devices.Wmbus
 			// A single collection carries both the write records and the readout selection.
 			var parameters = new ParametersCollection(parametersToWrite, parametersToSelectForReadout);
 
-			ApplicationDataBase applicationData = new LongHeaderApplicationData(CiFieldTypes.LongHeader, terminalDevice.AField, terminalDevice.Hw, terminalDevice.Sw,
+			ApplicationDataBase applicationData = new LongHeaderApplicationData(CiFieldTypes.CMDToDevice12Bytes_0x5B, terminalDevice.AField, terminalDevice.Hw, terminalDevice.Sw,
 																				terminalDevice.ManufacturerCode, acc, 0,
 																				new ConfigurationField { EncryptionMode = terminalDevice.EncryptionMode},
 																				parameters, cryptoEngine, cryptographicKey);
@@ -172,7 +172,7 @@ namespace AT.Communication.Devices.Wmbus
 		{
 			var parameters = new ParametersCollection(parametersToWrite, parametersToSelectForReadout);
 
-			ApplicationDataBase applicationData = new LongHeaderApplicationData(CiFieldTypes.LongHeader, terminalDevice.AField, terminalDevice.Hw, terminalDevice.Sw,
+			ApplicationDataBase applicationData = new LongHeaderApplicationData(CiFieldTypes.CMDToDevice12Bytes_0x5B, terminalDevice.AField, terminalDevice.Hw, terminalDevice.Sw,
 																				terminalDevice.ManufacturerCode, acc, 0,
 																				new ConfigurationField { EncryptionMode = terminalDevice.EncryptionMode },
 																				parameters, cryptoEngine, cryptographicKey);
@@ -193,7 +193,7 @@ namespace AT.Communication.Devices.Wmbus
 		{
 			// This uses the AlarmRequestLongData CI field, the same as the alarm request, only
 			// wrapped in a SND_UD1 frame.
-			ApplicationDataBase applicationData = new LongHeaderApplicationData(CiFieldTypes.AlarmRequestLongData, terminalDevice.AField, terminalDevice.Hw, terminalDevice.Sw,
+			ApplicationDataBase applicationData = new LongHeaderApplicationData(CiFieldTypes.CMDToDevice12Bytes_0x5B, terminalDevice.AField, terminalDevice.Hw, terminalDevice.Sw,
 																				terminalDevice.ManufacturerCode, acc, 0,
 																				new ConfigurationField {EncryptionMode = terminalDevice.EncryptionMode},
 																				(ParametersCollection)null, cryptoEngine, cryptographicKey);

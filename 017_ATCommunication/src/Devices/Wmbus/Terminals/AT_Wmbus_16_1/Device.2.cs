@@ -121,7 +121,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_16_1
 
         public override TypeOfConfigurationSecurity ConfigurationSecurity
         {
-            get { return TypeOfConfigurationSecurity.Aes; }
+            get { return TypeOfConfigurationSecurity.Aes256; }
         }
 
         #endregion

@@ -92,7 +92,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_G_01
             ParametersCollection parametersCollection = new ParametersCollection();
             parametersCollection.Parameters.Add(parameter);
             
-            LongHeaderApplicationData applicationData = new LongHeaderApplicationData(CiFieldTypes.ApplicationLayerWithLongTransportLayerFromMBusMasterToMeter, 
+            LongHeaderApplicationData applicationData = new LongHeaderApplicationData(CiFieldTypes.CMDToDevice12Bytes_0x5B, 
                                                                                           AField, Hw, sw, ManufacturerCode,
                                                                                           acc, 0 /*Status*/, new ConfigurationField(),
                                                                                           parametersCollection, CryptoEngine, AesKey);
@@ -109,7 +109,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_G_01
             ParametersCollection parametersCollection = new ParametersCollection();
             parametersCollection.Parameters.Add(parameter);
 
-            LongHeaderApplicationData applicationData = new LongHeaderApplicationData(CiFieldTypes.ApplicationLayerWithLongTransportLayerFromMBusMasterToMeter,
+            LongHeaderApplicationData applicationData = new LongHeaderApplicationData(CiFieldTypes.CMDToDevice12Bytes_0x5B,
                                                                                           AField, Hw, sw, ManufacturerCode, acc,
                                                                                           0 /*Status*/, confWord, parametersCollection, CryptoEngine, AesKey);
 
@@ -143,7 +143,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_G_01
 
         public override Frame GetFrameToResetErrors(byte acc)
         {
-            Parameter parameter = new Parameter(new Dib(DataFieldTypes.DIF_8_BIT_INTEGER, FunctionFields.InstantaneousValue, 0, 0, 0), new Vib(VIF_CODES.VIF_FD_ERROR_FLAGS_BINARY_DEVICE_SPECIFIC, null, null, VifeAction.ReadOut));
+            Parameter parameter = new Parameter(new Dib(DataFieldTypes.DIF_8_BIT_INTEGER, FunctionFields.InstantaneousValue, 0, 0, 0), new Vib(VIF_CODES.VIF_FD_ERROR_FLAGS_BINARY_DEVICE_SPECIFIC, null, null, VifeAction.AddToReadoutList));
             // Encoding zero into the error-flags parameter is the value sent to clear the meter's
             // errors.
             parameter.Encode(0);
@@ -161,7 +161,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_G_01
             };
 
             // The application data gets sw 0 while the frame header keeps the device Sw.
-            var ada = new LongHeaderClockSyncApplicationData(AField, Hw, 0, ManufacturerCode, acc, 0x0, confWord, TcFields.NoRelativeTimeAndNoErrorTime, dateTime, CryptoEngine, AesKey);
+            var ada = new LongHeaderClockSyncApplicationData(AField, Hw, 0, ManufacturerCode, acc, 0x0, confWord, TcFields.SetTime, dateTime, CryptoEngine, AesKey);
             return new FrameSndUd1(AField, Hw, Sw, ManufacturerCode, ada, true);
         }
 

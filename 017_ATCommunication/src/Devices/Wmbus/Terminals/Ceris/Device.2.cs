@@ -49,7 +49,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.Ceris
 
         public Registers.Data.Configuration Configuration
         {
-            get { return Registers.GetOrCreateRegister((byte)MelmerelAndCerisRegisterCodes.Configuration).ValueObject as Registers.Data.Configuration; }
+            get { return Registers.GetOrCreateRegister((byte)MelmerelAndCerisRegisterCodes.ConfigRead).ValueObject as Registers.Data.Configuration; }
         }
 
         #endregion
@@ -179,7 +179,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.Ceris
 
         internal Protocols.Wmbus.Frame GetWriteConfigFrame()
         {
-            var register = Registers.GetOrCreateRegister((byte)MelmerelAndCerisRegisterCodes.Configuration);
+            var register = Registers.GetOrCreateRegister((byte)MelmerelAndCerisRegisterCodes.ConfigRead);
 
             if (register.ValueObject == null)
                 throw new InvalidOperationException("No configuration to write");

@@ -57,23 +57,23 @@ namespace AT.Communication.Devices.Wmbus.Terminals.Ceris
                     return new MelmerelAndCeris_30_6.BearingsHistory();
                 case (byte)MelmerelCommand.BearingsPointsFactor:
                     return new MelmerelAndCeris_30_6.EvaluationFactor();
-                case (byte)MelmerelAndCerisRegisterCodes.CurrentDate:
+                case (byte)MelmerelAndCerisRegisterCodes.Date:
                     return new Date();
-                case (byte)MelmerelAndCerisRegisterCodes.CerisCurrentBearings:
+                case (byte)MelmerelAndCerisRegisterCodes.CurrentBearings:
                     return new CurrentBearings();
-                case (byte)MelmerelAndCerisRegisterCodes.CerisHistory12MonthsBefore:
+                case (byte)MelmerelAndCerisRegisterCodes.HistoryDate:
                     return new HistoryDate();
-                case (byte)MelmerelAndCerisRegisterCodes.CerisBearingsFrom12MonthsBefore:
+                case (byte)MelmerelAndCerisRegisterCodes.BearingsFrom12MonthsBefore:
                     return new BearingsFrom12MonthsBefore();
-                case (byte)MelmerelAndCerisRegisterCodes.CerisBearingsHistory11Months:
+                case (byte)MelmerelAndCerisRegisterCodes.BearingsHistory11Months:
                     return new BearingsHistory11Months();
-                case (byte)MelmerelAndCerisRegisterCodes.HistoryBefore12MonthsHistoryDate:
+                case (byte)MelmerelAndCerisRegisterCodes.HistoryDateSpontaneous:
                     return new HistoryDate(withHistory: true);
-                case (byte)MelmerelAndCerisRegisterCodes.HistoryBefore12MonthsMaxTemperatureForMonth:
+                case (byte)MelmerelAndCerisRegisterCodes.MaxTemperatureFrom12MonthsBefore:
                     return new MaxTemperatureFrom12MonthsBefore();
-                case (byte)MelmerelAndCerisRegisterCodes.HistoryBefore12MonthsMaxTemperatures:
+                case (byte)MelmerelAndCerisRegisterCodes.MaxTemperatureHistory11Months:
                     return new MaxTemperatureHistory11Months();
-                case (byte)MelmerelAndCerisRegisterCodes.CerisSealDamageDate:
+                case (byte)MelmerelAndCerisRegisterCodes.SealDamagedTime:
                     return new SealDamagedTime();
                 case (byte)MelmerelAndCerisRegisterCodes.HeatSinkAlarmDate:
                     return new HeatSinkAlarmDate();
@@ -146,13 +146,13 @@ namespace AT.Communication.Devices.Wmbus.Terminals.Ceris
         private readonly Dictionary<MelmerelAndCerisRegisterCodes, IRegister> _cerisFrames =
           new Dictionary<MelmerelAndCerisRegisterCodes, IRegister>
           {
-        { MelmerelAndCerisRegisterCodes.CerisBasicParameters, new CerisRegisters.Basic() },
-        { MelmerelAndCerisRegisterCodes.CerisConfiguration, new Configuration() },
-        { MelmerelAndCerisRegisterCodes.CerisCurrentMonthHistory, new CerisRegisters.History() },
-        { MelmerelAndCerisRegisterCodes.CerisStatisticData, new CerisRegisters.Statistical() },
-        { MelmerelAndCerisRegisterCodes.HistoryBefore12MonthsBasicParameters, new CerisRegisters.Basic(withHistory: true) },
-        { MelmerelAndCerisRegisterCodes.HistoryBefore12MonthsCurrentMonthHistory, new CerisRegisters.History (withHistory: true) },
-        { MelmerelAndCerisRegisterCodes.HistoryBefore12MonthsStatisticData, new CerisRegisters.Statistical(withHistory: true) }
+        { MelmerelAndCerisRegisterCodes.Basic, new CerisRegisters.Basic() },
+        { MelmerelAndCerisRegisterCodes.ConfigRead, new Configuration() },
+        { MelmerelAndCerisRegisterCodes.History, new CerisRegisters.History() },
+        { MelmerelAndCerisRegisterCodes.Statistical, new CerisRegisters.Statistical() },
+        { MelmerelAndCerisRegisterCodes.BasicSpontaneous, new CerisRegisters.Basic(withHistory: true) },
+        { MelmerelAndCerisRegisterCodes.HistorySpontaneous, new CerisRegisters.History (withHistory: true) },
+        { MelmerelAndCerisRegisterCodes.StatisticalSpontaneous, new CerisRegisters.Statistical(withHistory: true) }
           };
 
         /// <summary>
@@ -198,7 +198,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.Ceris
                     #region Command 0x93
 
                     case VIF_CODES.VIF_TIME_AND_DATE_TYPE_F_J_I: // Current date time data.
-                        ((Register<DateTime>)GetOrCreateRegister((byte)MelmerelAndCerisRegisterCodes.CurrentDate)).Encode((DateTime)parameter.DataValue.ObjectValue);
+                        ((Register<DateTime>)GetOrCreateRegister((byte)MelmerelAndCerisRegisterCodes.Date)).Encode((DateTime)parameter.DataValue.ObjectValue);
                         break;
                     case VIF_CODES.VIF_ON_TIME_SEC:
                         // Toggled after every on-time record, so a frame with an odd number of
@@ -209,7 +209,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.Ceris
                         }
                         else
                         {
-                            ((SealDamagedTime)GetOrCreateRegister((byte)MelmerelAndCerisRegisterCodes.CerisSealDamageDate)).Encode((int)(decimal)parameter.DataValue.ObjectValue);
+                            ((SealDamagedTime)GetOrCreateRegister((byte)MelmerelAndCerisRegisterCodes.SealDamagedTime)).Encode((int)(decimal)parameter.DataValue.ObjectValue);
                         }
                         _sealDamagedTimeIsRead = !_sealDamagedTimeIsRead;
                         break;
@@ -218,7 +218,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.Ceris
                         {
                             // Storage 8 carries the date for the historic records.
                             case 8: // Date for instantaneous consumption records or date for monthly consumption records.
-                                ((Register<DateTime?>)GetOrCreateRegister((byte)MelmerelAndCerisRegisterCodes.HistoryBefore12MonthsHistoryDate)).Encode((DateTime)parameter.DataValue.ObjectValue);
+                                ((Register<DateTime?>)GetOrCreateRegister((byte)MelmerelAndCerisRegisterCodes.HistoryDateSpontaneous)).Encode((DateTime)parameter.DataValue.ObjectValue);
                                 break;
                             case 9: // Disappearance date and time (date of seal damage or of overheating)
                                 // Only a frame of exactly 4 records carries the seal-damage and
@@ -238,7 +238,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.Ceris
                                 }
                                 else
                                 {
-                                    ((Register<DateTime?>)GetOrCreateRegister((byte)MelmerelAndCerisRegisterCodes.CerisHistory12MonthsBefore)).Encode((DateTime?)parameter.DataValue.ObjectValue);
+                                    ((Register<DateTime?>)GetOrCreateRegister((byte)MelmerelAndCerisRegisterCodes.HistoryDate)).Encode((DateTime?)parameter.DataValue.ObjectValue);
                                 }
                                 break;
                         }
@@ -251,17 +251,17 @@ namespace AT.Communication.Devices.Wmbus.Terminals.Ceris
                             // months before.
                             if (parameter.DIB.DataField.Type == DataFieldTypes.DIF_VARIABLE_LENGTH)
                             {
-                                ((Register<UInt32[]>)GetOrCreateRegister((byte)MelmerelAndCerisRegisterCodes.CerisBearingsHistory11Months))
+                                ((Register<UInt32[]>)GetOrCreateRegister((byte)MelmerelAndCerisRegisterCodes.BearingsHistory11Months))
                                     .Encode(((TypeCompactProfile)parameter.DataValue).Value.Values.Select(v => (UInt32)(int)(decimal)v.Value.ObjectValue).ToArray());
                             }
                             else
                             {
-                                ((RegisterUInt32)GetOrCreateRegister((byte)MelmerelAndCerisRegisterCodes.CerisBearingsFrom12MonthsBefore)).Encode((UInt32)(int)(decimal)parameter.DataValue.ObjectValue);
+                                ((RegisterUInt32)GetOrCreateRegister((byte)MelmerelAndCerisRegisterCodes.BearingsFrom12MonthsBefore)).Encode((UInt32)(int)(decimal)parameter.DataValue.ObjectValue);
                             }
                         }
                         else
                         {
-                            ((RegisterInt32)GetOrCreateRegister((byte)MelmerelAndCerisRegisterCodes.CerisCurrentBearings)).Encode((int)(decimal)parameter.DataValue.ObjectValue);
+                            ((RegisterInt32)GetOrCreateRegister((byte)MelmerelAndCerisRegisterCodes.CurrentBearings)).Encode((int)(decimal)parameter.DataValue.ObjectValue);
                         }
                         break;
                     case VIF_CODES.VIF_FLOW_TEMP_0_1C:
@@ -269,8 +269,8 @@ namespace AT.Communication.Devices.Wmbus.Terminals.Ceris
                         {
                             // The first 3 data bytes precede the temperature values and are
                             // skipped before decoding the 11-month maximum temperature history.
-                            if (parameter.DIB.DataField.Type == DataFieldTypes.DIF_VARIABLE_LENGTH) GetOrCreateRegister((byte)MelmerelAndCerisRegisterCodes.HistoryBefore12MonthsMaxTemperatures).Decode(parameter.Data.GetSubArray(3, parameter.Data.Length - 3));
-                            else ((RegisterUInt16)GetOrCreateRegister((byte)MelmerelAndCerisRegisterCodes.HistoryBefore12MonthsMaxTemperatureForMonth)).Decode(parameter.Data);
+                            if (parameter.DIB.DataField.Type == DataFieldTypes.DIF_VARIABLE_LENGTH) GetOrCreateRegister((byte)MelmerelAndCerisRegisterCodes.MaxTemperatureHistory11Months).Decode(parameter.Data.GetSubArray(3, parameter.Data.Length - 3));
+                            else ((RegisterUInt16)GetOrCreateRegister((byte)MelmerelAndCerisRegisterCodes.MaxTemperatureFrom12MonthsBefore)).Decode(parameter.Data);
                         }
                         break;
                         #endregion

@@ -157,7 +157,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.GasMeters
 
             // The application header uses the sw argument while the outer SND-UD1 frame uses the
             // device's Sw property.
-            var data = new Protocols.Wmbus.Oms.ApplicationData.LongHeaderApplicationData(Protocols.Wmbus.Data.CiFieldTypes.HCADataToMeterShortReadout, AField, Hw, sw, ManufacturerCode, acc, 0, configurationField, parameters, CryptoEngine, AesKey);
+            var data = new Protocols.Wmbus.Oms.ApplicationData.LongHeaderApplicationData(Protocols.Wmbus.Data.CiFieldTypes.CMDToDevice4Bytes_0x5A, AField, Hw, sw, ManufacturerCode, acc, 0, configurationField, parameters, CryptoEngine, AesKey);
 
             return new FrameSndUd1(AField, Hw, Sw, ManufacturerCode, data, false);
         }

@@ -285,10 +285,10 @@ namespace AT.Communication.Devices.Wmbus.Terminals.HeatMeters {
                             break;
                         case Units.VolumeFlowMls:
                             if (p.DIB.FunctionField == 0) {
-                                return new Numeric(ParameterTypes.ValueOfLastMonthVolumeFlow, p.VIB.Multiplier * (decimal)p.DataValue, SiPrefixes.Milli, ParameterUnits.MillilitreVolume, "1.1", tariff);
+                                return new Numeric(ParameterTypes.ValueOfLastMonthVolumeFlow, p.VIB.Multiplier * (decimal)p.DataValue, SiPrefixes.Mili, ParameterUnits.MillilitreVolume, "1.1", tariff);
                             }
                             if (p.DIB.FunctionField == FunctionFields.MaximumValue) {
-                                return new Numeric(ParameterTypes.AllTimeMaxVolumeFlow, p.VIB.Multiplier * (decimal)p.DataValue, SiPrefixes.Milli, ParameterUnits.MillilitreVolume, "1.1", tariff);
+                                return new Numeric(ParameterTypes.AllTimeMaxVolumeFlow, p.VIB.Multiplier * (decimal)p.DataValue, SiPrefixes.Mili, ParameterUnits.MillilitreVolume, "1.1", tariff);
                             }
                             break;
                     }
@@ -466,7 +466,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.HeatMeters {
             // The instant read is the storage-0 group, which includes the serial number added in
             // OnDecode. If that group is empty, null is returned.
             if (_meterReadToStorageNumberMap.TryGetValue(0, out meterRead) && meterRead.Parameters != null && meterRead.Parameters.Count > 0) {
-                return new ReadData(readDate, ReadTypes.Instantaneous, meterRead.Parameters.ToList(), true);
+                return new ReadData(readDate, ReadTypes.Instant, meterRead.Parameters.ToList(), true);
             }
             return null;
         }

@@ -137,7 +137,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.Uniflo_GxE
                 AccesibilityOfMeter = AccesibilityOfMeter.BidirectionalMeterNoAccessWindow
             };
 
-            LongHeaderApplicationData applicationData = new LongHeaderApplicationData(CiFieldTypes.TransmissToMeter_LongALHeader,
+            LongHeaderApplicationData applicationData = new LongHeaderApplicationData(CiFieldTypes.CMDToDevice12Bytes_0x5B,
                 AField, Hw, sw, ManufacturerCode, acc, 0, controlField, parameters, CryptoEngine, AesKey);
 
             return new FrameSndUd1(AField, Hw, Sw, ManufacturerCode, applicationData, true);
@@ -186,7 +186,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.Uniflo_GxE
         public override Frame GetFrameToResetErrors(byte acc)
         {
             Dib dib = new Dib(0x01, ArrayExtension.Empty);
-            Vib vib = new Vib(VIF_CODES.VIF_FD_ERROR_FLAGS_BINARY_DEVICE_SPECIFIC, null, null, VifeAction.ResetAllErrorFlags);
+            Vib vib = new Vib(VIF_CODES.VIF_FD_ERROR_FLAGS_BINARY_DEVICE_SPECIFIC, null, null, VifeAction.Clear);
             // ReSharper disable once ArrangeObjectCreationWhenTypeEvident
             Parameter parameter = new Parameter(dib, vib);
             // The encoded value is zero; the reset itself is requested through
@@ -206,7 +206,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.Uniflo_GxE
             // The date and time go in a 48-bit integer data field under the type F/J/I
             // time-and-date VIF.
             Dib dib = new Dib(DataFieldTypes.DIF_48_BIT_INTEGER, FunctionFields.InstantaneousValue, 0, 0, 0);
-            Vib vib = new Vib(VIF_CODES.VIF_TIME_AND_DATE_TYPE_F_J_I, null, null, VifeAction.SetNewValue);
+            Vib vib = new Vib(VIF_CODES.VIF_TIME_AND_DATE_TYPE_F_J_I, null, null, VifeAction.WriteValue);
             Parameter parameter = new Parameter(dib, vib);
             parameter.Encode(dateTime);
             return CreateSndUdFrame(acc, parameter, Sw);
@@ -221,7 +221,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.Uniflo_GxE
         public override Frame GetFrameToSetValve(byte acc, bool openValve)
         {
             Dib dib = new Dib(DataFieldTypes.DIF_2_DIGIT_BCD, FunctionFields.InstantaneousValue, 0, 0, 1);
-            Vib vib = new Vib(VIF_CODES.VIF_FD_DIGITAL_OUTPUT_BINARY, null, null, VifeAction.SetNewValue);
+            Vib vib = new Vib(VIF_CODES.VIF_FD_DIGITAL_OUTPUT_BINARY, null, null, VifeAction.WriteValue);
             // ReSharper disable once ArrangeObjectCreationWhenTypeEvident
             Parameter parameter = new Parameter(dib, vib);
             // One byte, 0x01 to open and 0x00 to close, which fits the 2-digit BCD field declared

@@ -221,7 +221,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.Uniflo_GxS
             // This data field has no data bytes. The VIFE asks the meter to reset the
             // device-specific error flags.
             var vib = new Vib(VIF_CODES.VIF_FD_ERROR_FLAGS_BINARY_DEVICE_SPECIFIC, null, null,
-                VifeAction.ResetProvidedData);
+                VifeAction.Clear);
 
             // Utworzenie nowego parametru.
             var parameter = new Parameter(dib, vib);
@@ -335,7 +335,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.Uniflo_GxS
                             return new Numeric(AT.Models.Parameters.Types.ActualEnergyReading, (decimal) parameter.DataValue*parameter.VIB.Multiplier, SiPrefixes.Kilo, AT.Models.Parameters.Units.Wh);
 
                         case Units.EnergyKj:
-                            return new Numeric(AT.Models.Parameters.Types.ActualEnergyReading, (decimal) parameter.DataValue*parameter.VIB.Multiplier, SiPrefixes.None, AT.Models.Parameters.Units.Wh);
+                            return new Numeric(AT.Models.Parameters.Types.ActualEnergyReading, (decimal) parameter.DataValue*parameter.VIB.Multiplier, SiPrefixes.NoPrefix, AT.Models.Parameters.Units.Wh);
 
                         case Units.EnergyWh:
                             return new Numeric(AT.Models.Parameters.Types.ActualEnergyReading, (decimal) parameter.DataValue*parameter.VIB.Multiplier);

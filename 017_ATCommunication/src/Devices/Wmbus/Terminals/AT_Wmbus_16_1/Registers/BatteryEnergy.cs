@@ -15,7 +15,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_16_1.Registers {
         /// <summary>
         /// Gets unit prefix.
         /// </summary>
-        public SiPrefixes UnitPrefix => SiPrefixes.Milli;
+        public SiPrefixes UnitPrefix => SiPrefixes.Mili;
 
         /// <summary>
         /// Gets unit.
@@ -101,7 +101,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_16_1.Registers {
         {
             // Reported in mAh, matching UnitPrefix and Unit above.
             return new ParameterBase[] {
-                new Numeric(Types.BatteryEnergy, this.Value, SiPrefixes.Milli, Units.Ah)
+                new Numeric(Types.BatteryEnergy, this.Value, SiPrefixes.Mili, Units.Ah)
             };
         }
 

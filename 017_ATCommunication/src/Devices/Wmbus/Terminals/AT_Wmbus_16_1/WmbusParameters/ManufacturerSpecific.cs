@@ -161,7 +161,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_16_1.WmbusParameters
                 throw new Exception("Invalid pageData");
             }
 
-            this.Code = Codes.SaveManufacturerPage;
+            this.Code = Codes.Bootloader;
 
             //4B rtc 
             //+ 1B code
@@ -190,7 +190,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_16_1.WmbusParameters
         internal ManufacturerSpecific(RtcClock4B clock, ControlByte controlByte, IEnumerable<AT.Models.Events.Types> eventsToReset, Byte profileId, ICollection<IRegister> registers)
             : base(new Dib((byte)0x0F, ArrayExtension.Empty), null)
         {
-            this.Code = Codes.SaveSetRegisters;
+            this.Code = Codes.SaveReset;
             this.ProfileId = profileId;
 
             // The fixed header is 9 bytes. Registers are encoded from offset 9.

@@ -59,7 +59,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_16_1.Registers.Cfg
         {
             get
             {
-                return DeviceEvents.StaticAvailableEvents;
+                return Registers.DeviceEvents.StaticAvailableEvents;
             }
         }
         
@@ -136,7 +136,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_16_1.Registers.Cfg
                 {
                     ResetAfter = resetAfter,
                     EventsToReset = EnumExtensionT<EventCodes>.GetValues(eventsBitfield)
-                        .Select(e => DeviceEvents.EventCodesToTypesMap.Forward[e]).ToList()
+                        .Select(e => Registers.DeviceEvents.EventCodesToTypesMap.Forward[e]).ToList()
                 };
 
             return result;
@@ -181,7 +181,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_16_1.Registers.Cfg
             if (value.EventsToReset != null)
             {
                 eventsBitfield = EnumExtensionT<EventCodes>.ToUInt16(value.EventsToReset
-                    .Select(e => DeviceEvents.EventCodesToTypesMap.Reverse[e]));
+                    .Select(e => Registers.DeviceEvents.EventCodesToTypesMap.Reverse[e]));
             }
 
             var result = new byte[4];
