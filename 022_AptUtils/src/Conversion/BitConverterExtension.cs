@@ -1150,6 +1150,10 @@ namespace Apt.Utils.Conversion
         /// <summary>
         /// Zamienia dwa bajty zapisane w big endian do liczby całkowitej.
         /// </summary>
+        public static UInt16 ToUInt16(this byte[] arr)
+        {
+            return ToUInt16(arr, 0);
+        }
         public static UInt16 ToUInt16(this byte[] arr, int index)
         {
             return ToUInt16(arr, index, false);
@@ -1186,6 +1190,10 @@ namespace Apt.Utils.Conversion
         /// <summary>
         /// Zamienia cztery bajty zapisane w big endian do liczby całkowitej bez znaku.
         /// </summary>
+        public static UInt32 ToUInt32(this byte[] arr)
+        {
+            return ToUInt32(arr, 0);
+        }
         public static UInt32 ToUInt32(this byte[] arr, int index)
         {
             // A four-byte big-endian read through the sized reader.

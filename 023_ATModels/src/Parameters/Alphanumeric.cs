@@ -16,6 +16,10 @@ namespace AT.Models.Parameters
         /// <summary>
         /// A null value throws ArgumentNullException from the base constructor.
         /// </summary>
+        public Alphanumeric(Types type, string value)
+            : this(type, value, (string)null)
+        { }
+
         public Alphanumeric(Types type, string value, string devicePath)
             : base(type, StringToValue(value), ValueTypes.Alphanumeric, null, devicePath, null, null,null, null)
         {

@@ -40,6 +40,10 @@ namespace AT.Models.Parameters
                 throw new ArgumentNullException("value");
         }
 
+        public DateTime(Types type, System.DateTime value)
+            : this(type, value, (string)null)
+        { }
+
         public DateTime(Types type, System.DateTime value, string devicePath)
             : base(type, value, ValueTypes.DateTime, null, devicePath, null, null, null, null) { }
 

@@ -42,6 +42,9 @@ namespace AT.Models.Parameters
                 throw new ArgumentNullException("value");
         }
         
+        public Numeric(Types type, decimal value, Units? unit = null, string format = null)
+            : base(type, value, ValueTypes.Numeric, unit, format, null, null, null, null) { }
+
         public Numeric(Types type, decimal value, string devicePath)
             : base(type, value, ValueTypes.Numeric, null, devicePath, null, null, null, null) { }
 

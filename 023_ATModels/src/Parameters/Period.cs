@@ -26,6 +26,10 @@ namespace AT.Models.Parameters
                 throw new ArgumentNullException("value");
         }
 
+        public Period(Types type, TimeSpan value)
+            : this(type, value, (string)null)
+        { }
+
         public Period(Types type, TimeSpan value, string devicePath)
             : base(type, value, ValueTypes.Period, null, devicePath, null, null, null, null) { }
 
