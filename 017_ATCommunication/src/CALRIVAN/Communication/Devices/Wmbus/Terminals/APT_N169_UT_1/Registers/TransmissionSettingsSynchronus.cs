@@ -21,9 +21,9 @@ namespace AT.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1.Registers
             get { return AT.Communication.Protocols.Wmbus.Data.Units.TimeMinutes; }
         }
 
-        internal override ValueTypes ValueType
+        internal override AT.Communication.Protocols.Wmbus.Data.ValueTypes ValueType
         {
-            get { return ValueTypes.PeriodOfNominalDataTransmission; }
+            get { return AT.Communication.Protocols.Wmbus.Data.ValueTypes.PeriodOfNominalDataTransmission; }
         }
 
         internal override DataFieldTypes Type
@@ -105,7 +105,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1.Registers
         public override ParameterBase[] GetParameters()
         {
             // Published as the synchronous send period, using the value decoded most recently.
-            return new ParameterBase[] { new Period(AT.Models.Parameters.Types.SyncSendPeriod, Value) };
+            return new ParameterBase[] { new Period(AT.Models.Parameters.Types.SynchronusTransmissionPeriod, Value) };
         }
         #endregion
     }
