@@ -110,9 +110,9 @@ namespace AT.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1.Registers
         {
             return new ParameterBase[]
                        {
-                           new Numeric(AT.Models.Parameters.Types.LevelOfVoltageBeforeTransmission, this.Value.LevelOfVoltageBeforeTransmission, null, AT.Models.Parameters.Units.Volts),
-                           new Numeric(AT.Models.Parameters.Types.Voltage, this.Value.LevelOfVoltageAfterTransmission, null, AT.Models.Parameters.Units.Volts),
-                           new Numeric(AT.Models.Parameters.Types.LevelOfVoltageAfterTransmission, this.Value.LevelOfVoltageAfterTransmission, null, AT.Models.Parameters.Units.Volts),
+                           new Numeric(AT.Models.Parameters.Types.VoltageBeforeFrameSent, this.Value.LevelOfVoltageBeforeTransmission, null, AT.Models.Parameters.Units.V),
+                           new Numeric(AT.Models.Parameters.Types.Voltage, this.Value.LevelOfVoltageAfterTransmission, null, AT.Models.Parameters.Units.V),
+                           new Numeric(AT.Models.Parameters.Types.VoltageAfterFrameSent, this.Value.LevelOfVoltageAfterTransmission, null, AT.Models.Parameters.Units.V),
                        };
         }
         #endregion
