@@ -229,7 +229,8 @@ namespace AT.Models.Parameters
     VolumeT1Previus = 1118,
     WorkingHours = 1119,
     eventCode = 1120,
-    BatteryOneTime = 1121,
-    BatteryTwoTime = 1122,
+    V = 1121,
+    BatteryOneTime = 1122,
+    BatteryTwoTime = 1123,
   }
 }
