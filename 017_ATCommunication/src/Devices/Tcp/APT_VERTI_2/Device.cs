@@ -5,7 +5,7 @@ using AT.Communication.Protocols.APT_VERTI_2.Commands.Commands;
 using AT.Communication.Protocols.APT_VERTI_2.Enums;
 using AT.Communication.Protocols.CommandsData;
 using AT.Communication.Protocols.Frames;
-using AT.Conversion;
+using Apt.Utils.Conversion;
 using AT.Models.Devices;
 using AT.Prototypes;
 
@@ -48,7 +48,7 @@ namespace AT.Communication.Devices.Tcp.APT_VERTI_2
 
         public override Types Type
         {
-            get { return Types.AtAptVerti2; }
+            get { return Types.AptVerti2; }
         }
 
         public void Disconnect()

@@ -5,7 +5,7 @@ using AT.Communication.Protocols.BT1.Commands;
 using AT.Communication.Protocols.BT1.Commands.Requests;
 using AT.Communication.Protocols.Wmbus;
 using AT.Communication.Protocols.Wmbus.Data;
-using AT.Conversion;
+using Apt.Utils.Conversion;
 using AT.Models.Devices;
 using AT.Models.Devices.Models;
 using AT.Prototypes;
@@ -23,7 +23,7 @@ namespace AT.Communication.Devices.Wmbus.Converters.AT_Wmbus_02_1
         {
             get
             {
-                return AtWmbus021.AtWmbus021;
+                return AtWmbus021.Basic;
             }
         }
 
