@@ -1,0 +1,75 @@
+using System;
+using AT.Communication.Protocols.Wmbus;
+using Xunit;
+using EventTypes = AT.Models.Events.Types;
+using Eitn = AT.Communication.Devices.Wmbus.Terminals.E_ITN_30_51;
+using Wmbus161 = AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_16_1.Registers;
+
+namespace Torroza.Tests
+{
+    public class TerminalDevicesTests
+    {
+        // L, C, M ("APA"), A (12345678), SW 4, HW 8, then CI and the payload, no block CRCs.
+        static byte[] Frame(byte ci, params byte[] payload)
+        {
+            var f = new byte[11 + payload.Length];
+            new byte[] { (byte)(f.Length - 1), 0x44, 0x01, 0x06, 0x78, 0x56, 0x34, 0x12, 0x04, 0x08, ci }.CopyTo(f, 0);
+            payload.CopyTo(f, 11);
+            return f;
+        }
+
+        [Fact]
+        public void HeatCostAllocatorFrameDecodesIntoItsRegisters()
+        {
+            var frame = new Frame(Frame(0xA0,
+                0x9F, 0x01, 0x00,   // settlement date 31.12
+                0xD2, 0x04,         // bearings previous year 1234
+                0x00, 0x00,         // no seal damage
+                0x2C, 0x01,         // bearings this year 300
+                0x6F, 0x30,         // transmission date 15.03.2024
+                0x80, 0x15,         // average temperature previous year 21.5
+                0x00, 0x13), false);// average temperature this month 19
+            frame.DecodeApplicationData();
+            var registers = new Eitn.RegistersCollection();
+
+            registers.Decode(frame);
+
+            Assert.Null(registers.Error);
+            Assert.Equal(new DateTime(2024, 3, 15), registers.ManufacturerSpecific.Clock);
+            var settlement = (Eitn.Registers.SettlementDate)registers.GetOrCreateRegister((byte)Eitn.EitnApplicationData.MeterReadingDate);
+            Assert.Equal(31, settlement.Value.Day);
+            Assert.Equal(12, settlement.Value.Month);
+            Assert.Equal((ushort)1234, ((Eitn.Registers.BearingsPrevYear)registers.GetOrCreateRegister((byte)Eitn.EitnApplicationData.BearingsPreviousYear)).Value);
+            Assert.Equal((ushort)300, ((Eitn.Registers.BearingsActualYear)registers.GetOrCreateRegister((byte)Eitn.EitnApplicationData.EnergyPrevious)).Value);
+            Assert.Equal(21.5m, ((Eitn.Registers.AverageTempPrevYear)registers.GetOrCreateRegister((byte)Eitn.EitnApplicationData.PreviousAverageTemperature)).Value);
+        }
+
+        [Fact]
+        public void FrameWithoutManufacturerDataIsReportedNotThrown()
+        {
+            var frame = new Frame(Frame(0x78, 0x01, 0xFD, 0x17, 0x00), false);
+            frame.DecodeApplicationData();
+            var registers = new Eitn.RegistersCollection();
+
+            registers.Decode(frame);
+
+            Assert.IsType<InvalidCastException>(registers.Error);
+            Assert.Null(registers.ManufacturerSpecific);
+        }
+
+        [Fact]
+        public void WaterMeterEventBitsMapToStoredAndCurrentAlarms()
+        {
+            var events = new Wmbus161.DeviceEvents();
+
+            // stored: magnetic field (bit 0) and low battery (bit 10); current: strong lighting (bit 1)
+            Assert.True(events.Decode(new byte[] { 0x01, 0x04, 0x02 }));
+
+            Assert.True(events.Value.IsStoredEventSet(EventTypes.MagneticField));
+            Assert.True(events.Value.IsStoredEventSet(EventTypes.LowBatteryVoltage));
+            Assert.False(events.Value.IsStoredEventSet(EventTypes.StrongLighting));
+            Assert.True(events.Value.IsCurrentEventSet(EventTypes.StrongLighting));
+            Assert.Equal(3, events.Value.AllList.Count);
+        }
+    }
+}
