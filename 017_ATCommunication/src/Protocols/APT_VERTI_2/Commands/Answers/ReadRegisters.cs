@@ -81,7 +81,7 @@ namespace AT.Communication.Protocols.APT_VERTI_2.Commands.Answers
 			// Byte 0 is the status. Registers are decoded from offset 1.
 			StatusCode = ( StatusCodes )encodedData[ 0 ];
 
-			var container = new RegistersCollection();
+			var container = new Devices.Tcp.APT_VERTI_2.RegistersCollection();
 			var coder = new RegisterCoderWithLength( false );
 			coder.Decode( container, encodedData, 1 );
 			// Registers is assigned before the error check, so it stays set when the exception

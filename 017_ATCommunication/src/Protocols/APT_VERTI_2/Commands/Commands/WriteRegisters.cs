@@ -66,7 +66,7 @@ namespace AT.Communication.Protocols.APT_VERTI_2.Commands.Commands
 		/// <param name="encodedData">Encoded data.</param>
 		protected override void OnDecode( byte[] encodedData )
 		{
-			var container = new RegistersCollection();
+			var container = new Devices.Tcp.APT_VERTI_2.RegistersCollection();
 			// The decoder uses false and the encoder uses true for the coder flag, so the two must
 			// stay paired.
 			var coder = new RegisterCoderWithLength( false );

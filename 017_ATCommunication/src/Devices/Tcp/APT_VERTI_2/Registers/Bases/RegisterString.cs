@@ -32,7 +32,7 @@ namespace AT.Communication.Devices.Tcp.APT_VERTI_2.Registers.Bases
             var zeroIndex = Array.IndexOf(data, (byte) 0);
             if (zeroIndex < 0)
                 throw new FormatException("No 0 at the end of a string");
-            return Conversion.BitConverterExtension.ToAsciiString(data, 0, zeroIndex);
+            return Apt.Utils.Conversion.BitConverterExtension.ToAsciiString(data, 0, zeroIndex);
         }
 
         protected override byte[] OnEncode(string value)
@@ -45,7 +45,7 @@ namespace AT.Communication.Devices.Tcp.APT_VERTI_2.Registers.Bases
             }
             // One extra byte is left zero as the terminator; "abc" gives 4 bytes.
             var data = new byte[value.Length + 1];
-            Conversion.BitConverterExtension.GetBytes(value, 0, value.Length, data, 0);
+            Apt.Utils.Conversion.BitConverterExtension.GetBytes(value, 0, value.Length, data, 0);
             _length = (byte) data.Length;
             return data;
         }
