@@ -1,9 +1,13 @@
 using System;
 using System.Linq;
+using AT.Communication.Devices.Tcp.APT_VERTI_2.Registers;
 using AT.Communication.Devices.Wmbus.Retransmitters.Data;
 using AT.Communication.Protocols.Wmbus.Data;
 using Xunit;
 using WmbusFrame = AT.Communication.Protocols.Wmbus.Frame;
+using Verti2Codes = AT.Communication.Devices.Tcp.APT_VERTI_2.RegisterCodes;
+using Verti2Request = AT.Communication.Protocols.APT_VERTI_2.Commands.Commands.ReadRegisters;
+using Verti2Answer = AT.Communication.Protocols.APT_VERTI_2.Commands.Answers.ReadRegisters;
 
 namespace Torroza.Tests
 {
@@ -43,6 +47,30 @@ namespace Torroza.Tests
             // configuration length beyond the data, and a 0xB7 block, give no inner frame
             Assert.Null(manager.GetOrginalFrame(Relayed(0xB6, 60, 0x10, 0x20, 0x30, 0x40, 0x2D, 0x2C)));
             Assert.Null(manager.GetOrginalFrame(Relayed(0xB7, 6, 0x10, 0x20, 0x30, 0x40, 0x2D, 0x2C)));
+        }
+    
+        [Fact]
+        public void GsmModuleReadRegistersRequestAndAnswerDecodeIntoRegisterValues()
+        {
+            var request = new Verti2Request(new[] { Verti2Codes.FactoryNumber, Verti2Codes.Apn, Verti2Codes.Rssi });
+            Assert.Equal(new byte[] { 0x01, 0x21, 0x32 }, request.EncodedData);
+
+            // status Ok, then number, length, data for each register
+            var answer = new Verti2Answer(new byte[] { 0x00, 0x01, 4, 0x78, 0x56, 0x34, 0x12,
+                0x21, 9, (byte)'i', (byte)'n', (byte)'t', (byte)'e', (byte)'r', (byte)'n', (byte)'e', (byte)'t', 0,
+                0x32, 1, 0xB5 });
+            Assert.False(answer.HasError);
+            var registers = answer.Registers.ToDictionary(r => r.Number);
+            Assert.Equal(0x12345678u, ((FactoryNumber)registers[0x01]).Value);
+            Assert.Equal("internet", ((Apn)registers[0x21]).Value);
+            Assert.Equal((sbyte)-75, ((Rssi)registers[0x32]).Value);
+        }
+
+        [Fact]
+        public void GsmModuleAnswerWithAWrongRegisterLengthIsAnError()
+        {
+            var answer = new Verti2Answer(new byte[] { 0x00, 0x01, 5, 0x78, 0x56, 0x34, 0x12, 0x00 });
+            Assert.True(answer.HasError);
         }
     }
 }
