@@ -4,7 +4,7 @@ using AT.Communication.Devices.NfcV;
 using AT.Communication.Protocols.AptN169Ut1NfcV;
 using AT.Communication.Protocols.NfcV.Commands;
 using AT.Communication.Protocols.NfcV.Exceptions;
-using AT.Conversion;
+using Apt.Utils.Conversion;
 using AT.Prototypes;
 using AT.Communication.Protocols.NfcV;
 

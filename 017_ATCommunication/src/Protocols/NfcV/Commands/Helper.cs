@@ -6,6 +6,12 @@ namespace AT.Communication.Protocols.NfcV.Commands
 {
     public class Helper
     {
+        // ISO 15693 request flags (high data rate; 0x08 adds the two-byte address option) and commands.
+        public const byte FLAGS_HIGH_DATARATE_NBSLOT1_0 = 0x02;
+        public const byte FLAGS_HIGH_DATARATE_NBSLOT1_2 = 0x0A;
+        public const byte CMD_READ_SINGLE_BLOCK = 0x20;
+        public const byte CMD_READ_SEVERAL_BLOCKS = 0x23;
+
         #region Functions
         /************************ UI HELPER **************************/
 
