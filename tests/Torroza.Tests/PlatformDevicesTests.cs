@@ -2,7 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
+using AT.Checksum;
+using AT.Communication.Devices.NfcV;
+using AT.Communication.Protocols.AptN169Ut1NfcV;
 using AT.Platforms.Communication.Devices.Bluetooth;
+using AT.Platforms.Communication.Devices.NfcV;
 using AT.Platforms.Cryptography;
 using AT.Prototypes;
 using Xunit;
@@ -108,5 +112,91 @@ namespace Torroza.Tests
             Assert.Equal(1, disconnects);
             await Assert.ThrowsAsync<NullReferenceException>(() => adapter.SendData(new byte[] { 1 }));
         }
-    }
+    
+        // In-memory ISO 15693 tag with 4-byte blocks, answering read/write single block; a device
+        // behind it replaces a request in the mailbox with its reply after the first status poll.
+        class MemoryTag : NfcVDataSourceBase
+        {
+            public readonly byte[] Memory = new byte[64 * 4];
+            public byte[] Reply;
+            public int Polls;
+            public byte[] Mailbox;
+            public MemoryTag() : base(new object(), 64, 4, null) { ResponseScanningPeriod = 1; }
+            public override NfcVDataSourceBase GetPlatformNfcVDataSource(object adapter, int maxBlocks, int blockSize, IDataLogger logger) => this;
+            public override bool IsOpen => true;
+            public override void Open() { }
+            public override void Close() { }
+            public override void SetNfcVTag(object tag) { NfcTag = tag; if (tag != null) GetValidDataDevice(); }
+            public void Resume() => RunPendingOperation();
+            public override byte[] RunCommand(byte[] data, int retry)
+            {
+                // Flag 0x08 (protocol extension) means a two-byte block address.
+                int wide = (data[0] & 0x08) >> 3, block = data[2] | (wide == 1 ? data[3] << 8 : 0);
+                if (data[1] == 0x21)
+                {
+                    Array.Copy(data, 3 + wide, Memory, block * 4, 4);
+                    return new byte[] { 0 };
+                }
+                if (data[1] != 0x20)
+                    return new byte[] { 0x01, 0x01 };
+                if (block == 0 && Reply != null && Memory[0] != 0x02)
+                {
+                    if (Polls++ == 0) Mailbox = (byte[])Memory.Clone();
+                    else Reply.CopyTo(Memory, 0);
+                }
+                return new byte[] { 0 }.Concat(Memory.Skip(block * 4).Take(4)).ToArray();
+            }
+        }
+
+        static byte[] N169Reply(byte[] data)
+        {
+            var pack = new byte[] { 0x01, 0x93, 0x15, 0x78, 0x56, 0x34, 0x12, 0x01, 0x07 }.Concat(data).ToArray();
+            pack = new Crc16Wmbus().AppendCrc(pack);
+            return new byte[] { 0x02, 0x00, (byte)(9 + data.Length) }.Concat(pack).ToArray();
+        }
+
+        [Fact]
+        public void NfcVMailboxWritesRequestPollsStatusAndReadsReply()
+        {
+            var tag = new MemoryTag();
+            tag.SetNfcVTag(new object());
+            var request = new NfcVFrame(new AT.Communication.Protocols.AptN169Ut1NfcV.Commands.Requests.ReadDevice { N169FrameData = new byte[] { 0x10, 0x20, 0x30, 0x40, 0x50 } });
+            tag.Reply = N169Reply(new byte[] { 0xAA, 0xBB, 0xCC });
+            TransactionCompletedArgsNfcV done = null;
+            tag.TransactionCompleted += (s, e) => done = e;
+            var statuses = new List<byte>();
+            tag.OnTaskCompleted += (s, e) => statuses.Add(e);
+
+            tag.RunRequest(request);
+
+            Assert.Equal(request.EncodedData, tag.Mailbox.Take(request.EncodedData.Length));
+            Assert.True(tag.Polls >= 2);
+            Assert.Same(request, done.Request);
+            Assert.True(done.Response.IsResponse);
+            Assert.Equal(new byte[] { 0x78, 0x56, 0x34, 0x12 }, done.Response.AField);
+            Assert.Equal(tag.Reply, tag.ReceivedBytes.Take(tag.Reply.Length));
+            Assert.Equal(new byte[] { 5, 0 }, statuses);
+        }
+
+        [Fact]
+        public void NfcVRequestWaitsForTagAndReruns()
+        {
+            var tag = new MemoryTag { Reply = N169Reply(new byte[] { 1 }) };
+            var waiting = new List<bool>();
+            tag.InWaitingForTagLoop += (s, w) => waiting.Add(w);
+            TransactionCompletedArgsNfcV done = null;
+            tag.TransactionCompleted += (s, e) => done = e;
+            var request = new NfcVFrame(new AT.Communication.Protocols.AptN169Ut1NfcV.Commands.Requests.ReadDevice { N169FrameData = new byte[] { 7 } });
+
+            tag.RunRequest(request);
+            Assert.True(tag.IsAnyPending);
+            Assert.Null(done);
+
+            tag.SetNfcVTag(new object());
+            tag.Resume();
+            Assert.False(tag.IsAnyPending);
+            Assert.NotNull(done);
+            Assert.Equal(new[] { true, false }, waiting);
+        }
+}
 }
