@@ -10,6 +10,14 @@ namespace AT.Models.Reads
     Instant = 3,
     Logged = 4,
     UnableToRead = 5,
-    Alarm = 6,
+    AutomaticRead = 6,
+    Average = 7,
+    Hourly = 8,
+    Monthly = 9,
+    Scheduled = 10,
+    StoredData = 11,
+    V1 = 12,
+    VolumeHistory = 13,
+    Alarm = 14,
   }
 }
