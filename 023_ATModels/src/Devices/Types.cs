@@ -318,6 +318,21 @@ namespace AT.Models.Devices
     AptElf21,
     AptElf21Sn,
     MiveTro,
-    SolvoDex4Na2
+    SolvoDex4Na2,
+    AtHwaWmbusM0 = 324,
+    AtWmbusMr09 = 325,
+
+    /// <summary>
+    /// Device kinds the BT1 converters list as supported.
+    /// </summary>
+    MasterAt_03 = 326,
+    MasterAt_06 = 327,
+    MasterAt_09 = 328,
+    MasterAt_13 = 329,
+    SlaveAt_05 = 330,
+    SlaveAt_06 = 331,
+    SlaveAt_09 = 332,
+    SlaveAt_13 = 333,
+    NZR23D_05 = 334
   }
 }
