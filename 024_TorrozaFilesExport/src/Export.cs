@@ -77,13 +77,13 @@ namespace Torroza.Files.Export
         private readonly Dictionary<ExportTypes, ExportProperties> _exports = new Dictionary<ExportTypes, ExportProperties>
         {
             {ExportTypes.ExportTemplateBasedReadsInPanel, new ExportProperties ( TemplateBasedExport.SupportedMeasuredValues , TemplateBasedExport.FileFilter, false)},
-            {ExportTypes.TorrozaPc2AddressStructure, new ExportProperties ( ExportTorrozaPc2AddressStructure.SupportedMeasuredValues , ExportTorrozaPc2AddressStructure.FileFilter, true)},
-            {ExportTypes.TorrozaPc3AddressStructure, new ExportProperties ( ExportTorrozaPc3AddressStructure.SupportedMeasuredValues , ExportTorrozaPc3AddressStructure.FileFilter, true)},
-            {ExportTypes.TorrozaWatermeterReads, new ExportProperties ( ExportWatermeterReads.SupportedMeasuredValues , ExportWatermeterReads.FileFilter, false)},
-            {ExportTypes.TorrozaGasmeterReads, new ExportProperties ( ExportGasmeterReads.SupportedMeasuredValues , ExportGasmeterReads.FileFilter, false)},
-            {ExportTypes.TorrozaHeatmeterReads, new ExportProperties ( ExportHeatmeterReads.SupportedMeasuredValues , ExportHeatmeterReads.FileFilter, false)},
-            {ExportTypes.TorrozaHeatdivisorsReads, new ExportProperties ( ExportHeatdivisorReads.SupportedMeasuredValues , ExportHeatdivisorReads.FileFilter, false)},
-            {ExportTypes.TorrozaPc2Reads, new ExportProperties ( ExportTorrozaPc2Reads.SupportedMeasuredValues , ExportTorrozaPc2Reads.FileFilter, false)},
+            {ExportTypes.InkasentPc2AddressStructure, new ExportProperties ( ExportTorrozaPc2AddressStructure.SupportedMeasuredValues , ExportTorrozaPc2AddressStructure.FileFilter, true)},
+            {ExportTypes.InkasentPc3AddressStructure, new ExportProperties ( ExportTorrozaPc3AddressStructure.SupportedMeasuredValues , ExportTorrozaPc3AddressStructure.FileFilter, true)},
+            {ExportTypes.InkasentWatermeterReads, new ExportProperties ( ExportWatermeterReads.SupportedMeasuredValues , ExportWatermeterReads.FileFilter, false)},
+            {ExportTypes.InkasentGasmeterReads, new ExportProperties ( ExportGasmeterReads.SupportedMeasuredValues , ExportGasmeterReads.FileFilter, false)},
+            {ExportTypes.InkasentHeatmeterReads, new ExportProperties ( ExportHeatmeterReads.SupportedMeasuredValues , ExportHeatmeterReads.FileFilter, false)},
+            {ExportTypes.InkasentHeatdivisorsReads, new ExportProperties ( ExportHeatdivisorReads.SupportedMeasuredValues , ExportHeatdivisorReads.FileFilter, false)},
+            {ExportTypes.InkasentPc2Reads, new ExportProperties ( ExportTorrozaPc2Reads.SupportedMeasuredValues , ExportTorrozaPc2Reads.FileFilter, false)},
             {ExportTypes.MonthlyWatermeterReadsReport, new ExportProperties ( MonthlyWatermeterReadsReport.SupportedMeasuredValues , MonthlyWatermeterReadsReport.FileFilter, true)},
 		    {ExportTypes.AlarmReads, new ExportProperties ( ExportAlarms.SupportedMeasuredValues , ExportAlarms.FileFilter, true)},
 			{ExportTypes.DiagnosticReads, new ExportProperties ( ExportDiagnostics.SupportedMeasuredValues , ExportDiagnostics.FileFilter, true)},
@@ -258,8 +258,8 @@ namespace Torroza.Files.Export
 			else
 			{
 				// Without measurement points, only the two address-structure exports are offered.
-				supportedTypes.Add(ExportTypes.TorrozaPc2AddressStructure);
-				supportedTypes.Add(ExportTypes.TorrozaPc3AddressStructure);
+				supportedTypes.Add(ExportTypes.InkasentPc2AddressStructure);
+				supportedTypes.Add(ExportTypes.InkasentPc3AddressStructure);
 
 				if (supportedTypes.Contains(ExportTypes.ExportTemplateBasedReadsInPanel))
 				{
@@ -299,36 +299,27 @@ namespace Torroza.Files.Export
 			// Types without a case return null, and Run then writes nothing.
 			switch (exportType)
 			{
-				case ExportTypes.Excel:
-					return new ExportXlsx(FilePath, Database, Reads);
-
-				case ExportTypes.TorrozaPc2AddressStructure:
+				case ExportTypes.InkasentPc2AddressStructure:
 					return new ExportTorrozaPc2AddressStructure(FilePath, Database);
 
-				case ExportTypes.TorrozaPc3AddressStructure:
+				case ExportTypes.InkasentPc3AddressStructure:
 					return new ExportTorrozaPc3AddressStructure(FilePath, Database);
 
 
-				case ExportTypes.TorrozaPc2Reads:
+				case ExportTypes.InkasentPc2Reads:
 					return new ExportTorrozaPc2Reads(FilePath, Database, Reads);
 
-				case ExportTypes.TorrozaWatermeterReads:
+				case ExportTypes.InkasentWatermeterReads:
 					return new ExportWatermeterReads(FilePath, Database, Header, Reads);
 
-				case ExportTypes.TorrozaGasmeterReads:
+				case ExportTypes.InkasentGasmeterReads:
 					return new ExportGasmeterReads(FilePath, Database, Header, Reads);
 
-				case ExportTypes.TorrozaHeatmeterReads:
+				case ExportTypes.InkasentHeatmeterReads:
 					return new ExportHeatmeterReads(FilePath, Database, Header, Reads);
 
-				case ExportTypes.TorrozaHeatdivisorsReads:
+				case ExportTypes.InkasentHeatdivisorsReads:
 					return new ExportHeatdivisorReads(FilePath, Database, Header, Reads);
-
-				case ExportTypes.SelreVia:
-					return new ExportSelreVia(FilePath, Database, Reads);
-
-				case ExportTypes.StandardExcel:
-					return new ExportStandardExcel(FilePath, Database, Reads);
 
 				case ExportTypes.AlarmReads:
 					return new ExportAlarms(FilePath, Database, Header, Reads);
@@ -364,7 +355,7 @@ namespace Torroza.Files.Export
 		/// </summary>
 		private void AddAddressStructureExportTypes(ICollection<ExportTypes> exportTypes)
 		{
-			foreach (var export in _exports.Where(e => e.Key != ExportTypes.TorrozaPc2AddressStructure))
+			foreach (var export in _exports.Where(e => e.Key != ExportTypes.InkasentPc2AddressStructure))
 			{
 				if (export.Value.SupportedMeasuredValues.Any(sv => MeasuredValues.Contains(sv)))
 					exportTypes.Add(export.Key);

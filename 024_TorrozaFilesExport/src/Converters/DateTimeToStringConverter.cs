@@ -38,7 +38,7 @@ namespace Torroza.Files.Export.Converters
 
         private string GetFormat()
         {
-            return (string)SettingsManager.Current.GetSetting(Types.DatetimeFormat);
+            return (string)SettingsManager.Current.GetSetting(Types.ExportDateFormat);
         }
     }
 }

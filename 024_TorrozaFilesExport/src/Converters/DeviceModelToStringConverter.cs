@@ -4,6 +4,7 @@ using System.Globalization;
 using System.Linq;
 using System.Windows.Data;
 using Torroza.Assets.Languages;
+using Types = AT.Models.Devices.Types;
 
 namespace Torroza.Files.Export.Converters
 {

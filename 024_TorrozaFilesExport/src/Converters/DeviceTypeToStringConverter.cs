@@ -4,6 +4,7 @@ using System.Globalization;
 using System.Linq;
 using System.Windows.Data;
 using Torroza.Assets.Languages;
+using Types = AT.Models.Devices.Types;
 
 namespace Torroza.Files.Export.Converters
 {
@@ -17,9 +18,9 @@ namespace Torroza.Files.Export.Converters
                 {
                     // Both ELF-2 variants display the same text, so ConvertBack turns it into
                     // ApatorElf2, not the legacy type.
-                    case Types.ApatorElf2:
+                    case Types.AptElf21:
                         return "APT-ELF-2";
-                    case Types.ApatorElf2Legacy:
+                    case Types.AptElf21Sn:
                         return "APT-ELF-2";
                     default:
                         return DeviceTypeNameEncoder.GetName(type);
@@ -39,7 +40,7 @@ namespace Torroza.Files.Export.Converters
 
             // SPECIAL CASES
             if (stringValue.ToLower().StartsWith("APT-ELF-2".ToLower()))
-                return Types.ApatorElf2;
+                return Types.AptElf21;
 
             // This runs after the ELF-2 prefix test, so any text starting with APT-ELF-2, in any
             // case, never reaches these aliases. Both NA-01 spellings map to one type.
@@ -49,13 +50,13 @@ namespace Torroza.Files.Export.Converters
                     return Types.Ultrimis;
 
                 case "APT-WMBUS-NA-01":
-                    return Types.ApatorWmBusNa01;
+                    return Types.AptWmbusNa1;
 
                 case "APT-WMBUS-NA-1":
-                    return Types.ApatorWmBusNa01;
+                    return Types.AptWmbusNa1;
 
                 case "E-ITN 30.6":
-                    return Types.EItn30_6;
+                    return Types.Eitn306;
 
                 default:
                     try

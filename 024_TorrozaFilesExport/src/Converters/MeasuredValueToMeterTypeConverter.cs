@@ -18,14 +18,14 @@ namespace Torroza.Files.Export.Converters
             {
                 switch (measuredValue)
                 {
-                    case MeasuredValue.Gas:
+                    case MeasuredValue.GasVolume:
                         return 0;
-                    case MeasuredValue.Heat:
+                    case MeasuredValue.HeatEnergyConsumption:
                         return 1;
-                    case MeasuredValue.ColdWater:
-                    case MeasuredValue.HotWater:
+                    case MeasuredValue.ColdWaterVolume:
+                    case MeasuredValue.HotWaterVolume:
                         return 2;
-                    case MeasuredValue.HeatCostAllocator:
+                    case MeasuredValue.HeatEnergyCosts:
                         return 4;
                 }
             }
@@ -52,13 +52,13 @@ namespace Torroza.Files.Export.Converters
                 switch (measuredValue)
                 {
                     case 0:
-                        return MeasuredValue.Gas;
+                        return MeasuredValue.GasVolume;
                     case 1:
-                        return MeasuredValue.Heat;
+                        return MeasuredValue.HeatEnergyConsumption;
                     case 2:
-                        return meterType == 0 ? MeasuredValue.ColdWater : MeasuredValue.HotWater;
+                        return meterType == 0 ? MeasuredValue.ColdWaterVolume : MeasuredValue.HotWaterVolume;
                     case 4:
-                        return MeasuredValue.HeatCostAllocator;
+                        return MeasuredValue.HeatEnergyCosts;
                 }
             }
 

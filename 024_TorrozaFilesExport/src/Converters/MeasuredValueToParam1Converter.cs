@@ -19,9 +19,9 @@ namespace Torroza.Files.Export.Converters
             {
                 switch (measuredValue)
                 {
-                    case MeasuredValue.ColdWater:
+                    case MeasuredValue.ColdWaterVolume:
                         return 0;
-                    case MeasuredValue.HotWater:
+                    case MeasuredValue.HotWaterVolume:
                         return 1;
                 }
             }
@@ -39,9 +39,9 @@ namespace Torroza.Files.Export.Converters
                 switch (param1)
                 {
                     case 0:
-                        return MeasuredValue.ColdWater;
+                        return MeasuredValue.ColdWaterVolume;
                     case 1:
-                        return MeasuredValue.HotWater;
+                        return MeasuredValue.HotWaterVolume;
                 }
             }
             throw new ArgumentOutOfRangeException(LanguageManager.Current.GetString("InvalidMeasuredValue"));

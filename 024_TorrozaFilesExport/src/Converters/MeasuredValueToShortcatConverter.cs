@@ -15,9 +15,9 @@ namespace Torroza.Files.Export.Converters
             {
                 switch (measuredValue)
                 {
-                    case MeasuredValue.ColdWater:
+                    case MeasuredValue.ColdWaterVolume:
                         return LanguageManager.Current.GetString("ColdWaterShortCut");
-                    case MeasuredValue.HotWater:
+                    case MeasuredValue.HotWaterVolume:
                         return LanguageManager.Current.GetString("HotWaterShortCut");
                 }
             }
@@ -36,11 +36,11 @@ namespace Torroza.Files.Export.Converters
                 // water wins.
                 if (stringValue == LanguageManager.Current.GetString("ColdWaterShortCut"))
                 {
-                    return MeasuredValue.ColdWater;
+                    return MeasuredValue.ColdWaterVolume;
                 }
                 if (stringValue == LanguageManager.Current.GetString("HotWaterShortCut"))
                 {
-                    return MeasuredValue.HotWater;
+                    return MeasuredValue.HotWaterVolume;
                 }
             }
             throw new ArgumentOutOfRangeException(LanguageManager.Current.GetString("InvalidMeasuredValue"));

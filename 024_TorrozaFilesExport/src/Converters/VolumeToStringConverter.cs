@@ -35,7 +35,7 @@ namespace Torroza.Files.Export.Converters
 
         private string GetFormat()
         {
-            var format = (int)SettingsManager.Current.GetSetting(Types.VolumeDecimalPart);
+            var format = (int)SettingsManager.Current.GetSetting(Types.ExportVolumeDecimalPlaces);
             return $"F{format}";
         }
     }

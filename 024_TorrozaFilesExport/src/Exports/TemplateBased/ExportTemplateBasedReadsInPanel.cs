@@ -34,6 +34,8 @@ namespace Torroza.Files.Export.Exports.TemplateBased
         /// The filter has the form of a file dialog filter: a localized description, then a bar,
         /// then the csv pattern.
         /// </summary>
+        public static IEnumerable<AT.Models.Devices.MeasuredValue> SupportedMeasuredValues => (AT.Models.Devices.MeasuredValue[])Enum.GetValues(typeof(AT.Models.Devices.MeasuredValue));
+
         public static string FileFilter => LanguageManager.Current.GetString("ExportTemplateBasedReadsInPanel") + "|*.csv";
 
         public ExportTemplateBasedReadsInPanel(string filePath, Model database,

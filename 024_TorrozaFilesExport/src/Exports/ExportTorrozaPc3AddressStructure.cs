@@ -5,6 +5,7 @@ using System.Linq;
 using System.Text;
 using AT.Models.Devices;
 using Torroza.Assets.Languages;
+using Types = AT.Models.Devices.Types;
 using Torroza.Database.Local;
 using Torroza.Database.Local.Views;
 using Torroza.Files.Export.Classes;
@@ -14,16 +15,16 @@ using Torroza.Files.Export.OutputDatas;
 namespace Torroza.Files.Export.Exports
 {
     /// <summary>
-    ///     export of addresses structure to Inkasent PC3 CSV file format
+    ///     export of addresses structure to Torroza PC3 CSV file format
     /// </summary>
-    public class ExportInkasentPc3AddressStructure : ExportBase
+    public class ExportTorrozaPc3AddressStructure : ExportBase
     {
         /// <summary>
-        ///     export to csv file of addresses structure (CSV format used in Inkasent PC3)
+        ///     export to csv file of addresses structure (CSV format used in Torroza PC3)
         /// </summary>
         /// <param name="filePath">path to file, where to make export</param>
         /// <param name="database">database from which get measurement points</param>
-        public ExportInkasentPc3AddressStructure(string filePath, Model database)
+        public ExportTorrozaPc3AddressStructure(string filePath, Model database)
             : base(filePath, Encoding.GetEncoding(LanguageManager.UiCulture.TextInfo.ANSICodePage), database, new List<IViewRead>())
         {
         }
@@ -41,14 +42,14 @@ namespace Torroza.Files.Export.Exports
             {
                 throw new NullReferenceException(LanguageManager.Current.GetString("DataContextIsNull"));
             }
-            var addressStructureList = new List<DataInkasentPc3AddressStructure>();
+            var addressStructureList = new List<DataTorrozaPc3AddressStructure>();
             var deviceTypeToStringConverter = new DeviceTypeToStringConverter();
             var deviceModelToStringConverter = new DeviceModelToStringConverter();
             var measuredValueToMeterTypeConverter = new MeasuredValueToMeterTypeConverter();
             var measuredValueToParam1Converter = new MeasuredValueToParam1Converter();
             foreach (var measurementPoint in ((Entities) Database).MeasurementPoint)
             {
-                var addressStructure = new DataInkasentPc3AddressStructure();
+                var addressStructure = new DataTorrozaPc3AddressStructure();
                 addressStructure.Owner = measurementPoint.AddressNode != null ? measurementPoint.AddressNode.Owner : string.Empty;
                 var meterType = (MeasuredValue) measurementPoint.MeasuredValue_Id;
                 addressStructure.RadioNumber = (uint) measurementPoint.RadioNumber;
@@ -56,7 +57,7 @@ namespace Torroza.Files.Export.Exports
                 // may give different meter types on different devices.
                 addressStructure.MeterType = (int) measuredValueToMeterTypeConverter.Convert(
                     meterType, typeof(int), measurementPoint.DeviceType_Id, CultureInfo.CurrentCulture);
-                addressStructure.Location = (int) measurementPoint.Location;
+                addressStructure.Location = measurementPoint.Location_Id;
                 addressStructure.MeaterNumber = measurementPoint.MeterNumber;
                 addressStructure.Note = measurementPoint.Comments;
                 addressStructure.MeasurementPointName = measurementPoint?.Name;
@@ -143,7 +144,7 @@ namespace Torroza.Files.Export.Exports
 
         protected override string GetLine(object obj)
         {
-            if (obj is DataInkasentPc3AddressStructure addressStructure)
+            if (obj is DataTorrozaPc3AddressStructure addressStructure)
             {
                 // The field order must match the header text from the
                 // ExportAddressStructureHeaderGeo resource. Null values print as empty fields, and

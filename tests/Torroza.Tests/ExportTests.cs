@@ -1,0 +1,164 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Reflection.Emit;
+using System.Text;
+using System.Threading;
+using Torroza.Assets.Settings;
+using Torroza.Database.Local;
+using Torroza.Database.Local.Views;
+using Torroza.Files.Export.Exports;
+using Torroza.Files.Export.Exports.TemplateBased;
+using Torroza.Files.Export.Exports.TemplateBased.Settings;
+using Torroza.Files.Export.Exports.TemplateBased.Settings.Export;
+using Torroza.Files.Export.Exports.TemplateBased.Settings.FormatSettings;
+using Torroza.Models.Reads;
+using Xunit;
+
+namespace Torroza.Tests
+{
+    /// <summary>
+    /// Mono has no WPF: the exports' value converters implement PresentationFramework's IValueConverter, which this
+    /// hands to Mono as an interface built in memory when the assembly is asked for.
+    /// </summary>
+    internal static class WpfConverters
+    {
+        private static Assembly _assembly;
+
+        public static void Register() => AppDomain.CurrentDomain.AssemblyResolve += (s, a) =>
+        {
+            if (!a.Name.StartsWith("PresentationFramework,")) return null;
+            if (_assembly != null) return _assembly;
+            var builder = AppDomain.CurrentDomain.DefineDynamicAssembly(new AssemblyName("PresentationFramework"), AssemblyBuilderAccess.Run);
+            var type = builder.DefineDynamicModule("m").DefineType("System.Windows.Data.IValueConverter", TypeAttributes.Public | TypeAttributes.Interface | TypeAttributes.Abstract);
+            foreach (var name in new[] { "Convert", "ConvertBack" })
+                type.DefineMethod(name, MethodAttributes.Public | MethodAttributes.Abstract | MethodAttributes.Virtual | MethodAttributes.HideBySig | MethodAttributes.NewSlot,
+                    typeof(object), new[] { typeof(object), typeof(Type), typeof(object), typeof(CultureInfo) });
+            type.CreateType();
+            return _assembly = builder;
+        };
+    }
+
+    public class ExportTests : IDisposable
+    {
+        private class Headers : IColumnHeadersService
+        {
+            public IEnumerable<string> GetDefaultHeaders(PanelType panelType) => null;
+            public string GetExportHeader(PanelType panelType) => null;
+            public IEnumerable<string> GetVisibleColumns(ExportTemplateSettings settings) => settings.Columns;
+            public IEnumerable<string> TranslateHeaders(PanelType panelType, IEnumerable<string> headers) => headers.Select(e => e.ToUpperInvariant());
+        }
+
+        private class TestProgram : Torroza.Models.Program
+        {
+            public TestProgram() { Current = this; }
+            public override string AssemblyVersion { get; protected set; } = string.Empty;
+            public override string FullSemVer { get; protected set; }
+        }
+
+        private readonly string _dir = Path.Combine(Path.GetTempPath(), "torroza-export-" + Guid.NewGuid().ToString("N"));
+        private readonly Model _model;
+
+        public ExportTests()
+        {
+            WpfConverters.Register();
+            new TestProgram();
+            Directory.CreateDirectory(_dir);
+            _model = new Model(_dir);
+            SettingsManager.Current.SetSetting(Types.ExportDateFormat, "yyyy-MM-dd");
+            SettingsManager.Current.SetSetting(Types.ExportVolumeDecimalPlaces, 2);
+        }
+
+        public void Dispose()
+        {
+            _model.Dispose();
+            Directory.Delete(_dir, true);
+        }
+
+        internal static string[] RunExport(ExportBase export, string file, Encoding encoding = null)
+        {
+            using (var done = new ManualResetEventSlim())
+            {
+                Exception error = null;
+                export.Completed += (s, e) => { error = e.Error; done.Set(); };
+                export.Run();
+                Assert.True(done.Wait(20000));
+                Assert.Null(error);
+            }
+            return System.IO.File.ReadAllText(file, encoding ?? Encoding.Default).Split(new[] { "\r\n", "\n" }, StringSplitOptions.None);
+        }
+
+        private static T Row<T>(T view) where T : IViewRead
+        {
+            view.MeasurementPointName = "P1"; view.Group = "G"; view.Building = "B1"; view.Local = "7"; view.RadioNumber = 1234;
+            view.DeviceTypeName = "AT-WMBUS-01"; view.MeasuredDate = new DateTime(2024, 3, 1, 10, 0, 0); view.ReadTypeId = (int)ReadTypes.Logged;
+            return view;
+        }
+
+        private string File(string name) => Path.Combine(_dir, name);
+
+        [Fact]
+        public void ReadsOfEachPanelKindAreWrittenOneLinePerReadOfItsKind()
+        {
+            var water = Row(new ViewWaterMeterRead { Volume = 12.345m, WatermeterNumber = "W-1", MeasuredValueId = (int)AT.Models.Devices.MeasuredValue.ColdWaterVolume });
+            var gas = Row(new ViewGasMeterRead { Volume = 3.5m, VolumeTariff2 = 1m });
+            var heat = Row(new ViewHeatMeterRead { Energy = 2.5m, ClientNumber = 42 });
+            var divisor = Row(new ViewHeatDivisorRead { Indication = 77, AverageCurrentTemperature = 21.5 });
+            var alarm = Row(new ViewAlarmRead { Count = 2, DurationTotalSeconds = 90 });
+            var diagnostic = Row(new ViewDiagnosticRead { Rssi = -70, ErrorCode = 255 });
+            var reads = new IViewRead[] { water, gas, heat, divisor, alarm, diagnostic };
+
+            var lines = RunExport(new ExportWatermeterReads(File("w.csv"), _model, "H", reads), File("w.csv"));
+            Assert.Equal(new[] { "H", "P1;G;B1;;7;;;;" + lines[1].Split(';')[8] + ";AT-WMBUS-01;1234;W-1;Logged;2024-03-01;12.35;;", "" }, lines);
+            Assert.Equal("3.50", RunExport(new ExportGasmeterReads(File("g.csv"), _model, reads), File("g.csv"))[1].Split(';')[12]);
+            Assert.Equal("2.50", RunExport(new ExportHeatmeterReads(File("h.csv"), _model, reads), File("h.csv"))[1].Split(';')[14]);
+            Assert.Equal("77", RunExport(new ExportHeatdivisorReads(File("d.csv"), _model, reads), File("d.csv"))[1].Split(';')[12]);
+            Assert.Equal(new[] { "00:01:30", "2" }, RunExport(new ExportAlarms(File("a.csv"), _model, reads), File("a.csv"))[1].Split(';').Skip(1).Take(2));
+            var diagnostics = RunExport(new ExportDiagnostics(File("x.csv"), _model, reads), File("x.csv"));
+            Assert.Equal(new[] { "-70", "FF" }, new[] { diagnostics[1].Split(';')[16], diagnostics[1].Split(';')[20] });
+            Assert.Equal(3, diagnostics.Length);
+
+            var selected = new ExportSelectedColumnsInPanel(File("s.csv"), _model, new IViewRead[] { water }, PanelType.WatermeterPanel);
+            selected.GetVisibleColumnsFromPanel += p => new Dictionary<string, string> { { "RadioNumber", "Radio" }, { "WatermeterNumber", "Meter" } };
+            Assert.Equal(new[] { "Radio;Meter", "1234;W-1", "" }, RunExport(selected, File("s.csv")));
+        }
+
+        [Fact]
+        public void TemplateBasedExportWritesTheTemplatesColumnsEncodingAndLineEnding()
+        {
+            var template = new ExportTemplateSettings
+            {
+                Columns = new[] { "MeasurementPointName", "Volume", "Unknown" },
+                Format = new ExportTemplateFormatSettings
+                {
+                    ColumnSeparator = ",", TextQualifier = "'", DatetimeFormat = "yyyy", IncludeHeaderRow = true,
+                    DecimalPart = new RoundSettings { Rounding = FloatPointRounding.RoundDown, NumberOfDecimalPlaces = 1, DecimalSeparator = ',' },
+                    FileSettings = new ExportFileSettings { Encoding = EncodingType.Utf8WithSignature, EndOfLineSeparator = EndOfLineSeparatorType.Lf }
+                }
+            };
+            TemplateExportStrategyFactory.GetStrategy(ExportPatternStrategy.Default, PanelType.WatermeterPanel).Export(template);
+            var reads = new IViewRead[] { Row(new ViewWaterMeterRead { Volume = 12.39m, MeasuredValueId = (int)AT.Models.Devices.MeasuredValue.HotWaterVolume }), Row(new ViewGasMeterRead()) };
+
+            RunExport(new ExportTemplateBasedReadsInPanel(File("t.csv"), _model, reads, PanelType.WatermeterPanel, new Headers()), File("t.csv"));
+
+            var bytes = System.IO.File.ReadAllBytes(File("t.csv"));
+            Assert.Equal(new byte[] { 0xEF, 0xBB, 0xBF }, bytes.Take(3));
+            Assert.Equal("'MEASUREMENTPOINTNAME','VOLUME','UNKNOWN'\n'P1','12,3',''\n", Encoding.UTF8.GetString(bytes, 3, bytes.Length - 3));
+        }
+
+        [Fact]
+        public void MonthlyReportAddsOneVolumeColumnPerMonthNewestFirst()
+        {
+            var read = Row(new ViewWaterMeterRead { MeasuredValueId = (int)AT.Models.Devices.MeasuredValue.ColdWaterVolume, LastMonthReadsList = new List<LastReadInMonth>
+                { new LastReadInMonth(new DateTime(2024, 1, 1), 1m), new LastReadInMonth(new DateTime(2024, 2, 1), 2.5m) } });
+
+            var lines = RunExport(new MonthlyWatermeterReadsReport(File("m.csv"), _model, "H", new IViewRead[] { read }), File("m.csv"));
+
+            Assert.Equal(3, lines[0].Split(';').Length);
+            Assert.EndsWith(";2.50;1.00", lines[1]);
+        }
+    }
+}
