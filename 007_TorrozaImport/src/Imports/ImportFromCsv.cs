@@ -36,12 +36,12 @@ namespace Torroza.Import.Imports
         /// </summary>
         public ImportFromCsv(ImportTypes importType, string filePath, MeasurementPointNameSource measurementPointNameSource, bool getMeasurementPointNameFromRadioNumberIfNoteEmpty, Database.Local.Model database, bool checkImportFile = true)
         {
-            if (importType != ImportTypes.InkasentPc3Csv)
+            if (importType != ImportTypes.TorrozaPc3Csv)
             {
                 throw new NotSupportedException("Only for Inkasent PC 2 database import");
             }
 
-            Settings = new Settings(ImportTypes.InkasentPc3Csv, filePath, measurementPointNameSource, getMeasurementPointNameFromRadioNumberIfNoteEmpty, database);
+            Settings = new Settings(ImportTypes.TorrozaPc3Csv, filePath, measurementPointNameSource, getMeasurementPointNameFromRadioNumberIfNoteEmpty, database);
             _importType = importType;
             CheckingFileTask = new Tasks.CsvTasks.CheckingFileTask(Settings, checkImportFile);
             CsvImportTask = new Tasks.CsvTasks.MeasurementPointsImportTask(Settings, checkImportFile);
@@ -54,7 +54,7 @@ namespace Torroza.Import.Imports
         /// </summary>
         public ImportFromCsv(ImportTypes importType, string filePath)
         {
-            if (importType != ImportTypes.InkasentAes)
+            if (importType != ImportTypes.TorrozaAes)
             {
                 throw new NotSupportedException("Only for Aes import");
             }

@@ -44,10 +44,10 @@ namespace Torroza.Import.Imports
         public ImportPc2FromCsv(ImportTypes importType, string filePath, MeasurementPointNameSource measurementPointNameSource, bool getMeasurementPointNameFromRadioNumberIfNoteEmpty, Model database, bool checkImportFile = true)
         {
             // Any import type other than InkasentPc2Csv throws here.
-            if (importType != ImportTypes.InkasentPc2Csv)
+            if (importType != ImportTypes.TorrozaPc2Csv)
                 throw new NotSupportedException("Only for Inkasent PC 2 database import");
 
-            Settings = new Classes.Settings(ImportTypes.InkasentPc2Csv, filePath, measurementPointNameSource, getMeasurementPointNameFromRadioNumberIfNoteEmpty, database);
+            Settings = new Classes.Settings(ImportTypes.TorrozaPc2Csv, filePath, measurementPointNameSource, getMeasurementPointNameFromRadioNumberIfNoteEmpty, database);
             _importType = importType;
 
             // Both tasks share the same Settings and the same checkImportFile flag.
@@ -61,7 +61,7 @@ namespace Torroza.Import.Imports
         /// </summary>
         public ImportPc2FromCsv(ImportTypes importType, string filePath)
         {
-            if (importType != ImportTypes.InkasentAes)
+            if (importType != ImportTypes.TorrozaAes)
                 throw new NotSupportedException("Only for Aes import");
 
             _importType = importType;

@@ -44,10 +44,10 @@ namespace Torroza.Import.Imports
         public ImportPc3FromCsv(ImportTypes importType, string filePath, MeasurementPointNameSource measurementPointNameSource, bool getMeasurementPointNameFromRadioNumberIfNoteEmpty, Model database, bool checkImportFile = true)
         {
             // Any import type other than InkasentPc3Csv throws here.
-            if (importType != ImportTypes.InkasentPc3Csv)
+            if (importType != ImportTypes.TorrozaPc3Csv)
                 throw new NotSupportedException("Only for Inkasent PC 2 database import");
 
-            Settings = new Classes.Settings(ImportTypes.InkasentPc3Csv, filePath, measurementPointNameSource, getMeasurementPointNameFromRadioNumberIfNoteEmpty, database);
+            Settings = new Classes.Settings(ImportTypes.TorrozaPc3Csv, filePath, measurementPointNameSource, getMeasurementPointNameFromRadioNumberIfNoteEmpty, database);
             _importType = importType;
 
             // Both tasks share the same Settings and the same checkImportFile flag.

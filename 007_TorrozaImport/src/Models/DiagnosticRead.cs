@@ -1,5 +1,6 @@
 using System;
 using AT.Models.Parameters;
+using DateTime = System.DateTime;
 using Torroza.Models.Reads;
 
 

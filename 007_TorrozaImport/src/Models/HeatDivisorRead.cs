@@ -2,6 +2,8 @@ using System;
 using AT.Models.Parameters;
 using Torroza.Models.Reads;
 using AT.Models.Reads;
+using DateTime = System.DateTime;
+using IRead = Torroza.Models.Reads.IRead;
 
 
 namespace Torroza.Import.Models

@@ -1,6 +1,7 @@
 using AT.Models.Parameters;
 using AT.Models.Reads;
 using Torroza.Models.Reads;
+using IRead = Torroza.Models.Reads.IRead;
 
 
 namespace Torroza.Import.Models

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using AT.Models.Parameters;
+using DateTime = System.DateTime;
 using Torroza.Models.Reads;
 using Torroza.Models.Routes;
 

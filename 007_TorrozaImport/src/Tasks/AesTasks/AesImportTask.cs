@@ -1,4 +1,4 @@
-using AT.Conversion;
+using Apt.Utils.Conversion;
 using AT.Models.Devices;
 using Torroza.Assets.Languages;
 using Torroza.Import.Aes;

@@ -113,11 +113,11 @@ namespace Torroza.Import.Tasks.CsvTasks
 		private void ValidNumberOfColumn(int rowNumber, string[] c)
 		{
 			int count = 0;
-			if (Settings.ImportType == ImportTypes.InkasentPc2Csv)
+			if (Settings.ImportType == ImportTypes.TorrozaPc2Csv)
 			{
 				count = Enum.GetValues(typeof(CsvFileColumns)).OfType<CsvFileColumns>().Count(e => (int)e <= 11 && (_hasValidIM2Licence || (e != CsvFileColumns.Latitude && e != CsvFileColumns.Longitude)));
 			}
-			else if (Settings.ImportType == ImportTypes.InkasentPc3Csv)
+			else if (Settings.ImportType == ImportTypes.TorrozaPc3Csv)
 			{
 				count = Enum.GetValues(typeof(CsvFileColumns)).OfType<CsvFileColumns>().Count(e => (e != CsvFileColumns.DeviceModel) && (_hasValidIM2Licence || (e != CsvFileColumns.Latitude && e != CsvFileColumns.Longitude)));
 			}
@@ -447,7 +447,7 @@ namespace Torroza.Import.Tasks.CsvTasks
 				Longitude = longitude
 			};
 			// Only Pc3 files carry a meter number, taken from column 12.
-			if (Settings.ImportType == ImportTypes.InkasentPc3Csv)
+			if (Settings.ImportType == ImportTypes.TorrozaPc3Csv)
 			{
 				measurementPoint.MeterNumber = c[12];
 			}

@@ -73,7 +73,7 @@ namespace Torroza.Controls.Import.ViewModels
                         Step = MigrationStep.Reading;
                         switch (Settings.ImportType)
                         {
-                            case ImportTypes.Mdb:
+                            case ImportTypes.TorrozaPc2Mdb:
                                 Worker = new ImportFromMdb(
                                     Settings.FilePath,
                                     Settings.MeasurementPointNameSource,
@@ -87,7 +87,7 @@ namespace Torroza.Controls.Import.ViewModels
                                     Settings.DefaultHeatmeterDeviceModel.Model,
                                     Settings.DefaultHeatdivisorDeviceModel.Model);
                                 break;
-                            case ImportTypes.Pc2:
+                            case ImportTypes.TorrozaPc2Csv:
                                 Worker = new ImportPc2FromCsv(
                                     Settings.ImportType,
                                     Settings.FilePath,
@@ -96,7 +96,7 @@ namespace Torroza.Controls.Import.ViewModels
                                     Settings.Database,
                                     Settings.CheckHeaderContent);
                                 break;
-                            case ImportTypes.Pc3:
+                            case ImportTypes.TorrozaPc3Csv:
                                 Worker = new ImportPc3FromCsv(
                                     Settings.ImportType,
                                     Settings.FilePath,

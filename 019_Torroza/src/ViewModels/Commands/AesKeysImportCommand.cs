@@ -97,7 +97,7 @@ namespace Torroza.ViewModels.Commands
         {
             _currentlyOpenedWindow?.IsBusyChanged(true);
 
-            _csvWorker = new ImportPc2FromCsv(ImportTypes.Aes, filename);
+            _csvWorker = new ImportPc2FromCsv(ImportTypes.TorrozaAes, filename);
             // Path.ChangeExtension with null strips the extension, so C:\data\keys.csv gives
             // C:\data\keys-ERRORS.csv. A stale file from an earlier run is deleted before
             // importing.

@@ -66,7 +66,7 @@ namespace Torroza.ViewModels.Commands
                 {
                     if (fileDialog.FilterIndex == 1)
                     {
-                        MigrationWindow migrationWindow = new MigrationWindow(ViewModel.CurrentModelsSet, ImportTypes.Migration, fileDialog.FileName)
+                        MigrationWindow migrationWindow = new MigrationWindow(ViewModel.CurrentModelsSet, ImportTypes.TorrozaPc2Mdb, fileDialog.FileName)
                         {
                             Owner = Owner,
                             WindowStartupLocation = WindowStartupLocation.CenterOwner
@@ -76,7 +76,7 @@ namespace Torroza.ViewModels.Commands
                     }
                     else if (fileDialog.FilterIndex == 2)
                     {
-                        MigrationWindow migrationWindow = new MigrationWindow(ViewModel.CurrentModelsSet, ImportTypes.NewFile, fileDialog.FileName)
+                        MigrationWindow migrationWindow = new MigrationWindow(ViewModel.CurrentModelsSet, ImportTypes.TorrozaPc2Csv, fileDialog.FileName)
                         {
                             Owner = Owner,
                             WindowStartupLocation = WindowStartupLocation.CenterOwner
@@ -86,7 +86,7 @@ namespace Torroza.ViewModels.Commands
                     }
                     else
                     {
-                        MigrationWindow migrationWindow = new MigrationWindow(ViewModel.CurrentModelsSet, ImportTypes.IsoNewFile, fileDialog.FileName)
+                        MigrationWindow migrationWindow = new MigrationWindow(ViewModel.CurrentModelsSet, ImportTypes.TorrozaPc3Csv, fileDialog.FileName)
                         {
                             Owner = Owner,
                             WindowStartupLocation = WindowStartupLocation.CenterOwner
