@@ -1,4 +1,5 @@
 using AT.Models.Devices;
+using Types = AT.Models.Devices.Types;
 using Autofac;
 using Torroza.Assets.Languages;
 using Torroza.Files.Export.Converters;
