@@ -1,5 +1,6 @@
 using Apt.Utils.Conversion;
 using AT.Models.Devices;
+using Types = AT.Models.Devices.Types;
 using Torroza.Assets.Languages;
 using Torroza.Import.Aes;
 using Torroza.Import.Classes;
@@ -52,25 +53,25 @@ namespace Torroza.Import.Tasks.AesTasks
 				//specialny przypadek
 				if(deviceModel.ToLower().StartsWith("APT-ELF-2".ToLower()))
 				{
-					deviceType = Types.ELF2;
+					deviceType = Types.AptElf21;
 				}
 				else
 				{
 					switch (deviceModel.ToUpper())
 					{
 						case "ULTRIMIS":
-							deviceType = Types.RelayULTRIMIS;
+							deviceType = Types.Ultrimis;
 							break;
 						case "APT-WMBUS-NA-01":
-							deviceType = Types.RelayAPTWMBUSNA;
+							deviceType = Types.AptWmbusNa1;
 							break;
 
 						case "APT-WMBUS-NA-1":
-							deviceType = Types.RelayAPTWMBUSNA;
+							deviceType = Types.AptWmbusNa1;
 							break;
 
 						case "E-ITN 30.6":
-							deviceType = Types.Sontex525WithTemperatures;
+							deviceType = Types.Eitn306;
 							break;
 						default:
 							deviceType = AT.Models.Devices.DeviceTypeNameEncoder.GetDeviceType(deviceModel);
@@ -87,7 +88,7 @@ namespace Torroza.Import.Tasks.AesTasks
 				var error = LanguageManager.Current.GetString("WrongDeviceTypeWarning");
 				AddErrorLine(rowNumber, c, error);
 			}
-			else if((deviceType == Types.RelayWMBUS ? 1 : deviceType == Types.ELF2 ? 1 : deviceType == Types.ELF ? 1 : deviceType == Types.Sontex525WithTemperatures ? 1 : (int)AT.Models.Devices.Helper.GetConfigurationSecurity(deviceType, 0)) != 1)
+			else if((deviceType == Types.AptWmbusNa1 ? 1 : deviceType == Types.AptElf21 ? 1 : deviceType == Types.AptElf21Sn ? 1 : deviceType == Types.Eitn306 ? 1 : (int)AT.Models.Devices.Helper.GetConfigurationSecurity(deviceType, 0)) != 1)
 			{
 				AddErrorLine(rowNumber, c,
 					string.Format(LanguageManager.Current.GetString("WrongDeviceTypeWarning"), c[0]));
@@ -133,7 +134,7 @@ namespace Torroza.Import.Tasks.AesTasks
 			
 			// Duplicates are matched within this import by device type and radio number. The
 			// earlier row is written to ErrorLines as well, so both rows appear there.
-			var result = Settings.Objects.AesKeys.FirstOrDefault(a => a.DeviceType == deviceType
+			var result = ((Aes.Objects)Settings.Objects).AesKeys.FirstOrDefault(a => a.DeviceType == deviceType
 					&& a.RadioNumber == radioNumber);
 
 			if (result != null)
@@ -151,7 +152,7 @@ namespace Torroza.Import.Tasks.AesTasks
 				RowNumber = rowNumber
 			};
 
-			Settings.Objects.AesKeys.Add(aesModel);
+			((Aes.Objects)Settings.Objects).AesKeys.Add(aesModel);
 		}
 
 		/// <summary>

@@ -26,63 +26,16 @@ namespace Torroza.Import.Tasks.CsvTasks
 
 		public override string TaskShortName => "MeasurementPointsImportTask";
 
+		private new Classes.Settings Settings => (Classes.Settings)base.Settings;
+
+		private Objects Objects => (Objects)Settings.Objects;
+
 		/// <summary>
-		/// Pairs each device type with the only MeterType column value it accepts. For example,
-		/// WaterMeterPulse rows must have meter type 1, and Sontex525 rows must have 4. No type
-		/// here pairs with 3.
+		/// Pairs each device type with the MeterType column values it accepts: the meter type of each value the
+		/// device measures (023's device list).
 		/// </summary>
-		private readonly Dictionary<Types, int> _deviceTypeMeasurementSet = new Dictionary<Types, int>()
-		{
-			{ Types.MkDan, 0}, // EID100
-			{ Types.Kapsel, 0}, // EK880
-			{ Types.ActarisKamstrup, 0}, // Sonix 3wmbus
-			{ Types.Amco, 0}, // Aquastat M3
-			{ Types.Sharky773, 0}, // SHARKY 773
-			{ Types.AmcoRadio, 0}, // L.AP.H M3
-			{ Types.NuriW, 0}, // NURI W
-			{ Types.Apator, 0}, // APT-LIV-1-20
-			{ Types.AmcoAquastar, 0}, // Aquastar M3
-			{ Types.ActarisOconnor, 0}, // SOLO 29
-			{ Types.Nurigsm, 0}, // NURIGSM
-			{ Types.MkValues, 0}, // EID100-IoT
-			{ Types.WaterMeterPulse, 1}, // Licznik wody 1 impuls
-			{ Types.WaterMeterBatteryPulse, 1}, // Licznik wody 1 impuls bateria
-			{ Types.WaterMeterPulse4, 1}, // Licznik wody 4 impulsy
-			{ Types.SontexCassiopeia, 2}, // WULF
-			{ Types.APT23, 2},  // APT23
-			{ Types.Apt23Vdn, 2},  // APT23VDN
-			{ Types.ApatorRecorder, 2},  // APATOR RECORDER
-			{ Types.Sontex868, 2},  // SONTEX 868
-			{ Types.Sonix3wmbusv3, 2},  // SONIX
-			{ Types.Sharky774, 2},  // SHARKY 774
-			{ Types.BestSolo, 2},  // BestSolo
-			{ Types.BestViona, 2},  // Viona
-			{ Types.EstelMzuW, 2},  // MZU-W
-			{ Types.Energomera, 2},  // Energomera Thermal
-			{ Types.Apator08BIoWELCT, 2},  // APT WINDSOR
-			{ Types.Gwf, 2}, // AQUARIUS IQ EASY
-			{ Types.Zenner, 2}, // EDC WMBUS
-			{ Types.SensusWMbus3, 2}, // iPERL WMBUS3
-			{ Types.SensusWMbus4, 2}, // iPERL WMBUS4
-			{ Types.WmbusWaterMeter, 2},
-			{ Types.WmbusWaterMeterV2, 2},
-			{ Types.WmbusWaterMeterV3, 2},
-			{ Types.WmbusWaterMeterV4, 2},
-			{ Types.WmbusWaterMeterV5, 2},
-			{ Types.WmbusWaterMeterV6, 2},
-			{ Types.Sontex525, 4}, // Wm_10H-R
-			{ Types.SontexSupercom587, 4}, // TRA-R
-			{ Types.Sontex525WithTemperatures, 4}, // ECHO-WR
-			{ Types.RelayULTRIMIS, 2}, // ULTRIMIS
-			{ Types.RelayAPTWMBUSNA, 2}, // APT WMBUS NA
-			{ Types.Viconwml, 0}, // VI.CON+WML
-			{ Types.Sonix5in1, 0}, // SONIX W2.0
-			{ Types.HeatCostAllocatorWmbus, 4},
-			{ Types.ELF2, 0}, // APT-ELF-2
-			{ Types.ELF, 0},
-			{ Types.WaterMeterAura, 2},
-			{ Types.WaterMeterRelay, 2},
-		};
+		private readonly List<KeyValuePair<Types, int>> _deviceTypeMeasurementSet = Helper.DeviceTypeMeasuredValue
+			.Select(e => new KeyValuePair<Types, int>(e.Key, (int)new MeasuredValueToMeterTypeConverter().Convert(e.Value, typeof(int), null, CultureInfo.InvariantCulture))).ToList();
 
 		/// <summary>
 		/// Groups created in this import, looked up by name, so all rows naming the same group
@@ -99,7 +52,7 @@ namespace Torroza.Import.Tasks.CsvTasks
 		{
 			CheckHeaderContent = checkImportFile;
 
-			using (var scope = Program.Container.BeginLifetimeScope())
+			using (var scope = Torroza.Models.Program.Container.BeginLifetimeScope())
 			{
 				var service = scope.Resolve<ISonarServerService>();
 				_hasValidIM2Licence = service.MapAccessGranted;
@@ -137,18 +90,18 @@ namespace Torroza.Import.Tasks.CsvTasks
 			switch (typMiernika)
 			{
 				case 0:
-					return MeasuredValue.TemperatureCold;
+					return MeasuredValue.GasVolume;
 				case 1:
-					return MeasuredValue.ConstantlyClosed;
+					return MeasuredValue.HeatEnergyConsumption;
 				case 2:
 					// Param is 0 or 1 here; 0 gives Normal and 1 gives IgnoreZeros.
 					if (param1 == 0)
 					{
-						return MeasuredValue.Normal;
+						return MeasuredValue.ColdWaterVolume;
 					}
-					return MeasuredValue.IgnoreZeros;
+					return MeasuredValue.HotWaterVolume;
 				case 4:
-					return MeasuredValue.WaterIn;
+					return MeasuredValue.HeatEnergyCosts;
 				default:
 					throw new MigrateWarning(recordNumber, LanguageManager.Current.GetString("InvalidMeterType"));
 			}
@@ -179,7 +132,7 @@ namespace Torroza.Import.Tasks.CsvTasks
 			{
 				throw new MigrateWarning(rowNumber, LanguageManager.Current.GetString("MeterTypeColumnIsNull"));
 			}
-			if (string.IsNullOrWhiteSpace(c[(int)CsvFileColumns.WM]))
+			if (string.IsNullOrWhiteSpace(c[(int)CsvFileColumns.Location]))
 			{
 				throw new MigrateWarning(rowNumber, LanguageManager.Current.GetString("LocationColumnIsNull"));
 			}
@@ -211,7 +164,7 @@ namespace Torroza.Import.Tasks.CsvTasks
 			}
 
 			uint location;
-			if (!uint.TryParse(c[(int)CsvFileColumns.WM], out location) || location > 7u)
+			if (!uint.TryParse(c[(int)CsvFileColumns.Location], out location) || location > 7u)
 			{
 				throw new MigrateWarning(rowNumber, LanguageManager.Current.GetString("InvalidLocation"));
 			}
@@ -220,12 +173,12 @@ namespace Torroza.Import.Tasks.CsvTasks
 			uint param1 = 0;
 			if (meterType == 2)
 			{
-				if (string.IsNullOrWhiteSpace(c[(int)CsvFileColumns.Param]))
+				if (string.IsNullOrWhiteSpace(c[(int)CsvFileColumns.MediumKind]))
 				{
 					throw new MigrateWarning(rowNumber, LanguageManager.Current.GetString("Param1ColumnIsNull"));
 				}
 
-				if (!uint.TryParse(c[(int)CsvFileColumns.Param], out param1) || param1 > 1u)
+				if (!uint.TryParse(c[(int)CsvFileColumns.MediumKind], out param1) || param1 > 1u)
 				{
 					throw new MigrateWarning(rowNumber, LanguageManager.Current.GetString("InvalidParam1"));
 				}
@@ -269,15 +222,15 @@ namespace Torroza.Import.Tasks.CsvTasks
 			string routeName = null;
 			Route route = null;
 			// The route column is optional. Routes are matched by name, so a name already in
-			// Settings.Objects.Routes is not added twice.
+			// Objects.Routes is not added twice.
 			if (c.Length > 17 && !string.IsNullOrEmpty(c[17]) && !string.IsNullOrWhiteSpace(c[17]))
 			{
 				routeName = c[17];
 				route = new Route() { Name = routeName };
 
-				if (Settings.Objects.Routes.All(e => e.Name != routeName))
+				if (Objects.Routes.All(e => e.Name != routeName))
 				{
-					Settings.Objects.Routes.Add(route);
+					Objects.Routes.Add(route);
 				}
 			}
 
@@ -292,7 +245,7 @@ namespace Torroza.Import.Tasks.CsvTasks
 				};
 				_addressNodeGroups.Add(addressNode);
 
-				Settings.Objects.AddressNodes.Add(addressNode);
+				Objects.AddressNodes.Add(addressNode);
 			}
 
 			var parent = addressNode;
@@ -313,7 +266,7 @@ namespace Torroza.Import.Tasks.CsvTasks
 						Type = AddressNodeTypes.Building,
 						Parent = parent
 					};
-					Settings.Objects.AddressNodes.Add(addressNode);
+					Objects.AddressNodes.Add(addressNode);
 
 					parent.Childrens.Add(addressNode);
 				}
@@ -322,9 +275,9 @@ namespace Torroza.Import.Tasks.CsvTasks
 				{
 					// Appends the building after the highest OrderNumer already on that route. If
 					// the route holds 1, 2 and 3, this entry gets 4; on an empty route it gets 1.
-					var routeAddressNode = Settings.Objects.RouteAddressNodes.Where(e => e.Route.Name == route.Name).OrderBy(e => e.OrderNumer).LastOrDefault();
+					var routeAddressNode = Objects.RouteAddressNodes.Where(e => e.Route.Name == route.Name).OrderBy(e => e.OrderNumer).LastOrDefault();
 					int number = routeAddressNode?.OrderNumer + 1 ?? 1;
-					Settings.Objects.RouteAddressNodes.Add(new Models.RouteAddressNode { Route = route, AddressNode = addressNode, OrderNumer = number });
+					Objects.RouteAddressNodes.Add(new Models.RouteAddressNode { Route = route, AddressNode = addressNode, OrderNumer = number });
 				}
 
 				// Floor and location nest under the building when one is given, otherwise directly
@@ -333,20 +286,20 @@ namespace Torroza.Import.Tasks.CsvTasks
 			}
 
 			// Floor
-			if (!string.IsNullOrWhiteSpace(c[(int)CsvFileColumns.Floor]))
+			if (!string.IsNullOrWhiteSpace(c[(int)CsvFileColumns.Staircase]))
 			{
-				addressNode = parent.Childrens.FirstOrDefault(e => e.Type == AddressNodeTypes.Floor && e.Name == c[(int)CsvFileColumns.Floor]);
+				addressNode = parent.Childrens.FirstOrDefault(e => e.Type == AddressNodeTypes.Staircase && e.Name == c[(int)CsvFileColumns.Staircase]);
 				if (addressNode == null)
 				{
 					var commnet = c.Length > 15 ? c[15] : null;
 					addressNode = new AddressNode
 					{
-						Name = c[(int)CsvFileColumns.Floor],
+						Name = c[(int)CsvFileColumns.Staircase],
 						Comment = commnet,
-						Type = AddressNodeTypes.Floor,
+						Type = AddressNodeTypes.Staircase,
 						Parent = parent
 					};
-					Settings.Objects.AddressNodes.Add(addressNode);
+					Objects.AddressNodes.Add(addressNode);
 
 					parent.Childrens.Add(addressNode);
 				}
@@ -355,23 +308,23 @@ namespace Torroza.Import.Tasks.CsvTasks
 			}
 
 			// Location
-			if (!string.IsNullOrWhiteSpace(c[(int)CsvFileColumns.Location]))
+			if (!string.IsNullOrWhiteSpace(c[(int)CsvFileColumns.Local]))
 			{
 				// Owner and the comment in column 16 are set only when the location node is first
 				// created, so later rows naming the same location do not change them.
-				addressNode = parent.Childrens.FirstOrDefault(e => e.Type == AddressNodeTypes.Location && e.Name == c[(int)CsvFileColumns.Location]);
+				addressNode = parent.Childrens.FirstOrDefault(e => e.Type == AddressNodeTypes.Local && e.Name == c[(int)CsvFileColumns.Local]);
 				if (addressNode == null)
 				{
 					var commnet = c.Length > 16 ? c[16] : null;
 					addressNode = new AddressNode
 					{
-						Name = c[(int)CsvFileColumns.Location],
+						Name = c[(int)CsvFileColumns.Local],
 						Comment = commnet,
-						Type = AddressNodeTypes.Location,
+						Type = AddressNodeTypes.Local,
 						Parent = parent,
 						Owner = c[(int)CsvFileColumns.Owner]
 					};
-					Settings.Objects.AddressNodes.Add(addressNode);
+					Objects.AddressNodes.Add(addressNode);
 
 					parent.Childrens.Add(addressNode);
 				}
@@ -401,9 +354,9 @@ namespace Torroza.Import.Tasks.CsvTasks
 			}
 
 			// Name priority: the DevicelName column, then the source chosen in Settings.
-			if (c.Length > 13 && !string.IsNullOrWhiteSpace(c[(int)CsvFileColumns.DevicelName]))
+			if (c.Length > 13 && !string.IsNullOrWhiteSpace(c[(int)CsvFileColumns.MeasurementPointName]))
 			{
-				name = c[(int)CsvFileColumns.DevicelName];
+				name = c[(int)CsvFileColumns.MeasurementPointName];
 			}
 			if (String.IsNullOrEmpty(name))
 			{
@@ -454,7 +407,7 @@ namespace Torroza.Import.Tasks.CsvTasks
 			}
 
 			// Za pomoca radio number i typu urzadzenia sprawdzamy czy takie urzadzenie juz istnieje w imporcie
-			if (Settings.Objects.MeasurementPoints.Any(e => e.RadioNumber == radioNumber && e.Type == deviceType))
+			if (Objects.MeasurementPoints.Any(e => e.RadioNumber == radioNumber && e.Type == deviceType))
 			{
 				throw new MigrateWarning(rowNumber, string.Format(LanguageManager.Current.GetString("DeviceWithRadioNumberExists"), radioNumber));
 			}
@@ -469,7 +422,7 @@ namespace Torroza.Import.Tasks.CsvTasks
 
 			// Address nodes and routes created above for this row stay in Settings.Objects even if
 			// a duplicate check threw.
-			Settings.Objects.MeasurementPoints.Add(measurementPoint);
+			Objects.MeasurementPoints.Add(measurementPoint);
 
 			parent.MeasurementPoints.Add(measurementPoint);
 		}
