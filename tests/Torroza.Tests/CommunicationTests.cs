@@ -14,6 +14,7 @@ using AT.Prototypes;
 using Xunit;
 using OmsData = AT.Communication.Protocols.Wmbus.Oms.ApplicationData;
 using Bt1 = AT.Communication.Protocols.BT1;
+using Na1 = AT.Communication.Protocols.APT_WMBUS_NA_1;
 
 namespace Torroza.Tests
 {
@@ -91,6 +92,28 @@ namespace Torroza.Tests
             var wrong = DecodeTelegram(telegram, new byte[16]);
             Assert.True(wrong.HasError);
             Assert.Equal(AtErrorCodes.InvalidEncryptionKey, Assert.IsType<AtException>(wrong.Exception).ErrorCode);
+        }
+
+        [Fact]
+        public void Na1ReadCommandIsEncryptedWithTheMeterKey()
+        {
+            var address = new Na1.Address(12345678, "APT", 1, 7);
+            var command = new Na1.Commands.ReadConfiguration(new TestAes(), Key, address, 0x21);
+            var header = new AT.Communication.Protocols.Wmbus.DataLinkLayer.Header(0, new byte[] { 0x78, 0x56, 0x34, 0x12 }, 7, 1, "APT", true);
+            var sent = new Na1.Frame(header, command, true);
+            sent.Encode();
+            Assert.False(sent.HasError, sent.Exception?.ToString());
+
+            var received = new Na1.Frame(sent.EncodedData, new TestAes(), Key, true);
+            received.DecodeApplicationData();
+            Assert.False(received.HasError, received.Exception?.ToString());
+            var read = Assert.IsType<Na1.Commands.Bases.ReadCommandBase>(received.ApplicationData);
+            Assert.Equal(Na1.Data.ReadCommandsCodes.Configuration, read.Code);
+            Assert.Equal(CiFieldTypes.ManufacturerSpecyfic_0xB0, read.CiField);
+
+            var wrongKey = new Na1.Frame(sent.EncodedData, new TestAes(), new byte[16], true);
+            wrongKey.DecodeApplicationData();
+            Assert.Equal(AtErrorCodes.InvalidEncryptionKey, Assert.IsType<AtException>(wrongKey.Exception).ErrorCode);
         }
 
         [Fact]
