@@ -10,6 +10,10 @@ namespace AT.Models.Parameters
     /// </summary>
     public class Numeric : ParameterBase
     {
+        public Numeric(Types type, decimal value, SiPrefixes? siPrefix, Units unit)
+            : this(type, value, siPrefix, unit, null)
+        { }
+
         public Numeric(Types type, decimal value, SiPrefixes? siPrefix, Units unit, string devicePath)
             : base(type, value, ValueTypes.Numeric, unit, devicePath, null, null, siPrefix, null)
         { }

@@ -48,7 +48,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_01
 
         protected override IEnumerable<global::AT.Models.Events.Types> OnGetAvailableEvents()
         {
-            return Registers.DeviceEvents.StaticAvailableEvents;
+            return AT_Wmbus_01.Registers.DeviceEvents.StaticAvailableEvents;
         }
 
 		///<summary>

@@ -7,6 +7,10 @@ using AT.Communication.Registers;
 using AT.Communication.Registers.Coders;
 using AT.Enums;
 using AT.Meters;
+using DeviceEvents = AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_01.Registers.DeviceEvents;
+using Temperature = AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_08.Registers.Temperature;
+using DetectorsDiagnostics = AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_08.Registers.DetectorsDiagnostics;
+using DefReversePulses = AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_08.Registers.DefReversePulses;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_01
 {

@@ -50,8 +50,8 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_07
         /// <summary>Device model</summary>
         public new AtWmbus07 Model
         {
-            get => (AtWmbus07) base.Model;
-            set { base.Model = value; }
+            get => (AtWmbus07) ((DeviceBase)this).Model;
+            set { ((DeviceBase)this).Model = value; }
         }
 
         public Device()

@@ -38,11 +38,11 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_08
         /// This parameterless constructor does not set Model, unlike the one that takes a
         /// threshold.
         /// </summary>
-        public Device()
+        public Device() : base(null, null, null)
         {
         }
 
-        public Device(TimeSpan timeSynchronizationThreshold) : base(timeSynchronizationThreshold)
+        public Device(TimeSpan timeSynchronizationThreshold) : base(timeSynchronizationThreshold, null, null)
         {
             Model = AtWmbus08.A;
         }

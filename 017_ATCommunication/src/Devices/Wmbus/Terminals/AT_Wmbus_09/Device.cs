@@ -26,8 +26,8 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_09
 
         public AtWmbus09 Model
         {
-            get => (AtWmbus09)base.Model;
-            set => base.Model = value;
+            get => (AtWmbus09)((DeviceBase)this).Model;
+            set => ((DeviceBase)this).Model = value;
         }
         public Device()
         {

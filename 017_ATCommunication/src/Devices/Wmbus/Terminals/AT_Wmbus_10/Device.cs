@@ -25,8 +25,8 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_10
         protected virtual UnsupportedRegisters UnsupportedRegisters => null;
         public AtWmbus10 Model
         {
-            get => (AtWmbus10)base.Model;
-            set => base.Model = value;
+            get => (AtWmbus10)((DeviceBase)this).Model;
+            set => ((DeviceBase)this).Model = value;
         }
         public Device()
         {

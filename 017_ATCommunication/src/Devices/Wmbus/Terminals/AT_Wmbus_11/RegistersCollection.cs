@@ -7,6 +7,8 @@ using AT.Meters;
 using AT.Enums;
 using AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_08.Registers;
 using AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_09.Registers;
+using ThresholdStop = AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_08.Registers.ThresholdStop;
+using DefLeakage = AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_08.Registers.DefLeakage;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_11
 {

@@ -21,8 +21,8 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_11_2
         /// </summary>
         public new AtWmbus112 Model
         {
-            get { return (AtWmbus112)base.Model; }
-            set { base.Model = value; }
+            get { return (AtWmbus112)((DeviceBase)this).Model; }
+            set { ((DeviceBase)this).Model = value; }
         }
 
         public Device()

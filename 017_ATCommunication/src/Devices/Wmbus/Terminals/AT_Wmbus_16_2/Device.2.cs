@@ -25,9 +25,9 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_16_2
         public new AtWmbus162 Model
         {
             // Hides the base Model rather than overriding it, so code holding a base reference
-            // sees the base property. The setter writes base.Model, so both views share one value.
-            get { return (AtWmbus162)base.Model; }
-            set { base.Model = value; }
+            // sees the base property. The setter writes ((DeviceBase)this).Model, so both views share one value.
+            get { return (AtWmbus162)((DeviceBase)this).Model; }
+            set { ((DeviceBase)this).Model = value; }
         }
 
         #endregion

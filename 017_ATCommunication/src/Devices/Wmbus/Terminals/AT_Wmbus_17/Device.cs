@@ -99,7 +99,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_17
             {
                 // The value is stored in the base property, so the base and derived views of Model
                 // always share one value.
-                base.Model = value;
+                ((DeviceBase)this).Model = value;
             }
         }
  

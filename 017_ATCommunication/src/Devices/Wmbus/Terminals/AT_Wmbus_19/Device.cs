@@ -80,7 +80,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_19
             }
             set
             {
-                base.Model = value;
+                ((DeviceBase)this).Model = value;
             }
         }
 

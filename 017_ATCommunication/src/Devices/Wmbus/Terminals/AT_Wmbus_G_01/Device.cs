@@ -19,6 +19,10 @@ using Apt.Utils;
 using Apt.Utils.Conversion;
 using ParameterBase = AT.Models.Parameters.ParameterBase;
 using Frame = AT.Communication.Protocols.Wmbus.Frame;
+using ValueTypes = AT.Communication.Protocols.Wmbus.Data.ValueTypes;
+using LongHeaderApplicationData = AT.Communication.Protocols.Wmbus.Oms.ApplicationData.LongHeaderApplicationData;
+using FrameSndUd1 = AT.Communication.Protocols.Wmbus.Oms.FrameSndUd1;
+using FrameReqUd2 = AT.Communication.Protocols.Wmbus.Oms.FrameReqUd2;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_G_01
 {

@@ -19,7 +19,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_Mr_01Z
             }
         }
 
-        public new AtWmbusMr01z Model { get { return (AtWmbusMr01z)base.Model; } set { base.Model = value; } }
+        public new AtWmbusMr01z Model { get { return (AtWmbusMr01z)((DeviceBase)this).Model; } set { ((DeviceBase)this).Model = value; } }
 
         public Device()
         {

@@ -23,7 +23,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_Mr_02
             }
         }
 
-        public new AtWmbusMr02 Model { get { return (AtWmbusMr02)base.Model; } set { base.Model = value; } }
+        public new AtWmbusMr02 Model { get { return (AtWmbusMr02)((DeviceBase)this).Model; } set { ((DeviceBase)this).Model = value; } }
 
         public Device()
         {

@@ -18,7 +18,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_Mr_02Z
                 return Types.AtWmbusMr02z;
             }
         }
-        public new AtWmbusMr02z Model { get { return (AtWmbusMr02z)base.Model; } set { base.Model = value; } }
+        public new AtWmbusMr02z Model { get { return (AtWmbusMr02z)((DeviceBase)this).Model; } set { ((DeviceBase)this).Model = value; } }
 
         public Device()
         {

@@ -27,10 +27,10 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_Mr_03Z
         /// </value>
         public AtWmbusMr03z Model
         {
-            // The cast assumes base.Model holds an AtWmbusMr03z. Any other model throws
+            // The cast assumes ((DeviceBase)this).Model holds an AtWmbusMr03z. Any other model throws
             // InvalidCastException here.
-            get => (AtWmbusMr03z)base.Model;
-            set => base.Model = value;
+            get => (AtWmbusMr03z)((DeviceBase)this).Model;
+            set => ((DeviceBase)this).Model = value;
         }
         public Device()
         {

@@ -27,10 +27,10 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_Mr_04Z
         /// </value>
         public AtWmbusMr04z Model
         {
-            // The cast assumes base.Model holds an AtWmbusMr04z. Any other model throws
+            // The cast assumes ((DeviceBase)this).Model holds an AtWmbusMr04z. Any other model throws
             // InvalidCastException here.
-            get => (AtWmbusMr04z)base.Model;
-            set => base.Model = value;
+            get => (AtWmbusMr04z)((DeviceBase)this).Model;
+            set => ((DeviceBase)this).Model = value;
         }
         public Device()
         {

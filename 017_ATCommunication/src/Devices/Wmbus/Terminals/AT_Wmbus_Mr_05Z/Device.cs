@@ -27,10 +27,10 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_Mr_05Z
         /// </value>
         public AtWmbusMr05z Model
         {
-            // The cast assumes base.Model holds an AtWmbusMr05z. Any other model throws
+            // The cast assumes ((DeviceBase)this).Model holds an AtWmbusMr05z. Any other model throws
             // InvalidCastException here.
-            get => (AtWmbusMr05z)base.Model;
-            set => base.Model = value;
+            get => (AtWmbusMr05z)((DeviceBase)this).Model;
+            set => ((DeviceBase)this).Model = value;
         }
         public Device()
         {

@@ -21,7 +21,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_Mr_06Z
             }
         }
 
-        public new AT.Models.Devices.Models.AtWmbusMr06z Model { get { return (AtWmbusMr06z)base.Model; } set { base.Model = value; } }
+        public new AT.Models.Devices.Models.AtWmbusMr06z Model { get { return (AtWmbusMr06z)((DeviceBase)this).Model; } set { ((DeviceBase)this).Model = value; } }
 
         public Device()
         {

@@ -22,7 +22,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_Mr_07Z
             }
         }
 
-        public new AtWmbusMr07z Model { get { return (AtWmbusMr07z)base.Model; } set { base.Model = value; } }
+        public new AtWmbusMr07z Model { get { return (AtWmbusMr07z)((DeviceBase)this).Model; } set { ((DeviceBase)this).Model = value; } }
 
         public Device()
         {

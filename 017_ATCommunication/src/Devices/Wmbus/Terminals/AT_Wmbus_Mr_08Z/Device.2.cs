@@ -19,8 +19,8 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_Mr_08Z
         /// <summary>Gets or sets the specific model type of the device.</summary>
         public new AtWmbusMr08z Model
         {
-            get { return (AtWmbusMr08z)base.Model; }
-            set { base.Model = value; }
+            get { return (AtWmbusMr08z)((DeviceBase)this).Model; }
+            set { ((DeviceBase)this).Model = value; }
         }
 
         /// <summary>

@@ -20,7 +20,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_Mr_09Z
                 return Types.AtWmbusMr09z;
             }
         }
-        public new AtWmbusMr09z Model { get { return (AtWmbusMr09z)base.Model; } set { base.Model = value; } }
+        public new AtWmbusMr09z Model { get { return (AtWmbusMr09z)((DeviceBase)this).Model; } set { ((DeviceBase)this).Model = value; } }
 
         public Device()
         {

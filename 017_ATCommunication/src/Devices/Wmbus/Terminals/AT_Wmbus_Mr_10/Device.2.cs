@@ -20,7 +20,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_Mr_10
                 return Types.AtWmbusMr10;
             }
         }
-        public new AtWmbusMr10 Model { get { return (AtWmbusMr10)base.Model; } set { base.Model = value; } }
+        public new AtWmbusMr10 Model { get { return (AtWmbusMr10)((DeviceBase)this).Model; } set { ((DeviceBase)this).Model = value; } }
 
         public Device()
         {

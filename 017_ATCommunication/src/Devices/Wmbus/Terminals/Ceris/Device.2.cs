@@ -23,6 +23,7 @@ using Apt.Utils;
 using Apt.Utils.Conversion;
 using Frame = AT.Communication.Protocols.Wmbus.Oms.Frame;
 using ParameterDateTime = AT.Models.Parameters.DateTime;
+using LongHeaderApplicationData = AT.Communication.Protocols.Wmbus.Oms.ApplicationData.LongHeaderApplicationData;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.Ceris
 {
@@ -38,8 +39,8 @@ namespace AT.Communication.Devices.Wmbus.Terminals.Ceris
 
         public new AT.Models.Devices.Models.Ceris Model
         {
-            get { return (AT.Models.Devices.Models.Ceris)base.Model; }
-            set { base.Model = value; }
+            get { return (AT.Models.Devices.Models.Ceris)((DeviceBase)this).Model; }
+            set { ((DeviceBase)this).Model = value; }
         }
 
         public Device(CryptoEngineBase cryptoEngine, byte[] cryptographicKey) : base(cryptoEngine, cryptographicKey)

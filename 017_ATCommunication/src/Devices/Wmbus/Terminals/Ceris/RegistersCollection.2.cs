@@ -68,7 +68,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.Ceris
                 case (byte)MelmerelAndCerisRegisterCodes.BearingsHistory11Months:
                     return new BearingsHistory11Months();
                 case (byte)MelmerelAndCerisRegisterCodes.HistoryDateSpontaneous:
-                    return new HistoryDate(withHistory: true);
+                    return new HistoryDate(isSpontaneous: true);
                 case (byte)MelmerelAndCerisRegisterCodes.MaxTemperatureFrom12MonthsBefore:
                     return new MaxTemperatureFrom12MonthsBefore();
                 case (byte)MelmerelAndCerisRegisterCodes.MaxTemperatureHistory11Months:
@@ -150,9 +150,9 @@ namespace AT.Communication.Devices.Wmbus.Terminals.Ceris
         { MelmerelAndCerisRegisterCodes.ConfigRead, new Configuration() },
         { MelmerelAndCerisRegisterCodes.History, new CerisRegisters.History() },
         { MelmerelAndCerisRegisterCodes.Statistical, new CerisRegisters.Statistical() },
-        { MelmerelAndCerisRegisterCodes.BasicSpontaneous, new CerisRegisters.Basic(withHistory: true) },
-        { MelmerelAndCerisRegisterCodes.HistorySpontaneous, new CerisRegisters.History (withHistory: true) },
-        { MelmerelAndCerisRegisterCodes.StatisticalSpontaneous, new CerisRegisters.Statistical(withHistory: true) }
+        { MelmerelAndCerisRegisterCodes.BasicSpontaneous, new CerisRegisters.Basic(isSpontaneous: true) },
+        { MelmerelAndCerisRegisterCodes.HistorySpontaneous, new CerisRegisters.History (isSpontaneous: true) },
+        { MelmerelAndCerisRegisterCodes.StatisticalSpontaneous, new CerisRegisters.Statistical(isSpontaneous: true) }
           };
 
         /// <summary>

@@ -23,7 +23,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.E_ITN_30_5
         /// </summary>
         private static HashSet<byte> _supportedSw;
 
-        public new Eitn305 Model { get { return (Eitn305)base.Model; } set { base.Model = value; } }
+        public new Eitn305 Model { get { return (Eitn305)((DeviceBase)this).Model; } set { ((DeviceBase)this).Model = value; } }
 
         public Device()
         {

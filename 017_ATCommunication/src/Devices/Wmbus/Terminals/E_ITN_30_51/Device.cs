@@ -156,8 +156,8 @@ namespace AT.Communication.Devices.Wmbus.Terminals.E_ITN_30_51
                 throw new ArgumentNullException("readRegisters");
 
             var parameters = new List<ParameterBase>(readRegisters.Count);
-            var bearingsPrevYear = readRegisters.BinarySearch((byte)EitnApplicationData.BearingsPreviousYear) as BearingsPrevYear;
-            var averageTemp = readRegisters.BinarySearch((byte)EitnApplicationData.PreviousAverageTemperature) as AverageTempPrevYear;
+            var bearingsPrevYear = RegistersExtension.BinarySearch(readRegisters, (byte)EitnApplicationData.BearingsPreviousYear) as BearingsPrevYear;
+            var averageTemp = RegistersExtension.BinarySearch(readRegisters, (byte)EitnApplicationData.PreviousAverageTemperature) as AverageTempPrevYear;
 
             // Only a current-period or unspecified read gets values; a previous-period read is
             // returned with no parameters.
@@ -237,7 +237,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.E_ITN_30_51
                         break;
                 }
             }
-            return new ReadData(readDate, ReadTypes.Instant, parameters, isSureReading: true);
+            return new ReadData(readDate, ReadTypes.Instant, parameters, sureReading: true);
         }
 
         protected override bool AreLoggedReadsReceived()

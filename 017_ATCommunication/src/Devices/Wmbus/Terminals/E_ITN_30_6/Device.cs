@@ -14,8 +14,8 @@ namespace AT.Communication.Devices.Wmbus.Terminals.E_ITN_30_6
     {
         public new Eitn306 Model
         {
-            get { return (Eitn306)base.Model; }
-            set { base.Model = value; }
+            get { return (Eitn306)((DeviceBase)this).Model; }
+            set { ((DeviceBase)this).Model = value; }
         }
 
         public Device(CryptoEngineBase cryptoEngine, byte[] cryptographicKey)

@@ -159,7 +159,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.GasMeters
             // device's Sw property.
             var data = new Protocols.Wmbus.Oms.ApplicationData.LongHeaderApplicationData(Protocols.Wmbus.Data.CiFieldTypes.CMDToDevice4Bytes_0x5A, AField, Hw, sw, ManufacturerCode, acc, 0, configurationField, parameters, CryptoEngine, AesKey);
 
-            return new FrameSndUd1(AField, Hw, Sw, ManufacturerCode, data, false);
+            return new Protocols.Wmbus.Oms.FrameSndUd1(AField, Hw, Sw, ManufacturerCode, data, false);
         }
 
         /// <summary>

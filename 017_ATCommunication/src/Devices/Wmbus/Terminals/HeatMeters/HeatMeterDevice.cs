@@ -25,6 +25,7 @@ using ParameterUnits = AT.Models.Parameters.Units;
 using Types = AT.Models.Devices.Types;
 using Units = AT.Communication.Protocols.Wmbus.Data.Units;
 using Frame = AT.Communication.Protocols.Wmbus.Frame;
+using ValueTypes = AT.Communication.Protocols.Wmbus.Data.ValueTypes;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.HeatMeters {
     public class HeatMeterDevice : Device<EmptyRegistersCollection> {
@@ -558,7 +559,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.HeatMeters {
         /// software set must not be null. The set is stored by reference, not copied.
         /// </summary>
         public HeatMeterDevice(Types type, string manufacturerCode, byte hw, HashSet<byte> supportedSw, TimeSpan timeSynchronizationThreshold)
-            : base(timeSynchronizationThreshold) {
+            : base(timeSynchronizationThreshold, null, null) {
             if (manufacturerCode == null) {
                 throw new ArgumentNullException("manufacturerCode");
             }
@@ -573,7 +574,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.HeatMeters {
         }
 
         public HeatMeterDevice(Types type, string manufacturerCode, byte hw, HashSet<byte> supportedSw)
-            : base() {
+            : base(null, null, null) {
             if (manufacturerCode == null) {
                 throw new ArgumentNullException("manufacturerCode");
             }

@@ -53,7 +53,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.Models
             if (notifier == null)
                 throw new ArgumentNullException(nameof(notifier));
 
-            Notifiers = Notifiers == null ? new[] { notifier } : Notifiers.Merge(notifier);
+            Notifiers = Notifiers == null ? new[] { notifier } : Notifiers.Merge(new[] { notifier });
         }
 
         public override bool Decode(byte[] data)

@@ -20,6 +20,9 @@ using AT.Models.Reads;
 using Apt.Utils;
 using Apt.Utils.Conversion;
 using Frame = AT.Communication.Protocols.Wmbus.Frame;
+using ValueTypes = AT.Communication.Protocols.Wmbus.Data.ValueTypes;
+using LongHeaderApplicationData = AT.Communication.Protocols.Wmbus.Oms.ApplicationData.LongHeaderApplicationData;
+using FrameSndUd1 = AT.Communication.Protocols.Wmbus.Oms.FrameSndUd1;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.Uniflo_GxE
 {
@@ -55,7 +58,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.Uniflo_GxE
         /// </summary>
         /// <param name="timeSynchronizationThreshold"></param>
         // ReSharper disable once TooManyDependencies
-        public Device(TimeSpan timeSynchronizationThreshold) : base(timeSynchronizationThreshold)
+        public Device(TimeSpan timeSynchronizationThreshold) : base(timeSynchronizationThreshold, null, null)
         {
             // Both constructors start from Unknown, so Model is never left at a value of another
             // device type.
@@ -65,7 +68,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.Uniflo_GxE
         /// <summary>
         /// Конструктор.
         /// </summary>
-        public Device()
+        public Device() : base(null, null, null)
         {
             Model = UnifloGxE.Unknown;
         } // Device()

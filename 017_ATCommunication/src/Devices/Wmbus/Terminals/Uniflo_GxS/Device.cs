@@ -26,6 +26,10 @@ using DateTime = System.DateTime;
 using Types = AT.Models.Events.Types;
 using Units = AT.Communication.Protocols.Wmbus.Data.Units;
 using Frame = AT.Communication.Protocols.Wmbus.Frame;
+using ValueTypes = AT.Communication.Protocols.Wmbus.Data.ValueTypes;
+using LongHeaderApplicationData = AT.Communication.Protocols.Wmbus.Oms.ApplicationData.LongHeaderApplicationData;
+using FrameSndUd1 = AT.Communication.Protocols.Wmbus.Oms.FrameSndUd1;
+using FrameReqUd1 = AT.Communication.Protocols.Wmbus.Oms.FrameReqUd1;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.Uniflo_GxS
 {

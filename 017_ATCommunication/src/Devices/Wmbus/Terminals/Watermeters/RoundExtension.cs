@@ -18,7 +18,6 @@ namespace AT.Communication.Devices.Wmbus.Terminals.Watermeters
             switch (unit)
                 {
                 case Units.L:
-                case Units.L:
                     {
                     return (sbyte) -GetDecimalPlacesDm3(pulseType);
                     }

@@ -34,14 +34,14 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_G_01.Registers
         {
             // Each set bit of the first 16-bit word becomes one WmbusParameters value. The encoder
             // writes the word with the same byte-order flag.
-            var wmbusParameter = EnumExtensionT<WmbusParameters>.GetValues(BitConverterExtension.ToUInt16(data, 0, false)).ToList();
+            var wmbusParameter = EnumExtensionT<Data.WmbusParameters>.GetValues(BitConverterExtension.ToUInt16(data, 0, false)).ToList();
             var day            = data[2];
             // A raw day of 0 or 29–31 is flagged as last day. The raw day is kept too, so callers
             // can still see which value the device sent.
             var settelmentDay =
                 new SettelmentDay((byte?)day,
                                   (day == 0 || (day >= 29 && day <= 31)));
-            return new Data.BasicOmsConfiguration(new HashSet<WmbusParameters>(wmbusParameter),
+            return new Data.BasicOmsConfiguration(new HashSet<Data.WmbusParameters>(wmbusParameter),
                                                   settelmentDay,
                                                   data[3],
                                                   data[4],
@@ -59,7 +59,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_G_01.Registers
 
             // The buffer has Length (8) bytes, so byte 7 stays zero.
             var settings = new byte[Length];
-            BitConverterExtension.GetBytes(EnumExtensionT<WmbusParameters>.ToUInt16(value.WmbussContent),
+            BitConverterExtension.GetBytes(EnumExtensionT<Data.WmbusParameters>.ToUInt16(value.WmbussContent),
                                            false,
                                            settings,
                                            0);

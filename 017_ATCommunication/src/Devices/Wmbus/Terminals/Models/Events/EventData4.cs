@@ -5,6 +5,7 @@ using AT.Enums;
 using AT.Models.Parameters;
 using Apt.Utils;
 using Apt.Utils.Conversion;
+using DateTime = System.DateTime;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.Models.Events
 {

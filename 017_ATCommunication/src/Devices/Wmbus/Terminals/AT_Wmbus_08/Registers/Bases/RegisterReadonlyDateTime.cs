@@ -4,6 +4,7 @@ using AT.Communication.Registers;
 using AT.Models.Parameters;
 using Apt.Utils;
 using Apt.Utils.Conversion;
+using DateTime = System.DateTime;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_08.Registers.Bases
 {

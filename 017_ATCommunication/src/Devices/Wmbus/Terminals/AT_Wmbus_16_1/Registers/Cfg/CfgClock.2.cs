@@ -8,6 +8,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_16_1.Registers.Cfg
     using AT.Communication.Devices.Wmbus.Terminals.Models;
     using AT.Models.Parameters;
     using AT.Communication.Registers;
+    using DateTime = System.DateTime;
 
     /// <summary>
     /// Clock register.
