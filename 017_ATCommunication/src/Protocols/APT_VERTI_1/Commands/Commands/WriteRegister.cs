@@ -76,7 +76,7 @@ namespace AT.Communication.Protocols.APT_VERTI_1.Commands.Commands
             // Uses the same coder settings as OnEncode, so a payload encoded here decodes back to
             // the same registers.
             var encodedParameters = new RegisterCoderWithLength(false);
-            encodedParameters.Decode(new RegistersCollection(), encodedData);
+            encodedParameters.Decode(new Devices.Wmbus.Converters.APT_VERTI_1.RegistersCollection(), encodedData);
 
             RegData = encodedParameters.DecodedRegisters.ToArray();
         }

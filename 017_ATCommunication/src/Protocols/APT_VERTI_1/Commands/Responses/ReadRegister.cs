@@ -60,7 +60,7 @@ namespace AT.Communication.Protocols.APT_VERTI_1.Commands.Responses
 
             var coder = new RegisterCoderWithLength(false);
             // Registers start right after the status byte and take up every remaining byte.
-            coder.Decode(new RegistersCollection(), encodedData, 1, encodedData.Length - 1);
+            coder.Decode(new Devices.Wmbus.Converters.APT_VERTI_1.RegistersCollection(), encodedData, 1, encodedData.Length - 1);
 
             RegData = coder.DecodedRegisters.ToArray();
         }
