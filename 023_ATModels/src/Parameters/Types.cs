@@ -229,5 +229,12 @@ namespace AT.Models.Parameters
     WorkingHours = 1119,
     eventCode = 1120,
     V = 1121,
+    BatteryVoltage1 = 1122,
+    BatteryVoltage2 = 1123,
+    BatteryVoltage3 = 1124,
+    Count = 1125,
+    PulseNumber = 1126,
+    Value = 1127,
+    WORKING_TIME = 1128,
   }
 }

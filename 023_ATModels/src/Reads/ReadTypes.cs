@@ -18,5 +18,7 @@ namespace AT.Models.Reads
     StoredData = 11,
     V1 = 12,
     VolumeHistory = 13,
+    DATA = 14,
+    Profile = 15,
   }
 }

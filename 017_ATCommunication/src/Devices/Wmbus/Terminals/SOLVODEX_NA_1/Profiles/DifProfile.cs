@@ -99,7 +99,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Profiles
                                         ReadTypes.Profile,
                                         new List<ParameterBase>
                                             {
-                                                new Numeric(Types.Count, roundedValue, unit: Units.CubicMeter)
+                                                new Numeric(Types.Count, roundedValue, unit: Units.M3)
                                             }
                     );
                 i++;
@@ -138,7 +138,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Profiles
                                         ReadTypes.Profile,
                                         new List<ParameterBase>
                                         {
-                                            new Numeric(Types.Count, roundedValue, unit: Units.CubicMeter)
+                                            new Numeric(Types.Count, roundedValue, unit: Units.M3)
                                         }
                     );
 

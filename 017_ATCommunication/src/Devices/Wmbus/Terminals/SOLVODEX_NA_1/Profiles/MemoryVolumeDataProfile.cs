@@ -62,7 +62,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Profiles
                         volumeDatas[memoryDate.Value.Value] = new ReadData(memoryDate.Value.Value,
                                       ReadTypes.Profile,
                                       new List<ParameterBase>(){
-                                        new Numeric(Types.Count, memoryVolume.Value, unit: Units.CubicMeter)});                        
+                                        new Numeric(Types.Count, memoryVolume.Value, unit: Units.M3)});                        
                     }
                 }
             }

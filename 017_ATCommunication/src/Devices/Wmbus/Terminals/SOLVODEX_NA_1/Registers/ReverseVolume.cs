@@ -148,7 +148,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Registers
 		public override AT.Models.Parameters.ParameterBase[] GetParameters()
 		{
 			// Value is published as a single numeric parameter in litres.
-			var valuePar=new AT.Models.Parameters.Numeric(AT.Models.Parameters.Types.Value,Value,null,AT.Models.Parameters.Units.Litres,"1.1");
+			var valuePar=new AT.Models.Parameters.Numeric(AT.Models.Parameters.Types.Value,Value,null,AT.Models.Parameters.Units.L,"1.1");
 			return new AT.Models.Parameters.ParameterBase[] {valuePar};
 		}
 

@@ -97,15 +97,15 @@ namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Registers
 
             if (Value.V1.HasValue)
             {
-                ret.Add(new Numeric(Types.BatteryVoltage1, Value.V1.Value, null, Units.Volt));
+                ret.Add(new Numeric(Types.BatteryVoltage1, Value.V1.Value, null, Units.V));
             }
             if (Value.V2.HasValue)
             {
-                ret.Add(new Numeric(Types.BatteryVoltage2, Value.V2.Value, null, Units.Volt));
+                ret.Add(new Numeric(Types.BatteryVoltage2, Value.V2.Value, null, Units.V));
             }
             if (Value.V3.HasValue)
             {
-                ret.Add(new Numeric(Types.BatteryVoltage3, Value.V3.Value, null, Units.Volt));
+                ret.Add(new Numeric(Types.BatteryVoltage3, Value.V3.Value, null, Units.V));
             }
             return ret.ToArray();
         }

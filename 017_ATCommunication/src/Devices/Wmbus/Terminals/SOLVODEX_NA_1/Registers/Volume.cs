@@ -170,7 +170,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Registers
 
         public override ParameterBase[] GetParameters()
         {
-            ParameterBase[] ret = { new Numeric(Types.PulseNumber, NumberOfPulses.Value, "1.1"), new Numeric(Types.Volume, Value, null, AT.Models.Parameters.Units.CubicMeter, "1.1") };
+            ParameterBase[] ret = { new Numeric(Types.PulseNumber, NumberOfPulses.Value, "1.1"), new Numeric(Types.Volume, Value, null, AT.Models.Parameters.Units.M3, "1.1") };
             return ret;
         }
         internal override bool HasInstantReadParameters{ get { return true; }}

@@ -152,7 +152,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Registers
                 readDataCollection[index] = new ReadData(date, ReadTypes.DATA,
                     new List<ParameterBase>()
                     {
-                        new Numeric(AT.Models.Parameters.Types.VOLUME, value, null, global::AT.Models.Parameters.Units.L, "1.1", null),
+                        new Numeric(AT.Models.Parameters.Types.Volume, value, null, global::AT.Models.Parameters.Units.L, "1.1", null),
                     });
 
                 index++;

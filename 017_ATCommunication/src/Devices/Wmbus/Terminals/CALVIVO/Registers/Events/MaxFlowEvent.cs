@@ -64,12 +64,12 @@ namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Registers.Event
             // WatermeterValue is read once, so the decimal places, pulse type and averaging
             // duration all come from the same meter state.
             var watermeter = WatermeterValue;
-            var volumeDecimalPlaces = watermeter.PulseType.GetDecimalPlaces(Units.LitersPerHour);
-            var volumeRounding = watermeter.PulseType.GetDecimalPlaces(Units.LitersPerHour);
+            var volumeDecimalPlaces = watermeter.PulseType.GetDecimalPlaces(Units.LperH);
+            var volumeRounding = watermeter.PulseType.GetDecimalPlaces(Units.LperH);
 
             // Unlike EventData4, EventData6 also takes the averaging duration and a second unit,
             // cubic metres per hour, next to litres per hour.
-            return new EventData6(watermeter.PulseType, watermeter.AveragingDurationValue, Units.LitersPerHour, Units.CubicMetersPerHour, volumeDecimalPlaces, volumeRounding);
+            return new EventData6(watermeter.PulseType, watermeter.AveragingDurationValue, Units.LperH, Units.M3perH, volumeDecimalPlaces, volumeRounding);
         }
 
         /// <summary>

@@ -65,10 +65,10 @@ namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Registers.Event
             // Decimal places follow the meter's pulse type for litres per hour, so two meters with
             // different pulse types decode the same bytes with different precision.
             var watermeter = WatermeterValue;
-            var volumeDecimalPlaces = watermeter.PulseType.GetDecimalPlaces(Units.LitersPerHour);
+            var volumeDecimalPlaces = watermeter.PulseType.GetDecimalPlaces(Units.LperH);
           
             // EventData4 takes a single unit, litres per hour, and no averaging duration.
-            return new EventData4(watermeter.PulseType, Units.LitersPerHour, volumeDecimalPlaces);
+            return new EventData4(watermeter.PulseType, Units.LperH, volumeDecimalPlaces);
         }
 
         /// <summary>

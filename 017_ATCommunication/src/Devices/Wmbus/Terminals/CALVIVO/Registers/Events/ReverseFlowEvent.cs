@@ -41,9 +41,9 @@ namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Registers.Event
             // This builds the same EventData4 shape as MinFlowEvent: litres per hour, with decimal
             // places taken from the current meter's pulse type.
             var watermeter = WatermeterValue;
-            var volumeDecimalPlaces = watermeter.PulseType.GetDecimalPlaces(Units.LitersPerHour);
+            var volumeDecimalPlaces = watermeter.PulseType.GetDecimalPlaces(Units.LperH);
 
-            return new EventData4(watermeter.PulseType, Units.LitersPerHour, volumeDecimalPlaces);
+            return new EventData4(watermeter.PulseType, Units.LperH, volumeDecimalPlaces);
         }
 
         /// <summary>

@@ -51,7 +51,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Registers.Event
 
         protected override Types? EventType
         {
-            get { return Types.WORKING_TIME_EXCEED_BATTERY_LIFE; }
+            get { return Types.WorkingTimeExceedBatteryLife; }
         }
     }
 }
