@@ -75,7 +75,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1
             // Some DIB kinds carry no VIB, so the VIB stays null for them.
             if (!dib.NoVib)
             {
-                vib = new Vib(VifCode, VifeCombinableType, ManufacturerVife, VifeAction.Default);
+                vib = new Vib(VifCode, VifeCombinableType, ManufacturerVife, VifeAction.WriteValue);
             }
 
             return new AT.Communication.Protocols.Wmbus.Parameters.Parameter(dib, vib, VariableLengthType, Length); 
