@@ -39,5 +39,7 @@ namespace AT.Models.Parameters
     QuantityFlowRate = 27,
     VOLUME_NORM = 28,
     Volume = 29,
+    A = 30,
+    Kelvin = 31,
   }
 }

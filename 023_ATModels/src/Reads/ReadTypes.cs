@@ -20,5 +20,6 @@ namespace AT.Models.Reads
     VolumeHistory = 13,
     DATA = 14,
     Profile = 15,
+    EnergyConsumption = 16,
   }
 }

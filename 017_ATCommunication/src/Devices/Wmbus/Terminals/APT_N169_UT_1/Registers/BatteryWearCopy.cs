@@ -66,7 +66,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1.Registers
 
 		public override ParameterBase[] GetParameters()
 		{
-			return new ParameterBase[] { new Numeric(Types.WearTheBatteryForTheEntireOperatingTimeOfTheDevice, Value, SiPrefixes.MiliPrefix, Units.CubicMeter) };
+			return new ParameterBase[] { new Numeric(Types.WearTheBatteryForTheEntireOperatingTimeOfTheDevice, Value, SiPrefixes.Mili, Units.M3) };
 		}
 	}
 }

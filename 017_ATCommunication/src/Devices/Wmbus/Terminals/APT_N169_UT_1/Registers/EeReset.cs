@@ -9,7 +9,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1.Registers
     /// Read-only register 61 with the device's reset counters. The byte layout is parsed by
     /// Data.EeReset. This class only wraps that parsing and turns the result into parameters.
     /// </summary>
-    public class EeReset : Common.WmbusRegister<Data.EeReset>
+    public class EeReset : WmbusRegister<Data.EeReset>
     {
         internal EeReset()
         {

@@ -155,7 +155,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1.Registers
                 DateTime readDate = DateTimeExtension.AddMonths(deviceDateTime, -(firstReadNumber + i));
                 decimal value = CalculateValue(data[idx + i]);
 
-                rds[i] = new ReadData(readDate, ReadTypes.EnergyConsumption, new List<ParameterBase>() { new Numeric(BaseTypes.Volume, value, SiPrefixes.Milli, Units.Cubic_metre, "1.1") }) { SureReading = isSureReading };
+                rds[i] = new ReadData(readDate, ReadTypes.EnergyConsumption, new List<ParameterBase>() { new Numeric(BaseTypes.Volume, value, SiPrefixes.Mili, Units.M3, "1.1") }) { SureReading = isSureReading };
             }
 
             return rds;

@@ -14,7 +14,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1.Registers
     /// Register 38 holds a 16-bit set of event codes. It is exposed as event Types through
     /// DeviceEvents.EventCodesToTypesMap, in both directions.
     /// </summary>
-    public class FrameConfigurationEvents : Common.WmbusRegister<List<Types>>
+    public class FrameConfigurationEvents : WmbusRegister<List<Types>>
     {
         public IEnumerable<Types> AvailableEvents
         {

@@ -96,7 +96,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1.Registers
         {
             return new ParameterBase[]
             {
-                new Numeric(BaseTypes.RssiLevel, Value, null, Units.Hz_for_ppm),
+                new Numeric(BaseTypes.RssiLevel, Value, null, Units.HZ),
             };
         }
     }

@@ -112,7 +112,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1.Registers
             return new ParameterBase[]
             {
                 new Numeric(Types.Temperature, Value.Temperature,
-                    unit: AT.Models.Parameters.Units.Celsius)
+                    unit: AT.Models.Parameters.Units.TempC)
             };
         }
     }

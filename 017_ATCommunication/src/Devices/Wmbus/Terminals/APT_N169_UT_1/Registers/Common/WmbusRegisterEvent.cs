@@ -9,7 +9,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1.Registers.Commo
     /// Base for event registers that decode a block of event data using the device clock and report
     /// it as an alarm. Notifiers[0] must be the DateTimeProvider.
     /// </summary>
-    public abstract class WmbusRegisterEvent<T> : AT.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1.Registers.Common.WmbusRegisterDependent<T>, AT.Communication.Registers.IResetableRegister where T : AT.Communication.Devices.Wmbus.Terminals.Models.Events.EventDataBase
+    public abstract class WmbusRegisterEvent<T> : AT.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1.Registers.Common.WmbusRegisterDependent<T>, IResetableRegister where T : AT.Communication.Devices.Wmbus.Terminals.Models.Events.EventDataBase
     {
         private readonly IEventTypeConfigurationProvider _eventTypeConfigurationProvider;
 
@@ -172,7 +172,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1.Registers.Commo
             }
         }
 
-        void AT.Communication.Registers.IResetableRegister.Encode()
+        void IResetableRegister.Encode()
         {
             // Reset is an encode of default(T), which OnEncode turns into zeroed bytes.
             this.Encode(default(T));

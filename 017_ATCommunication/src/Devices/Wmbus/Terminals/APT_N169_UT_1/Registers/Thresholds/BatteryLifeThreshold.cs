@@ -11,7 +11,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1.Registers.Thres
     /// Battery life threshold stored as a count of days and shown as years and months, using
     /// 365-day years and 12 equal months.
     /// </summary>
-    public class BatteryLifeThreshold : AT.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1.Registers.Common.WmbusRegister<BatteryLife>
+    public class BatteryLifeThreshold : AT.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1.WmbusRegister<BatteryLife>
     {
         internal BatteryLifeThreshold() { }
 

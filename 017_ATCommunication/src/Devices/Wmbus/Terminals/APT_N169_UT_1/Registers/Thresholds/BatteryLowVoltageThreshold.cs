@@ -11,7 +11,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1.Registers.Thres
     /// Two low-voltage limits, one byte each. Volts are inversely proportional to the register
     /// byte, with volts = 318.464 / byte.
     /// </summary>
-    public class BatteryLowVoltageThreshold : AT.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1.Registers.Common.WmbusRegister<AT.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1.Registers.Data.LowVoltageThresholds>
+    public class BatteryLowVoltageThreshold : AT.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1.WmbusRegister<AT.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1.Registers.Data.LowVoltageThresholds>
     {
          private const decimal Multiplier = 318.464M;
 
@@ -123,8 +123,8 @@ namespace AT.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1.Registers.Thres
         public override ParameterBase[] GetParameters()
         {
             // Both limits share one parameter type, so they are told apart only by their order.
-            return new ParameterBase[] {    new Numeric(AT.Models.Parameters.Types.BatteryLowVoltageLimits,  Value.VoltageBeforeTransmission, null, AT.Models.Parameters.Units.Volt, null),
-                                            new Numeric(AT.Models.Parameters.Types.BatteryLowVoltageLimits,  Value.VoltageAfterTransmission, null, AT.Models.Parameters.Units.Volt, null)};
+            return new ParameterBase[] {    new Numeric(AT.Models.Parameters.Types.BatteryLowVoltageLimits,  Value.VoltageBeforeTransmission, null, AT.Models.Parameters.Units.V, null),
+                                            new Numeric(AT.Models.Parameters.Types.BatteryLowVoltageLimits,  Value.VoltageAfterTransmission, null, AT.Models.Parameters.Units.V, null)};
         }
     }
 }
