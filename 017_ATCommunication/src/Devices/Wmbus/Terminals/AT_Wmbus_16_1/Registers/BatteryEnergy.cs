@@ -4,6 +4,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_16_1.Registers {
     using Apt.Utils.Conversion;
     using AT.Models.Parameters;
     using Utils;
+    using Apt.Utils;
 
     /// <summary>
     /// Defines register containing information about energy left in battery.

@@ -12,6 +12,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_16_1.WmbusParameters
     using Apt.Utils.Conversion;
     using Devices.Wmbus.Terminals.AT_Wmbus_16_1.Registers;
     using AT.Communication.Devices.Wmbus.Terminals.Models;
+    using Clock = AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_16_1.Registers.Clock;
 
     /// <summary>
     /// Defines <see cref="ManufacturerSpecific"/> parameter object sent by Wmbus device instead of <see cref="Parameter"/>

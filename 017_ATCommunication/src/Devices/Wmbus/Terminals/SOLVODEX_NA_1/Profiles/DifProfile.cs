@@ -8,6 +8,7 @@ using AT.Models.Parameters;
 using AT.Models.Reads;
 using Apt.Utils;
 using Apt.Utils.Conversion;
+using DateTime = System.DateTime;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Profiles
 {

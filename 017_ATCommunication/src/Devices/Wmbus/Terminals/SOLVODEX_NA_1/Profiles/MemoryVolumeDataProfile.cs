@@ -7,6 +7,7 @@ using AT.Models.Reads;
 using AT.Communication.Reads;
 using AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Registers;
 using AT.Communication.Registers;
+using DateTime = System.DateTime;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Profiles
 {

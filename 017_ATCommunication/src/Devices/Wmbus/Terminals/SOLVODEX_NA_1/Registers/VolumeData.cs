@@ -15,6 +15,7 @@ using Apt.Utils;
 using Apt.Utils.Conversion;
 using Units = AT.Communication.Protocols.Wmbus.Data.Units;
 using ValueTypes = AT.Communication.Protocols.Wmbus.Data.ValueTypes;
+using DateTime = System.DateTime;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Registers
 {

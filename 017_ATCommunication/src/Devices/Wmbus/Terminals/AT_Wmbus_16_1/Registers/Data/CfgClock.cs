@@ -9,7 +9,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_16_1.Registers.Data
 	{
 		public bool ActivateTimeChange;
 
-		public Clock Clock;
+		public Models.Clock Clock;
 
 		public bool SaveSystemTime;
 
