@@ -674,7 +674,7 @@ namespace Apt.Utils.Conversion
             }
         }
 
-        public static Byte[] GetBytes(UInt64 value, Boolean littleEndian, Int32 byteCount)
+        public static Byte[] GetBytes(this UInt64 value, Boolean littleEndian, Int32 byteCount)
         {
             var result = new Byte[byteCount];
             GetBytes(value, littleEndian, result, 0, byteCount);
@@ -1104,7 +1104,7 @@ namespace Apt.Utils.Conversion
         /// Same reading as ToUInt64, but each nibble must be 0-9 or FormatException is thrown.
         /// Unlike ToDecimalWithCheck, byte order depends on BitConverter.IsLittleEndian.
         /// </summary>
-        public static UInt64 BcdToUInt64IntWithCheck(Byte[] bcd, Int32 startIndex, Int32 byteCount,
+        public static UInt64 BcdToUInt64IntWithCheck(this Byte[] bcd, Int32 startIndex, Int32 byteCount,
             Boolean littleEndian)
         {
             if (bcd == null)
