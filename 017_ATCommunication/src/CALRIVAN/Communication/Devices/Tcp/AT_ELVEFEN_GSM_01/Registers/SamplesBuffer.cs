@@ -156,11 +156,11 @@ namespace AT.Communication.Devices.Tcp.AT_ELVEFEN_GSM_01.Registers
             {
                 var read = new ReadData(
                     date,
-                    ReadTypes.MemoryRead,
+                    ReadTypes.Logged,
                     new List<ParameterBase>
                     {
-                        new Numeric(Types.PulCount, channelPulValues[i], "1.1"),
-                        new Numeric(Types.PulCount, channelRadValues[i], "2.1"),
+                        new Numeric(Types.PulseCount, channelPulValues[i], "1.1"),
+                        new Numeric(Types.PulseCount, channelRadValues[i], "2.1"),
                     }
                 );
                 // Each step goes one measuring interval further back. The newest reading comes
