@@ -8,10 +8,10 @@ using AT.Communication.Protocols.Wmbus;
 using AT.Communication.Protocols.Wmbus.ApplicationData;
 using AT.Communication.Protocols.Wmbus.Data;
 using AT.Communication.Protocols.Wmbus.DataLinkLayer;
-using Frame = AT.Communication.Protocols.Wmbus.Frame;
 
 namespace AT.Communication.Protocols.CerisDongle.Commands.Commands
 {
+  using Frame = AT.Communication.Protocols.Wmbus.Frame;
   /// <summary>
   /// Builds the "CH" command that writes a heat-cost allocator configuration, wrapped as a wireless
   /// M-Bus frame inside the dongle frame.
@@ -142,7 +142,7 @@ namespace AT.Communication.Protocols.CerisDongle.Commands.Commands
         // This mutates the caller's configuration object as a side effect.
         Configuration.ToDevice = true;
         configuration.Encode(Configuration);
-        var manufacturerSpecific = new ManufacturerSpecific(Devices.Wmbus.Terminals.Ceris.Enums.OperationCodes.ConfigurationWrite, configuration.Data);
+        var manufacturerSpecific = new ManufacturerSpecific(Devices.Wmbus.Terminals.Ceris.Enums.OperationCodes.ConfigWrite, configuration.Data);
         var parameterBuffer = new Collection<Protocols.Wmbus.Parameters.Parameter>
         {
           new IdleFiller(),
@@ -152,7 +152,7 @@ namespace AT.Communication.Protocols.CerisDongle.Commands.Commands
 
         // The block count rounds the manufacturer-specific length up to 16-byte blocks, e.g. 20
         // bytes gives 2 blocks.
-        using (var wmBusFrame = new Frame(new Header(0x53, new byte[4], 0x31, 0x01, "APT", false), new LongHeaderApplicationData(CiFieldTypes.Variable, Sn.GetBytes(false), 0x08, 0x20, "APT", 0x00, 0x00, new ConfigurationField
+        using (var wmBusFrame = new Frame(new Header(0x53, new byte[4], 0x31, 0x01, "APT", false), new LongHeaderApplicationData(CiFieldTypes.CMDToDevice12Bytes_0x5B, Sn.GetBytes(false), 0x08, 0x20, "APT", 0x00, 0x00, new ConfigurationField
         {
           EncryptionMode = EncryptionModes.AesCbcVZmienny,
           NumberOfEncryptedBlocks = (byte)(manufacturerSpecific.ParamLength / 16 + (manufacturerSpecific.ParamLength % 16 > 0 ? 1 : 0)),
