@@ -141,8 +141,8 @@ namespace AT.Communication.Procedures.Handlers
                 // Removal by the garbage collector and both timeout variants are all reported as a
                 // timeout, not as an error.
                 case StatusCodes.DeletedByGarbageCollector:
-                case StatusCodes.TimeoutExceeded:
-                case StatusCodes.TimeoutExceededWithNonValidPackets:
+                case StatusCodes.WaitTimeout:
+                case StatusCodes.ExecTimeout:
                     return new AptVerti1WmbusTransactionCompletedEventArgs
                     {
                         Status = TransactionStatus.Timeout,
