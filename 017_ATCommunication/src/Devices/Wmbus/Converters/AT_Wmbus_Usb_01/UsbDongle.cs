@@ -184,7 +184,7 @@ namespace AT.Communication.Devices.Wmbus.Converters.AT_Wmbus_Usb_01
         }
         private void Sleep(int miliseconds)
         {
-            Threading.Thread.Sleep(miliseconds);
+            System.Threading.Thread.Sleep(miliseconds);
         }
     }
 
