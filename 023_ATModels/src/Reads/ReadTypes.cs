@@ -19,5 +19,8 @@ namespace AT.Models.Reads
     StoredData = 12,
     V1 = 13,
     VolumeHistory = 14,
+    DATA = 15,
+    Profile = 16,
+    EnergyConsumption = 17,
   }
 }

@@ -8,6 +8,7 @@ using AT.Models.Parameters;
 using AT.Models.Reads;
 using Apt.Utils;
 using Apt.Utils.Conversion;
+using DateTime = System.DateTime;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Profiles
 {
@@ -99,7 +100,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Profiles
                                         ReadTypes.Profile,
                                         new List<ParameterBase>
                                             {
-                                                new Numeric(Types.Count, roundedValue, unit: Units.CubicMeter)
+                                                new Numeric(Types.Count, roundedValue, unit: Units.M3)
                                             }
                     );
                 i++;
@@ -138,7 +139,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Profiles
                                         ReadTypes.Profile,
                                         new List<ParameterBase>
                                         {
-                                            new Numeric(Types.Count, roundedValue, unit: Units.CubicMeter)
+                                            new Numeric(Types.Count, roundedValue, unit: Units.M3)
                                         }
                     );
 
