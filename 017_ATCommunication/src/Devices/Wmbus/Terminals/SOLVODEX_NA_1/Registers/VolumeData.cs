@@ -15,6 +15,7 @@ using Apt.Utils;
 using Apt.Utils.Conversion;
 using Units = AT.Communication.Protocols.Wmbus.Data.Units;
 using ValueTypes = AT.Communication.Protocols.Wmbus.Data.ValueTypes;
+using DateTime = System.DateTime;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Registers
 {
@@ -152,7 +153,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Registers
                 readDataCollection[index] = new ReadData(date, ReadTypes.DATA,
                     new List<ParameterBase>()
                     {
-                        new Numeric(AT.Models.Parameters.Types.VOLUME, value, null, global::AT.Models.Parameters.Units.L, "1.1", null),
+                        new Numeric(AT.Models.Parameters.Types.Volume, value, null, global::AT.Models.Parameters.Units.L, "1.1", null),
                     });
 
                 index++;
