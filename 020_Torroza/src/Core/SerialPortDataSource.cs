@@ -1,20 +1,36 @@
 using System;
+using System.IO;
 using System.IO.Ports;
+using System.Runtime.InteropServices;
 using System.Threading;
 using AT.Prototypes;
 using Torroza.Core.Managers;
 
 namespace Torroza.Core.Devices
 {
-    /// <summary>The converter's serial port as the byte stream 017's devices talk through.</summary>
+    /// <summary>
+    /// The converter's serial port as the byte stream 017's devices talk through. A pseudo-terminal
+    /// (/dev/pts/N) has no modem lines, which Mono's SerialPort sets on opening, so it is read and
+    /// written as the plain terminal it is.
+    /// </summary>
     public class SerialPortDataSource : IDataSource, IDataLogger
     {
+        [DllImport("libc", SetLastError = true)] private static extern int open(string path, int flags);
+        [DllImport("libc")] private static extern int poll(int[] fds, uint count, int timeout);
+        [DllImport("libc")] private static extern int read(int fd, byte[] buffer, IntPtr count);
+        [DllImport("libc")] private static extern int write(int fd, byte[] buffer, IntPtr count);
+        [DllImport("libc")] private static extern int close(int fd);
+
+        private readonly string _portName;
         private readonly SerialPort _port;
+        private int _terminal = -1;
         private Thread _reader;
 
         public SerialPortDataSource(string portName, int baudRate)
         {
-            _port = new SerialPort(portName, baudRate) { ReadTimeout = 100 };
+            _portName = portName;
+            if (!portName.StartsWith("/dev/pts/"))
+                _port = new SerialPort(portName, baudRate) { ReadTimeout = 100 };
         }
 
         public event DataReceivedEventHandler OnDataReceived;
@@ -22,15 +38,23 @@ namespace Torroza.Core.Devices
         public event DataSourceExceptionEventHandler OnException;
 
         public IDataLogger DataLogger { get { return this; } }
-        public bool IsOpen { get { return _port.IsOpen; } }
-        public int WriteTimeout { get { return _port.WriteTimeout; } set { _port.WriteTimeout = value; } }
+        public bool IsOpen { get { return _port != null ? _port.IsOpen : _terminal >= 0; } }
+        public int WriteTimeout { get; set; }
         public byte[] ReceivedBytes { get; private set; }
-        public bool DtrEnable { get { return _port.DtrEnable; } set { _port.DtrEnable = value; } }
-        public bool RtsEnable { get { return _port.RtsEnable; } set { _port.RtsEnable = value; } }
+        public bool DtrEnable { get; set; }
+        public bool RtsEnable { get; set; }
 
         public void Open()
         {
-            _port.Open();
+            if (_port != null)
+            {
+                _port.WriteTimeout = WriteTimeout > 0 ? WriteTimeout : SerialPort.InfiniteTimeout;
+                _port.DtrEnable = DtrEnable;
+                _port.RtsEnable = RtsEnable;
+                _port.Open();
+            }
+            else if ((_terminal = open(_portName, 2 | 0x100)) < 0) // O_RDWR | O_NOCTTY
+                throw new IOException("Cannot open " + _portName);
             BeginRead();
         }
 
@@ -42,18 +66,33 @@ namespace Torroza.Core.Devices
             _reader.Start();
         }
 
+        private int Read(byte[] buffer)
+        {
+            if (_port != null)
+                return _port.Read(buffer, 0, buffer.Length);
+            var fds = new[] { _terminal, 1, 0 }; // pollfd: fd, POLLIN, revents
+            if (poll(fds, 1, 100) <= 0)
+                return 0;
+            int count = read(_terminal, buffer, (IntPtr)buffer.Length);
+            if (count < 0)
+                throw new IOException("Cannot read " + _portName);
+            return count;
+        }
+
         private void Read()
         {
             var buffer = new byte[256];
-            while (_port.IsOpen)
+            while (IsOpen)
             {
                 try
                 {
-                    int count = _port.Read(buffer, 0, buffer.Length);
+                    int count = Read(buffer);
+                    if (count <= 0)
+                        continue;
                     var data = new byte[count];
                     Array.Copy(buffer, data, count);
                     ReceivedBytes = data;
-                    if (count > 0 && OnDataReceived != null)
+                    if (OnDataReceived != null)
                         OnDataReceived(this, data);
                 }
                 catch (TimeoutException)
@@ -61,19 +100,21 @@ namespace Torroza.Core.Devices
                 }
                 catch (Exception exception)
                 {
-                    if (_port.IsOpen && OnException != null)
+                    if (IsOpen && OnException != null)
                         OnException(exception);
                     Thread.Sleep(100);
                 }
             }
-            _reader = null;
         }
 
         public bool SendData(byte[] dataToSend)
         {
             try
             {
-                _port.Write(dataToSend, 0, dataToSend.Length);
+                if (_port != null)
+                    _port.Write(dataToSend, 0, dataToSend.Length);
+                else if (write(_terminal, dataToSend, (IntPtr)dataToSend.Length) != dataToSend.Length)
+                    throw new IOException("Cannot write " + _portName);
             }
             catch (Exception exception)
             {
@@ -88,14 +129,22 @@ namespace Torroza.Core.Devices
 
         public void Close()
         {
-            if (_port.IsOpen)
+            int terminal = _terminal;
+            _terminal = -1;
+            if (_port != null && _port.IsOpen)
                 _port.Close();
+            if (_reader != null && _reader != Thread.CurrentThread)
+                _reader.Join(1000);
+            _reader = null;
+            if (terminal >= 0)
+                close(terminal);
         }
 
         public void Dispose()
         {
             Close();
-            _port.Dispose();
+            if (_port != null)
+                _port.Dispose();
         }
 
         public void WriteLine(string format, bool addTimeStamp, params object[] parameters)
