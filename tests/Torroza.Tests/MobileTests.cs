@@ -198,6 +198,55 @@ namespace Torroza.Tests
             User.Current.LoggedUser = UserTypes.Stranger;
         }
 
+        /// <summary>The handheld database of HandheldDatabaseTests (one route, two meters) as the program's database.</summary>
+        private static void UseRouteDatabase()
+        {
+            var dir = Path.Combine(Path.GetTempPath(), "mobile-" + Guid.NewGuid());
+            Directory.CreateDirectory(dir);
+            File.Copy(HandheldDatabaseTests.CreateDatabase(dir), FileManager.Current.DatabaseFilePath, true);
+            Directory.Delete(dir, true);
+        }
+
+        [Fact]
+        public void RoutesListTheHandheldDatabaseWithDevicesAndReads()
+        {
+            Reset(false);
+            UseRouteDatabase();
+            Run(() =>
+            {
+                var form = Create("Torroza.Routes.Forms.RoutesManagementForm");
+                form.Show();
+                var routes = Field(form, "List");
+                Assert.Equal("Route 1: 2 Urządzenia, Odczytów: 0", (string)routes.Items[0]);
+                routes.SelectedIndex = 0;
+                Assert.Equal(2, (int)Field(form, "Details").Items.Count);
+                Assert.StartsWith("CalviVo W1 (12345678)", (string)Field(form, "Details").Items[0]);
+                form.Close();
+            }, Confirm);
+        }
+
+        [Fact]
+        public void ServiceAndInstallerModesChooseADeviceAndAProfile()
+        {
+            Reset(false);
+            UseRouteDatabase();
+            Run(() =>
+            {
+                var service = Create("Torroza.ServiceMode.DeviceSelectionForm");
+                service.Show();
+                Field(service, "List").SelectedIndex = 1;
+                Assert.Equal("W2", (string)service.SelectedDevice["SerialNumber"]);
+                service.Close();
+
+                var installer = Create("Torroza.InstallationMode.DeviceProfilSelectionForm");
+                installer.Show();
+                Field(installer, "List").SelectedIndex = 0;
+                Field(installer, "Action").PerformClick();
+                Assert.Equal(AT.Models.Devices.Types.AtWmbus01, (AT.Models.Devices.Types)installer.SelectedProfile);
+                installer.Close();
+            }, Confirm);
+        }
+
         [Fact]
         public void BatteryCalculatorCountsFramesForTheInputs()
         {
