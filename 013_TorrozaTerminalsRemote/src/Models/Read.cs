@@ -4,13 +4,15 @@ using System.Linq;
 using AT.Communication.Reads;
 using AT.Models.Devices;
 using AT.Models.Parameters;
+using DateTime = System.DateTime;
 using Torroza.Models.Reads;
 using Torroza.Models.Routes;
-using Types = AT.Models.Devices.Types;
 
 
 namespace Torroza.Terminals.Remote.Models
 {
+    using Types = AT.Models.Devices.Types;
+
     /// <summary>
     /// One read of a measurement point. Data holds every record derived from it.
     /// </summary>
@@ -38,9 +40,8 @@ namespace Torroza.Terminals.Remote.Models
 
             DeviceType = measurementPoint.Type;
             RadioNumber = measurementPoint.RadioNumber;
-            ReadType = readData.Type;
-            // Stored inverted: true here when the source reports false.
-            SureReading = !readData.SureReading;
+            ReadType = (ReadTypes)readData.Type;
+            SureReading = readData.SureReading;
             MeasurementDate = readData.ReadDate;
 
             var list = new List<IReadData>();
@@ -57,7 +58,7 @@ namespace Torroza.Terminals.Remote.Models
 
             switch (measurementPoint.MeasuredValue)
             {
-                case MeasuredValue.WaterVolume:
+                case MeasuredValue.ColdWaterVolume:
                 case MeasuredValue.HotWaterVolume:
                     list.Add(new WaterMeterRead(this, atParameters));
                     break;
@@ -66,15 +67,15 @@ namespace Torroza.Terminals.Remote.Models
                     list.Add(new GasMeterRead(this, atParameters));
                     break;
 
-                case MeasuredValue.HeatVolume:
+                case MeasuredValue.HeatEnergyConsumption:
                     list.Add(new HeatMeterRead(this, atParameters));
                     break;
 
-                case MeasuredValue.HeatCostAllocator:
+                case MeasuredValue.HeatEnergyCosts:
                     // Heat cost allocators get two records, one for the last and one for the
                     // actual billing period, and both receive the alarms.
-                    list.Add(new HeatCostAllocatorRead(this, atParameters, alarms, AT.Models.Reads.BillingPeriodType.Last));
-                    list.Add(new HeatCostAllocatorRead(this, atParameters, alarms, AT.Models.Reads.BillingPeriodType.Actual));
+                    list.Add(new HeatCostAllocatorRead(this, atParameters, alarms, AT.Models.Reads.BillingPeriodType.Previous));
+                    list.Add(new HeatCostAllocatorRead(this, atParameters, alarms, AT.Models.Reads.BillingPeriodType.Current));
                     break;
 
                 // Any other measured value throws, so no read is built for that point.

@@ -10,5 +10,14 @@ namespace AT.Models.Reads
     Instant = 3,
     Logged = 4,
     UnableToRead = 5,
+    Alarm = 6,
+    AutomaticRead = 7,
+    Average = 8,
+    Hourly = 9,
+    Monthly = 10,
+    Scheduled = 11,
+    StoredData = 12,
+    V1 = 13,
+    VolumeHistory = 14,
   }
 }

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 using AT.Communication.Procedures.Bases;
 using AT.Communication.Registers;
 using AT.Communication.Reads;
-using AT.Conversion;
+using Apt.Utils.Conversion;
 using AT.Events;
 using AT.Models.Parameters;
 using AT.Models.Reads;
@@ -86,7 +86,7 @@ namespace AT.Communication.Devices.Wmbus
         protected override ReadData OnGetInstantRead(DateTime readDate)
         {
             List<ParameterBase> parameters = Registers.OnGetInstantReadParameters();
-            var instantRead = new ReadData(readDate, ReadTypes.InstantRead, parameters,
+            var instantRead = new ReadData(readDate, ReadTypes.Instant, parameters,
                                            true);
 
             return instantRead;

@@ -8,7 +8,8 @@ using AT.Communication.Registers.Coders;
 using AT.Enums;
 using AT.Models.Devices.Models;
 using AT.Models.Events;
-using AT.Utils;
+using Apt.Utils;
+using Apt.Utils.Conversion;
 using Device = AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_08.Device;
 using DeviceEvents = AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_04.Registers.DeviceEvents;
 using Pulse = AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_04.Registers.Pulse;
@@ -117,7 +118,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_04
 
         public override global::AT.Models.Devices.Types Type
         {
-            get { return global::AT.Models.Devices.Types.WMbus_04; }
+            get { return global::AT.Models.Devices.Types.AtWmbus04; }
         }
 
         public override ICollection<WaterMeterPulseTypes> AvailablePulseWeights

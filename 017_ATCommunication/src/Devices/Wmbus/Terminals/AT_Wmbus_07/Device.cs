@@ -6,7 +6,8 @@ using AT.Communication.Devices.Wmbus.Terminals.Registers;
 using AT.Communication.Registers.Coders;
 using AT.Enums;
 using AT.Models.Devices.Models;
-using AT.Utils;
+using Apt.Utils;
+using Apt.Utils.Conversion;
 using DeviceEvents = AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_07.Registers.DeviceEvents;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_07
@@ -80,7 +81,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_07
             get { return _supportedSw ?? (_supportedSw = new HashSet<byte> {2}); }
         }
 
-        public override AT.Models.Devices.Types Type => AT.Models.Devices.Types.WMBUS_H07;
+        public override AT.Models.Devices.Types Type => AT.Models.Devices.Types.AtWmbus07;
 
         #endregion
         #region Overrides of Device

@@ -18,7 +18,8 @@ using AT.Models.Devices;
 using AT.Models.Devices.Models;
 using AT.Models.Events;
 using AT.Models.Parameters;
-using AT.Utils;
+using Apt.Utils;
+using Apt.Utils.Conversion;
 using EventTypes = AT.Models.Events.Types;
 using ParameterTypes = AT.Models.Parameters.Types;
 using RegistersCollectionHeaderA0 = AT.Communication.Devices.Wmbus.Terminals.Registers.RegistersCollectionHeaderA0;
@@ -125,7 +126,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_08
 
         public override Types Type
         {
-            get { return global::AT.Models.Devices.Types.AT_Wmbus_08; }
+            get { return global::AT.Models.Devices.Types.AtWmbus08; }
         }
 
         public override MeterTypes MeterType

@@ -7,7 +7,8 @@ using AT.Enums;
 using AT.Meters;
 using AT.Models.Devices;
 using AT.Models.Devices.Models;
-using AT.Utils;
+using Apt.Utils;
+using Apt.Utils.Conversion;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_09
 {
@@ -54,7 +55,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_09
         /// <summary>
         /// The hardware code equals the only software code in SupportedSw.
         /// </summary>
-        public override byte Hw => (byte) Types.AT_Wmbus_09;
+        public override byte Hw => (byte) Types.AtWmbus09;
 
         private static HashSet<byte> _supportedSw;
 
@@ -62,9 +63,9 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_09
         /// Created on first access and then shared by every instance of this type.
         /// </summary>
         public override System.Collections.Generic.IEnumerable<byte> SupportedSw
-            => _supportedSw ?? (_supportedSw = new HashSet<byte> {(byte) Types.AT_Wmbus_09});
+            => _supportedSw ?? (_supportedSw = new HashSet<byte> {(byte) Types.AtWmbus09});
 
-        public override Types Type => Types.AT_Wmbus_09;
+        public override Types Type => Types.AtWmbus09;
 
         public override ICollection<WaterMeterPulseTypes> AvailablePulseWeights => AvailablePulseWeightsLis;
 

@@ -7,7 +7,8 @@ using AT.Enums;
 using AT.Meters;
 using AT.Models.Devices;
 using AT.Models.Devices.Models;
-using AT.Utils;
+using Apt.Utils;
+using Apt.Utils.Conversion;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_10
 {
@@ -53,7 +54,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_10
         /// <summary>
         /// The hardware code and the only accepted software code are the same Types value.
         /// </summary>
-        public override byte Hw => (byte)Types.AT_Wmbus_10;
+        public override byte Hw => (byte)Types.AtWmbus10;
 
         private static HashSet<byte> _supportedSw;
         /// <summary>
@@ -61,10 +62,10 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_10
         /// </summary>
         public override System.Collections.Generic.IEnumerable<byte> SupportedSw => _supportedSw ?? (_supportedSw = new HashSet<byte>()
         {
-            (byte)Types.AT_Wmbus_10
+            (byte)Types.AtWmbus10
         });
 
-        public override Types Type => Types.AT_Wmbus_10;
+        public override Types Type => Types.AtWmbus10;
 
         public override ICollection<WaterMeterPulseTypes> AvailablePulseWeights => AvailablePulseWeightsLis;
 

@@ -13,7 +13,8 @@ using AT.Models.Devices;
 using AT.Models.Devices.Models;
 using AT.Models.Events;
 using AT.Prototypes;
-using AT.Utils;
+using Apt.Utils;
+using Apt.Utils.Conversion;
 using AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_16_1.Procedures.Validators;
 using AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_16_1.Registers.Bases;
 using AT.Communication.Registers.Coders;
@@ -120,7 +121,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_16_1
 
         public override TypeOfConfigurationSecurity ConfigurationSecurity
         {
-            get { return TypeOfConfigurationSecurity.Aes; }
+            get { return TypeOfConfigurationSecurity.Aes256; }
         }
 
         #endregion

@@ -15,8 +15,10 @@ using AT.Communication.Registers;
 using AT.Models.Devices;
 using AT.Models.Devices.Models;
 using AT.Prototypes;
-using AT.Utils;
+using Apt.Utils;
+using Apt.Utils.Conversion;
 using ParameterBase = AT.Models.Parameters.ParameterBase;
+using Frame = AT.Communication.Protocols.Wmbus.Frame;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_G_01
 {
@@ -77,7 +79,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_G_01
 
         public override Types Type
         {
-            get { return Types.GasMeterAtWmbus; }
+            get { return Types.AtWmbusG01; }
         }
 
         public override bool IsRotaryRegister
@@ -90,7 +92,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_G_01
             ParametersCollection parametersCollection = new ParametersCollection();
             parametersCollection.Parameters.Add(parameter);
             
-            LongHeaderApplicationData applicationData = new LongHeaderApplicationData(CiFieldTypes.ApplicationLayerWithLongTransportLayerFromMBusMasterToMeter, 
+            LongHeaderApplicationData applicationData = new LongHeaderApplicationData(CiFieldTypes.CMDToDevice12Bytes_0x5B, 
                                                                                           AField, Hw, sw, ManufacturerCode,
                                                                                           acc, 0 /*Status*/, new ConfigurationField(),
                                                                                           parametersCollection, CryptoEngine, AesKey);
@@ -107,7 +109,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_G_01
             ParametersCollection parametersCollection = new ParametersCollection();
             parametersCollection.Parameters.Add(parameter);
 
-            LongHeaderApplicationData applicationData = new LongHeaderApplicationData(CiFieldTypes.ApplicationLayerWithLongTransportLayerFromMBusMasterToMeter,
+            LongHeaderApplicationData applicationData = new LongHeaderApplicationData(CiFieldTypes.CMDToDevice12Bytes_0x5B,
                                                                                           AField, Hw, sw, ManufacturerCode, acc,
                                                                                           0 /*Status*/, confWord, parametersCollection, CryptoEngine, AesKey);
 
@@ -141,7 +143,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_G_01
 
         public override Frame GetFrameToResetErrors(byte acc)
         {
-            Parameter parameter = new Parameter(new Dib(DataFieldTypes.DIF_8_BIT_INTEGER, FunctionFields.InstantaneousValue, 0, 0, 0), new Vib(VIF_CODES.VIF_FD_ERROR_FLAGS_BINARY_DEVICE_SPECIFIC, null, null, VifeAction.ReadOut));
+            Parameter parameter = new Parameter(new Dib(DataFieldTypes.DIF_8_BIT_INTEGER, FunctionFields.InstantaneousValue, 0, 0, 0), new Vib(VIF_CODES.VIF_FD_ERROR_FLAGS_BINARY_DEVICE_SPECIFIC, null, null, VifeAction.AddToReadoutList));
             // Encoding zero into the error-flags parameter is the value sent to clear the meter's
             // errors.
             parameter.Encode(0);
@@ -159,7 +161,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_G_01
             };
 
             // The application data gets sw 0 while the frame header keeps the device Sw.
-            var ada = new LongHeaderClockSyncApplicationData(AField, Hw, 0, ManufacturerCode, acc, 0x0, confWord, TcFields.NoRelativeTimeAndNoErrorTime, dateTime, CryptoEngine, AesKey);
+            var ada = new LongHeaderClockSyncApplicationData(AField, Hw, 0, ManufacturerCode, acc, 0x0, confWord, TcFields.SetTime, dateTime, CryptoEngine, AesKey);
             return new FrameSndUd1(AField, Hw, Sw, ManufacturerCode, ada, true);
         }
 
@@ -250,13 +252,13 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_G_01
                     {
                         case Units.EnergyGj:
                             return new global::AT.Models.Parameters.Numeric(global::AT.Models.Parameters.Types.EnergyIndication, (decimal)parameter.DataValue * parameter.VIB.Multiplier,
-                                                                 global::AT.Models.Parameters.SiPrefixes.Giga, global::AT.Models.Parameters.Units.Joule, Version.Version_1_1);
+                                                                 global::AT.Models.Parameters.SiPrefixes.Giga, global::AT.Models.Parameters.Units.J, Version.Version_1_1);
                         case Units.EnergyKj:
                             return new global::AT.Models.Parameters.Numeric(global::AT.Models.Parameters.Types.EnergyIndication, (decimal)parameter.DataValue * parameter.VIB.Multiplier,
-                                                                 global::AT.Models.Parameters.SiPrefixes.Kilo, global::AT.Models.Parameters.Units.Joule, Version.Version_1_1);
+                                                                 global::AT.Models.Parameters.SiPrefixes.Kilo, global::AT.Models.Parameters.Units.J, Version.Version_1_1);
                         case Units.EnergyWh:
                             return new global::AT.Models.Parameters.Numeric(global::AT.Models.Parameters.Types.EnergyIndication, (decimal)parameter.DataValue * parameter.VIB.Multiplier,
-                                                                 null, global::AT.Models.Parameters.Units.WattHour, Version.Version_1_1);
+                                                                 null, global::AT.Models.Parameters.Units.Wh, Version.Version_1_1);
                     }
                     break;
 
@@ -269,7 +271,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_G_01
                         byte? tariff = parameter.DIB.Tariff != 0 ? (byte?)parameter.DIB.Tariff : null;
                         decimal pulseWeight = WmbusWaterMeterPulse.GetPulseWeight(parameter);
                         return new global::AT.Models.Parameters.Numeric(global::AT.Models.Parameters.Types.CountOfPulses, pulseWeight * (decimal)parameter.DataValue,
-                                                             null, global::AT.Models.Parameters.Units.CubicMeter, Version.Version_1_1, tariff);
+                                                             null, global::AT.Models.Parameters.Units.M3, Version.Version_1_1, tariff);
                     }
                     else
                     {
@@ -284,7 +286,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_G_01
                                     {
                                         decimal pulseWeight = WmbusWaterMeterPulse.GetPulseWeight(parameter);
                                         return new global::AT.Models.Parameters.Numeric(global::AT.Models.Parameters.Types.ValueGasVolume, pulseWeight * (decimal)parameter.DataValue,
-                                                                             null, global::AT.Models.Parameters.Units.CubicMeter, Version.Version_1_1);
+                                                                             null, global::AT.Models.Parameters.Units.M3, Version.Version_1_1);
                                     }
                             }
                         }

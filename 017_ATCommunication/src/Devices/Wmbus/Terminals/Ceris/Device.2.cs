@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using AT.Checksum;
+using Apt.Utils.Checksum;
 using AT.Communication.Devices.Wmbus.Terminals.Ceris.Enums;
 using AT.Communication.Devices.Wmbus.Terminals.Ceris.Registers;
 using AT.Communication.Devices.Wmbus.Terminals.Ceris.Registers.Data;
@@ -13,12 +14,13 @@ using AT.Communication.Protocols.Wmbus.DataLinkLayer;
 using AT.Communication.Protocols.Wmbus.Oms.ApplicationData;
 using AT.Communication.Reads;
 using AT.Communication.Registers;
-using AT.Conversion;
+using Apt.Utils.Conversion;
 using AT.Models.Devices.Models;
 using AT.Models.Events;
 using AT.Models.Reads;
 using AT.Prototypes;
-using AT.Utils;
+using Apt.Utils;
+using Apt.Utils.Conversion;
 using Frame = AT.Communication.Protocols.Wmbus.Oms.Frame;
 using ParameterDateTime = AT.Models.Parameters.DateTime;
 
@@ -47,7 +49,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.Ceris
 
         public Registers.Data.Configuration Configuration
         {
-            get { return Registers.GetOrCreateRegister((byte)MelmerelAndCerisRegisterCodes.Configuration).ValueObject as Registers.Data.Configuration; }
+            get { return Registers.GetOrCreateRegister((byte)MelmerelAndCerisRegisterCodes.ConfigRead).ValueObject as Registers.Data.Configuration; }
         }
 
         #endregion
@@ -99,7 +101,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.Ceris
          
         public override AT.Models.Devices.Types Type
         {
-            get { return AT.Models.Devices.Types.TerminalCeris; }
+            get { return AT.Models.Devices.Types.Ceris; }
         }
 
         protected override void OnDecode(Protocols.Wmbus.Frame frame)
@@ -177,7 +179,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.Ceris
 
         internal Protocols.Wmbus.Frame GetWriteConfigFrame()
         {
-            var register = Registers.GetOrCreateRegister((byte)MelmerelAndCerisRegisterCodes.Configuration);
+            var register = Registers.GetOrCreateRegister((byte)MelmerelAndCerisRegisterCodes.ConfigRead);
 
             if (register.ValueObject == null)
                 throw new InvalidOperationException("No configuration to write");

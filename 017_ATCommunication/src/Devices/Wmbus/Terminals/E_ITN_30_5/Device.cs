@@ -4,7 +4,8 @@ using System.Linq;
 using AT.Communication.Devices.Wmbus.Terminals.E_ITN_30_51;
 using AT.Models.Devices.Models;
 using AT.Communication.Protocols.Wmbus;
-using AT.Utils;
+using Apt.Utils;
+using Apt.Utils.Conversion;
 using AT.Communication.Registers;
 using AT.Models.Events;
 using AT.Events;
@@ -56,7 +57,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.E_ITN_30_5
 
         public override AT.Models.Devices.Types Type
         {
-            get { return AT.Models.Devices.Types.E_ITN_30_5; }
+            get { return AT.Models.Devices.Types.Eitn305; }
         }
 
         protected override AT.Communication.Registers.RegistersCollection GetRegisters()

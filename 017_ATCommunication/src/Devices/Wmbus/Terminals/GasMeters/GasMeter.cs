@@ -4,7 +4,7 @@ using System.Linq;
 using AT.Prototypes;
 using AT.Models.Reads;
 using AT.Models.Parameters;
-using AT.Conversion;
+using Apt.Utils.Conversion;
 using AT.Communication.Registers;
 using AT.Communication.Protocols.Wmbus;
 using AT.Communication.Protocols.Wmbus.Parameters;
@@ -12,6 +12,7 @@ using AT.Communication.Protocols.Wmbus.Parameters.Data;
 using AT.Communication.Protocols.Wmbus.Oms;
 using AT.Communication.Reads;
 using DateTime = System.DateTime;
+using Frame = AT.Communication.Protocols.Wmbus.Frame;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.GasMeters
 {
@@ -156,7 +157,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.GasMeters
 
             // The application header uses the sw argument while the outer SND-UD1 frame uses the
             // device's Sw property.
-            var data = new Protocols.Wmbus.Oms.ApplicationData.LongHeaderApplicationData(Protocols.Wmbus.Data.CiFieldTypes.HCADataToMeterShortReadout, AField, Hw, sw, ManufacturerCode, acc, 0, configurationField, parameters, CryptoEngine, AesKey);
+            var data = new Protocols.Wmbus.Oms.ApplicationData.LongHeaderApplicationData(Protocols.Wmbus.Data.CiFieldTypes.CMDToDevice4Bytes_0x5A, AField, Hw, sw, ManufacturerCode, acc, 0, configurationField, parameters, CryptoEngine, AesKey);
 
             return new FrameSndUd1(AField, Hw, Sw, ManufacturerCode, data, false);
         }

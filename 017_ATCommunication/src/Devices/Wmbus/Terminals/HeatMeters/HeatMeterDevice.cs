@@ -11,7 +11,7 @@ using AT.Communication.Protocols.Wmbus.Parameters;
 using AT.Communication.Protocols.Wmbus.Parameters.Data;
 using AT.Communication.Reads;
 using AT.Communication.Registers;
-using AT.Conversion;
+using Apt.Utils.Conversion;
 using AT.Events;
 using AT.Models.Devices;
 using AT.Models.Events;
@@ -24,6 +24,7 @@ using ParameterTypes = AT.Models.Parameters.Types;
 using ParameterUnits = AT.Models.Parameters.Units;
 using Types = AT.Models.Devices.Types;
 using Units = AT.Communication.Protocols.Wmbus.Data.Units;
+using Frame = AT.Communication.Protocols.Wmbus.Frame;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.HeatMeters {
     public class HeatMeterDevice : Device<EmptyRegistersCollection> {
@@ -160,11 +161,11 @@ namespace AT.Communication.Devices.Wmbus.Terminals.HeatMeters {
         private KeyValuePair<ParameterUnits, SiPrefixes?> GetEnergyUnitAndPrefix(Units unit) {
             switch (unit) {
                 case Units.EnergyGj:
-                    return new KeyValuePair<ParameterUnits, SiPrefixes?>(ParameterUnits.PowerWh, SiPrefixes.Giga);
+                    return new KeyValuePair<ParameterUnits, SiPrefixes?>(ParameterUnits.Wh, SiPrefixes.Giga);
                 case Units.EnergyKj:
-                    return new KeyValuePair<ParameterUnits, SiPrefixes?>(ParameterUnits.PowerWh, SiPrefixes.Kilo);
+                    return new KeyValuePair<ParameterUnits, SiPrefixes?>(ParameterUnits.Wh, SiPrefixes.Kilo);
                 case Units.EnergyWh:
-                    return new KeyValuePair<ParameterUnits, SiPrefixes?>(ParameterUnits.EnergyWh, null);
+                    return new KeyValuePair<ParameterUnits, SiPrefixes?>(ParameterUnits.Wh, null);
                 default:
                     throw  new ArgumentOutOfRangeException("unit");
             }
@@ -250,7 +251,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.HeatMeters {
                         case Units.VolumeL:
                             return new Numeric(ParameterTypes.Volume, p.VIB.Multiplier * (decimal)p.DataValue, null, ParameterUnits.Volume, itemNumber, tariff);
                         case Units.VolumeM3:
-                            return new Numeric(ParameterTypes.Volume, p.VIB.Multiplier * (decimal)p.DataValue, null, ParameterUnits.VolumeMeter, itemNumber, tariff);
+                            return new Numeric(ParameterTypes.Volume, p.VIB.Multiplier * (decimal)p.DataValue, null, ParameterUnits.M3, itemNumber, tariff);
                     }
                     break;
                 case ValueTypes.VolumeFlow:
@@ -284,10 +285,10 @@ namespace AT.Communication.Devices.Wmbus.Terminals.HeatMeters {
                             break;
                         case Units.VolumeFlowMls:
                             if (p.DIB.FunctionField == 0) {
-                                return new Numeric(ParameterTypes.ValueOfLastMonthVolumeFlow, p.VIB.Multiplier * (decimal)p.DataValue, SiPrefixes.Milli, ParameterUnits.MillilitreVolume, "1.1", tariff);
+                                return new Numeric(ParameterTypes.ValueOfLastMonthVolumeFlow, p.VIB.Multiplier * (decimal)p.DataValue, SiPrefixes.Mili, ParameterUnits.MillilitreVolume, "1.1", tariff);
                             }
                             if (p.DIB.FunctionField == FunctionFields.MaximumValue) {
-                                return new Numeric(ParameterTypes.AllTimeMaxVolumeFlow, p.VIB.Multiplier * (decimal)p.DataValue, SiPrefixes.Milli, ParameterUnits.MillilitreVolume, "1.1", tariff);
+                                return new Numeric(ParameterTypes.AllTimeMaxVolumeFlow, p.VIB.Multiplier * (decimal)p.DataValue, SiPrefixes.Mili, ParameterUnits.MillilitreVolume, "1.1", tariff);
                             }
                             break;
                     }
@@ -304,27 +305,27 @@ namespace AT.Communication.Devices.Wmbus.Terminals.HeatMeters {
                     break;
                 case ValueTypes.FlowTemp:
                     if (p.VIB.Unit == Units.TempC) {
-                        return new Numeric(ParameterTypes.FlowTemperature, p.VIB.Multiplier * (decimal)p.DataValue, null, ParameterUnits.DegreeCelsiusTemp, "1.1", tariff);
+                        return new Numeric(ParameterTypes.FlowTemperature, p.VIB.Multiplier * (decimal)p.DataValue, null, ParameterUnits.TempC, "1.1", tariff);
                     }
                     break;
                 case ValueTypes.ExternalTemp:
                     if (p.VIB.Unit == Units.TempC) {
-                        return new Numeric(ParameterTypes.ExternalTemperature, p.VIB.Multiplier * (decimal)p.DataValue, null, ParameterUnits.DegreeCelsiusTemp, null, tariff);
+                        return new Numeric(ParameterTypes.ExternalTemperature, p.VIB.Multiplier * (decimal)p.DataValue, null, ParameterUnits.TempC, null, tariff);
                     }
                     break;
                 case ValueTypes.ReturnTemp:
                     if (p.VIB.Unit == Units.TempC) {
-                        return new Numeric(ParameterTypes.ReturnTemperature, p.VIB.Multiplier * (decimal)p.DataValue, null, ParameterUnits.DegreeCelsiusTemp, "1.1", tariff);
+                        return new Numeric(ParameterTypes.ReturnTemperature, p.VIB.Multiplier * (decimal)p.DataValue, null, ParameterUnits.TempC, "1.1", tariff);
                     }
                     break;
                 case ValueTypes.Power:
                     switch (p.VIB.Unit) {
                         case Units.PowerW:
                             if (p.DIB.FunctionField == 0) {
-                                return new Numeric(ParameterTypes.ValueOfLastMonthPowerFlow, p.VIB.Multiplier * (decimal)p.DataValue, null, ParameterUnits.PowerWatt, "1.1", tariff);
+                                return new Numeric(ParameterTypes.ValueOfLastMonthPowerFlow, p.VIB.Multiplier * (decimal)p.DataValue, null, ParameterUnits.W, "1.1", tariff);
                             }
                             if (p.DIB.FunctionField == FunctionFields.MaximumValue) {
-                                return new Numeric(ParameterTypes.AllTimeMaxPowerFlow, p.VIB.Multiplier * (decimal)p.DataValue, null, ParameterUnits.PowerWatt, "1.1", tariff);
+                                return new Numeric(ParameterTypes.AllTimeMaxPowerFlow, p.VIB.Multiplier * (decimal)p.DataValue, null, ParameterUnits.W, "1.1", tariff);
                             }
                             break;
                         case Units.PowerKjH:
@@ -339,7 +340,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.HeatMeters {
                     break;
                 case ValueTypes.Voltage:
                     if (p.VIB.Unit == Units.VoltageV) {
-                        return new Numeric(ParameterTypes.Voltage, (decimal)p.DataValue * p.VIB.Multiplier, null, ParameterUnits.Voltage, null, tariff);
+                        return new Numeric(ParameterTypes.V, (decimal)p.DataValue * p.VIB.Multiplier, null, ParameterUnits.V, null, tariff);
                     }
                     break;
                 case ValueTypes.OnTime:
@@ -465,7 +466,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.HeatMeters {
             // The instant read is the storage-0 group, which includes the serial number added in
             // OnDecode. If that group is empty, null is returned.
             if (_meterReadToStorageNumberMap.TryGetValue(0, out meterRead) && meterRead.Parameters != null && meterRead.Parameters.Count > 0) {
-                return new ReadData(readDate, ReadTypes.Instantaneous, meterRead.Parameters.ToList(), true);
+                return new ReadData(readDate, ReadTypes.Instant, meterRead.Parameters.ToList(), true);
             }
             return null;
         }

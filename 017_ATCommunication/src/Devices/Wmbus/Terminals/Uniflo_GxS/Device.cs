@@ -10,7 +10,7 @@ using AT.Communication.Protocols.Wmbus.DataLinkLayer;
 using AT.Communication.Protocols.Wmbus.Oms;
 using AT.Communication.Protocols.Wmbus.Oms.ApplicationData;
 using AT.Communication.Protocols.Wmbus.Parameters;
-using AT.Conversion;
+using Apt.Utils.Conversion;
 using AT.Events;
 using AT.Models.Devices;
 using AT.Models.Devices.Models;
@@ -18,12 +18,14 @@ using AT.Models.Events;
 using AT.Models.Parameters;
 using AT.Models.Reads;
 using AT.Prototypes;
-using AT.Utils;
+using Apt.Utils;
+using Apt.Utils.Conversion;
 using AT.Communication.Registers;
 using System.Collections.Concurrent;
 using DateTime = System.DateTime;
 using Types = AT.Models.Events.Types;
 using Units = AT.Communication.Protocols.Wmbus.Data.Units;
+using Frame = AT.Communication.Protocols.Wmbus.Frame;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.Uniflo_GxS
 {
@@ -140,7 +142,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.Uniflo_GxS
         /// <returns>Typ <see cref="AT.Models.Devices.Types"/></returns>
         public override AT.Models.Devices.Types Type
         {
-            get { return AT.Models.Devices.Types.UnifloGxL; }
+            get { return AT.Models.Devices.Types.UnifloGxS; }
         }
         
         /// <summary>
@@ -207,6 +209,11 @@ namespace AT.Communication.Devices.Wmbus.Terminals.Uniflo_GxS
         /// </summary>
         /// <param name="acc">localnie przechowywany acc.</param>
         /// <returns>Ramka <see cref="Frame"/></returns>
+        public override Frame GetFrameUd2ToReadManufacturerSpecificData(byte acc)
+        {
+            throw new NotSupportedException();
+        }
+
         public override Frame GetFrameToResetErrors(byte acc)
         {
             // Inicjalizacja nowego parametru VIB/DIB.
@@ -214,7 +221,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.Uniflo_GxS
             // This data field has no data bytes. The VIFE asks the meter to reset the
             // device-specific error flags.
             var vib = new Vib(VIF_CODES.VIF_FD_ERROR_FLAGS_BINARY_DEVICE_SPECIFIC, null, null,
-                VifeAction.ResetProvidedData);
+                VifeAction.Clear);
 
             // Utworzenie nowego parametru.
             var parameter = new Parameter(dib, vib);
@@ -328,7 +335,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.Uniflo_GxS
                             return new Numeric(AT.Models.Parameters.Types.ActualEnergyReading, (decimal) parameter.DataValue*parameter.VIB.Multiplier, SiPrefixes.Kilo, AT.Models.Parameters.Units.Wh);
 
                         case Units.EnergyKj:
-                            return new Numeric(AT.Models.Parameters.Types.ActualEnergyReading, (decimal) parameter.DataValue*parameter.VIB.Multiplier, SiPrefixes.None, AT.Models.Parameters.Units.Wh);
+                            return new Numeric(AT.Models.Parameters.Types.ActualEnergyReading, (decimal) parameter.DataValue*parameter.VIB.Multiplier, SiPrefixes.NoPrefix, AT.Models.Parameters.Units.Wh);
 
                         case Units.EnergyWh:
                             return new Numeric(AT.Models.Parameters.Types.ActualEnergyReading, (decimal) parameter.DataValue*parameter.VIB.Multiplier);
@@ -355,7 +362,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.Uniflo_GxS
 
                                 return new Numeric(AT.Models.Parameters.Types.ActualNotCorrectedWaterVolume,
                                                    uncorrectedVolumeWeight*(decimal) parameter.DataValue,
-                                                   null, AT.Models.Parameters.Units.Cubic_Meter, tariffNumber: tariff);
+                                                   null, AT.Models.Parameters.Units.M3, tariffNumber: tariff);
 
                             default:
                                 // Instantaneous and error-state values both map to the same actual
@@ -368,14 +375,14 @@ namespace AT.Communication.Devices.Wmbus.Terminals.Uniflo_GxS
                                         var pulseWeight = WmbusWaterMeterPulse.GetPulseWeight(parameter);
                                         return new Numeric(AT.Models.Parameters.Types.ActualWaterVolume,
                                                            pulseWeight*(decimal) parameter.DataValue,
-                                                           null, AT.Models.Parameters.Units.Cubic_Meter);
+                                                           null, AT.Models.Parameters.Units.M3);
                                     }
                                     if (parameter.DIB.FunctionField == FunctionFields.ValueDuringErrState)
                                     {
                                         var pulseWeight = WmbusWaterMeterPulse.GetPulseWeight(parameter);
                                         return new Numeric(AT.Models.Parameters.Types.ActualWaterVolume,
                                                            pulseWeight*(decimal) parameter.DataValue,
-                                                           null, AT.Models.Parameters.Units.Cubic_Meter);
+                                                           null, AT.Models.Parameters.Units.M3);
                                     }
                                 }
                                 else if (parameter.DIB.Tariff == 3 && parameter.DIB.Storage == 0x0)

@@ -2,7 +2,8 @@ using System;
 using AT.Enums;
 using AT.Meters;
 using AT.Models.Parameters;
-using AT.Utils;
+using Apt.Utils;
+using Apt.Utils.Conversion;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.Watermeters
 {
@@ -16,7 +17,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.Watermeters
 		{
 			switch (unit)
 			{
-				case Units.CubicMetersPerHour:
+				case Units.M3perH:
 					return 1.0M;
 				case Units.CubicMetersPerMinute:
 					return 0.001M;

@@ -2,7 +2,8 @@ using System;
 using AT.Enums;
 using AT.Meters;
 using AT.Models.Parameters;
-using AT.Utils;
+using Apt.Utils;
+using Apt.Utils.Conversion;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.Watermeters
     {
@@ -16,10 +17,10 @@ namespace AT.Communication.Devices.Wmbus.Terminals.Watermeters
             {
             switch (unit)
                 {
-                case Units.VOLUME_DM3:
+                case Units.L:
                     return new decimal(10, 0, 0, false, 1);
 
-                case Units.VOLUME_M3:
+                case Units.M3:
                     return new decimal(1, 0, 0, false, 3);
 
                 default:

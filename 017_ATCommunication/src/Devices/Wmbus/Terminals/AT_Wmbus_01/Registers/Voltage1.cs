@@ -1,5 +1,6 @@
 using AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_07.Registers;
-using AT.Utils;
+using Apt.Utils;
+using Apt.Utils.Conversion;
 using AT.Models.Parameters;
 using Parameters = AT.Models.Parameters.Types;
 
@@ -28,7 +29,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_01.Registers
 		{
 			return new ParameterBase[]
 			{
-				new Numeric(Parameters.Battery1, Value[0], null, Units.Volt)
+				new Numeric(Parameters.Battery1, Value[0], null, Units.V)
 			};
 		}
 

@@ -2,10 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using AT.Communication.Reads;
-using AT.Conversion;
+using Apt.Utils.Conversion;
 using AT.Models.Parameters;
 using AT.Models.Reads;
-using AT.Utils;
+using Apt.Utils;
+using Apt.Utils.Conversion;
 using DateTime = System.DateTime;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_07.Registers
@@ -74,7 +75,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_07.Registers
             var parameters = new List<ParameterBase>
                              {
                                  new Numeric(Types.NumberOfPulses, NumberOfPulses, "1.1", null),
-                                 new Numeric(Types.Volume, pulses, default(SiPrefixes?), Units.m3, "1.1", null)
+                                 new Numeric(Types.Volume, pulses, default(SiPrefixes?), Units.M3, "1.1", null)
                              };
             var readData = new ReadData(readDate, ReadTypes.Scheduled, parameters, isSureReading);
             // Value is set here so the register holds the last decoded read.

@@ -1,8 +1,9 @@
 using System;
 using AT.Communication.Registers;
-using AT.Conversion;
+using Apt.Utils.Conversion;
 using AT.Models.Parameters;
-using AT.Utils;
+using Apt.Utils;
+using Apt.Utils.Conversion;
 using Units = AT.Models.Parameters.Units;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_08.Registers
@@ -110,7 +111,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_08.Registers
 			return new ParameterBase[]
 			       {
 				       new Numeric(Types.PulseCount, NumberOfPulses, format: "1.1"),
-				       new Numeric(Types.Volume, Value, unit: Units.CubicMeters, format: "1.1")
+				       new Numeric(Types.Volume, Value, unit: Units.M3, format: "1.1")
 			       };
 		}
 

@@ -4,12 +4,13 @@ using System.Linq;
 using AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_08.Registers.Bases;
 using AT.Communication.Exceptions;
 using AT.Communication.Reads;
-using AT.Conversion;
+using Apt.Utils.Conversion;
 using AT.Events;
 using AT.Models.Events;
 using AT.Models.Parameters;
 using AT.Models.Reads;
-using AT.Utils;
+using Apt.Utils;
+using Apt.Utils.Conversion;
 using Types = AT.Models.Parameters.Types;
 using Units = AT.Models.Parameters.Units;
 using DateTime = System.DateTime;
@@ -140,7 +141,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_08.Registers
 				var parameters = new List<ParameterBase> 
 								 { 
 									 new Numeric(volumeType, pulseCount, format: "1.1"), 
-									 new Numeric(Types.Volume, volume, unit: Units.CubicMeters, format: "1.1") 
+									 new Numeric(Types.Volume, volume, unit: Units.M3, format: "1.1") 
 								 };
 				readDatas[monthIndex] = new ReadData(date, ReadTypes.Monthly, parameters, isSureReading);
 			}

@@ -5,12 +5,13 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_16_1.Registers.Cfg
     using System.Diagnostics.CodeAnalysis;
     using System.Linq;
 
-    using AT.Conversion;
+    using Apt.Utils.Conversion;
     using AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_16_1.Registers.Data;
     using AT.Models.Events;
     using AT.Models.Parameters;
     using AT.Communication.Registers;
-    using AT.Utils;
+    using Apt.Utils;
+    using Apt.Utils.Conversion;
 
     using Types = AT.Models.Events.Types;
 
@@ -58,7 +59,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_16_1.Registers.Cfg
         {
             get
             {
-                return DeviceEvents.StaticAvailableEvents;
+                return Registers.DeviceEvents.StaticAvailableEvents;
             }
         }
         
@@ -135,7 +136,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_16_1.Registers.Cfg
                 {
                     ResetAfter = resetAfter,
                     EventsToReset = EnumExtensionT<EventCodes>.GetValues(eventsBitfield)
-                        .Select(e => DeviceEvents.EventCodesToTypesMap.Forward[e]).ToList()
+                        .Select(e => Registers.DeviceEvents.EventCodesToTypesMap.Forward[e]).ToList()
                 };
 
             return result;
@@ -180,7 +181,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_16_1.Registers.Cfg
             if (value.EventsToReset != null)
             {
                 eventsBitfield = EnumExtensionT<EventCodes>.ToUInt16(value.EventsToReset
-                    .Select(e => DeviceEvents.EventCodesToTypesMap.Reverse[e]));
+                    .Select(e => Registers.DeviceEvents.EventCodesToTypesMap.Reverse[e]));
             }
 
             var result = new byte[4];
