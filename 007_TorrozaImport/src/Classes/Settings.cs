@@ -25,7 +25,8 @@ namespace Torroza.Import.Classes
 		public List<int> RecordNumbersWithWarnings { get; set; } = new List<int>();
 		public List<int> RecordNumbersWithErrors { get; set; } = new List<int>();
 		public List<string> Lines { get; set; } = new List<string>();
-		public IObjects Objects { get; set; } = new Objects();
+		public Objects Objects { get; set; } = new Objects();
+		IObjects ISettings.Objects { get => Objects; set => Objects = (Objects)value; }
 		public string FilePath { get; set; }
 		public ImportTypes ImportType { get; set; }
 		public MeasurementPointNameSource MeasurementPointNameSource { get; set; }

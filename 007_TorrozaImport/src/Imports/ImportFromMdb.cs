@@ -15,6 +15,8 @@ namespace Torroza.Import.Imports
     /// </summary>
     public class ImportFromMdb : ImportBase
     {
+        private new Settings Settings { get => (Settings)base.Settings; set => base.Settings = value; }
+
         protected CheckingFileTask CheckingFileTask { get; private set; }
 
         protected BuildingsListsImportTask BuildingsListsImportTask { get; private set; }

@@ -11,6 +11,8 @@ using Torroza.Models.Reads;
 using Torroza.Assets.Logs;
 using Torroza.Import.Classes;
 using AT.Models.Parameters;
+using DateTime = System.DateTime;
+using Types = AT.Models.Parameters.Types;
 using Torroza.Assets.Languages;
 using Torroza.Import.Models;
 
@@ -45,6 +47,8 @@ namespace Torroza.Import.Tasks
         /// Inicjuje nowe wystąpienie klasy <seealso cref="TaskBase"/>.
         /// </summary>
         /// <param name="settings"> Ustawienia pakietu. </param>
+        protected new Settings Settings => (Settings)base.Settings;
+
         protected MdbTaskViewModel(Settings settings) : base(settings)
         {
 
@@ -316,7 +320,7 @@ namespace Torroza.Import.Tasks
                 {
                     DeviceNo = null,
                     Tariff = null,
-                    Prefix = SiPrefixes.None,
+                    Prefix = SiPrefixes.NoPrefix,
                     Type = parameterType,
                     Unit = unit,
                     Value = value,
@@ -350,7 +354,7 @@ namespace Torroza.Import.Tasks
             if (read != null)
             {
                 // Unlike the overload without an alarm value, this one leaves Prefix null instead
-                // of SiPrefixes.None.
+                // of SiPrefixes.NoPrefix.
                 Parameter parameter = new Parameter()
                 {
                     DeviceNo = null,

@@ -76,7 +76,7 @@ namespace Torroza.Import.Tasks.MdbTasks
                 Type = AddressNodeTypes.Building,
                 Name = row.Nazwa,
                 Comment = row.Uwagi,
-                Parent = ((Objects)Settings.Objects).AddressNodes.FirstOrDefault(e => e is AddressNode && (e as AddressNode).SourceId == row.Id_Spółdzielni && (e as AddressNode).Type == AddressNodeTypes.Cooperative),
+                Parent = ((Objects)Settings.Objects).AddressNodes.FirstOrDefault(e => e is AddressNode && (e as AddressNode).SourceId == row.Id_Spółdzielni && (e as AddressNode).Type == AddressNodeTypes.Group),
                 Childrens = new Collection<IAddressNode>(),
             };
 

@@ -58,7 +58,7 @@ namespace Torroza.Import.Tasks.MdbTasks
             AddressNode addressNode = new AddressNode()
             {
                 SourceId = row.Id,
-                Type = AddressNodeTypes.Cooperative,
+                Type = AddressNodeTypes.Group,
                 Name = row.Nazwa,
                 Childrens = new Collection<IAddressNode>(),
             };

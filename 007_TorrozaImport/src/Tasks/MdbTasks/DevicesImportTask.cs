@@ -56,7 +56,7 @@ namespace Torroza.Import.Tasks.MdbTasks
 
             // Name comes from the radio number only when that name source is selected; a null
             // radio number falls through to the note.
-            if (!row.IsNr_RadiowyNull() && Settings.MeasurementPointNameSource == MeasurementPointNameSourceTypes.RadioNumber) measurementPointName = row.Nr_Radiowy.ToString(System.Globalization.CultureInfo.InvariantCulture);
+            if (!row.IsNr_RadiowyNull() && Settings.MeasurementPointNameSource == MeasurementPointNameSource.RadioNumber) measurementPointName = row.Nr_Radiowy.ToString(System.Globalization.CultureInfo.InvariantCulture);
 
             // The note is used only if no name was found yet and the setting allows it.
             if (string.IsNullOrWhiteSpace(measurementPointName) && Settings.GetMeasurementPointNameFromRadioNumberIfNoteEmpty && !row.IsUwagiNull()) measurementPointName = row.Uwagi;
@@ -99,8 +99,8 @@ namespace Torroza.Import.Tasks.MdbTasks
             // Built once and kept until Cleanup; ToDictionary throws on duplicate SourceId within
             // a node type.
             if (_addressNodes == null) _addressNodes = new [] {
-                        Settings.Objects.AddressNodes.OfType<AddressNode>().Where(e => e.Type == AddressNodeTypes.ResidentialApartment).ToDictionary(e => e.SourceId),
-                        Settings.Objects.AddressNodes.OfType<AddressNode>().Where(e => e.Type == AddressNodeTypes.BuildingEntrance).ToDictionary(e => e.SourceId),
+                        Settings.Objects.AddressNodes.OfType<AddressNode>().Where(e => e.Type == AddressNodeTypes.Local).ToDictionary(e => e.SourceId),
+                        Settings.Objects.AddressNodes.OfType<AddressNode>().Where(e => e.Type == AddressNodeTypes.Staircase).ToDictionary(e => e.SourceId),
                         Settings.Objects.AddressNodes.OfType<AddressNode>().Where(e => e.Type == AddressNodeTypes.Building).ToDictionary(e => e.SourceId) };
 
             return table;
@@ -119,17 +119,17 @@ namespace Torroza.Import.Tasks.MdbTasks
             switch (typMiernika)
             {
                 case 0: // ciepłomierz
-                    return MeasuredValue.Heat;
+                    return MeasuredValue.HeatEnergyConsumption;
 
                 case 1: // gazomierz
-                    return MeasuredValue.Gas;
+                    return MeasuredValue.GasVolume;
 
                 case 2: // wodomierz
                     // Water meters use Param_1 for the medium: 0 means cold, any other value hot.
-                    return param1 == 0 ? MeasuredValue.FlowCold : MeasuredValue.FlowHot;
+                    return param1 == 0 ? MeasuredValue.ColdWaterVolume : MeasuredValue.HotWaterVolume;
 
                 case 4: // podzielnik
-                    return MeasuredValue.Divisor;
+                    return MeasuredValue.HeatEnergyCosts;
 
                 default: // invalid
                     throw new MigrateException(recordNumber, Torroza.Assets.Languages.LanguageManager.Current.GetString("InvalidMeterType", false), identity);

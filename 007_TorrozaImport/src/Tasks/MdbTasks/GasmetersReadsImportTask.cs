@@ -70,13 +70,13 @@ namespace Torroza.Import.Tasks.MdbTasks
 
                 // A read counts as automated only when ODCZYT_ZAPAMIETANY is non-null and true; a
                 // null flag means manual.
-                var read = AddNewRead(rowNumber, row.ID_ODCZYTU, measurementPoint, row.DATA_ODCZYTU, row.IsODCZYT_ZAPAMIETANYNull() || !row.ODCZYT_ZAPAMIETANY ? ReadTypes.Manual : ReadTypes.Automated, gasMeterRead, diagnosticRead);
+                var read = AddNewRead(rowNumber, row.ID_ODCZYTU, measurementPoint, row.DATA_ODCZYTU, row.IsODCZYT_ZAPAMIETANYNull() || !row.ODCZYT_ZAPAMIETANY ? ReadTypes.Instant : ReadTypes.Logged, gasMeterRead, diagnosticRead);
 
                 // Meter number and firmware version are added as numeric parameters only when
                 // present, formatted invariantly so the text has no locale separators.
-                if (!row.IsNR_MIERNIKANull()) AddReadParameter(read, Types.ManufacturerDeviceID, null, ValueTypes.Numeric, row.NR_MIERNIKA.ToString(System.Globalization.CultureInfo.InvariantCulture));
+                if (!row.IsNR_MIERNIKANull()) AddReadParameter(read, Types.MeasurementDeviceNumber, null, ValueTypes.Numeric, row.NR_MIERNIKA.ToString(System.Globalization.CultureInfo.InvariantCulture));
 
-                if (!row.IsWERSJA_OPROGRAMOWANIANull()) AddReadParameter(read, Types.FirmwareVersion, null, ValueTypes.Numeric, row.WERSJA_OPROGRAMOWANIA.ToString(System.Globalization.CultureInfo.InvariantCulture));
+                if (!row.IsWERSJA_OPROGRAMOWANIANull()) AddReadParameter(read, Types.SoftwareVersion, null, ValueTypes.Numeric, row.WERSJA_OPROGRAMOWANIA.ToString(System.Globalization.CultureInfo.InvariantCulture));
             }
 
             protected override DataTable GetFilledDataTable()

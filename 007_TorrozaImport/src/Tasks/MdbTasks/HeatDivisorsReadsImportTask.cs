@@ -5,9 +5,9 @@ using Torroza.Import.DataSets.Inkasent2PcDataSetTableAdapters;
 using Torroza.Import.DataSets;
 using Torroza.Import.Models;
 using Torroza.Import.Tasks.MdbTasks;
-using Torroza.Import.Windows;
 using Torroza.Models.Reads;
 using System;
+using DateTime = System.DateTime;
 using System.Collections.Generic;
 using System.Data;
 using System.Globalization;
@@ -66,7 +66,7 @@ namespace Torroza.Import.Tasks.MdbTasks
 
             // Day, month and start date all come from the same period start column, so all three
             // are null together or all set; the period type is always Year here.
-            Read read = AddNewRead(rowNumber, row.ID_ODCZYTU, mp, row.DATA_ODCZYTU, ReadTypes.Measured,
+            Read read = AddNewRead(rowNumber, row.ID_ODCZYTU, mp, row.DATA_ODCZYTU, ReadTypes.Instant,
                 new HeatDivisorRead
                 {
                     AccountingPeriodDay = row.IsPOCZATEK_OKRESU_ROZLICZENIOWEGONull() ?
@@ -97,11 +97,11 @@ namespace Torroza.Import.Tasks.MdbTasks
             // Manufacturing and software version numbers are stored as invariant-culture text so
             // the stored value does not depend on the machine's locale.
             if (!row.IsNR_MIERNIKANull())
-                AddReadParameter(read, ParameterTypes.ManufacturingNumber, null, ParameterValueTypes.Indication,
+                AddReadParameter(read, ParameterTypes.MeasurementDeviceNumber, null, ParameterValueTypes.Numeric,
                     row.NR_MIERNIKA.ToString(CultureInfo.InvariantCulture));
 
             if (!row.IsWERSJA_OPROGRAMOWANIANull())
-                AddReadParameter(read, ParameterTypes.ProgrammingVersion, null, ParameterValueTypes.Indication,
+                AddReadParameter(read, ParameterTypes.SoftwareVersion, null, ParameterValueTypes.Numeric,
                     row.WERSJA_OPROGRAMOWANIA.ToString(CultureInfo.InvariantCulture));
         }
         //====================================================================================================

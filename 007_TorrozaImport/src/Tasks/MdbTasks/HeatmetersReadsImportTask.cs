@@ -5,7 +5,6 @@ using Torroza.Import.DataSets.Inkasent2PcDataSetTableAdapters;
 using Torroza.Import.DataSets;
 using Torroza.Import.Models;
 using Torroza.Import.Tasks.MdbTasks;
-using Torroza.Import.Windows;
 using Torroza.Models.Reads;
 using System.Collections.Generic;
 using System.Data;
@@ -63,7 +62,7 @@ namespace Torroza.Import.Tasks.MdbTasks
 
             // Each measured value stays null when its source column is null, so missing values are
             // not stored as zero.
-            Read read = AddNewRead(rowNumber, row.ID_ODCZYTU, mp, row.DATA_ODCZYTU, ReadTypes.Measured,
+            Read read = AddNewRead(rowNumber, row.ID_ODCZYTU, mp, row.DATA_ODCZYTU, ReadTypes.Instant,
                 new HeatMeterRead
                 {
                     Energy = row.IsENERGIANull() ? (decimal?)null : (decimal)row.ENERGIA,
@@ -83,17 +82,17 @@ namespace Torroza.Import.Tasks.MdbTasks
                 });
 
             if (!row.IsNR_MIERNIKANull())
-                AddReadParameter(read, ParameterTypes.ManufacturingNumber, null, ParameterValueTypes.Indication,
+                AddReadParameter(read, ParameterTypes.MeasurementDeviceNumber, null, ParameterValueTypes.Numeric,
                     row.NR_MIERNIKA.ToString(CultureInfo.InvariantCulture));
 
             // The software version is stored with the Text value type, while the manufacturing and
             // factory numbers use Indication.
             if (!row.IsWERSJA_OPROGRAMOWANIANull())
-                AddReadParameter(read, ParameterTypes.ProgrammingVersion, null, ParameterValueTypes.Text,
+                AddReadParameter(read, ParameterTypes.SoftwareVersion, null, ParameterValueTypes.Alphanumeric,
                     row.WERSJA_OPROGRAMOWANIA.ToString(CultureInfo.InvariantCulture));
 
             if (!row.IsNR_FABRYCZNYNull())
-                AddReadParameter(read, ParameterTypes.ApplicationVersion, null, ParameterValueTypes.Indication,
+                AddReadParameter(read, ParameterTypes.MeterFabricalNumber, null, ParameterValueTypes.Numeric,
                     row.NR_FABRYCZNY.ToString(CultureInfo.InvariantCulture));
         }
 

@@ -4,7 +4,6 @@ using Torroza.Import.Classes;
 using Torroza.Import.DataSets.Inkasent2PcDataSetTableAdapters;
 using Torroza.Import.DataSets;
 using Torroza.Import.Models;
-using Torroza.Import.Windows;
 using Torroza.Models.Routes;
 using System;
 using System.Data;
@@ -46,7 +45,7 @@ namespace Torroza.Import.Tasks.MdbTasks
             if (!row.IsId_KlatkiNull())
                 parent = Settings.Objects.AddressNodes.FirstOrDefault(e =>
                     e is AddressNode && (e as AddressNode).SourceId == row.Id_Klatki &&
-                    (e as AddressNode).Type == AddressNodeTypes.StairCase);
+                    (e as AddressNode).Type == AddressNodeTypes.Staircase);
 
             else if (!row.IsId_BudynkuNull())
                 parent = Settings.Objects.AddressNodes.FirstOrDefault(e => e is AddressNode && (e as AddressNode).SourceId == row.Id_Budynku &&

@@ -4,7 +4,6 @@ using Torroza.Import.Classes;
 using Torroza.Import.DataSets.Inkasent2PcDataSetTableAdapters;
 using Torroza.Import.DataSets;
 using Torroza.Import.Models;
-using Torroza.Import.Windows;
 using Torroza.Models.Routes;
 using System.Collections.ObjectModel;
 using System.Data;

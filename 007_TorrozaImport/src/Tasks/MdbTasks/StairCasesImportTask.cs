@@ -4,7 +4,6 @@ using Torroza.Import.Classes;
 using Torroza.Import.DataSets.Inkasent2PcDataSetTableAdapters;
 using Torroza.Import.DataSets;
 using Torroza.Import.Models;
-using Torroza.Import.Windows;
 using Torroza.Models.Routes;
 using System;
 using System.Collections.ObjectModel;
@@ -44,7 +43,7 @@ namespace Torroza.Import.Tasks.MdbTasks
             AddressNode addressNode = new AddressNode()
             {
                 SourceId = row.Id,
-                Type = AddressNodeTypes.StairCase,
+                Type = AddressNodeTypes.Staircase,
                 Name = row.Nazwa,
                 Comment = row.Uwagi,
                 Parent = Settings.Objects.AddressNodes.FirstOrDefault(e => e is AddressNode && (e as AddressNode).SourceId == row.Id_Budynku &&

@@ -5,7 +5,6 @@ using Torroza.Import.DataSets.Inkasent2PcDataSetTableAdapters;
 using Torroza.Import.DataSets;
 using Torroza.Import.Models;
 using Torroza.Import.Tasks.MdbTasks;
-using Torroza.Import.Windows;
 using Torroza.Models.Reads;
 using System;
 using System.Collections.Generic;

@@ -4,8 +4,9 @@ using System.Data;
 using System.Globalization;
 using System.Linq;
 using AT.Models.Parameters;
+using DateTime = System.DateTime;
+using Types = AT.Models.Parameters.Types;
 using Torroza.Assets.Languages;
-using Torroza.Database.DbEntities;
 using Torroza.Import.Classes;
 using Torroza.Import.DataSets;
 using Torroza.Import.DataSets.Inkasent2PcDataSetTableAdapters;
@@ -57,7 +58,7 @@ namespace Torroza.Import.Tasks.MdbTasks
 
             // AddNewRead may return null, in which case no parameters or meter number are written
             // for this row.
-            var read = AddNewRead(rowNumber, row.ID_ODCZYTU, measurementPoint, row.DATA_ODCZYTU, ReadTypes.SystemFixed, new WaterMeterRead
+            var read = AddNewRead(rowNumber, row.ID_ODCZYTU, measurementPoint, row.DATA_ODCZYTU, ReadTypes.Instant, new WaterMeterRead
             {
                 Volume = (decimal) row.OBJĘTOŚĆ,
                 ReversVolume = row.IsOBJ_WSTECZNANull() ? new decimal?() : (decimal) row.OBJ_WSTECZNA,
@@ -85,13 +86,13 @@ namespace Torroza.Import.Tasks.MdbTasks
                     measurementPoint.MeterNumber = row.NR_MIERNIKA.ToString(CultureInfo.InvariantCulture);
 
                 if (!row.IsWERSJA_OPROGRAMOWANIANull())
-                    AddReadParameter(read, Types.VersionSoftware, null, ValueTypes.Integer, row.WERSJA_OPROGRAMOWANIA.ToString(CultureInfo.InvariantCulture));
+                    AddReadParameter(read, Types.SoftwareVersion, null, ValueTypes.Numeric, row.WERSJA_OPROGRAMOWANIA.ToString(CultureInfo.InvariantCulture));
 
                 if (!row.IsU1Null())
-                    AddReadParameter(read, Types.BatteryVoltage, Units.Volt, ValueTypes.Integer, row.U1.ToString(CultureInfo.InvariantCulture));
+                    AddReadParameter(read, Types.BatteryVoltage, Units.V, ValueTypes.Numeric, row.U1.ToString(CultureInfo.InvariantCulture));
 
                 if (!row.IsU2Null())
-                    AddReadParameter(read, Types.InternalVoltage, Units.Volt, ValueTypes.Integer, row.U2.ToString(CultureInfo.InvariantCulture));
+                    AddReadParameter(read, Types.VoltageBeforeFrameSent, Units.V, ValueTypes.Numeric, row.U2.ToString(CultureInfo.InvariantCulture));
             }
         }
 
