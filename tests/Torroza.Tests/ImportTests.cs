@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.ComponentModel;
+using System.Data;
 using System.Linq;
 using System.Text;
 using Autofac;
@@ -10,10 +11,14 @@ using Torroza.Assets.Languages;
 using Torroza.Database.Local;
 using Torroza.Files.Export.Exports;
 using Torroza.Import.Classes;
+using Torroza.Import.DataSets;
 using Torroza.Import.Imports;
+using Torroza.Import.Tasks;
+using Torroza.Import.Tasks.MdbTasks;
 using Torroza.Import.Tasks.AesTasks;
 using Torroza.Models.Models.SonarServer;
 using Xunit;
+using Types = AT.Models.Devices.Types;
 
 namespace Torroza.Tests
 {
@@ -194,6 +199,54 @@ namespace Torroza.Tests
             Assert.Equal(Enumerable.Range(1, 16).Select(e => (byte)e), model.MeasurementPoint.Single().AesKey);
             Assert.Equal(new[] { "3;AT-WMBUS-16-1;502;12 AB;IncorrectAes", "4;AT-WMBUS-16-1;503;" + key.Replace(' ', '-') + ";MessageValidationDeviceAlreadyExist",
                 "5;AT-WMBUS-16-1;503;" + key + ";MessageValidationDeviceAlreadyExist" }, task.ErrorLines);
+        }
+
+        // The tasks of the Access migration, each reading the rows the test put in its table (no Jet here).
+        private class Routes : RoutesImportTask { public DataTable Rows; public Routes(Settings s) : base(s) { } protected override DataTable GetFilledDataTable() { base.GetFilledDataTable(); return Rows; } }
+        private class Cooperatives : CooperativesImportTask { public DataTable Rows; public Cooperatives(Settings s) : base(s) { } protected override DataTable GetFilledDataTable() { base.GetFilledDataTable(); return Rows; } }
+        private class Buildings : BuildingsImportTask { public DataTable Rows; public Buildings(Settings s) : base(s) { } protected override DataTable GetFilledDataTable() { base.GetFilledDataTable(); return Rows; } }
+        private class Locals : LocalsImportTask { public DataTable Rows; public Locals(Settings s) : base(s) { } protected override DataTable GetFilledDataTable() { base.GetFilledDataTable(); return Rows; } }
+        private class BuildingsLists : BuildingsListsImportTask { public DataTable Rows; public BuildingsLists(Settings s) : base(s) { } protected override DataTable GetFilledDataTable() { base.GetFilledDataTable(); return Rows; } }
+        private class Devices : DevicesImportTask { public DataTable Rows; public Devices(Settings s) : base(s) { } protected override DataTable GetFilledDataTable() { base.GetFilledDataTable(); return Rows; } }
+        private class WaterReads : WatermetersInstantReadsImportTask { public DataTable Rows; public WaterReads(Settings s) : base(s) { } protected override DataTable GetFilledDataTable() { base.GetFilledDataTable(); return Rows; } }
+
+        private static T Table<T>(T table, params object[][] rows) where T : DataTable
+        {
+            foreach (var row in rows) table.Rows.Add(row);
+            return table;
+        }
+
+        [Fact]
+        public void MdbTasksTurnTheRowsOfRoutesBuildingsDevicesAndReadsIntoTheModelsSetTheDatabaseTakes()
+        {
+            var settings = new Settings(ImportTypes.TorrozaPc2Mdb, "pc2.mdb", MeasurementPointNameSource.RadioNumber, false, Types.AtWmbus01, Types.AtWmbus01, Types.AtWmbus01, Types.AtWmbus01,
+                AT.Models.Devices.Models.AtWmbus01.Basic, AT.Models.Devices.Models.AtWmbus01.Basic, AT.Models.Devices.Models.AtWmbus01.Basic, AT.Models.Devices.Models.AtWmbus01.Basic);
+            var n = DBNull.Value;
+            var tasks = new TaskBase[]
+            {
+                new Routes(settings) { Rows = Table(new Inkasent2PcDataSet.TrasyDataTable(), new object[] { 1, "R1" }) },
+                new Cooperatives(settings) { Rows = Table(new Inkasent2PcDataSet.SpółdzielnieDataTable(), new object[] { 1, "Coop" }) },
+                new Buildings(settings) { Rows = Table(new Inkasent2PcDataSet.BudynkiDataTable(), new object[] { 10, 1, "B1", "corner" }) },
+                new Locals(settings) { Rows = Table(new Inkasent2PcDataSet.LokaleDataTable(), new object[] { 100, 10, n, "7", null, "Smith" }) },
+                new BuildingsLists(settings) { Rows = Table(new Inkasent2PcDataSet.Lista_budynkówDataTable(), new object[] { 1, 10, 1, 3 }, new object[] { 2, 99, 1, 4 }) },
+                new Devices(settings) { Rows = Table(new Inkasent2PcDataSet.UrządzeniaDataTable(), new object[] { 1000, n, n, 100, 4242, 2, 1, 1, false, "bath" }, new object[] { 1001, 10, n, n, 4243, 9, 0, 1, false, n }) },
+                new WaterReads(settings) { Rows = Table(new Inkasent2PcDataSet.ODCZYTY_WODOMIERZYDataTable(),
+                    new object[] { 5, 4242, new DateTime(2020, 5, 1), 12.5, n, (short)1, (short)-32768, n, -70, n, 300, 3.6, n, "APT", 77, 3 },
+                    new object[] { 6, 9999, new DateTime(2020, 5, 1), 1.0, n, n, n, n, n, n, n, n, n, n, n, n }) }
+            };
+            var worker = new BackgroundWorker { WorkerReportsProgress = true };
+            foreach (var task in tasks) task.Run(worker);
+            var objects = settings.Objects;
+
+            Assert.Equal(new[] { "#2 (Id:2) - InvalidBuildingId", "#2 (Id:1001) - InvalidMeterType", "#2 (Id:6) - NoMeasurementPointWithRadioNumber" }, tasks.SelectMany(t => t.Errors).Select(e => e.ToString()));
+            var model = NewModel();
+            model.AddModelsSet(objects);
+            var point = model.MeasurementPoint.Single();
+            Assert.Equal(new object[] { "4242", (int)MeasuredValue.HotWaterVolume, "77", "7", "Smith", "B1", "Coop" },
+                new object[] { point.Name, point.MeasuredValue_Id, point.MeterNumber, point.AddressNode.Name, point.AddressNode.Owner, point.AddressNode.AddressNode2.Name, point.AddressNode.AddressNode2.AddressNode2.Name });
+            Assert.Equal("R1", model.AddressNodeRoute.Select(e => e.Route.Name).Single());
+            var read = model.Read.Single();
+            Assert.Equal(new object[] { 12.5m, new DateTime(2020, 5, 1), 0x8001 }, new object[] { read.WaterMeterRead.Volume, read.MeasurementDate, read.DiagnosticRead.ErrorCode });
         }
     }
 }

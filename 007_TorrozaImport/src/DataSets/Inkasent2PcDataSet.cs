@@ -71,7 +71,7 @@ namespace Torroza.Import.DataSets
             internal TrasyRow(DataRowBuilder builder) : base(builder) { }
 
             public int Id => (int)this["Id"];
-            public string Nazwa => (string)this["Nazwa"];
+            public string Nazwa => this["Nazwa"] as string;
             public bool IsNazwaNull() => IsNull("Nazwa");
         }
 
@@ -85,7 +85,7 @@ namespace Torroza.Import.DataSets
             internal SpółdzielnieRow(DataRowBuilder builder) : base(builder) { }
 
             public int Id => (int)this["Id"];
-            public string Nazwa => (string)this["Nazwa"];
+            public string Nazwa => this["Nazwa"] as string;
             public bool IsNazwaNull() => IsNull("Nazwa");
         }
 
@@ -101,9 +101,9 @@ namespace Torroza.Import.DataSets
             public int Id => (int)this["Id"];
             public int Id_Spółdzielni => (int)this["Id_Spółdzielni"];
             public bool IsId_SpółdzielniNull() => IsNull("Id_Spółdzielni");
-            public string Nazwa => (string)this["Nazwa"];
+            public string Nazwa => this["Nazwa"] as string;
             public bool IsNazwaNull() => IsNull("Nazwa");
-            public string Uwagi => (string)this["Uwagi"];
+            public string Uwagi => this["Uwagi"] as string;
             public bool IsUwagiNull() => IsNull("Uwagi");
         }
 
@@ -119,9 +119,9 @@ namespace Torroza.Import.DataSets
             public int Id => (int)this["Id"];
             public int Id_Budynku => (int)this["Id_Budynku"];
             public bool IsId_BudynkuNull() => IsNull("Id_Budynku");
-            public string Nazwa => (string)this["Nazwa"];
+            public string Nazwa => this["Nazwa"] as string;
             public bool IsNazwaNull() => IsNull("Nazwa");
-            public string Uwagi => (string)this["Uwagi"];
+            public string Uwagi => this["Uwagi"] as string;
             public bool IsUwagiNull() => IsNull("Uwagi");
         }
 
@@ -139,11 +139,11 @@ namespace Torroza.Import.DataSets
             public bool IsId_BudynkuNull() => IsNull("Id_Budynku");
             public int Id_Klatki => (int)this["Id_Klatki"];
             public bool IsId_KlatkiNull() => IsNull("Id_Klatki");
-            public string Nazwa => (string)this["Nazwa"];
+            public string Nazwa => this["Nazwa"] as string;
             public bool IsNazwaNull() => IsNull("Nazwa");
-            public string Uwagi => (string)this["Uwagi"];
+            public string Uwagi => this["Uwagi"] as string;
             public bool IsUwagiNull() => IsNull("Uwagi");
-            public string Właściciel => (string)this["Właściciel"];
+            public string Właściciel => this["Właściciel"] as string;
             public bool IsWłaścicielNull() => IsNull("Właściciel");
         }
 
@@ -191,7 +191,7 @@ namespace Torroza.Import.DataSets
             public bool IsLokalizacjaNull() => IsNull("Lokalizacja");
             public bool Lg => (bool)this["Lg"];
             public bool IsLgNull() => IsNull("Lg");
-            public string Uwagi => (string)this["Uwagi"];
+            public string Uwagi => this["Uwagi"] as string;
             public bool IsUwagiNull() => IsNull("Uwagi");
         }
 
@@ -230,7 +230,7 @@ namespace Torroza.Import.DataSets
             public bool IsU1Null() => IsNull("U1");
             public double U2 => (double)this["U2"];
             public bool IsU2Null() => IsNull("U2");
-            public string KOD_PRODUCENTA => (string)this["KOD_PRODUCENTA"];
+            public string KOD_PRODUCENTA => this["KOD_PRODUCENTA"] as string;
             public bool IsKOD_PRODUCENTANull() => IsNull("KOD_PRODUCENTA");
             public int NR_MIERNIKA => (int)this["NR_MIERNIKA"];
             public bool IsNR_MIERNIKANull() => IsNull("NR_MIERNIKA");
@@ -294,7 +294,7 @@ namespace Torroza.Import.DataSets
             public bool IsRSSINull() => IsNull("RSSI");
             public int ZOSTALO_DNI_BATERII => (int)this["ZOSTALO_DNI_BATERII"];
             public bool IsZOSTALO_DNI_BATERIINull() => IsNull("ZOSTALO_DNI_BATERII");
-            public string KOD_PRODUCENTA => (string)this["KOD_PRODUCENTA"];
+            public string KOD_PRODUCENTA => this["KOD_PRODUCENTA"] as string;
             public bool IsKOD_PRODUCENTANull() => IsNull("KOD_PRODUCENTA");
             public int NR_MIERNIKA => (int)this["NR_MIERNIKA"];
             public bool IsNR_MIERNIKANull() => IsNull("NR_MIERNIKA");
@@ -337,7 +337,7 @@ namespace Torroza.Import.DataSets
             public bool IsRSSINull() => IsNull("RSSI");
             public double NAPIECIE_BATERII => (double)this["NAPIECIE_BATERII"];
             public bool IsNAPIECIE_BATERIINull() => IsNull("NAPIECIE_BATERII");
-            public string KOD_PRODUCENTA => (string)this["KOD_PRODUCENTA"];
+            public string KOD_PRODUCENTA => this["KOD_PRODUCENTA"] as string;
             public bool IsKOD_PRODUCENTANull() => IsNull("KOD_PRODUCENTA");
             public int NR_MIERNIKA => (int)this["NR_MIERNIKA"];
             public bool IsNR_MIERNIKANull() => IsNull("NR_MIERNIKA");
@@ -378,7 +378,7 @@ namespace Torroza.Import.DataSets
             public bool IsAFCNull() => IsNull("AFC");
             public int RSSI => (int)this["RSSI"];
             public bool IsRSSINull() => IsNull("RSSI");
-            public string KOD_PRODUCENTA => (string)this["KOD_PRODUCENTA"];
+            public string KOD_PRODUCENTA => this["KOD_PRODUCENTA"] as string;
             public bool IsKOD_PRODUCENTANull() => IsNull("KOD_PRODUCENTA");
             public int NR_MIERNIKA => (int)this["NR_MIERNIKA"];
             public bool IsNR_MIERNIKANull() => IsNull("NR_MIERNIKA");
@@ -392,7 +392,8 @@ namespace Torroza.Import.DataSets
 namespace Torroza.Import.DataSets.Inkasent2PcDataSetTableAdapters
 {
     /// <summary>
-    /// Fills a table of the PC 2 database with all its rows through the connection the import opened.
+    /// Fills a table of the PC 2 database with all its rows through the connection the import opened; without one
+    /// (Jet is Windows only) it reads nothing.
     /// </summary>
     public abstract class TableAdapterBase
     {
@@ -404,6 +405,7 @@ namespace Torroza.Import.DataSets.Inkasent2PcDataSetTableAdapters
 
         public int Fill(DataTable table)
         {
+            if (Connection == null) return 0;
             using (var adapter = new OleDbDataAdapter($"SELECT * FROM [{_table}]", Connection))
                 return adapter.Fill(table);
         }
