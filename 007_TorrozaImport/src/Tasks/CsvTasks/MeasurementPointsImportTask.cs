@@ -28,8 +28,6 @@ namespace Torroza.Import.Tasks.CsvTasks
 
 		private new Classes.Settings Settings => (Classes.Settings)base.Settings;
 
-		private Objects Objects => (Objects)Settings.Objects;
-
 		/// <summary>
 		/// Pairs each device type with the MeterType column values it accepts: the meter type of each value the
 		/// device measures (023's device list).
@@ -222,15 +220,15 @@ namespace Torroza.Import.Tasks.CsvTasks
 			string routeName = null;
 			Route route = null;
 			// The route column is optional. Routes are matched by name, so a name already in
-			// Objects.Routes is not added twice.
+			// Settings.Objects.Routes is not added twice.
 			if (c.Length > 17 && !string.IsNullOrEmpty(c[17]) && !string.IsNullOrWhiteSpace(c[17]))
 			{
 				routeName = c[17];
 				route = new Route() { Name = routeName };
 
-				if (Objects.Routes.All(e => e.Name != routeName))
+				if (Settings.Objects.Routes.All(e => e.Name != routeName))
 				{
-					Objects.Routes.Add(route);
+					Settings.Objects.Routes.Add(route);
 				}
 			}
 
@@ -245,7 +243,7 @@ namespace Torroza.Import.Tasks.CsvTasks
 				};
 				_addressNodeGroups.Add(addressNode);
 
-				Objects.AddressNodes.Add(addressNode);
+				Settings.Objects.AddressNodes.Add(addressNode);
 			}
 
 			var parent = addressNode;
@@ -266,7 +264,7 @@ namespace Torroza.Import.Tasks.CsvTasks
 						Type = AddressNodeTypes.Building,
 						Parent = parent
 					};
-					Objects.AddressNodes.Add(addressNode);
+					Settings.Objects.AddressNodes.Add(addressNode);
 
 					parent.Childrens.Add(addressNode);
 				}
@@ -275,9 +273,9 @@ namespace Torroza.Import.Tasks.CsvTasks
 				{
 					// Appends the building after the highest OrderNumer already on that route. If
 					// the route holds 1, 2 and 3, this entry gets 4; on an empty route it gets 1.
-					var routeAddressNode = Objects.RouteAddressNodes.Where(e => e.Route.Name == route.Name).OrderBy(e => e.OrderNumer).LastOrDefault();
+					var routeAddressNode = Settings.Objects.RouteAddressNodes.Where(e => e.Route.Name == route.Name).OrderBy(e => e.OrderNumer).LastOrDefault();
 					int number = routeAddressNode?.OrderNumer + 1 ?? 1;
-					Objects.RouteAddressNodes.Add(new Models.RouteAddressNode { Route = route, AddressNode = addressNode, OrderNumer = number });
+					Settings.Objects.RouteAddressNodes.Add(new Models.RouteAddressNode { Route = route, AddressNode = addressNode, OrderNumer = number });
 				}
 
 				// Floor and location nest under the building when one is given, otherwise directly
@@ -299,7 +297,7 @@ namespace Torroza.Import.Tasks.CsvTasks
 						Type = AddressNodeTypes.Staircase,
 						Parent = parent
 					};
-					Objects.AddressNodes.Add(addressNode);
+					Settings.Objects.AddressNodes.Add(addressNode);
 
 					parent.Childrens.Add(addressNode);
 				}
@@ -324,7 +322,7 @@ namespace Torroza.Import.Tasks.CsvTasks
 						Parent = parent,
 						Owner = c[(int)CsvFileColumns.Owner]
 					};
-					Objects.AddressNodes.Add(addressNode);
+					Settings.Objects.AddressNodes.Add(addressNode);
 
 					parent.Childrens.Add(addressNode);
 				}
@@ -407,7 +405,7 @@ namespace Torroza.Import.Tasks.CsvTasks
 			}
 
 			// Za pomoca radio number i typu urzadzenia sprawdzamy czy takie urzadzenie juz istnieje w imporcie
-			if (Objects.MeasurementPoints.Any(e => e.RadioNumber == radioNumber && e.Type == deviceType))
+			if (Settings.Objects.MeasurementPoints.Any(e => e.RadioNumber == radioNumber && e.Type == deviceType))
 			{
 				throw new MigrateWarning(rowNumber, string.Format(LanguageManager.Current.GetString("DeviceWithRadioNumberExists"), radioNumber));
 			}
@@ -422,7 +420,7 @@ namespace Torroza.Import.Tasks.CsvTasks
 
 			// Address nodes and routes created above for this row stay in Settings.Objects even if
 			// a duplicate check threw.
-			Objects.MeasurementPoints.Add(measurementPoint);
+			Settings.Objects.MeasurementPoints.Add(measurementPoint);
 
 			parent.MeasurementPoints.Add(measurementPoint);
 		}
