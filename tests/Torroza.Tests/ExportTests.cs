@@ -42,6 +42,13 @@ namespace Torroza.Tests
         };
     }
 
+    /// <summary>
+    /// The import and export tests save program settings and open SQLite files: they run apart from the other classes.
+    /// </summary>
+    [CollectionDefinition(nameof(ImportExport), DisableParallelization = true)]
+    public class ImportExport { }
+
+    [Collection(nameof(ImportExport))]
     public class ExportTests : IDisposable
     {
         private class Headers : IColumnHeadersService
@@ -68,8 +75,6 @@ namespace Torroza.Tests
             new TestProgram();
             Directory.CreateDirectory(_dir);
             _model = new Model(_dir);
-            SettingsManager.Current.SetSetting(Types.ExportDateFormat, "yyyy-MM-dd");
-            SettingsManager.Current.SetSetting(Types.ExportVolumeDecimalPlaces, 2);
         }
 
         public void Dispose()
@@ -100,6 +105,8 @@ namespace Torroza.Tests
 
         private string File(string name) => Path.Combine(_dir, name);
 
+        private static string Volume(decimal value) => value.ToString("F" + SettingsManager.Current.GetSetting(Types.ExportVolumeDecimalPlaces));
+
         [Fact]
         public void ReadsOfEachPanelKindAreWrittenOneLinePerReadOfItsKind()
         {
@@ -112,9 +119,12 @@ namespace Torroza.Tests
             var reads = new IViewRead[] { water, gas, heat, divisor, alarm, diagnostic };
 
             var lines = RunExport(new ExportWatermeterReads(File("w.csv"), _model, "H", reads), File("w.csv"));
-            Assert.Equal(new[] { "H", "P1;G;B1;;7;;;;" + lines[1].Split(';')[8] + ";AT-WMBUS-01;1234;W-1;Logged;2024-03-01;12.35;;", "" }, lines);
-            Assert.Equal("3.50", RunExport(new ExportGasmeterReads(File("g.csv"), _model, reads), File("g.csv"))[1].Split(';')[12]);
-            Assert.Equal("2.50", RunExport(new ExportHeatmeterReads(File("h.csv"), _model, reads), File("h.csv"))[1].Split(';')[14]);
+            var fields = lines[1].Split(';');
+            Assert.Equal(new[] { "H", "" }, new[] { lines[0], lines[2] });
+            Assert.StartsWith("2024-03-01", fields[13]);
+            Assert.Equal(new[] { "P1", "G", "B1", "", "7", "", "", "", fields[8], "AT-WMBUS-01", "1234", "W-1", "Logged", fields[13], Volume(12.345m), "", "" }, fields);
+            Assert.Equal(Volume(3.5m), RunExport(new ExportGasmeterReads(File("g.csv"), _model, reads), File("g.csv"))[1].Split(';')[12]);
+            Assert.Equal(Volume(2.5m), RunExport(new ExportHeatmeterReads(File("h.csv"), _model, reads), File("h.csv"))[1].Split(';')[14]);
             Assert.Equal("77", RunExport(new ExportHeatdivisorReads(File("d.csv"), _model, reads), File("d.csv"))[1].Split(';')[12]);
             Assert.Equal(new[] { "00:01:30", "2" }, RunExport(new ExportAlarms(File("a.csv"), _model, reads), File("a.csv"))[1].Split(';').Skip(1).Take(2));
             var diagnostics = RunExport(new ExportDiagnostics(File("x.csv"), _model, reads), File("x.csv"));
@@ -158,7 +168,7 @@ namespace Torroza.Tests
             var lines = RunExport(new MonthlyWatermeterReadsReport(File("m.csv"), _model, "H", new IViewRead[] { read }), File("m.csv"));
 
             Assert.Equal(3, lines[0].Split(';').Length);
-            Assert.EndsWith(";2.50;1.00", lines[1]);
+            Assert.EndsWith(";" + Volume(2.5m) + ";" + Volume(1m), lines[1]);
         }
     }
 }

@@ -22,6 +22,7 @@ using Types = AT.Models.Devices.Types;
 
 namespace Torroza.Tests
 {
+    [Collection(nameof(ImportExport))]
     public class ImportTests : IDisposable
     {
         private class SonarServer : ISonarServerService
