@@ -207,7 +207,7 @@ namespace Torroza.Controls.FilteringControl
         /// their translated name using an ordinal, case-sensitive comparison. The dictionary is
         /// rebuilt in that order so the combo lists them sorted.
         /// </summary>
-        private Dictionary<Types, string> GenerateDeviceTypesFromMeasuredValues(List<MeasuredValue> measuredValues)
+        private Dictionary<AT.Models.Devices.Types, string> GenerateDeviceTypesFromMeasuredValues(List<MeasuredValue> measuredValues)
         {
             Dictionary<Types, string> result = new Dictionary<Types, string>();
 

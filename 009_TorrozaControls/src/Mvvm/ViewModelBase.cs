@@ -15,7 +15,7 @@ namespace Torroza.Controls.Mvvm
             System.GC.SuppressFinalize(this);
         }
 
-        protected virtual void RaisePropertyChanged(string propertyName)
+        protected virtual void RaisePropertyChanged([System.Runtime.CompilerServices.CallerMemberName] string propertyName = null)
         {
             PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
         }

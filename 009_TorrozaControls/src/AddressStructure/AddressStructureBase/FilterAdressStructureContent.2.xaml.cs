@@ -3,7 +3,6 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using AT.Models.Devices;
-using Torroza.Controls.AddressStructure.AddressStructureBase.Converters;
 using Torroza.Controls.AddressStructure.AddressStructureBase.ViewModels;
 
 namespace Torroza.Controls.AddressStructure.AddressStructureBase

@@ -6,7 +6,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using AT.Models.Devices;
-using Torroza.Controls.AddressStructure.AddressStructureBase.Converters;
 using Torroza.Controls.AddressStructure.AddressStructureBase.ViewModels;
 using GalaSoft.MvvmLight;
 

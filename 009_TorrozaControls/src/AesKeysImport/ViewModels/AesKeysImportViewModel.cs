@@ -4,7 +4,6 @@ using System.IO;
 using System.Windows;
 using GalaSoft.MvvmLight.Command;
 using Torroza.Assets.Languages;
-using Torroza.Assets.Models;
 using Torroza.Assets.Settings;
 using Torroza.Controls.Classes;
 using Torroza.Controls.Mvvm;

@@ -14,7 +14,7 @@ namespace Torroza.Controls.Import.Classes
         /// <summary>
         /// Тип устройства
         /// </summary>
-        public Types Type { get; set; }
+        public AT.Models.Devices.Types Type { get; set; }
 
 
         /// <summary>
@@ -45,7 +45,7 @@ namespace Torroza.Controls.Import.Classes
         /// Создаёт новый экземпляр.
         /// </summary>
         /// <param name="deviceType">Тип устройства.</param>
-        public DeviceType(Types deviceType)
+        public DeviceType(AT.Models.Devices.Types deviceType)
         {
             Type = deviceType;
         }

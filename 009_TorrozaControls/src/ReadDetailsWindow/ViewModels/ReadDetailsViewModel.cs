@@ -131,7 +131,7 @@ namespace Torroza.Controls.ReadDetailsWindow.ViewModels
             }
         }
 
-        public DateTime? MeasuredDate
+        public System.DateTime? MeasuredDate
         {
             get
             {

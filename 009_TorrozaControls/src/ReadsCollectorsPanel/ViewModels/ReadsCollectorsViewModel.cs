@@ -4,7 +4,6 @@ using Torroza.Controls.AddressStructure.AddressStructureBase.Models.NaturalSort;
 using Torroza.Controls.Mvvm;
 using Torroza.Controls.ReadsCollectorsPanel.Views;
 using Torroza.Models;
-using Torroza.Models.Devices;
 using Torroza.Models.Models.ReadsCollectors;
 using System;
 using System.Collections.Generic;

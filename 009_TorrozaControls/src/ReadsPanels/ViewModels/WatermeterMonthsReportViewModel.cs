@@ -1,4 +1,4 @@
-using Torroza.Assets.Themes;
+using Torroza.Assets.Settings;
 using Torroza.Controls.Mvvm.Classes;
 using Torroza.Controls.PagedCollectionView;
 using Torroza.Controls.ReadsPanels.Classes;
@@ -15,7 +15,6 @@ using System.Linq.Expressions;
 using System.Threading;
 using System.Windows;
 using System.Windows.Controls;
-using AT.Models.Alarms;
 using AT.Models.Events;
 using Xceed.Wpf.DataGrid;
 using Torroza.Assets.Languages;

@@ -7,7 +7,6 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Input;
 using GalaSoft.MvvmLight.Command;
-using Torroza.Assets.Helpers;
 using Torroza.Assets.Languages;
 using Torroza.Assets.Settings;
 using Torroza.Controls.Classes;

@@ -13,7 +13,7 @@ using System.Linq;
 using System.Windows.Controls;
 using System.Windows.Input;
 using GalaSoft.MvvmLight.Command;
-using Torroza.Controls.Annotations;
+using JetBrains.Annotations;
 using Torroza.Assets.Settings;
 
 namespace Torroza.Controls.ReadsPanels.Views

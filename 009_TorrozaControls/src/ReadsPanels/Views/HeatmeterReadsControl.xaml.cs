@@ -15,8 +15,6 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Input;
 using Xceed.Wpf.DataGrid;
 using Torroza.Assets.Languages;
-using Torroza.Database.Local.Models;
-using Torroza.Database.Local.Models.Partitioners;
 using GalaSoft.MvvmLight.Command;
 
 namespace Torroza.Controls.ReadsPanels.Views

@@ -4,7 +4,6 @@ namespace Torroza.Controls.Reports.WaterBilance
     using Torroza.Controls.Mvvm;
     using Torroza.Database.Local;
     using Torroza.Models.Routes;
-    using Torroza.Files.Excel;
     using GalaSoft.MvvmLight.Command;
     using System;
     using System.Collections.Generic;

@@ -6,8 +6,6 @@ using Torroza.Assets.Languages;
 using Torroza.Controls.Mvvm;
 using Torroza.Database.Local;
 using Torroza.Assets.Settings;
-using Torroza.Assets.Settings.Objects;
-using Torroza.Database.Local.Types;
 using Torroza.Controls.SettingsPanel.Views;
 
 

@@ -2,7 +2,6 @@ using Torroza.Assets.Languages;
 using Torroza.Controls.Mvvm;
 using Torroza.Models;
 using Torroza.Models.Models.SonarServer;
-using Torroza.Models.Models.SonarServer.RestEntities;
 
 using System;
 using System.Windows;

@@ -8,12 +8,11 @@ using Torroza.Assets.Languages;
 using Torroza.Controls.ReadsPanels.Classes;
 using Torroza.Controls.TerminalManagement.ViewModels;
 using Torroza.Files.Export;
-using Torroza.Files.Export.Converters;
-using Torroza.Files.Export.OutputDatas;
 using Torroza.Models.Models.Errors;
 using Torroza.Models.Models.SonarServer;
 using Torroza.Models.Reads;
 using Torroza.Models.Routes;
+using Torroza.Files.Export.Classes;
 using IContainer = Autofac.IContainer;
 
 namespace Torroza.Controls.TerminalManagement.Classes

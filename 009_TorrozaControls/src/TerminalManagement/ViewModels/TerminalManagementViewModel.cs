@@ -15,7 +15,6 @@ using System.Windows.Threading;
 using Torroza.Assets.Logs;
 using Torroza.Controls.Mvvm;
 using Torroza.Controls.TerminalManagement.Classes;
-using Torroza.Models.DeviceVerificator;
 using Microsoft.Win32;
 using Torroza.Terminals;
 using Data = System.Linq.Dynamic;
@@ -37,7 +36,7 @@ namespace Torroza.Controls.TerminalManagement.ViewModels
         // Commands
         private RelayCommand _acceptCommand, _cancelCommand, _addRouteCommand, _removeRouteCommand, _isModeAddCommand, _isModeAddEndCommand, _clearDataCommand, _loadDataCommand, _showRoutErrorsCommand, _saveErrorsCommand;
         
-        private List<Types> _unservedDeviceTypes;
+        private List<AT.Models.Devices.Types> _unservedDeviceTypes;
         private  RouteViewModel[] _allRouteToAdd;
         private  List<RouteViewModel> _routesToAddWithoutBuildings;
 
@@ -250,7 +249,7 @@ namespace Torroza.Controls.TerminalManagement.ViewModels
         /// Device types that need a key before upload; a null key on any of these triggers the
         /// warning in AddRoute.
         /// </summary>
-        private readonly Types[] _deviceTypeRequiredAes = new[] { Types.AES_128, Types.ARC_1088, Types.ARC_2007, Types.ARC_2500, Types.ARC_3500 ,Types.Mcf800};
+        private readonly AT.Models.Devices.Types[] _deviceTypeRequiredAes = new[] { Types.AES_128, Types.ARC_1088, Types.ARC_2007, Types.ARC_2500, Types.ARC_3500 ,Types.Mcf800};
         
 
         public TerminalManagementViewModel(IEnumerable<IPinDeviceType> pinDeviceTypes, TerminalBase terminal, IEnumerable<IRoute> routesToAdd,  Window owner)
@@ -345,7 +344,7 @@ namespace Torroza.Controls.TerminalManagement.ViewModels
         /// A route is servable only when every measurement-point type in it, at any address node,
         /// is in the terminal's served types. An empty route passes with an empty list.
         /// </summary>
-        private bool CanTerminalServDeviceType(IRoute route, out List<Types> unservedDeviceTypes)
+        private bool CanTerminalServDeviceType(IRoute route, out List<AT.Models.Devices.Types> unservedDeviceTypes)
         {
             var avillableDeviceTypes = _terminal.ServedDeviceTypes;
 

@@ -1,10 +1,8 @@
-using Torroza.Assets.Extensions;
 using Torroza.Assets.Languages;
 using Torroza.Assets.Settings;
 using Torroza.Controls.Extensions;
 using Torroza.Controls.TerminalManagement.Classes;
 using Torroza.Controls.TerminalManagement.ViewModels;
-using Torroza.Controls.TerminalManagement.Views.Interfaces;
 using Torroza.Controls.WindowBase;
 using Torroza.Models.Routes;
 using Torroza.Terminals;

@@ -1,10 +1,9 @@
 using System;
+using Torroza.Assets.Settings;
 using System.Collections.Generic;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using Torroza.Assets.Logs;
-using Torroza.Assets.Messaging;
-using Torroza.Assets.Settings;
 using Torroza.Controls.AddressStructure.AddressStructureBase.Models.TreeBase;
 using Torroza.Database.Local;
 using GalaSoft.MvvmLight;

@@ -1,7 +1,6 @@
 using System.Linq;
-using AT.Models.Devices;
-using Torroza.Controls.AddressStructure.AddressStructureBase.Models.HierarchicalData;
 using Torroza.Controls.AddressStructure.AddressStructureBase.Models.TreeBase;
+using AT.Models.Devices;
 using Torroza.Models.Routes;
 
 namespace Torroza.Controls.AddressStructure.AddressStructureBase.ViewModels

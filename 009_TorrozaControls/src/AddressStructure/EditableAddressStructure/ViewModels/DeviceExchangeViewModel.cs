@@ -19,14 +19,14 @@ namespace Torroza.Controls.AddressStructure.EditableAddressStructure.ViewModels
         /// Called with the new type and radio number. A false result is reported as an
         /// already-existing device. May be null, in which case no uniqueness check runs.
         /// </summary>
-        private readonly Func<Types, uint, bool> _validationUniquenessDevice;
+        private readonly Func<AT.Models.Devices.Types, uint, bool> _validationUniquenessDevice;
 
         #region Properties
         #region DeviceType
-        private Types? _deviceType;
-        public Types[] DeviceTypes { get; private set; }
+        private AT.Models.Devices.Types? _deviceType;
+        public AT.Models.Devices.Types[] DeviceTypes { get; private set; }
 
-        public Types? DeviceType
+        public AT.Models.Devices.Types? DeviceType
         {
             get => _deviceType;
             set
@@ -112,7 +112,7 @@ namespace Torroza.Controls.AddressStructure.EditableAddressStructure.ViewModels
         public bool DeviceChange => _measurementPoint.RadioNumber != RadioNumber || _measurementPoint.Type != DeviceType;
         #endregion
 
-        public DeviceExchangeViewModel(IMeasurementPoint measurementPoint, Func<Types, uint, bool> validationUniquenessDevice)
+        public DeviceExchangeViewModel(IMeasurementPoint measurementPoint, Func<AT.Models.Devices.Types, uint, bool> validationUniquenessDevice)
         {
             if (measurementPoint == null) {
                 throw new ArgumentNullException(nameof(measurementPoint));

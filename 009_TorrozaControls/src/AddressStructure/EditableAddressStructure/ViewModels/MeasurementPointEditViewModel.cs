@@ -16,7 +16,7 @@ namespace Torroza.Controls.AddressStructure.EditableAddressStructure.ViewModels
     internal class MeasurementPointEditViewModel : ValidateViewModelBase
     {
         private readonly IMeasurementPoint _measurementPoint;
-        private readonly Func<Types, uint, bool> _validationUniquenessDevice;
+        private readonly Func<AT.Models.Devices.Types, uint, bool> _validationUniquenessDevice;
 
         #region Properties
         #region Name
@@ -167,13 +167,13 @@ namespace Torroza.Controls.AddressStructure.EditableAddressStructure.ViewModels
 
         #endregion
         #region DeviceType
-        private Types? _deviceType;
-        private Types[] _deviceTypes;
+        private AT.Models.Devices.Types? _deviceType;
+        private AT.Models.Devices.Types[] _deviceTypes;
         private Enum _deviceModel;
         private Dictionary<Enum, string> _deviceModels;
         private uint? _radioNumber;
 
-        public Types? DeviceType
+        public AT.Models.Devices.Types? DeviceType
         {
             get => _deviceType;
             set
@@ -214,7 +214,7 @@ namespace Torroza.Controls.AddressStructure.EditableAddressStructure.ViewModels
 
         }
 
-        public Types[] DeviceTypes
+        public AT.Models.Devices.Types[] DeviceTypes
         {
             get => _deviceTypes;
             private set
@@ -299,7 +299,7 @@ namespace Torroza.Controls.AddressStructure.EditableAddressStructure.ViewModels
 
         #endregion
 
-        public MeasurementPointEditViewModel(IMeasurementPoint measurementPoint, Func<Types, uint, bool> validationUniquenessDevice, bool isNew = false)
+        public MeasurementPointEditViewModel(IMeasurementPoint measurementPoint, Func<AT.Models.Devices.Types, uint, bool> validationUniquenessDevice, bool isNew = false)
         {
             EnableTrackError = true;
             if (measurementPoint == null) {

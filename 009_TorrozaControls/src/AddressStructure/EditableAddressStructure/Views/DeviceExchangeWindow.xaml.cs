@@ -18,7 +18,7 @@ namespace Torroza.Controls.AddressStructure.EditableAddressStructure.Views
             private set { DataContext = value; }
         }
 
-        public DeviceExchangeWindow(IMeasurementPoint measurementPoint, Func<Types, uint, bool> validationUniquenessDevice)
+        public DeviceExchangeWindow(IMeasurementPoint measurementPoint, Func<AT.Models.Devices.Types, uint, bool> validationUniquenessDevice)
         {
             InitializeComponent();
 

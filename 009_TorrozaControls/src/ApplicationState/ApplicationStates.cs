@@ -1,0 +1,4 @@
+namespace Torroza.Controls.ApplicationState
+{
+    public enum ApplicationStates { WaitingForOperation, Running }
+}

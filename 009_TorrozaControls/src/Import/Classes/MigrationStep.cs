@@ -1,0 +1,4 @@
+namespace Torroza.Controls.Import.Classes
+{
+    public enum MigrationStep { Settings, Reading, CheckingResult }
+}
