@@ -82,6 +82,7 @@ namespace Xceed.Wpf.DataGrid
         public new ColumnCollection Columns { get; } = new ColumnCollection();
         public new event EventHandler<DataGridSelectionChangedEventArgs> SelectionChanged;
         public event EventHandler ItemsSourceChangeCompleted;
+        public new IList<object> SelectedItems => base.SelectedItems.Cast<object>().ToList();
 
         public DataGridControl()
         {

@@ -4,7 +4,7 @@ namespace Torroza.Controls.Classes
     using System.Windows;
     using Xceed.Wpf.DataGrid;
 
-    public class DataGridColumnHelper
+    public static class DataGridColumnHelper
     {
         /// <summary>
         /// Attached property with Xceed Column as owner type. The change callback is empty, so
@@ -19,7 +19,7 @@ namespace Torroza.Controls.Classes
         {
         }
 
-        public static string GetSortPath(DependencyObject obj)
+        public static string GetSortPath(this DependencyObject obj)
         {
             return (string)obj.GetValue(SortPathProperty);
         }

@@ -42,10 +42,10 @@ namespace Torroza.Controls.FilteringControl
         /// </summary>
         private void FilteringPopup_Opened(object sender, EventArgs e)
         {
-            CbAlarm1.Visibility = SettingsManager.Current.AvailableAlarms.Contains(Events.Types.NoReadings) ? Visibility.Visible : Visibility.Collapsed;
-            CbAlarm2.Visibility = SettingsManager.Current.AvailableAlarms.Contains(Events.Types.StandingWater) ? Visibility.Visible : Visibility.Collapsed;
-            CbAlarm3.Visibility = SettingsManager.Current.AvailableAlarms.Contains(Events.Types.WatermeterReverse) ? Visibility.Visible : Visibility.Collapsed;
-            CbAlarm4.Visibility = SettingsManager.Current.AvailableAlarms.Contains(Events.Types.DeviceLocation) ? Visibility.Visible : Visibility.Collapsed;
+            CbAlarm1.Visibility = SettingsManager.Current.AvailableAlarms.Contains(AT.Models.Events.Types.NoReadings) ? Visibility.Visible : Visibility.Collapsed;
+            CbAlarm2.Visibility = SettingsManager.Current.AvailableAlarms.Contains(AT.Models.Events.Types.StandingWater) ? Visibility.Visible : Visibility.Collapsed;
+            CbAlarm3.Visibility = SettingsManager.Current.AvailableAlarms.Contains(AT.Models.Events.Types.WatermeterReverse) ? Visibility.Visible : Visibility.Collapsed;
+            CbAlarm4.Visibility = SettingsManager.Current.AvailableAlarms.Contains(AT.Models.Events.Types.DeviceLocation) ? Visibility.Visible : Visibility.Collapsed;
 
             if (CbAlarm1.Visibility == Visibility.Collapsed) CbAlarm1.IsChecked = false;
             if (CbAlarm2.Visibility == Visibility.Collapsed) CbAlarm2.IsChecked = false;
@@ -179,7 +179,7 @@ namespace Torroza.Controls.FilteringControl
                 FiltrMeasurementQuantityCheckBox.Visibility = Visibility.Collapsed;
             }
 
-            Dictionary<Types, String> deviceTypes = GenerateDeviceTypesFromMeasuredValues(resultList);
+            Dictionary<AT.Models.Devices.Types, String> deviceTypes = GenerateDeviceTypesFromMeasuredValues(resultList);
 
             FiltrDevTypeComboBox.ItemsSource = deviceTypes;
 
@@ -209,17 +209,17 @@ namespace Torroza.Controls.FilteringControl
         /// </summary>
         private Dictionary<AT.Models.Devices.Types, string> GenerateDeviceTypesFromMeasuredValues(List<MeasuredValue> measuredValues)
         {
-            Dictionary<Types, string> result = new Dictionary<Types, string>();
+            Dictionary<AT.Models.Devices.Types, string> result = new Dictionary<AT.Models.Devices.Types, string>();
 
             SupportedDeviceTypes.GetSupportedDeviceTypesInMeasuredValues(measuredValues).ForEach(elem => result.Add(elem, LanguageManager.String(elem.ToString())));
 
-            List<KeyValuePair<Types, string>> temp = result.ToList();
+            List<KeyValuePair<AT.Models.Devices.Types, string>> temp = result.ToList();
             temp.Sort((firstPair, nextPair) =>
                 {
                     return String.Compare(firstPair.Value, nextPair.Value, StringComparison.Ordinal);
                 });
 
-            Dictionary<Types, string> sortedResult = new Dictionary<Types, string>();
+            Dictionary<AT.Models.Devices.Types, string> sortedResult = new Dictionary<AT.Models.Devices.Types, string>();
 
             temp.ForEach(elem => sortedResult.Add(elem.Key, elem.Value));
 

@@ -3,13 +3,13 @@ using System.Text;
 
 namespace Torroza.Database.Helpers
 {
-    public class StringNaturalizer
+    public static class StringNaturalizer
     {
         /// <summary>
         /// Builds a sort key so that numbers inside text order by value. For example, "Flat 7"
         /// becomes "Flat " plus 7 padded to 25 digits, which sorts before "Flat 12".
         /// </summary>
-        public static string Naturalize(string val)
+        public static string Naturalize(this string val)
         {
             if (String.IsNullOrEmpty(val))
                 return val;

@@ -80,16 +80,16 @@ namespace Torroza.Controls.AddressStructure.AddressStructureBase
             // that value, so the initial state shows everything present.
             FilterMeasuredValuePlace.Children.Add(new CheckBox
             {
-                Content = converter.Convert(MeasuredValue.ColdWaterM3, typeof(CheckBox), null, System.Globalization.CultureInfo.CurrentCulture),
-                Tag = MeasuredValue.ColdWaterM3,
-                IsChecked = measuredValueses.Contains(MeasuredValue.ColdWaterM3)
+                Content = converter.Convert(MeasuredValue.ColdWaterVolume, typeof(CheckBox), null, System.Globalization.CultureInfo.CurrentCulture),
+                Tag = MeasuredValue.ColdWaterVolume,
+                IsChecked = measuredValueses.Contains(MeasuredValue.ColdWaterVolume)
             });
 
             FilterMeasuredValuePlace.Children.Add(new CheckBox
             {
-                Content = converter.Convert(MeasuredValue.HotWaterM3, typeof(CheckBox), null, System.Globalization.CultureInfo.CurrentCulture),
-                Tag = MeasuredValue.HotWaterM3,
-                IsChecked = measuredValueses.Contains(MeasuredValue.HotWaterM3)
+                Content = converter.Convert(MeasuredValue.HotWaterVolume, typeof(CheckBox), null, System.Globalization.CultureInfo.CurrentCulture),
+                Tag = MeasuredValue.HotWaterVolume,
+                IsChecked = measuredValueses.Contains(MeasuredValue.HotWaterVolume)
             });
         }
 

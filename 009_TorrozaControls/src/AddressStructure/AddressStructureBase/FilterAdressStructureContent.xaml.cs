@@ -102,12 +102,12 @@ namespace Torroza.Controls.AddressStructure.AddressStructureBase
                 {
                     Content =
                         convert.Convert(
-                            MeasuredValue.GK1000,
+                            MeasuredValue.ColdWaterVolume,
                             typeof(CheckBox),
                             null,
                             System.Globalization.CultureInfo.CurrentCulture),
-                    Tag = MeasuredValue.GK1000,
-                    IsChecked = mvArray.Contains(MeasuredValue.GK1000)
+                    Tag = MeasuredValue.ColdWaterVolume,
+                    IsChecked = mvArray.Contains(MeasuredValue.ColdWaterVolume)
                 });
 
             FilterMeasuredValuePlace.Children.Add(
@@ -115,12 +115,12 @@ namespace Torroza.Controls.AddressStructure.AddressStructureBase
                 {
                     Content =
                         convert.Convert(
-                            MeasuredValue.GK1800,
+                            MeasuredValue.HotWaterVolume,
                             typeof(CheckBox),
                             null,
                             System.Globalization.CultureInfo.CurrentCulture),
-                    Tag = MeasuredValue.GK1800,
-                    IsChecked = mvArray.Contains(MeasuredValue.GK1800)
+                    Tag = MeasuredValue.HotWaterVolume,
+                    IsChecked = mvArray.Contains(MeasuredValue.HotWaterVolume)
                 });
         }
 

@@ -155,7 +155,7 @@ namespace Torroza.Controls.DeviceTypePinWindow.ViewModels
 			var result = new Dictionary<int, string>();
 			// Builds an id-to-name map of every device type with localized names; the order comes
 			// from the sort below.
-			Enum.GetValues(typeof(Types)).Cast<Types>().
+			Enum.GetValues(typeof(AT.Models.Devices.Types)).Cast<AT.Models.Devices.Types>().
 				ToList().
 				ForEach(elem => result.Add((int)elem, LanguageManager.String(elem.ToString())));
 

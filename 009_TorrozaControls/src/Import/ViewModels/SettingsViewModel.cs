@@ -339,7 +339,7 @@ namespace Torroza.Controls.Import.ViewModels
             // The water list comes from a meter set that can hold several types. The default is
             // therefore the WaterMeter type rather than the alphabetically first one. If that type
             // is absent, it stays null and no model list is built.
-            DefaultWatermeterDeviceType = WatermeterDeviceTypes.FirstOrDefault(e => e.Type == Types.WaterMeter);
+            DefaultWatermeterDeviceType = WatermeterDeviceTypes.FirstOrDefault(e => e.Type == AT.Models.Devices.Types.WaterMeter);
             GasmeterDeviceTypes = Helper.DeviceTypeMeterSet.Where(e => e.Value == MeterSets.GasMeter).Select(e => new DeviceType(e.Key)).OrderBy(e => e.Name).ToList();
             // The lists are sorted by name, so these defaults are the alphabetically first type of
             // each set. Each assignment also fills the matching model list and its default model.

@@ -111,7 +111,7 @@ namespace Torroza.Controls.ReadsPanels.Classes
 
     public static class VisualTreeHelpers
     {
-        public static T FindChild<T>(DependencyObject parent) where T : DependencyObject
+        public static T FindChild<T>(this DependencyObject parent) where T : DependencyObject
         {
             if (parent == null) return null;
             for (int i = 0; i < VisualTreeHelper.GetChildrenCount(parent); i++)

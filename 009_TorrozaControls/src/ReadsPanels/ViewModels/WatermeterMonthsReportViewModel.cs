@@ -331,9 +331,9 @@ namespace Torroza.Controls.ReadsPanels.ViewModels
                     e.LastMonthReads[TotalMonths - MonthsBetweeTwoDates(FirstMonth, v.Date)] = v.Volume;
                 });
 
-                List<Types> filteredAlarmTypes = new List<Types>
+                List<AT.Models.Events.Types> filteredAlarmTypes = new List<AT.Models.Events.Types>
                 {
-                    Types.Counter_device_is_removed, Types.Counter_magnetic_field, Types.Counter_return_cogtor, Types.Counter_backward_flow
+                    AT.Models.Events.Types.Counter_device_is_removed, AT.Models.Events.Types.Counter_magnetic_field, AT.Models.Events.Types.Counter_return_cogtor, AT.Models.Events.Types.Counter_backward_flow
                 };
 
                 e.AlarmDetails = e.AlarmDetails.Where(a => filteredAlarmTypes.Contains(a.AlarmType)).OrderBy(a => a.AlarmType).ThenBy(a => a.FirstOccurrence).ThenBy(a => a.LastOccurrence).ToList();

@@ -258,7 +258,7 @@ namespace Torroza.Controls.Reports.WaterBilance
                     if (IsInstantReadTypes)
                         readTypes.Add(ReadTypes.Instant);
                     if (IsLoggedReadTypes)
-                        readTypes.Add(ReadTypes.Log);
+                        readTypes.Add(ReadTypes.Logged);
                     if (this.IsManualInkasentReadTypes)
                         readTypes.Add(ReadTypes.ManualInkasent);
                     if (this.IsManualReciverReadTypes)

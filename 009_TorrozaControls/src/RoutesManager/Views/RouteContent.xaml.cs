@@ -145,7 +145,7 @@ namespace Torroza.Controls.RoutesManager.Views
             IAddressNode address = (IAddressNode)e.Data.GetData(typeof(IAddressNode));
             if (address != null)
             {
-                if (address.Type == AddressNodeTypes.Address || address.Type == AddressNodeTypes.Building)
+                if (address.Type == AddressNodeTypes.Street || address.Type == AddressNodeTypes.Building)
                 {
                     
                     this.AllowDrop = true;
@@ -188,7 +188,7 @@ namespace Torroza.Controls.RoutesManager.Views
             {
                 // Dropping an address inserts all of its direct building children in tree order;
                 // any other child types are skipped.
-                if (buildingVM.Node.Type == AddressNodeTypes.Address)
+                if (buildingVM.Node.Type == AddressNodeTypes.Street)
                 {
                     List<IAddressNode> buildings =
                         buildingVM.Node.Childrens.Where(elem => (elem.Type == AddressNodeTypes.Building)).ToList();

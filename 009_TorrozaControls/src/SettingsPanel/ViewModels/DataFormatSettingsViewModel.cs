@@ -58,20 +58,20 @@ namespace Torroza.Controls.SettingsPanel.ViewModels
 
         public void SaveChanges()
         {
-            SettingsManager.SaveSetting(Types.ExportDateFormat, ExportDateFormat);
-            SettingsManager.SaveSetting(Types.ExportVolumeDecimalPlaces, ExportVolumeDecimalPlaces);
+            SettingsManager.SaveSetting(Torroza.Assets.Settings.Types.ExportDateFormat, ExportDateFormat);
+            SettingsManager.SaveSetting(Torroza.Assets.Settings.Types.ExportVolumeDecimalPlaces, ExportVolumeDecimalPlaces);
         }
 
         private string GetExportDateFormat()
         {
-            return (string)SettingsManager.LoadSetting(Types.ExportDateFormat);
+            return (string)SettingsManager.LoadSetting(Torroza.Assets.Settings.Types.ExportDateFormat);
         }
 
         private int GetExportVolumeDecimalPlaces()
         {
             // The loaded object must be a boxed int. Null throws NullReferenceException, and any
             // other type throws InvalidCastException.
-            return (int)SettingsManager.LoadSetting(Types.ExportVolumeDecimalPlaces);
+            return (int)SettingsManager.LoadSetting(Torroza.Assets.Settings.Types.ExportVolumeDecimalPlaces);
         }
     }
 }

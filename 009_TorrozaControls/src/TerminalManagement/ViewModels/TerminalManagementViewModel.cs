@@ -249,7 +249,7 @@ namespace Torroza.Controls.TerminalManagement.ViewModels
         /// Device types that need a key before upload; a null key on any of these triggers the
         /// warning in AddRoute.
         /// </summary>
-        private readonly AT.Models.Devices.Types[] _deviceTypeRequiredAes = new[] { Types.AES_128, Types.ARC_1088, Types.ARC_2007, Types.ARC_2500, Types.ARC_3500 ,Types.Mcf800};
+        private readonly AT.Models.Devices.Types[] _deviceTypeRequiredAes = new[] { AT.Models.Devices.Types.AES_128, AT.Models.Devices.Types.ARC_1088, AT.Models.Devices.Types.ARC_2007, AT.Models.Devices.Types.ARC_2500, AT.Models.Devices.Types.ARC_3500 ,AT.Models.Devices.Types.Mcf800};
         
 
         public TerminalManagementViewModel(IEnumerable<IPinDeviceType> pinDeviceTypes, TerminalBase terminal, IEnumerable<IRoute> routesToAdd,  Window owner)
@@ -520,7 +520,7 @@ namespace Torroza.Controls.TerminalManagement.ViewModels
             }
             // Reset for each route, because GetAddressNodeWithAesKeys2 filters against whatever
             // this list holds when UploadRoute runs.
-            _unservedDeviceTypes = new List<Types>();
+            _unservedDeviceTypes = new List<AT.Models.Devices.Types>();
 
             bool hasNullAes = HasNullAes(routeViewModel.Route);
             Action addRouteAction = () =>

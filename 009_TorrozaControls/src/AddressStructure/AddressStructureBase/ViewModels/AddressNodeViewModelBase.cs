@@ -127,7 +127,7 @@ namespace Torroza.Controls.AddressStructure.AddressStructureBase.ViewModels
             if (Node == null) return string.Empty;
             switch (Node.Type)
             {
-                case AddressNodeTypes.Apartment:
+                case AddressNodeTypes.Local:
                     return Assets.Languages.LanguageManager.String("Local") + ": " + Node.Name + "    " +
                            Assets.Languages.LanguageManager.String("Owner") + ": " + Node.Owner + "    " +
                            Assets.Languages.LanguageManager.String("Comments") + ": " + Node.Comment;

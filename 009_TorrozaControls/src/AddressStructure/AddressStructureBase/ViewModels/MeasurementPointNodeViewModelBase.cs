@@ -15,7 +15,7 @@ namespace Torroza.Controls.AddressStructure.AddressStructureBase.ViewModels
         /// </summary>
         public bool IsWatermeter
         {
-            get { return (Node.MeasuredValue == MeasuredValue.GK1800) || (Node.MeasuredValue == MeasuredValue.GK1000); }
+            get { return (Node.MeasuredValue == MeasuredValue.HotWaterVolume) || (Node.MeasuredValue == MeasuredValue.ColdWaterVolume); }
         }
 
         public IMeasurementPoint Node
@@ -100,7 +100,7 @@ namespace Torroza.Controls.AddressStructure.AddressStructureBase.ViewModels
                 return string.Format(
                     Assets.Languages.LanguageManager.Current.GetString("DeviceDisplayName", false),
                     Node.RadioNumber,
-                    Assets.Languages.LanguageManager.String((Node.Type == DeviceTypes.APT_ELF2 || Node.Type == DeviceTypes.APT_ELF_01) ? "APT-ELF-2" : Node.Type.ToString()));
+                    Assets.Languages.LanguageManager.String((Node.Type == AT.Models.Devices.Types.NornelinElf) ? "APT-ELF-2" : Node.Type.ToString()));
             }
 
             return string.Empty;

@@ -55,7 +55,7 @@ namespace Torroza.Controls.AddressStructure.CheckableAddressStructure.ViewModels
             if (Node == null)
                 return string.Empty;
 
-            if (Node.Type == AddressNodeTypes.Locale)
+            if (Node.Type == AddressNodeTypes.Local)
                 return $"{LanguageManager.String("Local")}: {Node.Name} ";
 
             if (Node.Type == AddressNodeTypes.Building)

@@ -37,9 +37,9 @@ namespace Torroza.Controls.AddressStructure.EditableAddressStructure.ViewModels
 
         public string Owner { get; set; }
 
-        public bool CanCommentEdit { get { return AddressType != AddressNodeTypes.City; } }
+        public bool CanCommentEdit { get { return AddressType != AddressNodeTypes.Locality; } }
 
-        public bool CanOwnerEdit { get { return AddressType == AddressNodeTypes.HouseEntrance; } }
+        public bool CanOwnerEdit { get { return AddressType == AddressNodeTypes.Local; } }
 
         public bool ShowNameTooltip { get { return AddressType == AddressNodeTypes.Street; } }
         public AddressNodeEditViewModel(IAddressNode addressNode, Func<IAddressNode, bool> validateName, bool isNew = false)

@@ -531,7 +531,7 @@ namespace Torroza.Controls.AddressStructure.EditableAddressStructure.ViewModels
             // this meter. Everything above the selected meter in its main-meter chain is left out,
             // so the chain cannot loop back. Example: if A is the main meter of B and B is
             // selected, A is not offered as a sub-meter of B.
-            var checkableMeasurementPoints = AllNodes.OfType<MeasurementPointNodeViewModel>().Where(e => e != selected && (new[] { AT.Models.Devices.MeasuredValue.WATER, AT.Models.Devices.MeasuredValue.HOT_WATER }.Contains(selected.Node.MeasuredValue) && new[] { AT.Models.Devices.MeasuredValue.WATER, AT.Models.Devices.MeasuredValue.HOT_WATER }.Contains(e.Node.MeasuredValue) || e.Node.MeasuredValue == selected.Node.MeasuredValue) && (e.Node.MainMeasurementPoint == null || e.Node.MainMeasurementPoint == selected.Node) && !mainMeasurementPoints.Contains(e.Node)).Select(s => s.Node).ToArray();
+            var checkableMeasurementPoints = AllNodes.OfType<MeasurementPointNodeViewModel>().Where(e => e != selected && (new[] { AT.Models.Devices.MeasuredValue.ColdWaterVolume, AT.Models.Devices.MeasuredValue.HotWaterVolume }.Contains(selected.Node.MeasuredValue) && new[] { AT.Models.Devices.MeasuredValue.ColdWaterVolume, AT.Models.Devices.MeasuredValue.HotWaterVolume }.Contains(e.Node.MeasuredValue) || e.Node.MeasuredValue == selected.Node.MeasuredValue) && (e.Node.MainMeasurementPoint == null || e.Node.MainMeasurementPoint == selected.Node) && !mainMeasurementPoints.Contains(e.Node)).Select(s => s.Node).ToArray();
             var submeasurementPoints = GetSubMeasurementPoint(selected);
             var addressNodes = AllNodes.OfType<AddressNodeViewModel>().Select(s => s.Node).ToArray();
 

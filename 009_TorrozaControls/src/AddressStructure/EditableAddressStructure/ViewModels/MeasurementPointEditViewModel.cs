@@ -64,7 +64,7 @@ namespace Torroza.Controls.AddressStructure.EditableAddressStructure.ViewModels
             {
                 // Switching between WATER and HEAT is not a change, so the device selection is
                 // kept. Any other change resets it.
-                bool isChange = _measuredValue != value && !((_measuredValue == AT.Models.Devices.MeasuredValue.WATER || _measuredValue == AT.Models.Devices.MeasuredValue.HEAT) && (value == AT.Models.Devices.MeasuredValue.WATER || value == AT.Models.Devices.MeasuredValue.HEAT));
+                bool isChange = _measuredValue != value && !((_measuredValue == AT.Models.Devices.MeasuredValue.ColdWaterVolume || _measuredValue == AT.Models.Devices.MeasuredValue.HeatEnergyConsumption) && (value == AT.Models.Devices.MeasuredValue.ColdWaterVolume || value == AT.Models.Devices.MeasuredValue.HeatEnergyConsumption));
                 _measuredValue = value;
                 RemoveError(nameof(MeasuredValue));
                 if (!_measuredValue.HasValue) {
@@ -100,7 +100,7 @@ namespace Torroza.Controls.AddressStructure.EditableAddressStructure.ViewModels
             RaisePropertyChanged(nameof(RadioNumber));
 
 
-            DeviceTypes = Helper.DeviceTypeMeasuredValue.Where(e => e.Value == MeasuredValue.Value).Select(s => s.Key).Where(e => !(e == Types.DIEHLWM || e == Types.DIEHLRF || e == Types.ELVMULOGDIF || e == Types.ELVMULOGIR || e == Types.ELVSONO1 || e == Types.ELVSONOV1 || e == Types.FLOWIQ || e == Types.ITRONBASECOM || e == Types.AMPHENOLWTR || e == Types.ITRONSimple || e == Types.PULSETRANS)).Distinct().ToArray();
+            DeviceTypes = Helper.DeviceTypeMeasuredValue.Where(e => e.Value == MeasuredValue.Value).Select(s => s.Key).Where(e => !(e == AT.Models.Devices.Types.DIEHLWM || e == AT.Models.Devices.Types.DIEHLRF || e == AT.Models.Devices.Types.ELVMULOGDIF || e == AT.Models.Devices.Types.ELVMULOGIR || e == AT.Models.Devices.Types.ELVSONO1 || e == AT.Models.Devices.Types.ELVSONOV1 || e == AT.Models.Devices.Types.FLOWIQ || e == AT.Models.Devices.Types.ITRONBASECOM || e == AT.Models.Devices.Types.AMPHENOLWTR || e == AT.Models.Devices.Types.ITRONSimple || e == AT.Models.Devices.Types.PULSETRANS)).Distinct().ToArray();
             _deviceModel = null;
             RemoveError(nameof(DeviceModel));
             RaisePropertyChanged(nameof(DeviceModel));
@@ -196,7 +196,7 @@ namespace Torroza.Controls.AddressStructure.EditableAddressStructure.ViewModels
         private void DeviceTypeChange()
         {
             // BRAK is handled like no type, so no model list is offered.
-            if (DeviceType.HasValue && DeviceType != Types.BRAK) {
+            if (DeviceType.HasValue && DeviceType != AT.Models.Devices.Types.Unknown) {
 
                 DeviceModels = DeviceType.Value.GetDeviceModelEnum().OfType<Enum>().ToDictionary(e => e, e => LanguageManager.Current.GetString(e.ToString(), false));
                 DeviceModel = DeviceModels.Keys.FirstOrDefault();
@@ -314,9 +314,9 @@ namespace Torroza.Controls.AddressStructure.EditableAddressStructure.ViewModels
             }
             else {
                 switch (_measurementPoint.MeasuredValue) {
-                    case AT.Models.Devices.MeasuredValue.WATER:
-                    case AT.Models.Devices.MeasuredValue.HEAT:
-                        MeasuredsValue = new[] { AT.Models.Devices.MeasuredValue.WATER, AT.Models.Devices.MeasuredValue.HEAT };
+                    case AT.Models.Devices.MeasuredValue.ColdWaterVolume:
+                    case AT.Models.Devices.MeasuredValue.HeatEnergyConsumption:
+                        MeasuredsValue = new[] { AT.Models.Devices.MeasuredValue.ColdWaterVolume, AT.Models.Devices.MeasuredValue.HeatEnergyConsumption };
                         break;
                     default:
                         MeasuredsValue = new[] { _measurementPoint.MeasuredValue };
@@ -327,7 +327,7 @@ namespace Torroza.Controls.AddressStructure.EditableAddressStructure.ViewModels
             LocationsType = Enum.GetValues(typeof(LocationTypes)).Cast<LocationTypes>().ToArray();
             // Starts with every type. For new points, the measured-value assignment below narrows
             // this list.
-            DeviceTypes = Enum.GetValues(typeof(Types)).Cast<Types>().ToArray();
+            DeviceTypes = Enum.GetValues(typeof(AT.Models.Devices.Types)).Cast<AT.Models.Devices.Types>().ToArray();
 
             // IsNew must be set before MeasuredValue is assigned below, so OnMeasuredValueChange
             // resets and narrows the device fields only for new points.
@@ -348,7 +348,7 @@ namespace Torroza.Controls.AddressStructure.EditableAddressStructure.ViewModels
             Location = _measurementPoint.Location;
             // The type is set after the measured value, which would otherwise clear it. The model
             // is set last, so the stored model replaces the first-of-list default.
-            DeviceType = _measurementPoint.Type != Types.ERROR ? _measurementPoint.Type : default(Types?);
+            DeviceType = _measurementPoint.Type != AT.Models.Devices.Types.Unknown ? _measurementPoint.Type : default(AT.Models.Devices.Types?);
             DeviceModel = _measurementPoint.Model;
 
             EnableTrackError = false;

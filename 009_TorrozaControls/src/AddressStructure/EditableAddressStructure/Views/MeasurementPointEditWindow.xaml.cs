@@ -22,7 +22,7 @@ namespace Torroza.Controls.AddressStructure.EditableAddressStructure.Views
             private set { DataContext = value; }
         }
 
-        public MeasurementPointEditWindow(IMeasurementPoint measurementPoint, Func<AT.Models.Devices.Types, uint, bool> validationUniquenessDevice, bool isNew = false)
+        public MeasurementPointEditWindow(IMeasurementPoint measurementPoint, Func<AT.Models.Devices.Types, uint, bool> validationUniquenessDevice = null, bool isNew = false)
         {
             InitializeComponent();
 

@@ -10,6 +10,9 @@ namespace Torroza.Controls.AddressStructure.AddressStructureBase.Models.Hierarch
     /// <summary>A node of a tree built from flat entities: each names its own key and its parent's key.</summary>
     public abstract class NodeBase : ViewModelBase
     {
+        /// <summary>The parent key of top-level nodes.</summary>
+        public const string RootKey = "[Root]";
+
         NodeBase _parent;
 
         protected NodeBase(object entity)
@@ -48,6 +51,8 @@ namespace Torroza.Controls.AddressStructure.AddressStructureBase.Models.Hierarch
 
         protected virtual void OnParentChange() { }
 
+        public IEnumerable<NodeBase> GetAllChildren() => Childrens.SelectMany(c => new[] { c }.Concat(c.GetAllChildren()));
+
         public void DeleteEntity() => OnDeleteEntity();
 
         protected virtual void OnDeleteEntity()
@@ -79,6 +84,8 @@ namespace Torroza.Controls.AddressStructure.AddressStructureBase.Models.Hierarch
         }
 
         public bool? ExternalReloadCollectionHandle { get; }
+        /// <summary>Required nodes that fail it are left out on the next reload.</summary>
+        public Func<T, bool> Filter { get; set; }
         public List<T> AllNodes { get; private set; } = new List<T>();
         public Dictionary<string, T> AllNodesDictionary { get; private set; } = new Dictionary<string, T>();
         public SortableObservableCollection<T> RootNodes { get; private set; } = new SortableObservableCollection<T>();
@@ -94,7 +101,7 @@ namespace Torroza.Controls.AddressStructure.AddressStructureBase.Models.Hierarch
         {
             OnReloadingCollection();
             CleanupCollection();
-            var required = GetAllRequiredNodes().ToList();
+            var required = GetAllRequiredNodes().Where(n => Filter == null || Filter(n)).ToList();
             var optional = GetAllOptionalNodes().ToList();
             var all = new Dictionary<string, T>();
             foreach (var node in required.Concat(optional))
@@ -124,6 +131,18 @@ namespace Torroza.Controls.AddressStructure.AddressStructureBase.Models.Hierarch
             RaiseAllCanExecuteChanged();
         }
 
+        /// <summary>Takes a node and everything below it out of the tree.</summary>
+        public void RemoveNodeBase(T node)
+        {
+            foreach (var n in node.GetAllChildren().OfType<T>().Concat(new[] { node }).ToList())
+            {
+                AllNodes.Remove(n);
+                if (n.Key != null && AllNodesDictionary.TryGetValue(n.Key, out var stored) && stored == n) AllNodesDictionary.Remove(n.Key);
+            }
+            if (node.Parent != null) node.Parent.Childrens.Remove(node);
+            else RootNodes.Remove(node);
+        }
+
         protected virtual void CleanupCollection()
         {
             AllNodes = new List<T>();
@@ -131,6 +150,8 @@ namespace Torroza.Controls.AddressStructure.AddressStructureBase.Models.Hierarch
             RootNodes = new SortableObservableCollection<T>();
             OnRootNodesChange();
         }
+
+        public void Cleanup() => Dispose();
 
         protected override void Dispose(bool disposing)
         {
