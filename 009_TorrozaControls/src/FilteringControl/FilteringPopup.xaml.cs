@@ -144,17 +144,17 @@ namespace Torroza.Controls.FilteringControl
             switch (PanelType)
             {
                 case Assets.Settings.PanelType.WatermeterPanel:
-                    resultList.Add(MeasuredValue.Volume);
-                    resultList.Add(MeasuredValue.Alarm);
+                    resultList.Add(MeasuredValue.ColdWaterVolume);
+                    resultList.Add(MeasuredValue.HotWaterVolume);
                     break;
                 case Assets.Settings.PanelType.GasmeterPanel:
-                    resultList.Add(MeasuredValue.ImpulsesNumber);
+                    resultList.Add(MeasuredValue.GasVolume);
                     break;
                 case Assets.Settings.PanelType.HeatdivisorsPanel:
-                    resultList.Add(MeasuredValue.ConditionName);
+                    resultList.Add(MeasuredValue.HeatEnergyCosts);
                     break;
                 case Assets.Settings.PanelType.HeatmeterPanel:
-                    resultList.Add(MeasuredValue.Temperature);
+                    resultList.Add(MeasuredValue.HeatEnergyConsumption);
                     break;
                 case Assets.Settings.PanelType.DiagnosticsPanel:
                 case Assets.Settings.PanelType.AlarmsPanel:
@@ -183,9 +183,9 @@ namespace Torroza.Controls.FilteringControl
 
             FiltrDevTypeComboBox.ItemsSource = deviceTypes;
 
-            Dictionary<ReadTypes, String> readTypes = new Dictionary<ReadTypes, string>();
+            Dictionary<Torroza.Models.Reads.ReadTypes, String> readTypes = new Dictionary<Torroza.Models.Reads.ReadTypes, string>();
 
-            Enum.GetValues(typeof(ReadTypes)).Cast<ReadTypes>().ToList().ForEach(elem => readTypes.Add(elem, LanguageManager.String(elem.ToString())));
+            Enum.GetValues(typeof(Torroza.Models.Reads.ReadTypes)).Cast<Torroza.Models.Reads.ReadTypes>().ToList().ForEach(elem => readTypes.Add(elem, LanguageManager.String(elem.ToString())));
 
             ReadTypeComboBox.ItemsSource = readTypes;
 

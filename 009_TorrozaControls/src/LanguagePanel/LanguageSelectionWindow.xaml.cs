@@ -22,7 +22,7 @@ namespace Torroza.Controls.LanguagePanel
         {
             // Polish is used when no language has been saved.
             string language = "pl-PL";
-            var setting = SettingsManager.LoadSetting(SettingTypes.Language);
+            var setting = SettingsManager.LoadSetting(SettingTypes.DefaultLanguage);
             if (setting != null)
             {
                 language = setting.ToString();
@@ -129,7 +129,7 @@ namespace Torroza.Controls.LanguagePanel
         private void BtnOkClick(object sender, RoutedEventArgs e)
         {
             var lang = GetSelectedLanguage();
-            SettingsManager.SaveSetting(SettingTypes.Language, lang);
+            SettingsManager.SaveSetting(SettingTypes.DefaultLanguage, lang);
 
             this.DialogResult = true;
             Close();

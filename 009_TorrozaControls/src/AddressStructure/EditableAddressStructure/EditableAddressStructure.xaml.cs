@@ -119,7 +119,7 @@ namespace Torroza.Controls.AddressStructure.EditableAddressStructure
 
             if (measurementPoint is MeasurementPoint)
             {
-                request.DeviceType = ((MeasurementPoint)measurementPoint).Type;
+                request.DeviceType = ((AT.Models.Devices.IDevice)measurementPoint).Type;
             }
 
             if (_showReadsCommand.CanExecute(request))
@@ -140,7 +140,7 @@ namespace Torroza.Controls.AddressStructure.EditableAddressStructure
 
             if (measurementPoint is MeasurementPoint)
             {
-                request.DeviceType = ((MeasurementPoint)measurementPoint).Type;
+                request.DeviceType = ((AT.Models.Devices.IDevice)measurementPoint).Type;
             }
 
             if (_showReadsCommand.CanExecute(request))
@@ -161,7 +161,7 @@ namespace Torroza.Controls.AddressStructure.EditableAddressStructure
 
             if (measurementPoint is MeasurementPoint)
             {
-                request.DeviceType = ((MeasurementPoint)measurementPoint).Type;
+                request.DeviceType = ((AT.Models.Devices.IDevice)measurementPoint).Type;
             }
 
             if (_showReadsCommand.CanExecute(request))

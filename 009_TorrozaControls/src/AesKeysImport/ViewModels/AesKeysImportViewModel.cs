@@ -187,14 +187,14 @@ namespace Torroza.Controls.AesKeysImport.ViewModels
 
         private void LoadDataFromSettings()
         {
-            String login = SettingsManager.Current.GetSetting(Assets.Settings.Types.AesApiLogin).ToString();
+            String login = SettingsManager.Current.GetSetting(Assets.Settings.Types.AesServiceLogin).ToString();
             if (!String.IsNullOrEmpty(login))
             {
                 Login = login;
                 _initialLogin = login;
             }
          
-            String date = SettingsManager.Current.GetSetting(Assets.Settings.Types.LastAesKeyActualizationDate).ToString();
+            String date = SettingsManager.Current.GetSetting(Assets.Settings.Types.AesServiceUpdateDate).ToString();
             if (!String.IsNullOrEmpty(date))
             {
                 // Parsed with the current culture. The stored value comes from
@@ -206,9 +206,9 @@ namespace Torroza.Controls.AesKeysImport.ViewModels
 
         public void SaveDataToSettings()
         {
-            SettingsManager.Current.SetSetting(Assets.Settings.Types.AesApiLogin, Login);
+            SettingsManager.Current.SetSetting(Assets.Settings.Types.AesServiceLogin, Login);
             // Saves when the last import was started, not when this save runs.
-            SettingsManager.Current.SetSetting(Assets.Settings.Types.LastAesKeyActualizationDate, _lastActualizationTry);
+            SettingsManager.Current.SetSetting(Assets.Settings.Types.AesServiceUpdateDate, _lastActualizationTry);
         }
 
         private void OnLoginValidate()

@@ -23,10 +23,10 @@ namespace Torroza.Controls.Import.Converters
 
                 switch ((TaskState) value)
                 {
-                    case TaskState.Error:
+                    case TaskState.Errors:
                         uri.UriSource = new Uri("/Torroza.Assets;component/Graphics/Migration/Error.png", UriKind.Relative);
                         break;
-                    case TaskState.Warning:
+                    case TaskState.Warnings:
                         uri.UriSource = new Uri("/Torroza.Assets;component/Graphics/Migration/Warning.png", UriKind.Relative);
                         break;
                     // Any state other than Error or Warning, including ones added later, gets the

@@ -788,7 +788,7 @@ namespace Torroza.Controls.ReadsPanels.ViewModels
 
             // The Undefined location type is shown as "-" instead of a localized name.
             var addressNodeTypeNames = Enum.GetValues(typeof(LocationTypes)).Cast<LocationTypes>().ToDictionary(e => e, e => LanguageManager.Current.GetString(e.ToString()));
-            addressNodeTypeNames[LocationTypes.Undefined] = "-";
+            addressNodeTypeNames[LocationTypes.Unknown] = "-";
 
             var readTypeNames = Enum.GetValues(typeof(ReadTypes)).Cast<ReadTypes>().ToDictionary(e => e, e => LanguageManager.Current.GetString(e.ToString()));
             var heatMeterReadTypeNames = Enum.GetValues(typeof(HeatMeterReadTypes)).Cast<HeatMeterReadTypes>().ToDictionary(e => e, e => LanguageManager.Current.GetString(e.ToString()));

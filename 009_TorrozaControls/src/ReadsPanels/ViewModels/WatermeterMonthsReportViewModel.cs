@@ -77,7 +77,7 @@ namespace Torroza.Controls.ReadsPanels.ViewModels
             ColumnHeaderManager = ColumnHeaderManagerCollection.Current.GetManager(PanelType);
             ExportData = new ExportData()
             {
-                ExportType = Files.Export.Classes.ExportTypes.WatermeterMonthsReport,
+                ExportType = Files.Export.Classes.ExportTypes.MonthlyWatermeterReadsReport,
                 GetReads = SetDataToExport
             };
         }
@@ -243,7 +243,7 @@ namespace Torroza.Controls.ReadsPanels.ViewModels
             var entities = query.ToList().OfType<Database.Local.Views.ViewWaterMeterRead>().ToList();
             var alarms = Database.GetViewAlarms().ToList().GroupBy(e => e.Read_Id).ToDictionary(e => e.Key, e => e.ToArray());
             var locations = (Enum.GetValues(typeof(LocationTypes)) as IEnumerable<LocationTypes>).ToDictionary(e => e, e => LanguageManager.Current.GetString(e.ToString()));
-            locations[LocationTypes.None] = "-";
+            locations[LocationTypes.Unknown] = "-";
 
             Database.Local.Views.ViewWaterMeterRead last = new Database.Local.Views.ViewWaterMeterRead();
             DateTime firstMonthStart = new DateTime(1900, 1, 1);

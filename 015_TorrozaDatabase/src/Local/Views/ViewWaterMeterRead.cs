@@ -61,6 +61,7 @@ namespace Torroza.Database.Local.Views
         public bool HasAlarmMagneticField { get; set; }
         public bool HasAlarmsStandingMeters { get; set; }
         public bool HasAlarmNoFlow { get; set; }
+        public bool HasAlarmMeterNumberMismatch { get; set; }
         public AddressNode AddressNode { get; set; }
         public Read Read { get; set; }
         public IMeasurementPoint MeasurementPoint { get; set; }

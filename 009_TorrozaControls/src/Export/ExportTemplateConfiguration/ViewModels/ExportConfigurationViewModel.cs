@@ -418,7 +418,7 @@ namespace Torroza.Controls.Export.ExportTemplateConfiguration.ViewModels
         {
             // If no template can be read, nothing is set. The selectors stay null and the column
             // lists keep their initial contents.
-            var importStrategy = TemplateImportStrategyFactory.GetStrategy(TemplateImportStrategy.LocalFile, _panelType);
+            var importStrategy = TemplateImportStrategyFactory.GetStrategy(TemplateImportStrategy.Default, _panelType);
 
             if (importStrategy.TryImportTemplate(out var settings))
             {
@@ -522,7 +522,7 @@ namespace Torroza.Controls.Export.ExportTemplateConfiguration.ViewModels
             {
                 // Runs only after Validate. OnSaved fires only after Export returns without
                 // throwing.
-                ITemplateExportStrategy exportStrategy = TemplateExportStrategyFactory.GetStrategy(ExportPatternStrategy.LocalFile, _panelType);
+                ITemplateExportStrategy exportStrategy = TemplateExportStrategyFactory.GetStrategy(ExportPatternStrategy.Default, _panelType);
                 var settings = GetSettings();
                 
                 exportStrategy.Export(settings);
