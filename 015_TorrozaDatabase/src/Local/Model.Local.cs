@@ -39,6 +39,7 @@ namespace Torroza.Database.Local
                 Volume1 = o.Volume1,
                 Volume2 = o.Volume2,
                 Flow = o.Flow,
+                Unit = o.Unit,
                 Read = i,
                 MeasurementPoint = p,
                 HeatMeterReadType = (Models.Reads.HeatMeterReadTypes?)o.HeatMeterReadType_Id,

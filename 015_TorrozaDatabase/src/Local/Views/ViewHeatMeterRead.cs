@@ -23,6 +23,7 @@ namespace Torroza.Database.Local.Views
         public string HeatMeterReadTypeName { get; set; }
         public Decimal? Volume { get; set; }
         public Decimal? Energy { get; set; }
+        public string Unit { get; set; }
         public Decimal? FlowTemperature { get; set; }
         public Decimal? ReturnTemperature { get; set; }
         public Decimal? Volume1 { get; set; }
