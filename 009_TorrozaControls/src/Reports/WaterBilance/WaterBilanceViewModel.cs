@@ -4,7 +4,6 @@ namespace Torroza.Controls.Reports.WaterBilance
     using Torroza.Controls.Mvvm;
     using Torroza.Database.Local;
     using Torroza.Models.Routes;
-    using Torroza.Files.Excel;
     using GalaSoft.MvvmLight.Command;
     using System;
     using System.Collections.Generic;
@@ -259,7 +258,7 @@ namespace Torroza.Controls.Reports.WaterBilance
                     if (IsInstantReadTypes)
                         readTypes.Add(ReadTypes.Instant);
                     if (IsLoggedReadTypes)
-                        readTypes.Add(ReadTypes.Log);
+                        readTypes.Add(ReadTypes.Logged);
                     if (this.IsManualInkasentReadTypes)
                         readTypes.Add(ReadTypes.ManualInkasent);
                     if (this.IsManualReciverReadTypes)

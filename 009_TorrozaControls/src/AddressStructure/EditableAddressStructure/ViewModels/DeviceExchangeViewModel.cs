@@ -19,14 +19,14 @@ namespace Torroza.Controls.AddressStructure.EditableAddressStructure.ViewModels
         /// Called with the new type and radio number. A false result is reported as an
         /// already-existing device. May be null, in which case no uniqueness check runs.
         /// </summary>
-        private readonly Func<Types, uint, bool> _validationUniquenessDevice;
+        private readonly Func<AT.Models.Devices.Types, uint, bool> _validationUniquenessDevice;
 
         #region Properties
         #region DeviceType
-        private Types? _deviceType;
-        public Types[] DeviceTypes { get; private set; }
+        private AT.Models.Devices.Types? _deviceType;
+        public AT.Models.Devices.Types[] DeviceTypes { get; private set; }
 
-        public Types? DeviceType
+        public AT.Models.Devices.Types? DeviceType
         {
             get => _deviceType;
             set
@@ -112,7 +112,7 @@ namespace Torroza.Controls.AddressStructure.EditableAddressStructure.ViewModels
         public bool DeviceChange => _measurementPoint.RadioNumber != RadioNumber || _measurementPoint.Type != DeviceType;
         #endregion
 
-        public DeviceExchangeViewModel(IMeasurementPoint measurementPoint, Func<Types, uint, bool> validationUniquenessDevice)
+        public DeviceExchangeViewModel(IMeasurementPoint measurementPoint, Func<AT.Models.Devices.Types, uint, bool> validationUniquenessDevice)
         {
             if (measurementPoint == null) {
                 throw new ArgumentNullException(nameof(measurementPoint));
@@ -122,7 +122,7 @@ namespace Torroza.Controls.AddressStructure.EditableAddressStructure.ViewModels
             _validationUniquenessDevice = validationUniquenessDevice;
             // Only types registered for the point's measured value, minus the listed types, which
             // cannot be chosen here. Distinct drops repeated keys.
-            DeviceTypes = Helper.DeviceTypeMeasuredValue.Where(e => e.Value == measurementPoint.MeasuredValue).Select(s => s.Key).Where(e => !(e == Types.DIEHLWM || e == Types.DIEHLRF || e == Types.ELVMULOGDIF || e == Types.ELVMULOGIR || e == Types.ELVSONO1 || e == Types.ELVSONOV1 || e == Types.FLOWIQ || e == Types.ITRONBASECOM || e == Types.AMPHENOLWTR || e == Types.ITRONSimple || e == Types.PULSETRANS)).Distinct().ToArray();
+            DeviceTypes = Helper.DeviceTypeMeasuredValue.Where(e => e.Value == measurementPoint.MeasuredValue).Select(s => s.Key).Where(e => !(e == AT.Models.Devices.Types.DIEHLWM || e == AT.Models.Devices.Types.DIEHLRF || e == AT.Models.Devices.Types.ELVMULOGDIF || e == AT.Models.Devices.Types.ELVMULOGIR || e == AT.Models.Devices.Types.ELVSONO1 || e == AT.Models.Devices.Types.ELVSONOV1 || e == AT.Models.Devices.Types.FLOWIQ || e == AT.Models.Devices.Types.ITRONBASECOM || e == AT.Models.Devices.Types.AMPHENOLWTR || e == AT.Models.Devices.Types.ITRONSimple || e == AT.Models.Devices.Types.PULSETRANS)).Distinct().ToArray();
             // Order matters. The type setter replaces DeviceModel with the first model of the new
             // list, and the next line then restores the stored model.
             DeviceType = _measurementPoint.Type;
