@@ -61,6 +61,12 @@ namespace Torroza.Tests
             public override string FullSemVer { get; protected set; }
         }
 
+        private class RouteModel : IRoute
+        {
+            public string Name { get; set; }
+            public ICollection<IRouteAddressNode> Buildings { get; set; } = new List<IRouteAddressNode>();
+        }
+
         private static readonly Row[] Rows =
         {
             new Row { Id = 1, Name = "A1", Volume = 5 },
@@ -143,6 +149,34 @@ namespace Torroza.Tests
             vm.IsInstantReadTypes = true;
             vm.Name = "Balance";
             Assert.True(vm.Validate());
+            model.Dispose();
+            System.IO.Directory.Delete(dir, true);
+        }
+
+        [Fact]
+        public void SearchNarrowsRadioNumbersByMeasuredQuantity()
+        {
+            if (Torroza.Models.Program.Current == null) new TestProgram();
+            var dir = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "torroza-search-" + Guid.NewGuid().ToString("N"));
+            var model = new Torroza.Database.Local.Model(dir);
+            var building = new Node { Name = "5", Type = AddressNodeTypes.Building, Parent = new Node { Name = "Main", Type = AddressNodeTypes.Street } };
+            model.AddAddressNode(building);
+            model.AddMeasurementPoint(new Point { Name = "WM1", RadioNumber = 30, AddressNode = building });
+            model.AddMeasurementPoint(new Point { Name = "WM2", RadioNumber = 10, AddressNode = building, MeasuredValue = MeasuredValue.HotWaterVolume });
+            model.AddMeasurementPoint(new Point { Name = "WM3", RadioNumber = 20, AddressNode = building });
+            var vm = new Torroza.Controls.SearchPanel.ViewModels.SearchWindowViewModel(model);
+            vm.LoadData();
+
+            Assert.Equal(new uint[] { 10, 20, 30 }, vm.RadioNumbers.Select(p => p.RadioNumber));
+            Assert.Equal(2, vm.MeasuredQuantities.Count);
+            vm.SelectedMeasuredQuantity = MeasuredValue.ColdWaterVolume;
+            Assert.Equal(new uint[] { 20, 30 }, vm.RadioNumbers.Select(p => p.RadioNumber));
+            vm.SelectedRadioNumber = vm.RadioNumbers.Last();
+            Assert.False(vm.HasErrors);
+            vm.SelectedMeasuredQuantity = MeasuredValue.HotWaterVolume;
+            Assert.Null(vm.SelectedRadioNumber);
+            Assert.True(vm.HasErrors);
+            Assert.Equal("WM2", Assert.Single(vm.RadioNumbers).Name);
             model.Dispose();
             System.IO.Directory.Delete(dir, true);
         }
