@@ -10,6 +10,10 @@ namespace AT.Models.Parameters
     /// </summary>
     public class Numeric : ParameterBase
     {
+        public Numeric(Types type, decimal value, SiPrefixes? siPrefix, Units unit)
+            : this(type, value, siPrefix, unit, null)
+        { }
+
         public Numeric(Types type, decimal value, SiPrefixes? siPrefix, Units unit, string devicePath)
             : base(type, value, ValueTypes.Numeric, unit, devicePath, null, null, siPrefix, null)
         { }
@@ -42,6 +46,9 @@ namespace AT.Models.Parameters
                 throw new ArgumentNullException("value");
         }
         
+        public Numeric(Types type, decimal value, Units? unit = null, string format = null)
+            : base(type, value, ValueTypes.Numeric, unit, format, null, null, null, null) { }
+
         public Numeric(Types type, decimal value, string devicePath)
             : base(type, value, ValueTypes.Numeric, null, devicePath, null, null, null, null) { }
 

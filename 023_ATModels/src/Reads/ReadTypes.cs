@@ -18,6 +18,9 @@ namespace AT.Models.Reads
     StoredData = 11,
     V1 = 12,
     VolumeHistory = 13,
-    Alarm = 14,
+    DATA = 14,
+    Profile = 15,
+    EnergyConsumption = 16,
+    Alarm = 17,
   }
 }
