@@ -23,8 +23,8 @@ namespace Torroza.Tests
         /// <summary> xunit runs shadow copies of the assemblies; SQLite's native engine stays in the output folder. </summary>
         internal static void CopySqliteEngine()
         {
-            var target = Path.Combine(Path.GetDirectoryName(typeof(System.Data.SQLite.SQLiteConnection).Assembly.Location), "SQLite.Interop.dll");
-            if (!File.Exists(target)) File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SQLite.Interop.dll"), target);
+            // The SQL Server Compact stand-in copies it once, in its static constructor.
+            System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(System.Data.SqlServerCe.SqlCeConnection).TypeHandle);
         }
 
         public void Dispose()
