@@ -28,7 +28,7 @@ namespace Torroza.Tests
 {
     /// <summary>
     /// Mono has no WPF: the exports' value converters implement PresentationFramework's IValueConverter, which this
-    /// hands to Mono as an interface built in memory when the assembly is asked for. It is registered as the test
+    /// hands to Mono as an interface it builds when the assembly is asked for. It is registered as the test
     /// assembly loads, before any test can touch a converter (Mono keeps a type that failed to load as failed).
     /// </summary>
     internal static class WpfConverters
@@ -40,13 +40,17 @@ namespace Torroza.Tests
         {
             if (!a.Name.StartsWith("PresentationFramework,")) return null;
             if (_assembly != null) return _assembly;
-            var builder = AppDomain.CurrentDomain.DefineDynamicAssembly(new AssemblyName("PresentationFramework"), AssemblyBuilderAccess.Run);
-            var type = builder.DefineDynamicModule("m").DefineType("System.Windows.Data.IValueConverter", TypeAttributes.Public | TypeAttributes.Interface | TypeAttributes.Abstract);
+            // Written to a file and loaded from it: Mono's JIT now and then aborts on a type from an in-memory assembly.
+            var dir = Path.Combine(Path.GetTempPath(), "torroza-wpf-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            var builder = AppDomain.CurrentDomain.DefineDynamicAssembly(new AssemblyName("PresentationFramework"), AssemblyBuilderAccess.Save, dir);
+            var type = builder.DefineDynamicModule("PresentationFramework.dll", "PresentationFramework.dll").DefineType("System.Windows.Data.IValueConverter", TypeAttributes.Public | TypeAttributes.Interface | TypeAttributes.Abstract);
             foreach (var name in new[] { "Convert", "ConvertBack" })
                 type.DefineMethod(name, MethodAttributes.Public | MethodAttributes.Abstract | MethodAttributes.Virtual | MethodAttributes.HideBySig | MethodAttributes.NewSlot,
                     typeof(object), new[] { typeof(object), typeof(Type), typeof(object), typeof(CultureInfo) });
             type.CreateType();
-            return _assembly = builder;
+            builder.Save("PresentationFramework.dll");
+            return _assembly = Assembly.LoadFrom(Path.Combine(dir, "PresentationFramework.dll"));
         };
     }
 
