@@ -4,5 +4,6 @@ namespace Torroza.Controls
     public interface IBusyAgregatorTaskMessage
     {
         string Message { get; }
+        System.Collections.Generic.Dictionary<System.Enum, decimal> ProgressStatus { get; }
     }
 }

@@ -13,6 +13,8 @@ using Torroza.Models.Models.SonarServer;
 using Torroza.Models.Reads;
 using Torroza.Models.Routes;
 using Torroza.Files.Export.Classes;
+using Torroza.Files.Export.Converters;
+using Torroza.Files.Export.OutputDatas;
 using IContainer = Autofac.IContainer;
 
 namespace Torroza.Controls.TerminalManagement.Classes
@@ -141,7 +143,7 @@ namespace Torroza.Controls.TerminalManagement.Classes
             MeasuredValueToParam1Converter medium = new MeasuredValueToParam1Converter();
 
 
-            List<DataInkasentPc3AddressStructure> filteredData = new List<DataInkasentPc3AddressStructure>();
+            List<DataTorrozaPc3AddressStructure> filteredData = new List<DataTorrozaPc3AddressStructure>();
 
             foreach (IMeasurementPoint mp in mps)
             {
@@ -154,8 +156,8 @@ namespace Torroza.Controls.TerminalManagement.Classes
 
                 
 
-                    DataInkasentPc3AddressStructure exportRow 
-                        = new DataInkasentPc3AddressStructure();
+                    DataTorrozaPc3AddressStructure exportRow 
+                        = new DataTorrozaPc3AddressStructure();
 
                     exportRow.Owner = mp.AddressNode != null ? mp.AddressNode.Owner : String.Empty;
                     exportRow.RadioNumber = mp.RadioNumber;
@@ -227,7 +229,7 @@ namespace Torroza.Controls.TerminalManagement.Classes
 
         private string GetLine(object obj)
         {
-            DataInkasentPc3AddressStructure data = obj as DataInkasentPc3AddressStructure;
+            DataTorrozaPc3AddressStructure data = obj as DataTorrozaPc3AddressStructure;
 
             if (data != null)
             {

@@ -169,9 +169,9 @@ namespace Torroza.Controls.Export.ExportTemplateConfiguration.ViewModels
 
         public FormatEndOfLineType[] EndOfLineSeparatorTypes => _endOfLineSeparatorTypes ?? (_endOfLineSeparatorTypes = new FormatEndOfLineType[]
             {
-                FormatEndOfLineType.Windows,
-                FormatEndOfLineType.Unix,
-                FormatEndOfLineType.Mac
+                FormatEndOfLineType.Crlf,
+                FormatEndOfLineType.Lf,
+                FormatEndOfLineType.Cr
             });
 
         public FormatEncodingType FileEncoding
