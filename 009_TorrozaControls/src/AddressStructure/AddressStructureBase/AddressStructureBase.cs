@@ -79,7 +79,7 @@ namespace Torroza.Controls.AddressStructure.AddressStructureBase
             {
                 Source =
                     new Uri(
-                        @"/Inkasent.Controls;component/AddressStructure/AddressStructureBase/Assets/Style.xaml",
+                        @"/Torroza.Controls;component/AddressStructure/AddressStructureBase/Assets/Style.xaml",
                         UriKind.RelativeOrAbsolute)
             };
 

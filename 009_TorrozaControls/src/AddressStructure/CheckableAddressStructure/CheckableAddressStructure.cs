@@ -11,7 +11,7 @@ namespace Torroza.Controls.AddressStructure.CheckableAddressStructure
             if (GalaSoft.MvvmLight.ViewModelBase.IsInDesignModeStatic) {
                 return;
             }
-            ItemTemplateSelector = GetITemplateSelector("/Inkasent.Controls;component/AddressStructure/CheckableAddressStructure/Assets/NodeCheckedTemplate.xaml");
+            ItemTemplateSelector = GetITemplateSelector("/Torroza.Controls;component/AddressStructure/CheckableAddressStructure/Assets/NodeCheckedTemplate.xaml");
             // No context menu selector is used in the checkable tree.
             ContextMenuSelector = null;
         }

@@ -78,10 +78,10 @@ namespace Torroza.Controls.AddressStructure.EditableAddressStructure
             AllowDrop = true;
 
             ItemTemplateSelector = GetITemplateSelector(
-                "/Inkasent.Controls;component" +
+                "/Torroza.Controls;component" +
                 "/AddressStructure/EditableAddressStructure/Assets/NodeTemplate.xaml");
             ContextMenuSelector = new AddressStructureContextMenuSelector(
-                "/Inkasent.Controls;component" +
+                "/Torroza.Controls;component" +
                 "/AddressStructure/EditableAddressStructure/Assets/ContextMenuDictionary.xaml");
 
             Vm.ShowMeasurementReading += _viewModel_ShowMeasurementReading;

@@ -24,7 +24,7 @@ namespace Torroza.Controls.Import.Views
                 BitmapImage bitmapImage = new BitmapImage();
                 bitmapImage.BeginInit();
                 bitmapImage.CreateOptions = BitmapCreateOptions.IgnoreColorProfile;
-                bitmapImage.UriSource = new Uri("/Inkasent.Assets;component/Graphics/Migration/warning128.png", UriKind.Relative);
+                bitmapImage.UriSource = new Uri("/Torroza.Assets;component/Graphics/Migration/warning128.png", UriKind.Relative);
                 bitmapImage.EndInit();
                 this.iconError.Source = bitmapImage;
             }

@@ -24,11 +24,11 @@ namespace Torroza.Controls.ReadsPanels.Converters
 					anImage.BeginInit();
 					if (val == LanguageManager.Current.GetString("ColdWater"))
 					{
-						anImage.UriSource = new Uri("/Inkasent.Assets;component/Graphics/TreeStructure/Wodomierz_zimny.png", UriKind.Relative);
+						anImage.UriSource = new Uri("/Torroza.Assets;component/Graphics/TreeStructure/Wodomierz_zimny.png", UriKind.Relative);
 					}
 					else if (val == LanguageManager.Current.GetString("HotWater"))
 					{
-						anImage.UriSource = new Uri("/Inkasent.Assets;component/Graphics/TreeStructure/Wodomierz_cieply.png", UriKind.Relative);
+						anImage.UriSource = new Uri("/Torroza.Assets;component/Graphics/TreeStructure/Wodomierz_cieply.png", UriKind.Relative);
 					}
 					else return null;
 					anImage.EndInit();

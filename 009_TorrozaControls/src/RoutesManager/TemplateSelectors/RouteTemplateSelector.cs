@@ -18,7 +18,7 @@ namespace Torroza.Controls.RoutesManager.TemplateSelectors
         {
             // Both templates are read from the component's resource dictionary, so their keys must
             // match those in that file.
-            var resourceDict = new ResourceDictionary {Source= new System.Uri("/Inkasent.Controls;component/RoutesManager/Assets/Template.xaml", System.UriKind.Relative)  };
+            var resourceDict = new ResourceDictionary {Source= new System.Uri("/Torroza.Controls;component/RoutesManager/Assets/Template.xaml", System.UriKind.Relative)  };
             RouteSelectTemplate = resourceDict["RouteSelect"] as DataTemplate;
             RouteAddTemplate = resourceDict["RouteAdd"] as DataTemplate;
         }

@@ -16,7 +16,7 @@ namespace Torroza.Controls.TerminalManagement.Template
             {
                 Source =
                     new Uri(
-                        "/Inkasent.Controls;component/TerminalManagement/Assets/Template.xaml",
+                        "/Torroza.Controls;component/TerminalManagement/Assets/Template.xaml",
                         UriKind.Relative)
             };
             
