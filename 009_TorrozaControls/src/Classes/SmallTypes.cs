@@ -14,7 +14,7 @@ namespace Torroza.Controls.Classes
         public CheckListItem(string name) { Name = name; }
         public string Name { get; }
         public T Id { get; set; }
-        public object Tag { get; set; }
+        public T Tag { get; set; }
         public bool Checked { get => _checked; set => Set(ref _checked, value); }
         public bool IsEnabled { get => _isEnabled; set => Set(ref _isEnabled, value); }
     }

@@ -109,7 +109,7 @@ namespace Torroza.Controls.SettingsPanel.ViewModels
                 return;
             }
             // DaysStopover and VolumeThreshold are stored as entered, without range checks.
-            SettingsManager.Current.SetSetting(Torroza.Assets.Settings.Types.AlarmsStandingWaterMeter, _alarmsStandingWaterMetersSettings);
+            SettingsManager.Current.SetSetting(Torroza.Assets.Settings.Types.AlarmStandingWaterMeters, _alarmsStandingWaterMetersSettings);
         }
     }
 }

@@ -151,7 +151,7 @@ namespace Torroza.Controls.AddressStructure.EditableAddressStructure.ViewModels
             {
                 _meterNumber = value;
                 OnMeterNumberValidate();
-                RaisePropertyChanged(nameof(MeterValue));
+                RaisePropertyChanged(nameof(MeterNumber));
             }
         }
 
