@@ -74,8 +74,8 @@ namespace Torroza.Terminals.Remote.Models
                 case MeasuredValue.HeatEnergyCosts:
                     // Heat cost allocators get two records, one for the last and one for the
                     // actual billing period, and both receive the alarms.
-                    list.Add(new HeatCostAllocatorRead(this, atParameters, alarms, AT.Models.Reads.BillingPeriodType.Last));
-                    list.Add(new HeatCostAllocatorRead(this, atParameters, alarms, AT.Models.Reads.BillingPeriodType.Actual));
+                    list.Add(new HeatCostAllocatorRead(this, atParameters, alarms, AT.Models.Reads.BillingPeriodType.Previous));
+                    list.Add(new HeatCostAllocatorRead(this, atParameters, alarms, AT.Models.Reads.BillingPeriodType.Current));
                     break;
 
                 // Any other measured value throws, so no read is built for that point.

@@ -9,7 +9,7 @@ using Torroza.Terminals.WindowsMobile.Database;
 namespace Torroza.Forms
 {
     /// <summary>A module screen: a list to choose from, a second list for what the choice holds, a status line and a menu.</summary>
-    public class ModuleForm : Form
+    public partial class ModuleForm : Form
     {
         protected readonly ListBox List = new ListBox { Location = new Point(2, 2), Size = new Size(236, 140) };
         protected readonly ListBox Details = new ListBox { Location = new Point(2, 146), Size = new Size(236, 120) };

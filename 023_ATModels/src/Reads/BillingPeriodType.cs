@@ -9,7 +9,7 @@ namespace AT.Models.Reads
     Month = 1,
     Week = 2,
     Day = 3,
-    Actual = 4,
-    Last = 5
+    Current = 4,
+    Previous = 5,
   }
 }

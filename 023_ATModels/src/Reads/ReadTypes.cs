@@ -11,5 +11,16 @@ namespace AT.Models.Reads
     Logged = 4,
     UnableToRead = 5,
     Alarm = 6,
+    AutomaticRead = 7,
+    Average = 8,
+    Hourly = 9,
+    Monthly = 10,
+    Scheduled = 11,
+    StoredData = 12,
+    V1 = 13,
+    VolumeHistory = 14,
+    DATA = 15,
+    Profile = 16,
+    EnergyConsumption = 17,
   }
 }

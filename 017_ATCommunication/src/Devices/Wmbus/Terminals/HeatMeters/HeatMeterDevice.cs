@@ -25,6 +25,7 @@ using ParameterUnits = AT.Models.Parameters.Units;
 using Types = AT.Models.Devices.Types;
 using Units = AT.Communication.Protocols.Wmbus.Data.Units;
 using Frame = AT.Communication.Protocols.Wmbus.Frame;
+using ValueTypes = AT.Communication.Protocols.Wmbus.Data.ValueTypes;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.HeatMeters {
     public class HeatMeterDevice : Device<EmptyRegistersCollection> {
@@ -285,10 +286,10 @@ namespace AT.Communication.Devices.Wmbus.Terminals.HeatMeters {
                             break;
                         case Units.VolumeFlowMls:
                             if (p.DIB.FunctionField == 0) {
-                                return new Numeric(ParameterTypes.ValueOfLastMonthVolumeFlow, p.VIB.Multiplier * (decimal)p.DataValue, SiPrefixes.Milli, ParameterUnits.MillilitreVolume, "1.1", tariff);
+                                return new Numeric(ParameterTypes.ValueOfLastMonthVolumeFlow, p.VIB.Multiplier * (decimal)p.DataValue, SiPrefixes.Mili, ParameterUnits.MillilitreVolume, "1.1", tariff);
                             }
                             if (p.DIB.FunctionField == FunctionFields.MaximumValue) {
-                                return new Numeric(ParameterTypes.AllTimeMaxVolumeFlow, p.VIB.Multiplier * (decimal)p.DataValue, SiPrefixes.Milli, ParameterUnits.MillilitreVolume, "1.1", tariff);
+                                return new Numeric(ParameterTypes.AllTimeMaxVolumeFlow, p.VIB.Multiplier * (decimal)p.DataValue, SiPrefixes.Mili, ParameterUnits.MillilitreVolume, "1.1", tariff);
                             }
                             break;
                     }
@@ -466,7 +467,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.HeatMeters {
             // The instant read is the storage-0 group, which includes the serial number added in
             // OnDecode. If that group is empty, null is returned.
             if (_meterReadToStorageNumberMap.TryGetValue(0, out meterRead) && meterRead.Parameters != null && meterRead.Parameters.Count > 0) {
-                return new ReadData(readDate, ReadTypes.Instantaneous, meterRead.Parameters.ToList(), true);
+                return new ReadData(readDate, ReadTypes.Instant, meterRead.Parameters.ToList(), true);
             }
             return null;
         }
@@ -558,7 +559,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.HeatMeters {
         /// software set must not be null. The set is stored by reference, not copied.
         /// </summary>
         public HeatMeterDevice(Types type, string manufacturerCode, byte hw, HashSet<byte> supportedSw, TimeSpan timeSynchronizationThreshold)
-            : base(timeSynchronizationThreshold) {
+            : base(timeSynchronizationThreshold, null, null) {
             if (manufacturerCode == null) {
                 throw new ArgumentNullException("manufacturerCode");
             }
@@ -573,7 +574,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.HeatMeters {
         }
 
         public HeatMeterDevice(Types type, string manufacturerCode, byte hw, HashSet<byte> supportedSw)
-            : base() {
+            : base(null, null, null) {
             if (manufacturerCode == null) {
                 throw new ArgumentNullException("manufacturerCode");
             }

@@ -26,6 +26,10 @@ using DateTime = System.DateTime;
 using Types = AT.Models.Events.Types;
 using Units = AT.Communication.Protocols.Wmbus.Data.Units;
 using Frame = AT.Communication.Protocols.Wmbus.Frame;
+using ValueTypes = AT.Communication.Protocols.Wmbus.Data.ValueTypes;
+using LongHeaderApplicationData = AT.Communication.Protocols.Wmbus.Oms.ApplicationData.LongHeaderApplicationData;
+using FrameSndUd1 = AT.Communication.Protocols.Wmbus.Oms.FrameSndUd1;
+using FrameReqUd1 = AT.Communication.Protocols.Wmbus.Oms.FrameReqUd1;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.Uniflo_GxS
 {
@@ -221,7 +225,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.Uniflo_GxS
             // This data field has no data bytes. The VIFE asks the meter to reset the
             // device-specific error flags.
             var vib = new Vib(VIF_CODES.VIF_FD_ERROR_FLAGS_BINARY_DEVICE_SPECIFIC, null, null,
-                VifeAction.ResetProvidedData);
+                VifeAction.Clear);
 
             // Utworzenie nowego parametru.
             var parameter = new Parameter(dib, vib);
@@ -335,7 +339,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.Uniflo_GxS
                             return new Numeric(AT.Models.Parameters.Types.ActualEnergyReading, (decimal) parameter.DataValue*parameter.VIB.Multiplier, SiPrefixes.Kilo, AT.Models.Parameters.Units.Wh);
 
                         case Units.EnergyKj:
-                            return new Numeric(AT.Models.Parameters.Types.ActualEnergyReading, (decimal) parameter.DataValue*parameter.VIB.Multiplier, SiPrefixes.None, AT.Models.Parameters.Units.Wh);
+                            return new Numeric(AT.Models.Parameters.Types.ActualEnergyReading, (decimal) parameter.DataValue*parameter.VIB.Multiplier, SiPrefixes.NoPrefix, AT.Models.Parameters.Units.Wh);
 
                         case Units.EnergyWh:
                             return new Numeric(AT.Models.Parameters.Types.ActualEnergyReading, (decimal) parameter.DataValue*parameter.VIB.Multiplier);
