@@ -180,5 +180,20 @@ namespace Torroza.Tests
             model.Dispose();
             System.IO.Directory.Delete(dir, true);
         }
+
+        [Fact]
+        public void PinEditionTakesFourHexSignsAsTheDevicePin()
+        {
+            if (Torroza.Models.Program.Current == null) new TestProgram();
+            var vm = new Torroza.Controls.DeviceTypePinWindow.ViewModels.PinEditionViewModel(null, new List<Torroza.Database.Local.PinDeviceType>());
+
+            vm.StringPinCode = "12aB";
+            Assert.Equal(new byte[] { 0x12, 0xAB }, vm.PinCode);
+            Assert.True(string.IsNullOrEmpty(vm.ValidationError));
+
+            vm.StringPinCode = "123";
+            Assert.Equal(Torroza.Assets.Languages.LanguageManager.Current.GetString("PinCodeHasToHave4Signs"), vm.ValidationError);
+            Assert.Equal(new byte[] { 0x12, 0xAB }, vm.PinCode);
+        }
     }
 }
