@@ -42,10 +42,10 @@ namespace Torroza.Controls.FilteringControl
         /// </summary>
         private void FilteringPopup_Opened(object sender, EventArgs e)
         {
-            CbAlarm1.Visibility = SettingsManager.Current.AvailableAlarms.Contains(AT.Models.Events.Types.NoReadings) ? Visibility.Visible : Visibility.Collapsed;
-            CbAlarm2.Visibility = SettingsManager.Current.AvailableAlarms.Contains(AT.Models.Events.Types.StandingWater) ? Visibility.Visible : Visibility.Collapsed;
-            CbAlarm3.Visibility = SettingsManager.Current.AvailableAlarms.Contains(AT.Models.Events.Types.WatermeterReverse) ? Visibility.Visible : Visibility.Collapsed;
-            CbAlarm4.Visibility = SettingsManager.Current.AvailableAlarms.Contains(AT.Models.Events.Types.DeviceLocation) ? Visibility.Visible : Visibility.Collapsed;
+            CbAlarm1.Visibility = SettingsManager.Current.AvailableAlarms.Contains(AT.Models.Events.Types.NoFlow) ? Visibility.Visible : Visibility.Collapsed;
+            CbAlarm2.Visibility = SettingsManager.Current.AvailableAlarms.Contains(AT.Models.Events.Types.MeasurementWithoutChange) ? Visibility.Visible : Visibility.Collapsed;
+            CbAlarm3.Visibility = SettingsManager.Current.AvailableAlarms.Contains(AT.Models.Events.Types.ReverseFlow) ? Visibility.Visible : Visibility.Collapsed;
+            CbAlarm4.Visibility = SettingsManager.Current.AvailableAlarms.Contains(AT.Models.Events.Types.DeviceRemoved) ? Visibility.Visible : Visibility.Collapsed;
 
             if (CbAlarm1.Visibility == Visibility.Collapsed) CbAlarm1.IsChecked = false;
             if (CbAlarm2.Visibility == Visibility.Collapsed) CbAlarm2.IsChecked = false;

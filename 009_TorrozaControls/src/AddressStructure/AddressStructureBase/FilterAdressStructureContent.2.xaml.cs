@@ -1,3 +1,4 @@
+using Torroza.Controls.AddressStructure.AddressStructureBase.Converters;
 using System;
 using System.Linq;
 using System.Windows;

@@ -29,24 +29,24 @@ namespace Torroza.Controls.ReadsPanels.Converters
 					var arr = alarms.Split(new[] { ',' }).Select(s => s.Trim().ToUpper()).ToArray();
 					if (arr.Any(a => a == "W"))
 					{
-						res += "W - " + LanguageManager.Current.GetString(AT.Models.Events.Types.FlowUpperLimit);
+						res += "W - " + LanguageManager.Current.GetString(AT.Models.Events.Types.MaxFlow);
 						isf = false;
 					}
 					if (arr.Any(a => a == "Z"))
 					{
 						// Placeholder {0} is unused. {2} adds a line break before every entry
 						// except the first.
-						res += string.Format("{2}Z - {1}", res, LanguageManager.Current.GetString(AT.Models.Events.Types.FlowLowerLimit), isf ? string.Empty : "\r\n");
+						res += string.Format("{2}Z - {1}", res, LanguageManager.Current.GetString(AT.Models.Events.Types.MinFlow), isf ? string.Empty : "\r\n");
 						isf = false;
 					}
 					if (arr.Any(a => a == "M"))
 					{
-						res += string.Format("{2}M - {1}", res, LanguageManager.Current.GetString(AT.Models.Events.Types.Mechanical), isf ? string.Empty : "\r\n");
+						res += string.Format("{2}M - {1}", res, LanguageManager.Current.GetString(AT.Models.Events.Types.DeviceRemoved), isf ? string.Empty : "\r\n");
 						isf = false;
 					}
 					if (arr.Any(a => a == "S"))
 					{
-						res += string.Format("{2}S - {1}", res, LanguageManager.Current.GetString(AT.Models.Events.Types.Sabotage), isf ? string.Empty : "\r\n");
+						res += string.Format("{2}S - {1}", res, LanguageManager.Current.GetString(AT.Models.Events.Types.MagneticField), isf ? string.Empty : "\r\n");
 						isf = false;
 					}
 					if (arr.Any(a => a == "I"))

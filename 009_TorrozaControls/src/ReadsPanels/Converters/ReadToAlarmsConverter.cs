@@ -24,16 +24,16 @@ namespace Torroza.Controls.ReadsPanels.Converters
 				{
 					switch (alarm.AlarmType)
 					{
-						case AT.Models.Events.Types.FlowUpperLimit:
+						case AT.Models.Events.Types.MaxFlow:
 							temp += "W";
 							break;
-						case AT.Models.Events.Types.FlowLowerLimit:
+						case AT.Models.Events.Types.MinFlow:
 							temp += "Z";
 							break;
-						case AT.Models.Events.Types.Mechanical:
+						case AT.Models.Events.Types.DeviceRemoved:
 							temp += "M";
 							break;
-						case AT.Models.Events.Types.Sabotage:
+						case AT.Models.Events.Types.MagneticField:
 							temp += "S";
 							break;
 						default:
