@@ -25,7 +25,7 @@ namespace Xceed.Wpf.Toolkit
 
         readonly Grid _root = new Grid();
         readonly ContentPresenter _host = new ContentPresenter();
-        readonly System.Windows.Shapes.Rectangle _overlay = new System.Windows.Shapes.Rectangle { Fill = new SolidColorBrush(Color.FromArgb(0x80, 0xFF, 0xFF, 0xFF)) };
+        readonly Grid _overlay = new Grid { Background = new SolidColorBrush(Color.FromArgb(0x80, 0xFF, 0xFF, 0xFF)) };
         readonly ContentPresenter _message = new ContentPresenter { HorizontalAlignment = HorizontalAlignment.Center, VerticalAlignment = VerticalAlignment.Center };
 
         public BusyIndicator()

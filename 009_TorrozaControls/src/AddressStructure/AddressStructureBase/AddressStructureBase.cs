@@ -43,6 +43,18 @@ namespace Torroza.Controls.AddressStructure.AddressStructureBase
 
         protected IContextMenuSelector ContextMenuSelector;
 
+        /// <summary>Extra columns a window declares beside the tree (header and per-node template).</summary>
+        public System.Collections.ObjectModel.ObservableCollection<TreeViewItem> AdditionalColumns { get; } = new System.Collections.ObjectModel.ObservableCollection<TreeViewItem>();
+
+        /// <summary>The filter popup of this tree; it works on the tree's view model.</summary>
+        public FilterAdressStructureContent SearchPopup
+        {
+            get => _searchPopup;
+            set { _searchPopup = value; if (value != null) value.AddressStructureViewModel = ViewModel; }
+        }
+
+        private FilterAdressStructureContent _searchPopup;
+
         #region Public Properties
 
         public Model ModelsSet

@@ -215,7 +215,7 @@ namespace Torroza.Models.Routes
         /// <summary>
         /// The switch never returns null, so only a mapping to a non-enum type fails this check.
         /// </summary>
-        public static Array GetDeviceModelEnum(Types deviceType)
+        public static Array GetDeviceModelEnum(this Types deviceType)
         {
             var type = GetDeviceModelEnumType(deviceType);
             if (type == null || !type.IsEnum)

@@ -120,9 +120,8 @@ namespace Torroza.Controls.AddressStructure.EditableAddressStructure.ViewModels
             _measurementPoint = measurementPoint;
 
             _validationUniquenessDevice = validationUniquenessDevice;
-            // Only types registered for the point's measured value, minus the listed types, which
-            // cannot be chosen here. Distinct drops repeated keys.
-            DeviceTypes = Helper.DeviceTypeMeasuredValue.Where(e => e.Value == measurementPoint.MeasuredValue).Select(s => s.Key).Where(e => !(e == AT.Models.Devices.Types.DIEHLWM || e == AT.Models.Devices.Types.DIEHLRF || e == AT.Models.Devices.Types.ELVMULOGDIF || e == AT.Models.Devices.Types.ELVMULOGIR || e == AT.Models.Devices.Types.ELVSONO1 || e == AT.Models.Devices.Types.ELVSONOV1 || e == AT.Models.Devices.Types.FLOWIQ || e == AT.Models.Devices.Types.ITRONBASECOM || e == AT.Models.Devices.Types.AMPHENOLWTR || e == AT.Models.Devices.Types.ITRONSimple || e == AT.Models.Devices.Types.PULSETRANS)).Distinct().ToArray();
+            // Only types registered for the point's measured value. Distinct drops repeated keys.
+            DeviceTypes = Helper.DeviceTypeMeasuredValue.Where(e => e.Value == measurementPoint.MeasuredValue).Select(s => s.Key).Distinct().ToArray();
             // Order matters. The type setter replaces DeviceModel with the first model of the new
             // list, and the next line then restores the stored model.
             DeviceType = _measurementPoint.Type;

@@ -100,7 +100,7 @@ namespace Torroza.Controls.AddressStructure.EditableAddressStructure.ViewModels
             RaisePropertyChanged(nameof(RadioNumber));
 
 
-            DeviceTypes = Helper.DeviceTypeMeasuredValue.Where(e => e.Value == MeasuredValue.Value).Select(s => s.Key).Where(e => !(e == AT.Models.Devices.Types.DIEHLWM || e == AT.Models.Devices.Types.DIEHLRF || e == AT.Models.Devices.Types.ELVMULOGDIF || e == AT.Models.Devices.Types.ELVMULOGIR || e == AT.Models.Devices.Types.ELVSONO1 || e == AT.Models.Devices.Types.ELVSONOV1 || e == AT.Models.Devices.Types.FLOWIQ || e == AT.Models.Devices.Types.ITRONBASECOM || e == AT.Models.Devices.Types.AMPHENOLWTR || e == AT.Models.Devices.Types.ITRONSimple || e == AT.Models.Devices.Types.PULSETRANS)).Distinct().ToArray();
+            DeviceTypes = Helper.DeviceTypeMeasuredValue.Where(e => e.Value == MeasuredValue.Value).Select(s => s.Key).Distinct().ToArray();
             _deviceModel = null;
             RemoveError(nameof(DeviceModel));
             RaisePropertyChanged(nameof(DeviceModel));
@@ -195,7 +195,7 @@ namespace Torroza.Controls.AddressStructure.EditableAddressStructure.ViewModels
 
         private void DeviceTypeChange()
         {
-            // BRAK is handled like no type, so no model list is offered.
+            // Unknown is handled like no type, so no model list is offered.
             if (DeviceType.HasValue && DeviceType != AT.Models.Devices.Types.Unknown) {
 
                 DeviceModels = DeviceType.Value.GetDeviceModelEnum().OfType<Enum>().ToDictionary(e => e, e => LanguageManager.Current.GetString(e.ToString(), false));
@@ -293,9 +293,9 @@ namespace Torroza.Controls.AddressStructure.EditableAddressStructure.ViewModels
         public bool IsNew { get; private set; }
 
         /// <summary>
-        /// Device fields are editable only on new points with a measured value other than ERROR.
+        /// Device fields are editable only on new points with a measured value other than the unset 0.
         /// </summary>
-        public bool IsDeviceEnabled => IsNew && MeasuredValue.HasValue && MeasuredValue != AT.Models.Devices.MeasuredValue.ERROR;
+        public bool IsDeviceEnabled => IsNew && MeasuredValue.HasValue && MeasuredValue != (AT.Models.Devices.MeasuredValue)0;
 
         #endregion
 
@@ -343,8 +343,8 @@ namespace Torroza.Controls.AddressStructure.EditableAddressStructure.ViewModels
                 Comments = _measurementPoint.Comments;
                 MainMeter = _measurementPoint.MainMeter;
             }
-            // ERROR is shown as an empty, required field.
-            MeasuredValue = _measurementPoint.MeasuredValue != AT.Models.Devices.MeasuredValue.ERROR ? _measurementPoint.MeasuredValue : default(MeasuredValue?);
+            // The unset 0 is shown as an empty, required field.
+            MeasuredValue = _measurementPoint.MeasuredValue != (AT.Models.Devices.MeasuredValue)0 ? _measurementPoint.MeasuredValue : default(MeasuredValue?);
             Location = _measurementPoint.Location;
             // The type is set after the measured value, which would otherwise clear it. The model
             // is set last, so the stored model replaces the first-of-list default.
