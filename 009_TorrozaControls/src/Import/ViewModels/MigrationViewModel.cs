@@ -180,10 +180,8 @@ namespace Torroza.Controls.Import.ViewModels
                 // Warnings reuse ErrorWindow, switched to warning mode through IsWarning.
                 var errors = _objects.Warnings.Where(e => e.TaskName == taskName).Select(e => e.Exception);
                 var window = new ErrorWindow(LanguageManager.Current.GetString(taskName) as string, errors,
-                    LanguageManager.Current.GetString("Warnings") + " - " + LanguageManager.Current.GetString(taskName), LanguageManager.Current.GetString("ShowWarnings"))
-                {
-                    IsWarning = true
-                };
+                    LanguageManager.Current.GetString("Warnings") + " - " + LanguageManager.Current.GetString(taskName), LanguageManager.Current.GetString("ShowWarnings"));
+                window.IsWarning(true);
                 window.ShowDialog();
             }
         }

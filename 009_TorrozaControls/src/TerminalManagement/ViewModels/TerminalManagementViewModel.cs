@@ -247,9 +247,9 @@ namespace Torroza.Controls.TerminalManagement.ViewModels
 
         /// <summary>
         /// Device types that need a key before upload; a null key on any of these triggers the
-        /// warning in AddRoute.
+        /// warning in AddRoute. None of the declared device types is listed.
         /// </summary>
-        private readonly AT.Models.Devices.Types[] _deviceTypeRequiredAes = new[] { AT.Models.Devices.Types.AES_128, AT.Models.Devices.Types.ARC_1088, AT.Models.Devices.Types.ARC_2007, AT.Models.Devices.Types.ARC_2500, AT.Models.Devices.Types.ARC_3500 ,AT.Models.Devices.Types.Mcf800};
+        private readonly AT.Models.Devices.Types[] _deviceTypeRequiredAes = new AT.Models.Devices.Types[0];
         
 
         public TerminalManagementViewModel(IEnumerable<IPinDeviceType> pinDeviceTypes, TerminalBase terminal, IEnumerable<IRoute> routesToAdd,  Window owner)
