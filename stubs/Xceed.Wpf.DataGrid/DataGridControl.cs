@@ -40,6 +40,7 @@ namespace Xceed.Wpf.DataGrid
         public double MinWidth { get; set; }
         public double Width { get; set; } = double.NaN;
         public DataGridBindingInfo DisplayMemberBindingInfo { get; set; }
+        public int Index => (Owner as DataGridControl)?.Columns.IndexOf(this) ?? -1;
 
         internal DataGridTextColumn Build(System.Windows.Controls.DataGrid owner)
         {

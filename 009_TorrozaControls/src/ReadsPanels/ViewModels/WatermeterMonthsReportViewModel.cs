@@ -333,7 +333,7 @@ namespace Torroza.Controls.ReadsPanels.ViewModels
 
                 List<AT.Models.Events.Types> filteredAlarmTypes = new List<AT.Models.Events.Types>
                 {
-                    AT.Models.Events.Types.Counter_device_is_removed, AT.Models.Events.Types.Counter_magnetic_field, AT.Models.Events.Types.Counter_return_cogtor, AT.Models.Events.Types.Counter_backward_flow
+                    AT.Models.Events.Types.DeviceRemoved, AT.Models.Events.Types.MagneticField, AT.Models.Events.Types.ReverseFlow, AT.Models.Events.Types.BackFlow
                 };
 
                 e.AlarmDetails = e.AlarmDetails.Where(a => filteredAlarmTypes.Contains(a.AlarmType)).OrderBy(a => a.AlarmType).ThenBy(a => a.FirstOccurrence).ThenBy(a => a.LastOccurrence).ToList();
