@@ -1,16 +1,15 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Security.Cryptography;
 using Apt.Utils.Checksum;
 using AT.Checksum;
 using AT.Communication.Devices.Tcp.AT_ELVEFEN_GSM_01.Registers;
 using AT.Communication.Exceptions;
 using AT.Communication.Registers;
 using AT.Communication.Registers.Coders;
+using AT.Platforms.Cryptography;
 using AT.Communication.Protocols.Wmbus.Data;
 using AT.Communication.Protocols.Wmbus.Parameters;
-using AT.Prototypes;
 using Xunit;
 using OmsData = AT.Communication.Protocols.Wmbus.Oms.ApplicationData;
 using Bt1 = AT.Communication.Protocols.BT1;
@@ -20,24 +19,6 @@ namespace Torroza.Tests
 {
     public class CommunicationTests
     {
-        // AES-128 CBC without padding, as OMS mode 5 needs (016's Aes is not built yet).
-        class TestAes : CryptoEngineBase
-        {
-            static byte[] Run(bool enc, byte[] data, byte[] key, byte[] iv)
-            {
-                using (var aes = Aes.Create())
-                {
-                    aes.Mode = CipherMode.CBC;
-                    aes.Padding = PaddingMode.None;
-                    using (var t = enc ? aes.CreateEncryptor(key, iv) : aes.CreateDecryptor(key, iv))
-                        return t.TransformFinalBlock(data, 0, data.Length);
-                }
-            }
-
-            public override byte[] Encrypt(byte[] data, byte[] key, byte[] iv) => Run(true, data, key, iv);
-            public override byte[] Decrypt(byte[] data, byte[] key, byte[] iv) => Run(false, data, key, iv);
-        }
-
         // A meter's SND-NR telegram with a short application header (CI 0x7A).
         class MeterFrame : AT.Communication.Protocols.Wmbus.Oms.Frame
         {
@@ -54,7 +35,7 @@ namespace Torroza.Tests
         {
             var conf = new ConfigurationField { EncryptionMode = mode, NumberOfEncryptedBlocks = (byte)(mode == EncryptionModes.NoEncryption ? 0 : 1) };
             var app = new OmsData.ShortHeaderApplicationData(CiFieldTypes.ResponseFromDevice_0x7A, 0x21, 0x00, conf,
-                new ParametersCollection(Records), new TestAes(), Key);
+                new ParametersCollection(Records), new Aes(), Key);
             var frame = new MeterFrame(app);
             frame.Encode();
             Assert.False(frame.HasError, frame.Exception?.ToString());
@@ -63,7 +44,7 @@ namespace Torroza.Tests
 
         static AT.Communication.Protocols.Wmbus.Oms.Frame DecodeTelegram(byte[] telegram, byte[] key)
         {
-            var frame = new AT.Communication.Protocols.Wmbus.Oms.Frame(telegram, new TestAes(), key);
+            var frame = new AT.Communication.Protocols.Wmbus.Oms.Frame(telegram, new Aes(), key);
             Assert.False(frame.HasError, frame.Exception?.ToString());
             frame.DecodeApplicationData();
             return frame;
@@ -98,20 +79,20 @@ namespace Torroza.Tests
         public void Na1ReadCommandIsEncryptedWithTheMeterKey()
         {
             var address = new Na1.Address(12345678, "APT", 1, 7);
-            var command = new Na1.Commands.ReadConfiguration(new TestAes(), Key, address, 0x21);
+            var command = new Na1.Commands.ReadConfiguration(new Aes(), Key, address, 0x21);
             var header = new AT.Communication.Protocols.Wmbus.DataLinkLayer.Header(0, new byte[] { 0x78, 0x56, 0x34, 0x12 }, 7, 1, "APT", true);
             var sent = new Na1.Frame(header, command, true);
             sent.Encode();
             Assert.False(sent.HasError, sent.Exception?.ToString());
 
-            var received = new Na1.Frame(sent.EncodedData, new TestAes(), Key, true);
+            var received = new Na1.Frame(sent.EncodedData, new Aes(), Key, true);
             received.DecodeApplicationData();
             Assert.False(received.HasError, received.Exception?.ToString());
             var read = Assert.IsType<Na1.Commands.Bases.ReadCommandBase>(received.ApplicationData);
             Assert.Equal(Na1.Data.ReadCommandsCodes.Configuration, read.Code);
             Assert.Equal(CiFieldTypes.ManufacturerSpecyfic_0xB0, read.CiField);
 
-            var wrongKey = new Na1.Frame(sent.EncodedData, new TestAes(), new byte[16], true);
+            var wrongKey = new Na1.Frame(sent.EncodedData, new Aes(), new byte[16], true);
             wrongKey.DecodeApplicationData();
             Assert.Equal(AtErrorCodes.InvalidEncryptionKey, Assert.IsType<AtException>(wrongKey.Exception).ErrorCode);
         }
@@ -142,15 +123,15 @@ namespace Torroza.Tests
             Assert.True(new Crc16().CheckCrc(request.EncodedData));
 
             var answer = new Crc16().AppendCrc(new byte[] { 0x8B, 4, (byte)'B', (byte)'T', (byte)'-', (byte)'1' });
-            var frame = Bt1.Frame.Find(new TestAes(), answer);
+            var frame = Bt1.Frame.Find(new Aes(), answer);
             Assert.False(frame.HasError, frame.Exception?.ToString());
             Assert.True(frame.CommandField.IsAnswer);
             Assert.Equal("BT-1", Assert.IsType<Bt1.Commands.Answers.PsionCmdGetBtname>(frame.CommandData).Name);
 
             // One stray byte before the frame is skipped; a broken checksum is reported.
-            Assert.False(Bt1.Frame.Find(new TestAes(), new byte[] { 0x55 }.Concat(answer).ToArray()).HasError);
+            Assert.False(Bt1.Frame.Find(new Aes(), new byte[] { 0x55 }.Concat(answer).ToArray()).HasError);
             answer[2] ^= 0xFF;
-            Assert.True(Bt1.Frame.Find(new TestAes(), answer).HasError);
+            Assert.True(Bt1.Frame.Find(new Aes(), answer).HasError);
         }
 
         class GsmRegisters : RegistersCollection
