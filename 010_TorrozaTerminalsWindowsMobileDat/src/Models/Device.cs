@@ -277,7 +277,7 @@ namespace Torroza.Terminals.WindowsMobile.Database.Models
             TerminalDeviceBase device = null;
             try
             {
-                device = DeviceBase.GetDevice(SoftwareType.Bk, (AT.Models.Devices.Types) DataRow.DeviceType, new Aes(),
+                device = DeviceBase.GetDevice(SoftwareType.Client, (AT.Models.Devices.Types) DataRow.DeviceType, new Aes(),
                     DataRow.IsAesKeyNull() ? null : DataRow.AesKey) as TerminalDeviceBase;
 
                 if (device == null)
@@ -633,13 +633,13 @@ namespace Torroza.Terminals.WindowsMobile.Database.Models
                 // 90.7 s is stored as 90.
                 newReadAlarm.Duration = (long) alarm.Duration.Value.TotalSeconds;
             }
-            if (alarm.FirstOccurence != null)
+            if (alarm.FirstOccurenceStartDate != null)
             {
-                newReadAlarm.FirstOcurence = alarm.FirstOccurence.Value;
+                newReadAlarm.FirstOcurence = alarm.FirstOccurenceStartDate.Value;
             }
-            if (alarm.LastOccurence != null)
+            if (alarm.LastOccurenceStartDate != null)
             {
-                newReadAlarm.LastOcurence = alarm.LastOccurence.Value;
+                newReadAlarm.LastOcurence = alarm.LastOccurenceStartDate.Value;
             }
 
             if (alarm.Volume != null)
