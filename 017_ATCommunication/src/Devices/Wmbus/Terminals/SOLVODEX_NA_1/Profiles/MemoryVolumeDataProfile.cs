@@ -7,6 +7,7 @@ using AT.Models.Reads;
 using AT.Communication.Reads;
 using AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Registers;
 using AT.Communication.Registers;
+using DateTime = System.DateTime;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Profiles
 {
@@ -62,7 +63,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Profiles
                         volumeDatas[memoryDate.Value.Value] = new ReadData(memoryDate.Value.Value,
                                       ReadTypes.Profile,
                                       new List<ParameterBase>(){
-                                        new Numeric(Types.Count, memoryVolume.Value, unit: Units.CubicMeter)});                        
+                                        new Numeric(Types.Count, memoryVolume.Value, unit: Units.M3)});                        
                     }
                 }
             }
