@@ -22,7 +22,8 @@ namespace System.Data.SqlServerCe
         internal static T Run<T>(Func<T> f)
         {
             try { return f(); }
-            catch (SQLiteException e) { throw new SqlCeException(e.Message, e.ErrorCode, e); }
+            // a statement SQL Server Compact cannot compile (as one naming a missing table) has NativeError 0 there
+            catch (SQLiteException e) { throw new SqlCeException(e.Message, e.ResultCode == SQLiteErrorCode.Error ? 0 : e.ErrorCode, e); }
         }
     }
 
@@ -30,6 +31,14 @@ namespace System.Data.SqlServerCe
     {
         internal readonly SQLiteConnection Inner = new SQLiteConnection();
         private string _connectionString, _dataSource;
+
+        // A shadow-copied System.Data.SQLite (as test runners load it) finds its native engine beside it only once copied there.
+        static SqlCeConnection()
+        {
+            var target = Path.Combine(Path.GetDirectoryName(typeof(SQLiteConnection).Assembly.Location), "SQLite.Interop.dll");
+            var source = Path.Combine(Path.GetDirectoryName(new Uri(typeof(SqlCeConnection).Assembly.CodeBase).LocalPath), "SQLite.Interop.dll");
+            if (!File.Exists(target) && File.Exists(source)) File.Copy(source, target);
+        }
 
         public SqlCeConnection() { Inner.StateChange += (s, e) => OnStateChange(e); }
         public SqlCeConnection(string connectionString) : this() { ConnectionString = connectionString; }
@@ -48,7 +57,7 @@ namespace System.Data.SqlServerCe
             {
                 _connectionString = value;
                 _dataSource = FileOf(value);
-                Inner.ConnectionString = new SQLiteConnectionStringBuilder { DataSource = _dataSource, FailIfMissing = true }.ConnectionString;
+                Inner.ConnectionString = new SQLiteConnectionStringBuilder { DataSource = _dataSource, FailIfMissing = true, ForeignKeys = true, BinaryGUID = true }.ConnectionString;
             }
         }
 
@@ -114,6 +123,7 @@ namespace System.Data.SqlServerCe
         protected override DbParameter CreateDbParameter() => new SqlCeParameter();
         public override void Cancel() => Inner.Cancel();
         public override void Prepare() { }
+        protected override void Dispose(bool disposing) { if (disposing) Inner.Dispose(); base.Dispose(disposing); }
 
         private void Bind()
         {

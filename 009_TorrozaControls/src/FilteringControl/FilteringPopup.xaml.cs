@@ -42,10 +42,10 @@ namespace Torroza.Controls.FilteringControl
         /// </summary>
         private void FilteringPopup_Opened(object sender, EventArgs e)
         {
-            CbAlarm1.Visibility = SettingsManager.Current.AvailableAlarms.Contains(Events.Types.NoReadings) ? Visibility.Visible : Visibility.Collapsed;
-            CbAlarm2.Visibility = SettingsManager.Current.AvailableAlarms.Contains(Events.Types.StandingWater) ? Visibility.Visible : Visibility.Collapsed;
-            CbAlarm3.Visibility = SettingsManager.Current.AvailableAlarms.Contains(Events.Types.WatermeterReverse) ? Visibility.Visible : Visibility.Collapsed;
-            CbAlarm4.Visibility = SettingsManager.Current.AvailableAlarms.Contains(Events.Types.DeviceLocation) ? Visibility.Visible : Visibility.Collapsed;
+            CbAlarm1.Visibility = SettingsManager.Current.AvailableAlarms.Contains(AT.Models.Events.Types.NoReadings) ? Visibility.Visible : Visibility.Collapsed;
+            CbAlarm2.Visibility = SettingsManager.Current.AvailableAlarms.Contains(AT.Models.Events.Types.StandingWater) ? Visibility.Visible : Visibility.Collapsed;
+            CbAlarm3.Visibility = SettingsManager.Current.AvailableAlarms.Contains(AT.Models.Events.Types.WatermeterReverse) ? Visibility.Visible : Visibility.Collapsed;
+            CbAlarm4.Visibility = SettingsManager.Current.AvailableAlarms.Contains(AT.Models.Events.Types.DeviceLocation) ? Visibility.Visible : Visibility.Collapsed;
 
             if (CbAlarm1.Visibility == Visibility.Collapsed) CbAlarm1.IsChecked = false;
             if (CbAlarm2.Visibility == Visibility.Collapsed) CbAlarm2.IsChecked = false;
@@ -144,17 +144,17 @@ namespace Torroza.Controls.FilteringControl
             switch (PanelType)
             {
                 case Assets.Settings.PanelType.WatermeterPanel:
-                    resultList.Add(MeasuredValue.Volume);
-                    resultList.Add(MeasuredValue.Alarm);
+                    resultList.Add(MeasuredValue.ColdWaterVolume);
+                    resultList.Add(MeasuredValue.HotWaterVolume);
                     break;
                 case Assets.Settings.PanelType.GasmeterPanel:
-                    resultList.Add(MeasuredValue.ImpulsesNumber);
+                    resultList.Add(MeasuredValue.GasVolume);
                     break;
                 case Assets.Settings.PanelType.HeatdivisorsPanel:
-                    resultList.Add(MeasuredValue.ConditionName);
+                    resultList.Add(MeasuredValue.HeatEnergyCosts);
                     break;
                 case Assets.Settings.PanelType.HeatmeterPanel:
-                    resultList.Add(MeasuredValue.Temperature);
+                    resultList.Add(MeasuredValue.HeatEnergyConsumption);
                     break;
                 case Assets.Settings.PanelType.DiagnosticsPanel:
                 case Assets.Settings.PanelType.AlarmsPanel:
@@ -179,13 +179,13 @@ namespace Torroza.Controls.FilteringControl
                 FiltrMeasurementQuantityCheckBox.Visibility = Visibility.Collapsed;
             }
 
-            Dictionary<Types, String> deviceTypes = GenerateDeviceTypesFromMeasuredValues(resultList);
+            Dictionary<AT.Models.Devices.Types, String> deviceTypes = GenerateDeviceTypesFromMeasuredValues(resultList);
 
             FiltrDevTypeComboBox.ItemsSource = deviceTypes;
 
-            Dictionary<ReadTypes, String> readTypes = new Dictionary<ReadTypes, string>();
+            Dictionary<Torroza.Models.Reads.ReadTypes, String> readTypes = new Dictionary<Torroza.Models.Reads.ReadTypes, string>();
 
-            Enum.GetValues(typeof(ReadTypes)).Cast<ReadTypes>().ToList().ForEach(elem => readTypes.Add(elem, LanguageManager.String(elem.ToString())));
+            Enum.GetValues(typeof(Torroza.Models.Reads.ReadTypes)).Cast<Torroza.Models.Reads.ReadTypes>().ToList().ForEach(elem => readTypes.Add(elem, LanguageManager.String(elem.ToString())));
 
             ReadTypeComboBox.ItemsSource = readTypes;
 
@@ -207,19 +207,19 @@ namespace Torroza.Controls.FilteringControl
         /// their translated name using an ordinal, case-sensitive comparison. The dictionary is
         /// rebuilt in that order so the combo lists them sorted.
         /// </summary>
-        private Dictionary<Types, string> GenerateDeviceTypesFromMeasuredValues(List<MeasuredValue> measuredValues)
+        private Dictionary<AT.Models.Devices.Types, string> GenerateDeviceTypesFromMeasuredValues(List<MeasuredValue> measuredValues)
         {
-            Dictionary<Types, string> result = new Dictionary<Types, string>();
+            Dictionary<AT.Models.Devices.Types, string> result = new Dictionary<AT.Models.Devices.Types, string>();
 
             SupportedDeviceTypes.GetSupportedDeviceTypesInMeasuredValues(measuredValues).ForEach(elem => result.Add(elem, LanguageManager.String(elem.ToString())));
 
-            List<KeyValuePair<Types, string>> temp = result.ToList();
+            List<KeyValuePair<AT.Models.Devices.Types, string>> temp = result.ToList();
             temp.Sort((firstPair, nextPair) =>
                 {
                     return String.Compare(firstPair.Value, nextPair.Value, StringComparison.Ordinal);
                 });
 
-            Dictionary<Types, string> sortedResult = new Dictionary<Types, string>();
+            Dictionary<AT.Models.Devices.Types, string> sortedResult = new Dictionary<AT.Models.Devices.Types, string>();
 
             temp.ForEach(elem => sortedResult.Add(elem.Key, elem.Value));
 

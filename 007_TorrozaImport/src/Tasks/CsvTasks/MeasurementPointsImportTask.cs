@@ -1,4 +1,5 @@
 using AT.Models.Devices;
+using Types = AT.Models.Devices.Types;
 using Autofac;
 using Torroza.Assets.Languages;
 using Torroza.Files.Export.Converters;
@@ -25,63 +26,14 @@ namespace Torroza.Import.Tasks.CsvTasks
 
 		public override string TaskShortName => "MeasurementPointsImportTask";
 
+		private new Classes.Settings Settings => (Classes.Settings)base.Settings;
+
 		/// <summary>
-		/// Pairs each device type with the only MeterType column value it accepts. For example,
-		/// WaterMeterPulse rows must have meter type 1, and Sontex525 rows must have 4. No type
-		/// here pairs with 3.
+		/// Pairs each device type with the MeterType column values it accepts: the meter type of each value the
+		/// device measures (023's device list).
 		/// </summary>
-		private readonly Dictionary<Types, int> _deviceTypeMeasurementSet = new Dictionary<Types, int>()
-		{
-			{ Types.MkDan, 0}, // EID100
-			{ Types.Kapsel, 0}, // EK880
-			{ Types.ActarisKamstrup, 0}, // Sonix 3wmbus
-			{ Types.Amco, 0}, // Aquastat M3
-			{ Types.Sharky773, 0}, // SHARKY 773
-			{ Types.AmcoRadio, 0}, // L.AP.H M3
-			{ Types.NuriW, 0}, // NURI W
-			{ Types.Apator, 0}, // APT-LIV-1-20
-			{ Types.AmcoAquastar, 0}, // Aquastar M3
-			{ Types.ActarisOconnor, 0}, // SOLO 29
-			{ Types.Nurigsm, 0}, // NURIGSM
-			{ Types.MkValues, 0}, // EID100-IoT
-			{ Types.WaterMeterPulse, 1}, // Licznik wody 1 impuls
-			{ Types.WaterMeterBatteryPulse, 1}, // Licznik wody 1 impuls bateria
-			{ Types.WaterMeterPulse4, 1}, // Licznik wody 4 impulsy
-			{ Types.SontexCassiopeia, 2}, // WULF
-			{ Types.APT23, 2},  // APT23
-			{ Types.Apt23Vdn, 2},  // APT23VDN
-			{ Types.ApatorRecorder, 2},  // APATOR RECORDER
-			{ Types.Sontex868, 2},  // SONTEX 868
-			{ Types.Sonix3wmbusv3, 2},  // SONIX
-			{ Types.Sharky774, 2},  // SHARKY 774
-			{ Types.BestSolo, 2},  // BestSolo
-			{ Types.BestViona, 2},  // Viona
-			{ Types.EstelMzuW, 2},  // MZU-W
-			{ Types.Energomera, 2},  // Energomera Thermal
-			{ Types.Apator08BIoWELCT, 2},  // APT WINDSOR
-			{ Types.Gwf, 2}, // AQUARIUS IQ EASY
-			{ Types.Zenner, 2}, // EDC WMBUS
-			{ Types.SensusWMbus3, 2}, // iPERL WMBUS3
-			{ Types.SensusWMbus4, 2}, // iPERL WMBUS4
-			{ Types.WmbusWaterMeter, 2},
-			{ Types.WmbusWaterMeterV2, 2},
-			{ Types.WmbusWaterMeterV3, 2},
-			{ Types.WmbusWaterMeterV4, 2},
-			{ Types.WmbusWaterMeterV5, 2},
-			{ Types.WmbusWaterMeterV6, 2},
-			{ Types.Sontex525, 4}, // Wm_10H-R
-			{ Types.SontexSupercom587, 4}, // TRA-R
-			{ Types.Sontex525WithTemperatures, 4}, // ECHO-WR
-			{ Types.RelayULTRIMIS, 2}, // ULTRIMIS
-			{ Types.RelayAPTWMBUSNA, 2}, // APT WMBUS NA
-			{ Types.Viconwml, 0}, // VI.CON+WML
-			{ Types.Sonix5in1, 0}, // SONIX W2.0
-			{ Types.HeatCostAllocatorWmbus, 4},
-			{ Types.ELF2, 0}, // APT-ELF-2
-			{ Types.ELF, 0},
-			{ Types.WaterMeterAura, 2},
-			{ Types.WaterMeterRelay, 2},
-		};
+		private readonly List<KeyValuePair<Types, int>> _deviceTypeMeasurementSet = Helper.DeviceTypeMeasuredValue
+			.Select(e => new KeyValuePair<Types, int>(e.Key, (int)new MeasuredValueToMeterTypeConverter().Convert(e.Value, typeof(int), null, CultureInfo.InvariantCulture))).ToList();
 
 		/// <summary>
 		/// Groups created in this import, looked up by name, so all rows naming the same group
@@ -98,7 +50,7 @@ namespace Torroza.Import.Tasks.CsvTasks
 		{
 			CheckHeaderContent = checkImportFile;
 
-			using (var scope = Program.Container.BeginLifetimeScope())
+			using (var scope = Torroza.Models.Program.Container.BeginLifetimeScope())
 			{
 				var service = scope.Resolve<ISonarServerService>();
 				_hasValidIM2Licence = service.MapAccessGranted;
@@ -113,11 +65,11 @@ namespace Torroza.Import.Tasks.CsvTasks
 		private void ValidNumberOfColumn(int rowNumber, string[] c)
 		{
 			int count = 0;
-			if (Settings.ImportType == ImportTypes.InkasentPc2Csv)
+			if (Settings.ImportType == ImportTypes.TorrozaPc2Csv)
 			{
 				count = Enum.GetValues(typeof(CsvFileColumns)).OfType<CsvFileColumns>().Count(e => (int)e <= 11 && (_hasValidIM2Licence || (e != CsvFileColumns.Latitude && e != CsvFileColumns.Longitude)));
 			}
-			else if (Settings.ImportType == ImportTypes.InkasentPc3Csv)
+			else if (Settings.ImportType == ImportTypes.TorrozaPc3Csv)
 			{
 				count = Enum.GetValues(typeof(CsvFileColumns)).OfType<CsvFileColumns>().Count(e => (e != CsvFileColumns.DeviceModel) && (_hasValidIM2Licence || (e != CsvFileColumns.Latitude && e != CsvFileColumns.Longitude)));
 			}
@@ -136,18 +88,18 @@ namespace Torroza.Import.Tasks.CsvTasks
 			switch (typMiernika)
 			{
 				case 0:
-					return MeasuredValue.TemperatureCold;
+					return MeasuredValue.GasVolume;
 				case 1:
-					return MeasuredValue.ConstantlyClosed;
+					return MeasuredValue.HeatEnergyConsumption;
 				case 2:
 					// Param is 0 or 1 here; 0 gives Normal and 1 gives IgnoreZeros.
 					if (param1 == 0)
 					{
-						return MeasuredValue.Normal;
+						return MeasuredValue.ColdWaterVolume;
 					}
-					return MeasuredValue.IgnoreZeros;
+					return MeasuredValue.HotWaterVolume;
 				case 4:
-					return MeasuredValue.WaterIn;
+					return MeasuredValue.HeatEnergyCosts;
 				default:
 					throw new MigrateWarning(recordNumber, LanguageManager.Current.GetString("InvalidMeterType"));
 			}
@@ -178,7 +130,7 @@ namespace Torroza.Import.Tasks.CsvTasks
 			{
 				throw new MigrateWarning(rowNumber, LanguageManager.Current.GetString("MeterTypeColumnIsNull"));
 			}
-			if (string.IsNullOrWhiteSpace(c[(int)CsvFileColumns.WM]))
+			if (string.IsNullOrWhiteSpace(c[(int)CsvFileColumns.Location]))
 			{
 				throw new MigrateWarning(rowNumber, LanguageManager.Current.GetString("LocationColumnIsNull"));
 			}
@@ -210,7 +162,7 @@ namespace Torroza.Import.Tasks.CsvTasks
 			}
 
 			uint location;
-			if (!uint.TryParse(c[(int)CsvFileColumns.WM], out location) || location > 7u)
+			if (!uint.TryParse(c[(int)CsvFileColumns.Location], out location) || location > 7u)
 			{
 				throw new MigrateWarning(rowNumber, LanguageManager.Current.GetString("InvalidLocation"));
 			}
@@ -219,12 +171,12 @@ namespace Torroza.Import.Tasks.CsvTasks
 			uint param1 = 0;
 			if (meterType == 2)
 			{
-				if (string.IsNullOrWhiteSpace(c[(int)CsvFileColumns.Param]))
+				if (string.IsNullOrWhiteSpace(c[(int)CsvFileColumns.MediumKind]))
 				{
 					throw new MigrateWarning(rowNumber, LanguageManager.Current.GetString("Param1ColumnIsNull"));
 				}
 
-				if (!uint.TryParse(c[(int)CsvFileColumns.Param], out param1) || param1 > 1u)
+				if (!uint.TryParse(c[(int)CsvFileColumns.MediumKind], out param1) || param1 > 1u)
 				{
 					throw new MigrateWarning(rowNumber, LanguageManager.Current.GetString("InvalidParam1"));
 				}
@@ -332,17 +284,17 @@ namespace Torroza.Import.Tasks.CsvTasks
 			}
 
 			// Floor
-			if (!string.IsNullOrWhiteSpace(c[(int)CsvFileColumns.Floor]))
+			if (!string.IsNullOrWhiteSpace(c[(int)CsvFileColumns.Staircase]))
 			{
-				addressNode = parent.Childrens.FirstOrDefault(e => e.Type == AddressNodeTypes.Floor && e.Name == c[(int)CsvFileColumns.Floor]);
+				addressNode = parent.Childrens.FirstOrDefault(e => e.Type == AddressNodeTypes.Staircase && e.Name == c[(int)CsvFileColumns.Staircase]);
 				if (addressNode == null)
 				{
 					var commnet = c.Length > 15 ? c[15] : null;
 					addressNode = new AddressNode
 					{
-						Name = c[(int)CsvFileColumns.Floor],
+						Name = c[(int)CsvFileColumns.Staircase],
 						Comment = commnet,
-						Type = AddressNodeTypes.Floor,
+						Type = AddressNodeTypes.Staircase,
 						Parent = parent
 					};
 					Settings.Objects.AddressNodes.Add(addressNode);
@@ -354,19 +306,19 @@ namespace Torroza.Import.Tasks.CsvTasks
 			}
 
 			// Location
-			if (!string.IsNullOrWhiteSpace(c[(int)CsvFileColumns.Location]))
+			if (!string.IsNullOrWhiteSpace(c[(int)CsvFileColumns.Local]))
 			{
 				// Owner and the comment in column 16 are set only when the location node is first
 				// created, so later rows naming the same location do not change them.
-				addressNode = parent.Childrens.FirstOrDefault(e => e.Type == AddressNodeTypes.Location && e.Name == c[(int)CsvFileColumns.Location]);
+				addressNode = parent.Childrens.FirstOrDefault(e => e.Type == AddressNodeTypes.Local && e.Name == c[(int)CsvFileColumns.Local]);
 				if (addressNode == null)
 				{
 					var commnet = c.Length > 16 ? c[16] : null;
 					addressNode = new AddressNode
 					{
-						Name = c[(int)CsvFileColumns.Location],
+						Name = c[(int)CsvFileColumns.Local],
 						Comment = commnet,
-						Type = AddressNodeTypes.Location,
+						Type = AddressNodeTypes.Local,
 						Parent = parent,
 						Owner = c[(int)CsvFileColumns.Owner]
 					};
@@ -400,9 +352,9 @@ namespace Torroza.Import.Tasks.CsvTasks
 			}
 
 			// Name priority: the DevicelName column, then the source chosen in Settings.
-			if (c.Length > 13 && !string.IsNullOrWhiteSpace(c[(int)CsvFileColumns.DevicelName]))
+			if (c.Length > 13 && !string.IsNullOrWhiteSpace(c[(int)CsvFileColumns.MeasurementPointName]))
 			{
-				name = c[(int)CsvFileColumns.DevicelName];
+				name = c[(int)CsvFileColumns.MeasurementPointName];
 			}
 			if (String.IsNullOrEmpty(name))
 			{
@@ -447,7 +399,7 @@ namespace Torroza.Import.Tasks.CsvTasks
 				Longitude = longitude
 			};
 			// Only Pc3 files carry a meter number, taken from column 12.
-			if (Settings.ImportType == ImportTypes.InkasentPc3Csv)
+			if (Settings.ImportType == ImportTypes.TorrozaPc3Csv)
 			{
 				measurementPoint.MeterNumber = c[12];
 			}

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.ComponentModel;
 using System.Linq;
-using System.Linq.Dynamic;
+using System.Linq.Dynamic.Core;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows;
@@ -12,8 +12,6 @@ using System.Windows.Controls;
 using System.Windows.Threading;
 using AT.Models.Devices;
 using AT.Models.Events;
-using Torroza.Assets.Exceptions;
-using Torroza.Assets.Files;
 using Torroza.Assets.Languages;
 using Torroza.Assets.Logs;
 using Torroza.Assets.Settings;
@@ -24,16 +22,13 @@ using Torroza.Controls.PagedCollectionView;
 using Torroza.Controls.ReadDetailsWindow.Views;
 using Torroza.Controls.ReadsPanels.Classes;
 using Torroza.Controls.ReadsPanels.Converters;
-using Torroza.Controls.ReadsPanels.ViewModels.PanelViewModels;
-using Torroza.Controls.ReadsPanels.Views.PanelViews;
 using Torroza.Database.Helpers;
 using Torroza.Database.Local;
-using Torroza.Database.Local.Helpers;
 using Torroza.Database.Local.Views;
-using Torroza.Files.Reads;
 using Torroza.Models.Reads;
 using GalaSoft.MvvmLight.Command;
 using Torroza.Models.Routes;
+using Torroza.Files.Export.Classes;
 using Xceed.Wpf.DataGrid;
 using Application = System.Windows.Application;
 
@@ -793,7 +788,7 @@ namespace Torroza.Controls.ReadsPanels.ViewModels
 
             // The Undefined location type is shown as "-" instead of a localized name.
             var addressNodeTypeNames = Enum.GetValues(typeof(LocationTypes)).Cast<LocationTypes>().ToDictionary(e => e, e => LanguageManager.Current.GetString(e.ToString()));
-            addressNodeTypeNames[LocationTypes.Undefined] = "-";
+            addressNodeTypeNames[LocationTypes.Unknown] = "-";
 
             var readTypeNames = Enum.GetValues(typeof(ReadTypes)).Cast<ReadTypes>().ToDictionary(e => e, e => LanguageManager.Current.GetString(e.ToString()));
             var heatMeterReadTypeNames = Enum.GetValues(typeof(HeatMeterReadTypes)).Cast<HeatMeterReadTypes>().ToDictionary(e => e, e => LanguageManager.Current.GetString(e.ToString()));

@@ -1,4 +1,4 @@
-using Torroza.Assets.Themes;
+using Torroza.Assets.Settings;
 using Torroza.Controls.Mvvm.Classes;
 using Torroza.Controls.PagedCollectionView;
 using Torroza.Controls.ReadsPanels.Classes;
@@ -15,7 +15,6 @@ using System.Linq.Expressions;
 using System.Threading;
 using System.Windows;
 using System.Windows.Controls;
-using AT.Models.Alarms;
 using AT.Models.Events;
 using Xceed.Wpf.DataGrid;
 using Torroza.Assets.Languages;
@@ -78,7 +77,7 @@ namespace Torroza.Controls.ReadsPanels.ViewModels
             ColumnHeaderManager = ColumnHeaderManagerCollection.Current.GetManager(PanelType);
             ExportData = new ExportData()
             {
-                ExportType = Files.Export.Classes.ExportTypes.WatermeterMonthsReport,
+                ExportType = Files.Export.Classes.ExportTypes.MonthlyWatermeterReadsReport,
                 GetReads = SetDataToExport
             };
         }
@@ -244,7 +243,7 @@ namespace Torroza.Controls.ReadsPanels.ViewModels
             var entities = query.ToList().OfType<Database.Local.Views.ViewWaterMeterRead>().ToList();
             var alarms = Database.GetViewAlarms().ToList().GroupBy(e => e.Read_Id).ToDictionary(e => e.Key, e => e.ToArray());
             var locations = (Enum.GetValues(typeof(LocationTypes)) as IEnumerable<LocationTypes>).ToDictionary(e => e, e => LanguageManager.Current.GetString(e.ToString()));
-            locations[LocationTypes.None] = "-";
+            locations[LocationTypes.Unknown] = "-";
 
             Database.Local.Views.ViewWaterMeterRead last = new Database.Local.Views.ViewWaterMeterRead();
             DateTime firstMonthStart = new DateTime(1900, 1, 1);
@@ -332,9 +331,9 @@ namespace Torroza.Controls.ReadsPanels.ViewModels
                     e.LastMonthReads[TotalMonths - MonthsBetweeTwoDates(FirstMonth, v.Date)] = v.Volume;
                 });
 
-                List<Types> filteredAlarmTypes = new List<Types>
+                List<AT.Models.Events.Types> filteredAlarmTypes = new List<AT.Models.Events.Types>
                 {
-                    Types.Counter_device_is_removed, Types.Counter_magnetic_field, Types.Counter_return_cogtor, Types.Counter_backward_flow
+                    AT.Models.Events.Types.Counter_device_is_removed, AT.Models.Events.Types.Counter_magnetic_field, AT.Models.Events.Types.Counter_return_cogtor, AT.Models.Events.Types.Counter_backward_flow
                 };
 
                 e.AlarmDetails = e.AlarmDetails.Where(a => filteredAlarmTypes.Contains(a.AlarmType)).OrderBy(a => a.AlarmType).ThenBy(a => a.FirstOccurrence).ThenBy(a => a.LastOccurrence).ToList();

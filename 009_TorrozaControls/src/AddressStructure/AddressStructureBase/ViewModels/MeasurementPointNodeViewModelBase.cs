@@ -1,7 +1,6 @@
 using System.Linq;
-using AT.Models.Devices;
-using Torroza.Controls.AddressStructure.AddressStructureBase.Models.HierarchicalData;
 using Torroza.Controls.AddressStructure.AddressStructureBase.Models.TreeBase;
+using AT.Models.Devices;
 using Torroza.Models.Routes;
 
 namespace Torroza.Controls.AddressStructure.AddressStructureBase.ViewModels
@@ -16,7 +15,7 @@ namespace Torroza.Controls.AddressStructure.AddressStructureBase.ViewModels
         /// </summary>
         public bool IsWatermeter
         {
-            get { return (Node.MeasuredValue == MeasuredValue.GK1800) || (Node.MeasuredValue == MeasuredValue.GK1000); }
+            get { return (Node.MeasuredValue == MeasuredValue.HotWaterVolume) || (Node.MeasuredValue == MeasuredValue.ColdWaterVolume); }
         }
 
         public IMeasurementPoint Node
@@ -101,7 +100,7 @@ namespace Torroza.Controls.AddressStructure.AddressStructureBase.ViewModels
                 return string.Format(
                     Assets.Languages.LanguageManager.Current.GetString("DeviceDisplayName", false),
                     Node.RadioNumber,
-                    Assets.Languages.LanguageManager.String((Node.Type == DeviceTypes.APT_ELF2 || Node.Type == DeviceTypes.APT_ELF_01) ? "APT-ELF-2" : Node.Type.ToString()));
+                    Assets.Languages.LanguageManager.String((Node.Type == AT.Models.Devices.Types.NornelinElf) ? "APT-ELF-2" : Node.Type.ToString()));
             }
 
             return string.Empty;
