@@ -217,10 +217,10 @@ namespace Torroza.Tests
                 var form = Create("Torroza.Routes.Forms.RoutesManagementForm");
                 form.Show();
                 var routes = Field(form, "List");
-                Assert.Equal("Route 1: 2 Urządzenia, Odczytów: 0", (string)routes.Items[0]);
+                Assert.Equal("Route 1: 2 Urządzenia, Odczytów: 1", (string)routes.Items[0]);
                 routes.SelectedIndex = 0;
                 Assert.Equal(2, (int)Field(form, "Details").Items.Count);
-                Assert.StartsWith("CalviVo W1 (12345678)", (string)Field(form, "Details").Items[0]);
+                Assert.Equal("CalviVo W1 (12345678) Odczytów: 1", (string)Field(form, "Details").Items[0]);
                 form.Close();
             }, Confirm);
         }

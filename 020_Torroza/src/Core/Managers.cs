@@ -15,7 +15,7 @@ namespace Torroza.Core.Managers
 
         public string Folder { get; private set; }
         public bool HasError { get; private set; }
-        public string DatabaseFilePath { get { return Path.Combine(Folder, "Torroza.sdf"); } }
+        public string DatabaseFilePath { get { return Path.Combine(Folder, "Baza danych.sdf"); } }
 
         private FileManager()
         {
