@@ -18,17 +18,25 @@ using Torroza.Files.Export.Exports.TemplateBased.Settings.FormatSettings;
 using Torroza.Models.Reads;
 using Xunit;
 
+namespace System.Runtime.CompilerServices
+{
+    [AttributeUsage(AttributeTargets.Method)]
+    internal sealed class ModuleInitializerAttribute : Attribute { }
+}
+
 namespace Torroza.Tests
 {
     /// <summary>
     /// Mono has no WPF: the exports' value converters implement PresentationFramework's IValueConverter, which this
-    /// hands to Mono as an interface built in memory when the assembly is asked for.
+    /// hands to Mono as an interface built in memory when the assembly is asked for. It is registered as the test
+    /// assembly loads, before any test can touch a converter (Mono keeps a type that failed to load as failed).
     /// </summary>
     internal static class WpfConverters
     {
         private static Assembly _assembly;
 
-        public static void Register() => AppDomain.CurrentDomain.AssemblyResolve += (s, a) =>
+        [System.Runtime.CompilerServices.ModuleInitializer]
+        internal static void Register() => AppDomain.CurrentDomain.AssemblyResolve += (s, a) =>
         {
             if (!a.Name.StartsWith("PresentationFramework,")) return null;
             if (_assembly != null) return _assembly;
@@ -71,7 +79,6 @@ namespace Torroza.Tests
 
         public ExportTests()
         {
-            WpfConverters.Register();
             new TestProgram();
             Directory.CreateDirectory(_dir);
             _model = new Model(_dir);

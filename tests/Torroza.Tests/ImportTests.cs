@@ -57,7 +57,6 @@ namespace Torroza.Tests
 
         public ImportTests()
         {
-            WpfConverters.Register();
             new TestProgram(new SonarServer());
             Directory.CreateDirectory(_dir);
         }
