@@ -220,7 +220,7 @@ namespace Torroza.Tests
                 Assert.Equal("Route 1: 2 Urządzenia, Odczytów: 1", (string)routes.Items[0]);
                 routes.SelectedIndex = 0;
                 Assert.Equal(2, (int)Field(form, "Details").Items.Count);
-                Assert.StartsWith("CalviVo W1 (12345678)", (string)Field(form, "Details").Items[0]);
+                Assert.Equal("CalviVo W1 (12345678) Odczytów: 1", (string)Field(form, "Details").Items[0]);
                 form.Close();
             }, Confirm);
         }
