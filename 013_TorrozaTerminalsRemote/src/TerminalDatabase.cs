@@ -98,10 +98,7 @@ namespace Torroza.Terminals.Remote
 
         protected override void OnSaveChanges()
         {
-            using (var scope = Program.Container.BeginLifetimeScope())
-            {
-                scope.Resolve<IReadsCollectorsService>().SaveRoutes(Routes);
-            }
+            _readsCollectorsService.SaveRoutes(Routes);
         }
 
         protected override void OnRejectChanged() { }

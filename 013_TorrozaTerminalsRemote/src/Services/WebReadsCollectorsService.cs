@@ -403,9 +403,9 @@ namespace Torroza.Terminals.Remote.Services
             request.AddHeader("Content-Type", "application/json; charset=utf-8");
             request.AddHeader("Accept", "application/json");
 
-            // A body is attached whenever a command object is given, for GET and DELETE as well as
-            // POST and PUT.
-            if (parameter != null)
+            // A body is attached whenever a command object is given, for DELETE as well as POST and
+            // PUT; a GET request carries none.
+            if (parameter != null && method != Method.GET)
             {
                 // Nulls are omitted and numbers and dates use invariant formatting. Objects get a
                 // "$id" property, e.g. {"$id":"1","Login":"x"}, so the server must accept these
@@ -445,7 +445,7 @@ namespace Torroza.Terminals.Remote.Services
             request.AddHeader("Content-Type", "application/json; charset=utf-8");
             request.AddHeader("Accept", "application/json");
 
-            if (parameter != null)
+            if (parameter != null && method != Method.GET)
             {
                 var serialized = JsonConvert.SerializeObject
                 (

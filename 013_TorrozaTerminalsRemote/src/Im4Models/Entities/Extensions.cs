@@ -194,7 +194,7 @@ namespace Torroza.Terminals.Remote.Im4Models.Entities
                 }
             }
 
-            var mp = MeasurementPoint.Create(Guid.NewGuid(), node.Address, measurementPoint.Name,
+            var mp = MeasurementPoint.Create(Guid.NewGuid(), measurementPoint.Name, node.Address,
                 measurementPoint.MeterNumber,
                 measurementPoint.Type, measurementPoint.RadioNumber, route.Id,
                 deviceMeasurementType, node.Id, gpsCoordinate);
@@ -221,7 +221,7 @@ namespace Torroza.Terminals.Remote.Im4Models.Entities
                 }
             }
 
-            var mp = MeasurementPoint.Create(Guid.NewGuid(), node.Address, measurementPoint.Name,
+            var mp = MeasurementPoint.Create(Guid.NewGuid(), measurementPoint.Name, node.Address,
                 measurementPoint.MeterNumber,
                 measurementPoint.Type, measurementPoint.RadioNumber, route.Id,
                 deviceMeasurementType, node.Id, gpsCoordinate);
