@@ -15,6 +15,8 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1.Registers.Bases
     /// </summary>
     protected abstract byte InterfaceNumber { get; }
 
+    public override bool IsReadOnly => false;
+
     public override byte Length
     {
       get { return 12; }

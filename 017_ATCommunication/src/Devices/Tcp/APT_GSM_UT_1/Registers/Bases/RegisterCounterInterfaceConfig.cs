@@ -12,6 +12,8 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1.Registers.Bases
   {
     protected abstract byte InterfaceNumber { get; }
 
+    public override bool IsReadOnly => false;
+
     /// <summary>
     /// 26 bytes of numeric settings (one float and eleven ushorts) plus a 16-byte ASCII name make
     /// 42.
