@@ -8,6 +8,7 @@ namespace Torroza.Forms
     using System.Windows.Forms;
     using Torroza.Core.Managers;
     using Torroza.Core.Languages;
+    using Torroza.ServiceMode;
     using Torroza.Controls;
 
     /// <summary>
