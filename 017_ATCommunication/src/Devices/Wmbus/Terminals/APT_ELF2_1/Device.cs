@@ -64,6 +64,11 @@ namespace AT.Communication.Devices.Wmbus.Terminals.APT_ELF2_1
 			}
 		}
 
+		public override MeterTypes MeterType
+		{
+			get { return MeterTypes.Heat; }
+		}
+
 		public override bool IsRotaryRegister
 		{
 			get { return false; }

@@ -11,7 +11,6 @@ namespace AT.Communication.Devices.Wmbus.Terminals.APT_WMBUS_NA_1
     using Events;
     using Protocols.Wmbus;
     using Protocols.Wmbus.Data;
-    using Explorer;
     using Protocols.APT_WMBUS_NA_1;
     using Protocols.APT_WMBUS_NA_1.Commands;
     using Protocols.APT_WMBUS_NA_1.Commands.Bases;

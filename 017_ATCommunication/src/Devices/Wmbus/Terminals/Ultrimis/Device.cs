@@ -18,6 +18,7 @@ using AT.Models.Reads;
 using AT.Prototypes;
 using AT.Communication.Reads;
 using AT.Communication;
+using RegistersCollection = AT.Communication.Devices.Wmbus.Terminals.Ultrimis.Registers.RegistersCollection;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.Ultrimis
 {
