@@ -212,7 +212,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_16_1
 
         protected override DeviceDateAndTime GetDeviceDateTime()
         {
-            var clockRegister = Registers.GetReadRegister(RegisterCodes.Clock) as Clock;
+            var clockRegister = Registers.GetReadRegister(RegisterCodes.Clock) as Registers.Clock;
             // Returns null unless the clock register, its value and its inner clock were all
             // decoded. The time of day is taken from that same DateAndTime.
             return clockRegister != null && clockRegister.Value != null && clockRegister.Value.Clock != null ? new DeviceDateAndTime(clockRegister.Value.Clock.DateAndTime, clockRegister.Value.Clock.DateAndTime.TimeOfDay) : null;

@@ -131,7 +131,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_16_1 {
             // registers. Decoding register 0xFD or 0xFE therefore updates what those registers
             // see.
             var deviceEvents = new DeviceEvents();
-            var clock = new Clock();
+            var clock = new Registers.Clock();
 
             // The saved-month volume registers are the sixteen numbers 0x70 to 0x7F. The shared
             // deviceEvents and clock are listed last, so the collection holds the same objects the

@@ -6,7 +6,7 @@ using Apt.Utils.Conversion;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.Watermeters
     {
-    internal class RoundExtension
+    internal static class RoundExtension
         {
         /// <summary>
         /// Litres and dm3 return zero or a negative count, the negated dm3 place count. m3 and
@@ -99,7 +99,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.Watermeters
         /// Litre values are rounded to whole pulses. At 100 L per pulse the place count is -2, so
         /// 1234 L becomes 1200 L. The same weight in m3 gives 1 place, so 1.234 m3 becomes 1.2 m3.
         /// </summary>
-        internal static decimal Round(decimal value, WaterMeterPulseTypes pulseType, Units unit)
+        internal static decimal Round(this decimal value, WaterMeterPulseTypes pulseType, Units unit)
             {
             // Throws ArgumentOutOfRangeException for any unit outside litres, dm3, m3 and
             // normalised volume, and for any unlisted pulse type.

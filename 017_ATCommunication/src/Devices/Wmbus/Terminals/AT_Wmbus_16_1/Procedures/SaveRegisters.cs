@@ -309,7 +309,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_16_1.Procedures
 		{
 			if (CurrentCommand is ConfirmTurnOnStorageMode)
 			{
-				if (args.Status == CommandStatus.CompletedSuccessfully)
+				if (args.Status == TransactionStatus.CompletedSuccessfully)
 				{
 					// Blocks the thread completing the transaction for the whole wait.
 					_resetEvent.WaitOne((int)_periodForTurningOnStorageMode.TotalMilliseconds);

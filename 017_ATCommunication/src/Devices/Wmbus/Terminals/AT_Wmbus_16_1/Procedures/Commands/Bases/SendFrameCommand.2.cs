@@ -42,7 +42,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_16_1.Procedures.Comm
 			// status reports DeviceApplicationError even when the device also holds an error. A
 			// missing ApplicationData or a header that is not IApplicationDataHeader falls through
 			// to the device check.
-			if (wmbusFrame.ApplicationData?.Header is IApplicationDataHeader header && header.Status != ApplicationDataResponseStatus.NoError)
+			if (wmbusFrame.ApplicationData?.Header is IApplicationDataHeader header && header.Status != (byte)Protocols.Wmbus.Data.StatusCodes.NoErrr)
 			{
 				OnCompleted(CommandStatus.Error, new AtException(AtErrorCodes.DeviceApplicationError));
 			}
