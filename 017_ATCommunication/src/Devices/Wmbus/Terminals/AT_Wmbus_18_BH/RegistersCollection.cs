@@ -5,13 +5,13 @@ using AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_16_1.Registers;
 using AT.Enums;
 using AT.Models.Parameters;
 using System.Linq;
-using Events = AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_16_1.Registers.Events;
 using Cfg = AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_16_1.Registers.Cfg;
 using Thresholds = AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_16_1.Registers.Thresholds;
 using CfgWaterLeakEventThreshold = AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_18_BH.Registers.CfgWaterLeakEventThreshold;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_18_BH
 {
+    using Events = AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_16_1.Registers.Events;
     /// <summary>
     /// Representuje celou sadu registrů pro vodoměr AT-Wmbus-18-BH
     /// </summary>

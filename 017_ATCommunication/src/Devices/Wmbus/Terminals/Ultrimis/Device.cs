@@ -19,6 +19,7 @@ using AT.Prototypes;
 using AT.Communication.Reads;
 using AT.Communication;
 using RegistersCollection = AT.Communication.Devices.Wmbus.Terminals.Ultrimis.Registers.RegistersCollection;
+using ValueTypes = AT.Communication.Protocols.Wmbus.Data.ValueTypes;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.Ultrimis
 {
