@@ -8,7 +8,6 @@ using System;
 using System.Linq;
 using AT.Communication.Devices.MiveTro.Data;
 using ProfileSize = AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Registers.ProfileSize;
-using ApaEvents = AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Registers.Data.ApaEvents;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1
 {
