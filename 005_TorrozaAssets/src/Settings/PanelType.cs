@@ -59,7 +59,9 @@ namespace Torroza.Assets.Settings
         ///<summary>
         /// Reads not tied to one panel
         ///</summary> 
-        Readings
+        Readings,
+
+        PanelTf, PanelTemperature, PanelLevel, PanelList, PanelByMap, PanelByList
     }
 
     /// <summary>

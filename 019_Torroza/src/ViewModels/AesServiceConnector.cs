@@ -108,7 +108,7 @@ namespace Torroza.ViewModels
                     aesKeyServiceClient.Endpoint.Binding = msb;
                     var guid = loginServiceResult.Identity.Value;
                     var bytes = EncryptBytes(Encoding.UTF8.GetBytes(guid.ToString()));
-                    var keyResult = aesKeyServiceClient.GetDeviceAesKeyList(new SoapSessionCredentials()
+                    var keyResult = aesKeyServiceClient.GetDeviceAesKeyList(new PeltaTro.SoapSessionCredentials()
                     {
                         SessionId = guid,
                         Crc = MD5.Create().ComputeHash(bytes)

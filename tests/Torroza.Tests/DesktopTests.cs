@@ -1,0 +1,70 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using AesKeyService;
+using Torroza.ViewModels;
+using Xunit;
+
+namespace Torroza.Tests
+{
+    public class DesktopTests
+    {
+        [Fact]
+        public void AesServiceConnectorRefusesAWrongPasswordAndLoadsTheKeysOfAKnownUser()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            var port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            var config = Path.GetTempFileName();
+            using (var server = new AesKeyServer())
+            {
+                server.AddUser("jan", "tajne");
+                server.AddKey("jan", new DeviceKey { DeviceTypeId = 3, SerialNumber = "00123", Value = new byte[] { 1, 2, 0xAB } });
+                server.AddUser("ewa", "inne");
+                server.AddKey("ewa", new DeviceKey { DeviceTypeId = 4, SerialNumber = "77", Value = new byte[] { 9 } });
+                server.Start(port);
+                File.WriteAllText(config, "<?xml version=\"1.0\"?><configuration><system.serviceModel><client>"
+                    + $"<endpoint address=\"http://127.0.0.1:{port}/AuthService.svc\" binding=\"basicHttpBinding\" contract=\"Torroza.CalmeTec.AuthService, Torroza\" />"
+                    + $"<endpoint address=\"http://127.0.0.1:{port}/PeltaTro.asmx\" binding=\"basicHttpBinding\" contract=\"Torroza.PeltaTro.PeltaTroSoap, Torroza\" />"
+                    + "</client></system.serviceModel></configuration>");
+                var domain = AppDomain.CreateDomain("aes", null, new AppDomainSetup { ApplicationBase = AppDomain.CurrentDomain.BaseDirectory, ConfigurationFile = config });
+                try
+                {
+                    Assert.Equal("error:WrongUserNameOrPassword", Connect(domain, "jan", "zle"));
+                    Assert.Equal("3/00123/01-02-AB", Connect(domain, "jan", "tajne"));
+                }
+                finally
+                {
+                    AppDomain.Unload(domain);
+                    File.Delete(config);
+                }
+            }
+        }
+
+        private static string Connect(AppDomain domain, string user, string password)
+        {
+            domain.SetData("user", user);
+            domain.SetData("password", password);
+            domain.DoCallBack(RunConnector);
+            return (string)domain.GetData("result");
+        }
+
+        private static void RunConnector()
+        {
+            TestProgram.Start();
+            var domain = AppDomain.CurrentDomain;
+            string result = "timeout";
+            var done = new ManualResetEvent(false);
+            var connector = new AesServiceConnector();
+            connector.OnConnectorError += e => { result = "error:" + e; done.Set(); };
+            connector.OnWebserviceDataLoaded += keys => { result = string.Join(";", keys.Select(k => k.DeviceType_Id + "/" + k.SerialNumber + "/" + BitConverter.ToString(k.Value))); done.Set(); };
+            connector.Connect((string)domain.GetData("user"), (string)domain.GetData("password"), DateTimeOffset.MinValue);
+            done.WaitOne(30000);
+            domain.SetData("result", result);
+        }
+    }
+}
