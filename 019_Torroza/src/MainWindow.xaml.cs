@@ -49,7 +49,7 @@ namespace Torroza
             ViewModel.OnBottomBarMessageShow += ShowBottomBarMessage;
             ViewModel.OnUpdateWindowTitle += UpdateWindowTitle;
             ViewModel.OnChangeActiveTab += ChangeActiveTab;
-            ShowBottomBarMessage(LanguageManager.String("NewFileCreated"), new Uri("/Inkasent.Assets;component/Graphics/Toolbar/New.png", UriKind.Relative));
+            ShowBottomBarMessage(LanguageManager.String("NewFileCreated"), new Uri("/Torroza.Assets;component/Graphics/Toolbar/New.png", UriKind.Relative));
             Loaded += MainWindow_Loaded;
             UpdateWindowTitle("");
             ViewModel.PropertyChanged += ViewModel_PropertyChanged;

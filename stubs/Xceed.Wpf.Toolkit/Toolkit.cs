@@ -11,6 +11,12 @@ using System.Windows.Media;
 [assembly: XmlnsDefinition("http://schemas.xceed.com/wpf/xaml/toolkit", "Xceed.Wpf.Toolkit")]
 namespace Xceed.Wpf.Toolkit
 {
+    /// <summary>The toolkit's message box, shown as WPF's own.</summary>
+    public static class MessageBox
+    {
+        public static MessageBoxResult Show(Window owner, string text, string caption, MessageBoxButton button, MessageBoxImage icon) => System.Windows.MessageBox.Show(owner, text, caption, button, icon);
+    }
+
     /// <summary>Shows its content, and over it a message panel while IsBusy.</summary>
     public class BusyIndicator : ContentControl
     {

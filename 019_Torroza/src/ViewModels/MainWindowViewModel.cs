@@ -16,7 +16,6 @@ using Torroza.Assets.Languages;
 using Torroza.Assets.Logs;
 using Torroza.Assets.Settings;
 using Torroza.Controls;
-using Torroza.Controls.AboutWindow.Views.Commands;
 using Torroza.Controls.Classes;
 using Torroza.Controls.ReadsPanels;
 using Torroza.Controls.ReadsPanels.Classes;
@@ -41,7 +40,7 @@ namespace Torroza.ViewModels
     /// View model of the main window. It owns the current reading model, the active terminal, the
     /// main window commands and the licence-dependent layout.
     /// </summary>
-    public class MainWindowViewModel: ViewModelBase, IBusyAgregatorTaskMessage
+    public class MainWindowViewModel: ViewModelBase, Torroza.Controls.IBusyAgregatorTaskMessage
     {
         #region Fields
 
@@ -762,15 +761,15 @@ namespace Torroza.ViewModels
             {
                 switch (request.ReadKind)
                 {
-                    case ReadKind.Alarm:
+                    case ReadKind.Alarms:
                         SelectedPanel = PanelType.AlarmsPanel;
                         ShowAlarmReadsCommand.Execute(request);
                         break;
-                    case ReadKind.Diagnostic:
+                    case ReadKind.Diagnostics:
                         SelectedPanel = PanelType.DiagnosticsPanel;
                         ShowDiagnosticReadsCommand.Execute(request);
                         break;
-                    case ReadKind.Primary:
+                    case ReadKind.Measurements:
                         switch (request.MeasurementPoint.MeasuredValue)
                         {
                             // Both water volume kinds are shown in the same water meter panel.
@@ -816,11 +815,11 @@ namespace Torroza.ViewModels
             {
                 switch (request.ReadKind)
                 {
-                    case ReadKind.Alarm:
+                    case ReadKind.Alarms:
                         return ShowAlarmReadsCommand != null && ShowAlarmReadsCommand.CanExecute(request);
-                    case ReadKind.Diagnostic:
+                    case ReadKind.Diagnostics:
                         return ShowDiagnosticReadsCommand != null && ShowDiagnosticReadsCommand.CanExecute(request);
-                    case ReadKind.Primary:
+                    case ReadKind.Measurements:
                         switch (request.MeasurementPoint.MeasuredValue)
                         {
                             case MeasuredValue.WaterMeterVolume:

@@ -14,7 +14,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.IO;
 using System.Text;
-using Torroza.Models.Interfaces;
 
 namespace Torroza.ViewModels.Commands
 {

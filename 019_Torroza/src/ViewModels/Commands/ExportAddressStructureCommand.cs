@@ -31,7 +31,7 @@ namespace Torroza.ViewModels.Commands
         {
             ViewModel.ShowBottomBarMessage(
                 string.Format(LanguageManager.String("ExportToFileCompleted"), fileName),
-                new System.Uri("/Inkasent.Assets;component/Graphics/Toolbar/Save.png", System.UriKind.Relative));
+                new System.Uri("/Torroza.Assets;component/Graphics/Toolbar/Save.png", System.UriKind.Relative));
         }
 
         /// <summary>

@@ -107,7 +107,7 @@ namespace Torroza.ViewModels.Commands
                 string.Format(
                     LanguageManager.String("ExportToFileCompleted"), 
                     fileName), 
-                new System.Uri("/Inkasent.Assets;component/Graphics/Toolbar/Save.png", System.UriKind.Relative));
+                new System.Uri("/Torroza.Assets;component/Graphics/Toolbar/Save.png", System.UriKind.Relative));
         }
         /// <summary>
         /// Any view model property change makes CanExecute be re-queried.

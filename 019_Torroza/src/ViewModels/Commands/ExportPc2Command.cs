@@ -2,6 +2,7 @@ using Torroza.Assets.Languages;
 using Torroza.Controls.Classes;
 using Torroza.Database.Local.Views;
 using Torroza.Files.Export;
+using Torroza.Controls.ReadsPanels.Classes;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -60,7 +61,7 @@ namespace Torroza.ViewModels.Commands
         {
             ViewModel.ShowBottomBarMessage(
                 string.Format(LanguageManager.String("ExportToFileCompleted"), fileName),
-                new Uri("/Inkasent.Assets;component/Graphics/Toolbar/Save.png", UriKind.Relative));
+                new Uri("/Torroza.Assets;component/Graphics/Toolbar/Save.png", UriKind.Relative));
         }
 
         protected override void OnViewModelPropertyChanged(string propertyName)

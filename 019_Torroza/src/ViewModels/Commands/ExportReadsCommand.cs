@@ -82,7 +82,7 @@ namespace Torroza.ViewModels.Commands
         {
             ViewModel.ShowBottomBarMessage(
                 string.Format(LanguageManager.String("ExportToFileCompleted"), fileName),
-                new Uri("/Inkasent.Assets;component/Graphics/Toolbar/Save.png", UriKind.Relative));
+                new Uri("/Torroza.Assets;component/Graphics/Toolbar/Save.png", UriKind.Relative));
         }
 
         protected override void OnViewModelPropertyChanged(string propertyName)

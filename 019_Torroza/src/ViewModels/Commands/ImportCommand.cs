@@ -156,7 +156,7 @@ namespace Torroza.ViewModels.Commands
                     if (ApplicationStateManager.Current.State == ApplicationStates.Running)
                     {
                         IsBusy = false;
-                        viewModel.MigrationCompleted(broadcastMigrationCompletion: false);
+                        viewModel.MigrationCompleted(reloadPanels: false);
                     }
                 }
                 catch (Exception exception)

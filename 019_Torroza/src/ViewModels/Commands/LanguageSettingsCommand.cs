@@ -7,6 +7,7 @@ using Torroza.Database.Local;
 using Torroza.Database.Local.Views;
 using System.Windows;
 using System.Windows.Threading;
+using Types = Torroza.Assets.Settings.Types;
 
 #endregion
 

@@ -83,7 +83,7 @@ namespace Torroza.ViewModels.Commands
                 this.ViewModel.ShowBottomBarMessage(
                     string.Format(
                         LanguageManager.String("NewFileCreated")), 
-                    new System.Uri("/Inkasent.Assets;component/Graphics/Toolbar/New.png", System.UriKind.Relative));
+                    new System.Uri("/Torroza.Assets;component/Graphics/Toolbar/New.png", System.UriKind.Relative));
 
                 this.IsBusy = false;
             }

@@ -5,6 +5,7 @@ using Torroza.Assets.Logs;
 using Torroza.Database.Local;
 using Microsoft.Win32;
 using System;
+using Version = System.Version;
 using System.ComponentModel;
 using System.IO;
 using System.Reflection;
@@ -169,7 +170,7 @@ namespace Torroza.ViewModels.Commands
                                 string.Format(
                                     LanguageManager.String("FileOpened"), 
                                     finalFileName), 
-                                new System.Uri("/Inkasent.Assets;component/Graphics/Toolbar/Open.png", System.UriKind.Relative));
+                                new System.Uri("/Torroza.Assets;component/Graphics/Toolbar/Open.png", System.UriKind.Relative));
                         this.IsBusy = false;
                     };
 
@@ -181,7 +182,7 @@ namespace Torroza.ViewModels.Commands
                             // The previous set is disposed on the worker thread before the new set
                             // is loaded.
                             this.ViewModel.CurrentModelsSet?.Dispose();
-                            Model modelsSet = new Model(Path.GetTempPath(), finalFileName, deleteFilesOnDispose: false);
+                            Model modelsSet = new Model(Path.GetTempPath(), finalFileName, refreshData: false);
                             modelsSet.PreloadData();
                             e.Result = modelsSet;
                         }

@@ -67,9 +67,9 @@ namespace Torroza.ViewModels.Commands
                             // The worker is used only once, so it is disposed as soon as it has
                             // finished.
                             worker.Dispose();
-                            ViewModel.UpdateWindowTitle(savedFileName);
+                            ViewModel.UpdateWindowTitle(savedFileName, false);
                             ViewModel.ShowBottomBarMessage(string.Format(LanguageManager.String("FileSuccesfullySavedAs"), savedFileName),
-                                new Uri("/Inkasent.Assets;component/Graphics/Toolbar/Save.png", UriKind.Relative));
+                                new Uri("/Torroza.Assets;component/Graphics/Toolbar/Save.png", UriKind.Relative));
                             IsBusy = false;
 
                             // SaveFileCommand subscribes to this to learn when a delegated save-as

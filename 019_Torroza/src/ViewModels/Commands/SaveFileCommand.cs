@@ -65,9 +65,9 @@ namespace Torroza.ViewModels.Commands
                         {
                             worker.Dispose();
                             ViewModel.ShowBottomBarMessage(string.Format(LanguageManager.String("FileSuccesfullySaved")),
-                                new Uri("/Inkasent.Assets;component/Graphics/Toolbar/Save.png", UriKind.Relative));
+                                new Uri("/Torroza.Assets;component/Graphics/Toolbar/Save.png", UriKind.Relative));
                             // Passes an empty name, unlike save-as, which passes the new path.
-                            ViewModel.UpdateWindowTitle("");
+                            ViewModel.UpdateWindowTitle("", false);
                             IsBusy = false;
 
                             // Raised on both routes, directly here or through the save-as handler

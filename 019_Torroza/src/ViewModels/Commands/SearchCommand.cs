@@ -1,5 +1,4 @@
 using Torroza.Controls.SearchPanel.Views;
-using Torroza.Database.Local.Model;
 using System;
 using System.Collections.Specialized;
 using System.ComponentModel;

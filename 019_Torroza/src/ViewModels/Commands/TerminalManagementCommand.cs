@@ -185,7 +185,7 @@ namespace Torroza.ViewModels.Commands
             }
         }
 
-        private void window_OnLoadDataExecuted(IEnumerable<RouteViewModel> routeViewModels, Action<List<Exception>> onDataLoadFinished)
+        private void window_OnLoadDataExecuted(IEnumerable<Torroza.Controls.TerminalManagement.ViewModels.RouteViewModel> routeViewModels, Action<List<Exception>> onDataLoadFinished)
         {
             // The disconnect flag is reset for every load, so an earlier disconnect does not block
             // this one.

@@ -1,0 +1,44 @@
+using System;
+using System.IO;
+using System.Windows;
+using System.Windows.Forms;
+using System.Windows.Input;
+using Torroza.Assets.Languages;
+using MessageBox = System.Windows.MessageBox;
+
+namespace Torroza.ViewModels.Commands
+{
+    /// <summary>
+    /// Saves the handheld program's installer, kept in the assets' resources, to a file the user chooses.
+    /// </summary>
+    public class GetInkasentMobileCommand : ICommand
+    {
+        private const string FilePath = "InkasentMobile.CAB";
+
+        public bool CanExecute(object parameter)
+        {
+            return true;
+        }
+
+        public event EventHandler CanExecuteChanged;
+
+        public void Execute(object parameter)
+        {
+            using (var fbd = new SaveFileDialog())
+            {
+                fbd.Filter = LanguageManager.Current.GetString("Files") + " *.cab|*.cab";
+                fbd.FileName = FilePath;
+                if (fbd.ShowDialog() != DialogResult.OK) return;
+                try
+                {
+                    File.WriteAllBytes(fbd.FileName, Torroza.Assets.Properties.Resources.InkasentMobile);
+                }
+                catch (IOException e)
+                {
+                    MessageBox.Show(System.Windows.Application.Current.MainWindow, e.Message,
+                        LanguageManager.Current.GetString("Error"), MessageBoxButton.OK, MessageBoxImage.Error);
+                }
+            }
+        }
+    }
+}
