@@ -444,8 +444,8 @@ namespace Torroza.ViewModels
         /// </summary>
         public bool IsRouteManagerExpanded
         {
-            get { return (bool)SettingsManager.Current.GetSetting(Types.Conf_RouteManagerPanelExpanded); }
-            set { SettingsManager.Current.SetSetting(Types.Conf_RouteManagerPanelExpanded, value); }
+            get { return (bool)SettingsManager.Current.GetSetting(Types.IsRouteManagerExpanded); }
+            set { SettingsManager.Current.SetSetting(Types.IsRouteManagerExpanded, value); }
         }
 
         public GridLength AddressStructureWidth
@@ -459,7 +459,7 @@ namespace Torroza.ViewModels
                     return new GridLength(1, GridUnitType.Star);
                 }
 
-                return new GridLength((double)SettingsManager.Current.GetSetting(Types.Conf_AddressStructureKnopWidth));
+                return new GridLength((double)SettingsManager.Current.GetSetting(Types.AddressStructureWidth));
             }
             // Only a pixel width is persisted. Without the map the getter returns 1*, and storing
             // value.Value would save 1.0 as a pixel width.
@@ -467,7 +467,7 @@ namespace Torroza.ViewModels
             {
                 if (MapAccessGranted)
                 {
-                    SettingsManager.Current.SetSetting(Types.Conf_AddressStructureKnopWidth, value.Value);
+                    SettingsManager.Current.SetSetting(Types.AddressStructureWidth, value.Value);
                 }
             }
         }
@@ -674,12 +674,12 @@ namespace Torroza.ViewModels
                     _terminal.Dispose();
                 }
 
-                var terminalType = (TerminalType)SettingsManager.Current.GetSetting(Types.Conf_TerminalType);
-                bool selectMode = (bool)SettingsManager.Current.GetSetting(Types.Conf_TerminalMode);
+                var terminalType = (TerminalType)SettingsManager.Current.GetSetting(Types.Terminal);
+                bool selectMode = (bool)SettingsManager.Current.GetSetting(Types.InstallationOnSd);
 
                 switch (terminalType)
                 {
-                    case TerminalType.WindowsMobile:
+                    case TerminalType.WindowsMobile6:
                         if (IsActiveSyncInstalled())
                         {
                             _terminal = new Terminals.WindowsMobile.Terminal(selectMode);
@@ -689,7 +689,7 @@ namespace Torroza.ViewModels
                             throw new ApplicationException("Active sync is not installed");
                         }
                         break;
-                    case TerminalType.AndroidTerminal:
+                    case TerminalType.Android:
                         _terminal = new Terminals.Android.Terminal(selectMode);
                         break;
                     case TerminalType.SonarMobile1:
@@ -711,7 +711,7 @@ namespace Torroza.ViewModels
                     case TerminalType.Remote:
                         _terminal = new Terminals.Remote.Terminal();
                         break;
-                    case TerminalType.Empty:
+                    case TerminalType.NoTerminal:
                         _terminal = new EmptyTerminal();
                         break;
                     default:

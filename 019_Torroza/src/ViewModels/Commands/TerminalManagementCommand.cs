@@ -489,7 +489,7 @@ namespace Torroza.ViewModels.Commands
         /// </summary>
         private void UpdateWatermeterNumbers(Objects dataFromTerminal)
         {
-            if (SettingsManager.Current.TerminalSetting == Types.WindowsMobile)
+            if (SettingsManager.Current.TerminalSetting == Types.WindowsMobile6)
             {
                 dataFromTerminal.Routes.ToList().ForEach(r =>
                 {
