@@ -1,8 +1,6 @@
 using System;
 using System.Globalization;
-using AT.Models.CounterRecord;
 using AT.Models.Devices;
-using AT.Models.Sections;
 using Torroza.Controls.AddressStructure.AddressStructureBase.Converters;
 using Torroza.Controls.Mvvm;
 using Torroza.Database.Local;

@@ -1,0 +1,9 @@
+namespace Torroza.Maps
+{
+    public enum MapItemType
+    {
+        Building,
+        Staircase,
+        Local
+    }
+}
