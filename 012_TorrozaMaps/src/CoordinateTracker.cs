@@ -30,6 +30,8 @@ namespace Torroza.Maps
 		}
 
 		private const string _url = @"http://nominatim.geocoder.example/?q={0}&format=xml";
+		// The setting GeocoderUrl (appSettings) points the search at another geocoder, e.g. the stand-in on this machine.
+		private static string Url => System.Configuration.ConfigurationManager.AppSettings["GeocoderUrl"] ?? _url;
 		/// <summary>
 		/// Takes only the first place element and returns (longitude, latitude), longitude first.
 		/// For lat="52.5" lon="13.4", Item1 is 13.4 and Item2 is 52.5.
@@ -70,7 +72,7 @@ namespace Torroza.Maps
 			return await Task.Factory.StartNew(() =>
 			{
 				// Escaping keeps spaces, '&' or '#' in the address from breaking the query string.
-				var requestString = string.Format(_url, Uri.EscapeDataString(address));
+				var requestString = string.Format(Url, Uri.EscapeDataString(address));
 
 				string resultXml = null;
 				using (var response = (HttpWebResponse)WebRequest.Create(requestString).GetResponse())

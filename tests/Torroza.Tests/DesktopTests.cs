@@ -45,6 +45,54 @@ namespace Torroza.Tests
             }
         }
 
+        [Fact]
+        public void CoordinateTrackerGeocodesAKnownBuildingThroughTheSettingAndRefusesAnUnknownOne()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            var port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            var config = Path.GetTempFileName();
+            using (var server = new Geocoder.GeocoderServer())
+            {
+                server.Add("Słupsk, Długa 5", 54.4641, 17.0287);
+                server.Start(port);
+                File.WriteAllText(config, "<?xml version=\"1.0\"?><configuration><appSettings>"
+                    + $"<add key=\"GeocoderUrl\" value=\"http://127.0.0.1:{port}/?q={{0}}&amp;format=xml\" /></appSettings></configuration>");
+                var domain = AppDomain.CreateDomain("geo", null, new AppDomainSetup { ApplicationBase = AppDomain.CurrentDomain.BaseDirectory, ConfigurationFile = config });
+                try
+                {
+                    Assert.Equal("17.0287;54.4641", Geocode(domain, "Słupsk, Długa 5"));
+                    Assert.Equal("Coordinates for Słupsk, Krótka 1 not found", Geocode(domain, "Słupsk, Krótka 1"));
+                }
+                finally
+                {
+                    AppDomain.Unload(domain);
+                    File.Delete(config);
+                }
+            }
+        }
+
+        private static string Geocode(AppDomain domain, string address)
+        {
+            domain.SetData("address", address);
+            domain.DoCallBack(() =>
+            {
+                string result;
+                try
+                {
+                    var c = new Torroza.Maps.CoordinateTracker().GetCoordinates((string)AppDomain.CurrentDomain.GetData("address")).Result;
+                    result = c.Item1.ToString(System.Globalization.CultureInfo.InvariantCulture) + ";" + c.Item2.ToString(System.Globalization.CultureInfo.InvariantCulture);
+                }
+                catch (AggregateException e)
+                {
+                    result = e.InnerException.Message;
+                }
+                AppDomain.CurrentDomain.SetData("result", result);
+            });
+            return (string)domain.GetData("result");
+        }
+
         private static string Connect(AppDomain domain, string user, string password)
         {
             domain.SetData("user", user);
