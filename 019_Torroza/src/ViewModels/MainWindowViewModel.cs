@@ -16,7 +16,6 @@ using Torroza.Assets.Languages;
 using Torroza.Assets.Logs;
 using Torroza.Assets.Settings;
 using Torroza.Controls;
-using Torroza.Controls.AboutWindow.Views.Commands;
 using Torroza.Controls.Classes;
 using Torroza.Controls.ReadsPanels;
 using Torroza.Controls.ReadsPanels.Classes;
@@ -41,7 +40,7 @@ namespace Torroza.ViewModels
     /// View model of the main window. It owns the current reading model, the active terminal, the
     /// main window commands and the licence-dependent layout.
     /// </summary>
-    public class MainWindowViewModel: ViewModelBase, IBusyAgregatorTaskMessage
+    public class MainWindowViewModel: ViewModelBase, Torroza.Controls.IBusyAgregatorTaskMessage
     {
         #region Fields
 
@@ -445,8 +444,8 @@ namespace Torroza.ViewModels
         /// </summary>
         public bool IsRouteManagerExpanded
         {
-            get { return (bool)SettingsManager.Current.GetSetting(Types.Conf_RouteManagerPanelExpanded); }
-            set { SettingsManager.Current.SetSetting(Types.Conf_RouteManagerPanelExpanded, value); }
+            get { return (bool)SettingsManager.Current.GetSetting(Types.IsRouteManagerExpanded); }
+            set { SettingsManager.Current.SetSetting(Types.IsRouteManagerExpanded, value); }
         }
 
         public GridLength AddressStructureWidth
@@ -460,7 +459,7 @@ namespace Torroza.ViewModels
                     return new GridLength(1, GridUnitType.Star);
                 }
 
-                return new GridLength((double)SettingsManager.Current.GetSetting(Types.Conf_AddressStructureKnopWidth));
+                return new GridLength((double)SettingsManager.Current.GetSetting(Types.AddressStructureWidth));
             }
             // Only a pixel width is persisted. Without the map the getter returns 1*, and storing
             // value.Value would save 1.0 as a pixel width.
@@ -468,7 +467,7 @@ namespace Torroza.ViewModels
             {
                 if (MapAccessGranted)
                 {
-                    SettingsManager.Current.SetSetting(Types.Conf_AddressStructureKnopWidth, value.Value);
+                    SettingsManager.Current.SetSetting(Types.AddressStructureWidth, value.Value);
                 }
             }
         }
@@ -675,12 +674,12 @@ namespace Torroza.ViewModels
                     _terminal.Dispose();
                 }
 
-                var terminalType = (TerminalType)SettingsManager.Current.GetSetting(Types.Conf_TerminalType);
-                bool selectMode = (bool)SettingsManager.Current.GetSetting(Types.Conf_TerminalMode);
+                var terminalType = (TerminalType)SettingsManager.Current.GetSetting(Types.Terminal);
+                bool selectMode = (bool)SettingsManager.Current.GetSetting(Types.InstallationOnSd);
 
                 switch (terminalType)
                 {
-                    case TerminalType.WindowsMobile:
+                    case TerminalType.WindowsMobile6:
                         if (IsActiveSyncInstalled())
                         {
                             _terminal = new Terminals.WindowsMobile.Terminal(selectMode);
@@ -690,7 +689,7 @@ namespace Torroza.ViewModels
                             throw new ApplicationException("Active sync is not installed");
                         }
                         break;
-                    case TerminalType.AndroidTerminal:
+                    case TerminalType.Android:
                         _terminal = new Terminals.Android.Terminal(selectMode);
                         break;
                     case TerminalType.SonarMobile1:
@@ -712,7 +711,7 @@ namespace Torroza.ViewModels
                     case TerminalType.Remote:
                         _terminal = new Terminals.Remote.Terminal();
                         break;
-                    case TerminalType.Empty:
+                    case TerminalType.NoTerminal:
                         _terminal = new EmptyTerminal();
                         break;
                     default:
@@ -762,15 +761,15 @@ namespace Torroza.ViewModels
             {
                 switch (request.ReadKind)
                 {
-                    case ReadKind.Alarm:
+                    case ReadKind.Alarms:
                         SelectedPanel = PanelType.AlarmsPanel;
                         ShowAlarmReadsCommand.Execute(request);
                         break;
-                    case ReadKind.Diagnostic:
+                    case ReadKind.Diagnostics:
                         SelectedPanel = PanelType.DiagnosticsPanel;
                         ShowDiagnosticReadsCommand.Execute(request);
                         break;
-                    case ReadKind.Primary:
+                    case ReadKind.Measurements:
                         switch (request.MeasurementPoint.MeasuredValue)
                         {
                             // Both water volume kinds are shown in the same water meter panel.
@@ -816,11 +815,11 @@ namespace Torroza.ViewModels
             {
                 switch (request.ReadKind)
                 {
-                    case ReadKind.Alarm:
+                    case ReadKind.Alarms:
                         return ShowAlarmReadsCommand != null && ShowAlarmReadsCommand.CanExecute(request);
-                    case ReadKind.Diagnostic:
+                    case ReadKind.Diagnostics:
                         return ShowDiagnosticReadsCommand != null && ShowDiagnosticReadsCommand.CanExecute(request);
-                    case ReadKind.Primary:
+                    case ReadKind.Measurements:
                         switch (request.MeasurementPoint.MeasuredValue)
                         {
                             case MeasuredValue.WaterMeterVolume:

@@ -185,7 +185,7 @@ namespace Torroza.ViewModels.Commands
             }
         }
 
-        private void window_OnLoadDataExecuted(IEnumerable<RouteViewModel> routeViewModels, Action<List<Exception>> onDataLoadFinished)
+        private void window_OnLoadDataExecuted(IEnumerable<Torroza.Controls.TerminalManagement.ViewModels.RouteViewModel> routeViewModels, Action<List<Exception>> onDataLoadFinished)
         {
             // The disconnect flag is reset for every load, so an earlier disconnect does not block
             // this one.
@@ -489,7 +489,7 @@ namespace Torroza.ViewModels.Commands
         /// </summary>
         private void UpdateWatermeterNumbers(Objects dataFromTerminal)
         {
-            if (SettingsManager.Current.TerminalSetting == Types.WindowsMobile)
+            if (SettingsManager.Current.TerminalSetting == Types.WindowsMobile6)
             {
                 dataFromTerminal.Routes.ToList().ForEach(r =>
                 {
