@@ -22,6 +22,10 @@ namespace Torroza.Import.Classes
 		/// <summary>
 		/// Файл CSV формата PC3.
 		/// </summary>
-		TorrozaPc3Csv
+		TorrozaPc3Csv,
+		/// <summary>
+		/// Import of heat cost allocators.
+		/// </summary>
+		Heatdivisor
     }
 }

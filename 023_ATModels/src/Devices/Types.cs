@@ -333,6 +333,7 @@ namespace AT.Models.Devices
     SlaveAt_06 = 331,
     SlaveAt_09 = 332,
     SlaveAt_13 = 333,
-    NZR23D_05 = 334
+    NZR23D_05 = 334,
+    WaterMeter = 900,
   }
 }

@@ -335,7 +335,7 @@ namespace Torroza.Controls.Import.ViewModels
             // Passing null here records a FilePath validation error straight away.
             FilePath = filePath;
 
-            WatermeterDeviceTypes = Helper.DeviceTypeMeterSet.Where(e => e.Value == MeterSets.WGH).Select(e => new DeviceType(e.Key)).OrderBy(e=>e.Name).ToList();
+            WatermeterDeviceTypes = Helper.DeviceTypeMeterSet.Where(e => e.Value == MeterSets.WaterMeter).Select(e => new DeviceType(e.Key)).OrderBy(e=>e.Name).ToList();
             // The water list comes from a meter set that can hold several types. The default is
             // therefore the WaterMeter type rather than the alphabetically first one. If that type
             // is absent, it stays null and no model list is built.
@@ -344,9 +344,9 @@ namespace Torroza.Controls.Import.ViewModels
             // The lists are sorted by name, so these defaults are the alphabetically first type of
             // each set. Each assignment also fills the matching model list and its default model.
             DefaultGasmeterDeviceType = GasmeterDeviceTypes.FirstOrDefault();
-            HeatmeterDeviceTypes = Helper.DeviceTypeMeterSet.Where(e => e.Value == MeterSets.THM).Select(e => new DeviceType(e.Key)).OrderBy(e => e.Name).ToList();
+            HeatmeterDeviceTypes = Helper.DeviceTypeMeterSet.Where(e => e.Value == MeterSets.HeatMeter).Select(e => new DeviceType(e.Key)).OrderBy(e => e.Name).ToList();
             DefaultHeatmeterDeviceType = HeatmeterDeviceTypes.FirstOrDefault();
-            HeatDivisorDeviceTypes = Helper.DeviceTypeMeterSet.Where(e => e.Value == MeterSets.HeatDivisor).Select(e => new DeviceType(e.Key)).OrderBy(e => e.Name).ToList();
+            HeatDivisorDeviceTypes = Helper.DeviceTypeMeterSet.Where(e => e.Value == MeterSets.HeatCostAllocator).Select(e => new DeviceType(e.Key)).OrderBy(e => e.Name).ToList();
             DefaultHeatdivisorDeviceType = HeatDivisorDeviceTypes.FirstOrDefault();
             
             // RadioNumber is the default because it is the one source offered for every import
