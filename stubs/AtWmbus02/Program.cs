@@ -146,6 +146,11 @@ namespace AtWmbus02
         public static void Main(string[] args)
         {
             var converter = new Converter();
+            // The telegrams to relay: a file named on the command line, hex, one a line.
+            if (args.Length > 0)
+                foreach (var line in System.IO.File.ReadAllLines(args[0]))
+                    if (line.Trim().Length > 0)
+                        converter.Telegrams.Enqueue(line.Trim().ParseBytes());
             Console.WriteLine(converter.PortName);
             Thread.Sleep(Timeout.Infinite);
         }
