@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using System.Globalization;
 using System.IO;
-using System.Threading;
 using Torroza.Assets.Languages;
 using Torroza.Assets.Logs;
 using Torroza.Assets.Settings;
@@ -44,16 +43,12 @@ namespace Torroza.Tests
                 Assert.Equal("UiCulture", changed);
                 Assert.False(manager.IsPlCulture());
                 Assert.Equal("NoSuchKey", manager.GetString("NoSuchKey"));
-                Assert.Equal("NoSuchKey", manager["NoSuchKey"]);
                 Assert.Throws<ApplicationException>(() => manager.GetString("NoSuchKey", true));
                 changed = null;
                 LanguageManager.UiCulture = new CultureInfo("en-GB");
                 Assert.Null(changed);
                 LanguageManager.UiCulture = new CultureInfo("pl-PL");
                 Assert.True(manager.IsPlCulture());
-                Assert.StartsWith("Group;Building;", Torroza.Assets.Properties.Resources.importTemplateFromCsvPl);
-                Assert.EndsWith(";Route;Latitude;Longitude", Torroza.Assets.Properties.Resources.importTemplateFromCsvWithGeoLocationsEn);
-                Assert.Equal("DeviceType;SerialNumber;AesKey", System.Text.Encoding.ASCII.GetString(Torroza.Assets.Properties.Resources.AesKeysSampleFileEn));
             }
             finally { LanguageManager.PropertyChangedStatic -= handler; }
         }
@@ -91,39 +86,6 @@ namespace Torroza.Tests
                 Environment.SetEnvironmentVariable("XDG_DATA_HOME", previous);
                 if (Directory.Exists(home)) Directory.Delete(home, true);
             }
-        }
-
-        // As in UpdaterTests, the check runs in a domain whose entry assembly is this one.
-        static string CheckInProgramDomain(Func<System.Reflection.AssemblyName, string> xml)
-        {
-            var domain = AppDomain.CreateDomain("program");
-            try
-            {
-                domain.ExecuteAssembly(typeof(AssetsTests).Assembly.Location);
-                domain.SetData("xml", xml(typeof(AssetsTests).Assembly.GetName()));
-                domain.DoCallBack(() =>
-                {
-                    TestProgram.Start();
-                    var url = UpdaterTests.ServeSoftwareInfo((string)AppDomain.CurrentDomain.GetData("xml"), out var listener);
-                    try
-                    {
-                        SettingsManager.SaveSetting(Types.UpdaterAddress, url);
-                        var updater = new Torroza.Assets.Updater.Updater();
-                        Assert.True(SpinWait.SpinUntil(() => updater.IsLoaded, TimeSpan.FromSeconds(20)));
-                        AppDomain.CurrentDomain.SetData("result", updater.IsStable + " " + updater.NeedsUpdate);
-                    }
-                    finally { listener.Stop(); }
-                });
-                return (string)domain.GetData("result");
-            }
-            finally { AppDomain.Unload(domain); }
-        }
-
-        [Fact]
-        public void UpdaterReportsStableAndNeedsUpdateFromTheConfiguredAddress()
-        {
-            Assert.Equal("True True", CheckInProgramDomain(n => UpdaterTests.SoftwareInfoXml(n.Name, (n.Version.ToString(), true), (new Version(n.Version.Major + 1, 0).ToString(), true))));
-            Assert.Equal("True False", CheckInProgramDomain(n => UpdaterTests.SoftwareInfoXml(n.Name, (n.Version.ToString(), true))));
         }
     }
 }

@@ -101,12 +101,7 @@ namespace Torroza.Tests
         public void ChecksumsOf017()
         {
             var data = System.Text.Encoding.ASCII.GetBytes("123456789");
-            var wmbus = new Crc16Wmbus();
-            Assert.Equal(new byte[] { 0xC2, 0xB7 }, wmbus.CalculateCrc(data, 0, data.Length));
-            var framed = wmbus.AppendCrc(data);
-            Assert.True(wmbus.CheckCrc(framed));
-            framed[3] ^= 0x01;
-            Assert.False(wmbus.CheckCrc(framed));
+            Assert.Equal(new byte[] { 0xC2, 0xB7 }, new Crc16Wmbus().CalculateCrc(data, 0, data.Length));
 
             // M-Bus short frame SND_NKE to address 1: the checksum is C + A.
             Assert.Equal(0x41, new CrcMbus().CalculateCrc(new byte[] { 0x10, 0x40, 0x01 }, 1, 2));

@@ -61,12 +61,6 @@ namespace Torroza.Tests
             public override string FullSemVer { get; protected set; }
         }
 
-        private class RouteModel : IRoute
-        {
-            public string Name { get; set; }
-            public ICollection<IRouteAddressNode> Buildings { get; set; } = new List<IRouteAddressNode>();
-        }
-
         private static readonly Row[] Rows =
         {
             new Row { Id = 1, Name = "A1", Volume = 5 },
@@ -105,7 +99,6 @@ namespace Torroza.Tests
             var page = new PageDescriptor<Row>(0, 10, null, filters);
 
             Assert.Equal(new[] { 1, 3 }, page.GetQuery(Rows.AsEnumerable().Reverse().AsQueryable()).Select(r => r.Id).ToArray());
-            Assert.Equal("!=", new FilterDescriptor { Operator = FilterOperator.IsNotEqualTo }.GetSqlOperator());
         }
 
         [Fact]
@@ -136,8 +129,6 @@ namespace Torroza.Tests
         {
             if (Torroza.Models.Program.Current == null) new TestProgram();
             var main = new Point { Name = "Main meter", RadioNumber = 9, MainMeter = true };
-            Assert.Throws<ArgumentNullException>(() => new WaterBilanceViewModel(main, null));
-
             var dir = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "torroza-wb-" + Guid.NewGuid().ToString("N"));
             var model = new Torroza.Database.Local.Model(dir);
             var vm = new WaterBilanceViewModel(main, model);

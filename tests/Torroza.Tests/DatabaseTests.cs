@@ -1,7 +1,5 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
-using System.Collections.Specialized;
 using System.Data.Entity;
 using System.IO;
 using System.Linq;
@@ -12,90 +10,25 @@ using Torroza.Models.Reads;
 using Torroza.Models.Routes;
 using Xunit;
 using Read = Torroza.Database.Local.Read;
+using Imported = Torroza.Import.Models;
+using RouteLink = Torroza.Controls.RoutesManager.ViewModels.RouteAddressNode;
 
 namespace Torroza.Tests
 {
     public class DatabaseTests : IDisposable
     {
-        private class Node : IAddressNode
-        {
-            public string Name { get; set; }
-            public IAddressNode Parent { get; set; }
-            public ICollection<IAddressNode> Childrens { get; set; } = new List<IAddressNode>();
-            public AddressNodeTypes Type { get; set; }
-            public ICollection<IMeasurementPoint> MeasurementPoints { get; set; } = new List<IMeasurementPoint>();
-            public string Comment { get; set; }
-            public string Owner { get; set; }
-            public ICollection<IRouteAddressNode> RouteAddressNode { get; set; } = new List<IRouteAddressNode>();
-            public decimal? Latitude { get; set; }
-            public decimal? Longitude { get; set; }
-        }
+        // The models an import hands the database (007), a water read's data as the database's own
+        // WaterMeterRead, and the route manager's link of a building to a route (009).
+        private static Imported.AddressNode NewNode(string name, AddressNodeTypes type, IAddressNode parent = null)
+            => new Imported.AddressNode { Name = name, Type = type, Parent = parent };
 
-        private class Point : IMeasurementPoint
-        {
-            public Types Type { get; set; } = Types.AtWmbus01;
-            public Enum Model { get; set; } = AT.Models.Devices.Models.AtWmbus01.Basic;
-            public uint RadioNumber { get; set; }
-            public byte[] AesKey { get; set; }
-            public string Name { get; set; }
-            public MeasuredValue MeasuredValue { get; set; } = MeasuredValue.ColdWaterVolume;
-            public string MeterNumber { get; set; }
-            public IAddressNode AddressNode { get; set; }
-            public LocationTypes Location { get; set; }
-            public bool MainMeter { get; set; }
-            public IMeasurementPoint MainMeasurementPoint { get; set; }
-            public string Comments { get; set; }
-            public ICollection<IRead> Reads { get; set; } = new List<IRead>();
-            public decimal? Latitude { get; set; }
-            public decimal? Longitude { get; set; }
-        }
+        private static Imported.MeasurementPoint NewPoint(string name, uint radioNumber, IAddressNode node)
+            => new Imported.MeasurementPoint { Name = name, RadioNumber = radioNumber, AddressNode = node, Type = Types.AtWmbus01,
+                Model = AT.Models.Devices.Models.AtWmbus01.Basic, MeasuredValue = MeasuredValue.ColdWaterVolume };
 
-        private class WaterRead : IRead, IWaterMeterRead
-        {
-            public ReadTypes ReadType { get; set; } = ReadTypes.Instant;
-            public DateTime MeasurementDate { get; set; }
-            public ICollection<IReadData> Data { get; set; }
-            public IMeasurementPoint MeasurementPoint { get; set; }
-            public bool? SureReading { get; set; }
-            public bool? HasAlarmsStandingMeters { get; set; }
-            public decimal? Volume { get; set; }
-            public decimal? ReversVolume { get; set; }
-            public string ManufacturerNumber { get; set; }
-            IRead IReadData.Read { get => this; set { } }
-        }
-
-        private class RouteModel : IRoute
-        {
-            public string Name { get; set; }
-            public ICollection<IRouteAddressNode> Buildings { get; set; } = new List<IRouteAddressNode>();
-        }
-
-        private class RouteNode : IRouteAddressNode
-        {
-            public IRoute Route { get; set; }
-            public IAddressNode AddressNode { get; set; }
-            public int OrderNumer { get; set; }
-        }
-
-        private class Collection<T> : List<T>, IModelsCollection<T>
-        {
-            public Collection(IEnumerable<T> items) : base(items) { }
-            public event NotifyCollectionChangedEventHandler CollectionChanged;
-            void IModelsCollection<T>.Remove(T element) => Remove(element);
-            public void Dispose() { }
-        }
-
-        private class ModelsSet : IModelsSet
-        {
-            public IEnumerable<IPinDeviceType> PinDeviceTypeCollection { get; set; }
-            public IEnumerable<IRoute> RouteCollection { get; set; }
-            public IEnumerable<IMeasurementPoint> MeasurementPointCollection { get; set; }
-            public IEnumerable<IAddressNode> AddressNodeCollection { get; set; }
-            public IEnumerable<IRouteAddressNode> RouteAddressNodeCollection { get; set; }
-            public IEnumerable<IRead> ReadCollection { get; set; }
-            public IEnumerable<IPinDeviceType> PinDeviceType => PinDeviceTypeCollection;
-            public void Dispose() { }
-        }
+        private static Imported.Read NewRead(IMeasurementPoint point, DateTime date, decimal volume)
+            => new Imported.Read { MeasurementPoint = point, MeasurementDate = date, ReadType = ReadTypes.Instant,
+                Data = new List<IReadData> { new WaterMeterRead { Volume = volume } } };
 
         // The program sets Program.Current; settings read it (an empty version: nothing is saved).
         private class TestProgram : Torroza.Models.Program
@@ -112,19 +45,12 @@ namespace Torroza.Tests
             if (Directory.Exists(_dir)) Directory.Delete(_dir, true);
         }
 
-        private static WaterRead NewRead(Point point, DateTime date, decimal volume)
-        {
-            var read = new WaterRead { MeasurementPoint = point, MeasurementDate = date, Volume = volume };
-            read.Data = new List<IReadData> { read };
-            return read;
-        }
-
         [Fact]
         public void NewDatabaseKeepsNodesPointsAndReadsAfterSaveAndReopen()
         {
             var file = Path.Combine(_dir, "data.sdf");
-            var building = new Node { Name = "5", Type = AddressNodeTypes.Building, Parent = new Node { Name = "Main", Type = AddressNodeTypes.Street } };
-            var point = new Point { Name = "WM1", RadioNumber = 1234, AddressNode = building };
+            var building = NewNode("5", AddressNodeTypes.Building, NewNode("Main", AddressNodeTypes.Street));
+            var point = NewPoint("WM1", 1234, building);
             var model = new Model(_dir);
             {
                 model.AddAddressNode(building);
@@ -136,7 +62,7 @@ namespace Torroza.Tests
                 model.Dispose();
             }
 
-            Assert.Equal(new System.Version(2, 0, 5), Model.GetDatabaseVersion(file));
+            Assert.Equal(new System.Version(Torroza.Models.Program.RequiredInkasentPc3DatabaseVersion), Model.GetDatabaseVersion(file));
             model = new Model(_dir, file);
             {
                 var stored = model.MeasurementPoint.Single(e => e.RadioNumber == 1234);
@@ -151,20 +77,16 @@ namespace Torroza.Tests
         [Fact]
         public void AddModelsSetWritesTheWholeSetAndReportsProgress()
         {
-            var street = new Node { Name = "Main", Type = AddressNodeTypes.Street };
-            var buildings = Enumerable.Range(1, 3).Select(i => new Node { Name = i.ToString(), Type = AddressNodeTypes.Building, Parent = street }).ToList();
-            var points = buildings.Select((b, i) => new Point { Name = "WM" + i, RadioNumber = (uint)(100 + i), AddressNode = b, AesKey = new byte[16] }).ToList();
-            var route = new RouteModel { Name = "R1" };
-            var routeNodes = buildings.Select((b, i) => new RouteNode { Route = route, AddressNode = b, OrderNumer = i }).ToList();
-            var reads = points.SelectMany(p => new[] { NewRead(p, new DateTime(2024, 1, 1), 1m), NewRead(p, new DateTime(2024, 1, 2), 2m) }).ToList();
-            var set = new ModelsSet
-            {
-                AddressNodeCollection = new Collection<IAddressNode>(new[] { street }.Concat(buildings)),
-                MeasurementPointCollection = new Collection<IMeasurementPoint>(points),
-                RouteCollection = new Collection<IRoute>(new[] { route }),
-                RouteAddressNodeCollection = new Collection<IRouteAddressNode>(routeNodes),
-                ReadCollection = new Collection<IRead>(reads),
-            };
+            var set = new Torroza.Import.Classes.Objects();
+            var street = NewNode("Main", AddressNodeTypes.Street);
+            var buildings = Enumerable.Range(1, 3).Select(i => NewNode(i.ToString(), AddressNodeTypes.Building, street)).ToList();
+            var points = buildings.Select((b, i) => NewPoint("WM" + i, (uint)(100 + i), b)).ToList();
+            var route = new Imported.Route { Name = "R1" };
+            set.AddressNodes.AddRange(new[] { street }.Concat(buildings));
+            set.MeasurementPoints.AddRange(points);
+            set.Routes.Add(route);
+            set.RouteAddressNodes.AddRange(buildings.Select((b, i) => new RouteLink(route, b, i)));
+            set.Reads.AddRange(points.SelectMany(p => new[] { NewRead(p, new DateTime(2024, 1, 1), 1m), NewRead(p, new DateTime(2024, 1, 2), 2m) }));
             var model = new Model(_dir);
             var progress = new List<Dictionary<Enum, decimal>>();
             model.Progress += (sender, p) => progress.Add(p.ProgressStatus);
@@ -183,18 +105,18 @@ namespace Torroza.Tests
         [Fact]
         public void AddressStructureRoutesAndAesKeysAreEdited()
         {
-            var streetA = new Node { Name = "A", Type = AddressNodeTypes.Street };
-            var streetB = new Node { Name = "B", Type = AddressNodeTypes.Street };
-            var building = new Node { Name = "1", Type = AddressNodeTypes.Building, Parent = streetA };
-            var point = new Point { Name = "WM", RadioNumber = 7, AddressNode = building };
-            var route = new RouteModel { Name = "R" };
+            var streetA = NewNode("A", AddressNodeTypes.Street);
+            var streetB = NewNode("B", AddressNodeTypes.Street);
+            var building = NewNode("1", AddressNodeTypes.Building, streetA);
+            var point = NewPoint("WM", 7, building);
+            var route = new Imported.Route { Name = "R" };
             var model = new Model(_dir);
             model.AddAddressNode(building);
             model.AddAddressNode(streetB);
             model.AddMeasurementPoint(point);
             model.AddRoute(route);
 
-            model.AddAddressNodeRoute(new RouteNode { Route = route, AddressNode = building, OrderNumer = 3 });
+            model.AddAddressNodeRoute(new RouteLink(route, building, 3));
             model.MoveAddressNode(building, streetB);
             building.Parent = streetB;
             point.Name = "WM-2";
@@ -210,7 +132,7 @@ namespace Torroza.Tests
 
             point.RadioNumber = 8;
             model.RemoveMeasurementPoint(point);
-            model.RemoveAddressNodeRoute(new RouteNode { Route = route, AddressNode = building, OrderNumer = 3 });
+            model.RemoveAddressNodeRoute(new RouteLink(route, building, 3));
             model.RemoveAddressNode(building);
             Assert.Empty(model.MeasurementPoint);
             Assert.Equal(new[] { "A", "B" }, model.AddressNode.Select(e => e.Name).OrderBy(e => e));
@@ -220,10 +142,10 @@ namespace Torroza.Tests
         [Fact]
         public void ReadsPanelViewsReturnTheReadsPutIn()
         {
-            var building = new Node { Name = "1", Type = AddressNodeTypes.Building };
+            var building = NewNode("1", AddressNodeTypes.Building);
             var model = new Model(_dir);
             model.AddAddressNode(building);
-            var point = model.AddMeasurementPoint(new Point { Name = "P", RadioNumber = 9, AddressNode = building });
+            var point = model.AddMeasurementPoint(NewPoint("P", 9, building));
             var date = new DateTime(2024, 3, 1);
             new TestProgram();
             var alarmType = AT.Models.Events.Types.MagneticField;
@@ -253,9 +175,9 @@ namespace Torroza.Tests
         [Fact]
         public void StandingWaterMeterAlarmsAreGeneratedThenCleared()
         {
-            var building = new Node { Name = "1", Type = AddressNodeTypes.Building };
-            var standing = new Point { Name = "S", RadioNumber = 1, AddressNode = building };
-            var moving = new Point { Name = "M", RadioNumber = 2, AddressNode = building };
+            var building = NewNode("1", AddressNodeTypes.Building);
+            var standing = NewPoint("S", 1, building);
+            var moving = NewPoint("M", 2, building);
             var model = new Model(_dir);
             model.AddAddressNode(building);
             model.AddMeasurementPoint(standing);
@@ -282,9 +204,10 @@ namespace Torroza.Tests
         public void WaterBalanceOfAMainMeterIsCalculatedAndWrittenAsPdf()
         {
             new TestProgram();
-            var building = new Node { Name = "1", Type = AddressNodeTypes.Building, Parent = new Node { Name = "Main", Type = AddressNodeTypes.Street } };
-            var main = new Point { Name = "M", RadioNumber = 1, AddressNode = building, MainMeter = true };
-            var subs = new[] { new Point { Name = "S1", RadioNumber = 2, AddressNode = building }, new Point { Name = "S2", RadioNumber = 3, AddressNode = building } };
+            var building = NewNode("1", AddressNodeTypes.Building, NewNode("Main", AddressNodeTypes.Street));
+            var main = NewPoint("M", 1, building);
+            main.MainMeter = true;
+            var subs = new[] { NewPoint("S1", 2, building), NewPoint("S2", 3, building) };
             var model = new Model(_dir);
             model.AddAddressNode(building);
             foreach (var point in subs.Prepend(main)) model.AddMeasurementPoint(point);
@@ -329,7 +252,7 @@ namespace Torroza.Tests
 
             Model.UpdateDatabase(file);
 
-            Assert.Equal(new System.Version(2, 0, 5), Model.GetDatabaseVersion(file));
+            Assert.Equal(new System.Version(Torroza.Models.Program.RequiredInkasentPc3DatabaseVersion), Model.GetDatabaseVersion(file));
             Assert.Null(Model.GetDatabaseVersion(foreign));
             var empty = Path.Combine(_dir, "empty.sdf");
             new System.Data.SqlServerCe.SqlCeEngine("Data Source=" + empty).CreateDatabase();

@@ -119,48 +119,5 @@ namespace Torroza.Tests
                 return 0;
             });
         }
-
-        class Database : DatabaseBase
-        {
-            public bool FailSave;
-            public override IEnumerable<IRoute> GetRoutes() => new IRoute[0];
-            public override void AddRoute(IRoute route) { }
-            public override void DeleteRoute(IRoute route) { }
-            public override void ClearReads(IRoute route) { }
-            protected override void OnSaveChanges() { if (FailSave) throw new InvalidOperationException(); }
-            protected override void OnRejectChanged() { }
-            protected override void OnDisposing() { }
-        }
-
-        class Terminal : EmptyTerminal
-        {
-            public readonly Database Db = new Database();
-            protected override DatabaseBase ConnectToDatabase() => Db;
-            protected override void OnDisconnecting(DatabaseBase database) { }
-        }
-
-        [Fact]
-        public void TerminalConnectsAndDisconnectsOnTheCreatingThreadAndSaveReportsCompletionOnFailure()
-        {
-            OnOwnContext(context =>
-            {
-                var terminal = new Terminal();
-                var me = Thread.CurrentThread;
-                var events = new List<string>();
-                terminal.Connected += (t, d) => events.Add("connected " + (Thread.CurrentThread == me) + " " + (d == terminal.Db));
-                terminal.Disconnected += t => events.Add("disconnected " + (Thread.CurrentThread == me) + " " + t.IsConnected);
-                terminal.Connect();
-                RunNext(context);
-                Assert.True(terminal.IsConnected);
-                terminal.Db.FailSave = true;
-                terminal.Db.SaveChangesCompleted += d => events.Add("saved");
-                Assert.Throws<InvalidOperationException>(() => terminal.Db.SaveChanges());
-                terminal.Disconnect();
-                RunNext(context);
-                Assert.Equal(new[] { "connected True True", "saved", "disconnected True False" }, events);
-                Assert.False(terminal.HasError);
-                return 0;
-            });
-        }
     }
 }

@@ -72,7 +72,7 @@ namespace Torroza.Tests
         [Fact]
         public void ReadsCollectorsAreListedAddedEditedAndDeletedOnTheServer()
         {
-            var server = StartServerWithLicence(DateTime.Now.AddDays(-1));
+            var server = StartServerWithLicence(DateTime.Today.AddDays(1));
             try
             {
                 var service = new WebReadsCollectorsService(new NoFrameDecoder());
@@ -112,7 +112,7 @@ namespace Torroza.Tests
         [Fact]
         public void RouteSentToATopicComesBackFromTheServer()
         {
-            var server = StartServerWithLicence(DateTime.Now.AddDays(-1));
+            var server = StartServerWithLicence(DateTime.Today.AddDays(1));
             try
             {
                 var service = new WebReadsCollectorsService(new NoFrameDecoder());

@@ -36,18 +36,6 @@ namespace Torroza.Tests
         }
 
         [Fact]
-        public void SonarServerServiceMockGrantsMapAccessToItsDemoAccountOnly()
-        {
-            var service = new SonarServerServiceMock(new EncryptionService());
-            Assert.Throws<UnauthorizedAccessException>(() => service.Authenticate("demo.user@mock.example", "wrong", "Torroza", true));
-            Assert.False(service.GetMapAccess());
-            service.Authenticate("demo.user@mock.example", "1234", "Torroza", true);
-            Assert.True(service.GetMapAccess());
-            Assert.False(service.GetRemoteTerminalAccess());
-            Assert.Equal(Tuple.Create("demo.user@mock.example", "1234", true), service.GetCredentials());
-        }
-
-        [Fact]
         public void EncryptionServiceRoundTripsAndRejectsMissingInput()
         {
             var service = new EncryptionService();

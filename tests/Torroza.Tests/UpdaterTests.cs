@@ -4,11 +4,13 @@ using System.Net.Sockets;
 using System.Reflection;
 using System.Text;
 using System.Threading;
-using AT.Updater;
+using Torroza.Assets.Settings;
 using Xunit;
+using Types = Torroza.Assets.Settings.Types;
 
 namespace Torroza.Tests
 {
+    [Collection("Settings")]
     public class UpdaterTests
     {
         // Serves one SoftwareInfo.xml on 127.0.0.1 and returns the folder URL the updater is given.
@@ -51,20 +53,9 @@ namespace Torroza.Tests
             return sb.Append("</Versions></SoftwareInfo>").ToString();
         }
 
-        static Updater Check(string xml)
-        {
-            var url = ServeSoftwareInfo(xml, out var listener);
-            try
-            {
-                var updater = new Updater(url);
-                Assert.True(SpinWait.SpinUntil(() => updater.IsLoaded, TimeSpan.FromSeconds(20)));
-                return updater;
-            }
-            finally { listener.Stop(); }
-        }
-
-        // The updater compares with the entry assembly, which a test host lacks: the check runs in a
-        // domain whose entry assembly is this one (see EntryPoint).
+        // The program's update check: 005's updater takes the address from the settings and hands it to
+        // 003's. The updater compares with the entry assembly, which a test host lacks: the check runs in
+        // a domain whose entry assembly is this one (see EntryPoint).
         static string CheckInProgramDomain(Func<AssemblyName, string> xml)
         {
             var domain = AppDomain.CreateDomain("program");
@@ -74,8 +65,16 @@ namespace Torroza.Tests
                 domain.SetData("xml", xml(typeof(UpdaterTests).Assembly.GetName()));
                 domain.DoCallBack(() =>
                 {
-                    var updater = Check((string)AppDomain.CurrentDomain.GetData("xml"));
-                    AppDomain.CurrentDomain.SetData("result", updater.IsStable + " " + updater.NeedsUpdate);
+                    TestProgram.Start();
+                    var url = ServeSoftwareInfo((string)AppDomain.CurrentDomain.GetData("xml"), out var listener);
+                    try
+                    {
+                        SettingsManager.SaveSetting(Types.UpdaterAddress, url);
+                        var updater = new Torroza.Assets.Updater.Updater();
+                        Assert.True(SpinWait.SpinUntil(() => updater.IsLoaded, TimeSpan.FromSeconds(20)));
+                        AppDomain.CurrentDomain.SetData("result", updater.IsStable + " " + updater.NeedsUpdate);
+                    }
+                    finally { listener.Stop(); }
                 });
                 return (string)domain.GetData("result");
             }

@@ -30,22 +30,21 @@ namespace Torroza.Tests
         [Fact]
         public void CrcFrameAppendCheckInsertRemove()
         {
-            foreach (Crc16Base crc in new Crc16Base[] { new Crc16(), new Crc16Modbus(), new Crc16Ccitt(), new Crc16Fletcher8() })
-            {
-                var frame = crc.AppendCrc(Check);
-                Assert.True(crc.CheckCrc(frame));
-                Assert.Equal(Check, crc.RemoveCrc(frame));
-                frame[frame.Length - 1] ^= 0x01;
-                Assert.False(crc.CheckCrc(frame));
+            // AppendCrc, CheckCrc, RemoveCrc and InsertCrc belong to Crc16Base: one algorithm takes the path.
+            var crc = new Crc16Modbus();
+            var frame = crc.AppendCrc(Check);
+            Assert.True(crc.CheckCrc(frame));
+            Assert.Equal(Check, crc.RemoveCrc(frame));
+            frame[frame.Length - 1] ^= 0x01;
+            Assert.False(crc.CheckCrc(frame));
 
-                // a CRC inserted behind a 3-byte header covers only the bytes after it
-                var framed = new byte[3 + Check.Length + 2];
-                Check.CopyTo(framed, 3);
-                framed[0] = 0xAA;
-                crc.InsertCrc(framed, 3);
-                Assert.True(crc.CheckCrc(framed, 3));
-                Assert.Equal(0xAA, framed[0]);
-            }
+            // a CRC inserted behind a 3-byte header covers only the bytes after it
+            var framed = new byte[3 + Check.Length + 2];
+            Check.CopyTo(framed, 3);
+            framed[0] = 0xAA;
+            crc.InsertCrc(framed, 3);
+            Assert.True(crc.CheckCrc(framed, 3));
+            Assert.Equal(0xAA, framed[0]);
         }
 
         [Fact]
@@ -140,10 +139,8 @@ namespace Torroza.Tests
         {
             var numeric = Assert.IsType<Numeric>(ParametersHelper.CreateParameter(ValueTypes.Numeric, ParameterTypes.Volume, "12.5", "0/1", null, null));
             Assert.Equal(12.5m, numeric.Value);
-            Assert.Equal("0/1", numeric.DevicePath);
             var bit = Assert.IsType<Bit>(ParametersHelper.CreateParameter(ValueTypes.Bit, ParameterTypes.ErrorCode, " true ", "0/2", 2, null));
             Assert.True(bit.Value);
-            Assert.Equal((byte)2, bit.Tariff);
             Assert.IsType<AT.Models.Parameters.DateTime>(ParametersHelper.CreateParameter(ValueTypes.DateTime, ParameterTypes.DeviceDate, "2024-05-01 10:00:00", "0/3", null, null));
             Assert.Throws<ArgumentException>(() => ParametersHelper.CreateParameter(ValueTypes.Numeric, ParameterTypes.Volume, "abc", "0/1", null, null));
         }

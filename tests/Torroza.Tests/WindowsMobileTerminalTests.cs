@@ -94,15 +94,17 @@ namespace Torroza.Tests
 
         private static TerminalDatabase Connect(TerminalBase terminal)
         {
+            DatabaseBase connected = null;
             using (var done = new ManualResetEventSlim())
             {
-                terminal.Connected += (t, db) => done.Set();
+                terminal.Connected += (t, db) => { connected = db; done.Set(); };
                 terminal.Disconnected += t => done.Set();
                 terminal.Connect();
                 Assert.True(done.Wait(10000));
             }
             Assert.True(terminal.Error == null, terminal.Error?.ToString());
-            return (TerminalDatabase)terminal.Database;
+            Assert.Same(terminal.Database, connected);
+            return (TerminalDatabase)connected;
         }
 
         private static void Disconnect(TerminalBase terminal)
