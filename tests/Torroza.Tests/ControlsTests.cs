@@ -21,39 +21,6 @@ namespace Torroza.Tests
             public DateTime MeasuredDate { get; set; }
         }
 
-        private class Node : IAddressNode
-        {
-            public string Name { get; set; }
-            public IAddressNode Parent { get; set; }
-            public ICollection<IAddressNode> Childrens { get; set; } = new List<IAddressNode>();
-            public AddressNodeTypes Type { get; set; }
-            public ICollection<IMeasurementPoint> MeasurementPoints { get; set; } = new List<IMeasurementPoint>();
-            public string Comment { get; set; }
-            public string Owner { get; set; }
-            public ICollection<IRouteAddressNode> RouteAddressNode { get; set; } = new List<IRouteAddressNode>();
-            public decimal? Latitude { get; set; }
-            public decimal? Longitude { get; set; }
-        }
-
-        private class Point : IMeasurementPoint
-        {
-            public Types Type { get; set; } = Types.AtWmbus01;
-            public Enum Model { get; set; } = AT.Models.Devices.Models.AtWmbus01.Basic;
-            public uint RadioNumber { get; set; }
-            public byte[] AesKey { get; set; }
-            public string Name { get; set; }
-            public MeasuredValue MeasuredValue { get; set; } = MeasuredValue.ColdWaterVolume;
-            public string MeterNumber { get; set; }
-            public IAddressNode AddressNode { get; set; }
-            public LocationTypes Location { get; set; }
-            public bool MainMeter { get; set; }
-            public IMeasurementPoint MainMeasurementPoint { get; set; }
-            public string Comments { get; set; }
-            public ICollection<IRead> Reads { get; set; } = new List<IRead>();
-            public decimal? Latitude { get; set; }
-            public decimal? Longitude { get; set; }
-        }
-
         private class TestProgram : Torroza.Models.Program
         {
             public TestProgram() { Current = this; }
@@ -104,12 +71,12 @@ namespace Torroza.Tests
         [Fact]
         public void CheckableAddressStructureShowsOptionalNodesOnlyAbovePoints()
         {
-            var street = new Node { Name = "Main", Type = AddressNodeTypes.Street };
-            var b5 = new Node { Name = "5", Type = AddressNodeTypes.Building, Parent = street };
-            var b7 = new Node { Name = "7", Type = AddressNodeTypes.Building, Parent = street };
-            var other = new Node { Name = "Side", Type = AddressNodeTypes.Street };
-            var p1 = new Point { Name = "WM1", RadioNumber = 1, AddressNode = b5 };
-            var p2 = new Point { Name = "WM2", RadioNumber = 2, AddressNode = b5 };
+            var street = DatabaseTests.NewNode("Main", AddressNodeTypes.Street);
+            var b5 = DatabaseTests.NewNode("5", AddressNodeTypes.Building, street);
+            var b7 = DatabaseTests.NewNode("7", AddressNodeTypes.Building, street);
+            var other = DatabaseTests.NewNode("Side", AddressNodeTypes.Street);
+            var p1 = DatabaseTests.NewPoint("WM1", 1, b5);
+            var p2 = DatabaseTests.NewPoint("WM2", 2, b5);
             var vm = new CheckableAddressStructureViewModel();
 
             vm.SetModels(new IMeasurementPoint[] { p1, p2 }, new IMeasurementPoint[] { p2 }, new IAddressNode[] { street, b5, b7, other });
@@ -128,7 +95,8 @@ namespace Torroza.Tests
         public void WaterBalanceNeedsANameAndAReadKind()
         {
             if (Torroza.Models.Program.Current == null) new TestProgram();
-            var main = new Point { Name = "Main meter", RadioNumber = 9, MainMeter = true };
+            var main = DatabaseTests.NewPoint("Main meter", 9, null);
+            main.MainMeter = true;
             var dir = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "torroza-wb-" + Guid.NewGuid().ToString("N"));
             var model = new Torroza.Database.Local.Model(dir);
             var vm = new WaterBilanceViewModel(main, model);
@@ -150,11 +118,11 @@ namespace Torroza.Tests
             if (Torroza.Models.Program.Current == null) new TestProgram();
             var dir = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "torroza-search-" + Guid.NewGuid().ToString("N"));
             var model = new Torroza.Database.Local.Model(dir);
-            var building = new Node { Name = "5", Type = AddressNodeTypes.Building, Parent = new Node { Name = "Main", Type = AddressNodeTypes.Street } };
+            var building = DatabaseTests.NewNode("5", AddressNodeTypes.Building, DatabaseTests.NewNode("Main", AddressNodeTypes.Street));
             model.AddAddressNode(building);
-            model.AddMeasurementPoint(new Point { Name = "WM1", RadioNumber = 30, AddressNode = building });
-            model.AddMeasurementPoint(new Point { Name = "WM2", RadioNumber = 10, AddressNode = building, MeasuredValue = MeasuredValue.HotWaterVolume });
-            model.AddMeasurementPoint(new Point { Name = "WM3", RadioNumber = 20, AddressNode = building });
+            model.AddMeasurementPoint(DatabaseTests.NewPoint("WM1", 30, building));
+            model.AddMeasurementPoint(DatabaseTests.NewPoint("WM2", 10, building, MeasuredValue.HotWaterVolume));
+            model.AddMeasurementPoint(DatabaseTests.NewPoint("WM3", 20, building));
             var vm = new Torroza.Controls.SearchPanel.ViewModels.SearchWindowViewModel(model);
             vm.LoadData();
 

@@ -19,12 +19,12 @@ namespace Torroza.Tests
     {
         // The models an import hands the database (007), a water read's data as the database's own
         // WaterMeterRead, and the route manager's link of a building to a route (009).
-        private static Imported.AddressNode NewNode(string name, AddressNodeTypes type, IAddressNode parent = null)
+        internal static Imported.AddressNode NewNode(string name, AddressNodeTypes type, IAddressNode parent = null)
             => new Imported.AddressNode { Name = name, Type = type, Parent = parent };
 
-        private static Imported.MeasurementPoint NewPoint(string name, uint radioNumber, IAddressNode node)
+        internal static Imported.MeasurementPoint NewPoint(string name, uint radioNumber, IAddressNode node, MeasuredValue value = MeasuredValue.ColdWaterVolume)
             => new Imported.MeasurementPoint { Name = name, RadioNumber = radioNumber, AddressNode = node, Type = Types.AtWmbus01,
-                Model = AT.Models.Devices.Models.AtWmbus01.Basic, MeasuredValue = MeasuredValue.ColdWaterVolume };
+                Model = AT.Models.Devices.Models.AtWmbus01.Basic, MeasuredValue = value };
 
         private static Imported.Read NewRead(IMeasurementPoint point, DateTime date, decimal volume)
             => new Imported.Read { MeasurementPoint = point, MeasurementDate = date, ReadType = ReadTypes.Instant,

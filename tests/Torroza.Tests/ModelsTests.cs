@@ -7,42 +7,17 @@ using AT.Models.Devices.Models;
 using Torroza.Models.Routes;
 using Torroza.Terminals;
 using Xunit;
+using Imported = Torroza.Import.Models;
+using RouteLink = Torroza.Controls.RoutesManager.ViewModels.RouteAddressNode;
 using DeviceTypes = AT.Models.Devices.Types;
 
 namespace Torroza.Tests
 {
     public class ModelsTests
     {
-        class Node : IAddressNode
+        static Imported.AddressNode Add(Imported.AddressNode parent, AddressNodeTypes type, string name)
         {
-            public string Name { get; set; }
-            public IAddressNode Parent { get; set; }
-            public ICollection<IAddressNode> Childrens { get; set; } = new List<IAddressNode>();
-            public AddressNodeTypes Type { get; set; }
-            public ICollection<IMeasurementPoint> MeasurementPoints { get; set; }
-            public string Comment { get; set; }
-            public string Owner { get; set; }
-            public ICollection<IRouteAddressNode> RouteAddressNode { get; set; }
-            public decimal? Latitude { get; set; }
-            public decimal? Longitude { get; set; }
-        }
-
-        class Route : IRoute
-        {
-            public string Name { get; set; }
-            public ICollection<IRouteAddressNode> Buildings { get; set; }
-        }
-
-        class Link : IRouteAddressNode
-        {
-            public IRoute Route { get; set; }
-            public IAddressNode AddressNode { get; set; }
-            public int OrderNumer { get; set; }
-        }
-
-        static Node Add(Node parent, AddressNodeTypes type, string name)
-        {
-            var node = new Node { Name = name, Type = type, Parent = parent };
+            var node = DatabaseTests.NewNode(name, type, parent);
             parent?.Childrens.Add(node);
             return node;
         }
@@ -54,7 +29,9 @@ namespace Torroza.Tests
             var staircase = Add(five, AddressNodeTypes.Staircase, "I");
             var local = Add(staircase, AddressNodeTypes.Local, "12");
             var seven = Add(null, AddressNodeTypes.Building, "7");
-            var route = new Route { Buildings = new List<IRouteAddressNode> { new Link { AddressNode = five }, new Link { AddressNode = seven } } };
+            var route = new Imported.Route();
+            route.Buildings.Add(new RouteLink(route, five, 1));
+            route.Buildings.Add(new RouteLink(route, seven, 2));
 
             Assert.Equal(new[] { "5", "7", "I", "12" }, route.GetAllAddressNodes().Select(n => n.Name));
             Assert.Equal("5 12", local.GetAddressString());
@@ -65,7 +42,7 @@ namespace Torroza.Tests
         [Fact]
         public void RouteHelpersRejectWhatTheyCannotMap()
         {
-            Assert.Empty(new Route().GetAllAddressNodes());
+            Assert.Empty(new Imported.Route { Buildings = null }.GetAllAddressNodes());
             Assert.Throws<ApplicationException>(() => Add(null, AddressNodeTypes.Group, "g").GetAddressString());
             Assert.Throws<ApplicationException>(() => ExtensionMethods.GetDeviceModelEnum(DeviceTypes.Integra));
         }

@@ -31,64 +31,18 @@ namespace Torroza.Tests
             Directory.Delete(_dir, true);
         }
 
-        class Node : IAddressNode
-        {
-            public string Name { get; set; }
-            public IAddressNode Parent { get; set; }
-            public ICollection<IAddressNode> Childrens { get; set; } = new List<IAddressNode>();
-            public AddressNodeTypes Type { get; set; }
-            public ICollection<IMeasurementPoint> MeasurementPoints { get; set; } = new List<IMeasurementPoint>();
-            public string Comment { get; set; }
-            public string Owner { get; set; }
-            public ICollection<IRouteAddressNode> RouteAddressNode { get; set; }
-            public decimal? Latitude { get; set; }
-            public decimal? Longitude { get; set; }
-        }
-
-        class Point : IMeasurementPoint
-        {
-            public AT.Models.Devices.Types Type { get; set; }
-            public Enum Model { get; set; }
-            public uint RadioNumber { get; set; }
-            public byte[] AesKey { get; set; }
-            public string Name { get; set; }
-            public MeasuredValue MeasuredValue { get; set; }
-            public string MeterNumber { get; set; }
-            public IAddressNode AddressNode { get; set; }
-            public LocationTypes Location { get; set; }
-            public bool MainMeter { get; set; }
-            public IMeasurementPoint MainMeasurementPoint { get; set; }
-            public string Comments { get; set; }
-            public ICollection<IRead> Reads { get; set; }
-            public decimal? Latitude { get; set; }
-            public decimal? Longitude { get; set; }
-        }
-
-        class Route : IRoute
-        {
-            public string Name { get; set; }
-            public ICollection<IRouteAddressNode> Buildings { get; set; } = new List<IRouteAddressNode>();
-        }
-
-        class Link : IRouteAddressNode
-        {
-            public IRoute Route { get; set; }
-            public IAddressNode AddressNode { get; set; }
-            public int OrderNumer { get; set; }
-        }
-
         private static IRoute DesktopRoute()
         {
-            var building = new Node { Name = "Oak St 5", Type = AddressNodeTypes.Building };
-            var flat = new Node { Name = "7", Type = AddressNodeTypes.Local, Parent = building };
+            var building = DatabaseTests.NewNode("Oak St 5", AddressNodeTypes.Building);
+            var flat = DatabaseTests.NewNode("7", AddressNodeTypes.Local, building);
             building.Childrens.Add(flat);
-            flat.MeasurementPoints.Add(new Point
+            flat.MeasurementPoints.Add(new Torroza.Import.Models.MeasurementPoint
             {
                 Name = "555", RadioNumber = 555, Type = AT.Models.Devices.Types.CalviVo, Model = AT.Models.Devices.Models.CalviVo._02_21_1_1_01,
                 MeasuredValue = MeasuredValue.HotWaterVolume, Location = LocationTypes.Kitchen, AddressNode = flat
             });
-            var route = new Route { Name = "Desktop route" };
-            route.Buildings.Add(new Link { Route = route, AddressNode = building, OrderNumer = 1 });
+            var route = new Torroza.Import.Models.Route { Name = "Desktop route" };
+            route.Buildings.Add(new Torroza.Controls.RoutesManager.ViewModels.RouteAddressNode(route, building, 1));
             return route;
         }
 
