@@ -15,6 +15,8 @@ namespace AT.Models.Devices
     AccessCode = 1 << 2,
     Afe = 1 << 3,
     Application = 1 << 4,
-    StaticWrite = 1 << 5
+    StaticWrite = 1 << 5,
+    EncrytableWrite = 1 << 6,
+    Aes128 = 1 << 7
   }
 }

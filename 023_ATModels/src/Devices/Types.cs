@@ -335,5 +335,10 @@ namespace AT.Models.Devices
     SlaveAt_13 = 333,
     NZR23D_05 = 334,
     WaterMeter = 900,
+    // device types the 017 drivers report (APT_ELF2_1 by model, the Ceris dongles)
+    ResidentialHeat = 901,
+    ResidentialHeatCooling = 902,
+    CerisDongle = 903,
+    CerisDongleUsb = 904,
   }
 }

@@ -41,5 +41,9 @@ namespace AT.Models.Parameters
     Volume = 29,
     A = 30,
     Kelvin = 31,
+    // units of the APT_ELF2_1 heat meter
+    EnergyGj = 32,
+    EnergykCal = 33,
+    EnergykW = 34,
   }
 }

@@ -26,23 +26,23 @@ namespace AT.Communication.Devices.Wmbus
 
 			// The frame-level addressing fields must match the application header, so both are
 			// taken from terminalDevice.
-			ApplicationDataBase applicationData = new LongHeaderAppResetApplicationData(CiFieldTypes.ApplicationSelectToDevice_0x53, terminalDevice.AField, terminalDevice.Hw, terminalDevice.Sw,
+			var applicationData = new LongHeaderAppResetApplicationData(CiFieldTypes.ApplicationSelectToDevice_0x53, terminalDevice.AField, terminalDevice.Hw, terminalDevice.Sw,
 																				terminalDevice.ManufacturerCode, acc, 0,
 																				new ConfigurationField {EncryptionMode = terminalDevice.EncryptionMode},
 																				applicationSelect, cryptoEngine, cryptographicKey);
 
-			return new FrameSndUd1(terminalDevice.AField, terminalDevice.Hw, terminalDevice.Sw, terminalDevice.ManufacturerCode, applicationData);
+			return new FrameSndUd1(terminalDevice.AField, terminalDevice.Hw, terminalDevice.Sw, terminalDevice.ManufacturerCode, applicationData, true);
 		}
 
 		public static Frame CreateFrameSndUd2AppReset(TerminalDeviceBase terminalDevice, byte acc, byte applicationSelect, CryptoEngineBase cryptoEngine, byte[] cryptographicKey)
 		{
 
-			ApplicationDataBase applicationData = new LongHeaderAppResetApplicationData(CiFieldTypes.ApplicationSelectToDevice_0x53, terminalDevice.AField, terminalDevice.Hw, terminalDevice.Sw,
+			var applicationData = new LongHeaderAppResetApplicationData(CiFieldTypes.ApplicationSelectToDevice_0x53, terminalDevice.AField, terminalDevice.Hw, terminalDevice.Sw,
 																				terminalDevice.ManufacturerCode, acc, 0,
 																				new ConfigurationField {EncryptionMode = terminalDevice.EncryptionMode},
 																				applicationSelect, cryptoEngine, cryptographicKey);
 
-			return new FrameSndUd2(terminalDevice.AField, terminalDevice.Hw, terminalDevice.Sw, terminalDevice.ManufacturerCode, applicationData);
+			return new FrameSndUd2(terminalDevice.AField, terminalDevice.Hw, terminalDevice.Sw, terminalDevice.ManufacturerCode, applicationData, true);
 		}
 
 
@@ -65,7 +65,7 @@ namespace AT.Communication.Devices.Wmbus
 																				new ConfigurationField {EncryptionMode = terminalDevice.EncryptionMode},
 																				tcField, systemClock, cryptoEngine, cryptographicKey);
 
-			return new FrameSndUd1(terminalDevice.AField, terminalDevice.Hw, terminalDevice.Sw, terminalDevice.ManufacturerCode, applicationData);
+			return new FrameSndUd1(terminalDevice.AField, terminalDevice.Hw, terminalDevice.Sw, terminalDevice.ManufacturerCode, applicationData, true);
 		}
 
 		public static Frame CreateFrameSndUd2ClockSync(TerminalDeviceBase terminalDevice, byte acc, TcFields tcField, SystemClock systemClock, CryptoEngineBase cryptoEngine, byte[] cryptographicKey)
@@ -75,7 +75,7 @@ namespace AT.Communication.Devices.Wmbus
 																				new ConfigurationField {EncryptionMode = terminalDevice.EncryptionMode},
 																				tcField, systemClock, cryptoEngine, cryptographicKey);
 
-			return new FrameSndUd2(terminalDevice.AField, terminalDevice.Hw, terminalDevice.Sw, terminalDevice.ManufacturerCode, applicationData);
+			return new FrameSndUd2(terminalDevice.AField, terminalDevice.Hw, terminalDevice.Sw, terminalDevice.ManufacturerCode, applicationData, true);
 		}
 
 
@@ -91,12 +91,12 @@ namespace AT.Communication.Devices.Wmbus
 		public static Frame CreateFrameReqUd1AlarmRequest(TerminalDeviceBase terminalDevice, byte acc, CryptoEngineBase cryptoEngine, byte[] cryptographicKey)
 		{
 			// A null parameters collection gives a header with no data records.
-			ApplicationDataBase applicationData = new LongHeaderApplicationData(CiFieldTypes.CMDToDevice12Bytes_0x5B, terminalDevice.AField, terminalDevice.Hw, terminalDevice.Sw,
+			var applicationData = new LongHeaderApplicationData(CiFieldTypes.CMDToDevice12Bytes_0x5B, terminalDevice.AField, terminalDevice.Hw, terminalDevice.Sw,
 																				terminalDevice.ManufacturerCode, acc, 0,
 																				new ConfigurationField {EncryptionMode = terminalDevice.EncryptionMode},
 																				(ParametersCollection)null, cryptoEngine, cryptographicKey);
 
-			return new FrameReqUd1(terminalDevice.AField, terminalDevice.Hw, terminalDevice.Sw, terminalDevice.ManufacturerCode, applicationData);
+			return new FrameReqUd1(terminalDevice.AField, terminalDevice.Hw, terminalDevice.Sw, terminalDevice.ManufacturerCode, applicationData, true);
 		}
 
 		/// <summary>
@@ -114,12 +114,12 @@ namespace AT.Communication.Devices.Wmbus
 		{
 			// Null parameters are passed on as null, not as an empty collection.
 			var parametersCollection = parameters != null ? new ParametersCollection(parameters) : null;
-			ApplicationDataBase applicationData = new LongHeaderApplicationData(ciField, terminalDevice.AField, terminalDevice.Hw, terminalDevice.Sw,
+			var applicationData = new LongHeaderApplicationData(ciField, terminalDevice.AField, terminalDevice.Hw, terminalDevice.Sw,
 																				terminalDevice.ManufacturerCode, acc, 0,
 																				new ConfigurationField {EncryptionMode = terminalDevice.EncryptionMode},
 																				parametersCollection, cryptoEngine, cryptographicKey);
 
-			return new FrameReqUd2(terminalDevice.AField, terminalDevice.Hw, terminalDevice.Sw, terminalDevice.ManufacturerCode, applicationData);
+			return new FrameReqUd2(terminalDevice.AField, terminalDevice.Hw, terminalDevice.Sw, terminalDevice.ManufacturerCode, applicationData, true);
 		}
 
 		/// <summary>
@@ -149,13 +149,13 @@ namespace AT.Communication.Devices.Wmbus
 			// A single collection carries both the write records and the readout selection.
 			var parameters = new ParametersCollection(parametersToWrite, parametersToSelectForReadout);
 
-			ApplicationDataBase applicationData = new LongHeaderApplicationData(CiFieldTypes.CMDToDevice12Bytes_0x5B, terminalDevice.AField, terminalDevice.Hw, terminalDevice.Sw,
+			var applicationData = new LongHeaderApplicationData(CiFieldTypes.CMDToDevice12Bytes_0x5B, terminalDevice.AField, terminalDevice.Hw, terminalDevice.Sw,
 																				terminalDevice.ManufacturerCode, acc, 0,
 																				new ConfigurationField { EncryptionMode = terminalDevice.EncryptionMode},
 																				parameters, cryptoEngine, cryptographicKey);
 
 
-			return new FrameSndUd1(terminalDevice.AField, terminalDevice.Hw, terminalDevice.Sw, terminalDevice.ManufacturerCode, applicationData);
+			return new FrameSndUd1(terminalDevice.AField, terminalDevice.Hw, terminalDevice.Sw, terminalDevice.ManufacturerCode, applicationData, true);
 		}
 
 		/// <summary>
@@ -172,13 +172,13 @@ namespace AT.Communication.Devices.Wmbus
 		{
 			var parameters = new ParametersCollection(parametersToWrite, parametersToSelectForReadout);
 
-			ApplicationDataBase applicationData = new LongHeaderApplicationData(CiFieldTypes.CMDToDevice12Bytes_0x5B, terminalDevice.AField, terminalDevice.Hw, terminalDevice.Sw,
+			var applicationData = new LongHeaderApplicationData(CiFieldTypes.CMDToDevice12Bytes_0x5B, terminalDevice.AField, terminalDevice.Hw, terminalDevice.Sw,
 																				terminalDevice.ManufacturerCode, acc, 0,
 																				new ConfigurationField { EncryptionMode = terminalDevice.EncryptionMode },
 																				parameters, cryptoEngine, cryptographicKey);
 
 
-			return new FrameSndUd2(terminalDevice.AField, terminalDevice.Hw, terminalDevice.Sw, terminalDevice.ManufacturerCode, applicationData);
+			return new FrameSndUd2(terminalDevice.AField, terminalDevice.Hw, terminalDevice.Sw, terminalDevice.ManufacturerCode, applicationData, true);
 		}
 
 
@@ -193,11 +193,11 @@ namespace AT.Communication.Devices.Wmbus
 		{
 			// This uses the AlarmRequestLongData CI field, the same as the alarm request, only
 			// wrapped in a SND_UD1 frame.
-			ApplicationDataBase applicationData = new LongHeaderApplicationData(CiFieldTypes.CMDToDevice12Bytes_0x5B, terminalDevice.AField, terminalDevice.Hw, terminalDevice.Sw,
+			var applicationData = new LongHeaderApplicationData(CiFieldTypes.CMDToDevice12Bytes_0x5B, terminalDevice.AField, terminalDevice.Hw, terminalDevice.Sw,
 																				terminalDevice.ManufacturerCode, acc, 0,
 																				new ConfigurationField {EncryptionMode = terminalDevice.EncryptionMode},
 																				(ParametersCollection)null, cryptoEngine, cryptographicKey);
-			return new FrameSndUd1(terminalDevice.AField, terminalDevice.Hw, terminalDevice.Sw, terminalDevice.ManufacturerCode, applicationData);
+			return new FrameSndUd1(terminalDevice.AField, terminalDevice.Hw, terminalDevice.Sw, terminalDevice.ManufacturerCode, applicationData, true);
 		}
 
 

@@ -6,5 +6,6 @@ namespace AT.Models.Devices.Models
   public enum AptWmbusNa1
   {
     Basic = 0,
+    WP08 = 1,
   }
 }

@@ -8,5 +8,6 @@ namespace AT.Models.Devices.Models
     Basic = 0,
     _L = 1,
     _RS = 2,
+    UPTX2Qm = 3,
   }
 }

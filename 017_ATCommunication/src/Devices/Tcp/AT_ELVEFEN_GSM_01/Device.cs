@@ -449,7 +449,7 @@ namespace AT.Communication.Devices.Tcp.AT_ELVEFEN_GSM_01
         protected override ReadData OnGetInstantRead(DateTime readDate)
         {
             List<ParameterBase> parameters = Registers.OnGetInstantReadParameters();
-            return new ReadData(readDate, ReadTypes.InstantReading, parameters);
+            return new ReadData(readDate, ReadTypes.Instant, parameters);
         }
 
         protected override ReadData[] OnGetLoggedReads(DateTime readDate, bool isSureReading)
@@ -485,7 +485,7 @@ namespace AT.Communication.Devices.Tcp.AT_ELVEFEN_GSM_01
 
         public override TypeOfConfigurationSecurity ConfigurationSecurity
         {
-            get { return TypeOfConfigurationSecurity.NoPassword; }
+            get { return TypeOfConfigurationSecurity.None; }
         }
 
         public sealed override ICollection<byte> AvailableRegistersToAlarms

@@ -8,7 +8,7 @@ namespace AT.Communication.Protocols.Wmbus.Data
         /// Tells from the C field whether a reply should be awaited; an unlisted value throws
         /// instead of defaulting to either answer.
         /// </summary>
-        public static bool IsResponseRequired(byte cfield)
+        public static bool IsResponseRequired(this byte cfield)
         {
             switch (cfield)
             {

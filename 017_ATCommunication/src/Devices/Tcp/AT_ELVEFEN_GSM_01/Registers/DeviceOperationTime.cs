@@ -41,7 +41,7 @@ namespace AT.Communication.Devices.Tcp.AT_ELVEFEN_GSM_01.Registers
 		{
 			return new AT.Models.Parameters.ParameterBase[] 
                 { 
-                    new AT.Models.Parameters.Period(Models.Parameters.Types.OperationTime, this.Value, "1.1")
+                    new AT.Models.Parameters.Period(Models.Parameters.Types.OperatingTime, this.Value, "1.1")
                 };
 		}
 

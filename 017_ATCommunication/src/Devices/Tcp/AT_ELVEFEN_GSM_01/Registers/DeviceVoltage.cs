@@ -21,7 +21,7 @@ namespace AT.Communication.Devices.Tcp.AT_ELVEFEN_GSM_01.Registers
 		{
 			return new AT.Models.Parameters.ParameterBase[] 
                 { 
-                    new AT.Models.Parameters.Numeric(Models.Parameters.Types.DeviceVoltage, this.Value, SiPrefixes.Milli, Units.Volt)
+                    new AT.Models.Parameters.Numeric(Models.Parameters.Types.DeviceVoltage, this.Value, SiPrefixes.Mili, Units.V)
                 };
 		}
 

@@ -60,7 +60,7 @@ namespace AT.Communication.Devices.Wmbus.Converters.CerisDongle
         public uint RadioNumber
         {
             get { return Bcd.ToUInt32(AField, 0, true); }
-            set { AField = Bcd.GetBytes(value, isDataInLittleEndian:true, count:4); }
+            set { AField = Bcd.GetBytes(value, true, 4); }
         }
 
         private byte[] _aField;

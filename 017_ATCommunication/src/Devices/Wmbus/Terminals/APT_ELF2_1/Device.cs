@@ -21,6 +21,7 @@ using Apt.Utils.Conversion;
 using IRegister = AT.Communication.Registers.IRegister;
 using Types = AT.Communication.Protocols.Wmbus.Parameters.VIF_CODES;
 using DateTime = System.DateTime;
+using Units = AT.Communication.Protocols.Wmbus.Data.Units;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.APT_ELF2_1
 {
@@ -41,7 +42,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.APT_ELF2_1
 
 		public override TypeOfConfigurationSecurity ConfigurationSecurity
 		{
-			get { return TypeOfConfigurationSecurity.Both; }
+			get { return TypeOfConfigurationSecurity.Full; }
 		}
 
 		public override EncryptionModes EncryptionMode
@@ -120,7 +121,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.APT_ELF2_1
 		}
 
 		public Device(global::AT.Models.Devices.Models.AptElf21 model, CryptoEngineBase cryptoEngine, byte[] cryptographicKey) 
-            : base(cryptoEngine: cryptoEngine, cryptographicKey: cryptographicKey)
+            : base(timeSynchronizationThreshold: null, cryptoEngine: cryptoEngine, cryptographicKey: cryptographicKey)
 		{
 			Model = model;
 		}
@@ -327,8 +328,8 @@ namespace AT.Communication.Devices.Wmbus.Terminals.APT_ELF2_1
 			yield return global::AT.Models.Events.Types.LowReturnTemperature;
 			yield return global::AT.Models.Events.Types.MaximumDifferenceTemperature;
 			yield return global::AT.Models.Events.Types.MinimumDifferenceTemperature;
-			yield return global::AT.Models.Events.Types.MaximumTemperatureExceeded;
-			yield return global::AT.Models.Events.Types.MinimumTemperatureExceeded;
+			yield return global::AT.Models.Events.Types.MaximalTemperature;
+			yield return global::AT.Models.Events.Types.MinimalTemperature;
 			yield return global::AT.Models.Events.Types.MeasurementTrackError;
 			yield return global::AT.Models.Events.Types.CoilsDamaged;
 			yield return global::AT.Models.Events.Types.PipeDisconnected;
@@ -389,7 +390,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.APT_ELF2_1
 				else
 				{
 					// Units outside the switch keep Wh with no prefix.
-					global::AT.Models.Parameters.Units? energyUnits = global::AT.Models.Parameters.Units.EnergyWh;
+					global::AT.Models.Parameters.Units? energyUnits = global::AT.Models.Parameters.Units.Wh;
 					SiPrefixes? multiplier = null;
 					switch (pulseOutputRegister.Value)
 					{
@@ -398,7 +399,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.APT_ELF2_1
 						multiplier = megaWhReg.Multiplier.GetPrefix();
 						break;
 					case PulseOutputUnits.Wh:
-						energyUnits = global::AT.Models.Parameters.Units.EnergyWh;
+						energyUnits = global::AT.Models.Parameters.Units.Wh;
 						multiplier = megaWhReg.Multiplier.GetPrefix();
 						break;
 					case PulseOutputUnits.Kcal:
@@ -414,7 +415,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.APT_ELF2_1
 			}
 			return new[]
 			{
-				new ReadData(endDateRegister.Value, ReadTypes.IndexDateEnd, list, isSureReading)
+				new ReadData(endDateRegister.Value, ReadTypes.Logged, list, isSureReading)
 			};
 		}
 
@@ -442,7 +443,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.APT_ELF2_1
 							list.Add(new Numeric(global::AT.Models.Parameters.Types.GeneralCounter, megaWhReg.Value, "1"));
 							break;
 						}
-						global::AT.Models.Parameters.Units? energyUnit = global::AT.Models.Parameters.Units.EnergyWh;
+						global::AT.Models.Parameters.Units? energyUnit = global::AT.Models.Parameters.Units.Wh;
 						SiPrefixes? multiplier1 = null;
 						switch (compoundUnit.Value)
 						{
@@ -451,7 +452,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.APT_ELF2_1
 							multiplier1 = megaWhReg.Multiplier.GetPrefix();
 							break;
 						case PulseOutputUnits.Wh:
-							energyUnit = global::AT.Models.Parameters.Units.EnergyWh;
+							energyUnit = global::AT.Models.Parameters.Units.Wh;
 							multiplier1 = megaWhReg.Multiplier.GetPrefix();
 							break;
 						case PulseOutputUnits.Kcal:
@@ -468,13 +469,13 @@ namespace AT.Communication.Devices.Wmbus.Terminals.APT_ELF2_1
 					case RegisterCodes.Volume:
 						{
 							var volumeRegister = register as Register<decimal>;
-							list.Add(new Numeric(global::AT.Models.Parameters.Types.IndexValueM3, volumeRegister.GetValue(), volumeRegister.Multiplier.GetPrefix(), global::AT.Models.Parameters.Units.VolumeCubicMeter, "1"));
+							list.Add(new Numeric(global::AT.Models.Parameters.Types.IndexValueM3, volumeRegister.GetValue(), volumeRegister.Multiplier.GetPrefix(), global::AT.Models.Parameters.Units.M3, "1"));
 							break;
 						}
 					case RegisterCodes.Flow:
 						{
 							var flowRegister = register as Register<decimal>;
-							list.Add(new Numeric(global::AT.Models.Parameters.Types.CurrentFlowM3H, flowRegister.GetValue(), flowRegister.Multiplier.GetPrefix(), global::AT.Models.Parameters.Units.VolumeFlowCubicMeterPerHour, "1"));
+							list.Add(new Numeric(global::AT.Models.Parameters.Types.CurrentFlowM3H, flowRegister.GetValue(), flowRegister.Multiplier.GetPrefix(), global::AT.Models.Parameters.Units.M3perH, "1"));
 							break;
 						}
 					case RegisterCodes.Power:
@@ -486,19 +487,19 @@ namespace AT.Communication.Devices.Wmbus.Terminals.APT_ELF2_1
 					case RegisterCodes.SupplyTemperature:
 						{
 							var pulseSettings = register as Register<decimal>;
-							list.Add(new Numeric(global::AT.Models.Parameters.Types.SupplyTemperature, pulseSettings.GetValue() * pulseSettings.Multiplier, pulseSettings.Multiplier.GetPrefix(), global::AT.Models.Parameters.Units.Celsius, "1"));
+							list.Add(new Numeric(global::AT.Models.Parameters.Types.FlowTemperature, pulseSettings.GetValue() * pulseSettings.Multiplier, pulseSettings.Multiplier.GetPrefix(), global::AT.Models.Parameters.Units.TempC, "1"));
 							break;
 						}
 					case RegisterCodes.ReturnTemperature:
 						{
 							var energyCounterSettings = register as Register<decimal>;
-							list.Add(new Numeric(global::AT.Models.Parameters.Types.ReturnTemperature, energyCounterSettings.GetValue() * energyCounterSettings.Multiplier, energyCounterSettings.Multiplier.GetPrefix(), global::AT.Models.Parameters.Units.Celsius, "1"));
+							list.Add(new Numeric(global::AT.Models.Parameters.Types.ReturnTemperature, energyCounterSettings.GetValue() * energyCounterSettings.Multiplier, energyCounterSettings.Multiplier.GetPrefix(), global::AT.Models.Parameters.Units.TempC, "1"));
 							break;
 						}
 					case RegisterCodes.DeviceErrorFlags:
 						{
 							var deviceErrorField = register as Register<UInt16>;
-							list.Add(new Numeric(global::AT.Models.Parameters.Types.DeviceErrorFlags, deviceErrorField.GetValue()));
+							list.Add(new Numeric(global::AT.Models.Parameters.Types.ErrorFlags, deviceErrorField.GetValue()));
 							break;
 						}
 					case RegisterCodes.PulseInput1Value:
@@ -513,7 +514,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.APT_ELF2_1
 						}
 				}
 			}
-			return new ReadData(readDate, ReadTypes.InstantParameters, list);
+			return new ReadData(readDate, ReadTypes.Instant, list);
 		}
 
 		private static void AddPulseInputParameter(List<ParameterBase> parameterList, IRegister register, string devicePath, Register<PulseInputUnits> pulseInputUnit)
@@ -527,10 +528,10 @@ namespace AT.Communication.Devices.Wmbus.Terminals.APT_ELF2_1
 			switch (pulseInputUnit.Value)
 			{
 				case PulseInputUnits.L:
-					parameterList.Add(new Numeric(global::AT.Models.Parameters.Types.IndexValueM3, pulseInput.Value, pulseInput.Multiplier.GetPrefix(), global::AT.Models.Parameters.Units.VolumeCubicMeter, devicePath));
+					parameterList.Add(new Numeric(global::AT.Models.Parameters.Types.IndexValueM3, pulseInput.Value, pulseInput.Multiplier.GetPrefix(), global::AT.Models.Parameters.Units.M3, devicePath));
 					break;
 				case PulseInputUnits.Wh:
-					parameterList.Add(new Numeric(global::AT.Models.Parameters.Types.GeneralCounter, pulseInput.Value, pulseInput.Multiplier.GetPrefix(), global::AT.Models.Parameters.Units.EnergyWh, devicePath));
+					parameterList.Add(new Numeric(global::AT.Models.Parameters.Types.GeneralCounter, pulseInput.Value, pulseInput.Multiplier.GetPrefix(), global::AT.Models.Parameters.Units.Wh, devicePath));
 					break;
 			}
 		}
@@ -555,8 +556,8 @@ namespace AT.Communication.Devices.Wmbus.Terminals.APT_ELF2_1
 		{
 			var multiplier = parameter.VIB.Multiplier;
 
-			if (parameter.VIB.VifeCombinableType >= Protocols.Wmbus.Parameters.VifeCombinableTypes.VIFE_CORRECTION_FROM_UNIT_VOLUME_MINUS6_TO1 &&
-				parameter.VIB.VifeCombinableType <= Protocols.Wmbus.Parameters.VifeCombinableTypes.VIFE_CORRECTION_OF_UNIT_ENERGY_MWH_MINUS6_TO_PLUS2 ||
+			if (parameter.VIB.VifeCombinableType >= Protocols.Wmbus.Parameters.VifeCombinableTypes.VIFE_MULTIPLICATIVE_CORRECTION_FACTOR_FOR_VALUE_0_000001 &&
+				parameter.VIB.VifeCombinableType <= Protocols.Wmbus.Parameters.VifeCombinableTypes.VIFE_MULTIPLICATIVE_CORRECTION_FACTOR_FOR_VALUE_10 ||
 				parameter.VIB.VifeCombinableType == Protocols.Wmbus.Parameters.VifeCombinableTypes.VIFE_MULTIPLICATIVE_CORRECTION_FACTOR_FOR_VALUE_100)
 			{
 				// The exponent is the numeric value of VifeCombinableType minus 118, so a value of

@@ -74,7 +74,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1
 
         public override TypeOfConfigurationSecurity ConfigurationSecurity
         {
-            get { return TypeOfConfigurationSecurity.NotSupported; }
+            get { return TypeOfConfigurationSecurity.None; }
         }
 
         public override uint MinRadioNumber
@@ -117,19 +117,19 @@ namespace AT.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1
         public Device()
             : base(null, null, null)
         {
-            base.Model = AptN169Ut1.Standard;
+            base.Model = AptN169Ut1.Basic;
         }
 
         protected Device(TimeSpan timeSynchronizationThreshold, CryptoEngineBase cryptoEngine)
             : this(timeSynchronizationThreshold, cryptoEngine, new byte[16])
         {
-            base.Model = AptN169Ut1.Standard;
+            base.Model = AptN169Ut1.Basic;
         }
 
         protected Device(TimeSpan timeSynchronizationThreshold, CryptoEngineBase cryptoEngine, byte[] encryptionKey)
             : base(timeSynchronizationThreshold, cryptoEngine, encryptionKey)
         {
-            base.Model = AptN169Ut1.Standard;
+            base.Model = AptN169Ut1.Basic;
         }
 
         protected override IEnumerable<global::AT.Models.Events.Types> OnGetAvailableEvents()
@@ -176,7 +176,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1
 
             if (this.ReadMField != null)
             {
-                readData.Parameters.Add(new global::AT.Models.Parameters.Alphanumeric(global::AT.Models.Parameters.Types.MeterManufacturerCode, this.ReadMField));
+                readData.Parameters.Add(new global::AT.Models.Parameters.Alphanumeric(global::AT.Models.Parameters.Types.ManufacturerCode, this.ReadMField));
             }
 
             if (this.ReadSerialNumber != null)
@@ -200,7 +200,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1
             {
                 // The date register is assumed to hold a value here. If it is empty, Value.Value
                 // throws.
-                var r1 = new ReadData(pulseHistoryDate1.Value.Value, global::AT.Models.Reads.ReadTypes.HourHistory);
+                var r1 = new ReadData(pulseHistoryDate1.Value.Value, global::AT.Models.Reads.ReadTypes.Hourly, new System.Collections.Generic.List<global::AT.Models.Parameters.ParameterBase>());
                 var pulseHistoryCount1 = (PulseHistoryCount1)this.Registers.GetReadRegister(RegisterCodes.PulseHistoryCount1);
                 if (pulseHistoryCount1 != null)
                 {
@@ -212,7 +212,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1
             var pulseHistoryDate2 = (PulseHistoryDate2)this.Registers.GetReadRegister(RegisterCodes.PulseHistoryDate2);
             if (pulseHistoryDate2 != null)
             {
-                var r2 = new ReadData(pulseHistoryDate2.Value.Value, global::AT.Models.Reads.ReadTypes.HourHistory);
+                var r2 = new ReadData(pulseHistoryDate2.Value.Value, global::AT.Models.Reads.ReadTypes.Hourly, new System.Collections.Generic.List<global::AT.Models.Parameters.ParameterBase>());
                 var pulseHistoryCount2 = (PulseHistoryCount2)this.Registers.GetReadRegister(RegisterCodes.PulseHistoryCount2);
                 if (pulseHistoryCount2 != null)
                 {
@@ -281,7 +281,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1
             var datetime5 = this.Registers.GetReadRegister(RegisterCodes.ClockMbus6B) as ClockMbus6B;
             if (datetime5 != null && datetime5.Value != null && datetime5.Parameter != null && datetime5.Parameter.DataValue != null && datetime5.Parameter.DataValue.HasValue)
             {
-                return this.ToDeviceDateAndTime(datetime5.Parameter.DataValue);
+                return this.ToDeviceDateAndTime((DateAndTimeTypeBase)datetime5.Parameter.DataValue);
             }
 
             var datetime4 = this.Registers.GetReadRegister(RegisterCodes.ClockMbus4B) as ClockMbus4B;
@@ -290,7 +290,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1
                 if (datetime4.Value.HasValue &&
                     datetime4.Parameter != null && datetime4.Parameter.DataValue != null && datetime4.Parameter.DataValue.HasValue)
                 {
-                    return this.ToDeviceDateAndTime(datetime4.Parameter.DataValue);
+                    return this.ToDeviceDateAndTime((DateAndTimeTypeBase)datetime4.Parameter.DataValue);
                 }
             }
 
@@ -312,7 +312,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1
                 if (datetime1.Value.HasValue &&
                     datetime1.Parameter != null && datetime1.Parameter.DataValue != null && datetime1.Parameter.DataValue.HasValue)
                 {
-                    return this.ToDeviceDateAndTime(datetime1.Parameter.DataValue);
+                    return this.ToDeviceDateAndTime((DateAndTimeTypeBase)datetime1.Parameter.DataValue);
                 }
             }
 

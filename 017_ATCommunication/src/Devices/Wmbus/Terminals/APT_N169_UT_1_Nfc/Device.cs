@@ -187,7 +187,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1_Nfc
 
         public NfcVFrame GetNfcFrameReadCommand(IEnumerable<byte> numbersOfRegistersToRead)
         {
-            var command = new ReadDevice
+            var command = new Protocols.AptN169Ut1NfcV.Commands.Requests.ReadDevice
             {
                 N169FrameData = numbersOfRegistersToRead.ToArray()
             };
@@ -198,7 +198,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1_Nfc
 
         public NfcVFrame GetNfcFrameWriteCommand(IEnumerable<byte> numbersOfRegistersToWrite)
         {
-            var command = new WriteDevice();
+            var command = new Protocols.AptN169Ut1NfcV.Commands.Requests.WriteDevice();
 
             // Requested numbers not found in Registers are skipped. The order follows Registers,
             // not the request.

@@ -97,7 +97,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.APT_WMBUS_NA_1
         /// Gets the device type.
         /// </summary>
         /// <returns>The device type.</returns>
-        public override Types Type { get { return Types.APT_WMBUS_NA_1; } }
+        public override Types Type { get { return Types.AptWmbusNa1; } }
 
         /// <summary>
         /// Gets the hardware ID if it is known.
@@ -418,8 +418,8 @@ namespace AT.Communication.Devices.Wmbus.Terminals.APT_WMBUS_NA_1
                 Events.Types.IncorrectWorkTimeTemperature,
                 Events.Types.DeviceAccessError,
                 Events.Types.ImpactOnPiezoSensor,
-                Events.Types.MinimumFlow,
-                Events.Types.MaximumFlow,
+                Events.Types.MinFlow,
+                Events.Types.MaxFlow,
                 Events.Types.ReverseFlow,
                 Events.Types.MeasurementWithoutChange,
                 Events.Types.DeviceRemoved,
@@ -498,7 +498,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.APT_WMBUS_NA_1
         /// <returns>The device date time.</returns>
         protected override DeviceDateAndTime GetDeviceDateTime()
         {
-            var dtr = Registers.GetReadRegister((byte)FieldsNumbers.Datetime);
+            var dtr = Registers.GetReadRegister((byte)FieldsNumbers.DeviceDateTime);
             // The date is only returned after the register has been read; before that the result
             // holds null.
             return new DeviceDateAndTime((DateTime?)(dtr.IsRead ? dtr.ValueObject : null), null);
@@ -771,7 +771,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.APT_WMBUS_NA_1
                         command.BatteryThreshold.Encode((byte)field.ValueObject);
                         break;
                     case FieldsNumbers.TimeZone:
-                        command.TimeZone.Encode((ushort)field.ValueObject);
+                        command.TimeZone.Encode((short)field.ValueObject);
                         break;
                     case FieldsNumbers.DeviceDateTimeCorrection:
                         command.DeviceDateTimeFlag = true;
@@ -878,6 +878,18 @@ namespace AT.Communication.Devices.Wmbus.Terminals.APT_WMBUS_NA_1
                     command,
                     minutes),
                 true);
+        }
+
+        /// <summary>
+        /// Gets the turn on firmware update mode frame.
+        /// </summary>
+        /// <returns>The turn on firmware update mode frame.</returns>
+        internal Protocols.Wmbus.Frame GetTurnOnFirmwareUpdateModeFrame()
+        {
+            var entry = new TurnOnFirmwareUpdateMode(CryptoEngine, AesKey, GetAddress(), GetAcc());
+            entry.Encode();
+
+            return new Protocols.APT_WMBUS_NA_1.Frame(GetWmbusFrameHeader(0x43), entry, true);
         }
 
         #region Service

@@ -130,7 +130,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_G_01
 
         public Frame GetErraseFrame(byte acc, ICollection<byte> registersNumbers)
         {
-            return GetManufacturerSpecificFrame(acc, WmbusParameters.InstructionTypeI.Errase, registersNumbers);
+            return GetManufacturerSpecificFrame(acc, AT_Wmbus_G_01.WmbusParameters.InstructionTypeI.Errase, registersNumbers);
         }
 
         public Frame GetErraseFrame(ICollection<byte> registersNumbers)
@@ -171,8 +171,8 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_G_01
 
         public override Frame GetFrameToSetValve(byte acc, bool openValve)
         {
-            Dib dib = new Dib(DataFieldTypes.DIF_8_BIT_INTEGER, FunctionFields.InstantaneousValue);
-            Vib vib = new Vib(VIF_CODES.VIF_FD_REMOTE_CONTROL);
+            Dib dib = new Dib(DataFieldTypes.DIF_8_BIT_INTEGER, FunctionFields.InstantaneousValue, 0, 0, 0);
+            Vib vib = new Vib(VIF_CODES.VIF_FD_REMOTE_CONTROL, null, null, VifeAction.WriteValue);
             Parameter registerNumber = new Parameter(dib, vib);
             // Only two values are sent: 0x02 opens the valve, 0x00 closes it.
             registerNumber.Encode((byte) (openValve ? 0x02 : 0x00));
@@ -188,7 +188,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_G_01
         public override Frame GetFrameUd2ToReadManufacturerSpecificData(byte acc)
         {
             // A raw DIB with no VIB, so the fixed payload bytes go to the meter as they are.
-            Parameter parameter = new Parameter(new Dib(0x0F, 0x7F), null);
+            Parameter parameter = new Parameter(new Dib(0x0F, new byte[] { 0x7F }), null);
             parameter.Encode(new byte[] { 0x00, 0x01, 0x0F });
             return CreateReqUd2Frame(acc, parameter, 0);
         }
@@ -231,12 +231,12 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_G_01
 
         public Frame GetReadFrame(byte acc, ICollection<byte> registersToRead)
         {
-            return GetManufacturerSpecificFrame(acc, WmbusParameters.InstructionTypeI.Read, registersToRead);
+            return GetManufacturerSpecificFrame(acc, AT_Wmbus_G_01.WmbusParameters.InstructionTypeI.Read, registersToRead);
         }
 
         public Frame GetReadFrame(ICollection<byte> registersNumbers)
         {
-            return GetManufacturerSpecificFrame(GetAcc(), WmbusParameters.InstructionTypeI.Read, registersNumbers);
+            return GetManufacturerSpecificFrame(GetAcc(), AT_Wmbus_G_01.WmbusParameters.InstructionTypeI.Read, registersNumbers);
         }
 
         protected override ParameterBase GetReadParameter(Parameter parameter)

@@ -24,6 +24,8 @@ using Apt.Utils.Conversion;
 using Frame = AT.Communication.Protocols.Wmbus.Oms.Frame;
 using ParameterDateTime = AT.Models.Parameters.DateTime;
 using LongHeaderApplicationData = AT.Communication.Protocols.Wmbus.Oms.ApplicationData.LongHeaderApplicationData;
+using ShortHeaderApplicationData = AT.Communication.Protocols.Wmbus.ApplicationData.ShortHeaderApplicationData;
+using Basic = AT.Communication.Devices.Wmbus.Terminals.Ceris.Registers.Data.Basic;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.Ceris
 {
@@ -216,7 +218,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.Ceris
 
         internal Protocols.Wmbus.Frame GetSndNkeFrame()
         {
-            return WmbusFrameHelper.CreateFrameSndNke(this, GetAcc());
+            return WmbusFrameHelper.CreateFrameSndNke(this, GetAcc(), null, null);
         }
 
         private Protocols.Wmbus.Frame GetFrame(WmbusParameters.ManufacturerSpecific operation, CFieldTypes cField, CiFieldTypes ciField)
@@ -252,19 +254,19 @@ namespace AT.Communication.Devices.Wmbus.Terminals.Ceris
                         if (register.ValueObject is Basic)
                         {
                             var basic = (Basic)register.ValueObject;
-                            return new DeviceDateAndTime(basic.dataCzas);
+                            return new DeviceDateAndTime(basic.dataCzas, basic.dataCzas.TimeOfDay);
                         }
                         continue;
                     case MelmerelAndCerisRegisterCodes.BasicSpontaneous:
                         if (register.ValueObject is Basic)
                         {
                             var basicSpontaneous = (Basic)register.ValueObject;
-                            return new DeviceDateAndTime(basicSpontaneous.dataCzas);
+                            return new DeviceDateAndTime(basicSpontaneous.dataCzas, basicSpontaneous.dataCzas.TimeOfDay);
                         }
                         continue;
                     case MelmerelAndCerisRegisterCodes.Date:
                         if (register.ValueObject is DateTime)
-                            return new DeviceDateAndTime((DateTime)register.ValueObject);
+                            return new DeviceDateAndTime((DateTime)register.ValueObject, ((DateTime)register.ValueObject).TimeOfDay);
                         continue;
                 }
             }

@@ -3,6 +3,7 @@ using AT.Communication.Registers;
 using AT.Communication.Protocols.Wmbus;
 using AT.Communication.Devices.Wmbus.Terminals.Ceris.Registers;
 using AT.Communication.Devices.Wmbus.Terminals.E_ITN_30_6;
+using AT.Communication.Devices.Wmbus.Terminals.Ceris.Enums;
 using AT.Communication.Protocols.Wmbus.Parameters;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.Ceris

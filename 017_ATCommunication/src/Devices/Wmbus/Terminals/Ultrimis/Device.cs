@@ -108,7 +108,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.Ultrimis
         {
             // Logged reads count as received once a liter volume with storage 1 has been decoded
             // into ThisMonthStorage2.
-            return Registers.GetReadRegister((byte)RegisterCodes.ThisMonthStorage2) != null;
+            return Registers.GetReadRegister((byte)RegisterCodes.VolumeStorage1) != null;
         } // AreLoggedReadsReceived()
 
         protected override DeviceDateAndTime GetDeviceDateTime()
@@ -209,7 +209,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.Ultrimis
 
         protected override ReadData[] OnGetLoggedReads(System.DateTime readDate, bool isSureReading)
         {            
-            AT.Communication.Registers.Register<decimal> readRegister = Registers.GetReadRegister((byte)RegisterCodes.ThisMonthStorage2) as AT.Communication.Registers.Register<decimal>;
+            AT.Communication.Registers.Register<decimal> readRegister = Registers.GetReadRegister((byte)RegisterCodes.VolumeStorage1) as AT.Communication.Registers.Register<decimal>;
             if (readRegister == null || readRegister.ValueObject == null)
                 return null;
 
@@ -228,7 +228,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.Ultrimis
                     new System.DateTime(monthOfReport, dayOfReport, System.DateTime.DaysInMonth(monthOfReport, dayOfReport), 23, 59, 59, readDate.Kind),
                     ReadTypes.Monthly, new List<ParameterBase>
                     {
-                        new Numeric(global::AT.Models.Parameters.Types.Channel1, readRegister.Value, SiPrefixes.None, global::AT.Models.Parameters.Units.Liter,"1")
+                        new Numeric(global::AT.Models.Parameters.Types.Channel1, readRegister.Value, SiPrefixes.NoPrefix, global::AT.Models.Parameters.Units.L,"1")
                     }, isSureReading)
             };
         }
@@ -278,13 +278,13 @@ namespace AT.Communication.Devices.Wmbus.Terminals.Ultrimis
                         switch (storage)
                         {
                             case 0x00:
-                                // Storage 0 liters go to CurrentStorage1, unless marked as
+                                // Storage 0 liters go to Volume, unless marked as
                                 // accumulation of the negative contribution.
                                 return parameter.VIB.VifeCombinableType != VifeCombinableTypes.VIFE_ACCUMULATION_NEGATIVE_CONTRIBUTION ? 
-                                    RegisterCodes.CurrentStorage1 : RegisterCodes.AccumulationNegativeContributionStorage2;
+                                    RegisterCodes.Volume : RegisterCodes.AccumulationNegativeContributionStorage2;
 
                             case 0x01:
-                                return RegisterCodes.ThisMonthStorage2;
+                                return RegisterCodes.VolumeStorage1;
                         }
                     }
 

@@ -172,10 +172,10 @@ namespace AT.Communication.Devices.Wmbus.Terminals.Uniflo_GxS
 
             // The sw argument goes into the application header, while the frame header below uses
             // the device's own Sw property.
-            var applicationData = new LongHeaderApplicationData((CiFieldTypes)CiFieldTypesDetail.Wmbus, AField,
+            var applicationData = new LongHeaderApplicationData(CiFieldTypes.CMDToDevice12Bytes_0x5B, AField,
                 Hw, sw, ManufacturerCode, acc, (byte)0, cf, parameters, CryptoEngine, AesKey);
 
-            return new FrameSndUd1(AField, Hw, Sw, ManufacturerCode, applicationData, isLast: true);
+            return new FrameSndUd1(AField, Hw, Sw, ManufacturerCode, applicationData, true);
         }
         #endregion
         
@@ -201,11 +201,11 @@ namespace AT.Communication.Devices.Wmbus.Terminals.Uniflo_GxS
 
             // An alarm request carries no parameters. Its header uses the short-header poll CI
             // value and sw 0.
-            var applicationData = new LongHeaderApplicationData((CiFieldTypes)CiFieldTypesApplicationLayer.PollIndividualMeterWithShortTransmitHeader
+            var applicationData = new LongHeaderApplicationData(CiFieldTypes.CMDToDevice4Bytes_0x5A
                 , AField, Hw, 0, ManufacturerCode, acc, (byte)0, cf, null, CryptoEngine, AesKey);
                 
             // Zwróć ramkę z przygotowanym wskazaniam nagłówków i segmentów aplikacyjnej warstwy danych.
-            return new FrameReqUd1(AField, Hw, Sw, ManufacturerCode, applicationData, isLast: true);
+            return new FrameReqUd1(AField, Hw, Sw, ManufacturerCode, applicationData, true);
         }
         
         /// <summary>
@@ -248,7 +248,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.Uniflo_GxS
             // Inicjalizacja nowych zmiennych VIB/DIB.
             var dib = new Dib(DataFieldTypes.DIF_48_BIT_INTEGER, FunctionFields.InstantaneousValue, 0, 0, 0);
 
-            var vib = new Vib(VIF_CODES.VIF_TIME_AND_DATE_TYPE_F_J_I);
+            var vib = new Vib(VIF_CODES.VIF_TIME_AND_DATE_TYPE_F_J_I, null, null, VifeAction.WriteValue);
 
             // Utworzenie nowego parametru.
             var parameter = new Parameter(dib, vib);
@@ -271,7 +271,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.Uniflo_GxS
             // Inicjalizacja nowych zmiennych VIB/DIB.
             var dib = new Dib(DataFieldTypes.DIF_8_BIT_INTEGER, FunctionFields.InstantaneousValue, 0, 0, 0);
 
-            var vib = new Vib(VIF_CODES.VIF_FD_REMOTE_CONTROL);
+            var vib = new Vib(VIF_CODES.VIF_FD_REMOTE_CONTROL, null, null, VifeAction.WriteValue);
 
             // Utworzenie nowego parametru.
             var parameter = new Parameter(dib, vib);
@@ -366,7 +366,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.Uniflo_GxS
 
                                 return new Numeric(AT.Models.Parameters.Types.ActualNotCorrectedWaterVolume,
                                                    uncorrectedVolumeWeight*(decimal) parameter.DataValue,
-                                                   null, AT.Models.Parameters.Units.M3, tariffNumber: tariff);
+                                                   null, AT.Models.Parameters.Units.M3, null, tariff);
 
                             default:
                                 // Instantaneous and error-state values both map to the same actual

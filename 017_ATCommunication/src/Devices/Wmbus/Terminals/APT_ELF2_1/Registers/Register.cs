@@ -179,7 +179,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.APT_ELF2_1.Registers
 
                         if (dev.HasFlag(EventFlagsInParameter.MaxFlow))
                         {
-                            var ev = collection.GetOrCreateAlarm(Types.EvtMaxFlow, "1");
+                            var ev = collection.GetOrCreateAlarm(Types.MaxFlow, "1");
                             ev.Occurred = true;
                             ev.IsCurrent = true;
                         }
@@ -230,7 +230,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.APT_ELF2_1.Registers
 
                         if (dev.HasFlag(EventFlagsInParameter.CriticalBatteryVoltage))
                         {
-                            var ev = collection.GetOrCreateAlarm(Types.EvtLowBatteryVoltage, null);
+                            var ev = collection.GetOrCreateAlarm(Types.LowBatteryVoltage, null);
                             ev.Occurred = true;
                             ev.IsCurrent = true;
                         }

@@ -43,7 +43,9 @@ namespace AT.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1.Registers
 		{
 			get
 			{
-				return VifeCombinableTypes.Compact;
+				// No VIFE member "Compact" is declared; the clock goes without a VIFE, as the
+				// other clock registers of this terminal do.
+				return null;
 			}
 		}
 

@@ -80,15 +80,15 @@ namespace AT.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1.Registers
 		/// </summary>
 		static readonly EventsTypesCollection<AC.Registers.Data.EventCodes> PrivateEventsConfiguration = new EventsTypesCollection<AC.Registers.Data.EventCodes>
 			{
-				{(AC.Registers.Data.EventCodes)Data.EventCodes.Event1, new EventTypeDevicePathPair(EventTypes.Other1, "1")},
-				{(AC.Registers.Data.EventCodes)Data.EventCodes.Event2, new EventTypeDevicePathPair(EventTypes.Other2, "1")},
-				{(AC.Registers.Data.EventCodes)Data.EventCodes.Event3, new EventTypeDevicePathPair(EventTypes.Other3, "1")},
-				{(AC.Registers.Data.EventCodes)Data.EventCodes.Event4, new EventTypeDevicePathPair(EventTypes.Other4, "1")},
-				{(AC.Registers.Data.EventCodes)Data.EventCodes.ProcessorReset, new EventTypeDevicePathPair(EventTypes.DeviceClearedOrChanged)},
-				{(AC.Registers.Data.EventCodes)Data.EventCodes.LowBatteryVoltage, new EventTypeDevicePathPair(EventTypes.BatteryLow)},
-				{(AC.Registers.Data.EventCodes)Data.EventCodes.WorkingTimeExceedBatteryLife, new EventTypeDevicePathPair(EventTypes.BatteryEol)},
-				{(AC.Registers.Data.EventCodes)Data.EventCodes.BatteryPowerOverflow, new EventTypeDevicePathPair(EventTypes.BatteryPerformance)},
-				{(AC.Registers.Data.EventCodes)Data.EventCodes.DeviceConfigurationChange, new EventTypeDevicePathPair(EventTypes.ConfigurationModified)},
+				{AC.Registers.Data.EventCodes.Event1, new EventTypeDevicePathPair(EventTypes.Other1, "1")},
+				{AC.Registers.Data.EventCodes.Event2, new EventTypeDevicePathPair(EventTypes.Other2, "1")},
+				{AC.Registers.Data.EventCodes.Event3, new EventTypeDevicePathPair(EventTypes.Other3, "1")},
+				{AC.Registers.Data.EventCodes.Event4, new EventTypeDevicePathPair(EventTypes.Other4, "1")},
+				{AC.Registers.Data.EventCodes.ProcessorReset, new EventTypeDevicePathPair(EventTypes.DeviceClearedOrChanged)},
+				{AC.Registers.Data.EventCodes.LowBatteryVoltage, new EventTypeDevicePathPair(EventTypes.BatteryLow)},
+				{AC.Registers.Data.EventCodes.WorkingTimeExceedBatteryLife, new EventTypeDevicePathPair(EventTypes.BatteryEol)},
+				{AC.Registers.Data.EventCodes.BatteryPowerOverflow, new EventTypeDevicePathPair(EventTypes.BatteryPerformance)},
+				{AC.Registers.Data.EventCodes.DeviceConfigurationChange, new EventTypeDevicePathPair(EventTypes.ConfigurationModified)},
 			};
 
 		/// <summary>

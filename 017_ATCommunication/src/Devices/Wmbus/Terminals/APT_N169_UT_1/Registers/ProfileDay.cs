@@ -92,8 +92,8 @@ namespace AT.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1.Registers
         protected override void ValidateOnEncode(AT.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1.Registers.Data.ProfileDay value)
         {
             ValidationUtils.ThrowIfIsOutOfRange(MinDay, MaxDay, value.Day);
-            // Only Hour00 through Hour01 pass, because the hour is stored in a single bit.
-            ValidationUtils.ThrowIfIsOutOfRange(ProfileHour.Hour00, ProfileHour.Hour01, value.Hour);
+            // Only _00_00 through _23_59 pass, because the hour is stored in a single bit.
+            ValidationUtils.ThrowIfIsOutOfRange(ProfileHour._00_00, ProfileHour._23_59, value.Hour);
         }
 
         /// <summary>

@@ -23,7 +23,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1.WmbusParameters
             var buffer = Data;
             // The payload is a block of this terminal's own registers. RegisterCoder splits it
             // into instances from the provider.
-            var coder = new RegisterCoder(isVerticalBlock: false, firstControlByte: 47, blockBoundCheck: true);
+            var coder = new RegisterCoder(false, 47, true);
             coder.Decode(registerInstanceProvider, buffer, 0, buffer.Length);
         }
     }

@@ -17,7 +17,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.Ceris.Procedures
             // Built with alwaysCreateNewFrame false and no time, so the frame carries no clock
             // value.
             AppendCommand(new SendFrameCommand(OperationCodes.Bootloader, false, terminalDevice, false));
-            AppendCommand(new SndNkeCommand(terminalDevice));
+            AppendCommand(new SndNkeCommand(terminalDevice, false));
         }
     }
 }

@@ -26,7 +26,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.Ultrimis.Registers
             // Reported as Channel2 in liters.
             return new ParameterBase[]
                 {
-                    new Numeric(global::AT.Models.Parameters.Types.Channel2, Value, SiPrefixes.None, global::AT.Models.Parameters.Units.Liter,"1")
+                    new Numeric(global::AT.Models.Parameters.Types.Channel2, Value, SiPrefixes.NoPrefix, global::AT.Models.Parameters.Units.L,"1")
                 };                        
         }
     }

@@ -46,16 +46,16 @@ namespace AT.Communication.Devices.Wmbus.Terminals.Ultrimis.Registers
                 SetFlags(collection.GetOrCreateAlarm(Types.Water_SaldloStraty, "1"), isLastMonth, isCurrentOrThisMonth);
 
             if (Value.HasFlag(EventFlags.LackOfFlow))
-                SetFlags(collection.GetOrCreateAlarm(Types.Water_BrakPrzeplywu, "1"), isLastMonth, isCurrentOrThisMonth);
+                SetFlags(collection.GetOrCreateAlarm(Types.NoFlow, "1"), isLastMonth, isCurrentOrThisMonth);
 
             if (Value.HasFlag(EventFlags.Burst))
-                SetFlags(collection.GetOrCreateAlarm(Types.Water_Zalanie, "1"), isLastMonth, isCurrentOrThisMonth);
+                SetFlags(collection.GetOrCreateAlarm(Types.Flood, "1"), isLastMonth, isCurrentOrThisMonth);
 
             if (Value.HasFlag(EventFlags.ReverseFlow))
-                SetFlags(collection.GetOrCreateAlarm(Types.Water_ReverseFlow, "1"), isLastMonth, isCurrentOrThisMonth);
+                SetFlags(collection.GetOrCreateAlarm(Types.ReverseFlow, "1"), isLastMonth, isCurrentOrThisMonth);
 
             if (Value.HasFlag(EventFlags.Leak))
-                SetFlags(collection.GetOrCreateAlarm(Types.Water_Nieszczelnosc, "1"), isLastMonth, isCurrentOrThisMonth);
+                SetFlags(collection.GetOrCreateAlarm(Types.Leakage, "1"), isLastMonth, isCurrentOrThisMonth);
         }
 
         /// <summary>

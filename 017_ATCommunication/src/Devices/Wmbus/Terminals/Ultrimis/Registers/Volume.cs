@@ -30,7 +30,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.Ultrimis.Registers
             // Jednostki w rejestrze są w 1 dm3
             return new ParameterBase[]
             {
-                new Numeric(AT.Models.Parameters.Types.ValInstantaneous, Value, SiPrefixes.None, Units.Liter, "1")
+                new Numeric(AT.Models.Parameters.Types.ValInstantaneous, Value, SiPrefixes.NoPrefix, Units.L, "1")
             };
         }
     }

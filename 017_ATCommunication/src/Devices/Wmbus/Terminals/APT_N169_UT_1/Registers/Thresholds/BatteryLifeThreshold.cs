@@ -7,6 +7,8 @@ using System;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1.Registers.Thresholds
 {
+    using BatteryLife = AT.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1.Registers.Data.BatteryLife;
+
     /// <summary>
     /// Battery life threshold stored as a count of days and shown as years and months, using
     /// 365-day years and 12 equal months.
