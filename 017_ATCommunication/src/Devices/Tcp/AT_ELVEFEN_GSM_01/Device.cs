@@ -26,6 +26,7 @@ using System.Globalization;
 using DeviceTypes = AT.Models.Devices.Types;
 using EventTypes = AT.Models.Events.Types;
 using DateTime = System.DateTime;
+using SamplesBuffer = AT.Communication.Devices.Tcp.AT_ELVEFEN_GSM_01.Registers.SamplesBuffer;
 
 namespace AT.Communication.Devices.Tcp.AT_ELVEFEN_GSM_01
 {
@@ -312,7 +313,7 @@ namespace AT.Communication.Devices.Tcp.AT_ELVEFEN_GSM_01
 
                 switch (responseCode)
                 {
-                    case (byte)CommandCodes.CmdReadRegs:
+                    case (byte)CommandCodes.ReadRegisters:
                         {
                             var decoder = new RegisterCoderWithLength(false);
                             // The whole encoded reply goes to a length-prefixed decoder that
@@ -327,16 +328,16 @@ namespace AT.Communication.Devices.Tcp.AT_ELVEFEN_GSM_01
                         break;
                     // All three sample commands fill the same samples-buffer register; clearing
                     // the buffer on the device does not clear it here.
-                    case (byte)CommandCodes.CmdReadSampleBuffer:
-                    case (byte)CommandCodes.CmdReadNextSampleBuffer:
-                    case (byte)CommandCodes.CmdClearAndReadNextSampleBuffer:
+                    case (byte)CommandCodes.ReadSampleBuffer:
+                    case (byte)CommandCodes.ReadNextSampleBuffer:
+                    case (byte)CommandCodes.ClearAndReadNextSampleBuffer:
                         {
                             var samplesBuffer = (SamplesBuffer)this.Registers.GetOrCreateRegister(RegisterCodes.SamplesBuffer);
                             samplesBuffer.Decode(response.EncodedData);
                         }
 
                         break;
-                    case (byte)CommandCodes.CmdReadEventsDetails:
+                    case (byte)CommandCodes.ReadEventsDetails:
                         {
                             var eventsDetails = (EventsDetails)this.Registers.GetOrCreateRegister(RegisterCodes.EventsDetails);
                             eventsDetails.Decode(response.EncodedData);
@@ -416,7 +417,7 @@ namespace AT.Communication.Devices.Tcp.AT_ELVEFEN_GSM_01
             this.Sw = frame.Data[1];
 
             // Montażowy
-            this.SimCardNumber = Bcd.BcdToDecimalWithStopByte(frame.Data, 2, 10).ToString(CultureInfo.InvariantCulture);
+            this.SimCardNumber = Bcd.BcdToDecimalWithStopByte(frame.Data, 2, 10, true).ToString(CultureInfo.InvariantCulture);
 
             // Warszatowy
             this.SerialNumber = frame.Data.ToUInt32(12);
@@ -440,7 +441,7 @@ namespace AT.Communication.Devices.Tcp.AT_ELVEFEN_GSM_01
             var rtc = (Rtc)this.Registers.GetReadRegister(RegisterCodes.Rtc);
             if (rtc != null)
             {
-                return new DeviceDateAndTime(date: rtc.Value.DateTime, time: rtc.Value.TimeOfDay);
+                return new DeviceDateAndTime(date: rtc.Value.DateTime, timeOfDay: rtc.Value.TimeOfDay);
             }
 
             return null;
@@ -473,9 +474,7 @@ namespace AT.Communication.Devices.Tcp.AT_ELVEFEN_GSM_01
 
         protected override bool OnAreLoggedReadsReceived()
         {
-            // Uses isEveryValueUsedOnlyOnce, so a samples buffer already taken by this check may
-            // not be reported again.
-            return this.Registers.GetReadRegister(RegisterCodes.SamplesBuffer, isEveryValueUsedOnlyOnce: true) != null;
+            return this.Registers.GetReadRegister(RegisterCodes.SamplesBuffer) != null;
         }
 
         protected override void OnDecode(FrameBase frame)
@@ -496,7 +495,7 @@ namespace AT.Communication.Devices.Tcp.AT_ELVEFEN_GSM_01
                 {
                     // Used when no register collection exists, so callers always get a collection
                     // and never null.
-                    return Conversion.ArrayExtension.Empty;
+                    return ArrayExtension.Empty;
                 }
 
                 return this.Registers.AlarmsRegistersNumbers;

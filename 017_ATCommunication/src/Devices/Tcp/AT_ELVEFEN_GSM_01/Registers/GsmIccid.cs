@@ -28,7 +28,7 @@ namespace AT.Communication.Devices.Tcp.AT_ELVEFEN_GSM_01.Registers
 
 		protected override byte[] OnEncode(decimal value)
 		{
-			return Bcd.DecimalToBcdWithStopByte(Value, IsLittleEndian, Length);
+			return Bcd.GetBytesWithStopByte(value, IsLittleEndian, Length);
 		}
 		#endregion
 	}

@@ -40,7 +40,7 @@ namespace AT.Communication.Devices.Tcp.AT_K_GSMRS232_3Gth.Registers
         /// <returns>Read parameters.</returns>
         public override ParameterBase[] GetParameters()
         {
-            return new ParameterBase[] { new Numeric(Types.HardwareVersion, this.Value.ToString(CultureInfo.InvariantCulture)) };
+            return new ParameterBase[] { new Numeric(Types.HardwareVersion, this.Value.ToString(CultureInfo.InvariantCulture), null) };
         }
     }
 
@@ -110,7 +110,7 @@ namespace AT.Communication.Devices.Tcp.AT_K_GSMRS232_3Gth.Registers
         /// <returns>Read parameters.</returns>
         public override ParameterBase[] GetParameters()
         {
-            return new ParameterBase[] { new Numeric(Types.SoftwareVersion, this.Value.ToString(CultureInfo.InvariantCulture)) };
+            return new ParameterBase[] { new Numeric(Types.SoftwareVersion, this.Value.ToString(CultureInfo.InvariantCulture), null) };
         }
     }
 

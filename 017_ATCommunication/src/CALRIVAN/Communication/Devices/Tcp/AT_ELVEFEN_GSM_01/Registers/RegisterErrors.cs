@@ -8,7 +8,7 @@ namespace AT.Communication.Devices.Tcp.AT_ELVEFEN_GSM_01.Registers
     /// <summary>
     /// Ошибки гсм или ошибки приложения.
     /// </summary>
-    public abstract class RegisterErrors : Register<GsmErrors>
+    public abstract class RegisterErrors : Register<Data.GsmErrors>
     {
         //Регистр может иметь различную длину
         System.Byte _length;
@@ -36,7 +36,7 @@ namespace AT.Communication.Devices.Tcp.AT_ELVEFEN_GSM_01.Registers
         #region Private methods
 
         /// <inheritdoc />
-        protected override GsmErrors OnDecode(Byte[] data)
+        protected override Data.GsmErrors OnDecode(Byte[] data)
         {
             // Only 2-byte (mask only) and 3-byte (mask plus GSM status) forms are accepted.
             if (data.Length != 2 && data.Length != 3)
@@ -44,7 +44,7 @@ namespace AT.Communication.Devices.Tcp.AT_ELVEFEN_GSM_01.Registers
             
             _length = (byte)data.Length;
 
-            var errors = new GsmErrors
+            var errors = new Data.GsmErrors
                 {
                     ErrorsMask = BitConverterExtension.ToUInt16(data, 0, true)
                 };
@@ -58,7 +58,7 @@ namespace AT.Communication.Devices.Tcp.AT_ELVEFEN_GSM_01.Registers
         }
 
         /// <inheritdoc />
-        protected override Byte[] OnEncode(GsmErrors value)
+        protected override Byte[] OnEncode(Data.GsmErrors value)
         {
             Byte[] buffer;
             // A present status chooses the 3-byte form, so encoding a decoded value keeps its
