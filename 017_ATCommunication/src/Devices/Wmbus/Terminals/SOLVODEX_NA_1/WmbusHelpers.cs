@@ -8,6 +8,11 @@ using System;
 using System.Linq;
 using AT.Communication.Devices.MiveTro.Data;
 using ProfileSize = AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Registers.ProfileSize;
+using Mbus = AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Registers.Mbus;
+using Apa = AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Registers.Apa;
+using ApaDiagnostic = AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Registers.ApaDiagnostic;
+using ApaEvents = AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Registers.ApaEvents;
+using DeviceEvents = AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Registers.DeviceEvents;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1
 {

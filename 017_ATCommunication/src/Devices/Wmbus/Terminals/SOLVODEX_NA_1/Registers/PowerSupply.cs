@@ -82,8 +82,8 @@ namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Registers
 			{
 				return new[]
 				{
-					Data.PowerSupply._2400mAh,
-					Data.PowerSupply._1200mAh
+					Registers.Data.PowerSupply._2400mAh,
+					Registers.Data.PowerSupply._1200mAh
 				};
 			}
 		}

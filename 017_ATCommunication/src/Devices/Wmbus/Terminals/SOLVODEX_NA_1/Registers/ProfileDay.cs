@@ -100,7 +100,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Registers
 		{
 			// Days are limited to 1..28, so every month has the chosen day.
 			ValidationUtils.ThrowIfIsOutOfRange(MinDay,MaxDay,value.Day);
-			ValidationUtils.ThrowIfIsOutOfRange(ProfileHour.H_24,ProfileHour.H_0,value.Hour);
+			ValidationUtils.ThrowIfIsOutOfRange(ProfileHour._00_00,ProfileHour._23_59,value.Hour);
 		}
 
 		public override Data.ProfileDay OnDecode(Parameter parameter)

@@ -129,8 +129,8 @@ namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Registers
 
 		protected override void ValidateOnEncode(Data.ProfileSize value)
 		{
-			// The type must lie between Evryday and Apa, because only one bit holds it.
-			ValidationUtils.ThrowIfIsOutOfRange(ProfileTypes.Evryday,ProfileTypes.Apa,value.Type);
+			// The type must lie between Mbus and Apa, because only one bit holds it.
+			ValidationUtils.ThrowIfIsOutOfRange(ProfileTypes.Mbus,ProfileTypes.Apa,value.Type);
 			// An Apa profile needs at least one entry, while other types allow zero. The upper
 			// limit of 16 is the same for all types.
 			int minSize=value.Type==ProfileTypes.Apa?1:MinSize;

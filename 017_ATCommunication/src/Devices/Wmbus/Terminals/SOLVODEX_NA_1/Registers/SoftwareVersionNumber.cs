@@ -44,7 +44,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Registers
         /// </summary>
         public override ParameterBase[] GetParameters()
         {
-            ParameterBase[] ret = {new AT.Models.Parameters.Numeric(Types.SerialNumber, Value.ToString(CultureInfo.InvariantCulture))};
+            ParameterBase[] ret = {new AT.Models.Parameters.Numeric(Types.SerialNumber, Value.ToString(CultureInfo.InvariantCulture), null)};
             return ret;
         }
         #endregion
