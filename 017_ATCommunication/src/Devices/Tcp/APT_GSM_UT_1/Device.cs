@@ -25,6 +25,9 @@ using DeviceModel = AT.Models.Devices.Models.AptGsmUt1;
 using DeviceTypes = AT.Models.Devices.Types;
 using EventTypes = AT.Models.Events.Types;
 using Frame = AT.Communication.Protocols.APT_GSM_UT_1.Frame;
+using PinStates = AT.Communication.Devices.Tcp.APT_GSM_UT_1.Registers.PinStates;
+using SampleBufferConfig = AT.Communication.Devices.Tcp.APT_GSM_UT_1.Registers.SampleBufferConfig;
+using SamplesBuffer = AT.Communication.Devices.Tcp.APT_GSM_UT_1.Registers.SamplesBuffer;
 using St1Frame = AT.Communication.Protocols.St1.Frame;
 using St1ProtocolTypes = AT.Communication.Protocols.St1.ProtocolTypes;
 using TransmissionClockPeriod = AT.Communication.Devices.Tcp.AT_ELVEFEN_GSM_01.Registers.Enums.TransmissionClockPeriod;
@@ -378,7 +381,7 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
             var parameterBaseList = new List<ParameterBase>();
             parameterBaseList.AddRange(this.GetMeasurementParameters());
             parameterBaseList.AddRange(this.GetNonMeasurementParameters());
-            return new ReadData(readDate, ReadTypes.InstantOnDemand, (ICollection<ParameterBase>) parameterBaseList, true);
+            return new ReadData(readDate, ReadTypes.InstantOnDemand, parameterBaseList, true);
         }
 
         /// <summary>
@@ -733,7 +736,7 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
                                         break;
                                 }
 
-                                parameterBaseList.Add(new Numeric(Types.InterfaceOngoingEvents,
+                                parameterBaseList.Add(new Numeric(Types.InterfacesOngoingEvents,
                                     (decimal) interfacesEvents.EventsCode, str));
                             }
 
@@ -761,7 +764,7 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
                                         break;
                                 }
 
-                                parameterBaseList.Add(new Numeric(Types.InterfaceStoredEvents,
+                                parameterBaseList.Add(new Numeric(Types.InterfacesStoredEvents,
                                     (decimal) interfacesEvents.EventsCode, str));
                             }
 
@@ -770,14 +773,14 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
                             var value3 = ((DevicesEventsBase) idRegister).Value;
                             if (value3 == null)
                                 continue;
-                            parameterBaseList.Add(new Numeric(Types.DeviceOngoingEvents,
+                            parameterBaseList.Add(new Numeric(Types.DevicesOngoingEvents,
                                 (decimal) value3.EventsCode));
                             continue;
                         case 8:
                             var value4 = ((DevicesEventsBase) idRegister).Value;
                             if (value4 == null)
                                 continue;
-                            parameterBaseList.Add(new Numeric(Types.DeviceStoredEvents, (decimal) value4.EventsCode));
+                            parameterBaseList.Add(new Numeric(Types.DevicesStoredEvents, (decimal) value4.EventsCode));
                             continue;
                         // These registers are consumed by the counter, config, pin or sample code
                         // above, or are not exposed as parameters.
@@ -978,7 +981,7 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
                                 (decimal) transmissionCountersStruct.NumberOfForcedTransmissions));
                             parameterBaseList.Add(new Numeric(Types.NumberOfFailedTransmissions,
                                 (decimal) transmissionCountersStruct.NumberOfFailedTransmissions));
-                            parameterBaseList.Add(new Numeric(Types.NumberOfSmsesSent,
+                            parameterBaseList.Add(new Numeric(Types.NumberOfSmsSent,
                                 (decimal) transmissionCountersStruct.NumberOfSmsSent));
                             parameterBaseList.Add(new Numeric(Types.GsmModemTurnOnCount,
                                 (decimal) transmissionCountersStruct.ModemTurnOnCounter));

@@ -43,7 +43,7 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1.Registers
 
         public override Models.Parameters.ParameterBase[] GetParameters()
         {
-            return new Models.Parameters.ParameterBase[] { new Models.Parameters.DateTime(Models.Parameters.Types.DeviceTime, Value, null) };
+            return new Models.Parameters.ParameterBase[] { new Models.Parameters.DateTime(Models.Parameters.Types.DeviceDateTime, Value, null) };
         }
 
         /// <summary>

@@ -35,12 +35,12 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1.Registers
         }
 
         /// <summary>
-        /// Only values from Interval_10Minutes through Dynamic may be written.
+        /// Only values from Period1Hour through PeriodLastDayOfMonth (0x00 to 0x0F) may be written.
         /// </summary>
         protected override void ValidateOnEncode(TransmissionClockPeriod value)
         {
-            ValidationUtils.ThrowIfIsOutOfRange(TransmissionClockPeriod.Interval_10Minutes,
-                TransmissionClockPeriod.Dynamic, value);
+            ValidationUtils.ThrowIfIsOutOfRange(TransmissionClockPeriod.Period1Hour,
+                TransmissionClockPeriod.PeriodLastDayOfMonth, value);
         }
     }
 }

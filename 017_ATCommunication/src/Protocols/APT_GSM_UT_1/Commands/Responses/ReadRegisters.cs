@@ -4,6 +4,7 @@ using AT.Communication.Devices.Tcp.APT_GSM_UT_1;
 using AT.Communication.Exceptions;
 using AT.Communication.Registers;
 using AT.Communication.Registers.Coders;
+using RegistersCollection = AT.Communication.Devices.Tcp.APT_GSM_UT_1.RegistersCollection;
 
 
 

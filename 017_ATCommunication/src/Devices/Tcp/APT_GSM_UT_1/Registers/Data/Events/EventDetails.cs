@@ -69,9 +69,9 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1.Registers.Data.Events
       {
         Source = data[0];
         EventCode = data.ToUInt16(1, false);
-        FirstOccurence = data.BcdToDateTimeWithDataCheck(3);
-        LastOccurence = data.BcdToDateTimeWithDataCheck(9);
-        LastOccurenceEnd = data.BcdToDateTimeWithDataCheck(15);
+        FirstOccurence = DateTimeExtension.BcdToDateTimeWithDataCheck(data, 3);
+        LastOccurence = DateTimeExtension.BcdToDateTimeWithDataCheck(data, 9);
+        LastOccurenceEnd = DateTimeExtension.BcdToDateTimeWithDataCheck(data, 15);
         Count = data.ToUInt16(21);
         ValueData = data.GetSubArray(23, 8);
       }

@@ -1,0 +1,22 @@
+using AT.Communication.Devices.Tcp.APT_GSM_UT_1.Registers.Bases;
+
+namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1.Registers
+{
+    /// <summary>
+    /// Device location, up to 32 ASCII characters.
+    /// </summary>
+    public class DeviceLocation : RegisterAsciiStringBase
+    {
+        #region Overrides
+
+        public override byte Number => RegisterCodes.DeviceLocation;
+
+        public override bool IsReadOnly => false;
+
+        public override byte MaxCharactersCount => 32;
+
+        public override byte MinCharactersCount => 0;
+
+        #endregion Overrides
+    }
+}

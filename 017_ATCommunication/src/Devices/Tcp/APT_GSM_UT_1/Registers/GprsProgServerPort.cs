@@ -1,0 +1,20 @@
+using AT.Communication.Registers;
+
+namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1.Registers
+{
+    /// <summary>
+    /// Programming server port, a writable 16-bit value sent most significant byte first.
+    /// </summary>
+    public class GprsProgServerPort : RegisterUInt16
+    {
+        #region Overrides
+
+        public override byte Number => RegisterCodes.GprsProgServerPort;
+
+        public override bool IsReadOnly => false;
+
+        public override bool IsLittleEndian => false;
+
+        #endregion Overrides
+    }
+}
