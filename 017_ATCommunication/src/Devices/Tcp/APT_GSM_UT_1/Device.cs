@@ -381,7 +381,7 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
             var parameterBaseList = new List<ParameterBase>();
             parameterBaseList.AddRange(this.GetMeasurementParameters());
             parameterBaseList.AddRange(this.GetNonMeasurementParameters());
-            return new ReadData(readDate, ReadTypes.InstantOnDemand, parameterBaseList, true);
+            return new ReadData(readDate, ReadTypes.Instant, parameterBaseList, true);
         }
 
         /// <summary>
@@ -958,9 +958,9 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
                             // The modem voltage is stored in thousandths of a volt. For example,
                             // 3700 means 3.7 V.
                             parameterBaseList.Add(new Numeric(Types.GsmmModemVoltage,
-                                (decimal) modemMonitoring.ModemVoltage, SiPrefixes.ONE_THOUSANDTH, Units.Volts));
+                                (decimal) modemMonitoring.ModemVoltage, SiPrefixes.Mili, Units.V));
                             parameterBaseList.Add(new Numeric(Types.GsmmRssi, (decimal) modemMonitoring.Rssi,
-                                SiPrefixes.NONE, Units.DecibelSwitch));
+                                SiPrefixes.NoPrefix, Units.dBm));
                             parameterBaseList.Add(new Numeric(Types.GsmmRxQual,
                                 (decimal) modemMonitoring.RxQual));
                             parameterBaseList.Add(new Numeric(Types.GsmmLac, (decimal) modemMonitoring.Lac));
@@ -969,9 +969,9 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
                             parameterBaseList.Add(new Numeric(Types.GsmmDataSendCause,
                                 (decimal) modemMonitoring.TransmissionCause));
                             parameterBaseList.Add(new Numeric(Types.GsmmDataSentCnt,
-                                (decimal) modemMonitoring.BytesSent, SiPrefixes.NONE, Units.Byte));
+                                (decimal) modemMonitoring.BytesSent, SiPrefixes.NoPrefix, Units.bytes));
                             parameterBaseList.Add(new Numeric(Types.GsmmDataRecvdCnt,
-                                (decimal) modemMonitoring.BytesReceived, SiPrefixes.NONE, Units.Byte));
+                                (decimal) modemMonitoring.BytesReceived, SiPrefixes.NoPrefix, Units.bytes));
                             continue;
                         case 47:
                             var transmissionCountersStruct =
@@ -1038,7 +1038,7 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
                             continue;
                         case 65:
                             parameterBaseList.Add(new Numeric(Types.BatteryVoltage,
-                                (decimal) ((BatteryVoltage) idRegister).Value, SiPrefixes.NONE, Units.Volts,
+                                (decimal) ((BatteryVoltage) idRegister).Value, SiPrefixes.NoPrefix, Units.V,
                                 (string) null, new byte?()));
                             continue;
                         case 20:
@@ -1210,10 +1210,10 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
                                     // Readouts from different interfaces with the same timestamp
                                     // are merged into one ReadData, so each hour appears once.
                                     var readData1 = readDataList.FirstOrDefault((Func<ReadData, bool>) (e =>
-                                        e.ReadDate == dateTime && e.Type == ReadTypes.Logged1Hour));
+                                        e.ReadDate == dateTime && e.Type == ReadTypes.Hourly));
                                     if (readData1 == null)
                                     {
-                                        readData1 = new ReadData(dateTime, ReadTypes.Logged1Hour, parameterBaseList,
+                                        readData1 = new ReadData(dateTime, ReadTypes.Hourly, parameterBaseList,
                                             isSureReading);
                                         readDataList.Add(readData1);
                                     }
@@ -1288,10 +1288,10 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
                                         // readout dates differ by any amount produce separate
                                         // reads.
                                         var readData2 = readDataList.FirstOrDefault((Func<ReadData, bool>) (e =>
-                                            e.ReadDate == dateTime && e.Type == ReadTypes.Logged1Hour));
+                                            e.ReadDate == dateTime && e.Type == ReadTypes.Hourly));
                                         if (readData2 == null)
                                         {
-                                            readData2 = new ReadData(dateTime, ReadTypes.Logged1Hour,
+                                            readData2 = new ReadData(dateTime, ReadTypes.Hourly,
                                                 parameterBaseList1, isSureReading);
                                             readDataList.Add(readData2);
                                         }
