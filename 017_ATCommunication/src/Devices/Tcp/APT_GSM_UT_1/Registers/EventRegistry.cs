@@ -16,6 +16,14 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1.Registers
         /// </summary>
         private const byte EventLength = 31;
 
+        private const byte MaxLength = 8 * EventLength;
+
+        /// <summary>
+        /// Starts at the maximum so the first read accepts a full registry, as InterfaceReadoutsBase
+        /// does. Each decode then sets it to the records received.
+        /// </summary>
+        private byte _length = MaxLength;
+
         #region Overrides
 
         public override byte Number => RegisterCodes.EventRegistry;
@@ -24,8 +32,7 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1.Registers
 
         public override byte Length
         {
-            // Follows the current value: no events gives 0, and 3 events give 93.
-            get { return (byte)((Value?.Length ?? 0) * EventLength); }
+            get { return _length; }
             set { }
         }
 
@@ -36,6 +43,8 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1.Registers
             for (int i = 0; i < events.Length; i++)
                 events[i] = CreateEvent(data.GetSubArray(i * EventLength, EventLength));
 
+            // For example, 3 events give 93.
+            _length = (byte)(events.Length * EventLength);
             return events;
         }
 
