@@ -1,6 +1,7 @@
 using System;
 using System.Text;
 using ATCompactLib.Converters;
+using MyBitConverter = Apt.Utils.Conversion.BitConverterExtension;
 using JaldaRa.Urzadzenia;
 using ATCompactLib.Straty;
 

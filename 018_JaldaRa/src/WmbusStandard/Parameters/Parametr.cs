@@ -50,7 +50,7 @@ namespace WmbusStandard.Parameters
                     switch (DIB.DataField.Typ)
                     {
                         case DataFields.DIF_24_BIT_INTEGER:
-                            DataValue = DataTypes.TypeJ(Data);
+                            DataValue = new AT.Communication.Protocols.Wmbus.Parameters.Data.TypeJ(Data).Value;
                             return;
                         case DataFields.DIF_32_BIT_INTEGER:
                             DataValue = DataTypes.TypeF(Data);
