@@ -75,5 +75,17 @@ namespace Torroza.Tests
 
             Assert.False(urządzenie.Parametry.ContainsKey(0x8E));
         }
+
+        [Fact]
+        public void OlderModuleTakesPulsingAndReadDateBeforeItsHistory()
+        {
+            var urządzenie = Urządzenie.UtwórzUrządzenie("APT", (byte)TypUrządzenia.AT_WMBUS_04, 4);
+            urządzenie.DekodujParametr(0x12, new byte[] { 2 });
+            Assert.Equal(1.000m, (decimal)new ParametrObjętość(urządzenie, 2, new byte[] { 100, 0, 0, 0 }).Wartość);
+
+            var data = new DateTime(2024, 5, 31, 12, 0, 0);
+            urządzenie.DodajParametrDoZapisu(urządzenie.RejestrDaty, data);
+            Assert.Equal(data, urządzenie.Parametry[urządzenie.RejestrDaty].Wartość);
+        }
     }
 }

@@ -10,7 +10,7 @@ namespace JaldaRa.Urzadzenia
     /// (fabryka dla "APT" i typu AT_WMBUS_01 (Hw 1); Sw i impulsowanie (0,25 l/imp) jak sterownik AT_Wmbus_01)
     /// </summary>
     [Serializable]
-    public class AT_WMBUS_01 : UrządzenieBazowe
+    public class AT_WMBUS_01 : AT_WMBUS_07
     {
         public AT_WMBUS_01()
         {

@@ -10,7 +10,7 @@ namespace JaldaRa.Urzadzenia
     /// (fabryka dla "APT" i typu AT_WMBUS_04 (Hw 4); Sw i impulsowanie (1 l/imp) jak sterownik AT_Wmbus_04)
     /// </summary>
     [Serializable]
-    public class AT_WMBUS_04 : UrządzenieBazowe
+    public class AT_WMBUS_04 : AT_WMBUS_08
     {
         public AT_WMBUS_04()
         {

@@ -10,7 +10,7 @@ namespace JaldaRa.Urzadzenia
     /// (fabryka dla "APT" i typu AT_WMBUS_07 (Hw 2); Sw i impulsowanie (2,5 l/imp) jak sterownik AT_Wmbus_07)
     /// </summary>
     [Serializable]
-    public class AT_WMBUS_07 : UrządzenieBazowe
+    public class AT_WMBUS_07 : AT_WMBUS_08
     {
         public AT_WMBUS_07()
         {

@@ -10,7 +10,7 @@ namespace JaldaRa.Urzadzenia
     /// (fabryka dla "APT" i typu AT_WMBUS_09 (Hw 9); Sw i impulsowanie (33,3 l/imp) jak sterownik AT_Wmbus_09)
     /// </summary>
     [Serializable]
-    public class AT_WMBUS_09 : UrządzenieBazowe
+    public class AT_WMBUS_09 : AT_WMBUS_08
     {
         public AT_WMBUS_09()
         {

@@ -10,7 +10,7 @@ namespace JaldaRa.Urzadzenia
     /// (fabryka dla "APT" i typu AT_WMBUS_10 (Hw 10); Sw i impulsowanie (333,3 l/imp) jak sterownik AT_Wmbus_10)
     /// </summary>
     [Serializable]
-    public class AT_WMBUS_10 : UrządzenieBazowe
+    public class AT_WMBUS_10 : AT_WMBUS_08
     {
         public AT_WMBUS_10()
         {
