@@ -25,6 +25,9 @@ using DeviceModel = AT.Models.Devices.Models.AptGsmUt1;
 using DeviceTypes = AT.Models.Devices.Types;
 using EventTypes = AT.Models.Events.Types;
 using Frame = AT.Communication.Protocols.APT_GSM_UT_1.Frame;
+using PinStates = AT.Communication.Devices.Tcp.APT_GSM_UT_1.Registers.PinStates;
+using SampleBufferConfig = AT.Communication.Devices.Tcp.APT_GSM_UT_1.Registers.SampleBufferConfig;
+using SamplesBuffer = AT.Communication.Devices.Tcp.APT_GSM_UT_1.Registers.SamplesBuffer;
 using St1Frame = AT.Communication.Protocols.St1.Frame;
 using St1ProtocolTypes = AT.Communication.Protocols.St1.ProtocolTypes;
 using TransmissionClockPeriod = AT.Communication.Devices.Tcp.AT_ELVEFEN_GSM_01.Registers.Enums.TransmissionClockPeriod;
@@ -378,7 +381,7 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
             var parameterBaseList = new List<ParameterBase>();
             parameterBaseList.AddRange(this.GetMeasurementParameters());
             parameterBaseList.AddRange(this.GetNonMeasurementParameters());
-            return new ReadData(readDate, ReadTypes.InstantOnDemand, (ICollection<ParameterBase>) parameterBaseList, true);
+            return new ReadData(readDate, ReadTypes.Instant, parameterBaseList, true);
         }
 
         /// <summary>
@@ -733,7 +736,7 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
                                         break;
                                 }
 
-                                parameterBaseList.Add(new Numeric(Types.InterfaceOngoingEvents,
+                                parameterBaseList.Add(new Numeric(Types.InterfacesOngoingEvents,
                                     (decimal) interfacesEvents.EventsCode, str));
                             }
 
@@ -761,7 +764,7 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
                                         break;
                                 }
 
-                                parameterBaseList.Add(new Numeric(Types.InterfaceStoredEvents,
+                                parameterBaseList.Add(new Numeric(Types.InterfacesStoredEvents,
                                     (decimal) interfacesEvents.EventsCode, str));
                             }
 
@@ -770,14 +773,14 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
                             var value3 = ((DevicesEventsBase) idRegister).Value;
                             if (value3 == null)
                                 continue;
-                            parameterBaseList.Add(new Numeric(Types.DeviceOngoingEvents,
+                            parameterBaseList.Add(new Numeric(Types.DevicesOngoingEvents,
                                 (decimal) value3.EventsCode));
                             continue;
                         case 8:
                             var value4 = ((DevicesEventsBase) idRegister).Value;
                             if (value4 == null)
                                 continue;
-                            parameterBaseList.Add(new Numeric(Types.DeviceStoredEvents, (decimal) value4.EventsCode));
+                            parameterBaseList.Add(new Numeric(Types.DevicesStoredEvents, (decimal) value4.EventsCode));
                             continue;
                         // These registers are consumed by the counter, config, pin or sample code
                         // above, or are not exposed as parameters.
@@ -955,9 +958,9 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
                             // The modem voltage is stored in thousandths of a volt. For example,
                             // 3700 means 3.7 V.
                             parameterBaseList.Add(new Numeric(Types.GsmmModemVoltage,
-                                (decimal) modemMonitoring.ModemVoltage, SiPrefixes.ONE_THOUSANDTH, Units.Volts));
+                                (decimal) modemMonitoring.ModemVoltage, SiPrefixes.Mili, Units.V));
                             parameterBaseList.Add(new Numeric(Types.GsmmRssi, (decimal) modemMonitoring.Rssi,
-                                SiPrefixes.NONE, Units.DecibelSwitch));
+                                SiPrefixes.NoPrefix, Units.dBm));
                             parameterBaseList.Add(new Numeric(Types.GsmmRxQual,
                                 (decimal) modemMonitoring.RxQual));
                             parameterBaseList.Add(new Numeric(Types.GsmmLac, (decimal) modemMonitoring.Lac));
@@ -966,9 +969,9 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
                             parameterBaseList.Add(new Numeric(Types.GsmmDataSendCause,
                                 (decimal) modemMonitoring.TransmissionCause));
                             parameterBaseList.Add(new Numeric(Types.GsmmDataSentCnt,
-                                (decimal) modemMonitoring.BytesSent, SiPrefixes.NONE, Units.Byte));
+                                (decimal) modemMonitoring.BytesSent, SiPrefixes.NoPrefix, Units.bytes));
                             parameterBaseList.Add(new Numeric(Types.GsmmDataRecvdCnt,
-                                (decimal) modemMonitoring.BytesReceived, SiPrefixes.NONE, Units.Byte));
+                                (decimal) modemMonitoring.BytesReceived, SiPrefixes.NoPrefix, Units.bytes));
                             continue;
                         case 47:
                             var transmissionCountersStruct =
@@ -978,7 +981,7 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
                                 (decimal) transmissionCountersStruct.NumberOfForcedTransmissions));
                             parameterBaseList.Add(new Numeric(Types.NumberOfFailedTransmissions,
                                 (decimal) transmissionCountersStruct.NumberOfFailedTransmissions));
-                            parameterBaseList.Add(new Numeric(Types.NumberOfSmsesSent,
+                            parameterBaseList.Add(new Numeric(Types.NumberOfSmsSent,
                                 (decimal) transmissionCountersStruct.NumberOfSmsSent));
                             parameterBaseList.Add(new Numeric(Types.GsmModemTurnOnCount,
                                 (decimal) transmissionCountersStruct.ModemTurnOnCounter));
@@ -1035,7 +1038,7 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
                             continue;
                         case 65:
                             parameterBaseList.Add(new Numeric(Types.BatteryVoltage,
-                                (decimal) ((BatteryVoltage) idRegister).Value, SiPrefixes.NONE, Units.Volts,
+                                (decimal) ((BatteryVoltage) idRegister).Value, SiPrefixes.NoPrefix, Units.V,
                                 (string) null, new byte?()));
                             continue;
                         case 20:
@@ -1207,10 +1210,10 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
                                     // Readouts from different interfaces with the same timestamp
                                     // are merged into one ReadData, so each hour appears once.
                                     var readData1 = readDataList.FirstOrDefault((Func<ReadData, bool>) (e =>
-                                        e.ReadDate == dateTime && e.Type == ReadTypes.Logged1Hour));
+                                        e.ReadDate == dateTime && e.Type == ReadTypes.Hourly));
                                     if (readData1 == null)
                                     {
-                                        readData1 = new ReadData(dateTime, ReadTypes.Logged1Hour, parameterBaseList,
+                                        readData1 = new ReadData(dateTime, ReadTypes.Hourly, parameterBaseList,
                                             isSureReading);
                                         readDataList.Add(readData1);
                                     }
@@ -1285,10 +1288,10 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
                                         // readout dates differ by any amount produce separate
                                         // reads.
                                         var readData2 = readDataList.FirstOrDefault((Func<ReadData, bool>) (e =>
-                                            e.ReadDate == dateTime && e.Type == ReadTypes.Logged1Hour));
+                                            e.ReadDate == dateTime && e.Type == ReadTypes.Hourly));
                                         if (readData2 == null)
                                         {
-                                            readData2 = new ReadData(dateTime, ReadTypes.Logged1Hour,
+                                            readData2 = new ReadData(dateTime, ReadTypes.Hourly,
                                                 parameterBaseList1, isSureReading);
                                             readDataList.Add(readData2);
                                         }
