@@ -69,7 +69,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Registers.Event
 
             // Unlike EventData4, EventData6 also takes the averaging duration and a second unit,
             // cubic metres per hour, next to litres per hour.
-            return new EventData6(watermeter.PulseType, watermeter.AveragingDurationValue, Units.LperH, Units.M3perH, volumeDecimalPlaces, volumeRounding);
+            return new EventData6((WaterMeterPulseTypes)watermeter.PulseType, watermeter.AveragingDurationValue, Units.LperH, Units.M3perH, volumeDecimalPlaces, volumeRounding);
         }
 
         /// <summary>

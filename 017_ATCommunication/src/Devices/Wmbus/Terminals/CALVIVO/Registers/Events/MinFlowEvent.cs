@@ -68,7 +68,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Registers.Event
             var volumeDecimalPlaces = watermeter.PulseType.GetDecimalPlaces(Units.LperH);
           
             // EventData4 takes a single unit, litres per hour, and no averaging duration.
-            return new EventData4(watermeter.PulseType, Units.LperH, volumeDecimalPlaces);
+            return new EventData4((WaterMeterPulseTypes)watermeter.PulseType, Units.LperH, volumeDecimalPlaces);
         }
 
         /// <summary>

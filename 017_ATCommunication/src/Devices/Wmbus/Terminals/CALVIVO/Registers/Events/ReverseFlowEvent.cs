@@ -43,7 +43,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Registers.Event
             var watermeter = WatermeterValue;
             var volumeDecimalPlaces = watermeter.PulseType.GetDecimalPlaces(Units.LperH);
 
-            return new EventData4(watermeter.PulseType, Units.LperH, volumeDecimalPlaces);
+            return new EventData4((WaterMeterPulseTypes)watermeter.PulseType, Units.LperH, volumeDecimalPlaces);
         }
 
         /// <summary>
