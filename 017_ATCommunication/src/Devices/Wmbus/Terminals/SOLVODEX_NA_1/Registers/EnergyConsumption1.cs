@@ -1,9 +1,13 @@
 using System;
+using System.Collections.Generic;
 using System.ComponentModel;
 using AT.Communication.Protocols.Wmbus.Parameters;
 using Apt.Utils;
 using Apt.Utils.Conversion;
+using AT.Communication.Reads;
 using AT.Models.Parameters;
+using AT.Models.Reads;
+using DateTime = System.DateTime;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Registers
 {
@@ -71,6 +75,30 @@ namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Registers
         private static decimal CalculateValue(byte rawValue)
         {
             return MathExtensions.Round(46603 * 0.01m * rawValue / 1000, 3);
+        }
+
+        /// <summary>
+        /// The twelve newest monthly values as reads, dated back month by month from the first of
+        /// readDate's month. Null until the register is read.
+        /// </summary>
+        public ReadData[] GetReads(DateTime readDate, bool isSureReading)
+        {
+            return Value == null ? null : ToReads(readDate, isSureReading, Value.Values, 0);
+        }
+
+        /// <summary>
+        /// Value i is read firstReadNumber + i, dated that many months before readDate's month.
+        /// </summary>
+        internal static ReadData[] ToReads(DateTime readDate, bool isSureReading, decimal[] values, int firstReadNumber)
+        {
+            var month = new DateTime(readDate.Year, readDate.Month, 1);
+            var reads = new ReadData[values.Length];
+            for (int i = 0; i < values.Length; i++)
+            {
+                reads[i] = new ReadData(DateTimeExtension.AddMonths(month, -(firstReadNumber + i)), ReadTypes.EnergyConsumption,
+                    new List<ParameterBase> { new Numeric(Types.Volume, values[i], SiPrefixes.Mili, Units.M3, "1.1") }) { SureReading = isSureReading };
+            }
+            return reads;
         }
 
         protected override byte[] OnEncode(Data.EnergyConsumption1 value)

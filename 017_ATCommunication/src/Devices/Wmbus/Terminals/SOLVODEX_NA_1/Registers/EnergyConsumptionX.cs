@@ -2,6 +2,7 @@ using System;
 using AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Registers.Common;
 using AT.Communication.Exceptions;
 using AT.Communication.Protocols.Wmbus.Parameters;
+using AT.Communication.Reads;
 using AT.Communication.Registers;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Registers
@@ -60,6 +61,15 @@ namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Registers
                 return EnergyConsumption1.DecodeValues(data, 0, Length, FirstRead, EnergyConsumption1Value.Count);
             }
             return new decimal[0];
+        }
+
+        /// <summary>
+        /// This register's monthly values as reads, dated like those of the first register. Null
+        /// until the register is read.
+        /// </summary>
+        public ReadData[] GetReads(DateTime readDate, bool isSureReading)
+        {
+            return Value == null ? null : EnergyConsumption1.ToReads(readDate, isSureReading, Value, FirstRead);
         }
 
         protected override byte[] OnEncode(decimal[] value)
