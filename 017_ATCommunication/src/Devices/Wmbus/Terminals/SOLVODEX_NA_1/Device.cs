@@ -246,21 +246,21 @@ namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1
         /// </summary>
         protected override DeviceDateAndTime GetDeviceDateTime()
         {
-            var digitalImputClock6B = this.Registers.GetReadRegister(DigitalImputClock6B.Number) as ClockMbus6B;
+            var digitalImputClock6B = this.Registers.GetReadRegister(RegisterCodes.ClockMbus6B) as ClockMbus6B;
             if (digitalImputClock6B != null && digitalImputClock6B.Value != null && digitalImputClock6B.Parameter != null &&
                 digitalImputClock6B.Parameter.DataValue != null && digitalImputClock6B.Parameter.DataValue.HasValue)
                 return ToDeviceDateAndTime((DateAndTimeTypeBase)digitalImputClock6B.Parameter.DataValue);
-            var digitalImputClock4B = this.Registers.GetReadRegister(DigitalImputClock4B.Number) as ClockMbus4B;
+            var digitalImputClock4B = this.Registers.GetReadRegister(RegisterCodes.ClockMbus4B) as ClockMbus4B;
             if (digitalImputClock4B != null && digitalImputClock4B.Value != null && digitalImputClock4B.Parameter != null &&
                digitalImputClock4B.Parameter.DataValue != null && digitalImputClock4B.Parameter.DataValue.HasValue)
                 return ToDeviceDateAndTime((DateAndTimeTypeBase)digitalImputClock4B.Parameter.DataValue);
-            var deviceClock4B = this.Registers.GetReadRegister(DeviceClock4B.Number) as Clock4B;
+            var deviceClock4B = this.Registers.GetReadRegister(RegisterCodes.Clock4B) as Clock4B;
             if (deviceClock4B != null && deviceClock4B.Value != null && deviceClock4B.Value.Clock != null)
                 return new DeviceDateAndTime(deviceClock4B.Value.Clock.DateAndTime, deviceClock4B.Value.Clock.DateAndTime.TimeOfDay);
-            var deviceClock3B = this.Registers.GetReadRegister(DeviceClock3B.Number) as Clock3B;
+            var deviceClock3B = this.Registers.GetReadRegister(RegisterCodes.Clock3B) as Clock3B;
             if (deviceClock3B != null && deviceClock3B.Value != null && deviceClock3B.Value.Date.HasValue)
                 return new DeviceDateAndTime(deviceClock3B.Value.Date.Value, deviceClock3B.Value.Date.Value.TimeOfDay);
-            var time8B = this.Registers.GetReadRegister(Time8B.Number) as ClockMbus2B;
+            var time8B = this.Registers.GetReadRegister(RegisterCodes.ClockMbus2B) as ClockMbus2B;
             if (time8B != null && time8B.Value != null && time8B.Parameter != null &&
                 time8B.Parameter.DataValue != null && time8B.Parameter.DataValue.HasValue)
                 return ToDeviceDateAndTime((DateAndTimeTypeBase)time8B.Parameter.DataValue);
@@ -312,22 +312,22 @@ namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1
             // not read.
             if (this.ApplicationAlarmCode != null)
             {
-                var configurationProvider = (Events.IEventTypeConfigurationProvider)this.Registers.GetOrCreateRegister(AlarmMemory.Number);
+                var configurationProvider = (Events.IEventTypeConfigurationProvider)this.Registers.GetOrCreateRegister(RegisterCodes.DeviceEvents);
                 if ((this.ApplicationAlarmCode & AlarmCodes.MagneticField) > 0)
                 {
-                    var @event = collection.GetOrCreateAlarm(configurationProvider.EventConfiguration(global::AT.Models.Events.Types.MagneticField1));
+                    var @event = collection.GetOrCreateAlarm(configurationProvider.EventConfiguration(global::AT.Models.Events.Types.MagneticField));
                     @event.IsCurrent = true;
                     @event.Occurred = true;
                 }
                 if ((this.ApplicationAlarmCode & AlarmCodes.MinFlow) > 0)
                 {
-                    var @event = collection.GetOrCreateAlarm(configurationProvider.EventConfiguration(global::AT.Models.Events.Types.MinFlow2));
+                    var @event = collection.GetOrCreateAlarm(configurationProvider.EventConfiguration(global::AT.Models.Events.Types.MinFlow));
                     @event.IsCurrent = true;
                     @event.Occurred = true;
                 }
                 if ((this.ApplicationAlarmCode & AlarmCodes.MaxFlow) > 0)
                 {
-                    var @event = collection.GetOrCreateAlarm(configurationProvider.EventConfiguration(global::AT.Models.Events.Types.MaxFlow1));
+                    var @event = collection.GetOrCreateAlarm(configurationProvider.EventConfiguration(global::AT.Models.Events.Types.MaxFlow));
                     @event.IsCurrent = true;
                     @event.Occurred = true;
                 }
@@ -393,7 +393,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1
                 kvp.Value.SureReading = isSureReading;                
             }
             //11-12
-            var energyConsumption = (EnergyConsumption1)this.Registers.GetReadRegister(EnergyConsumption1.Number);
+            var energyConsumption = (EnergyConsumption1)this.Registers.GetReadRegister(RegisterCodes.EnergyConsumption1);
             if (energyConsumption != null)
             {
                 var consumptionReads = energyConsumption.GetReads(readDate, isSureReading);
@@ -573,7 +573,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1
         protected override Alphanumeric GetParameterMeterFabricalNumber()
         {
             // Returns null when the identification number register was not read.
-            var serialNumberRegister = this.Registers.GetReadRegister(IdentificationNo.Number) as IdentificationNo;
+            var serialNumberRegister = this.Registers.GetReadRegister(RegisterCodes.IdentificationNo) as IdentificationNo;
             if (serialNumberRegister == null)
                 return null;
             // Invariant culture keeps the number's format independent of the machine locale.

@@ -52,8 +52,17 @@ namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Registers
             {EventCodes.InstructionExecuted, EventTypes.InstructionExecuted},
         };
 
+        /// <summary>
+        /// Event types the Device raises from the application alarm code, next to the flags above.
+        /// </summary>
+        static readonly EventTypes[] AlarmCodeTypes =
+        {
+            EventTypes.MagneticField, EventTypes.MinFlow, EventTypes.MaxFlow, EventTypes.ReverseFlow,
+            EventTypes.WaterLeak, EventTypes.ProcessorReset, EventTypes.Autotest
+        };
+
         static readonly Dictionary<EventTypes, EventTypeDevicePathPair> PrivateEventsConfiguration =
-            EventCodesToTypesMap.Forward.Values.ToDictionary(t => t, t => new EventTypeDevicePathPair(t));
+            EventCodesToTypesMap.Forward.Values.Union(AlarmCodeTypes).ToDictionary(t => t, t => new EventTypeDevicePathPair(t));
 
         internal static readonly ICollection<EventTypes> StaticAvailableEvents = PrivateEventsConfiguration.Keys.ToArray();
 
@@ -86,13 +95,13 @@ namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Registers
             {
                 return;
             }
-            foreach (var pair in PrivateEventsConfiguration)
+            foreach (var type in EventCodesToTypesMap.Forward.Values)
             {
-                bool currentStatus = Value.IsCurrentEventSet(pair.Key);
-                bool storedStatus = Value.IsStoredEventSet(pair.Key);
+                bool currentStatus = Value.IsCurrentEventSet(type);
+                bool storedStatus = Value.IsStoredEventSet(type);
                 if (currentStatus || storedStatus)
                 {
-                    var alarm = collection.GetOrCreateAlarm(pair.Value);
+                    var alarm = collection.GetOrCreateAlarm(PrivateEventsConfiguration[type]);
                     alarm.IsCurrent = currentStatus;
                     alarm.IsStored = storedStatus;
                     alarm.Occurred = true;
