@@ -116,7 +116,7 @@ namespace Torroza.Terminals.Android
             }
             catch (Exception)
             {
-                throw new CommunicationException(CommunicationErrorTypes.TerminalNotConnected);
+                throw new CommunicationException(CommunicationErrorTypes.DeviceDisconnected);
             }
             _searchOnStorageCard = searchOnStorageCard;
         }
@@ -194,7 +194,7 @@ namespace Torroza.Terminals.Android
                     this._isAvailable = false;
                     this.RaiseIsAvaibleChanged();
                 }
-                throw new CommunicationException(CommunicationErrorTypes.DownloadFileFailed, e);
+                throw new CommunicationException(CommunicationErrorTypes.DatabaseReadError, e);
             }
             finally { if (this.mtpDevice != null && this.mtpDevice.isConnected()) { this.mtpDevice.Disconnect(); } }
         }
@@ -229,7 +229,7 @@ namespace Torroza.Terminals.Android
                     this._isAvailable = false;
                     this.RaiseIsAvaibleChanged();
                 }
-                throw new CommunicationException(CommunicationErrorTypes.DownloadFileFailed, e);
+                throw new CommunicationException(CommunicationErrorTypes.DatabaseReadError, e);
             }
         }
 
@@ -241,7 +241,7 @@ namespace Torroza.Terminals.Android
             // MTP is checked first, in the same order the timer uses for detection.
             if (this.mtpDevice != null) return ConnectToDatabaseMTP();
             if (this.msdDevice != null) return ConnectToDatabaseMSD();
-            throw new CommunicationException(CommunicationErrorTypes.DownloadFileFailed, null);
+            throw new CommunicationException(CommunicationErrorTypes.DatabaseReadError, null);
         }
 
         /// <summary>
@@ -490,7 +490,17 @@ namespace Torroza.Terminals.Android
         {
             get
             {
-                return new List<DeviceTypes>() { DeviceTypes.GPRS, DeviceTypes.Watermeter, DeviceTypes.Maguar, DeviceTypes.Matic, DeviceTypes.Aurora, DeviceTypes.СhillerParky, DeviceTypes.НSV3, DeviceTypes.НSV3A, DeviceTypes.НSV3B, DeviceTypes.PulseTransducer, DeviceTypes.ECKO, DeviceTypes.SAQ, DeviceTypes.Calibri, DeviceTypes.Sensus, DeviceTypes.SamovivodBKU, DeviceTypes.Submeter, DeviceTypes.SimpleTransducer, DeviceTypes.MTX, DeviceTypes.MTXP4, DeviceTypes.MTXGSM, DeviceTypes.MTB, DeviceTypes.MTXMTB, DeviceTypes.MS_SG, DeviceTypes.MTXK, DeviceTypes.MTXP1, DeviceTypes.MTXS, DeviceTypes.MTXPA, DeviceTypes.MTP, DeviceTypes.MTPStu, DeviceTypes.Sensorika, DeviceTypes.HeatCounter, DeviceTypes.MTXP4Backup, DeviceTypes.MTXG, DeviceTypes.MTXV3, DeviceTypes.MTXV3Backup, DeviceTypes.MTXV3San, DeviceTypes.MTXP1Backup, DeviceTypes.MTXP4Hot, DeviceTypes.MTXP4HotBackup};
+                // The same device types as the Windows Mobile terminal, which runs the same reading program.
+                return new List<DeviceTypes>() {
+                    (DeviceTypes)1, (DeviceTypes)4, (DeviceTypes)7, (DeviceTypes)8, (DeviceTypes)9,
+                    (DeviceTypes)10, (DeviceTypes)11, (DeviceTypes)38, (DeviceTypes)135, (DeviceTypes)12,
+                    (DeviceTypes)107, (DeviceTypes)44, (DeviceTypes)45, (DeviceTypes)125, (DeviceTypes)137,
+                    (DeviceTypes)14, (DeviceTypes)138, (DeviceTypes)15, (DeviceTypes)16, (DeviceTypes)17,
+                    (DeviceTypes)18, (DeviceTypes)19, (DeviceTypes)20, (DeviceTypes)260, (DeviceTypes)21,
+                    (DeviceTypes)37, (DeviceTypes)26, (DeviceTypes)27, (DeviceTypes)28, (DeviceTypes)24,
+                    (DeviceTypes)23, (DeviceTypes)25, (DeviceTypes)13, (DeviceTypes)39, (DeviceTypes)40,
+                    (DeviceTypes)41, (DeviceTypes)42, (DeviceTypes)109
+                };
             }
         }
     }

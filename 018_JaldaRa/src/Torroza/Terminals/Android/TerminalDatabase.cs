@@ -1,8 +1,6 @@
 using Torroza.Assets.Logs;
 using Torroza.Models.Routes;
 using Torroza.Terminals.Android.Models;
-using Torroza.Terminals.Android.Models.Base;
-using Torroza.Terminals.Android.Models.Extension;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -57,7 +55,7 @@ namespace Torroza.Terminals.Android
             {
                 Torroza.Assets.Logs.Log.Current.Write(e);
                 // Any failure to load or map the data is reported as a database version error.
-                throw new TerminalException(TerminalExceptionTypes.DatabaseVersion, e);
+                throw new TerminalException(TerminalExceptionTypes.InvalidDatabaseStructure, e);
             }
         }
        

@@ -1,7 +1,5 @@
 using System;
 using System.Data;
-using AT.Models.Helpers;
-using AT.Models.Models;
 using Torroza.Models.Models;
 using Torroza.Terminals.Android.Classes;
 using System.Data.SQLite;

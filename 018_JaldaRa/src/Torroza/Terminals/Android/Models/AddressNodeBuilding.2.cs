@@ -24,6 +24,8 @@ namespace Torroza.Terminals.Android.Models
         public ICollection<IRoute> Routes { get; set; }
 
         public string Name { get; set; }
+        public decimal? Latitude { get; set; }
+        public decimal? Longitude { get; set; }
 
         public ICollection<IAddressNode> Childrens { get; set; }
 
@@ -86,7 +88,7 @@ namespace Torroza.Terminals.Android.Models
 
             Childrens = (from e in addressNodeToAdd.Childrens where e.Type == AddressNodeTypes.Staircase select new AddressNodeStaircase(route, e, this, dataSet)).ToArray();
 
-            Childrens = Childrens.Concat((from e in addressNodeToAdd.Childrens where e.Type == AddressNodeTypes.Place select new AddressNodePlace(route, e, this, dataSet))).ToList();
+            Childrens = Childrens.Concat((from e in addressNodeToAdd.Childrens where e.Type == AddressNodeTypes.Local select new AddressNodePlace(route, e, this, dataSet))).ToList();
 
             MeasurementPoints = (from e in addressNodeToAdd.MeasurementPoints select new MeasurementPoint(route, e, this, dataSet)).ToArray();
 

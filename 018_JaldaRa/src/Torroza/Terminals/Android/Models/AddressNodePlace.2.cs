@@ -23,6 +23,8 @@ namespace Torroza.Terminals.Android.Models
         public ICollection<IRoute> Routes { get; set; }
 
         public string Name { get; set; }
+        public decimal? Latitude { get; set; }
+        public decimal? Longitude { get; set; }
 
         public ICollection<IAddressNode> Childrens { get; set; }
 
@@ -34,7 +36,7 @@ namespace Torroza.Terminals.Android.Models
         public AddressNodePlace(DataSetIS.PlaceRow row, IAddressNode parent) : base(row)
         {
             Name = row.NAZWA;
-            Type = AddressNodeTypes.Place;
+            Type = AddressNodeTypes.Local;
             Parent = parent;
             Childrens = new System.Collections.ObjectModel.Collection<IAddressNode>();
             // A null owner column becomes an empty string, so Owner is never null.
@@ -69,7 +71,7 @@ namespace Torroza.Terminals.Android.Models
 
             // A place directly under a building: only BUDYNEK is set and KLATKA is left untouched.
             Parent = parent;
-            Type = AddressNodeTypes.Place;
+            Type = AddressNodeTypes.Local;
             Comment = addressNodeToAdd.Comment;
             Owner = addressNodeToAdd.Owner;
             Name = addressNodeToAdd.Name;
@@ -114,7 +116,7 @@ namespace Torroza.Terminals.Android.Models
             }
 
             Parent = parent;
-            Type = AddressNodeTypes.Place;
+            Type = AddressNodeTypes.Local;
             Comment = addressNodeToAdd.Comment;
             Owner = addressNodeToAdd.Owner;
             Name = addressNodeToAdd.Name;

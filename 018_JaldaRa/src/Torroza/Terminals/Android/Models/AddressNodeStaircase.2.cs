@@ -24,6 +24,8 @@ namespace Torroza.Terminals.Android.Models
         public ICollection<IRoute> Routes { get; set; }
 
         public string Name { get; set; }
+        public decimal? Latitude { get; set; }
+        public decimal? Longitude { get; set; }
 
         public ICollection<IAddressNode> Childrens { get; set; }
 

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using AT.Models.Parameters;
 using Torroza.Models.Reads;
+using DateTime = System.DateTime;
 
 namespace Torroza.Terminals.Android.Models
 {
@@ -72,31 +73,31 @@ namespace Torroza.Terminals.Android.Models
             using (var finder = new Finder(parameters))
             {
                 IParameter parameter;
-                parameter = finder.Find(Types.BatteryTimeLeft);
+                parameter = finder.Find(AT.Models.Parameters.Types.BatteryTimeLeft);
                 if (parameter != null && parameter.Value is TimeSpan)
                 {
                     BatteryTimeLeft = (TimeSpan)parameter.Value;
                 }
 
-                parameter = finder.Find(Types.Date);
+                parameter = finder.Find(AT.Models.Parameters.Types.DeviceDate);
                 if (parameter != null && parameter.Value is DateTime)
                 {
                     DeviceDate = (DateTime)parameter.Value;
                 }
 
-                parameter = finder.Find(Types.BatteryVoltage);
+                parameter = finder.Find(AT.Models.Parameters.Types.BatteryVoltage);
                 if (parameter != null && parameter.Value is decimal)
                 {
                     BatteryVoltage = (decimal)parameter.Value;
                 }
 
-                parameter = finder.Find(Types.BatteryWorkTime);
+                parameter = finder.Find(AT.Models.Parameters.Types.BatteryWorkTime);
                 if (parameter != null && parameter.Value is TimeSpan)
                 {
                     BatteryWorkTime = (TimeSpan)parameter.Value;
                 }
 
-                parameter = finder.Find(Types.Error);
+                parameter = finder.Find(AT.Models.Parameters.Types.ErrorCode);
                 if (parameter != null && parameter.Value is uint)
                 {
                     // The unsigned error code is cast to int unchecked by default, so values above

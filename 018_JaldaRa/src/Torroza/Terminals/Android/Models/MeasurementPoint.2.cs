@@ -1,6 +1,8 @@
 using JaldaRa.Parametry;
 using Torroza.Models.Models.Errors;
 using Torroza.Models.Reads;
+using IRead = Torroza.Models.Reads.IRead;
+using Helper = AT.Models.Devices.Helper;
 using Torroza.Models.Routes;
 using Torroza.Terminal.Android.Enum;
 using System;
@@ -11,7 +13,6 @@ using System.Text.RegularExpressions;
 using AT.Models.Devices;
 using AT.Models.Reads;
 using Torroza.Terminals.Android.Classes;
-using Torroza.Terminals.Android.Comunication;
 using Torroza.Terminals.Android.Devices;
 using Torroza.Terminals.Android.Properties;
 using Error = Torroza.Terminals.Android.Classes.Error;
@@ -70,7 +71,7 @@ namespace Torroza.Terminals.Android.Models
         /// <summary>
         ///     Typ urządzenia
         /// </summary>
-        public Types Type { get; set; }
+        public AT.Models.Devices.Types Type { get; set; }
 
         /// <summary>
         ///     Model urządzenia
@@ -117,6 +118,9 @@ namespace Torroza.Terminals.Android.Models
         /// </summary>
         public string Comments { get; set; }
 
+        public decimal? Latitude { get; set; }
+        public decimal? Longitude { get; set; }
+
         /// <summary>
         ///     Punkt pomiarowy głównego wodomierza (pole jest wypełniane, kiedy MainMeter jest prawdą)
         /// </summary>
@@ -138,7 +142,7 @@ namespace Torroza.Terminals.Android.Models
             _errors = new List<IError>();
             _deviceInconsistences = new List<IDeviceInconsistency>();
             AddressNode = addressNode;
-            Type = (Types)deviceRow.TYP_URZ;
+            Type = (AT.Models.Devices.Types)deviceRow.TYP_URZ;
             // A null PARAM1 is treated as 0, which means cold water.
             MeasuredValue = GetMeasuredValue((MeterTypes)deviceRow.TYP_MIERNIKA, deviceRow.IsPARAM1Null() == true ? 0 : deviceRow.PARAM1);
             RadioNumber = deviceRow.NR_RADIOWY;
@@ -160,7 +164,7 @@ namespace Torroza.Terminals.Android.Models
                         if (readWatermeterRow.IsKOD_PRODUCENTANull() != true && readWatermeterRow.IsSOFTNull() != true && readWatermeterRow.IsTYP_NAKŁADKINull() != true && readWatermeterRow.IsTYP_URZNull() != true)
                         {
                             var typeByFactor = TypeHelper.GetDeviceType(readWatermeterRow.KOD_PRODUCENTA, readWatermeterRow.TYP_NAKŁADKI.Value, readWatermeterRow.SOFT.Value);
-                            var typeByDevice = readWatermeterRow.IsTYP_URZNull() == false ? (Types?)readWatermeterRow.TYP_URZ : null;
+                            var typeByDevice = readWatermeterRow.IsTYP_URZNull() == false ? (AT.Models.Devices.Types?)readWatermeterRow.TYP_URZ : null;
                             if (typeByDevice != null && typeByFactor != null)
                             {
                                 if (typeByDevice != typeByFactor)
@@ -217,7 +221,7 @@ namespace Torroza.Terminals.Android.Models
                             readHeatCostAllocatorRow.IsSOFTNull() != true && readHeatCostAllocatorRow.IsTYP_NAKŁADKINull() != true && readHeatCostAllocatorRow.IsTYP_URZNull() != true)
                         {
                             var typeByFactor = TypeHelper.GetDeviceType(readHeatCostAllocatorRow.KOD_PRODUCENTA, readHeatCostAllocatorRow.TYP_NAKŁADKI.Value, readHeatCostAllocatorRow.SOFT.Value);
-                            var typeByDevice = readHeatCostAllocatorRow.IsTYP_URZNull() == false ? (Types?)readHeatCostAllocatorRow.TYP_URZ : null;
+                            var typeByDevice = readHeatCostAllocatorRow.IsTYP_URZNull() == false ? (AT.Models.Devices.Types?)readHeatCostAllocatorRow.TYP_URZ : null;
                             if (typeByDevice != null && typeByFactor != null)
                             {
                                 if (typeByDevice != typeByFactor)
@@ -236,7 +240,7 @@ namespace Torroza.Terminals.Android.Models
                             ReadHeatCostAllocatorLogged readHeatCost = null;
                             if (readHeatCostAllocatorRow.IsPOMIAR_POPRZEDNI_OKRESNull() != true)
                             {
-                                readHeatCost = new ReadHeatCostAllocatorLogged(readHeatCostAllocatorRow, this, BillingPeriodType.HourlyBillingPeriod);
+                                readHeatCost = new ReadHeatCostAllocatorLogged(readHeatCostAllocatorRow, this, BillingPeriodType.Year);
                                 Reads.Add(readHeatCost);
                             }
                             if (readHeatCostAllocatorRow.IsPOMIAR_POPRZEDNI_MIESIECZNY_OKRESNull() != true && !multiFunction)
@@ -246,7 +250,7 @@ namespace Torroza.Terminals.Android.Models
                                 // both reads are added.
                                 if (readHeatCost == null || readHeatCost.Data.Count <= 1)
                                 {
-                                    readHeatCost = new ReadHeatCostAllocatorLogged(readHeatCostAllocatorRow, this, BillingPeriodType.MonthlyBillingPeriod);
+                                    readHeatCost = new ReadHeatCostAllocatorLogged(readHeatCostAllocatorRow, this, BillingPeriodType.Month);
                                     Reads.Add(readHeatCost);
                                 }
                             }
@@ -274,7 +278,7 @@ namespace Torroza.Terminals.Android.Models
                         if (readHeatMeterRow.IsKOD_PRODUCENTANull() != true && readHeatMeterRow.IsSOFTNull() != true && readHeatMeterRow.IsTYP_NAKŁADKINull() != true && readHeatMeterRow.IsTYP_URZNull() != true)
                         {
                             var typeByFactor = TypeHelper.GetDeviceType(readHeatMeterRow.KOD_PRODUCENTA, readHeatMeterRow.TYP_NAKŁADKI.Value, readHeatMeterRow.SOFT.Value);
-                            var typeByDevice = readHeatMeterRow.IsTYP_URZNull() == false ? (Types?)readHeatMeterRow.TYP_URZ : null;
+                            var typeByDevice = readHeatMeterRow.IsTYP_URZNull() == false ? (AT.Models.Devices.Types?)readHeatMeterRow.TYP_URZ : null;
                             if (typeByDevice != null && typeByFactor != null)
                             {
                                 if (typeByDevice != typeByFactor)
@@ -284,13 +288,13 @@ namespace Torroza.Terminals.Android.Models
                             }
                         }
 
-                        var read = new ReadHeatMeter(readHeatMeterRow, this, HeatMeterReadTypes.HeatMeter);
+                        var read = new ReadHeatMeter(readHeatMeterRow, this, HeatMeterReadTypes.HeatMeasurement);
                         Reads.Add(read);
                         // When cold energy is stored, the same row also yields a second,
                         // cold-meter read.
                         if (readHeatMeterRow.IsPOMIAR_ENERGIA_CHLODUNull() != true)
                         {
-                            var read2 = new ReadHeatMeter(readHeatMeterRow, this, HeatMeterReadTypes.ColdMeter);
+                            var read2 = new ReadHeatMeter(readHeatMeterRow, this, HeatMeterReadTypes.CoolingMeasurement);
                             Reads.Add(read2);
                         }
                         if (readHeatMeterRow.IsKOD_PRODUCENTANull() != true && readHeatMeterRow.IsSOFTNull() != true)
@@ -381,11 +385,11 @@ namespace Torroza.Terminals.Android.Models
             {
                 Row.BUDYNEK = ((AddressNodeBuilding)addressNode).Row.ID;
             }
-            else if (addressNode.Type == AddressNodeTypes.Place)
+            else if (addressNode.Type == AddressNodeTypes.Local)
             {
                 Row.LOKAL = ((AddressNodePlace)addressNode).Row.ID;
             }
-            else if (addressNode.Type == AddressNodeTypes.PremisePlace)
+            else if (addressNode.Type == AddressNodeTypes.Staircase)
             {
                 var building = addressNode.Parent as AddressNodeBuilding;
                 if (building != null)
@@ -667,7 +671,7 @@ namespace Torroza.Terminals.Android.Models
             }
         }
 
-        private void AddDeviceInconsistency(uint radioNumber, Types iss, Types shouldBe)
+        private void AddDeviceInconsistency(uint radioNumber, AT.Models.Devices.Types iss, AT.Models.Devices.Types shouldBe)
         {
             // Only the first mismatch per radio number is kept. Later rows with the same radio
             // number are ignored even if their types differ.

@@ -4,6 +4,8 @@ using System.Data;
 using System.Globalization;
 using System.Linq;
 using Torroza.Models.Reads;
+using IRead = Torroza.Models.Reads.IRead;
+using ReadTypes = Torroza.Models.Reads.ReadTypes;
 using AT.Models.Reads;
 using AT.Models.Devices;
 using Torroza.Models.Routes;
@@ -20,7 +22,7 @@ namespace Torroza.Terminals.Android.Models
         /// <summary>
         /// Тип устройства
         /// </summary>
-        public Types DeviceType { get; set; }
+        public AT.Models.Devices.Types DeviceType { get; set; }
 
         /// <summary>
         /// Номер радиоустройства
@@ -88,8 +90,8 @@ namespace Torroza.Terminals.Android.Models
             // A read counts as a packet read only when both manufacturer code and SOFT are
             // present; anything else is treated as manual.
             ReadType = !readRow.IsKOD_PRODUCENTANull() && !readRow.IsSOFTNull()
-                ? ReadTypes.Packet
-                : ReadTypes.Manual;
+                ? ReadTypes.ManualReciver
+                : ReadTypes.ManualInkasent;
             MeasurementDate = readRow.DATA_ODCZYTU.Value;
             var dataItems = new List<IReadData>();
             // Every read built from a row is marked as reliable; no check here can clear this
@@ -154,7 +156,7 @@ namespace Torroza.Terminals.Android.Models
             }
             var hcaRead = new HeatCostAllocatorRead(this)
             {
-                AccountingPeriodType = BillingPeriodType.Annual,
+                AccountingPeriodType = BillingPeriodType.Year,
                 Indication = values
             };
 
@@ -191,7 +193,7 @@ namespace Torroza.Terminals.Android.Models
             if (!readRow.IsPOMIAR_POPRZEDNI_MIESIECZNY_OKRES_ROCZNYNull())
             {
                 var monthRead = new HeatCostAllocatorRead(this);
-                monthRead.AccountingPeriodType = BillingPeriodType.Monthly;
+                monthRead.AccountingPeriodType = BillingPeriodType.Month;
                 monthRead.Indication = Convert.ToUInt32(readRow.POMIAR_POPRZEDNI_MIESIECZNY_OKRES_ROCZNY);
                 if (!readRow.IsPOMIAR_POPRZEDNI_MIESIECZNY_OKRESNull())
                 {
@@ -229,7 +231,7 @@ namespace Torroza.Terminals.Android.Models
             else if (taa)
             {
                 var monthRead = new HeatCostAllocatorRead(this);
-                monthRead.AccountingPeriodType = BillingPeriodType.Monthly;
+                monthRead.AccountingPeriodType = BillingPeriodType.Month;
                 if (!readRow.IsPOCZĄTEK_OKRESU_ROZLICZENIOWEGONull())
                 {
                     monthRead.AccountingPeriodStartDate = apbs;

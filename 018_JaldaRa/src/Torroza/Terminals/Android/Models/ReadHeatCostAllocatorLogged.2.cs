@@ -154,10 +154,10 @@ namespace Torroza.Terminals.Android.Models
                 isGasZang = true;
             }
 
-            if (!readRow.IsPOMIAR_POPRZEDNI_OKRESNull() && settlementPeriod == AT.Models.Reads.BillingPeriodType.Settlement)
+            if (!readRow.IsPOMIAR_POPRZEDNI_OKRESNull() && settlementPeriod == AT.Models.Reads.BillingPeriodType.Year)
             {
                 var heatCostAllocatorRead = new HeatCostAllocatorRead(this);
-                heatCostAllocatorRead.AccountingPeriodType = AT.Models.Reads.BillingPeriodType.Settlement;
+                heatCostAllocatorRead.AccountingPeriodType = AT.Models.Reads.BillingPeriodType.Year;
                 heatCostAllocatorRead.Indication = Convert.ToUInt32(readRow.POMIAR_POPRZEDNI_OKRES);
 
                 // "00.00.00" is the device's marker for no seal removal and must not be parsed as
@@ -189,11 +189,11 @@ namespace Torroza.Terminals.Android.Models
                 // Outside monthly billing a monthly read is still added when the settlement period
                 // end coincides with the monthly period end, unless the device is a SOFT 1 or 4
                 // variant.
-                if (settlementPeriod == AT.Models.Reads.BillingPeriodType.Monthly || (!isGasZang && this.MeasurementDate ==
+                if (settlementPeriod == AT.Models.Reads.BillingPeriodType.Month || (!isGasZang && this.MeasurementDate ==
                     lastMeasurePaymentDate.AddMonths(1).AddSeconds(-1)))
                 {
                     var heatCostAllocatorRead = new HeatCostAllocatorRead(this);
-                    heatCostAllocatorRead.AccountingPeriodType = AT.Models.Reads.BillingPeriodType.Monthly;
+                    heatCostAllocatorRead.AccountingPeriodType = AT.Models.Reads.BillingPeriodType.Month;
                     heatCostAllocatorRead.Indication = Convert.ToUInt32(readRow.POMIAR_POPRZEDNI_MIESIECZNY_OKRES);
 
                     if (!readRow.IsDATA_NARUSZENIA_PLOMBYNull() && readRow.DATA_NARUSZENIA_PLOMBY != "00.00.00")
@@ -299,7 +299,7 @@ namespace Torroza.Terminals.Android.Models
             settlementBiginDate = settlementBiginDate.AddYears(-(1 + offset));
 
             var heatCostAllocatorRead = new HeatCostAllocatorRead(this);
-            heatCostAllocatorRead.AccountingPeriodType = AT.Models.Reads.BillingPeriodType.Monthly;
+            heatCostAllocatorRead.AccountingPeriodType = AT.Models.Reads.BillingPeriodType.Month;
             heatCostAllocatorRead.Indication = value;
 
             if (!readRow.IsDATA_NARUSZENIA_PLOMBYNull() && readRow.DATA_NARUSZENIA_PLOMBY != "00.00.00")

@@ -1,6 +1,5 @@
 using AT.Models.Devices;
 using System;
-using DataSetIS;
 using Torroza.Models.Reads;
 using Torroza.Models.Routes;
 using Torroza.Terminals.Android.Classes;
@@ -16,7 +15,7 @@ namespace Torroza.Terminals.Android.Models
 	/// </summary>
 	public class ReadHeatMeter : DataRowModelBase<DataSetIS.ReadHeatMeterRow>, IRead
 	{
-		public Types DeviceType { get; set; }
+		public AT.Models.Devices.Types DeviceType { get; set; }
 		public uint RadioNumber { get; set; }
 		public ReadTypes ReadType { get; set; }
 		public DateTime MeasurementDate { get; set; }
@@ -51,9 +50,9 @@ namespace Torroza.Terminals.Android.Models
 			// Here manufacturer code plus SOFT means Passive, otherwise Active. The allocator
 			// class maps the same test to EncodedData.
 			if (!readRow.IsKOD_PRODUCENTANull() & !readRow.IsSOFTNull())
-				ReadType = ReadTypes.Passive;
+				ReadType = ReadTypes.ManualReciver;
 			else
-				ReadType = ReadTypes.Active;
+				ReadType = ReadTypes.ManualInkasent;
 
 			MeasurementDate = readRow.DATA_ODCZYTU.Value;
 			var readData = new List<IReadData>();
@@ -62,7 +61,7 @@ namespace Torroza.Terminals.Android.Models
 
 			// The requested type chooses the column set. Any value other than Heat or Cold throws
 			// below.
-			if ((HeatMeterReadTypes.Heat) == heatMeterReadTypes)
+			if ((HeatMeterReadTypes.HeatMeasurement) == heatMeterReadTypes)
 			{
 				var dataHeat = new HeatMeterRead(this);
 
@@ -93,7 +92,7 @@ namespace Torroza.Terminals.Android.Models
 				if (!readRow.IsNR_MIERNIKANull())
 					dataHeat.ManufacturerNumber = readRow.NR_MIERNIKA;
 
-				dataHeat.HeatMeterReadType = HeatMeterReadTypes.Heat;
+				dataHeat.HeatMeterReadType = HeatMeterReadTypes.HeatMeasurement;
 				readData.Add(dataHeat);
 
 				/// <summary>
@@ -119,7 +118,7 @@ namespace Torroza.Terminals.Android.Models
 				}
 
 			}
-			else if ((HeatMeterReadTypes.Cold) == heatMeterReadTypes)
+			else if ((HeatMeterReadTypes.CoolingMeasurement) == heatMeterReadTypes)
 			{
 				var dataCold = new HeatMeterRead(this);
 
@@ -152,7 +151,7 @@ namespace Torroza.Terminals.Android.Models
 				if (!readRow.IsNR_MIERNIKANull())
 					dataCold.ManufacturerNumber = readRow.NR_MIERNIKA;
 
-				dataCold.HeatMeterReadType = HeatMeterReadTypes.Cold;
+				dataCold.HeatMeterReadType = HeatMeterReadTypes.CoolingMeasurement;
 				readData.Add(dataCold);
 
 				// The cooling read is stamped one second after the stored read date, so heat and

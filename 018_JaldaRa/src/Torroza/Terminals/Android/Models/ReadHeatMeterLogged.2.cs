@@ -109,7 +109,7 @@ namespace Torroza.Terminals.Android.Models
                 {
                     read.ManufacturerNumber = readRow.NR_MIERNIKA == null ? (long?)null : (long)readRow.NR_MIERNIKA;
                 }
-                read.HeatMeterReadType = HeatMeterReadTypes.Shorted;
+                read.HeatMeterReadType = HeatMeterReadTypes.HeatMeasurement;
                                        
                 readData.Add(read);
                 // The read is dated at the end of the previous month, not on the day the logger
@@ -132,7 +132,7 @@ namespace Torroza.Terminals.Android.Models
                 {
                     read.ManufacturerNumber = readRow.NR_MIERNIKA == null ? (long?)null : (long)readRow.NR_MIERNIKA;
                 }
-                read.HeatMeterReadType = HeatMeterReadTypes.Shorted;
+                read.HeatMeterReadType = HeatMeterReadTypes.HeatMeasurement;
                                        
                 readData.Add(read);
                 MeasurementDate = dataMiesiacaLast;

@@ -60,11 +60,11 @@ namespace Torroza.Terminals.Android.Models
             // software are present. Otherwise it is a manual mechanical read.
             if((!readRow.IsKOD_PRODUCENTANull()) && (!readRow.IsSOFTNull()))
             {
-                this.ReadType = Torroza.Models.Reads.ReadTypes.MobileDisplayRead;
+                this.ReadType = Torroza.Models.Reads.ReadTypes.ManualReciver;
             }
             else
             {
-                this.ReadType = Torroza.Models.Reads.ReadTypes.HandReadMechanic;
+                this.ReadType = Torroza.Models.Reads.ReadTypes.ManualInkasent;
             }
             
             this.MeasurementDate = readRow.DATA_ODCZYTU.Value;

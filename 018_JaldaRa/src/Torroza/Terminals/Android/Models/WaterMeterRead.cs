@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using AT.Models.Parameters;
-using Torroza.Models.Devices;
 using Torroza.Models.Reads;
 
 namespace Torroza.Terminals.Android.Models
@@ -45,13 +44,13 @@ namespace Torroza.Terminals.Android.Models
         {
             using (var finder = new Finder(parameters))
             {
-                var parameter = finder.Find(Types.Volume);
+                var parameter = finder.Find(AT.Models.Parameters.Types.Volume);
                 if (parameter != null)
                 {
                     if (parameter.Value is decimal)
                         Volume = (decimal?)parameter.Value;
                 }
-                parameter = finder.Find(Types.ReverseVolume);
+                parameter = finder.Find(AT.Models.Parameters.Types.ReverseVolume);
                 if (parameter != null)
                 {
                     if (parameter.Value is decimal)
