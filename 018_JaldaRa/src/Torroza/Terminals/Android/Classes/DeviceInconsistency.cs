@@ -9,10 +9,10 @@ namespace Torroza.Terminals.Android.Classes
     internal class DeviceInconsistency : IDeviceInconsistency
     {
         public uint RadioNumber { get; }
-        public Types ShouldBe { get; }
-        public Types Is { get; }
+        public AT.Models.Devices.Types ShouldBe { get; }
+        public AT.Models.Devices.Types Is { get; }
 
-        public DeviceInconsistency(uint radioNumber, Types shouldBe, Types iss)
+        public DeviceInconsistency(uint radioNumber, AT.Models.Devices.Types shouldBe, AT.Models.Devices.Types iss)
         {
             RadioNumber = radioNumber;
             ShouldBe = shouldBe;

@@ -152,7 +152,7 @@ namespace Torroza.Terminals.Android.Models
             Reads = new List<IRead>();
             // Gas points get no reads, because only the water, heat cost and heat branches load
             // any.
-            if (MeasuredValue == MeasuredValue.WaterColdVolume || MeasuredValue == MeasuredValue.WaterWarmVolume)
+            if (MeasuredValue == MeasuredValue.ColdWaterVolume || MeasuredValue == MeasuredValue.HotWaterVolume)
             {
                 var readWatermeterRows = deviceRow.GetReadWatermeterRows().ToList();
                 foreach (var readWatermeterRow in readWatermeterRows)
@@ -207,7 +207,7 @@ namespace Torroza.Terminals.Android.Models
                     }
                 }
             }
-            else if (MeasuredValue == MeasuredValue.CostHeat)
+            else if (MeasuredValue == MeasuredValue.HeatEnergyCosts)
             {
                 foreach (var readHeatCostAllocatorRow in deviceRow.GetReadHeatCostAllocatorRows().ToList())
                 {
@@ -269,7 +269,7 @@ namespace Torroza.Terminals.Android.Models
                     }
                 }
             }
-            else if (MeasuredValue == MeasuredValue.Heat)
+            else if (MeasuredValue == MeasuredValue.HeatEnergyConsumption)
             {
                 foreach (var readHeatMeterRow in deviceRow.GetReadHeatMeterRows().ToList())
                 {
@@ -365,11 +365,11 @@ namespace Torroza.Terminals.Android.Models
             Row.TYP_MIERNIKA = (byte)GetMeterType(MeasuredValue);
             // Only water points get PARAM1. 0 reads back as cold and 1 as warm through
             // GetMeasuredValue.
-            if (MeasuredValue == MeasuredValue.WaterColdVolume)
+            if (MeasuredValue == MeasuredValue.ColdWaterVolume)
             {
                 Row.PARAM1 = 0;
             }
-            else if (MeasuredValue == MeasuredValue.WaterWarmVolume)
+            else if (MeasuredValue == MeasuredValue.HotWaterVolume)
             {
                 Row.PARAM1 = 1;
             }
@@ -629,21 +629,21 @@ namespace Torroza.Terminals.Android.Models
             switch (meterType)
             {
                 case MeterTypes.Gas:
-                    return MeasuredValue.Gas;
+                    return MeasuredValue.GasVolume;
                 case MeterTypes.Heat:
-                    return MeasuredValue.Heat;
+                    return MeasuredValue.HeatEnergyConsumption;
                 case MeterTypes.HeatCostAllocator:
-                    return MeasuredValue.CostHeat;
+                    return MeasuredValue.HeatEnergyCosts;
                 case MeterTypes.Water:
                     // Any nonzero PARAM1 maps to warm water. This matches the 0/1 written by the
                     // second constructor.
                     if (param1 == 0)
                     {
-                        return MeasuredValue.WaterColdVolume;
+                        return MeasuredValue.ColdWaterVolume;
                     }
                     else
                     {
-                        return MeasuredValue.WaterWarmVolume;
+                        return MeasuredValue.HotWaterVolume;
                     }
                 default:
                     // An unknown meter type throws out of the constructor uncaught, before any
@@ -656,15 +656,15 @@ namespace Torroza.Terminals.Android.Models
         {
             switch (measuredValue)
             {
-                case MeasuredValue.WaterColdVolume:
+                case MeasuredValue.ColdWaterVolume:
                     return MeterTypes.Water;
-                case MeasuredValue.WaterWarmVolume:
+                case MeasuredValue.HotWaterVolume:
                     return MeterTypes.Water;
-                case MeasuredValue.Gas:
+                case MeasuredValue.GasVolume:
                     return MeterTypes.Gas;
-                case MeasuredValue.Heat:
+                case MeasuredValue.HeatEnergyConsumption:
                     return MeterTypes.Heat;
-                case MeasuredValue.CostHeat:
+                case MeasuredValue.HeatEnergyCosts:
                     return MeterTypes.HeatCostAllocator;
                 default:
                     throw new ArgumentOutOfRangeException(nameof(measuredValue));

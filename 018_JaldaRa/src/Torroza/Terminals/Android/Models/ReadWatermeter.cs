@@ -156,7 +156,7 @@ namespace Torroza.Terminals.Android.Models
                 {
                     AlarmRead alarm = new AlarmRead(this);
 
-                    alarm.AlarmType = AT.Models.Events.Types.Moralność;
+                    alarm.AlarmType = AT.Models.Events.Types.MeasurementWithoutChange;
                     alarm.FirstOcurence = null;
                     alarm.LastOcurence = null;
                     alarm.Count = null;
@@ -171,7 +171,7 @@ namespace Torroza.Terminals.Android.Models
                 {
                     AlarmRead alarm = new AlarmRead(this);
 
-                    alarm.AlarmType = AT.Models.Events.Types.MagnesAlarm;
+                    alarm.AlarmType = AT.Models.Events.Types.MagneticField;
                     alarm.FirstOcurence = null;
                     alarm.LastOcurence = null;
                     alarm.Count = null;
@@ -187,7 +187,7 @@ namespace Torroza.Terminals.Android.Models
                 {
                     AlarmRead alarm = new AlarmRead(this);
 
-                    alarm.AlarmType = AT.Models.Events.Types.FallAlarm;
+                    alarm.AlarmType = AT.Models.Events.Types.DeviceRemoved;
                     alarm.FirstOcurence = null;
                     alarm.LastOcurence = null;
                     alarm.Count = null;
@@ -204,7 +204,7 @@ namespace Torroza.Terminals.Android.Models
                 {
                     AlarmRead alarm = new AlarmRead(this);
 
-                    alarm.AlarmType = AT.Models.Events.Types.Reedrelay;
+                    alarm.AlarmType = AT.Models.Events.Types.Leakage;
                     alarm.FirstOcurence = null;
                     alarm.LastOcurence = null;
                     alarm.Count = null;
@@ -220,7 +220,7 @@ namespace Torroza.Terminals.Android.Models
                 {
                     AlarmRead alarm = new AlarmRead(this);
 
-                    alarm.AlarmType = AT.Models.Events.Types.InverseWaterFlow;
+                    alarm.AlarmType = AT.Models.Events.Types.SealDamaged;
                     alarm.FirstOcurence = null;
                     alarm.LastOcurence = null;
                     alarm.Count = null;
@@ -237,7 +237,7 @@ namespace Torroza.Terminals.Android.Models
                 {
                     AlarmRead alarm = new AlarmRead(this);
 
-                    alarm.AlarmType = AT.Models.Events.Types.WrongMounted;
+                    alarm.AlarmType = AT.Models.Events.Types.ReverseFlow;
                     alarm.FirstOcurence = null;
                     alarm.LastOcurence = null;
                     alarm.Count = null;
@@ -253,7 +253,7 @@ namespace Torroza.Terminals.Android.Models
                 {
                     AlarmRead alarm = new AlarmRead(this);
 
-                    alarm.AlarmType = AT.Models.Events.Types.USC;
+                    alarm.AlarmType = AT.Models.Events.Types.MaxFlow;
                     alarm.FirstOcurence = null;
                     alarm.LastOcurence = null;
                     alarm.Count = null;
@@ -269,7 +269,7 @@ namespace Torroza.Terminals.Android.Models
                 {
                     AlarmRead alarm = new AlarmRead(this);
 
-                    alarm.AlarmType = AT.Models.Events.Types.Breack;
+                    alarm.AlarmType = AT.Models.Events.Types.AlarmBackflow;
                     alarm.FirstOcurence = null;
                     alarm.LastOcurence = null;
                     alarm.Count = null;
@@ -287,7 +287,7 @@ namespace Torroza.Terminals.Android.Models
                 {
                     AlarmRead alarm = new AlarmRead(this);
 
-                    alarm.AlarmType = AT.Models.Events.Types.MagneticFieldAlarm;
+                    alarm.AlarmType = AT.Models.Events.Types.Autotest;
                     alarm.FirstOcurence = null;
                     alarm.LastOcurence = null;
                     alarm.Count = null;
@@ -306,7 +306,7 @@ namespace Torroza.Terminals.Android.Models
                 {
                     AlarmRead alarm = new AlarmRead(this);
 
-                    alarm.AlarmType = AT.Models.Events.Types.StrongMagnetAlarm;
+                    alarm.AlarmType = AT.Models.Events.Types.MeasurementWithoutChange;
                     alarm.FirstOcurence = null;
                     alarm.LastOcurence = null;
                     alarm.Count = null;
@@ -322,7 +322,7 @@ namespace Torroza.Terminals.Android.Models
                 {
                     AlarmRead alarm = new AlarmRead(this);
 
-                    alarm.AlarmType = AT.Models.Events.Types.MagneticFieldAlarm;
+                    alarm.AlarmType = AT.Models.Events.Types.Autotest;
                     alarm.FirstOcurence = null;
                     alarm.LastOcurence = null;
                     alarm.Count = null;
@@ -338,7 +338,7 @@ namespace Torroza.Terminals.Android.Models
                 {
                     AlarmRead alarm = new AlarmRead(this);
 
-                    alarm.AlarmType = AT.Models.Events.Types.ReverseFlowAlarm;
+                    alarm.AlarmType = AT.Models.Events.Types.FrameDataError;
                     alarm.FirstOcurence = null;
                     alarm.LastOcurence = null;
                     alarm.Count = null;
@@ -355,7 +355,7 @@ namespace Torroza.Terminals.Android.Models
                 {
                     AlarmRead alarm = new AlarmRead(this);
 
-                    alarm.AlarmType = AT.Models.Events.Types.InverseWaterFlow;
+                    alarm.AlarmType = AT.Models.Events.Types.SealDamaged;
                     alarm.FirstOcurence = null;
                     alarm.LastOcurence = null;
                     alarm.Count = null;
@@ -371,7 +371,7 @@ namespace Torroza.Terminals.Android.Models
                 {
                     AlarmRead alarm = new AlarmRead(this);
 
-                    alarm.AlarmType = AT.Models.Events.Types.RemovalAlarm;
+                    alarm.AlarmType = AT.Models.Events.Types.PowerOn;
                     alarm.FirstOcurence = null;
                     alarm.LastOcurence = null;
                     alarm.Count = null;
@@ -387,7 +387,7 @@ namespace Torroza.Terminals.Android.Models
                 {
                     AlarmRead alarm = new AlarmRead(this);
 
-                    alarm.AlarmType = AT.Models.Events.Types.WrongMounted;
+                    alarm.AlarmType = AT.Models.Events.Types.ReverseFlow;
                     alarm.FirstOcurence = null;
                     alarm.LastOcurence = null;
                     alarm.Count = null;
@@ -403,7 +403,7 @@ namespace Torroza.Terminals.Android.Models
                 {
                     AlarmRead alarm = new AlarmRead(this);
 
-                    alarm.AlarmType = AT.Models.Events.Types.Reedrelay;
+                    alarm.AlarmType = AT.Models.Events.Types.Leakage;
                     alarm.FirstOcurence = null;
                     alarm.LastOcurence = null;
                     alarm.Count = null;
@@ -434,7 +434,7 @@ namespace Torroza.Terminals.Android.Models
                             bool alarmZmagnesowaniaZarejestrowany = deviceAt.Parametry.ContainsKey(0x80);
                             AlarmRead alarm = new AlarmRead(this);
 
-                            alarm.AlarmType = AT.Models.Events.Types.MagnesAlarm;
+                            alarm.AlarmType = AT.Models.Events.Types.MagneticField;
                             // Entry layout for keys 0x80–0x83: [0] first occurrence, [1] last
                             // occurrence, [2] count, [3] duration. The casts assume these element
                             // types; a different type throws an invalid cast that is not caught
@@ -471,7 +471,7 @@ namespace Torroza.Terminals.Android.Models
                             bool alarmZmagnesowaniaZarejestrowany = deviceAt.Parametry.ContainsKey(0x82);
                             AlarmRead alarm = new AlarmRead(this);
 
-                            alarm.AlarmType = AT.Models.Events.Types.FallAlarm;
+                            alarm.AlarmType = AT.Models.Events.Types.DeviceRemoved;
                             alarm.FirstOcurence = (alarmZmagnesowaniaZarejestrowany) ? (DateTime?)(deviceAt.Parametry[0x82].Wartość as JaldaRa.Parametry.Parametr[])[0].Wartość : null;
                             alarm.LastOcurence = (alarmZmagnesowaniaZarejestrowany) ? (DateTime?)(deviceAt.Parametry[0x82].Wartość as JaldaRa.Parametry.Parametr[])[1].Wartość : null;
                             alarm.Count = (alarmZmagnesowaniaZarejestrowany) ? (int?)(deviceAt.Parametry[0x82].Wartość as JaldaRa.Parametry.Parametr[])[2].Wartość : null;
@@ -489,7 +489,7 @@ namespace Torroza.Terminals.Android.Models
                             bool alarmZmagnesowaniaZarejestrowany = deviceAt.Parametry.ContainsKey(0x83);
                             AlarmRead alarm = new AlarmRead(this);
 
-                            alarm.AlarmType = AT.Models.Events.Types.InverseWaterFlow;
+                            alarm.AlarmType = AT.Models.Events.Types.SealDamaged;
                             alarm.FirstOcurence = (alarmZmagnesowaniaZarejestrowany) ? (DateTime?)(deviceAt.Parametry[0x83].Wartość as JaldaRa.Parametry.Parametr[])[0].Wartość : null;
                             alarm.LastOcurence = (alarmZmagnesowaniaZarejestrowany) ? (DateTime?)(deviceAt.Parametry[0x83].Wartość as JaldaRa.Parametry.Parametr[])[1].Wartość : null;
                             alarm.Count = (alarmZmagnesowaniaZarejestrowany) ? (int?)(deviceAt.Parametry[0x83].Wartość as JaldaRa.Parametry.Parametr[])[2].Wartość : null;
@@ -507,7 +507,7 @@ namespace Torroza.Terminals.Android.Models
                             bool alarmZmagnesowaniaZarejestrowany = deviceAt.Parametry.ContainsKey(0x84);
                             AlarmRead alarm = new AlarmRead(this);
 
-                            alarm.AlarmType = AT.Models.Events.Types.Breack;
+                            alarm.AlarmType = AT.Models.Events.Types.AlarmBackflow;
                             // For keys 0x84–0x87, element [3] is a volume, not a duration, so it
                             // goes to Volume.
                             alarm.FirstOcurence = (alarmZmagnesowaniaZarejestrowany) ? (DateTime?)(deviceAt.Parametry[0x84].Wartość as JaldaRa.Parametry.Parametr[])[0].Wartość : null;
@@ -527,7 +527,7 @@ namespace Torroza.Terminals.Android.Models
                             bool alarmZmagnesowaniaZarejestrowany = deviceAt.Parametry.ContainsKey(0x85);
                             AlarmRead alarm = new AlarmRead(this);
 
-                            alarm.AlarmType = AT.Models.Events.Types.USC;
+                            alarm.AlarmType = AT.Models.Events.Types.MaxFlow;
                             alarm.FirstOcurence = (alarmZmagnesowaniaZarejestrowany) ? (DateTime?)(deviceAt.Parametry[0x85].Wartość as JaldaRa.Parametry.Parametr[])[0].Wartość : null;
                             alarm.LastOcurence = (alarmZmagnesowaniaZarejestrowany) ? (DateTime?)(deviceAt.Parametry[0x85].Wartość as JaldaRa.Parametry.Parametr[])[1].Wartość : null;
                             alarm.Count = (alarmZmagnesowaniaZarejestrowany) ? (int?)(deviceAt.Parametry[0x85].Wartość as JaldaRa.Parametry.Parametr[])[2].Wartość : null;
@@ -545,7 +545,7 @@ namespace Torroza.Terminals.Android.Models
                             bool alarmZmagnesowaniaZarejestrowany = deviceAt.Parametry.ContainsKey(0x86);
                             AlarmRead alarm = new AlarmRead(this);
 
-                            alarm.AlarmType = AT.Models.Events.Types.WrongMounted;
+                            alarm.AlarmType = AT.Models.Events.Types.ReverseFlow;
                             alarm.FirstOcurence = (alarmZmagnesowaniaZarejestrowany) ? (DateTime?)(deviceAt.Parametry[0x86].Wartość as JaldaRa.Parametry.Parametr[])[0].Wartość : null;
                             alarm.LastOcurence = (alarmZmagnesowaniaZarejestrowany) ? (DateTime?)(deviceAt.Parametry[0x86].Wartość as JaldaRa.Parametry.Parametr[])[1].Wartość : null;
                             alarm.Count = (alarmZmagnesowaniaZarejestrowany) ? (int?)(deviceAt.Parametry[0x86].Wartość as JaldaRa.Parametry.Parametr[])[2].Wartość : null;
@@ -563,7 +563,7 @@ namespace Torroza.Terminals.Android.Models
                             bool alarmZmagnesowaniaZarejestrowany = deviceAt.Parametry.ContainsKey(0x87);
                             AlarmRead alarm = new AlarmRead(this);
 
-                            alarm.AlarmType = AT.Models.Events.Types.Reedrelay;
+                            alarm.AlarmType = AT.Models.Events.Types.Leakage;
                             alarm.FirstOcurence = (alarmZmagnesowaniaZarejestrowany) ? (DateTime?)(deviceAt.Parametry[0x87].Wartość as JaldaRa.Parametry.Parametr[])[0].Wartość : null;
                             alarm.LastOcurence = (alarmZmagnesowaniaZarejestrowany) ? (DateTime?)(deviceAt.Parametry[0x87].Wartość as JaldaRa.Parametry.Parametr[])[1].Wartość : null;
                             alarm.Count = (alarmZmagnesowaniaZarejestrowany) ? (int?)(deviceAt.Parametry[0x87].Wartość as JaldaRa.Parametry.Parametr[])[2].Wartość : null;
@@ -582,7 +582,7 @@ namespace Torroza.Terminals.Android.Models
                             bool alarmZmagnesowaniaZarejestrowany = deviceAt.Parametry.ContainsKey(0x88);
                             AlarmRead alarm = new AlarmRead(this);
 
-                            alarm.AlarmType = AT.Models.Events.Types.VibrationAlarm;
+                            alarm.AlarmType = AT.Models.Events.Types.M04_Potres;
                             // Key 0x88 carries only first and last occurrence, so Count and
                             // Duration are not set.
                             alarm.FirstOcurence = (alarmZmagnesowaniaZarejestrowany) ? (DateTime?)(deviceAt.Parametry[0x88].Wartość as JaldaRa.Parametry.Parametr[])[0].Wartość : null;
@@ -599,7 +599,7 @@ namespace Torroza.Terminals.Android.Models
                             bool alarmZmagnesowaniaZarejestrowany = deviceAt.Parametry.ContainsKey(0x89);
                             AlarmRead alarm = new AlarmRead(this);
 
-                            alarm.AlarmType = AT.Models.Events.Types.TemperatureAlarm;
+                            alarm.AlarmType = AT.Models.Events.Types.TemperatureOverflow;
                             alarm.FirstOcurence = (alarmZmagnesowaniaZarejestrowany) ? (DateTime?)(deviceAt.Parametry[0x89].Wartość as JaldaRa.Parametry.Parametr[])[0].Wartość : null;
                             alarm.LastOcurence = (alarmZmagnesowaniaZarejestrowany) ? (DateTime?)(deviceAt.Parametry[0x89].Wartość as JaldaRa.Parametry.Parametr[])[1].Wartość : null;
                             alarm.IsStored = true;
@@ -614,7 +614,7 @@ namespace Torroza.Terminals.Android.Models
                             bool alarmZmagnesowaniaZarejestrowany = deviceAt.Parametry.ContainsKey(0x8A);
                             AlarmRead alarm = new AlarmRead(this);
 
-                            alarm.AlarmType = AT.Models.Events.Types.MagneticFieldAlarm;
+                            alarm.AlarmType = AT.Models.Events.Types.Autotest;
                             // Key 0x8A: [0] first, [1] last, [2] duration. The index differs from
                             // the 0x80 layout.
                             alarm.FirstOcurence = (alarmZmagnesowaniaZarejestrowany) ? (DateTime?)(deviceAt.Parametry[0x8A].Wartość as JaldaRa.Parametry.Parametr[])[0].Wartość : null;
@@ -632,7 +632,7 @@ namespace Torroza.Terminals.Android.Models
                             bool alarmZmagnesowaniaZarejestrowany = deviceAt.Parametry.ContainsKey(0x8B);
                             AlarmRead alarm = new AlarmRead(this);
 
-                            alarm.AlarmType = AT.Models.Events.Types.MagneticFieldAlarmOff;
+                            alarm.AlarmType = AT.Models.Events.Types.MagneticFieldDone;
                             // Keys 0x8B and 0x8C hold only [0] first occurrence and [1] duration.
                             alarm.FirstOcurence = (alarmZmagnesowaniaZarejestrowany) ? (DateTime?)(deviceAt.Parametry[0x8B].Wartość as JaldaRa.Parametry.Parametr[])[0].Wartość : null;
                             alarm.Duration = (alarmZmagnesowaniaZarejestrowany) ? (TimeSpan?)(deviceAt.Parametry[0x8B].Wartość as JaldaRa.Parametry.Parametr[])[1].Wartość : null;
@@ -648,7 +648,7 @@ namespace Torroza.Terminals.Android.Models
                             bool alarmZmagnesowaniaZarejestrowany = deviceAt.Parametry.ContainsKey(0x8C);
                             AlarmRead alarm = new AlarmRead(this);
 
-                            alarm.AlarmType = AT.Models.Events.Types.Moralność;
+                            alarm.AlarmType = AT.Models.Events.Types.MeasurementWithoutChange;
                             alarm.FirstOcurence = (alarmZmagnesowaniaZarejestrowany) ? (DateTime?)(deviceAt.Parametry[0x8C].Wartość as JaldaRa.Parametry.Parametr[])[0].Wartość : null;
                             alarm.Duration = (alarmZmagnesowaniaZarejestrowany) ? (TimeSpan?)(deviceAt.Parametry[0x8C].Wartość as JaldaRa.Parametry.Parametr[])[1].Wartość : null;
                             alarm.IsStored = true;
@@ -664,7 +664,7 @@ namespace Torroza.Terminals.Android.Models
                             bool alarmZmagnesowaniaZarejestrowany = deviceAt.Parametry.ContainsKey(0x8E);
                             AlarmRead alarm = new AlarmRead(this);
 
-                            alarm.AlarmType = AT.Models.Events.Types.MemoryErrorFlash;
+                            alarm.AlarmType = AT.Models.Events.Types.HardwareErorrs;
                             alarm.FirstOcurence = (alarmZmagnesowaniaZarejestrowany) ? (DateTime?)(deviceAt.Parametry[0x8E].Wartość as JaldaRa.Parametry.Parametr[])[0].Wartość : null;
                             alarm.LastOcurence = (alarmZmagnesowaniaZarejestrowany) ? (DateTime?)(deviceAt.Parametry[0x8E].Wartość as JaldaRa.Parametry.Parametr[])[1].Wartość : null;
                             alarm.Count = (alarmZmagnesowaniaZarejestrowany) ? (int?)(deviceAt.Parametry[0x8E].Wartość as JaldaRa.Parametry.Parametr[])[2].Wartość : null;
@@ -686,7 +686,7 @@ namespace Torroza.Terminals.Android.Models
                     {
                         AlarmRead alarm = new AlarmRead(this);
 
-                        alarm.AlarmType = AT.Models.Events.Types.WrongMounted;
+                        alarm.AlarmType = AT.Models.Events.Types.ReverseFlow;
                         alarm.FirstOcurence = null;
                         if (!readRow.IsHIST_WSTECZNANull())
                         {
@@ -703,7 +703,7 @@ namespace Torroza.Terminals.Android.Models
                     if ((readRow.BŁĄD & 0x0002) != 0x0000)
                     {
                         AlarmRead alarm = new AlarmRead(this);
-                        alarm.AlarmType = AT.Models.Events.Types.USC;
+                        alarm.AlarmType = AT.Models.Events.Types.MaxFlow;
                         alarm.FirstOcurence = null;
                         if (!readRow.IsHIST_MAXNull())
                         {
@@ -717,7 +717,7 @@ namespace Torroza.Terminals.Android.Models
                     if ((readRow.BŁĄD & 0x0004) != 0x0000)
                     {
                         AlarmRead alarm = new AlarmRead(this);
-                        alarm.AlarmType = AT.Models.Events.Types.Reedrelay;
+                        alarm.AlarmType = AT.Models.Events.Types.Leakage;
                         alarm.FirstOcurence = null;
                         if (!readRow.IsHIST_WYCIEKUNull())
                         {
@@ -732,7 +732,7 @@ namespace Torroza.Terminals.Android.Models
                     if ((readRow.BŁĄD & 0x0010) != 0x0000)
                     {
                         AlarmRead alarm = new AlarmRead(this);
-                        alarm.AlarmType = AT.Models.Events.Types.FallAlarm;
+                        alarm.AlarmType = AT.Models.Events.Types.DeviceRemoved;
                         alarm.FirstOcurence = null;
                         if (!readRow.IsHIST_ZDJĘCIANull())
                         {
@@ -748,7 +748,7 @@ namespace Torroza.Terminals.Android.Models
                     if ((readRow.BŁĄD & 0x0020) != 0x0000)
                     {
                         AlarmRead alarm = new AlarmRead(this);
-                        alarm.AlarmType = AT.Models.Events.Types.MagnesAlarm;
+                        alarm.AlarmType = AT.Models.Events.Types.MagneticField;
                         alarm.FirstOcurence = null;
                         if (!readRow.IsHIST_MAGNESNull())
                         {
