@@ -1,0 +1,257 @@
+using System;
+using System.Collections.Generic;
+using System.Data.SQLite;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using AT.Models.Devices;
+using JaldaRa.Enum;
+using JaldaRa.Rejestry;
+using Torroza.Models.Reads;
+using Torroza.Models.Routes;
+using Torroza.Terminals;
+using Xunit;
+using AndroidModels = Torroza.Terminals.Android.Models;
+
+namespace Torroza.Tests
+{
+    /// <summary>
+    /// The phone terminals (Android, SonarMobile1) on the portable-device stand-in: the phone's storage is a folder of the test.
+    /// </summary>
+    [Collection("Settings")]
+    public class PhoneTerminalsTests : IDisposable
+    {
+        private readonly string _phone = Path.Combine(Path.GetTempPath(), "phone-" + Guid.NewGuid());
+        private readonly string _routes;
+        private static readonly DateTime Overlay = new DateTime(2024, 3, 15, 12, 0, 0);
+        private static readonly DateTime First = new DateTime(2023, 3, 14, 10, 45, 0);
+        private static readonly DateTime Last = new DateTime(2023, 11, 2, 23, 5, 0);
+
+        public PhoneTerminalsTests()
+        {
+            HandheldDatabaseTests.CopySqliteEngine();
+            TestProgram.Start();
+            _routes = Path.Combine(_phone, "Internal storage", "inkaSOID", "routes.sqlite");
+            Environment.SetEnvironmentVariable("PORTABLE_DEVICE_FOLDER", _phone);
+        }
+
+        public void Dispose()
+        {
+            Environment.SetEnvironmentVariable("PORTABLE_DEVICE_FOLDER", null);
+            if (Directory.Exists(_phone)) Directory.Delete(_phone, true);
+        }
+
+        private static byte[] Date3B(DateTime t)
+        {
+            return new[] { (byte)(t.Minute | (t.Hour & 3) << 6), (byte)(t.Day | (t.Hour >> 2) << 5), (byte)(t.Month | (t.Year & 7) << 5) };
+        }
+
+        private static readonly string[] Schema =
+        {
+            "CREATE TABLE LISTA_URZADZEN (ID INTEGER PRIMARY KEY, NAZWA TEXT, METIS_ID INTEGER, LICZBA_URZĄDZEŃ INTEGER, LICZBA_ODCZYTÓW INTEGER, LICZBA_BŁĘDNYCH_ODCZYTÓW INTEGER)",
+            "CREATE TABLE BUDYNKI (ID INTEGER PRIMARY KEY, TRASA INTEGER, NAZWA TEXT, UWAGI TEXT, LICZBA_URZĄDZEŃ INTEGER, LICZBA_ODCZYTÓW INTEGER, LICZBA_BŁĘDNYCH_ODCZYTÓW INTEGER)",
+            "CREATE TABLE KLATKI (ID INTEGER PRIMARY KEY, TRASA INTEGER, BUDYNEK INTEGER, NAZWA TEXT, UWAGI TEXT, LICZBA_URZĄDZEŃ INTEGER, LICZBA_ODCZYTÓW INTEGER, LICZBA_BŁĘDNYCH_ODCZYTÓW INTEGER)",
+            "CREATE TABLE LOKALE (ID INTEGER PRIMARY KEY, TRASA INTEGER, BUDYNEK INTEGER, KLATKA INTEGER, NAZWA TEXT, UWAGI TEXT, WŁAŚCICIEL TEXT, LICZBA_URZĄDZEŃ INTEGER, LICZBA_ODCZYTÓW INTEGER, LICZBA_BŁĘDNYCH_ODCZYTÓW INTEGER)",
+            "CREATE TABLE URZADZENIA (ID INTEGER PRIMARY KEY, TRASA INTEGER, BUDYNEK INTEGER, LOKAL INTEGER, NR_RADIOWY INTEGER, TYP_URZ INTEGER, TYP_MIERNIKA INTEGER, MODEL_URZ INTEGER, PARAM1 INTEGER, LOKALIZACJA INTEGER, AES BLOB, UWAGI TEXT, POZYCJA INTEGER, ODCZYTANY INTEGER, BŁĘDNY_ODCZYT INTEGER, POMINIĘTY INTEGER)",
+            "CREATE TABLE ODCZYTY_WODOMIERZY (ID_ODCZYTU INTEGER PRIMARY KEY, TRASA INTEGER, NR_RADIOWY INTEGER, DATA_ODCZYTU DATETIME, KOD_PRODUCENTA TEXT, SOFT INTEGER, TYP_NAKŁADKI INTEGER, TYP_URZ INTEGER, NR_MIERNIKA INTEGER, RSSI INTEGER, AFC INTEGER, DNI_BATERII INTEGER, ALARMY INTEGER, OBJĘTOŚĆ NUMERIC, OBJ_WSTECZNA NUMERIC, BŁĄD INTEGER, CZAS_NAKLADKI DATETIME, IMPULSOWANIE INTEGER, HIST_OBJ BLOB, OBJ_MIESIĘCZNA BLOB, DODATKOWE_PARAMETRY BLOB)",
+            "CREATE TABLE ODCZYTY_PODZIELNIKOW (ID_ODCZYTU INTEGER PRIMARY KEY, TRASA INTEGER, NR_RADIOWY INTEGER, DATA_ODCZYTU DATETIME)",
+            "CREATE TABLE ODCZYTY_CIEPLOMIERZY (ID_ODCZYTU INTEGER PRIMARY KEY, TRASA INTEGER, NR_RADIOWY INTEGER, DATA_ODCZYTU DATETIME)",
+            "CREATE TABLE WERSJA (WERSJA_BAZY INTEGER, WERSJA_SOFTU TEXT)",
+        };
+
+        /// <summary>
+        /// The phone's routes file: a route "Trasa 1" with a building and an is16 water meter (APA, WATERMETER, Sw 5) whose read
+        /// has a magnet alarm (bit 0, active) with its history in the additional parameters, and two months of logged volume.
+        /// </summary>
+        private void CreatePhoneRoutes()
+        {
+            Directory.CreateDirectory(Path.GetDirectoryName(_routes));
+            var extra = new List<byte> { 0x80 };
+            extra.AddRange(Date3B(First));
+            extra.AddRange(Date3B(Last));
+            extra.AddRange(new byte[] { 7, 0x68, 0x01, 0x00, 0xFF });
+            // day byte 1, then 1234 and 1000 pulses (1 l/imp)
+            var history = new byte[] { 1, 0xD2, 0x04, 0, 0, 0xE8, 0x03, 0, 0 };
+            using (var connection = new SQLiteConnection("Data Source=" + _routes))
+            {
+                connection.Open();
+                foreach (var sql in Schema.Concat(new[]
+                {
+                    "INSERT INTO WERSJA VALUES (3, '1.50.1')",
+                    "INSERT INTO LISTA_URZADZEN VALUES (1, 'Trasa 1', NULL, 1, 1, 0)",
+                    "INSERT INTO BUDYNKI VALUES (1, 1, 'Lipowa 5', NULL, 1, 1, 0)",
+                    "INSERT INTO URZADZENIA (ID, TRASA, BUDYNEK, NR_RADIOWY, TYP_URZ, TYP_MIERNIKA, MODEL_URZ, PARAM1, LOKALIZACJA, ODCZYTANY, BŁĘDNY_ODCZYT, POMINIĘTY) VALUES (1, 1, 1, 4711, 135, 2, 0, 0, 0, 1, 0, 0)",
+                }))
+                    using (var command = new SQLiteCommand(sql, connection)) command.ExecuteNonQuery();
+                using (var command = new SQLiteCommand("INSERT INTO ODCZYTY_WODOMIERZY (ID_ODCZYTU, TRASA, NR_RADIOWY, DATA_ODCZYTU, KOD_PRODUCENTA, SOFT, TYP_NAKŁADKI, OBJĘTOŚĆ, BŁĄD, CZAS_NAKLADKI, IMPULSOWANIE, HIST_OBJ, DODATKOWE_PARAMETRY) " +
+                    "VALUES (1, 1, 4711, @date, 'APA', 5, @hw, 12.5, @error, @overlay, @pulse, @history, @extra)", connection))
+                {
+                    command.Parameters.AddWithValue("@date", Overlay);
+                    command.Parameters.AddWithValue("@hw", (int)TypUrządzenia.WATERMETER);
+                    command.Parameters.AddWithValue("@error", 0x00010001);
+                    command.Parameters.AddWithValue("@overlay", Overlay);
+                    command.Parameters.AddWithValue("@pulse", (int)TypImpulsowania.Impulsowanie_1);
+                    command.Parameters.AddWithValue("@history", history);
+                    command.Parameters.AddWithValue("@extra", extra.ToArray());
+                    command.ExecuteNonQuery();
+                }
+            }
+        }
+
+        private static string[] PhoneRouteNames(string path)
+        {
+            var names = new List<string>();
+            using (var connection = new SQLiteConnection("Data Source=" + path))
+            using (var command = new SQLiteCommand("SELECT NAZWA FROM LISTA_URZADZEN ORDER BY ID", connection))
+            {
+                connection.Open();
+                using (var reader = command.ExecuteReader())
+                    while (reader.Read()) names.Add(reader.GetString(0));
+            }
+            SQLiteConnection.ClearAllPools();
+            return names.ToArray();
+        }
+
+        private static void WaitAvailable(TerminalBase terminal, bool available)
+        {
+            for (var i = 0; i < 100 && terminal.IsAvaible != available; i++) Thread.Sleep(100);
+            Assert.Equal(available, terminal.IsAvaible);
+        }
+
+        private static void Run(TerminalBase terminal, Action action)
+        {
+            using (var done = new ManualResetEventSlim())
+            {
+                TerminalBase.TerminalConnectedHandler connected = (t, db) => done.Set();
+                TerminalBase.TerminalEventHandler disconnected = t => done.Set();
+                terminal.Connected += connected;
+                terminal.Disconnected += disconnected;
+                action();
+                Assert.True(done.Wait(10000));
+                terminal.Connected -= connected;
+                terminal.Disconnected -= disconnected;
+            }
+        }
+
+        private static IRoute DesktopRoute()
+        {
+            var building = new Node { Name = "Dębowa 2", Type = AddressNodeTypes.Building };
+            var flat = new Node { Name = "7", Type = AddressNodeTypes.Local, Parent = building };
+            building.Childrens.Add(flat);
+            flat.MeasurementPoints.Add(new Point
+            {
+                Name = "555", RadioNumber = 555, Type = AT.Models.Devices.Types.CalviVo, Model = AT.Models.Devices.Models.CalviVo._02_21_1_1_01,
+                MeasuredValue = MeasuredValue.ColdWaterVolume, Location = LocationTypes.Kitchen, AddressNode = flat
+            });
+            var route = new Route { Name = "Trasa z komputera" };
+            route.Buildings.Add(new Link { Route = route, AddressNode = building, OrderNumer = 1 });
+            return route;
+        }
+
+        /// <summary>
+        /// Connects the terminal, checks the phone's read (alarm history and logged volumes decoded through JaldaRa), sends a
+        /// route and disconnects; gives the route names of the phone's file afterwards.
+        /// </summary>
+        private string[] ReadAndSendRoute(TerminalBase terminal)
+        {
+            WaitAvailable(terminal, true);
+            Run(terminal, terminal.Connect);
+            Assert.True(terminal.Error == null, terminal.Error?.ToString());
+
+            var route = terminal.Database.GetRoutes().Single();
+            Assert.Equal("Trasa 1", route.Name);
+            var point = route.GetAllAddressNodes().SelectMany(e => e.MeasurementPoints).Single();
+            Assert.Equal(4711u, point.RadioNumber);
+            Assert.Equal(MeasuredValue.ColdWaterVolume, point.MeasuredValue);
+
+            var current = point.Reads.Single(e => e.ReadType == ReadTypes.ManualReciver);
+            Assert.Equal(12.5m, current.Data.OfType<IWaterMeterRead>().Single().Volume);
+            var magnet = current.Data.OfType<IAlarmRead>().Single();
+            Assert.Equal(AT.Models.Events.Types.MagneticField, magnet.AlarmType);
+            Assert.Equal(First, magnet.FirstOcurence);
+            Assert.Equal(Last, magnet.LastOcurence);
+            Assert.Equal(7, magnet.Count);
+            Assert.Equal(TimeSpan.FromHours(1), magnet.Duration);
+            Assert.True(magnet.IsActive);
+
+            // the monthly volumes at the end of the day before each billing day (the 1st), newest first
+            var logged = point.Reads.Where(e => e.ReadType == ReadTypes.Logged).OrderByDescending(e => e.MeasurementDate).ToArray();
+            Assert.Equal(new[] { new DateTime(2024, 2, 29, 23, 59, 59), new DateTime(2024, 1, 31, 23, 59, 59) }, logged.Select(e => e.MeasurementDate));
+            Assert.Equal(new decimal?[] { 1.234m, 1.0m }, logged.Select(e => e.Data.OfType<IWaterMeterRead>().Single().Volume));
+
+            terminal.Database.AddRoute(DesktopRoute());
+            Run(terminal, terminal.Disconnect);
+            Assert.True(terminal.Error == null, terminal.Error?.ToString());
+            return PhoneRouteNames(_routes);
+        }
+
+        [Fact]
+        public void AndroidTerminalReadsThePhoneAndWritesTheSentRouteBack()
+        {
+            CreatePhoneRoutes();
+            using (var terminal = new Torroza.Terminals.Android.Terminal())
+            {
+                Assert.Equal(new[] { "Trasa 1", "Trasa z komputera" }, ReadAndSendRoute(terminal));
+            }
+        }
+
+        [Fact]
+        public void AndroidTerminalWithoutPhoneIsNotConnected()
+        {
+            using (var terminal = new Torroza.Terminals.Android.Terminal())
+            {
+                Thread.Sleep(1500);
+                Assert.False(terminal.IsAvaible);
+                Run(terminal, terminal.Connect);
+                Assert.False(terminal.IsConnected);
+                Assert.Equal(CommunicationErrorTypes.DatabaseReadError, Assert.IsType<CommunicationException>(terminal.Error).CommunicationError);
+            }
+        }
+
+        class Node : IAddressNode
+        {
+            public string Name { get; set; }
+            public IAddressNode Parent { get; set; }
+            public ICollection<IAddressNode> Childrens { get; set; } = new List<IAddressNode>();
+            public AddressNodeTypes Type { get; set; }
+            public ICollection<IMeasurementPoint> MeasurementPoints { get; set; } = new List<IMeasurementPoint>();
+            public string Comment { get; set; }
+            public string Owner { get; set; }
+            public ICollection<IRouteAddressNode> RouteAddressNode { get; set; }
+            public decimal? Latitude { get; set; }
+            public decimal? Longitude { get; set; }
+        }
+
+        class Point : IMeasurementPoint
+        {
+            public AT.Models.Devices.Types Type { get; set; }
+            public Enum Model { get; set; }
+            public uint RadioNumber { get; set; }
+            public byte[] AesKey { get; set; }
+            public string Name { get; set; }
+            public MeasuredValue MeasuredValue { get; set; }
+            public string MeterNumber { get; set; }
+            public IAddressNode AddressNode { get; set; }
+            public LocationTypes Location { get; set; }
+            public bool MainMeter { get; set; }
+            public IMeasurementPoint MainMeasurementPoint { get; set; }
+            public string Comments { get; set; }
+            public ICollection<IRead> Reads { get; set; }
+            public decimal? Latitude { get; set; }
+            public decimal? Longitude { get; set; }
+        }
+
+        class Route : IRoute
+        {
+            public string Name { get; set; }
+            public ICollection<IRouteAddressNode> Buildings { get; set; } = new List<IRouteAddressNode>();
+        }
+
+        class Link : IRouteAddressNode
+        {
+            public IRoute Route { get; set; }
+            public IAddressNode AddressNode { get; set; }
+            public int OrderNumer { get; set; }
+        }
+    }
+}
