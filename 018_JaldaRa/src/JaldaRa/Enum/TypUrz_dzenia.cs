@@ -120,7 +120,15 @@ namespace JaldaRa.Enum
         /// <summary>
         /// Inne Wyłączniki
         /// </summary>
-        APT_WMBUS_NA_1 = 29
+        APT_WMBUS_NA_1 = 29,
+        /// <summary>
+        /// Wodomierz OP_4.1 (SonarMobile1)
+        /// </summary>
+        OP_4_1 = 30,
+        /// <summary>
+        /// Wodomierz OP_4.2 (SonarMobile1)
+        /// </summary>
+        OP_4_2 = 31
        
     }
 }
