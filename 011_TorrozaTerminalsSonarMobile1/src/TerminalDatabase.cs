@@ -3,10 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Runtime.CompilerServices;
-using Torroza.Models.Empties;
-using Torroza.Models.Readings;
 using Torroza.Models.Routes;
-using Torroza.Models.Tasks;
 using Torroza.Terminals.SonarMobile1.Models;
 
 namespace Torroza.Terminals.SonarMobile1
@@ -56,7 +53,7 @@ namespace Torroza.Terminals.SonarMobile1
                 Torroza.Assets.Logs.Log.Current.Write(ex);
                 // The failure is logged first, then rethrown as DatabaseLoadFailed with the
                 // original exception kept as the inner one.
-                throw new Torroza.Terminals.TerminalException(TerminalExceptionTypes.DatabaseLoadFailed, ex);
+                throw new Torroza.Terminals.TerminalException(TerminalExceptionTypes.InvalidDatabaseStructure, ex);
             }
         }
 

@@ -60,18 +60,12 @@ namespace Torroza.Tests
         };
 
         /// <summary>
-        /// The phone's routes file: a route "Trasa 1" with a building and an is16 water meter (APA, WATERMETER, Sw 5) whose read
-        /// has a magnet alarm (bit 0, active) with its history in the additional parameters, and two months of logged volume.
+        /// The phone's routes file: a route "Trasa 1" with a building and a water meter (radio number 4711) whose read, of the
+        /// given module (maker code, Sw; Hw WATERMETER), has the given error bits, logged volume history and additional parameters.
         /// </summary>
-        private void CreatePhoneRoutes()
+        private void CreatePhoneRoutes(string maker, int sw, int error, byte[] history, byte[] extra)
         {
             Directory.CreateDirectory(Path.GetDirectoryName(_routes));
-            var extra = new List<byte> { 0x80 };
-            extra.AddRange(Date3B(First));
-            extra.AddRange(Date3B(Last));
-            extra.AddRange(new byte[] { 7, 0x68, 0x01, 0x00, 0xFF });
-            // day byte 1, then 1234 and 1000 pulses (1 l/imp)
-            var history = new byte[] { 1, 0xD2, 0x04, 0, 0, 0xE8, 0x03, 0, 0 };
             using (var connection = new SQLiteConnection("Data Source=" + _routes))
             {
                 connection.Open();
@@ -84,15 +78,17 @@ namespace Torroza.Tests
                 }))
                     using (var command = new SQLiteCommand(sql, connection)) command.ExecuteNonQuery();
                 using (var command = new SQLiteCommand("INSERT INTO ODCZYTY_WODOMIERZY (ID_ODCZYTU, TRASA, NR_RADIOWY, DATA_ODCZYTU, KOD_PRODUCENTA, SOFT, TYP_NAKŁADKI, OBJĘTOŚĆ, BŁĄD, CZAS_NAKLADKI, IMPULSOWANIE, HIST_OBJ, DODATKOWE_PARAMETRY) " +
-                    "VALUES (1, 1, 4711, @date, 'APA', 5, @hw, 12.5, @error, @overlay, @pulse, @history, @extra)", connection))
+                    "VALUES (1, 1, 4711, @date, @maker, @sw, @hw, 12.5, @error, @overlay, @pulse, @history, @extra)", connection))
                 {
+                    command.Parameters.AddWithValue("@maker", maker);
+                    command.Parameters.AddWithValue("@sw", sw);
                     command.Parameters.AddWithValue("@date", Overlay);
                     command.Parameters.AddWithValue("@hw", (int)TypUrządzenia.WATERMETER);
-                    command.Parameters.AddWithValue("@error", 0x00010001);
+                    command.Parameters.AddWithValue("@error", error);
                     command.Parameters.AddWithValue("@overlay", Overlay);
                     command.Parameters.AddWithValue("@pulse", (int)TypImpulsowania.Impulsowanie_1);
                     command.Parameters.AddWithValue("@history", history);
-                    command.Parameters.AddWithValue("@extra", extra.ToArray());
+                    command.Parameters.AddWithValue("@extra", (object)extra ?? DBNull.Value);
                     command.ExecuteNonQuery();
                 }
             }
@@ -149,10 +145,9 @@ namespace Torroza.Tests
         }
 
         /// <summary>
-        /// Connects the terminal, checks the phone's read (alarm history and logged volumes decoded through JaldaRa), sends a
-        /// route and disconnects; gives the route names of the phone's file afterwards.
+        /// Connects the terminal and gives the phone's water meter, with its reads.
         /// </summary>
-        private string[] ReadAndSendRoute(TerminalBase terminal)
+        private static IMeasurementPoint ConnectAndRead(TerminalBase terminal)
         {
             WaitAvailable(terminal, true);
             Run(terminal, terminal.Connect);
@@ -163,35 +158,90 @@ namespace Torroza.Tests
             var point = route.GetAllAddressNodes().SelectMany(e => e.MeasurementPoints).Single();
             Assert.Equal(4711u, point.RadioNumber);
             Assert.Equal(MeasuredValue.ColdWaterVolume, point.MeasuredValue);
+            Assert.Equal(12.5m, point.Reads.Single(e => e.ReadType == ReadTypes.ManualReciver).Data.OfType<IWaterMeterRead>().Single().Volume);
+            return point;
+        }
 
-            var current = point.Reads.Single(e => e.ReadType == ReadTypes.ManualReciver);
-            Assert.Equal(12.5m, current.Data.OfType<IWaterMeterRead>().Single().Volume);
-            var magnet = current.Data.OfType<IAlarmRead>().Single();
-            Assert.Equal(AT.Models.Events.Types.MagneticField, magnet.AlarmType);
-            Assert.Equal(First, magnet.FirstOcurence);
-            Assert.Equal(Last, magnet.LastOcurence);
-            Assert.Equal(7, magnet.Count);
-            Assert.Equal(TimeSpan.FromHours(1), magnet.Duration);
-            Assert.True(magnet.IsActive);
-
-            // the monthly volumes at the end of the day before each billing day (the 1st), newest first
-            var logged = point.Reads.Where(e => e.ReadType == ReadTypes.Logged).OrderByDescending(e => e.MeasurementDate).ToArray();
-            Assert.Equal(new[] { new DateTime(2024, 2, 29, 23, 59, 59), new DateTime(2024, 1, 31, 23, 59, 59) }, logged.Select(e => e.MeasurementDate));
-            Assert.Equal(new decimal?[] { 1.234m, 1.0m }, logged.Select(e => e.Data.OfType<IWaterMeterRead>().Single().Volume));
-
+        /// <summary>
+        /// Sends a route to the connected terminal and disconnects; gives the route names of the phone's file afterwards.
+        /// </summary>
+        private string[] SendRouteAndDisconnect(TerminalBase terminal)
+        {
             terminal.Database.AddRoute(DesktopRoute());
             Run(terminal, terminal.Disconnect);
             Assert.True(terminal.Error == null, terminal.Error?.ToString());
             return PhoneRouteNames(_routes);
         }
 
+        private static decimal?[] LoggedVolumes(IMeasurementPoint point, params DateTime[] dates)
+        {
+            var logged = point.Reads.Where(e => e.ReadType == ReadTypes.Logged).OrderByDescending(e => e.MeasurementDate).ToArray();
+            Assert.Equal(dates, logged.Select(e => e.MeasurementDate));
+            return logged.Select(e => e.Data.OfType<IWaterMeterRead>().Single().Volume).ToArray();
+        }
+
         [Fact]
         public void AndroidTerminalReadsThePhoneAndWritesTheSentRouteBack()
         {
-            CreatePhoneRoutes();
+            // an is16 module (APA, Sw 5): magnet alarm (bit 0, active) with its history in the additional parameters,
+            // monthly history: billing day 1, then 1234 and 1000 pulses of 1 l
+            var extra = new List<byte> { 0x80 };
+            extra.AddRange(Date3B(First));
+            extra.AddRange(Date3B(Last));
+            extra.AddRange(new byte[] { 7, 0x68, 0x01, 0x00, 0xFF });
+            CreatePhoneRoutes("APA", 5, 0x00010001, new byte[] { 1, 0xD2, 0x04, 0, 0, 0xE8, 0x03, 0, 0 }, extra.ToArray());
             using (var terminal = new Torroza.Terminals.Android.Terminal())
             {
-                Assert.Equal(new[] { "Trasa 1", "Trasa z komputera" }, ReadAndSendRoute(terminal));
+                var point = ConnectAndRead(terminal);
+                var current = point.Reads.Single(e => e.ReadType == ReadTypes.ManualReciver);
+                var magnet = current.Data.OfType<IAlarmRead>().Single();
+                Assert.Equal(AT.Models.Events.Types.MagneticField, magnet.AlarmType);
+                Assert.Equal(First, magnet.FirstOcurence);
+                Assert.Equal(Last, magnet.LastOcurence);
+                Assert.Equal(7, magnet.Count);
+                Assert.Equal(TimeSpan.FromHours(1), magnet.Duration);
+                Assert.True(magnet.IsActive);
+
+                // the monthly volumes at the end of the day before each billing day (the 1st), newest first
+                Assert.Equal(new decimal?[] { 1.234m, 1.0m }, LoggedVolumes(point, new DateTime(2024, 2, 29, 23, 59, 59), new DateTime(2024, 1, 31, 23, 59, 59)));
+                Assert.Equal(new[] { "Trasa 1", "Trasa z komputera" }, SendRouteAndDisconnect(terminal));
+            }
+        }
+
+        /// <summary> A date in 4 bytes (type F of M-Bus): minute, hour, day and year's low bits, month and year's high bits. </summary>
+        private static byte[] DateF4B(DateTime t)
+        {
+            var year = t.Year - 2000;
+            return new[] { (byte)t.Minute, (byte)t.Hour, (byte)(t.Day | (year & 7) << 5), (byte)(t.Month | (year & 0x38) << 1) };
+        }
+
+        [Fact]
+        public void SonarMobile1TerminalDecodesMiveTroAlarmsAndAsksForTheReconnectBeforeWriting()
+        {
+            // an OP_4_1 module (AT, Sw 26): stored magnetic field and reverse flow, the magnetic field still current
+            var events = new byte[4];
+            new AT.Communication.Devices.MiveTro.Data.DeviceEvents(
+                AT.Communication.Devices.MiveTro.Enums.Events.MagneticField | AT.Communication.Devices.MiveTro.Enums.Events.ReverseFlow,
+                AT.Communication.Devices.MiveTro.Enums.Events.MagneticField).Encode(events, 0);
+            // history records of date and volume (pulses of 1 l)
+            var history = DateF4B(new DateTime(2024, 2, 1, 0, 0, 0)).Concat(new byte[] { 0xD2, 0x04, 0, 0 })
+                .Concat(DateF4B(new DateTime(2024, 3, 1, 0, 0, 0))).Concat(new byte[] { 0x10, 0x27, 0, 0 }).ToArray();
+            CreatePhoneRoutes("AT", 26, BitConverter.ToInt32(events, 0), history, null);
+            var asked = 0;
+            using (var terminal = new Torroza.Terminals.SonarMobile1.Terminal(() => ++asked > 0))
+            {
+                Assert.Equal(Torroza.Terminals.Types.SonarMobile1, terminal.Type);
+                var point = ConnectAndRead(terminal);
+                var alarms = point.Reads.Single(e => e.ReadType == ReadTypes.ManualReciver).Data.OfType<IAlarmRead>()
+                    .ToDictionary(e => e.AlarmType);
+                Assert.Equal(new[] { AT.Models.Events.Types.ReverseFlow, AT.Models.Events.Types.MagneticField }, alarms.Keys.OrderBy(e => e).ToArray());
+                Assert.True(alarms[AT.Models.Events.Types.MagneticField].IsActive);
+                Assert.False(alarms[AT.Models.Events.Types.ReverseFlow].IsActive);
+                Assert.True(alarms[AT.Models.Events.Types.ReverseFlow].IsStored);
+
+                Assert.Equal(new decimal?[] { 10m, 1.234m }, LoggedVolumes(point, new DateTime(2024, 3, 1), new DateTime(2024, 2, 1)));
+                Assert.Equal(new[] { "Trasa 1", "Trasa z komputera" }, SendRouteAndDisconnect(terminal));
+                Assert.Equal(1, asked);
             }
         }
 

@@ -87,7 +87,7 @@ namespace Torroza.Terminals.SonarMobile1.Models
             // dropped.
             Childrens = addressNodeToAdd.Childrens.Where(e => e.Type == AddressNodeTypes.Staircase)
                 .Select(e => new AddressNodeStaircase(route, e, this, dataSet)).ToArray();
-            Childrens = Childrens.Concat(addressNodeToAdd.Childrens.Where(e => e.Type == AddressNodeTypes.Place).Select(e => new AddressNodePlace(route, e, this, dataSet)).ToArray()).ToList();
+            Childrens = Childrens.Concat(addressNodeToAdd.Childrens.Where(e => e.Type == AddressNodeTypes.Local).Select(e => new AddressNodePlace(route, e, this, dataSet)).ToArray()).ToList();
             
             MeasurementPoints = addressNodeToAdd.MeasurementPoints.Select(e => new MeasurementPoint(route, e, this, dataSet)).ToArray();
 

@@ -3,7 +3,8 @@ using JaldaRa.Parametry;
 using JaldaRa.Rejestry;
 using JaldaRa.Urzadzenia;
 using Torroza.Terminal.Android.Enum;
-using Torroza.Terminals.SonarMobile1.Classes;
+using Torroza.Terminals.Android.Classes;
+using Torroza.Terminals.Android.Models;
 using Torroza.Terminals.SonarMobile1.Devices;
 using System;
 using System.Collections.ObjectModel;
@@ -12,12 +13,13 @@ using System.Linq;
 using System.Globalization;
 using Torroza.Models.Routes;
 using Torroza.Models.Reads;
+using IRead = Torroza.Models.Reads.IRead;
+using Helper = AT.Models.Devices.Helper;
 using AT.Models.Reads;
 using AT.Models.Devices;
 using System.Text.RegularExpressions;
 using System.Collections.Generic;
 using Torroza.Assets.Languages;
-using Torroza.Terminals.SonarMobile1.Extensions;
 
 namespace Torroza.Terminals.SonarMobile1.Models
 {
@@ -169,7 +171,7 @@ namespace Torroza.Terminals.SonarMobile1.Models
 
             // Only water, heat cost allocator and heat points have read tables here. A gas point
             // loads with an empty Reads.
-            if (MeasuredValue == MeasuredValue.WaterColdInHouse || MeasuredValue == MeasuredValue.WaterHotInHouse)
+            if (MeasuredValue == MeasuredValue.ColdWaterVolume || MeasuredValue == MeasuredValue.HotWaterVolume)
             {
                 #region Pomiary wody
                 foreach (DataSetIS.ReadWatermeterRow readRow in deviceRow.GetReadWatermeterRows().ToList())
@@ -229,7 +231,7 @@ namespace Torroza.Terminals.SonarMobile1.Models
                 }
                 #endregion
             }
-            else if (MeasuredValue == MeasuredValue.HeatCostAllocator)
+            else if (MeasuredValue == MeasuredValue.HeatEnergyCosts)
             {
                 #region Podzielnik ciepła
                 foreach (DataSetIS.ReadHeatCostAllocatorRow readRow in deviceRow.GetReadHeatCostAllocatorRows().ToList())
@@ -292,7 +294,7 @@ namespace Torroza.Terminals.SonarMobile1.Models
                 }
                 #endregion
             }
-            else if (MeasuredValue == MeasuredValue.HeatCold)
+            else if (MeasuredValue == MeasuredValue.HeatEnergyConsumption)
             {
                 #region Ciepłomierze
                 foreach (DataSetIS.ReadHeatMeterRow readRow in deviceRow.GetReadHeatMeterRows().ToList())
@@ -314,12 +316,12 @@ namespace Torroza.Terminals.SonarMobile1.Models
 
                         // The heat read is always added. The cold read is added only when a cold
                         // energy or cold volume value exists.
-                        ReadHeatMeter readHeatMeter = new ReadHeatMeter(readRow, this, HeatMeterReadTypes.Heat);
+                        ReadHeatMeter readHeatMeter = new ReadHeatMeter(readRow, this, HeatMeterReadTypes.HeatMeasurement);
                         Reads.Add(readHeatMeter);
 
                         if (!readRow.IsPOMIAR_ENERGIA_CHLODUNull() || !readRow.IsPOMIAR_OBJETOSC_CHLODUNull())
                         {
-                            ReadHeatMeter readHeatColdMeter = new ReadHeatMeter(readRow, this, HeatMeterReadTypes.Cold);
+                            ReadHeatMeter readHeatColdMeter = new ReadHeatMeter(readRow, this, HeatMeterReadTypes.CoolingMeasurement);
                             Reads.Add(readHeatColdMeter);
                         }
 
@@ -329,25 +331,25 @@ namespace Torroza.Terminals.SonarMobile1.Models
                             // selected-date columns, once each for heat and cold.
                             if (!readRow.IsENERGIA_OSTATNI_MIESIĄCNull())
                             {
-                                ReadHeatMeterLogged readHeatLogged = new ReadHeatMeterLogged(readRow, this, true, HeatMeterReadTypes.Heat);
+                                ReadHeatMeterLogged readHeatLogged = new ReadHeatMeterLogged(readRow, this, true, HeatMeterReadTypes.HeatMeasurement);
                                 Reads.Add(readHeatLogged);
                             }
 
                             if (!readRow.IsENERGIA_CHLODU_OSTATNI_MIESIACNull())
                             {
-                                ReadHeatMeterLogged readHeatLogged = new ReadHeatMeterLogged(readRow, this, true, HeatMeterReadTypes.Cold);
+                                ReadHeatMeterLogged readHeatLogged = new ReadHeatMeterLogged(readRow, this, true, HeatMeterReadTypes.CoolingMeasurement);
                                 Reads.Add(readHeatLogged);
                             }
 
                             if (!readRow.IsENERGIA_WYBRANA_DATANull())
                             {
-                                ReadHeatMeterLogged readHeatLogged = new ReadHeatMeterLogged(readRow, this, false, HeatMeterReadTypes.Heat);
+                                ReadHeatMeterLogged readHeatLogged = new ReadHeatMeterLogged(readRow, this, false, HeatMeterReadTypes.HeatMeasurement);
                                 Reads.Add(readHeatLogged);
                             }
 
                             if (!readRow.IsENERGIA_CHLODU_WYBRANA_DATANull())
                             {
-                                ReadHeatMeterLogged readHeatLogged = new ReadHeatMeterLogged(readRow, this, false, HeatMeterReadTypes.Cold);
+                                ReadHeatMeterLogged readHeatLogged = new ReadHeatMeterLogged(readRow, this, false, HeatMeterReadTypes.CoolingMeasurement);
                                 Reads.Add(readHeatLogged);
                             }
                         }
@@ -423,11 +425,11 @@ namespace Torroza.Terminals.SonarMobile1.Models
 
             // PARAM1 is written as 0 for cold and 1 for hot, which GetMeasuredValue reads back the
             // same way. For other measured values PARAM1 is left unset.
-            if (MeasuredValue == MeasuredValue.WaterColdInHouse)
+            if (MeasuredValue == MeasuredValue.ColdWaterVolume)
             {
                 Row.PARAM1 = 0;
             }
-            else if (MeasuredValue == MeasuredValue.WaterHotInHouse)
+            else if (MeasuredValue == MeasuredValue.HotWaterVolume)
             {
                 Row.PARAM1 = 1;
             }
@@ -444,11 +446,11 @@ namespace Torroza.Terminals.SonarMobile1.Models
             {
                 Row.BUDYNEK = ((AddressNodeBuilding)addressNode).Row.ID;
             }
-            else if (addressNode.Type == AddressNodeTypes.Place)
+            else if (addressNode.Type == AddressNodeTypes.Local)
             {
                 Row.LOKAL = ((AddressNodePlace)addressNode).Row.ID;
             }
-            else if (addressNode.Type == AddressNodeTypes.UnregisteredBuilding)
+            else if (addressNode.Type == AddressNodeTypes.Staircase)
             {
                 if (addressNode.Parent is AddressNodeBuilding building)
                 {
@@ -503,7 +505,7 @@ namespace Torroza.Terminals.SonarMobile1.Models
                 return;
             }
 
-            Urządzenie device = Urządzenie.UtwórzUrządzenie(readRow.KOD_PRODUCENTA, (byte)readRow.TYP_NAKŁADKI.Value,
+            Urządzenie device = inkasent.JaldaRa.Urzadzenia.OP_4_1.UtwórzUrządzenie(readRow.KOD_PRODUCENTA, (byte)readRow.TYP_NAKŁADKI.Value,
                                                          (byte)readRow.SOFT.Value);
             // An unrecognised manufacturer, overlay and SOFT combination yields no logged reads
             // and no error.
@@ -729,13 +731,13 @@ namespace Torroza.Terminals.SonarMobile1.Models
             switch (meterType)
             {
                 case MeterTypes.Gas:
-                    return MeasuredValue.Gas;
+                    return MeasuredValue.GasVolume;
 
                 case MeterTypes.Heat:
-                    return MeasuredValue.HeatCold;
+                    return MeasuredValue.HeatEnergyConsumption;
 
                 case MeterTypes.HeatCostAllocator:
-                    return MeasuredValue.HeatCostAllocator;
+                    return MeasuredValue.HeatEnergyCosts;
 
                 case MeterTypes.Water:
 
@@ -743,10 +745,10 @@ namespace Torroza.Terminals.SonarMobile1.Models
                     // water.
                     if (param1 == 0)
                     {
-                        return MeasuredValue.WaterColdInHouse;
+                        return MeasuredValue.ColdWaterVolume;
                     }
 
-                    return MeasuredValue.WaterHotInHouse;
+                    return MeasuredValue.HotWaterVolume;
 
                 default:
                     throw new ArgumentOutOfRangeException(nameof(meterType));
@@ -757,19 +759,19 @@ namespace Torroza.Terminals.SonarMobile1.Models
         {
             switch (measuredValue)
             {
-                case MeasuredValue.WaterColdInHouse:
+                case MeasuredValue.ColdWaterVolume:
                     return MeterTypes.Water;
 
-                case MeasuredValue.WaterHotInHouse:
+                case MeasuredValue.HotWaterVolume:
                     return MeterTypes.Water;
 
-                case MeasuredValue.Gas:
+                case MeasuredValue.GasVolume:
                     return MeterTypes.Gas;
 
-                case MeasuredValue.HeatCold:
+                case MeasuredValue.HeatEnergyConsumption:
                     return MeterTypes.Heat;
 
-                case MeasuredValue.HeatCostAllocator:
+                case MeasuredValue.HeatEnergyCosts:
                     return MeterTypes.HeatCostAllocator;
 
                 default:

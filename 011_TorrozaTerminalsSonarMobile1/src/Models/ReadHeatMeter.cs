@@ -3,7 +3,8 @@ using AT.Models.Events;
 using Torroza.Assets.Languages;
 using Torroza.Models.Reads;
 using Torroza.Models.Routes;
-using Torroza.Terminals.SonarMobile1.Classes;
+using Torroza.Terminals.Android.Classes;
+using Torroza.Terminals.Android.Models;
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -101,11 +102,11 @@ namespace Torroza.Terminals.SonarMobile1.Models
             // the diagnostic block and alarm decoding below, so keep all three conditions in step.
             if (!readRow.IsKOD_PRODUCENTANull() && !readRow.IsSOFTNull())
             {
-                this.ReadType = ReadTypes.Diagnostic;
+                this.ReadType = ReadTypes.ManualReciver;
             }
             else
             {
-                this.ReadType = ReadTypes.Radio;
+                this.ReadType = ReadTypes.ManualInkasent;
             }
 
             this.MeasurementDate = readRow.DATA_ODCZYTU.Value;
@@ -118,7 +119,7 @@ namespace Torroza.Terminals.SonarMobile1.Models
             // Any value other than HeatMeter falls through to the cooling branch. That branch runs
             // only when POMIAR_ENERGIA_CHLODU is present; otherwise the row is rejected with
             // ApplicationException.
-            if (heatMeterReadTypes == HeatMeterReadTypes.HeatMeter)
+            if (heatMeterReadTypes == HeatMeterReadTypes.HeatMeasurement)
             {
                 var rdp = new HeatMeterRead(this);
 
@@ -169,7 +170,7 @@ namespace Torroza.Terminals.SonarMobile1.Models
                     rdp.ManufacturerNumber = readRow.NR_MIERNIKA;
                 }
 
-                rdp.HeatMeterReadType = HeatMeterReadTypes.HeatMeter;
+                rdp.HeatMeterReadType = HeatMeterReadTypes.HeatMeasurement;
                 data.Add(rdp);
 
                 // In the heat branch Data is ordered: meter read, then alarms, then diagnostics.
@@ -284,7 +285,7 @@ namespace Torroza.Terminals.SonarMobile1.Models
                     rdp.Unit = readRow.POMIAR_ENERGIA_JEDNOSTKA;
                 }
 
-                rdp.HeatMeterReadType = HeatMeterReadTypes.ColdMeter;
+                rdp.HeatMeterReadType = HeatMeterReadTypes.CoolingMeasurement;
                 data.Add(rdp);
 
                 // Cooling reads are stamped one second after DATA_ODCZYTU. The shift happens after
@@ -318,111 +319,111 @@ namespace Torroza.Terminals.SonarMobile1.Models
                 {
                     if ((readRow.KOD_BLEDU & 0x00000004) != 0) // Manipulation magnetic
                     {
-                        result.Add(new AlarmRead(this, AT.Models.Events.Types.ErrorInReadingBinaryCode_27, true, false));
+                        result.Add(new AlarmRead(this, AT.Models.Events.Types.DataDecodingError, true, false));
                     }
 
                     if ((readRow.KOD_BLEDU & 0x00000008) != 0) // Manipulation of the temperature sensors
                     {
-                        result.Add(new AlarmRead(this, AT.Models.Events.Types.ErrorInReadingBinaryCode_27, true, false));
+                        result.Add(new AlarmRead(this, AT.Models.Events.Types.DataDecodingError, true, false));
                     }
 
                     if ((readRow.KOD_BLEDU & 0x00000010) != 0) // Manipulation overflow
                     {
-                        result.Add(new AlarmRead(this, AT.Models.Events.Types.ManipulationOverflow_6, true, false));
+                        result.Add(new AlarmRead(this, AT.Models.Events.Types.DeviceAccessError, true, false));
                     }
 
                     if ((readRow.KOD_BLEDU & 0x00000020) != 0) // Manipulation of the EEPROM
                     {
-                        result.Add(new AlarmRead(this, AT.Models.Events.Types.ErrorInReadingBinaryCode_27, true, false));
+                        result.Add(new AlarmRead(this, AT.Models.Events.Types.DataDecodingError, true, false));
                     }
 
                     if ((readRow.KOD_BLEDU & 0x00000400) != 0) // Power failure
                     {
-                        result.Add(new AlarmRead(this, AT.Models.Events.Types.PowerFailure_75, true, false));
+                        result.Add(new AlarmRead(this, AT.Models.Events.Types.PowerFailure, true, false));
                     }
 
                     if ((readRow.KOD_BLEDU & 0x00000800) != 0) // Water heavily polluted - Cooler
                     {
-                        result.Add(new AlarmRead(this, AT.Models.Events.Types.TooFewThermometers_0, true, false));
+                        result.Add(new AlarmRead(this, AT.Models.Events.Types.DetectorsError, true, false));
                     }
 
                     if ((readRow.KOD_BLEDU & 0x00001000) != 0) // Reverse calculation of water
                     {
-                        result.Add(new AlarmRead(this, AT.Models.Events.Types.ReverseWaterFlow_14, true, false));
+                        result.Add(new AlarmRead(this, AT.Models.Events.Types.ReverseFlow, true, false));
                     }
 
                     // Bits 0x00010000 and 0x00040000 both report a broken flow sensor. Bits
                     // 0x00020000 and 0x00080000 both report a broken return sensor.
                     if ((readRow.KOD_BLEDU & 0x00010000) != 0)
                     {
-                        result.Add(new AlarmRead(this, AT.Models.Events.Types.BrokenFlowTempSensor_80, true, false));
+                        result.Add(new AlarmRead(this, AT.Models.Events.Types.InternalSensorError, true, false));
                     }
 
                     if ((readRow.KOD_BLEDU & 0x00020000) != 0)
                     {
-                        result.Add(new AlarmRead(this, AT.Models.Events.Types.BrokenReturnTempSensor_80, true, false));
+                        result.Add(new AlarmRead(this, AT.Models.Events.Types.InternalSensorError, true, false));
                     }
 
                     if ((readRow.KOD_BLEDU & 0x00040000) != 0)
                     {
-                        result.Add(new AlarmRead(this, AT.Models.Events.Types.BrokenFlowTempSensor_80, true, false));
+                        result.Add(new AlarmRead(this, AT.Models.Events.Types.InternalSensorError, true, false));
                     }
 
                     if ((readRow.KOD_BLEDU & 0x00080000) != 0)
                     {
-                        result.Add(new AlarmRead(this, AT.Models.Events.Types.BrokenReturnTempSensor_80, true, false));
+                        result.Add(new AlarmRead(this, AT.Models.Events.Types.InternalSensorError, true, false));
                     }
 
                     // Short-circuit bits pair the same way: 0x00100000 and 0x00400000 for flow,
                     // 0x00200000 and 0x00800000 for return.
                     if ((readRow.KOD_BLEDU & 0x00100000) != 0)
                     {
-                        result.Add(new AlarmRead(this, AT.Models.Events.Types.ShortFlowTempSensor_79, true, false));
+                        result.Add(new AlarmRead(this, AT.Models.Events.Types.InternalSensorError, true, false));
                     }
 
                     if ((readRow.KOD_BLEDU & 0x00200000) != 0)
                     {
-                        result.Add(new AlarmRead(this, AT.Models.Events.Types.ShortReturnSensor_79, true, false));
+                        result.Add(new AlarmRead(this, AT.Models.Events.Types.InternalSensorError, true, false));
                     }
 
                     if ((readRow.KOD_BLEDU & 0x00400000) != 0)
                     {
-                        result.Add(new AlarmRead(this, AT.Models.Events.Types.ShortFlowTempSensor_79, true, false));
+                        result.Add(new AlarmRead(this, AT.Models.Events.Types.InternalSensorError, true, false));
                     }
 
                     if ((readRow.KOD_BLEDU & 0x00800000) != 0)
                     {
-                        result.Add(new AlarmRead(this, AT.Models.Events.Types.ShortReturnSensor_79, true, false));
+                        result.Add(new AlarmRead(this, AT.Models.Events.Types.InternalSensorError, true, false));
                     }
 
                     if ((readRow.KOD_BLEDU & 0x01000000) != 0)
                     {
-                        result.Add(new AlarmRead(this, AT.Models.Events.Types.ErrorInReadingBinaryCode_27, true, false));
+                        result.Add(new AlarmRead(this, AT.Models.Events.Types.DataDecodingError, true, false));
                     }
 
                     if ((readRow.KOD_BLEDU & 0x04000000) != 0)
                     {
-                        result.Add(new AlarmRead(this, AT.Models.Events.Types.WrongReading_85, true, false));
+                        result.Add(new AlarmRead(this, AT.Models.Events.Types.DataDecodingError, true, false));
                     }
 
                     if ((readRow.KOD_BLEDU & 0x08000000) != 0)
                     {
-                        result.Add(new AlarmRead(this, AT.Models.Events.Types.WrongUnit_81, true, false));
+                        result.Add(new AlarmRead(this, AT.Models.Events.Types.InvalidDeviceConfiguration, true, false));
                     }
 
                     if ((readRow.KOD_BLEDU & 0x10000000) != 0)
                     {
-                        result.Add(new AlarmRead(this, AT.Models.Events.Types.SensorIssue_1, true, false));
+                        result.Add(new AlarmRead(this, AT.Models.Events.Types.InternalSensorError, true, false));
                     }
 
                     if ((readRow.KOD_BLEDU & 0x20000000) != 0)
                     {
-                        result.Add(new AlarmRead(this, AT.Models.Events.Types.ErrorInReadingBinaryCode_27, true, false));
+                        result.Add(new AlarmRead(this, AT.Models.Events.Types.DataDecodingError, true, false));
                     }
 
                     if ((readRow.KOD_BLEDU & 0x80000000) != 0)
                     {
-                        result.Add(new AlarmRead(this, AT.Models.Events.Types.ErrorInReadingBinaryCode_27, true, false));
+                        result.Add(new AlarmRead(this, AT.Models.Events.Types.DataDecodingError, true, false));
                     }
                 }
             }

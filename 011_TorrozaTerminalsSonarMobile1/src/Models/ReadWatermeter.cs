@@ -4,14 +4,15 @@ using System.Data;
 using System.Linq;
 using System.Text;
 using JaldaRa.Urzadzenia;
-using Torroza.Terminals.SonarMobile1.Classes;
+using Torroza.Terminals.Android.Classes;
+using Torroza.Terminals.Android.Models;
 using Torroza.Models.Reads;
 using Torroza.Models.Routes;
 using AT.Models.Devices;
 using AT.Models.Events;
 using JaldaRa.Parametry;
 using Torroza.Assets.Languages;
-using BitConverterExtension = AT.Conversion.BitConverterExtension;
+using BitConverterExtension = Apt.Utils.Conversion.BitConverterExtension;
 using EventTypes = AT.Models.Events.Types;
 using AT.Communication.Devices.MiveTro.Data;
 using AT.Communication.Devices.MiveTro.Enums;
@@ -68,8 +69,8 @@ namespace Torroza.Terminals.SonarMobile1.Models
             // A read counts as automatic only when both manufacturer code and SOFT are present.
             // The same test gates alarm and diagnostic decoding below, so stationary reads carry
             // only the volume entry.
-            if (!readRow.IsKOD_PRODUCENTANull() && !readRow.IsSOFTNull()) ReadType = ReadTypes.Automatic;
-            else ReadType = ReadTypes.Stationary;
+            if (!readRow.IsKOD_PRODUCENTANull() && !readRow.IsSOFTNull()) ReadType = ReadTypes.ManualReciver;
+            else ReadType = ReadTypes.ManualInkasent;
 
             // This cannot be null here, because a missing read date was rejected above.
             MeasurementDate = readRow.DATA_ODCZYTU.Value;
@@ -145,7 +146,7 @@ namespace Torroza.Terminals.SonarMobile1.Models
             // manufacturer code and SOFT but no module type fails here. This call sits outside the
             // constructor's try block. That failure, and any cast failure in the decoding below,
             // leaves the constructor as it is rather than as ParseRowException.
-            var urzadzenie = Urządzenie.UtwórzUrządzenie(readRow.KOD_PRODUCENTA, (byte)readRow.TYP_NAKŁADKI.Value,
+            var urzadzenie = OP_4_1.UtwórzUrządzenie(readRow.KOD_PRODUCENTA, (byte)readRow.TYP_NAKŁADKI.Value,
                 (byte)readRow.SOFT.Value);
             // When no device matches the manufacturer code, module type and SOFT, no alarms are
             // returned. The constructor still adds the diagnostic and volume entries.
@@ -168,7 +169,7 @@ namespace Torroza.Terminals.SonarMobile1.Models
                     // This flag has no active bit, so the alarm is always stored and never active.
                     // The test-system flag below behaves the same way.
                     var backflow = new AlarmRead(this);
-                    backflow.AlarmType = EventTypes.BrakPracy;
+                    backflow.AlarmType = EventTypes.MeasurementWithoutChange;
                     backflow.FirstOcurence = null;
                     backflow.LastOcurence = null;
                     backflow.Count = null;
@@ -187,7 +188,7 @@ namespace Torroza.Terminals.SonarMobile1.Models
                     // bit 9 (0x0200) marks it stored, and bit 17 (0x20000) marks it active. These
                     // flags bring no dates, counts or durations, so those fields stay null.
                     var backflow = new AlarmRead(this);
-                    backflow.AlarmType = EventTypes.Magnes;
+                    backflow.AlarmType = EventTypes.MagneticField;
                     backflow.FirstOcurence = null;
                     backflow.LastOcurence = null;
                     backflow.Count = null;
@@ -202,7 +203,7 @@ namespace Torroza.Terminals.SonarMobile1.Models
                 if ((readRow.BŁĄD & 0x04) != 0 || (readRow.BŁĄD & 0x400) != 0)
                 {
                     var backflow = new AlarmRead(this);
-                    backflow.AlarmType = EventTypes.Zdjecie;
+                    backflow.AlarmType = EventTypes.DeviceRemoved;
                     backflow.FirstOcurence = null;
                     backflow.LastOcurence = null;
                     backflow.Count = null;
@@ -217,7 +218,7 @@ namespace Torroza.Terminals.SonarMobile1.Models
                 if ((readRow.BŁĄD & 0x08) != 0 || (readRow.BŁĄD & 0x800) != 0)
                 {
                     var backflow = new AlarmRead(this);
-                    backflow.AlarmType = EventTypes.Wyciek;
+                    backflow.AlarmType = EventTypes.Leakage;
                     backflow.FirstOcurence = null;
                     backflow.LastOcurence = null;
                     backflow.Count = null;
@@ -232,7 +233,7 @@ namespace Torroza.Terminals.SonarMobile1.Models
                 if ((readRow.BŁĄD & 0x10) != 0 || (readRow.BŁĄD & 0x1000) != 0)
                 {
                     var backflow = new AlarmRead(this);
-                    backflow.AlarmType = EventTypes.Przeciecie;
+                    backflow.AlarmType = EventTypes.SealDamaged;
                     backflow.FirstOcurence = null;
                     backflow.LastOcurence = null;
                     backflow.Count = null;
@@ -247,7 +248,7 @@ namespace Torroza.Terminals.SonarMobile1.Models
                 if ((readRow.BŁĄD & 0x20) != 0 || (readRow.BŁĄD & 0x2000) != 0)
                 {
                     var backflow = new AlarmRead(this);
-                    backflow.AlarmType = EventTypes.OdwrotnyPrzeplyw;
+                    backflow.AlarmType = EventTypes.ReverseFlow;
                     backflow.FirstOcurence = null;
                     backflow.LastOcurence = null;
                     backflow.Count = null;
@@ -262,7 +263,7 @@ namespace Torroza.Terminals.SonarMobile1.Models
                 if ((readRow.BŁĄD & 0x40) != 0 || (readRow.BŁĄD & 0x4000) != 0)
                 {
                     var backflow = new AlarmRead(this);
-                    backflow.AlarmType = EventTypes.Przekroczenie;
+                    backflow.AlarmType = EventTypes.MaxFlow;
                     backflow.FirstOcurence = null;
                     backflow.LastOcurence = null;
                     backflow.Count = null;
@@ -292,7 +293,7 @@ namespace Torroza.Terminals.SonarMobile1.Models
                 if ((readRow.BŁĄD & 0x100) != 0)
                 {
                     var backflow = new AlarmRead(this);
-                    backflow.AlarmType = EventTypes.TestSystem;
+                    backflow.AlarmType = EventTypes.Autotest;
                     backflow.FirstOcurence = null;
                     backflow.LastOcurence = null;
                     backflow.Count = null;
@@ -316,7 +317,7 @@ namespace Torroza.Terminals.SonarMobile1.Models
                     // bit 0 (0x0001) or bit 8 (0x0100) marks the alarm stored, and bit 16
                     // (0x10000) marks it active.
                     var backflow = new AlarmRead(this);
-                    backflow.AlarmType = EventTypes.BrakPracyPowyzejPolRoku;
+                    backflow.AlarmType = EventTypes.MeasurementWithoutChange;
                     backflow.FirstOcurence = null;
                     backflow.LastOcurence = null;
                     backflow.Count = null;
@@ -331,7 +332,7 @@ namespace Torroza.Terminals.SonarMobile1.Models
                 if ((readRow.BŁĄD & 0x0002) != 0 || (readRow.BŁĄD & 0x200) != 0)
                 {
                     var backflow = new AlarmRead(this);
-                    backflow.AlarmType = EventTypes.TestSystem;
+                    backflow.AlarmType = EventTypes.Autotest;
                     backflow.FirstOcurence = null;
                     backflow.LastOcurence = null;
                     backflow.Count = null;
@@ -346,7 +347,7 @@ namespace Torroza.Terminals.SonarMobile1.Models
                 if ((readRow.BŁĄD & 0x04) != 0 || (readRow.BŁĄD & 0x400) != 0)
                 {
                     var backflow = new AlarmRead(this);
-                    backflow.AlarmType = EventTypes.NiePobranoDanychZModHermetycznego;
+                    backflow.AlarmType = EventTypes.FrameDataError;
                     backflow.FirstOcurence = null;
                     backflow.LastOcurence = null;
                     backflow.Count = null;
@@ -361,7 +362,7 @@ namespace Torroza.Terminals.SonarMobile1.Models
                 if ((readRow.BŁĄD & 0x08) != 0 || (readRow.BŁĄD & 0x800) != 0)
                 {
                     var backflow = new AlarmRead(this);
-                    backflow.AlarmType = EventTypes.Przeciecie;
+                    backflow.AlarmType = EventTypes.SealDamaged;
                     backflow.FirstOcurence = null;
                     backflow.LastOcurence = null;
                     backflow.Count = null;
@@ -376,7 +377,7 @@ namespace Torroza.Terminals.SonarMobile1.Models
                 if ((readRow.BŁĄD & 0x20) != 0 || (readRow.BŁĄD & 0x2000) != 0)
                 {
                     var backflow = new AlarmRead(this);
-                    backflow.AlarmType = EventTypes.Rozruch;
+                    backflow.AlarmType = EventTypes.PowerOn;
                     backflow.FirstOcurence = null;
                     backflow.LastOcurence = null;
                     backflow.Count = null;
@@ -391,7 +392,7 @@ namespace Torroza.Terminals.SonarMobile1.Models
                 if ((readRow.BŁĄD & 0x40) != 0 || (readRow.BŁĄD & 0x4000) != 0)
                 {
                     var backflow = new AlarmRead(this);
-                    backflow.AlarmType = EventTypes.OdwrotnyPrzeplyw;
+                    backflow.AlarmType = EventTypes.ReverseFlow;
                     backflow.FirstOcurence = null;
                     backflow.LastOcurence = null;
                     backflow.Count = null;
@@ -406,7 +407,7 @@ namespace Torroza.Terminals.SonarMobile1.Models
                 if ((readRow.BŁĄD & 0x80) != 0 || (readRow.BŁĄD & 0x8000) != 0)
                 {
                     var backflow = new AlarmRead(this);
-                    backflow.AlarmType = EventTypes.Wyciek;
+                    backflow.AlarmType = EventTypes.Leakage;
                     backflow.FirstOcurence = null;
                     backflow.LastOcurence = null;
                     backflow.Count = null;
@@ -445,7 +446,7 @@ namespace Torroza.Terminals.SonarMobile1.Models
                             // null.
                             var hasFirst = urzadzenie.Parametry.ContainsKey((byte)0x80);
                             var backflow = new AlarmRead(this);
-                            backflow.AlarmType = EventTypes.Magnes;
+                            backflow.AlarmType = EventTypes.MagneticField;
                             backflow.FirstOcurence = (DateTime?)(hasFirst ? ((Parametr[])urzadzenie.Parametry[0x80].Wartość)[0].Wartość : null);
                             backflow.LastOcurence = (DateTime?)(hasFirst ? ((Parametr[])urzadzenie.Parametry[0x80].Wartość)[1].Wartość : null);
                             backflow.Count = (int?)(hasFirst ? ((Parametr[])urzadzenie.Parametry[0x80].Wartość)[2].Wartość : null);
@@ -461,7 +462,7 @@ namespace Torroza.Terminals.SonarMobile1.Models
                         {
                             var hasFirst = urzadzenie.Parametry.ContainsKey((byte)0x81);
                             var backflow = new AlarmRead(this);
-                            backflow.AlarmType = EventTypes.Magnes2;
+                            backflow.AlarmType = EventTypes.Leakage;
                             backflow.FirstOcurence = (DateTime?)(hasFirst ? ((Parametr[])urzadzenie.Parametry[0x81].Wartość)[0].Wartość : null);
                             backflow.LastOcurence = (DateTime?)(hasFirst ? ((Parametr[])urzadzenie.Parametry[0x81].Wartość)[1].Wartość : null);
                             backflow.Count = (int?)(hasFirst ? ((Parametr[])urzadzenie.Parametry[0x81].Wartość)[2].Wartość : null);
@@ -477,7 +478,7 @@ namespace Torroza.Terminals.SonarMobile1.Models
                         {
                             var hasFirst = urzadzenie.Parametry.ContainsKey((byte)0x82);
                             var backflow = new AlarmRead(this);
-                            backflow.AlarmType = EventTypes.Zdjecie;
+                            backflow.AlarmType = EventTypes.DeviceRemoved;
                             backflow.FirstOcurence = (DateTime?)(hasFirst ? ((Parametr[])urzadzenie.Parametry[0x82].Wartość)[0].Wartość : null);
                             backflow.LastOcurence = (DateTime?)(hasFirst ? ((Parametr[])urzadzenie.Parametry[0x82].Wartość)[1].Wartość : null);
                             backflow.Count = (int?)(hasFirst ? ((Parametr[])urzadzenie.Parametry[0x82].Wartość)[2].Wartość : null);
@@ -493,7 +494,7 @@ namespace Torroza.Terminals.SonarMobile1.Models
                         {
                             var hasFirst = urzadzenie.Parametry.ContainsKey((byte)0x83);
                             var backflow = new AlarmRead(this);
-                            backflow.AlarmType = EventTypes.Przeciecie;
+                            backflow.AlarmType = EventTypes.SealDamaged;
                             backflow.FirstOcurence = (DateTime?)(hasFirst ? ((Parametr[])urzadzenie.Parametry[0x83].Wartość)[0].Wartość : null);
                             backflow.LastOcurence = (DateTime?)(hasFirst ? ((Parametr[])urzadzenie.Parametry[0x83].Wartość)[1].Wartość : null);
                             backflow.Count = (int?)(hasFirst ? ((Parametr[])urzadzenie.Parametry[0x83].Wartość)[2].Wartość : null);
@@ -527,7 +528,7 @@ namespace Torroza.Terminals.SonarMobile1.Models
                         {
                             var hasFirst = urzadzenie.Parametry.ContainsKey((byte)0x85);
                             var backflow = new AlarmRead(this);
-                            backflow.AlarmType = EventTypes.Przekroczenie;
+                            backflow.AlarmType = EventTypes.MaxFlow;
                             backflow.FirstOcurence = (DateTime?)(hasFirst ? ((Parametr[])urzadzenie.Parametry[0x85].Wartość)[0].Wartość : null);
                             backflow.LastOcurence = (DateTime?)(hasFirst ? ((Parametr[])urzadzenie.Parametry[0x85].Wartość)[1].Wartość : null);
                             backflow.Count = (int?)(hasFirst ? ((Parametr[])urzadzenie.Parametry[0x85].Wartość)[2].Wartość : null);
@@ -543,7 +544,7 @@ namespace Torroza.Terminals.SonarMobile1.Models
                         {
                             var hasFirst = urzadzenie.Parametry.ContainsKey((byte)0x86);
                             var backflow = new AlarmRead(this);
-                            backflow.AlarmType = EventTypes.OdwrotnyPrzeplyw;
+                            backflow.AlarmType = EventTypes.ReverseFlow;
                             backflow.FirstOcurence = (DateTime?)(hasFirst ? ((Parametr[])urzadzenie.Parametry[0x86].Wartość)[0].Wartość : null);
                             backflow.LastOcurence = (DateTime?)(hasFirst ? ((Parametr[])urzadzenie.Parametry[0x86].Wartość)[1].Wartość : null);
                             backflow.Count = (int?)(hasFirst ? ((Parametr[])urzadzenie.Parametry[0x86].Wartość)[2].Wartość : null);
@@ -559,7 +560,7 @@ namespace Torroza.Terminals.SonarMobile1.Models
                         {
                             var hasFirst = urzadzenie.Parametry.ContainsKey((byte)0x87);
                             var backflow = new AlarmRead(this);
-                            backflow.AlarmType = EventTypes.Wyciek;
+                            backflow.AlarmType = EventTypes.Leakage;
                             backflow.FirstOcurence = (DateTime?)(hasFirst ? ((Parametr[])urzadzenie.Parametry[0x87].Wartość)[0].Wartość : null);
                             backflow.LastOcurence = (DateTime?)(hasFirst ? ((Parametr[])urzadzenie.Parametry[0x87].Wartość)[1].Wartość : null);
                             backflow.Count = (int?)(hasFirst ? ((Parametr[])urzadzenie.Parametry[0x87].Wartość)[2].Wartość : null);
@@ -577,7 +578,7 @@ namespace Torroza.Terminals.SonarMobile1.Models
                             // bit gives them an active state, so IsActive is always false.
                             var hasFirst = urzadzenie.Parametry.ContainsKey((byte)0x88);
                             var backflow = new AlarmRead(this);
-                            backflow.AlarmType = EventTypes.AlarmSłaby;
+                            backflow.AlarmType = EventTypes.M04_Potres;
                             backflow.FirstOcurence = (DateTime?)(hasFirst ? ((Parametr[])urzadzenie.Parametry[0x88].Wartość)[0].Wartość : null);
                             backflow.LastOcurence = (DateTime?)(hasFirst ? ((Parametr[])urzadzenie.Parametry[0x88].Wartość)[1].Wartość : null);
                             backflow.IsStored = true;
@@ -591,7 +592,7 @@ namespace Torroza.Terminals.SonarMobile1.Models
                         {
                             var hasFirst = urzadzenie.Parametry.ContainsKey((byte)0x89);
                             var backflow = new AlarmRead(this);
-                            backflow.AlarmType = EventTypes.AlarmSilny;
+                            backflow.AlarmType = EventTypes.TemperatureOverflow;
                             backflow.FirstOcurence = (DateTime?)(hasFirst ? ((Parametr[])urzadzenie.Parametry[0x89].Wartość)[0].Wartość : null);
                             backflow.LastOcurence = (DateTime?)(hasFirst ? ((Parametr[])urzadzenie.Parametry[0x89].Wartość)[1].Wartość : null);
                             backflow.IsStored = true;
@@ -607,7 +608,7 @@ namespace Torroza.Terminals.SonarMobile1.Models
                             // count.
                             var hasFirst = urzadzenie.Parametry.ContainsKey((byte)0x8A);
                             var backflow = new AlarmRead(this);
-                            backflow.AlarmType = EventTypes.TestSystem;
+                            backflow.AlarmType = EventTypes.Autotest;
                             backflow.FirstOcurence = (DateTime?)(hasFirst ? ((Parametr[])urzadzenie.Parametry[0x8A].Wartość)[0].Wartość : null);
                             backflow.LastOcurence = (DateTime?)(hasFirst ? ((Parametr[])urzadzenie.Parametry[0x8A].Wartość)[1].Wartość : null);
                             backflow.Duration = (TimeSpan?)(hasFirst ? ((Parametr[])urzadzenie.Parametry[0x8A].Wartość)[2].Wartość : null);
@@ -624,7 +625,7 @@ namespace Torroza.Terminals.SonarMobile1.Models
                             // only, in elements 0 and 1. There is no last occurrence or count.
                             var hasFirst = urzadzenie.Parametry.ContainsKey((byte)0x8B);
                             var backflow = new AlarmRead(this);
-                            backflow.AlarmType = EventTypes.Pukanie;
+                            backflow.AlarmType = EventTypes.MagneticFieldDone;
                             backflow.FirstOcurence = (DateTime?)(hasFirst ? ((Parametr[])urzadzenie.Parametry[0x8B].Wartość)[0].Wartość : null);
                             backflow.Duration = (TimeSpan?)(hasFirst ? ((Parametr[])urzadzenie.Parametry[0x8B].Wartość)[1].Wartość : null);
                             backflow.IsStored = true;
@@ -638,7 +639,7 @@ namespace Torroza.Terminals.SonarMobile1.Models
                         {
                             var hasFirst = urzadzenie.Parametry.ContainsKey((byte)0x8C);
                             var backflow = new AlarmRead(this);
-                            backflow.AlarmType = EventTypes.BrakPracy;
+                            backflow.AlarmType = EventTypes.MeasurementWithoutChange;
                             backflow.FirstOcurence = (DateTime?)(hasFirst ? ((Parametr[])urzadzenie.Parametry[0x8C].Wartość)[0].Wartość : null);
                             backflow.Duration = (TimeSpan?)(hasFirst ? ((Parametr[])urzadzenie.Parametry[0x8C].Wartość)[1].Wartość : null);
                             backflow.IsStored = true;
@@ -654,7 +655,7 @@ namespace Torroza.Terminals.SonarMobile1.Models
                             // no duration.
                             var hasFirst = urzadzenie.Parametry.ContainsKey((byte)0x8E);
                             var backflow = new AlarmRead(this);
-                            backflow.AlarmType = EventTypes.Wibracje;
+                            backflow.AlarmType = EventTypes.HardwareErorrs;
                             backflow.FirstOcurence = (DateTime?)(hasFirst ? ((Parametr[])urzadzenie.Parametry[0x8E].Wartość)[0].Wartość : null);
                             backflow.LastOcurence = (DateTime?)(hasFirst ? ((Parametr[])urzadzenie.Parametry[0x8E].Wartość)[1].Wartość : null);
                             backflow.Count = (int?)(hasFirst ? ((Parametr[])urzadzenie.Parametry[0x8E].Wartość)[2].Wartość : null);
@@ -674,7 +675,7 @@ namespace Torroza.Terminals.SonarMobile1.Models
                         // column, decoded as a ParametrData6B. A null column leaves FirstOcurence
                         // null. IsStored and IsActive are never set in this branch.
                         var backflow = new AlarmRead(this);
-                        backflow.AlarmType = EventTypes.OdwrotnyPrzeplyw;
+                        backflow.AlarmType = EventTypes.ReverseFlow;
                         backflow.FirstOcurence = null;
                         if (!readRow.IsHIST_WSTECZNANull())
                         {
@@ -691,7 +692,7 @@ namespace Torroza.Terminals.SonarMobile1.Models
                     if ((readRow.BŁĄD & 0x02) != 0)
                     {
                         var backflow = new AlarmRead(this);
-                        backflow.AlarmType = EventTypes.Przekroczenie;
+                        backflow.AlarmType = EventTypes.MaxFlow;
                         backflow.FirstOcurence = null;
                         if (!readRow.IsHIST_MAXNull())
                         {
@@ -706,7 +707,7 @@ namespace Torroza.Terminals.SonarMobile1.Models
                     if ((readRow.BŁĄD & 0x04) != 0)
                     {
                         var backflow = new AlarmRead(this);
-                        backflow.AlarmType = EventTypes.Wyciek;
+                        backflow.AlarmType = EventTypes.Leakage;
                         backflow.FirstOcurence = null;
                         if (!readRow.IsHIST_WYCIEKUNull())
                         {
@@ -720,7 +721,7 @@ namespace Torroza.Terminals.SonarMobile1.Models
                     if ((readRow.BŁĄD & 0x10) != 0)
                     {
                         var backflow = new AlarmRead(this);
-                        backflow.AlarmType = EventTypes.Zdjecie;
+                        backflow.AlarmType = EventTypes.DeviceRemoved;
                         backflow.FirstOcurence = null;
                         if (!readRow.IsHIST_ZDJĘCIANull())
                         {
@@ -737,7 +738,7 @@ namespace Torroza.Terminals.SonarMobile1.Models
                     if ((readRow.BŁĄD & 0x20) != 0)
                     {
                         var backflow = new AlarmRead(this);
-                        backflow.AlarmType = EventTypes.Magnes;
+                        backflow.AlarmType = EventTypes.MagneticField;
                         backflow.FirstOcurence = null;
                         if (!readRow.IsHIST_MAGNESNull())
                         {

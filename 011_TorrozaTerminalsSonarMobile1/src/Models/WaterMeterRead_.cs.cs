@@ -32,7 +32,7 @@ namespace Torroza.Terminals.SonarMobile1.Models
                     this.Volume = (decimal)param.Value;
                 }
 
-                param = finder.Find(Types.ReversVolume);
+                param = finder.Find(Types.ReverseVolume);
                 if (param != null && param.Value is decimal)
                 {
                     this.ReversVolume = (decimal)param.Value;

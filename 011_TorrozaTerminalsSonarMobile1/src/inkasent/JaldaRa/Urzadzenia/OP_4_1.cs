@@ -5,7 +5,6 @@ using JaldaRa.Enum;
 using JaldaRa.Rejestry;
 using JaldaRa.Urzadzenia;
 using System.Runtime.CompilerServices;
-using JaldaRa.Moduły;
 using Torroza.Terminals.SonarMobile1.Devices;
 
 namespace Torroza.Terminals.SonarMobile1.inkasent.JaldaRa.Urzadzenia
@@ -231,6 +230,19 @@ namespace Torroza.Terminals.SonarMobile1.inkasent.JaldaRa.Urzadzenia
         /// Oblicza czas pracy baterii
         /// </summary>
         public override double ObliczCzasPracyBaterii(int LiczbaBajówRamkiWmbus, int LiczbaDniPracyWMiesiacu, int LiczbaGodzinPracyWDniu, int MocCfg, int MocWmbus, int OkresCfg, int OkresWmbus) => 0;
+
+        /// <summary>
+        /// Tworzy urządzenie o danym kodzie producenta, typie nakładki i oprogramowaniu: OP_4_1 i OP_4_2, których fabryka
+        /// JaldaRa nie zna, a pozostałe przez Urządzenie.UtwórzUrządzenie.
+        /// </summary>
+        public static new Urządzenie UtwórzUrządzenie(string kodProducenta, byte Hw, byte Sw)
+        {
+            foreach (var urządzenie in new OP_4_1[] { new OP_4_1(), new OP_4_2() })
+            {
+                if (urządzenie.KodProducenta == kodProducenta && urządzenie.Hw == Hw && urządzenie.Sw1 == Sw) return urządzenie;
+            }
+            return Urządzenie.UtwórzUrządzenie(kodProducenta, Hw, Sw);
+        }
 
         /// <summary>
         /// Maps one module event to a general event type through EventMap. An event without an

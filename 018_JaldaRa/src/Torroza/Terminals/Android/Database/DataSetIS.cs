@@ -108,7 +108,7 @@ namespace Torroza.Terminals
         {
             public DeviceDataTable() : base("URZADZENIA", "ID", typeof(int), "TRASA", typeof(int), "BUDYNEK", typeof(int), "LOKAL", typeof(int), "NR_RADIOWY", typeof(uint),
                 "TYP_URZ", typeof(short), "TYP_MIERNIKA", typeof(byte), "MODEL_URZ", typeof(byte), "PARAM1", typeof(int), "LOKALIZACJA", typeof(byte), "AES", typeof(byte[]),
-                "UWAGI", typeof(string), "POZYCJA", typeof(int), "ODCZYTANY", typeof(int), "BŁĘDNY_ODCZYT", typeof(int), "POMINIĘTY", typeof(int)) { }
+                "UWAGI", typeof(string), "NR_MIERNIKA", typeof(string), "POZYCJA", typeof(string), "ODCZYTANY", typeof(int), "BŁĘDNY_ODCZYT", typeof(int), "POMINIĘTY", typeof(int)) { }
             public DeviceRow NewDeviceRow() => (DeviceRow)NewRow();
         }
 
@@ -243,7 +243,9 @@ namespace Torroza.Terminals
             public byte[] AES { get => Get<byte[]>("AES"); set => Set("AES", value); }
             public string UWAGI { get => Get<string>("UWAGI"); set => Set("UWAGI", value); }
             public bool IsUWAGINull() => IsNull("UWAGI");
-            public int POZYCJA { get => Get<int>("POZYCJA"); set => Set("POZYCJA", value); }
+            public string NR_MIERNIKA { get => Get<string>("NR_MIERNIKA"); set => Set("NR_MIERNIKA", value); }
+            public bool IsNR_MIERNIKANull() => IsNull("NR_MIERNIKA");
+            public string POZYCJA { get => Get<string>("POZYCJA"); set => Set("POZYCJA", value); }
             public bool IsPOZYCJANull() => IsNull("POZYCJA");
             public int ODCZYTANY { get => Get<int>("ODCZYTANY"); set => Set("ODCZYTANY", value); }
             public int BŁĘDNY_ODCZYT { get => Get<int>("BŁĘDNY_ODCZYT"); set => Set("BŁĘDNY_ODCZYT", value); }

@@ -4,6 +4,9 @@ using Torroza.Models.Models;
 using Torroza.Terminals.Android.Classes;
 using System.Data.SQLite;
 
+// The SonarMobile1 terminal (011) opens the same phone database and shares the Android terminal's row classes.
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("Torroza.Terminals.SonarMobile1")]
+
 namespace Torroza.Terminals.Android.Database
 {
     /// <summary>
