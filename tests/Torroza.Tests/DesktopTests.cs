@@ -10,8 +10,37 @@ using Xunit;
 
 namespace Torroza.Tests
 {
+    [Collection("Settings")]
     public class DesktopTests
     {
+        [Fact]
+        public void AvailableAlarmsOnAFreshSettingsFileGiveTheDefaultList()
+        {
+            TestProgram.Start();
+            var settings = Torroza.Assets.Settings.SettingsManager.Current;
+            var (alarms, mode) = (settings.AvailableAlarms, settings.DiagnosticMode2);
+            try
+            {
+                // the setting's fresh values: no alarms stored, diagnostic mode off
+                settings.AvailableAlarms = new AT.Models.Events.Types[0];
+                settings.DiagnosticMode2 = false;
+                Assert.Equal(Enum.GetValues(typeof(AT.Models.Events.Types)).Cast<AT.Models.Events.Types>(), settings.AvailableAlarms);
+            }
+            finally
+            {
+                settings.AvailableAlarms = alarms;
+                settings.DiagnosticMode2 = mode;
+            }
+        }
+
+        [Fact]
+        public void RemoteTerminalServesTheDeviceTypesItNamesByNumberNotTheMembersAddedSince()
+        {
+            TestProgram.Start();
+            var served = new Torroza.Terminals.Remote.Terminal().ServedDeviceTypes;
+            Assert.Equal(new[] { "InvonicH", "319", "335", "333" }, served.Skip(served.Count - 4).Select(e => e.ToString()));
+        }
+
         [Fact]
         public void AesServiceConnectorRefusesAWrongPasswordAndLoadsTheKeysOfAKnownUser()
         {

@@ -33,7 +33,8 @@ namespace Torroza.Assets.Settings
             }
         }
 
-        public readonly AT.Models.Events.Types[] DiagnosticAlarms;
+        // The alarms left out of the default list; the tree names none.
+        public readonly AT.Models.Events.Types[] DiagnosticAlarms = new AT.Models.Events.Types[0];
 
         public Torroza.Terminals.Types TerminalSetting
         {

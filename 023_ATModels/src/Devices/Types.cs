@@ -314,26 +314,28 @@ namespace AT.Models.Devices
     Ceris = 308,
     AptVerti2 = 317,
     InvonicH = 318,
-    Invonic2,
-    AptElf21,
-    AptElf21Sn,
-    MiveTro,
-    SolvoDex4Na2,
-    AtHwaWmbusM0 = 324,
-    AtWmbusMr09 = 325,
+    // Members added to the first list take 900 and up: the code casts numbers up to 395 (e.g. 319, 333, 335)
+    // to device types the tree does not name.
+    Invonic2 = 901,
+    AptElf21 = 902,
+    AptElf21Sn = 903,
+    MiveTro = 904,
+    SolvoDex4Na2 = 905,
+    AtHwaWmbusM0 = 906,
+    AtWmbusMr09 = 907,
 
     /// <summary>
     /// Device kinds the BT1 converters list as supported.
     /// </summary>
-    MasterAt_03 = 326,
-    MasterAt_06 = 327,
-    MasterAt_09 = 328,
-    MasterAt_13 = 329,
-    SlaveAt_05 = 330,
-    SlaveAt_06 = 331,
-    SlaveAt_09 = 332,
-    SlaveAt_13 = 333,
-    NZR23D_05 = 334,
+    MasterAt_03 = 908,
+    MasterAt_06 = 909,
+    MasterAt_09 = 910,
+    MasterAt_13 = 911,
+    SlaveAt_05 = 912,
+    SlaveAt_06 = 913,
+    SlaveAt_09 = 914,
+    SlaveAt_13 = 915,
+    NZR23D_05 = 916,
     WaterMeter = 900,
   }
 }

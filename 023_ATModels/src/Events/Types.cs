@@ -166,7 +166,7 @@ namespace AT.Models.Events
     SealBreak = 157,
     SealDamage = 158,
     SetPointTemperatureMaxError = 159,
-    SetPointTemperatureMinError = 160,
+    SetPointTemperatureMinError = 212, // 160 is cast to an event type the tree does not name (SonarMobile1 OP_4_1)
     StrongLighting = 161,
     TelegramFormatError = 162,
     TimeFault = 163,
