@@ -5,18 +5,34 @@ using System.Net;
 using System.Net.Sockets;
 using System.Threading;
 using AesKeyService;
+using Autofac;
 using Torroza.ViewModels;
 using Xunit;
 
 namespace Torroza.Tests
 {
+    /// <summary>
+    /// Program.Current for the desktop program's tests (import, export, map, commands): the one TestProgram, with the
+    /// container a test registers its services in. The tests that use it run in the "Settings" collection, one at a time.
+    /// </summary>
+    class DesktopProgram : TestProgram
+    {
+        internal static void Use(Action<ContainerBuilder> register = null)
+        {
+            Start();
+            var builder = new ContainerBuilder();
+            register?.Invoke(builder);
+            Container = builder.Build();
+        }
+    }
+
     [Collection("Settings")]
     public class DesktopTests
     {
         [Fact]
         public void AvailableAlarmsOnAFreshSettingsFileGiveTheDefaultList()
         {
-            TestProgram.Start();
+            DesktopProgram.Use();
             var settings = Torroza.Assets.Settings.SettingsManager.Current;
             var (alarms, mode) = (settings.AvailableAlarms, settings.DiagnosticMode2);
             try
@@ -36,7 +52,7 @@ namespace Torroza.Tests
         [Fact]
         public void RemoteTerminalServesTheDeviceTypesItNamesByNumberNotTheMembersAddedSince()
         {
-            TestProgram.Start();
+            DesktopProgram.Use();
             var served = new Torroza.Terminals.Remote.Terminal().ServedDeviceTypes;
             Assert.Equal(new[] { "InvonicH", "319", "335", "333" }, served.Skip(served.Count - 4).Select(e => e.ToString()));
         }

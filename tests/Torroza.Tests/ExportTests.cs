@@ -8,6 +8,7 @@ using System.Reflection.Emit;
 using System.Text;
 using System.Threading;
 using Torroza.Assets.Settings;
+using Torroza.Controls.ReadsPanels.Classes;
 using Torroza.Database.Local;
 using Torroza.Database.Local.Views;
 using Torroza.Files.Export.Exports;
@@ -54,36 +55,16 @@ namespace Torroza.Tests
         };
     }
 
-    /// <summary>
-    /// The import and export tests save program settings and open SQLite files: they run apart from the other classes.
-    /// </summary>
-    [CollectionDefinition(nameof(ImportExport), DisableParallelization = true)]
-    public class ImportExport { }
-
-    [Collection(nameof(ImportExport))]
+    // The import and export tests save program settings and open SQLite files: they run with the other settings tests.
+    [Collection("Settings")]
     public class ExportTests : IDisposable
     {
-        private class Headers : IColumnHeadersService
-        {
-            public IEnumerable<string> GetDefaultHeaders(PanelType panelType) => null;
-            public string GetExportHeader(PanelType panelType) => null;
-            public IEnumerable<string> GetVisibleColumns(ExportTemplateSettings settings) => settings.Columns;
-            public IEnumerable<string> TranslateHeaders(PanelType panelType, IEnumerable<string> headers) => headers.Select(e => e.ToUpperInvariant());
-        }
-
-        private class TestProgram : Torroza.Models.Program
-        {
-            public TestProgram() { Current = this; }
-            public override string AssemblyVersion { get; protected set; } = string.Empty;
-            public override string FullSemVer { get; protected set; }
-        }
-
         private readonly string _dir = Path.Combine(Path.GetTempPath(), "torroza-export-" + Guid.NewGuid().ToString("N"));
         private readonly Model _model;
 
         public ExportTests()
         {
-            new TestProgram();
+            DesktopProgram.Use();
             Directory.CreateDirectory(_dir);
             _model = new Model(_dir);
         }
@@ -132,8 +113,9 @@ namespace Torroza.Tests
             var lines = RunExport(new ExportWatermeterReads(File("w.csv"), _model, "H", reads), File("w.csv"));
             var fields = lines[1].Split(';');
             Assert.Equal(new[] { "H", "" }, new[] { lines[0], lines[2] });
-            Assert.StartsWith("2024-03-01", fields[13]);
-            Assert.Equal(new[] { "P1", "G", "B1", "", "7", "", "", "", fields[8], "AT-WMBUS-01", "1234", "W-1", "Logged", fields[13], Volume(12.345m), "", "" }, fields);
+            var medium = Torroza.Assets.Languages.LanguageManager.Current.GetString("ColdWaterShortCut");
+            var date = water.MeasuredDate.ToString((string)SettingsManager.Current.GetSetting(Types.ExportDateFormat), CultureInfo.InvariantCulture);
+            Assert.Equal(new[] { "P1", "G", "B1", "", "7", "", "", "", medium, "AT-WMBUS-01", "1234", "W-1", "Logged", date, Volume(12.345m), "", "" }, fields);
             Assert.Equal(Volume(3.5m), RunExport(new ExportGasmeterReads(File("g.csv"), _model, reads), File("g.csv"))[1].Split(';')[12]);
             Assert.Equal(Volume(2.5m), RunExport(new ExportHeatmeterReads(File("h.csv"), _model, reads), File("h.csv"))[1].Split(';')[14]);
             Assert.Equal("77", RunExport(new ExportHeatdivisorReads(File("d.csv"), _model, reads), File("d.csv"))[1].Split(';')[12]);
@@ -161,13 +143,17 @@ namespace Torroza.Tests
                 }
             };
             TemplateExportStrategyFactory.GetStrategy(ExportPatternStrategy.Default, PanelType.WatermeterPanel).Export(template);
+            // the title the user gave the panel's volume column heads it in the file
+            var titles = (ColumnHeaderManager)ColumnHeaderManagerCollection.Current.GetManager(PanelType.WatermeterPanel);
+            if (titles["Volume"] == null) titles.AddColumn(ColumnHeader.FromString("Volume;Volume;Volume;Volume"));
+            titles["Volume"].CurrentValue = "Objętość";
             var reads = new IViewRead[] { Row(new ViewWaterMeterRead { Volume = 12.39m, MeasuredValueId = (int)AT.Models.Devices.MeasuredValue.HotWaterVolume }), Row(new ViewGasMeterRead()) };
 
-            RunExport(new ExportTemplateBasedReadsInPanel(File("t.csv"), _model, reads, PanelType.WatermeterPanel, new Headers()), File("t.csv"));
+            RunExport(new ExportTemplateBasedReadsInPanel(File("t.csv"), _model, reads, PanelType.WatermeterPanel, new Torroza.ViewModels.ColumnHeadersService()), File("t.csv"));
 
             var bytes = System.IO.File.ReadAllBytes(File("t.csv"));
             Assert.Equal(new byte[] { 0xEF, 0xBB, 0xBF }, bytes.Take(3));
-            Assert.Equal("'MEASUREMENTPOINTNAME','VOLUME','UNKNOWN'\n'P1','12,3',''\n", Encoding.UTF8.GetString(bytes, 3, bytes.Length - 3));
+            Assert.Equal("'MeasurementPointName','Objętość','Unknown'\n'P1','12,3',''\n", Encoding.UTF8.GetString(bytes, 3, bytes.Length - 3));
         }
 
         [Fact]

@@ -22,7 +22,7 @@ using Types = AT.Models.Devices.Types;
 
 namespace Torroza.Tests
 {
-    [Collection(nameof(ImportExport))]
+    [Collection("Settings")]
     public class ImportTests : IDisposable
     {
         private class SonarServer : ISonarServerService
@@ -39,25 +39,12 @@ namespace Torroza.Tests
             public Tuple<string, string, bool> GetCredentials() => null;
         }
 
-        private class TestProgram : Torroza.Models.Program
-        {
-            public TestProgram(ISonarServerService sonarServer)
-            {
-                Current = this;
-                var builder = new ContainerBuilder();
-                builder.RegisterInstance(sonarServer).As<ISonarServerService>();
-                Container = builder.Build();
-            }
-            public override string AssemblyVersion { get; protected set; } = string.Empty;
-            public override string FullSemVer { get; protected set; }
-        }
-
         private readonly string _dir = Path.Combine(Path.GetTempPath(), "torroza-import-" + Guid.NewGuid().ToString("N"));
         private readonly List<Model> _models = new List<Model>();
 
         public ImportTests()
         {
-            new TestProgram(new SonarServer());
+            DesktopProgram.Use(b => b.RegisterInstance(new SonarServer()).As<ISonarServerService>());
             Directory.CreateDirectory(_dir);
         }
 
