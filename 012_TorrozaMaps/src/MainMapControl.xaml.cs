@@ -262,11 +262,11 @@ namespace Torroza.Maps
 			if (formats[0] == typeof(AddressNodeViewModel).FullName)
 			{
 				var outerAn = e.Data.GetData(formats[0]) as AddressNodeViewModel;
-				// Root and Country nodes cannot be placed on the map.
-				if (outerAn != null && outerAn.Node.Type != Torroza.Models.Routes.AddressNodeTypes.Root &&
-					outerAn.Node.Type != Torroza.Models.Routes.AddressNodeTypes.Country)
+				// The tree's main node (Unknown) and a locality cannot be placed on the map.
+				if (outerAn != null && outerAn.Node.Type != Torroza.Models.Routes.AddressNodeTypes.Unknown &&
+					outerAn.Node.Type != Torroza.Models.Routes.AddressNodeTypes.Locality)
 				{
-					ViewModel?.AddAddressNode(outerAn.Node.Entity as AddressNode, 
+					ViewModel?.AddAddressNode(outerAn.Entity as AddressNode, 
 						doplocation, true);
 				}
 			}
