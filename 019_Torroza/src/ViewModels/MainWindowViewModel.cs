@@ -773,20 +773,20 @@ namespace Torroza.ViewModels
                         switch (request.MeasurementPoint.MeasuredValue)
                         {
                             // Both water volume kinds are shown in the same water meter panel.
-                            case MeasuredValue.WaterMeterVolume:
-                            case MeasuredValue.WaterDividerVolume:
+                            case MeasuredValue.ColdWaterVolume:
+                            case MeasuredValue.HotWaterVolume:
                                 SelectedPanel = PanelType.WatermeterPanel;
                                 ShowWaterMeterReadsCommand.Execute(request);
                                 break;
-                            case MeasuredValue.GasMeterVolume:
+                            case MeasuredValue.GasVolume:
                                 SelectedPanel = PanelType.GasmeterPanel;
                                 ShowGasMeterReadsCommand.Execute(request);
                                 break;
-                            case MeasuredValue.EnergyHeatMaximetr:
+                            case MeasuredValue.HeatEnergyConsumption:
                                 SelectedPanel = PanelType.HeatmeterPanel;
                                 ShowHeatMeterReadsCommand.Execute(request);
                                 break;
-                            case MeasuredValue.EnergyDividerHeatIndication:
+                            case MeasuredValue.HeatEnergyCosts:
                                 SelectedPanel = PanelType.HeatdivisorsPanel;
                                 ShowHeatDivisorReadsCommand.Execute(request);
                                 break;
@@ -822,14 +822,14 @@ namespace Torroza.ViewModels
                     case ReadKind.Measurements:
                         switch (request.MeasurementPoint.MeasuredValue)
                         {
-                            case MeasuredValue.WaterMeterVolume:
-                            case MeasuredValue.WaterDividerVolume:
+                            case MeasuredValue.ColdWaterVolume:
+                            case MeasuredValue.HotWaterVolume:
                                 return ShowWaterMeterReadsCommand != null && ShowWaterMeterReadsCommand.CanExecute(request);
-                            case MeasuredValue.GasMeterVolume:
+                            case MeasuredValue.GasVolume:
                                 return ShowGasMeterReadsCommand != null && ShowGasMeterReadsCommand.CanExecute(request);
-                            case MeasuredValue.EnergyHeatMaximetr:
+                            case MeasuredValue.HeatEnergyConsumption:
                                 return ShowHeatMeterReadsCommand != null && ShowHeatMeterReadsCommand.CanExecute(request);
-                            case MeasuredValue.EnergyDividerHeatIndication:
+                            case MeasuredValue.HeatEnergyCosts:
                                 return ShowHeatDivisorReadsCommand != null && ShowHeatDivisorReadsCommand.CanExecute(request);
                             default:
                                 Log.Current.Write(GetType().Name + "; " + MethodBase.GetCurrentMethod().Name, new InvalidDataException("Bad request"));

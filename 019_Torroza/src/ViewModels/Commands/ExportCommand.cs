@@ -62,7 +62,7 @@ namespace Torroza.ViewModels.Commands
                 string exportHeader = null;
                 // Only TemplateBasedPDF exports get a header, taken from the simple meter reads
                 // panel; other export types get null.
-                if (exportData.ExportType == Files.Export.Classes.ExportTypes.TemplateBasedPDF)
+                if (exportData.ExportType == Files.Export.Classes.ExportTypes.ExportTemplateBasedReadsInPanel)
                     exportHeader = columnHeadersService.GetExportHeader(Assets.Settings.PanelType.WatermeterPanel);
                 export = new Export(ViewModel.CurrentModelsSet, exportHeader, reads,
                                     new[] { exportData.ExportType });

@@ -32,6 +32,7 @@ using Types = Torroza.Terminals.Types;
 using AddressNode = Torroza.Import.Models.AddressNode;
 using RouteAddressNode = Torroza.Controls.RoutesManager.ViewModels.RouteAddressNode;
 using MeasurementPoint = Torroza.Terminals.WindowsMobile.Models.MeasurementPoint;
+using RouteViewModel = Torroza.Controls.TerminalManagement.ViewModels.RouteViewModel;
 using Torroza.Assets.Settings;
 
 #endregion
@@ -226,8 +227,8 @@ namespace Torroza.ViewModels.Commands
             {
                 // These are collected before the import and applied only after AddModelsSet. The
                 // points they target must already be in CurrentModelsSet.
-                var deviceInconsistences = routeViewModels.Where(m => m.HasDeviceInconsistences && m.UpdateDeviceTypeInconsistencies).SelectMany(m => m.DeviceInconsistences).ToList();
-                var meterNumberInconsistences = routeViewModels.Where(m => m.HasDeviceInconsistences && m.UpdateMeterNumberInconsistencies).SelectMany(m => m.DeviceInconsistences).ToList();
+                var deviceInconsistences = routeViewModels.Where(m => m.HasDeviceInconsistences && m.UpdateInconcitences).SelectMany(m => m.DeviceInconsistences).ToList();
+                var meterNumberInconsistences = routeViewModels.Where(m => m.HasDeviceInconsistences && m.UpdateInconcitences).SelectMany(m => m.DeviceInconsistences).ToList();
 
                 var i = 0;
                 var totalRoutes = routeViewModels.Length;
@@ -495,7 +496,7 @@ namespace Torroza.ViewModels.Commands
                 {
                     r.GetAllAddressNodes().ToList().ForEach(a =>
                     {
-                        a.MeasurementPoints.OfType<MeasurementPoint>().Where(e => e.Errors.Any(x => x.Inconsistency == WatermeterNumberInconsistency.ProtocolMeterNumberNotMatchAccountingMeterNumber))
+                        a.MeasurementPoints.OfType<MeasurementPoint>().Where(e => e.Errors.Any(x => x.Inconsistency == WatermeterNumberInconsistency.MeasurementPointDataOtherThenInRead))
                             .ToList().ForEach(mp =>
                             {
                                 _viewModel.CurrentModelsSet.ModifyMeasurementPoint(mp, null, null, null, false);
