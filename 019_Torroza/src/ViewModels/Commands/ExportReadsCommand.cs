@@ -53,10 +53,10 @@ namespace Torroza.ViewModels.Commands
 
             if (viewModel != null)
             {
-                // The page size is raised to the full record count so BuildCollection loads
-                // everything. The previous value is restored afterwards.
+                // The page size is raised to the full record count (-1, as the panel reads it) so
+                // BuildCollection loads everything. The previous value is restored afterwards.
                 var heatMeterReadsCount = viewModel.PageSizeToSet;
-                viewModel.PageSizeToSet = viewModel.ActualRecordCount;
+                viewModel.PageSizeToSet = -1;
                 viewModel.BuildCollection(false);
                 // Waits up to 60 seconds for the collection. After that the export is abandoned
                 // with a TimeoutException.
