@@ -128,9 +128,8 @@ namespace Torroza.Assets.Settings
                         .Select(s => (AT.Models.Events.Types)int.Parse(s))
                         .ToArray();
             }
-            // Each value is written as a byte, so a value only round-trips if it lies in 0–255.
-            // This setter does not save.
-            set { Torroza.Assets.Properties.Settings.Default.AvailableAlarms = string.Join(";", value.Select(s => ((byte)s).ToString())); }
+            // Each value is written as the number the getter reads back. This setter does not save.
+            set { Torroza.Assets.Properties.Settings.Default.AvailableAlarms = string.Join(";", value.Select(s => ((int)s).ToString())); }
         }
 
         /// <summary>
