@@ -5,13 +5,58 @@ using System.Net;
 using System.Net.Sockets;
 using System.Threading;
 using AesKeyService;
+using Autofac;
 using Torroza.ViewModels;
 using Xunit;
 
 namespace Torroza.Tests
 {
+    /// <summary>
+    /// Program.Current for the desktop program's tests (import, export, map, commands): the one TestProgram, with the
+    /// container a test registers its services in. The tests that use it run in the "Settings" collection, one at a time.
+    /// </summary>
+    class DesktopProgram : TestProgram
+    {
+        internal static void Use(Action<ContainerBuilder> register = null)
+        {
+            Start();
+            var builder = new ContainerBuilder();
+            register?.Invoke(builder);
+            Container = builder.Build();
+        }
+    }
+
+    [Collection("Settings")]
     public class DesktopTests
     {
+        [Fact]
+        public void AvailableAlarmsOnAFreshSettingsFileGiveTheDefaultList()
+        {
+            DesktopProgram.Use();
+            var settings = Torroza.Assets.Settings.SettingsManager.Current;
+            var (alarms, mode) = (settings.AvailableAlarms, settings.DiagnosticMode2);
+            try
+            {
+                // the setting's fresh values: no alarms stored, diagnostic mode off
+                settings.AvailableAlarms = new AT.Models.Events.Types[0];
+                settings.DiagnosticMode2 = false;
+                Assert.Equal(Enum.GetValues(typeof(AT.Models.Events.Types)).Cast<AT.Models.Events.Types>(), settings.AvailableAlarms);
+            }
+            finally
+            {
+                settings.AvailableAlarms = alarms;
+                settings.DiagnosticMode2 = mode;
+            }
+        }
+
+        [Fact]
+        public void RemoteTerminalServesTheDeviceTypesItNamesByNumberNotTheMembersAddedSince()
+        {
+            DesktopProgram.Use();
+            var served = new Torroza.Terminals.Remote.Terminal().ServedDeviceTypes;
+            Assert.Equal(new[] { "InvonicH", "319", "335", "333" }, served.Skip(served.Count - 4).Select(e => e.ToString()));
+        }
+
         [Fact]
         public void AesServiceConnectorRefusesAWrongPasswordAndLoadsTheKeysOfAKnownUser()
         {

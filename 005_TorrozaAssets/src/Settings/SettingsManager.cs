@@ -33,7 +33,8 @@ namespace Torroza.Assets.Settings
             }
         }
 
-        public readonly AT.Models.Events.Types[] DiagnosticAlarms;
+        // The alarms left out of the default list; the tree names none.
+        public readonly AT.Models.Events.Types[] DiagnosticAlarms = new AT.Models.Events.Types[0];
 
         public Torroza.Terminals.Types TerminalSetting
         {
@@ -127,9 +128,8 @@ namespace Torroza.Assets.Settings
                         .Select(s => (AT.Models.Events.Types)int.Parse(s))
                         .ToArray();
             }
-            // Each value is written as a byte, so a value only round-trips if it lies in 0–255.
-            // This setter does not save.
-            set { Torroza.Assets.Properties.Settings.Default.AvailableAlarms = string.Join(";", value.Select(s => ((byte)s).ToString())); }
+            // Each value is written as the number the getter reads back. This setter does not save.
+            set { Torroza.Assets.Properties.Settings.Default.AvailableAlarms = string.Join(";", value.Select(s => ((int)s).ToString())); }
         }
 
         /// <summary>
