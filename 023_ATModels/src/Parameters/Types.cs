@@ -289,5 +289,6 @@ namespace AT.Models.Parameters
     TerminalSerialNumber = 1177,
     Channel2 = 1178,
     ValInstantaneous = 1179,
+    Imsi = 1180,
   }
 }

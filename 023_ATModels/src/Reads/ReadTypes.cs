@@ -22,5 +22,6 @@ namespace AT.Models.Reads
     DATA = 15,
     Profile = 16,
     EnergyConsumption = 17,
+    Annual = 18,
   }
 }

@@ -106,7 +106,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1
             : base(timeSynchronizationThreshold, cryptoEngine, cryptographicKey)
         {
             this._softwareType = softwareType;
-            this.Model = global::AT.Models.Devices.Models.CalviVo.All;
+            this.Model = global::AT.Models.Devices.Models.CalviVo.Universal;
         }
 
         /// <summary>
@@ -116,7 +116,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1
             : base(null, cryptoEngine, cryptographicKey)
         {
             this._softwareType = softwareType;
-            this.Model = global::AT.Models.Devices.Models.CalviVo.All;
+            this.Model = global::AT.Models.Devices.Models.CalviVo.Universal;
         }
 
         /// <summary>
@@ -168,7 +168,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1
 
         public override global::AT.Models.Devices.TypeOfConfigurationSecurity ConfigurationSecurity
         {
-            get { return global::AT.Models.Devices.TypeOfConfigurationSecurity.Pin; }
+            get { return global::AT.Models.Devices.TypeOfConfigurationSecurity.PinCode4B; }
         }
 
         public override byte Hw
@@ -499,7 +499,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1
             var applicationData = new BootloaderApplicationData(ciField, this.AField,
                 this.Hw, this.Sw, this.ManufacturerCode, acc, 0,
                 new ConfigurationField { EncryptionMode = this.EncryptionMode }, this.CryptoEngine, this.AesKey, accessCode, pageNumber, pageData);
-            return new FrameSndUd1(this.AField, Hw, Sw, ManufacturerCode, applicationData, true);
+            return new Protocols.Wmbus.Oms.FrameSndUd1(this.AField, Hw, Sw, ManufacturerCode, applicationData, true);
         }
 
         public Frame GetFrameBootloaderVerification(byte[] accessCode, byte pageNumber, byte[] pageData)

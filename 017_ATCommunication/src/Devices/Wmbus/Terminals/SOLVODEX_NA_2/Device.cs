@@ -28,7 +28,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_2
         public Device(SoftwareType softwareType, TimeSpan timeSynchronizationThreshold, CryptoEngineBase cryptoEngine, byte[] cryptographicKey)
             : base(softwareType, timeSynchronizationThreshold, cryptoEngine, cryptographicKey)
         {
-            Model = SolvoDexNa2.APT_9900_32;
+            Model = SolvoDexNa2.Universal;
         }
 
         /// <summary>
@@ -38,7 +38,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_2
         public Device(SoftwareType softwareType, CryptoEngineBase cryptoEngine, byte[] cryptographicKey)
             : base(softwareType, null, cryptoEngine, cryptographicKey)
         {
-            Model = SolvoDexNa2.APT_9900_32;
+            Model = SolvoDexNa2.Universal;
         }
 
         /// <summary>
@@ -69,7 +69,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_2
 
         public SolvoDexNa2[] GetAvailableModels()
         {
-            return EnumExtension<SolvoDexNa2>.GetAvailableValues().ToArray();
+            return EnumExtensionT<SolvoDexNa2>.GetAvailableValues().ToArray();
         }
 
         #endregion

@@ -19,7 +19,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_3
         public Device(SoftwareType softwareType, TimeSpan timeSynchronizationThreshold, CryptoEngineBase cryptoEngine, byte[] cryptographicKey)
             : base(softwareType, timeSynchronizationThreshold, cryptoEngine, cryptographicKey)
         {
-            Model = SolvoDexNa3.SolvoDexNa3;
+            Model = SolvoDexNa3.Universal;
         }
 
         /// <summary>
@@ -28,7 +28,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_3
         public Device(SoftwareType softwareType, CryptoEngineBase cryptoEngine, byte[] cryptographicKey)
             : base(softwareType, null, cryptoEngine, cryptographicKey)
         {
-            Model = SolvoDexNa3.SolvoDexNa3;
+            Model = SolvoDexNa3.Universal;
         }
 
         /// <summary>
@@ -48,8 +48,8 @@ namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_3
         /// <summary>Gets or sets the specific model type of the device.</summary>
         public new SolvoDexNa3 Model
         {
-            get { return (SolvoDexNa3)base.Model; }
-            set { base.Model = value; }
+            get { return (SolvoDexNa3)((DeviceBase)this).Model; }
+            set { ((DeviceBase)this).Model = value; }
         }
 
         public new SolvoDexNa3[] GetAvailableModels()

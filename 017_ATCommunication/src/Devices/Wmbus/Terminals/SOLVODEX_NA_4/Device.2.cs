@@ -22,7 +22,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_4
         public Device(SoftwareType softwareType, TimeSpan timeSynchronizationThreshold, CryptoEngineBase cryptoEngine, byte[] cryptographicKey)
             : base(softwareType, timeSynchronizationThreshold, cryptoEngine, cryptographicKey)
         {
-            Model = SolvoDexNa4.SolvoDexNa4;
+            Model = SolvoDexNa4.Universal;
         }
 
         /// <summary>
@@ -31,7 +31,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_4
         public Device(SoftwareType softwareType, CryptoEngineBase cryptoEngine, byte[] cryptographicKey)
             : base(softwareType, null, cryptoEngine, cryptographicKey)
         {
-            Model = SolvoDexNa4.SolvoDexNa4;
+            Model = SolvoDexNa4.Universal;
         }
 
         protected Device(SoftwareType softwareType, TimeSpan? timeSynchronizationThreshold, CryptoEngineBase cryptoEngine, byte[] cryptographicKey)
@@ -48,8 +48,8 @@ namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_4
         /// <summary>Gets or sets the specific model type of the device.</summary>
         public new SolvoDexNa4 Model
         {
-            get { return (SolvoDexNa4)base.Model; }
-            set { base.Model = value; }
+            get { return (SolvoDexNa4)((DeviceBase)this).Model; }
+            set { ((DeviceBase)this).Model = value; }
         }
 
         public new SolvoDexNa4[] GetAvailableModels()

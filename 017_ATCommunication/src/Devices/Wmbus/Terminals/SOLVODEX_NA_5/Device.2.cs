@@ -19,7 +19,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_5
         public Device(SoftwareType softwareType, TimeSpan timeSynchronizationThreshold, CryptoEngineBase cryptoEngine, byte[] cryptographicKey)
             : base(softwareType, timeSynchronizationThreshold, cryptoEngine, cryptographicKey)
         {
-            Model = SolvoDexNa5.SolvoDexNa5;
+            Model = SolvoDexNa5.Universal;
         }
 
         /// <summary>
@@ -28,7 +28,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_5
         public Device(SoftwareType softwareType, CryptoEngineBase cryptoEngine, byte[] cryptographicKey)
             : base(softwareType, null, cryptoEngine, cryptographicKey)
         {
-            Model = SolvoDexNa5.SolvoDexNa5;
+            Model = SolvoDexNa5.Universal;
         }
 
         /// <summary>
@@ -48,8 +48,8 @@ namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_5
         /// <summary>Gets or sets the specific model type of the device.</summary>
         public new SolvoDexNa5 Model
         {
-            get { return (SolvoDexNa5)base.Model; }
-            set { base.Model = value; }
+            get { return (SolvoDexNa5)((DeviceBase)this).Model; }
+            set { ((DeviceBase)this).Model = value; }
         }
 
         public new SolvoDexNa5[] GetAvailableModels()

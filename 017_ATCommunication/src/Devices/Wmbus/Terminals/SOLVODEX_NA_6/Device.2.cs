@@ -19,7 +19,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_6
         public Device(SoftwareType softwareType, TimeSpan timeSynchronizationThreshold, CryptoEngineBase cryptoEngine, byte[] cryptographicKey)
             : base(softwareType, timeSynchronizationThreshold, cryptoEngine, cryptographicKey)
         {
-            Model = SolvoDexNa6.SolvoDexNa6;
+            Model = SolvoDexNa6.Universal;
         }
 
         /// <summary>
@@ -28,7 +28,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_6
         public Device(SoftwareType softwareType, CryptoEngineBase cryptoEngine, byte[] cryptographicKey)
             : base(softwareType, null, cryptoEngine, cryptographicKey)
         {
-            Model = SolvoDexNa6.SolvoDexNa6;
+            Model = SolvoDexNa6.Universal;
         }
 
         protected Device(SoftwareType softwareType, TimeSpan? timeSynchronizationThreshold, CryptoEngineBase cryptoEngine, byte[] cryptographicKey)
@@ -43,8 +43,8 @@ namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_6
 
         public new SolvoDexNa6 Model
         {
-            get { return (SolvoDexNa6)base.Model; }
-            set { base.Model = value; }
+            get { return (SolvoDexNa6)((DeviceBase)this).Model; }
+            set { ((DeviceBase)this).Model = value; }
         }
 
         public new SolvoDexNa6[] GetAvailableModels()

@@ -40,7 +40,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Procedures
                 // before the error read runs.
                 while (HasAnyCommand())
                 {
-                    GetNextCommand().OnCompleted(CommandStatus.Aborted);
+                    GetNextCommand().OnCompleted(CommandStatus.Aborted, null);
                 }
                 
                 AppendCommand(new ReqUd2ReadApplicationErrorCommand(TerminalDevice));

@@ -10,6 +10,7 @@ using AT.Communication.Procedures.Bases;
 using AT.Communication.Procedures.Bases.Commands;
 using AT.Communication.Protocols.Wmbus.Oms.Data;
 using AT.Communication.Registers;
+using RegistersWithDependencies = AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_16_1.Procedures.Helpers.RegistersWithDependencies;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Procedures
 {

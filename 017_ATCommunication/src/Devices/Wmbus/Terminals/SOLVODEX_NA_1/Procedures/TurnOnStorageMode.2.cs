@@ -94,7 +94,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Procedures
                 var x = (int) (_dateTime - DateTime.UtcNow).TotalMilliseconds;
                 if (x > 0)
                 {
-                    AT.Threading.Thread.Sleep(x);
+                    Apt.Utils.Threading.Thread.Sleep(x);
                 }
 
                 c.OnCompleted(CommandStatus.CompletedSuccessfully, null);
