@@ -6,6 +6,7 @@ using AT.Communication.Protocols.APT_WMBUS_NA_1.Fields;
 using AT.Communication.Reads;
 using AT.Models.Parameters;
 using AT.Models.Reads;
+using DateTime = System.DateTime;
 
 namespace Apt.OmsFrame.Decoder
 {

@@ -23,13 +23,13 @@ namespace Apt.OmsFrame.Decoder
             {
                 case Types.Ultrimis:
                     return new AT.Communication.Devices.Wmbus.Terminals.Ultrimis.Device(new Aes(), cryptographicKey);
-                case Types.APT_WMBUS_NA_1:
+                case Types.AptWmbusNa1:
                     // Five days is passed as the time synchronization threshold.
                     return new Apt.OmsFrame.Decoder.Devices.APT_WMBUS_NA_1.Device(TimeSpan.FromDays(5), new Aes(), cryptographicKey);
-                case Types.APT_ELF2_1_A:
-                    return new Device(AptElf21.A, new Aes(), cryptographicKey);
-                case Types.APT_ELF2_1_B:
-                    return new Device(AptElf21.B, new Aes(), cryptographicKey);
+                case Types.AptElf21:
+                    return new Device(AptElf21.NornelinElf21x, new Aes(), cryptographicKey);
+                case Types.AptElf21Sn:
+                    return new Device(AptElf21.NornelinElf21xv, new Aes(), cryptographicKey);
                 default:
                     TerminalDeviceBase device;
                     try

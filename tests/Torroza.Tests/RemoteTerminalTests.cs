@@ -24,12 +24,6 @@ namespace Torroza.Tests
             internal static void Use(IContainer container) { Container = container; }
         }
 
-        // 008's frame decoder does not build yet (017's device factory); no frame is decoded on these paths.
-        class NoFrameDecoder : IFrameDecoder
-        {
-            public ReadData[] GetDeviceReads(uint radioNumber, int deviceType, byte[] frame, byte[] aesKey, DateTime? readsDate = null) => new ReadData[0];
-        }
-
         static string FreePrefix()
         {
             var probe = new TcpListener(IPAddress.Loopback, 0);
@@ -46,7 +40,7 @@ namespace Torroza.Tests
             var builder = new ContainerBuilder();
             builder.RegisterType<LicenceService>().As<IIm4LicenceService>();
             builder.RegisterType<WebReadsCollectorsService>().As<IReadsCollectorsService>();
-            builder.RegisterType<NoFrameDecoder>().As<IFrameDecoder>();
+            builder.RegisterType<Apt.OmsFrame.Decoder.FrameDecoder>().As<IFrameDecoder>();
             builder.RegisterType<Torroza.Services.EncryptionService>().As<Torroza.Models.Models.SonarServer.IEncryptionService>();
             builder.RegisterType<Torroza.Services.SonarServerService>().As<Torroza.Models.Models.SonarServer.ISonarServerService>().SingleInstance();
             RemoteProgram.Use(builder.Build());
@@ -75,7 +69,7 @@ namespace Torroza.Tests
             var server = StartServerWithLicence(DateTime.Today.AddDays(1));
             try
             {
-                var service = new WebReadsCollectorsService(new NoFrameDecoder());
+                var service = new WebReadsCollectorsService(new Apt.OmsFrame.Decoder.FrameDecoder());
                 var collector = service.Create();
                 collector.Login = "anna";
                 collector.Password = "first";
@@ -115,7 +109,7 @@ namespace Torroza.Tests
             var server = StartServerWithLicence(DateTime.Today.AddDays(1));
             try
             {
-                var service = new WebReadsCollectorsService(new NoFrameDecoder());
+                var service = new WebReadsCollectorsService(new Apt.OmsFrame.Decoder.FrameDecoder());
                 var collector = service.Create();
                 collector.Login = "piotr";
                 collector.Password = "pw";
@@ -124,7 +118,7 @@ namespace Torroza.Tests
 
                 var route = new RemoteModels.Route { Name = "Route A" };
                 var building = new RemoteModels.AddressNode { Name = "Main St 5", Type = AddressNodeTypes.Building };
-                building.MeasurementPoints.Add(new RemoteModels.MeasurementPoint { Name = "WM1", RadioNumber = 12345678, Type = AT.Models.Devices.Types.AtWmbus07, MeasuredValue = AT.Models.Devices.MeasuredValue.ColdWaterVolume, MeterNumber = "M-1", AddressNode = building });
+                building.MeasurementPoints.Add(new RemoteModels.MeasurementPoint { Name = "WM1", RadioNumber = 12345678, Type = AT.Models.Devices.Types.AtWmbus161, MeasuredValue = AT.Models.Devices.MeasuredValue.ColdWaterVolume, MeterNumber = "M-1", AddressNode = building });
                 route.Buildings = new List<IRouteAddressNode> { new RemoteModels.RouteAddressNode(route, building, 1) };
 
                 using (var terminal = new Torroza.Terminals.Remote.Terminal())
@@ -137,14 +131,28 @@ namespace Torroza.Tests
                     database.SaveChanges();
                 }
 
+                // A collector answers the request with the water meter's telegram.
+                using (var web = new WebClient())
+                {
+                    web.Headers[HttpRequestHeader.Authorization] = "Basic " + Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes("collector-admin:s3cret"));
+                    var topic = server.Prefixes.Single() + "topic/" + topicId;
+                    var requestId = (string)Newtonsoft.Json.Linq.JArray.Parse(web.DownloadString(topic + "/requests"))[0]["RequestId"];
+                    var reads = new[] { new { DeviceTypeId = (int)AT.Models.Devices.Types.AtWmbus161, RadioNumber = 12345678u, Frame = DeviceFactoryTests.WithBlockCrcs(DeviceFactoryTests.Telegram(new byte[2], DeviceFactoryTests.T1Block().Skip(2).ToArray())), ReadDate = (DateTime?)new DateTime(2024, 3, 15, 10, 25, 0) } };
+                    var data = System.Text.Encoding.UTF8.GetBytes(Newtonsoft.Json.JsonConvert.SerializeObject(reads));
+                    web.Headers[HttpRequestHeader.ContentType] = "application/json";
+                    web.UploadString(topic + "/request/" + requestId + "/responses", Newtonsoft.Json.JsonConvert.SerializeObject(new { Date = DateTime.Now, Data = data }));
+                }
+
                 using (var terminal = new Torroza.Terminals.Remote.Terminal())
                 {
                     terminal.SetConnectionParameter(topicId.ToString());
                     var sent = Assert.Single(Connect(terminal).GetRoutes());
                     Assert.Equal("Route A", sent.Name);
                     var point = Assert.Single(sent.GetAllAddressNodes().SelectMany(n => n.MeasurementPoints));
-                    Assert.Equal((12345678u, "WM1", AT.Models.Devices.Types.AtWmbus07), (point.RadioNumber, point.Name, point.Type));
-                    Assert.Empty(point.Reads);
+                    Assert.Equal((12345678u, "WM1", AT.Models.Devices.Types.AtWmbus161), (point.RadioNumber, point.Name, point.Type));
+                    var read = Assert.Single(point.Reads);
+                    Assert.Equal(new DateTime(2024, 3, 15, 10, 20, 0), read.MeasurementDate);
+                    Assert.Contains(read.Data.OfType<RemoteModels.ReadParameter>(), p => p.Parameter.Type == AT.Models.Parameters.Types.FlowVolume && ((AT.Models.Parameters.Numeric)p.Parameter).Value == 12.345m);
                 }
             }
             finally { server.Stop(); }

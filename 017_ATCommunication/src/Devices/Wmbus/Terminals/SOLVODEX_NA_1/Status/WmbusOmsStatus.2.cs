@@ -19,7 +19,7 @@ public class WmbusOmsStatus
                 { WmbusOmsStatusCodes.LowBattery, new HashSet<Types> { Types.Battery } },
                 { WmbusOmsStatusCodes.AnyAccessError, new HashSet<Types> { Types.GeneralError, Types.DeviceBlockProgramming } },
                 { WmbusOmsStatusCodes.AnyApplicationError, new HashSet<Types> { Types.MaxFlow, Types.MinFlow, Types.NoFlow, Types.ReverseFlow, Types.WaterLeakage } },
-                { WmbusOmsStatusCodes.PowerLow, new HashSet<Types> { Types.WorkingTimeExceedBatteryLife, Types.BatteryPowerOverflow, Types.TimerOverflow } },
+                { WmbusOmsStatusCodes.IsPowerLow, new HashSet<Types> { Types.WorkingTimeExceedBatteryLife, Types.BatteryPowerOverflow, Types.TimerOverflow } },
                 { WmbusOmsStatusCodes.UnstableTimingSource, new HashSet<Types> { Types.FrequencyCircuitStabilization, Types.UnstableTiming } }
             };
 

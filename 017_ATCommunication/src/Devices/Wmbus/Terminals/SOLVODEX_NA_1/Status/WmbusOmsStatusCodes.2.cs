@@ -23,5 +23,14 @@ namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Status
         FlowError = 0x20,
         HardwareOrSoftwareError = 0x40,
         CommunicationError = 0x80,
+        /// <summary>
+        /// The meter's own names for bits of the same byte, as its status map reads them: the
+        /// three manufacturer bits in the order the map lists them, and the temporary error bit
+        /// for an unstable timing source.
+        /// </summary>
+        MagneticField = 0x20,
+        LowBattery = 0x40,
+        AnyAccessError = 0x80,
+        UnstableTimingSource = 0x10,
     }
 }
