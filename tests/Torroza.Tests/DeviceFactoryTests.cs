@@ -76,20 +76,14 @@ namespace Torroza.Tests
             Assert.True(magnet.Occurred);
         }
 
-        // AES-128-CBC, IV = M field, A field, 8 x access number; computed with .NET's own AES
-        // from T1Block() and Key: OMS security mode 5, two encrypted blocks.
-        static readonly byte[] EncryptedT1Block = Encrypt(T1Block(), Key, new byte[] { 0x01, 0x06, 0x78, 0x56, 0x34, 0x12, 0x05, 0x07 }.Concat(Enumerable.Repeat((byte)0x21, 8)).ToArray());
-
-        static byte[] Encrypt(byte[] data, byte[] key, byte[] iv)
+        // T1Block() encrypted with Key in OMS security mode 5 (AES-128-CBC, IV = M field, A field,
+        // 8 x access number 0x21), computed outside the project with OpenSSL
+        // (openssl enc -aes-128-cbc -nopad -K 00112233445566778899AABBCCDDEEFF -iv 01067856341205072121212121212121).
+        static readonly byte[] EncryptedT1Block =
         {
-            using (var aes = System.Security.Cryptography.Aes.Create())
-            {
-                aes.Mode = System.Security.Cryptography.CipherMode.CBC;
-                aes.Padding = System.Security.Cryptography.PaddingMode.None;
-                using (var encryptor = aes.CreateEncryptor(key, iv))
-                    return encryptor.TransformFinalBlock(data, 0, data.Length);
-            }
-        }
+            0xBD, 0x2F, 0xA6, 0xAD, 0xF6, 0x45, 0x61, 0x57, 0x49, 0x4C, 0x10, 0x5A, 0xB5, 0x8C, 0xF4, 0xD1,
+            0x58, 0x98, 0x1C, 0x1D, 0x51, 0xCE, 0xC7, 0xF0, 0xB3, 0xF7, 0xE0, 0xDC, 0xDF, 0x2D, 0xD4, 0x9C
+        };
 
         // Link layer format A: a CRC after the first 10 bytes and after every 16 bytes.
         internal static byte[] WithBlockCrcs(byte[] telegram)
@@ -115,7 +109,7 @@ namespace Torroza.Tests
         }
     
         [Fact]
-        public void RouteFromAHandheldFileFindsItsMeterByTelegramAndRefusesDuplicates()
+        public void RouteFromAHandheldFileFindsAndReadsTheMeterOfARelayedTelegramAndRefusesDuplicates()
         {
             HandheldDatabaseTests.CopySqliteEngine();
             var dir = Path.Combine(Path.GetTempPath(), "route-" + Guid.NewGuid());
@@ -124,15 +118,19 @@ namespace Torroza.Tests
             {
                 // what the converter relays while listening: command, AFC, RSSI, then the telegram
                 Func<byte[], PsionCmdListienWmbus> relayed = t => new PsionCmdListienWmbus(new Aes(), new byte[] { 0xC0, 0, 0, 0xB0 }.Concat(t).ToArray());
-                var telegram = WithBlockCrcs(Telegram(new byte[2], T1Block()));
-                var otherRadio = WithBlockCrcs(Telegram(new byte[2], T1Block()).Select((x, i) => i == 4 ? (byte)0x79 : x).ToArray());
+                var telegram = WithBlockCrcs(Telegram(new byte[2], T1Block().Skip(2).ToArray()));
                 using (var db = new HandheldDatabase(HandheldDatabaseTests.CreateDatabase(dir, (int)Types.AtWmbus161), new Version(1, 8, 8)))
                 {
                     db.Load();
                     var route = new Route(db.DataSet.Tables["Route"].Rows.Cast<DataSet.RouteRow>().Single());
+                    var heard = relayed(telegram);
 
-                    Assert.Equal("W1", route.Find(relayed(telegram)).DataRow.SerialNumber);
-                    Assert.Null(route.Find(relayed(otherRadio)));
+                    var meter = route.Find(heard);
+                    Assert.Equal("W1", meter.DataRow.SerialNumber);
+                    meter.WmbusDevice.Decode(heard.WmbusFrame);
+                    Assert.Equal(12.345m, meter.WmbusDevice.GetReads(new DateTime(2024, 3, 15, 10, 25, 0))[0].Parameters.OfType<AT.Models.Parameters.Numeric>().Single(p => p.Type == ParameterTypes.FlowVolume).Value);
+                    // radio 12345679 is on no route
+                    Assert.Null(route.Find(relayed(WithBlockCrcs(Telegram(new byte[2], T1Block().Skip(2).ToArray()).Select((x, i) => i == 4 ? (byte)0x79 : x).ToArray()))));
                 }
                 using (var db = new HandheldDatabase(HandheldDatabaseTests.CreateDatabase(dir, (int)Types.AtWmbus161, 12345678, 12345678), new Version(1, 8, 8)))
                 {
@@ -171,9 +169,9 @@ namespace Torroza.Tests
                 // the converter holds the offset times 1.7
                 converter.SetAfcOffset(10);
                 Assert.True(next().CompletedSuccesful);
-                Assert.Equal(17, stand_in.AfcOffset);
                 converter.GetAfcOffset();
                 Assert.Equal(10m, Assert.IsType<PsionCmdGetAfcOffset>(next().Response.CommandData).Afc);
+                Assert.Equal(17, stand_in.AfcOffset);
 
                 var handler = new Bt1WmbusCommunicationHandler(converter);
                 var results = new BlockingCollection<TransactionCompletedEventArgs>();
