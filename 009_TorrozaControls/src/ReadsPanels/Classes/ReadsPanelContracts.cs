@@ -35,6 +35,9 @@ namespace Torroza.Controls.ReadsPanels.Classes
         event DependencyPropertyChangedEventHandler IsVisibleChanged;
         bool IsVisible { get; }
         object DataContext { get; }
+        PanelType PanelType { get; }
+        IExportCommand ExportCommand { get; }
+        void RefreshPanelOnNextLoad(bool reloadPanel = true);
     }
 
     public interface IExportCommand
@@ -121,6 +124,18 @@ namespace Torroza.Controls.ReadsPanels.Classes
                 if (found != null) return found;
             }
             return null;
+        }
+
+        public static IEnumerable<T> FindVisualChildren<T>(DependencyObject parent) where T : DependencyObject
+        {
+            if (parent == null) yield break;
+            for (int i = 0; i < VisualTreeHelper.GetChildrenCount(parent); i++)
+            {
+                var child = VisualTreeHelper.GetChild(parent, i);
+                if (child is T found) yield return found;
+                foreach (var descendant in FindVisualChildren<T>(child))
+                    yield return descendant;
+            }
         }
     }
 }
