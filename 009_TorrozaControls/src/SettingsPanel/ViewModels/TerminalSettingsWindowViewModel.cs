@@ -179,13 +179,13 @@ namespace Torroza.Controls.SettingsPanel.ViewModels
                 case Types.Android:
                     IsAndroidSelected = true;
                     break;
-                case Types.WindowsMobile:
+                case Types.WindowsMobile6:
                     IsWindowsMobileSelected = true;
                     break;
                 case Types.SonarMobile1:
                     IsSonarMobile1Selected = true;
                     break;
-                case Types.InkasentMobile2:
+                case Types.Remote:
                     // A saved InkasentMobile2 choice is restored only while access is granted.
                     // Otherwise the screen falls back to no terminal.
                     if (_canSelectInkasentMobile2)
@@ -290,11 +290,11 @@ namespace Torroza.Controls.SettingsPanel.ViewModels
         /// </summary>
         private Types GetSelectedTerminal()
         {
-            if (IsWindowsMobileSelected) return Types.WindowsMobile;
+            if (IsWindowsMobileSelected) return Types.WindowsMobile6;
             if (IsAndroidSelected) return Types.Android;
             if (IsSonarMobile1Selected) return Types.SonarMobile1;
-            if (IsInkasentMobile2Selected) return Types.InkasentMobile2;
-            return Types.None;
+            if (IsInkasentMobile2Selected) return Types.Remote;
+            return Types.NoTerminal;
         }
 
         public void SaveChanges()
