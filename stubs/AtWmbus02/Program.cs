@@ -1,6 +1,6 @@
 // Stand-in for the AT-WMBUS-02 radio converter (a device on the handheld's serial port): it opens a
 // pseudo-terminal and answers AT_Wmbus_02's BT1 commands on it - status, AFC offset get/set, AES key,
-// break and wM-Bus listening (relaying the telegrams queued in Telegrams while listening). Each
+// break and wM-Bus listening (relaying the telegrams queued in Telegrams while listening, each in a Net0 frame). Each
 // request is [code][data][CRC16]; the converter acknowledges with code|0x80, then answers
 // [code|0x80][data][CRC16] where the command asks for an answer.
 using System;
@@ -65,7 +65,7 @@ namespace AtWmbus02
                 }
                 byte[] telegram;
                 if (IsListening && Telegrams.TryDequeue(out telegram))
-                    Send(Join(new byte[] { 0xC0, 0, 0, 0xB0 }, telegram));
+                    Send(Net0(Join(new byte[] { 0xC0, 0, 0, 0xB0 }, telegram)));
             }
         }
 
@@ -124,6 +124,17 @@ namespace AtWmbus02
             length = 0;
             foreach (var part in parts) { part.CopyTo(result, length); length += part.Length; }
             return result;
+        }
+
+        // A listen answer goes in a Net0 frame: STX, the data with STX/ETX/DLE sent as DLE and the byte | 0x80, ETX.
+        private static byte[] Net0(byte[] data)
+        {
+            var frame = new System.Collections.Generic.List<byte> { 0x02 };
+            foreach (var b in data)
+                if (b == 0x02 || b == 0x03 || b == 0x10) { frame.Add(0x10); frame.Add((byte)(b | 0x80)); }
+                else frame.Add(b);
+            frame.Add(0x03);
+            return frame.ToArray();
         }
 
         private void SendFrame(byte[] frame)
