@@ -2,7 +2,8 @@
 // pseudo-terminal and answers AT_Wmbus_02's BT1 commands on it - status, AFC offset get/set, AES key,
 // break and wM-Bus listening (relaying the telegrams queued in Telegrams while listening, each in a Net0 frame). Each
 // request is [code][data][CRC16]; the converter acknowledges with code|0x80, then answers
-// [code|0x80][data][CRC16] where the command asks for an answer.
+// [code|0x80][data][CRC16] where the command asks for an answer. Where it may, it links the terminal as
+// /dev/ttyUSB<n>, the name a serial converter gets here, so that the program's list of serial ports shows it.
 using System;
 using System.Collections.Concurrent;
 using System.Runtime.InteropServices;
@@ -25,10 +26,14 @@ namespace AtWmbus02
         [DllImport("libc")] private static extern int write(int fd, byte[] buffer, IntPtr count);
         [DllImport("libc")] private static extern int close(int fd);
         [DllImport("libc")] private static extern int poll(int[] fds, uint count, int timeout);
+        [DllImport("libc")] private static extern int symlink(string target, string path);
+        [DllImport("libc")] private static extern int unlink(string path);
+        [DllImport("libc")] private static extern int readlink(string path, byte[] buffer, IntPtr size);
 
         private readonly int _master;
         private volatile bool _stopped;
         private byte[] _buffer = new byte[0];
+        private string _link;
 
         public string PortName { get; private set; }
         public byte Hw = 2, Sw = 5;
@@ -48,6 +53,12 @@ namespace AtWmbus02
             cfmakeraw(termios);
             tcsetattr(_master, 0, termios);
             PortName = Marshal.PtrToStringAnsi(ptsname(_master));
+            // /dev/pts/N is linked as /dev/ttyUSB<N>; a link left there by an earlier stand-in gives way.
+            var link = "/dev/ttyUSB" + PortName.Substring(PortName.LastIndexOf('/') + 1);
+            if (readlink(link, new byte[256], (IntPtr)256) > 0)
+                unlink(link);
+            if (symlink(PortName, link) == 0)
+                _link = PortName = link;
             new Thread(Run) { IsBackground = true }.Start();
         }
 
@@ -152,6 +163,8 @@ namespace AtWmbus02
             _stopped = true;
             Thread.Sleep(200);
             close(_master);
+            if (_link != null)
+                unlink(_link);
         }
 
         public static void Main(string[] args)

@@ -143,6 +143,151 @@ namespace Torroza.Tests
             Assert.False(VersionManager.Current.CheckRegisterTrial());
         }
 
+        /// <summary>Runs the program's Main, as started from the command line, on the test's STA thread.</summary>
+        private static List<string> RunProgram(Func<dynamic, bool> answer)
+        {
+            return Run(() => Mobile.GetType("Torroza.Program").GetMethod("Main", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null), answer);
+        }
+
+        /// <summary>Clicks a form's button from its message loop (not inside the test's timer tick).</summary>
+        private static void Click(dynamic form, string button)
+        {
+            object target = Field(form, button);
+            Action click = () => ((dynamic)target).PerformClick();
+            form.BeginInvoke(click);
+        }
+
+        [Fact]
+        public void ProgramOpensTheMainFormOnlyWithinTheTrialAndExitsOnConfirmSavingSettings()
+        {
+            Reset(true);
+            var settingsFile = Path.Combine(Folder, "Torroza.Mobile.settings");
+            var server = TimeServer.Program.Start(0);
+            List<string> seen;
+            try
+            {
+                SettingsManager.Current.TimeServer = "127.0.0.1:" + ((System.Net.IPEndPoint)server.LocalEndpoint).Port;
+                File.Delete(settingsFile);
+                SettingsManager.Current.MaxReadsPerDevice = 7;
+                // First run: the trial is registered against the time source, the main form opens; Exit asks,
+                // Cancel keeps it open, OK ends the program and saves the settings.
+                int exits = 0;
+                bool asking = false;
+                seen = RunProgram(form =>
+                {
+                    if (IsMessageBox(form) && (string)form.Text == "Wyjście")
+                    {
+                        SetDialogResult(form, exits++ == 0 ? 2 : 1);
+                        asking = false;
+                        return true;
+                    }
+                    if (Confirm(form))
+                        return true;
+                    if (((object)form).GetType().Name == "MainForm" && !asking && exits < 2)
+                    {
+                        asking = true;
+                        Click(form, "button_Exit");
+                    }
+                    return false;
+                });
+                Assert.Contains("MainForm", seen);
+                Assert.Equal(2, exits);
+                Assert.Contains("MaxReadsPerDevice=7", File.ReadAllLines(settingsFile));
+                Assert.True(VersionManager.Current.CheckRegisterTrial());
+
+                // Past the trial's limit of runs the program says so and ends.
+                for (int i = 0; i < 100; i++)
+                    VersionManager.Current.UpdateLimitTrial();
+                seen = RunProgram(Confirm);
+                Assert.Equal(new[] { "Wersja próbna: Okres próbny zakończył się." }, seen);
+            }
+            finally
+            {
+                server.Stop();
+            }
+
+            // Without the time source the first run reports no connection and ends.
+            Reset(true);
+            seen = RunProgram(Confirm);
+            Assert.Equal("Wersja próbna: Brak połączenia z internetem: nie można zarejestrować wersji próbnej.", seen.Last());
+            Assert.DoesNotContain("SplashScreen", seen);
+        }
+
+        /// <summary>Pumps the thread's messages until the condition holds.</summary>
+        private static void Until(Func<bool> condition, int seconds = 15)
+        {
+            var doEvents = WinForms.GetType("System.Windows.Forms.Application").GetMethod("DoEvents");
+            for (var end = DateTime.Now.AddSeconds(seconds); !condition(); Thread.Sleep(20))
+            {
+                Assert.True(DateTime.Now < end, "condition not met in time");
+                doEvents.Invoke(null, null);
+            }
+        }
+
+        [Fact]
+        public void SettingsChooseTheConverterReadAndWriteItAndAreSaved()
+        {
+            Reset(false);
+            User.Current.LoggedUser = UserTypes.Serwisant;
+            var settingsFile = Path.Combine(Folder, "Torroza.Mobile.settings");
+            using (var converter = new AtWmbus02.Converter { AfcOffset = 17 })
+            {
+                SettingsManager.Current.PortName = "";
+                SettingsManager.Current.ConverterType = 0;
+                File.Delete(settingsFile);
+                var seen = Run(() =>
+                {
+                    var settings = Create("Torroza.Forms.Settings");
+                    settings.Show();
+                    var tabs = Field(settings, "tabControl1");
+                    Func<bool> done = () => (bool)settings.Enabled;
+                    // The stand-in's port and then the second converter type: each is opened and answers the status.
+                    Field(settings, "portNamesComboBox").SelectedItem = converter.PortName;
+                    Until(() => (string)Field(settings, "statusBar").Text == "Konwerter podłączony (" + converter.PortName + ")");
+                    Field(settings, "comboBoxConverterType").SelectedIndex = 1;
+                    Until(done);
+                    Assert.Equal(AT.Models.Devices.Types.AtWmbus021, (AT.Models.Devices.Types)ConverterManager.Current.Converter.Type);
+
+                    // The AFC offset: the converter keeps 1.7 times the offset shown.
+                    tabs.SelectedTab = Field(settings, "tabPage_Afc");
+                    Field(settings, "button_OdczytAfc").PerformClick();
+                    Until(done);
+                    Assert.Equal(10m, (decimal)Field(settings, "numericUpDown_Afc").Value);
+                    Field(settings, "numericUpDown_Afc").Value = -20m;
+                    Field(settings, "button_ZapiszAfc").PerformClick();
+                    Until(done);
+                    Assert.Equal(-34, converter.AfcOffset);
+
+                    // The AES key: more than 32 digits or a non-hex digit is refused.
+                    tabs.SelectedTab = Field(settings, "tabPage_Aes");
+                    var key = Field(settings, "textBox_KluczAES");
+                    var save = Field(settings, "button_ZapiszKlucz");
+                    key.Text = "00112233445566778899AABBCCDDEEFF0";
+                    Assert.False((bool)save.Enabled);
+                    key.Text = "00112233445566778899AABBCCDDEEFG";
+                    Assert.False((bool)save.Enabled);
+                    key.Text = "00112233445566778899aabbccddeeff";
+                    save.PerformClick();
+                    Until(done);
+                    Assert.Equal(Enumerable.Range(0, 16).Select(i => (byte)(i * 0x11)).ToArray(), converter.AesKey);
+                    Assert.Equal("Zapisano klucz AES.", (string)Field(settings, "statusBar").Text);
+
+                    // The device status is shown in a message box.
+                    tabs.SelectedTab = Field(settings, "tabPage_Common");
+                    Field(settings, "btn_DevInfo").PerformClick();
+                    Until(done);
+                    settings.Close();
+                }, Confirm);
+                Assert.Contains(seen, s => s.StartsWith("Konwerter: Wersja sprzętu: 2\r\nWersja oprogramowania: 5"));
+                // The form saves them on a worker thread as it closes.
+                for (int i = 0; i < 100 && !(File.Exists(settingsFile) && File.ReadAllLines(settingsFile).Contains("ConverterType=1")); i++)
+                    Thread.Sleep(50);
+                Assert.Contains("PortName=" + converter.PortName, File.ReadAllLines(settingsFile));
+                Assert.Contains("ConverterType=1", File.ReadAllLines(settingsFile));
+                ConverterManager.Current.Dispose();
+            }
+        }
+
         [Fact]
         public void SplashScreenOpensTheHandheldDatabase()
         {

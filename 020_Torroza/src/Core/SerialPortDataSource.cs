@@ -11,7 +11,8 @@ namespace Torroza.Core.Devices
     /// <summary>
     /// The converter's serial port as the byte stream 017's devices talk through. A pseudo-terminal
     /// (/dev/pts/N) has no modem lines, which Mono's SerialPort sets on opening, so it is read and
-    /// written as the plain terminal it is.
+    /// written as the plain terminal it is, also where it is reached through a link (the converter stand-in
+    /// links its terminal as /dev/ttyUSB&lt;n&gt;).
     /// </summary>
     public class SerialPortDataSource : IDataSource, IDataLogger
     {
@@ -20,6 +21,7 @@ namespace Torroza.Core.Devices
         [DllImport("libc")] private static extern int read(int fd, byte[] buffer, IntPtr count);
         [DllImport("libc")] private static extern int write(int fd, byte[] buffer, IntPtr count);
         [DllImport("libc")] private static extern int close(int fd);
+        [DllImport("libc")] private static extern IntPtr realpath(string path, byte[] resolved);
 
         private readonly string _portName;
         private readonly SerialPort _port;
@@ -29,7 +31,8 @@ namespace Torroza.Core.Devices
         public SerialPortDataSource(string portName, int baudRate)
         {
             _portName = portName;
-            if (!portName.StartsWith("/dev/pts/"))
+            var path = new byte[4096];
+            if (Path.DirectorySeparatorChar != '/' || realpath(portName, path) == IntPtr.Zero || !System.Text.Encoding.ASCII.GetString(path).StartsWith("/dev/pts/"))
                 _port = new SerialPort(portName, baudRate) { ReadTimeout = 100 };
         }
 
