@@ -34,6 +34,7 @@ namespace AtWmbus02
         private volatile bool _stopped;
         private byte[] _buffer = new byte[0];
         private string _link;
+        private DateTime _relayFrom;
 
         public string PortName { get; private set; }
         public byte Hw = 2, Sw = 5;
@@ -75,7 +76,7 @@ namespace AtWmbus02
                         Received(data, count);
                 }
                 byte[] telegram;
-                if (IsListening && Telegrams.TryDequeue(out telegram))
+                if (IsListening && DateTime.UtcNow >= _relayFrom && Telegrams.TryDequeue(out telegram))
                     Send(Net0(Join(new byte[] { 0xC0, 0, 0, 0xB0 }, telegram)));
             }
         }
@@ -121,7 +122,8 @@ namespace AtWmbus02
                     Array.Copy(request, 3, AesKey, 0, 16);
                     SendFrame(new[] { answer });
                     break;
-                case 0x40: // listen wM-Bus
+                case 0x40: // listen wM-Bus; a telegram is heard over the air some time after, not with the acknowledge
+                    _relayFrom = DateTime.UtcNow.AddMilliseconds(500);
                     IsListening = true;
                     break;
             }

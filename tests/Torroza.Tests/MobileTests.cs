@@ -344,11 +344,11 @@ namespace Torroza.Tests
         }
 
         /// <summary>The handheld database of HandheldDatabaseTests (one route, two meters) as the program's database.</summary>
-        private static void UseRouteDatabase()
+        private static void UseRouteDatabase(int deviceType = 13)
         {
             var dir = Path.Combine(Path.GetTempPath(), "mobile-" + Guid.NewGuid());
             Directory.CreateDirectory(dir);
-            File.Copy(HandheldDatabaseTests.CreateDatabase(dir), FileManager.Current.DatabaseFilePath, true);
+            File.Copy(HandheldDatabaseTests.CreateDatabase(dir, deviceType), FileManager.Current.DatabaseFilePath, true);
             Directory.Delete(dir, true);
         }
 
@@ -390,6 +390,67 @@ namespace Torroza.Tests
                 Assert.Equal(AT.Models.Devices.Types.AtWmbus01, (AT.Models.Devices.Types)installer.SelectedProfile);
                 installer.Close();
             }, Confirm);
+        }
+
+        /// <summary>
+        /// The route database with two AT-WMBUS-16-1 meters (W1 radio 12345678, W2 87654321), the converter stand-in
+        /// opened as the program opens the one in its settings, and a telegram of each meter queued on it (W1 first).
+        /// </summary>
+        private static void WithConverterRelayingBothMeters(Action<AtWmbus02.Converter> test)
+        {
+            Reset(false);
+            UseRouteDatabase((int)AT.Models.Devices.Types.AtWmbus161);
+            using (var converter = new AtWmbus02.Converter())
+            {
+                SettingsManager.Current.PortName = converter.PortName;
+                SettingsManager.Current.ConverterType = 0;
+                ConverterManager.Current.SetConverter();
+                Assert.True(ConverterManager.Current.IsConverterAvaible);
+                var telegram = DeviceFactoryTests.Telegram(new byte[2], DeviceFactoryTests.T1Block().Skip(2).ToArray());
+                converter.Telegrams.Enqueue(DeviceFactoryTests.WithBlockCrcs(telegram));
+                new byte[] { 0x21, 0x43, 0x65, 0x87 }.CopyTo(telegram, 4);
+                converter.Telegrams.Enqueue(DeviceFactoryTests.WithBlockCrcs(telegram));
+                try { test(converter); }
+                finally { ConverterManager.Current.Dispose(); }
+            }
+        }
+
+        [Fact]
+        public void RouteIsReadThroughTheConverterIntoTheHandheldDatabase()
+        {
+            WithConverterRelayingBothMeters(converter => Run(() =>
+            {
+                var form = Create("Torroza.Routes.Forms.RoutesManagementForm");
+                form.Show();
+                Field(form, "List").SelectedIndex = 0;
+                Field(form, "Action").PerformClick();
+                Assert.Equal("Odczytów: 2", (string)Field(form, "Status").Text);
+                Assert.Equal("Route 1: 2 Urządzenia, Odczytów: 3", (string)Field(form, "List").Items[0]);
+                form.Close();
+            }, Confirm));
+            // The reads are in the file.
+            Run(() =>
+            {
+                var form = Create("Torroza.Routes.Forms.RoutesManagementForm");
+                Assert.Equal("Route 1: 2 Urządzenia, Odczytów: 3", (string)Field(form, "List").Items[0]);
+                form.Close();
+            }, Confirm);
+        }
+
+        [Fact]
+        public void ServiceModeReadsTheChosenDeviceOnly()
+        {
+            WithConverterRelayingBothMeters(converter => Run(() =>
+            {
+                var form = Create("Torroza.ServiceMode.DeviceSelectionForm");
+                form.Show();
+                Field(form, "List").SelectedIndex = 1;
+                Field(form, "Action").PerformClick();
+                Assert.Equal("Odczytów: 1", (string)Field(form, "Status").Text);
+                Assert.Equal("AtWmbus161 W1 (12345678) Odczytów: 1", (string)Field(form, "List").Items[0]);
+                Assert.Equal("AtWmbus161 W2 (87654321) Odczytów: 1", (string)Field(form, "List").Items[1]);
+                form.Close();
+            }, Confirm));
         }
 
         [Fact]
