@@ -134,13 +134,6 @@ namespace Torroza.Tests
             {
                 server.Stop();
             }
-
-            // Without the time source the first run reports no connection.
-            Reset(true);
-            dynamic noServer = null;
-            Run(() => { noServer = Create("Torroza.Forms.TrialScreen"); noServer.ShowDialog(); }, Confirm);
-            Assert.True((bool)noServer.HasErrorsInternetConnection);
-            Assert.False(VersionManager.Current.CheckRegisterTrial());
         }
 
         /// <summary>Runs the program's Main, as started from the command line, on the test's STA thread.</summary>
@@ -157,60 +150,99 @@ namespace Torroza.Tests
             form.BeginInvoke(click);
         }
 
-        [Fact]
-        public void ProgramOpensTheMainFormOnlyWithinTheTrialAndExitsOnConfirmSavingSettings()
+        /// <summary>Runs the program as its first run on a device: the trial registers against the time stand-in.</summary>
+        private static List<string> RunFirstStart(Func<dynamic, bool> answer)
         {
             Reset(true);
-            var settingsFile = Path.Combine(Folder, "Torroza.Mobile.settings");
             var server = TimeServer.Program.Start(0);
-            List<string> seen;
             try
             {
                 SettingsManager.Current.TimeServer = "127.0.0.1:" + ((System.Net.IPEndPoint)server.LocalEndpoint).Port;
-                File.Delete(settingsFile);
-                SettingsManager.Current.MaxReadsPerDevice = 7;
-                // First run: the trial is registered against the time source, the main form opens; Exit asks,
-                // Cancel keeps it open, OK ends the program and saves the settings.
-                int exits = 0;
-                bool asking = false;
-                seen = RunProgram(form =>
-                {
-                    if (IsMessageBox(form) && (string)form.Text == "Wyjście")
-                    {
-                        SetDialogResult(form, exits++ == 0 ? 2 : 1);
-                        asking = false;
-                        return true;
-                    }
-                    if (Confirm(form))
-                        return true;
-                    if (((object)form).GetType().Name == "MainForm" && !asking && exits < 2)
-                    {
-                        asking = true;
-                        Click(form, "button_Exit");
-                    }
-                    return false;
-                });
-                Assert.Contains("MainForm", seen);
-                Assert.Equal(2, exits);
-                Assert.Contains("MaxReadsPerDevice=7", File.ReadAllLines(settingsFile));
-                Assert.True(VersionManager.Current.CheckRegisterTrial());
-
-                // Past the trial's limit of runs the program says so and ends.
-                for (int i = 0; i < 100; i++)
-                    VersionManager.Current.UpdateLimitTrial();
-                seen = RunProgram(Confirm);
-                Assert.Equal(new[] { "Wersja próbna: Okres próbny zakończył się." }, seen);
+                return RunProgram(answer);
             }
             finally
             {
                 server.Stop();
             }
+        }
 
-            // Without the time source the first run reports no connection and ends.
+        [Fact]
+        public void ProgramOpensTheMainFormOnlyWithinTheTrialAndExitsOnConfirmSavingSettings()
+        {
+            var settingsFile = Path.Combine(Folder, "Torroza.Mobile.settings");
+            File.Delete(settingsFile);
+            SettingsManager.Current.MaxReadsPerDevice = 7;
+            // First run: the main form opens; Exit asks, Cancel keeps it open, OK ends the program and saves the settings.
+            int exits = 0;
+            bool asking = false;
+            var seen = RunFirstStart(form =>
+            {
+                if (IsMessageBox(form) && (string)form.Text == "Wyjście")
+                {
+                    SetDialogResult(form, exits++ == 0 ? 2 : 1);
+                    asking = false;
+                    return true;
+                }
+                if (Confirm(form))
+                    return true;
+                if (((object)form).GetType().Name == "MainForm" && !asking && exits < 2)
+                {
+                    asking = true;
+                    Click(form, "button_Exit");
+                }
+                return false;
+            });
+            Assert.Contains("MainForm", seen);
+            Assert.Equal(2, exits);
+            Assert.Contains("MaxReadsPerDevice=7", File.ReadAllLines(settingsFile));
+            Assert.True(VersionManager.Current.CheckRegisterTrial());
+
+            // Past the trial's limit of runs the program says so and ends.
+            for (int i = 0; i < 100; i++)
+                VersionManager.Current.UpdateLimitTrial();
+            Assert.Equal(new[] { "Wersja próbna: Okres próbny zakończył się." }, RunProgram(Confirm));
+
+            // Without the time source (the stand-in has stopped) the first run reports no connection and ends.
             Reset(true);
             seen = RunProgram(Confirm);
             Assert.Equal("Wersja próbna: Brak połączenia z internetem: nie można zarejestrować wersji próbnej.", seen.Last());
             Assert.DoesNotContain("SplashScreen", seen);
+            Assert.False(VersionManager.Current.CheckRegisterTrial());
+        }
+
+        [Fact]
+        public void MainFormOpensTheConverterOfTheSettingsAndEachScreen()
+        {
+            UseRouteDatabase();
+            using (var converter = new AtWmbus02.Converter())
+            {
+                SettingsManager.Current.PortName = converter.PortName;
+                SettingsManager.Current.ConverterType = 0;
+                // Service and installer modes need a service user and the converter; each screen is closed as it opens.
+                var buttons = new Queue<string>(new[] { "button_Login", "button_Route", "button_ServiceMode", "button_InstallerMode", "button_BatteryCalculator", "button_Settings", "button_Exit" });
+                bool waiting = false;
+                var seen = RunFirstStart(form =>
+                {
+                    if (Confirm(form))
+                        return true;
+                    if (((object)form).GetType().Name != "MainForm")
+                    {
+                        form.Close();
+                        waiting = false;
+                        return true;
+                    }
+                    if (!waiting && buttons.Count > 0 && ConverterManager.Current.IsConverterAvaible)
+                    {
+                        User.Current.LoggedUser = UserTypes.Serwisant;
+                        waiting = buttons.Peek() != "button_Exit";
+                        Click(form, buttons.Dequeue());
+                    }
+                    return false;
+                });
+                Assert.Equal(new[] { "MainForm", "Users", "RoutesManagementForm", "DeviceSelectionForm", "DeviceProfilSelectionForm", "BatteryLifeCalculator", "Settings" },
+                    seen.Where(s => !s.Contains(":") && s != "TrialScreen" && s != "SplashScreen").ToArray());
+                Assert.False(ConverterManager.Current.IsConverterAvaible);
+            }
         }
 
         /// <summary>Pumps the thread's messages until the condition holds.</summary>
