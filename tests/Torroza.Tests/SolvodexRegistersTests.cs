@@ -1,7 +1,3 @@
-// SOLVODEX_NA_1's RegistersCollection is still on 017's not-compiling list: its Volume, MemoryVolume,
-// ReverseVolume and DifProfile need WmbusWaterMeterPulse, which stands in WaterMeterBase.cs and comes in
-// with the device factory. Define SOLVODEX_REGISTERS_COLLECTION (or drop this #if) once it compiles.
-#if SOLVODEX_REGISTERS_COLLECTION
 using System;
 using AT.Communication.Protocols.Wmbus;
 using AT.Communication.Registers.Coders;
@@ -70,4 +66,3 @@ namespace Torroza.Tests
         }
     }
 }
-#endif
