@@ -4,6 +4,7 @@ using System.IO;
 using System.ComponentModel;
 using System.Data;
 using System.Linq;
+using System.Reflection;
 using System.Text;
 using Autofac;
 using AT.Models.Devices;
@@ -68,20 +69,13 @@ namespace Torroza.Tests
             return path;
         }
 
-        // ImportBase.Run announces each task through Dispatcher.BeginInvoke, which Mono's WindowsBase does not
-        // implement: this reads the file and runs the import's own task list as its worker does (LoopTasks).
+        // The import's own worker body (ImportBase.Run starts it on a BackgroundWorker): it reads the file and loops
+        // over the import's tasks.
         private static IObjects Run(ImportBase import)
         {
-            var tasks = import.Tasks;
-            var settings = tasks[0].Settings;
-            settings.Lines.AddRange(File.ReadAllLines(settings.FilePath, Encoding.GetEncoding(LanguageManager.UiCulture.TextInfo.ANSICodePage)));
-            var worker = new BackgroundWorker { WorkerReportsProgress = true, WorkerSupportsCancellation = true };
-            foreach (var task in tasks)
-            {
-                task.Run(worker);
-                if (task.HasErrors) break;
-            }
-            return settings.Objects;
+            typeof(ImportBase).GetMethod("WorkerDoWork", BindingFlags.Instance | BindingFlags.NonPublic)
+                .Invoke(import, new object[] { null, new DoWorkEventArgs(null) });
+            return import.Tasks[0].Settings.Objects;
         }
 
         private const string Pc3Header = "Group;Building;Staircase;Local;Owner;RadioNumber;MeterType;Location;MediumKind;Note;DeviceType;DeviceModel;MeterNumber;Name;BuildingComment;StaircaseComment;LocalComment;Route;Latitude;Longitude";

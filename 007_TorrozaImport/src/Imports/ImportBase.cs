@@ -101,13 +101,9 @@ namespace Torroza.Import.Imports
             {
                 _currentTask = value;
 
-                // Announces the new task at 0 percent. The call is queued on the dispatcher of the
-                // thread setting it, which in LoopTasks is the worker thread.
-                Dispatcher.CurrentDispatcher.BeginInvoke((Action)
-                    (() =>
-                    {
-                        ProgressChanged?.Invoke(this, CurrentTask.TaskName, 0);
-                    }));
+                // Announces the new task at 0 percent through the worker, which raises it on the
+                // thread that started the run.
+                Worker.ReportProgress(0);
             }
         }
 

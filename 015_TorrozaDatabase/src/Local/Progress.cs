@@ -48,6 +48,16 @@ namespace Torroza.Database.Local
 
         public ProgressStep ProgressStep { get; set; }
 
+        /// <summary>
+        /// True once a step is set (the default 0 means none), i.e. while the models set is being written.
+        /// </summary>
+        public bool InProgress => ProgressStep != 0;
+
+        /// <summary>
+        /// The step's text in the current language ("BuildingModel", "WritingData", ...).
+        /// </summary>
+        public string Message => ProgressStep == 0 ? string.Empty : Torroza.Assets.Languages.LanguageManager.String(ProgressStep.ToString());
+
         public int RouteTotal { get; set; }
         public int RouteCompleted { get; set; }
         public int RouteAddressNodeTotal { get; set; }

@@ -337,5 +337,9 @@ namespace AT.Models.Devices
     SlaveAt_13 = 915,
     NZR23D_05 = 916,
     WaterMeter = 900,
+    // the water pulse modules whose AES keys the key import matches under either name (921 up: 917-920 are taken on
+    // the 017 drivers' branch)
+    WaterPulseSQ = 921,
+    WaterPulseQT = 922,
   }
 }
