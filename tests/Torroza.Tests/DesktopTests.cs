@@ -6,6 +6,11 @@ using System.Net.Sockets;
 using System.Threading;
 using AesKeyService;
 using Autofac;
+using Torroza.Assets.Settings;
+using Torroza.Controls.SettingsPanel.ViewModels;
+using Torroza.Database.Local;
+using Torroza.Database.Local.Views;
+using Torroza.Files.Export.Exports;
 using Torroza.ViewModels;
 using Xunit;
 
@@ -46,6 +51,67 @@ namespace Torroza.Tests
             {
                 settings.AvailableAlarms = alarms;
                 settings.DiagnosticMode2 = mode;
+            }
+        }
+
+        [Fact]
+        public void AlarmsSettingsDialogRefusesGenerationWithoutAReadTypeAndStoresWhatTheAlarmGenerationReads()
+        {
+            DesktopProgram.Use();
+            var before = SettingsManager.GetAlarmsStandingWaterMetersSettings();
+            try
+            {
+                // as AlarmsSettingsWindow opens it, then OK
+                var dialog = new AlarmsSettingsWindowViewModel(SettingsManager.GetAlarmsStandingWaterMetersSettings())
+                {
+                    IsGenerateAlarm = true, IsInstantRead = false, IsLoggedRead = false, IsManualInkasentRead = false, IsManualReciverRead = false,
+                    DaysStopover = before.DiffDays + 1,
+                };
+                dialog.Save();
+                Assert.True(dialog.HasErrors);
+                Assert.Equal(before.DiffDays, SettingsManager.GetAlarmsStandingWaterMetersSettings().DiffDays);
+
+                dialog.IsLoggedRead = true;
+                dialog.Save();
+                var stored = SettingsManager.GetAlarmsStandingWaterMetersSettings();
+                Assert.False(dialog.HasErrors);
+                Assert.Equal((true, true, before.DiffDays + 1), (stored.IsGenerateAlarm, stored.IsLoggedRead, stored.DiffDays));
+            }
+            finally
+            {
+                SettingsManager.Current.SetSetting(Types.AlarmStandingWaterMeters, before);
+            }
+        }
+
+        [Fact]
+        public void DataFormatDialogRefusesTheColumnSeparatorAndTheExportWritesWithTheFormatItSaved()
+        {
+            DesktopProgram.Use();
+            var (format, places) = (SettingsManager.LoadSetting(Types.ExportDateFormat), SettingsManager.LoadSetting(Types.ExportVolumeDecimalPlaces));
+            var dir = Path.Combine(Path.GetTempPath(), "torroza-format-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            try
+            {
+                var dialog = new DataFormatSettingsViewModel { ExportDateFormat = "dd;MM" };
+                Assert.False(dialog.Validate());
+                dialog.ExportDateFormat = "yyyy/MM/dd";
+                dialog.ExportVolumeDecimalPlaces = 1;
+                Assert.True(dialog.Validate());
+                dialog.SaveChanges();
+
+                var file = Path.Combine(dir, "w.csv");
+                var read = new ViewWaterMeterRead { MeasuredDate = new DateTime(2024, 3, 1), Volume = 12.34m, MeasuredValueId = (int)AT.Models.Devices.MeasuredValue.ColdWaterVolume };
+                using (var model = new Model(dir))
+                {
+                    var fields = ExportTests.RunExport(new ExportWatermeterReads(file, model, "H", new IViewRead[] { read }), file)[1].Split(';');
+                    Assert.Equal(new[] { "2024/03/01", 12.3m.ToString("F1") }, new[] { fields[13], fields[14] });
+                }
+            }
+            finally
+            {
+                SettingsManager.SaveSetting(Types.ExportDateFormat, format);
+                SettingsManager.SaveSetting(Types.ExportVolumeDecimalPlaces, places);
+                Directory.Delete(dir, true);
             }
         }
 
