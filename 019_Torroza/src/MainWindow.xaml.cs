@@ -151,7 +151,7 @@ namespace Torroza
 
             HandleTestVersionInfoWindow();
 
-            ApplicationStateManager.Current.SetState(ApplicationStates.WaitingForOperation);
+            ApplicationStateManager.Current.SetState(ApplicationStates.Running);
         }
 
         private void HandleTestVersionInfoWindow()
