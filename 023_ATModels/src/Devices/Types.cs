@@ -337,8 +337,12 @@ namespace AT.Models.Devices
     SlaveAt_13 = 915,
     NZR23D_05 = 916,
     WaterMeter = 900,
-    // the water pulse modules whose AES keys the key import matches under either name (921 up: 917-920 are taken on
-    // the 017 drivers' branch)
+    // device types the 017 drivers report (APT_ELF2_1 by model, the Ceris dongles)
+    ResidentialHeat = 917,
+    ResidentialHeatCooling = 918,
+    CerisDongle = 919,
+    CerisDongleUsb = 920,
+    // the water pulse modules whose AES keys the key import matches under either name
     WaterPulseSQ = 921,
     WaterPulseQT = 922,
   }
