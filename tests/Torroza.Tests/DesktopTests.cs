@@ -6,6 +6,7 @@ using System.Net.Sockets;
 using System.Threading;
 using AesKeyService;
 using Autofac;
+using Autofac.Core;
 using Torroza.Assets.Settings;
 using Torroza.Controls.SettingsPanel.ViewModels;
 using Torroza.Database.Local;
@@ -29,11 +30,37 @@ namespace Torroza.Tests
             register?.Invoke(builder);
             Container = builder.Build();
         }
+
+        internal static void Use(IContainer container)
+        {
+            Start();
+            Container = container;
+        }
     }
 
     [Collection("Settings")]
     public class DesktopTests
     {
+        [Fact]
+        public void StartBuildsTheContainerAndEachRegistrationResolvesToTheRealService()
+        {
+            var container = TorrozaProgram.BuildContainer();
+            DesktopProgram.Use(container);
+            var services = container.ComponentRegistry.Registrations
+                .SelectMany(r => r.Services.OfType<TypedService>().Select(e => (e.ServiceType, r.Activator.LimitType)))
+                .Where(e => e.ServiceType.Assembly != typeof(IContainer).Assembly).ToList();
+
+            Assert.Equal(new[]
+            {
+                "IEncryptionService Torroza.Services.EncryptionService", "ISonarServerService Torroza.Services.SonarServerService",
+                "IFrameDecoder Apt.OmsFrame.Decoder.FrameDecoder", "IReadsCollectorsService Torroza.Terminals.Remote.Services.WebReadsCollectorsService",
+                "IIm4LicenceService Torroza.Terminals.Remote.Services.LicenceService", "IMapService Torroza.Maps.MapService",
+            }, services.Select(e => e.ServiceType.Name + " " + e.LimitType.FullName));
+            // the map's service hands out a WPF control, whose type Mono cannot load
+            foreach (var (service, type) in services.Where(e => e.ServiceType.Name != "IMapService"))
+                Assert.IsType(type, container.Resolve(service));
+        }
+
         [Fact]
         public void AvailableAlarmsOnAFreshSettingsFileGiveTheDefaultList()
         {
