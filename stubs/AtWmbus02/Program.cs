@@ -2,8 +2,8 @@
 // pseudo-terminal and answers AT_Wmbus_02's BT1 commands on it - status, AFC offset get/set, AES key,
 // break and wM-Bus listening (relaying the telegrams queued in Telegrams while listening, each in a Net0 frame). Each
 // request is [code][data][CRC16]; the converter acknowledges with code|0x80, then answers
-// [code|0x80][data][CRC16] where the command asks for an answer. Where it may, it links the terminal as
-// /dev/ttyUSB<n>, the name a serial converter gets here, so that the program's list of serial ports shows it.
+// [code|0x80][data][CRC16] where the command asks for an answer. Where it may, it links its terminal /dev/pts/N as
+// /dev/ttyUSB<N>, the name a serial converter gets here, so that the program's list of serial ports shows it.
 using System;
 using System.Collections.Concurrent;
 using System.Runtime.InteropServices;

@@ -12,7 +12,7 @@ namespace Torroza.Core.Devices
     /// The converter's serial port as the byte stream 017's devices talk through. A pseudo-terminal
     /// (/dev/pts/N) has no modem lines, which Mono's SerialPort sets on opening, so it is read and
     /// written as the plain terminal it is, also where it is reached through a link (the converter stand-in
-    /// links its terminal as /dev/ttyUSB&lt;n&gt;).
+    /// links its terminal as /dev/ttyUSB&lt;N&gt;).
     /// </summary>
     public class SerialPortDataSource : IDataSource, IDataLogger
     {
