@@ -177,7 +177,7 @@ namespace Torroza.Tests
             bool asking = false;
             var seen = RunFirstStart(form =>
             {
-                if (IsMessageBox(form) && (string)form.Text == "Wyjście")
+                if (IsMessageBox(form) && (string)form.Text == "251")
                 {
                     SetDialogResult(form, exits++ == 0 ? 2 : 1);
                     asking = false;
@@ -200,12 +200,12 @@ namespace Torroza.Tests
             // Past the trial's limit of runs the program says so and ends.
             for (int i = 0; i < 100; i++)
                 VersionManager.Current.UpdateLimitTrial();
-            Assert.Equal(new[] { "Wersja próbna: Okres próbny zakończył się." }, RunProgram(Confirm));
+            Assert.Equal(new[] { "1093: 1092" }, RunProgram(Confirm));
 
             // Without the time source (the stand-in has stopped) the first run reports no connection and ends.
             Reset(true);
             seen = RunProgram(Confirm);
-            Assert.Equal("Wersja próbna: Brak połączenia z internetem: nie można zarejestrować wersji próbnej.", seen.Last());
+            Assert.Equal("1089: 1088", seen.Last());
             Assert.DoesNotContain("SplashScreen", seen);
             Assert.False(VersionManager.Current.CheckRegisterTrial());
         }
@@ -275,7 +275,7 @@ namespace Torroza.Tests
                     Func<bool> done = () => (bool)settings.Enabled;
                     // The stand-in's port and then the second converter type: each is opened and answers the status.
                     Field(settings, "portNamesComboBox").SelectedItem = converter.PortName;
-                    Until(() => (string)Field(settings, "statusBar").Text == "Konwerter podłączony (" + converter.PortName + ")");
+                    Until(() => (string)Field(settings, "statusBar").Text == "366 " + converter.PortName);
                     Field(settings, "comboBoxConverterType").SelectedIndex = 1;
                     Until(done);
                     Assert.Equal(AT.Models.Devices.Types.AtWmbus021, (AT.Models.Devices.Types)ConverterManager.Current.Converter.Type);
@@ -302,7 +302,7 @@ namespace Torroza.Tests
                     save.PerformClick();
                     Until(done);
                     Assert.Equal(Enumerable.Range(0, 16).Select(i => (byte)(i * 0x11)).ToArray(), converter.AesKey);
-                    Assert.Equal("Zapisano klucz AES.", (string)Field(settings, "statusBar").Text);
+                    Assert.Equal("1031", (string)Field(settings, "statusBar").Text);
 
                     // The device status is shown in a message box.
                     tabs.SelectedTab = Field(settings, "tabPage_Common");
@@ -310,7 +310,7 @@ namespace Torroza.Tests
                     Until(done);
                     settings.Close();
                 }, Confirm);
-                Assert.Contains(seen, s => s.StartsWith("Konwerter: Wersja sprzętu: 2\r\nWersja oprogramowania: 5"));
+                Assert.Contains(seen, s => s.StartsWith("78: 162 2\r\n161 5"));
                 // The form saves them on a worker thread as it closes.
                 for (int i = 0; i < 100 && !(File.Exists(settingsFile) && File.ReadAllLines(settingsFile).Contains("ConverterType=1")); i++)
                     Thread.Sleep(50);
@@ -371,7 +371,7 @@ namespace Torroza.Tests
                 Assert.Equal("4321", SettingsManager.Current.GetPassword(3));
                 users.Close();
             }, Confirm);
-            Assert.Contains(seen, s => s.EndsWith("Błędne hasło."));
+            Assert.Contains(seen, s => s.EndsWith("23"));
             User.Current.LoggedUser = UserTypes.Stranger;
         }
 
@@ -394,10 +394,10 @@ namespace Torroza.Tests
                 var form = Create("Torroza.Routes.Forms.RoutesManagementForm");
                 form.Show();
                 var routes = Field(form, "List");
-                Assert.Equal("Route 1: 2 Urządzenia, Odczytów: 1", (string)routes.Items[0]);
+                Assert.Equal("Route 1: 2 1111, 1113 1", (string)routes.Items[0]);
                 routes.SelectedIndex = 0;
                 Assert.Equal(2, (int)Field(form, "Details").Items.Count);
-                Assert.Equal("CalviVo W1 (12345678) Odczytów: 1", (string)Field(form, "Details").Items[0]);
+                Assert.Equal("CalviVo W1 (12345678) 1113 1", (string)Field(form, "Details").Items[0]);
                 form.Close();
             }, Confirm);
         }
@@ -456,15 +456,15 @@ namespace Torroza.Tests
                 form.Show();
                 Field(form, "List").SelectedIndex = 0;
                 Field(form, "Action").PerformClick();
-                Assert.Equal("Odczytów: 2", (string)Field(form, "Status").Text);
-                Assert.Equal("Route 1: 2 Urządzenia, Odczytów: 3", (string)Field(form, "List").Items[0]);
+                Assert.Equal("1113 2", (string)Field(form, "Status").Text);
+                Assert.Equal("Route 1: 2 1111, 1113 3", (string)Field(form, "List").Items[0]);
                 form.Close();
             }, Confirm));
             // The reads are in the file.
             Run(() =>
             {
                 var form = Create("Torroza.Routes.Forms.RoutesManagementForm");
-                Assert.Equal("Route 1: 2 Urządzenia, Odczytów: 3", (string)Field(form, "List").Items[0]);
+                Assert.Equal("Route 1: 2 1111, 1113 3", (string)Field(form, "List").Items[0]);
                 form.Close();
             }, Confirm);
         }
@@ -478,9 +478,9 @@ namespace Torroza.Tests
                 form.Show();
                 Field(form, "List").SelectedIndex = 1;
                 Field(form, "Action").PerformClick();
-                Assert.Equal("Odczytów: 1", (string)Field(form, "Status").Text);
-                Assert.Equal("AtWmbus161 W1 (12345678) Odczytów: 1", (string)Field(form, "List").Items[0]);
-                Assert.Equal("AtWmbus161 W2 (87654321) Odczytów: 1", (string)Field(form, "List").Items[1]);
+                Assert.Equal("1113 1", (string)Field(form, "Status").Text);
+                Assert.Equal("AtWmbus161 W1 (12345678) 1113 1", (string)Field(form, "List").Items[0]);
+                Assert.Equal("AtWmbus161 W2 (87654321) 1113 1", (string)Field(form, "List").Items[1]);
                 form.Close();
             }, Confirm));
         }
@@ -505,7 +505,7 @@ namespace Torroza.Tests
                 ((object)calculator).GetType().GetMethod("menuItem_Oblicz_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(calculator, new object[] { null, EventArgs.Empty });
                 calculator.Close();
             }, Confirm);
-            Assert.Contains(seen, s => s.Contains("Ramek WMBus w miesiącu: 43200 (14 dBm), bajtów: 1339200"));
+            Assert.Contains(seen, s => s.Contains("297 43200 14 1339200"));
         }
     }
 }

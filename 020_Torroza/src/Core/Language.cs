@@ -4,7 +4,10 @@ using System.Reflection;
 
 namespace Torroza.Core.Languages
 {
-    /// <summary>The string table: "id=text" lines of Strings.txt, \n for a new line.</summary>
+    /// <summary>
+    /// The string table: "id=text" lines of Strings.txt, \n for a new line. The table's texts are not in the tree: an id
+    /// shows itself, and Strings.txt gives the ids the program formats values into the places of those values.
+    /// </summary>
     public class Language
     {
         private static readonly Dictionary<string, string> Strings = new Dictionary<string, string>();
