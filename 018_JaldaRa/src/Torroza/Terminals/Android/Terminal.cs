@@ -21,7 +21,7 @@ namespace Torroza.Terminals.Android
         /// <summary>
         /// Устройство MTP
         /// </summary>
-        PortableDevices.PortableDevice mtpDevice;
+        protected PortableDevices.PortableDevice mtpDevice;
 
         /// <summary>
         /// Файл базы данных на устройстве MTP
@@ -179,7 +179,7 @@ namespace Torroza.Terminals.Android
                 this.mtpDevice.DownloadFile(this.mtpInkaRoutesFile, localDatabaseFileName);
 
                 // Подключаем локальную базу данных
-                return new TerminalDatabase(localDatabaseFileName);
+                return OpenDatabase(localDatabaseFileName);
             }
             catch (TerminalException)
             {
@@ -213,7 +213,7 @@ namespace Torroza.Terminals.Android
                 File.Copy(this.msdInkaRoutesFile, localDatabaseFileName, true);
 
                 // Подключаем базу данных от туда
-                return new TerminalDatabase(localDatabaseFileName);
+                return OpenDatabase(localDatabaseFileName);
             }
             catch (TerminalException)
             {
@@ -231,6 +231,14 @@ namespace Torroza.Terminals.Android
                 }
                 throw new CommunicationException(CommunicationErrorTypes.DatabaseReadError, e);
             }
+        }
+
+        /// <summary>
+        /// Открывает скопированную с терминала базу данных
+        /// </summary>
+        protected virtual DatabaseBase OpenDatabase(string localDatabaseFileName)
+        {
+            return new TerminalDatabase(localDatabaseFileName);
         }
 
         /// <summary>
@@ -259,12 +267,12 @@ namespace Torroza.Terminals.Android
         /// <summary>
         /// На отключение базы ланных с MTP устройства
         /// </summary>
-        void OnDisconnectingMTP(TerminalDatabase terminalDatabase)
+        void OnDisconnectingMTP(DatabaseBase database, string filePath, bool changesRejected)
         {
             try
             {
                 // Если были внесены какие-либо изменения в базу данных
-                if (!terminalDatabase.ChangesRejected)
+                if (!changesRejected)
                 {
                     // The old file is deleted before the new one is sent, so if the upload fails
                     // the device is left with no database until it is written again.
@@ -273,11 +281,11 @@ namespace Torroza.Terminals.Android
                     this.mtpDevice.DeleteFile(this.mtpInkaRoutesFile);
 
                     // Загружаем на устройство сохраненные данные
-                    this.mtpDevice.TransferContentToDevice(terminalDatabase.FilePath, this.mtpInkaRoutesFolder.Id);
+                    this.mtpDevice.TransferContentToDevice(filePath, this.mtpInkaRoutesFolder.Id);
                 }
 
                 // Освобождаем ресурсы
-                DisposeDatabase(terminalDatabase);
+                DisposeDatabase(database, filePath);
             }
             finally
             {
@@ -288,17 +296,17 @@ namespace Torroza.Terminals.Android
         /// <summary>
         /// На отключение базы ланных с MSD устройства
         /// </summary>
-        void OnDisconnectingMSD(TerminalDatabase terminalDatabase)
+        void OnDisconnectingMSD(DatabaseBase database, string filePath, bool changesRejected)
         {
             // Any failure while copying back or disposing is swallowed, so a failed write to the
             // drive goes unreported.
             try
             {
-                if (!terminalDatabase.ChangesRejected)
+                if (!changesRejected)
                 {                    
-                    File.Copy(terminalDatabase.FilePath, this.msdInkaRoutesFile, true);
+                    File.Copy(filePath, this.msdInkaRoutesFile, true);
                 }
-                DisposeDatabase(terminalDatabase);
+                DisposeDatabase(database, filePath);
             }
             catch (Exception) { }
         }
@@ -314,18 +322,26 @@ namespace Torroza.Terminals.Android
             if (terminalDatabase == null)
                 throw new ArgumentException("database should be TerminalDatabase class");
 
-            if (this.mtpDevice != null) OnDisconnectingMTP(terminalDatabase);
-            else if (this.msdDevice != null) OnDisconnectingMSD(terminalDatabase);
+            OnDisconnecting(terminalDatabase, terminalDatabase.FilePath, terminalDatabase.ChangesRejected);
+        }
+
+        /// <summary>
+        /// Записывает базу данных (её локальный файл) обратно на устройство, если изменения не отклонены, и удаляет её
+        /// </summary>
+        protected void OnDisconnecting(DatabaseBase database, string filePath, bool changesRejected)
+        {
+            if (this.mtpDevice != null) OnDisconnectingMTP(database, filePath, changesRejected);
+            else if (this.msdDevice != null) OnDisconnectingMSD(database, filePath, changesRejected);
         }
 
         /// <summary>
         /// The database is disposed before its file is deleted, because the open connection would
         /// otherwise keep the file locked.
         /// </summary>
-        void DisposeDatabase(TerminalDatabase terminalDatabase)
+        void DisposeDatabase(DatabaseBase database, string filePath)
         {
-            terminalDatabase.Dispose();
-            DeleteFile(terminalDatabase.FilePath);
+            database.Dispose();
+            DeleteFile(filePath);
         }
 
         /// <summary>
@@ -333,7 +349,7 @@ namespace Torroza.Terminals.Android
         /// "routes.sqlite". On a match it overwrites mtpDevice, the file and the folder as a side
         /// effect, which is why ConnectToDatabaseMTP calls it again to get current object handles.
         /// </summary>
-        bool findInkaPath(PortableDevice device)
+        protected bool findInkaPath(PortableDevice device)
         {
             // Пробегаемся по данным в устройстве
             foreach (PortableDeviceFolder folder in device.GetContents().Files.Where(e => e is PortableDeviceFolder).Cast<PortableDeviceFolder>())
