@@ -291,5 +291,20 @@ namespace AT.Models.Events
     LimitSecond = 309,
     MaxRate = 310,
     InvalidReadoutClock = 311,
+    // events APT_GSM_UT_1's device lists as available
+    CpuAlarmRcvdFromNonVolatileMemoryRecovered = 312,
+    CpuAlarmCheckSumError = 313,
+    CpuAlarm = 314,
+    GenericCpuAlarmErrorInArgumentsOrCommand = 315,
+    SystemSelfDiagnosticFailureAlarm = 316,
+    VoltageTooLowOrSupplyFailureAlarm1To2Volts = 317,
+    VoltageTooLowOrSupplyFailureAlarm2To3Volts = 318,
+    VoltageTooLowOrSupplyFailureAlarm3To3_5Volts = 319,
+    VoltageTooLowOrSupplyFailureAlarmGreater3_5Volts = 320,
+    AllSystemEventsCleared = 321,
+    GlobalLock = 322,
+    DelayedGlobalLock7And14Day = 323,
+    DelayedGlobalLock = 324,
+    DelayedGlobalLockCancelled = 325,
   }
 }

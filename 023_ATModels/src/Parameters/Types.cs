@@ -290,5 +290,9 @@ namespace AT.Models.Parameters
     Channel2 = 1178,
     ValInstantaneous = 1179,
     Imsi = 1180,
+    // parameters of APT_GSM_UT_1 that no declared member names
+    InstantCounterConfiguration = 1181,
+    ExternalEventType = 1182,
+    TransmissionClockOffset = 1183,
   }
 }

@@ -435,7 +435,7 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
                             var path3 = str ?? (path1 != null && path2 != null ? path1 : null);
                             // The pulse weight is taken only when exactly one config matches this
                             // interface. With none or several it stays null and no
-                            // PulseWeightInWms is emitted.
+                            // PulseWeight is emitted.
                             var numericValue1 =
                                 (decimal?)
                                 SingleOrDefault(counterInterfacesConfigs,
@@ -457,25 +457,25 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
                                     : new int?(counterInterfase.CounterBalanced);
                             if (num4.HasValue)
                             {
-                                parameterBaseList.Add(new Numeric(Types.InstantForwardCounter,
+                                parameterBaseList.Add(new Numeric(Types.PulsesForward,
                                     (decimal) num4.Value, path1));
                                 parameterBaseList.Add((ParameterBase) new Bit(Types.InstantCounterConfiguration,
                                     forwardPulse.DefaultConfiguration, path1));
                                 // The same pulse weight is repeated on every path that got a
                                 // counter, so each path carries its own weight.
                                 if (numericValue1.HasValue)
-                                    parameterBaseList.Add(new Numeric(Types.PulseWeightInWms,
+                                    parameterBaseList.Add(new Numeric(Types.PulseWeight,
                                         numericValue1.Value, path1));
                             }
 
                             if (num5.HasValue)
                             {
-                                parameterBaseList.Add(new Numeric(Types.InstantReverseCounter,
+                                parameterBaseList.Add(new Numeric(Types.ReversePulses,
                                     (decimal) num5.Value, path2));
                                 parameterBaseList.Add((ParameterBase) new Bit(Types.InstantCounterConfiguration,
                                     reversePulse.DefaultConfiguration, path2));
                                 if (numericValue1.HasValue)
-                                    parameterBaseList.Add(new Numeric(Types.PulseWeightInWms,
+                                    parameterBaseList.Add(new Numeric(Types.PulseWeight,
                                         numericValue1.Value, path2));
                             }
 
@@ -486,14 +486,14 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
                                 // added on the fallback path.
                                 if (balancePulse != null)
                                 {
-                                    parameterBaseList.Add(new Numeric(Types.InstantBalancedCounter,
+                                    parameterBaseList.Add(new Numeric(Types.Pulses,
                                         (decimal) num6.Value, path3));
                                     parameterBaseList.Add((ParameterBase) new Bit(Types.InstantCounterConfiguration,
                                         balancePulse.DefaultConfiguration, path3));
                                 }
 
                                 if (numericValue1.HasValue)
-                                    parameterBaseList.Add(new Numeric(Types.PulseWeightInWms,
+                                    parameterBaseList.Add(new Numeric(Types.PulseWeight,
                                         numericValue1.Value, path3));
                             }
                         }
@@ -513,13 +513,13 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
             switch (pinNumber)
             {
                 case 0:
-                    return EventTypes.ExternalEvent1GeneralAlarm;
+                    return EventTypes.ExternalEvent1;
                 case 1:
-                    return EventTypes.ExternalEvent2GeneralAlarm;
+                    return EventTypes.ExternalEvent2;
                 case 2:
-                    return EventTypes.ExternalEvent3Leakage;
+                    return EventTypes.ExternalEvent3;
                 case 3:
-                    return EventTypes.ExternalEvent4Consumption;
+                    return EventTypes.ExternalEvent4;
                 default:
                     throw new IndexOutOfRangeException("PinNumber is out of range <0, 3>");
             }
@@ -696,11 +696,11 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
                     switch (idRegister.Number)
                     {
                         case 1:
-                            parameterBaseList.Add((ParameterBase) new Numeric(Types.DeviceSoftwareVersion,
+                            parameterBaseList.Add((ParameterBase) new Numeric(Types.SoftwareVersion,
                                 (decimal) ((DeviceSoftwareVersion) idRegister).Value));
                             continue;
                         case 2:
-                            parameterBaseList.Add((ParameterBase) new Numeric(Types.DeviceHardwareVersion,
+                            parameterBaseList.Add((ParameterBase) new Numeric(Types.HardwareVersion,
                                 (decimal) ((DeviceHardwareVersion) idRegister).Value));
                             continue;
                         case 3:
@@ -831,7 +831,7 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
                                 if (pinConfiguration != null)
                                 {
                                     var path = GetPath(pinConfiguration.InterfaceNumber);
-                                    parameterBaseList.Add(new Numeric(Types.FillingAndAverageMeasurementSamples,
+                                    parameterBaseList.Add(new Numeric(Types.NumberOfStoredSamples,
                                         (decimal) ((SamplesCount) idRegister).Value, path));
                                     continue;
                                 }
@@ -855,85 +855,85 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
                                 .Value;
                             var timeSpan2 =
                                 this.ConvertTransmissionClockPeriodToTimespan(transmissionClockPeriod);
-                            parameterBaseList.Add(new Period(Types.TransmissionClock, timeSpan2));
+                            parameterBaseList.Add(new Period(Types.TransmissionPeriod, timeSpan2));
                             continue;
                         case 30:
                             var measuringClockPeriod =
                                 ((AT.Communication.Devices.Tcp.APT_GSM_UT_1.Registers.MeasuringClock) idRegister)
                                 .Value;
                             var timeSpan3 = this.ConvertMeasuringClockPeriodToTimespan(measuringClockPeriod);
-                            parameterBaseList.Add(new Period(Types.MeasuringClock, timeSpan3));
+                            parameterBaseList.Add(new Period(Types.MeasurementPeriod, timeSpan3));
                             continue;
                         case 14:
                             // GetPath throws when the config names an interface outside 0–3.
                             var path1 =
                                 GetPath(((SampleBufferConfig) idRegister).Value.InterfaceNumber);
-                            parameterBaseList.Add(new Bit(Types.FillingAndCyclicalMeasuringSamples,
+                            parameterBaseList.Add(new Bit(Types.IsSampleBufferOn,
                                 ((SampleBufferConfig) idRegister).Value.IsEnabled, path1));
                             continue;
                         case 34:
-                            parameterBaseList.Add(new Alphanumeric(Types.GprsProgServer,
+                            parameterBaseList.Add(new Alphanumeric(Types.SoftwareServerAddress,
                                 ((GprsProgServer) idRegister).Value));
                             continue;
                         case 35:
-                            parameterBaseList.Add(new Numeric(Types.GprsProgServerPort,
+                            parameterBaseList.Add(new Numeric(Types.SoftwareServerPort,
                                 (decimal) ((GprsProgServerPort) idRegister).Value));
                             continue;
-                        // Registers 36/38/40 are phone numbers and 37/39/41 are ports for
-                        // programming slots 1–3. Index tells the slots apart because they share
+                        // Registers 36/38/40 are the addresses and 37/39/41 the ports of servers
+                        // 1–3. Index tells the servers apart because they share
                         // the parameter type.
                         case 36:
                             var parameterBaseList1 = parameterBaseList;
-                            var alphanumeric1 = new Alphanumeric(Types.GprsProgPhoneNumber,
+                            var alphanumeric1 = new Alphanumeric(Types.ServerAddress,
                                 ((RegisterAsciiStringBase) idRegister).Value);
                             alphanumeric1.Index = (byte) 1;
                             parameterBaseList1.Add((ParameterBase) alphanumeric1);
                             continue;
                         case 37:
                             var parameterBaseList2 = parameterBaseList;
-                            var numeric1 = new Numeric(Types.GprsProgPort,
+                            var numeric1 = new Numeric(Types.ServerPort,
                                 (decimal) ((RegisterUInt16) idRegister).Value);
                             numeric1.Index = (byte) 1;
                             parameterBaseList2.Add((ParameterBase) numeric1);
                             continue;
                         case 38:
                             var parameterBaseList3 = parameterBaseList;
-                            var alphanumeric2 = new Alphanumeric(Types.GprsProgPhoneNumber,
+                            var alphanumeric2 = new Alphanumeric(Types.ServerAddress,
                                 ((RegisterAsciiStringBase) idRegister).Value);
                             alphanumeric2.Index = (byte) 2;
                             parameterBaseList3.Add((ParameterBase) alphanumeric2);
                             continue;
                         case 39:
                             var parameterBaseList4 = parameterBaseList;
-                            var numeric2 = new Numeric(Types.GprsProgPort,
+                            var numeric2 = new Numeric(Types.ServerPort,
                                 (decimal) ((RegisterUInt16) idRegister).Value);
                             numeric2.Index = (byte) 2;
                             parameterBaseList4.Add((ParameterBase) numeric2);
                             continue;
                         case 40:
                             var parameterBaseList5 = parameterBaseList;
-                            var alphanumeric3 = new Alphanumeric(Types.GprsProgPhoneNumber,
+                            var alphanumeric3 = new Alphanumeric(Types.ServerAddress,
                                 ((RegisterAsciiStringBase) idRegister).Value);
                             alphanumeric3.Index = (byte) 3;
                             parameterBaseList5.Add((ParameterBase) alphanumeric3);
                             continue;
                         case 41:
                             var parameterBaseList6 = parameterBaseList;
-                            var numeric3 = new Numeric(Types.GprsProgPort,
+                            var numeric3 = new Numeric(Types.ServerPort,
                                 (decimal) ((RegisterUInt16) idRegister).Value);
                             numeric3.Index = (byte) 3;
                             parameterBaseList6.Add((ParameterBase) numeric3);
                             continue;
                         case 42:
-                            parameterBaseList.Add(new Alphanumeric(Types.GprsApn,
+                            parameterBaseList.Add(new Alphanumeric(Types.ApnName,
                                 ((GprsApnName) idRegister).Value));
                             continue;
                         case 43:
-                            parameterBaseList.Add(new Alphanumeric(Types.GprsApnUsername,
+                            parameterBaseList.Add(new Alphanumeric(Types.ApnUserName,
                                 ((GprsApnUsername) idRegister).Value));
                             continue;
                         case 44:
-                            parameterBaseList.Add(new Alphanumeric(Types.GprsApnPassword,
+                            parameterBaseList.Add(new Alphanumeric(Types.ApnPassword,
                                 ((GprsApnPassword) idRegister).Value));
                             continue;
                         case 45:
@@ -941,36 +941,36 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
                             var timeSpan4 =
                                 TimeSpan.FromSeconds(
                                     (double) ((GprsTransmissionTimeout) idRegister).Value);
-                            parameterBaseList.Add(new Period(Types.GprsConnectionTimeout, timeSpan4));
+                            parameterBaseList.Add(new Period(Types.ConnectionTimeout, timeSpan4));
                             continue;
                         case 46:
                             var modemMonitoring =
                                 ((AT.Communication.Devices.Tcp.APT_GSM_UT_1.Registers.ModemStatusStruct) idRegister)
                                 .Value;
-                            parameterBaseList.Add(new Numeric(Types.GsmmDeviceImei,
+                            parameterBaseList.Add(new Numeric(Types.ImeiNumber,
                                 (decimal) modemMonitoring.Imei));
-                            parameterBaseList.Add(new Numeric(Types.GsmmModemIccid,
+                            parameterBaseList.Add(new Numeric(Types.IccidNumber,
                                 (decimal) modemMonitoring.Iccid));
-                            parameterBaseList.Add(new Alphanumeric(Types.GsmmServerConnectionState,
+                            parameterBaseList.Add(new Alphanumeric(Types.ConnectionState,
                                 modemMonitoring.ConnectionState.ToString()));
-                            parameterBaseList.Add(new Numeric(Types.GsmmLastDataSendDurationSec,
+                            parameterBaseList.Add(new Numeric(Types.ServerNumber,
                                 (decimal) modemMonitoring.ServerNumber));
                             // The modem voltage is stored in thousandths of a volt. For example,
                             // 3700 means 3.7 V.
-                            parameterBaseList.Add(new Numeric(Types.GsmmModemVoltage,
+                            parameterBaseList.Add(new Numeric(Types.ModemVoltage,
                                 (decimal) modemMonitoring.ModemVoltage, SiPrefixes.Mili, Units.V));
-                            parameterBaseList.Add(new Numeric(Types.GsmmRssi, (decimal) modemMonitoring.Rssi,
+                            parameterBaseList.Add(new Numeric(Types.Rssi, (decimal) modemMonitoring.Rssi,
                                 SiPrefixes.NoPrefix, Units.dBm));
-                            parameterBaseList.Add(new Numeric(Types.GsmmRxQual,
+                            parameterBaseList.Add(new Numeric(Types.RxQuality,
                                 (decimal) modemMonitoring.RxQual));
-                            parameterBaseList.Add(new Numeric(Types.GsmmLac, (decimal) modemMonitoring.Lac));
-                            parameterBaseList.Add(new Numeric(Types.GsmmCellId,
+                            parameterBaseList.Add(new Numeric(Types.LacNumber, (decimal) modemMonitoring.Lac));
+                            parameterBaseList.Add(new Numeric(Types.CidNumber,
                                 (decimal) modemMonitoring.Cid));
-                            parameterBaseList.Add(new Numeric(Types.GsmmDataSendCause,
+                            parameterBaseList.Add(new Numeric(Types.TransmissionCause,
                                 (decimal) modemMonitoring.TransmissionCause));
-                            parameterBaseList.Add(new Numeric(Types.GsmmDataSentCnt,
+                            parameterBaseList.Add(new Numeric(Types.AmountOfDataSent,
                                 (decimal) modemMonitoring.BytesSent, SiPrefixes.NoPrefix, Units.bytes));
-                            parameterBaseList.Add(new Numeric(Types.GsmmDataRecvdCnt,
+                            parameterBaseList.Add(new Numeric(Types.AmountOfDataReceived,
                                 (decimal) modemMonitoring.BytesReceived, SiPrefixes.NoPrefix, Units.bytes));
                             continue;
                         case 47:
@@ -983,7 +983,7 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
                                 (decimal) transmissionCountersStruct.NumberOfFailedTransmissions));
                             parameterBaseList.Add(new Numeric(Types.NumberOfSmsSent,
                                 (decimal) transmissionCountersStruct.NumberOfSmsSent));
-                            parameterBaseList.Add(new Numeric(Types.GsmModemTurnOnCount,
+                            parameterBaseList.Add(new Numeric(Types.ModemTurnOnCounter,
                                 (decimal) transmissionCountersStruct.ModemTurnOnCounter));
                             continue;
                         case 48:
@@ -994,38 +994,38 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
                             // number.
                             if (gsmMonthlySmsLimit.NoLimit)
                                 continue;
-                            parameterBaseList.Add(new Numeric(Types.GsmMonthlyLimitOfSmses,
+                            parameterBaseList.Add(new Numeric(Types.MaximalNumberOfSmsSent,
                                 (decimal) gsmMonthlySmsLimit.Limit));
                             continue;
                         case 49:
                             // Registers 49–51 are the three GSM phone numbers and share one type,
                             // told apart by Index 1–3.
                             var parameterBaseList7 = parameterBaseList;
-                            var alphanumeric4 = new Alphanumeric(Types.GsmPhoneNumber,
+                            var alphanumeric4 = new Alphanumeric(Types.PhoneNumber,
                                 ((GsmPhoneNumber1) idRegister).Value);
                             alphanumeric4.Index = (byte) 1;
                             parameterBaseList7.Add((ParameterBase) alphanumeric4);
                             continue;
                         case 50:
                             var parameterBaseList8 = parameterBaseList;
-                            var alphanumeric5 = new Alphanumeric(Types.GsmPhoneNumber,
+                            var alphanumeric5 = new Alphanumeric(Types.PhoneNumber,
                                 ((GsmPhoneNumber2) idRegister).Value);
                             alphanumeric5.Index = (byte) 2;
                             parameterBaseList8.Add((ParameterBase) alphanumeric5);
                             continue;
                         case 51:
                             var parameterBaseList9 = parameterBaseList;
-                            var alphanumeric6 = new Alphanumeric(Types.GsmPhoneNumber,
+                            var alphanumeric6 = new Alphanumeric(Types.PhoneNumber,
                                 ((GsmPhoneNumber3) idRegister).Value);
                             alphanumeric6.Index = (byte) 3;
                             parameterBaseList9.Add((ParameterBase) alphanumeric6);
                             continue;
                         case 52:
-                            parameterBaseList.Add(new Numeric(Types.TransmissionRetries,
+                            parameterBaseList.Add(new Numeric(Types.MaximalNumberOfConnectionAttempts,
                                 (decimal) ((GprsTransmissionRetriesLimit) idRegister).Value));
                             continue;
                         case 96:
-                            parameterBaseList.Add(new Numeric(Types.DeviceBootloaderVersion,
+                            parameterBaseList.Add(new Numeric(Types.BootloaderVersion,
                                 (decimal) ((DeviceBootloaderVersion) idRegister).Value));
                             continue;
                         case 97:
@@ -1033,7 +1033,7 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
                                 (decimal) ((RegisterWriteCount) idRegister).Value));
                             continue;
                         case 98:
-                            parameterBaseList.Add(new Alphanumeric(Types.DeviceLocation,
+                            parameterBaseList.Add(new Alphanumeric(Types.Location,
                                 ((DeviceLocation) idRegister).Value));
                             continue;
                         case 65:
@@ -1042,14 +1042,14 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
                                 (string) null, new byte?()));
                             continue;
                         case 20:
-                            parameterBaseList.Add(new Numeric(Types.InstantPortsStates,
+                            parameterBaseList.Add(new Numeric(Types.BinaryInputState,
                                 (decimal) ((PinStates) idRegister).Data[0], (string) null, new byte?()));
                             continue;
                         case 134:
                             // The readout clock is in hours. OnGetLoggedReads uses the same value
                             // as the spacing between history points.
                             var readoutClock1 = ((ReadoutClock) idRegister).Value;
-                            parameterBaseList.Add(new Period(Types.ReadoutTransmissionClock,
+                            parameterBaseList.Add(new Period(Types.ReadoutPeriod,
                                 TimeSpan.FromHours((double) readoutClock1), (string) null, new byte?()));
                             continue;
                         default:
@@ -1157,35 +1157,35 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
                                     var parameterBaseList = new List<ParameterBase>();
                                     if (forwardPulse != null)
                                     {
-                                        parameterBaseList.Add(new Numeric(Types.InstantForwardCounter,
+                                        parameterBaseList.Add(new Numeric(Types.PulsesForward,
                                             (decimal) num1, path1));
-                                        // All() keeps PulseWeightInWms to one entry per timestamp
+                                        // All() keeps PulseWeight to one entry per timestamp
                                         // list. Only the first direction present carries the
                                         // weight, unlike the instant read, which repeats it per
                                         // path.
                                         if (nullable1.HasValue && parameterBaseList.All(
                                                 (Func<ParameterBase, bool>) (e =>
                                                 {
-                                                    if ((int) e.Type != (int) Types.PulseWeightInWms)
+                                                    if ((int) e.Type != (int) Types.PulseWeight)
                                                         return true;
                                                     return false;
                                                 })))
-                                            parameterBaseList.Add(new Numeric(Types.PulseWeightInWms,
+                                            parameterBaseList.Add(new Numeric(Types.PulseWeight,
                                                 nullable1.Value, path1));
                                     }
 
                                     if (reversePulse != null)
                                     {
-                                        parameterBaseList.Add(new Numeric(Types.InstantReverseCounter,
+                                        parameterBaseList.Add(new Numeric(Types.ReversePulses,
                                             (decimal) num2, path2));
                                         if (nullable1.HasValue && parameterBaseList.All(
                                                 (Func<ParameterBase, bool>) (e =>
                                                 {
-                                                    if ((int) e.Type != (int) Types.PulseWeightInWms)
+                                                    if ((int) e.Type != (int) Types.PulseWeight)
                                                         return true;
                                                     return false;
                                                 })))
-                                            parameterBaseList.Add(new Numeric(Types.PulseWeightInWms,
+                                            parameterBaseList.Add(new Numeric(Types.PulseWeight,
                                                 nullable1.Value, path2));
                                     }
 
@@ -1194,16 +1194,16 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
                                         // At the newest timestamp the balanced counter is emitted
                                         // only for a real balance pin. Older points also cover the
                                         // forward-plus-reverse case below.
-                                        parameterBaseList.Add(new Numeric(Types.InstantBalancedCounter,
+                                        parameterBaseList.Add(new Numeric(Types.Pulses,
                                             (decimal) num3, path4));
                                         if (nullable1.HasValue && parameterBaseList.All(
                                                 (Func<ParameterBase, bool>) (e =>
                                                 {
-                                                    if ((int) e.Type != (int) Types.PulseWeightInWms)
+                                                    if ((int) e.Type != (int) Types.PulseWeight)
                                                         return true;
                                                     return false;
                                                 })))
-                                            parameterBaseList.Add(new Numeric(Types.PulseWeightInWms,
+                                            parameterBaseList.Add(new Numeric(Types.PulseWeight,
                                                 nullable1.Value, path4));
                                     }
 
@@ -1239,48 +1239,48 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
                                             // Deltas are applied cumulatively. ForwardDelta[index]
                                             // is the change between point index and point index+1.
                                             num1 -= interfaceReadout.ForwardDelta[index];
-                                            parameterBaseList1.Add(new Numeric(Types.InstantForwardCounter,
+                                            parameterBaseList1.Add(new Numeric(Types.PulsesForward,
                                                 (decimal) num1, path1));
                                             if (numericValue1.HasValue && parameterBaseList1.All(
                                                     (Func<ParameterBase, bool>) (e =>
                                                     {
-                                                        if ((int) e.Type != (int) Types.PulseWeightInWms)
+                                                        if ((int) e.Type != (int) Types.PulseWeight)
                                                             return true;
                                                         return false;
                                                     })))
-                                                parameterBaseList1.Add(new Numeric(Types.PulseWeightInWms,
+                                                parameterBaseList1.Add(new Numeric(Types.PulseWeight,
                                                     numericValue1.Value, path1));
                                         }
 
                                         if (reversePulse != null)
                                         {
                                             num2 -= interfaceReadout.ReverseDelta[index];
-                                            parameterBaseList1.Add(new Numeric(Types.InstantReverseCounter,
+                                            parameterBaseList1.Add(new Numeric(Types.ReversePulses,
                                                 (decimal) num2, path2));
                                             if (numericValue1.HasValue && parameterBaseList1.All(
                                                     (Func<ParameterBase, bool>) (e =>
                                                     {
-                                                        if ((int) e.Type != (int) Types.PulseWeightInWms)
+                                                        if ((int) e.Type != (int) Types.PulseWeight)
                                                             return true;
                                                         return false;
                                                     })))
-                                                parameterBaseList1.Add(new Numeric(Types.PulseWeightInWms,
+                                                parameterBaseList1.Add(new Numeric(Types.PulseWeight,
                                                     numericValue1.Value, path2));
                                         }
 
                                         if (balancePulse != null || forwardPulse != null && reversePulse != null)
                                         {
                                             num3 -= interfaceReadout.BalancedDelta[index];
-                                            parameterBaseList1.Add(new Numeric(Types.InstantBalancedCounter,
+                                            parameterBaseList1.Add(new Numeric(Types.Pulses,
                                                 (decimal) num3, path4));
                                             if (numericValue1.HasValue && parameterBaseList1.All(
                                                     (Func<ParameterBase, bool>) (e =>
                                                     {
-                                                        if ((int) e.Type != (int) Types.PulseWeightInWms)
+                                                        if ((int) e.Type != (int) Types.PulseWeight)
                                                             return true;
                                                         return false;
                                                     })))
-                                                parameterBaseList1.Add(new Numeric(Types.PulseWeightInWms,
+                                                parameterBaseList1.Add(new Numeric(Types.PulseWeight,
                                                     numericValue1.Value, path4));
                                         }
 
@@ -1427,21 +1427,21 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
         {
             switch (type)
             {
-                case EventTypes.ExternalEvent1GeneralAlarm:
+                case EventTypes.ExternalEvent1:
                     return "1.1";
-                case EventTypes.ExternalEvent2GeneralAlarm:
+                case EventTypes.ExternalEvent2:
                     return "2.1";
-                case EventTypes.ExternalEvent3Leakage:
+                case EventTypes.ExternalEvent3:
                     return "3.1";
-                case EventTypes.ExternalEvent4Consumption:
+                case EventTypes.ExternalEvent4:
                     return "4.1";
-                case EventTypes.EventsFromDevice1:
+                case EventTypes.ExternalDeviceEvent1:
                     return "1.1";
-                case EventTypes.EventsFromDevice2:
+                case EventTypes.ExternalDeviceEvent2:
                     return "2.1";
-                case EventTypes.EventFromDevice3:
+                case EventTypes.ExternalDeviceEvent3:
                     return "3.1";
-                case EventTypes.EventsFromDevice4:
+                case EventTypes.ExternalDeviceEvent4:
                     return "4.1";
                 default:
                     return (string) null;
@@ -1464,8 +1464,8 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
 
         public override TypeOfConfigurationSecurity ConfigurationSecurity
         {
-            // This device uses the Ss0 configuration security type.
-            get { return TypeOfConfigurationSecurity.Ss0; }
+            // Minimal, as AT.Models.Devices.Helper gives the AptGsmUt1 model.
+            get { return TypeOfConfigurationSecurity.Minimal; }
         }
 
         public override ICollection<byte> AvailableRegistersToAlarms
@@ -1488,8 +1488,8 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
         {
             foreach (var eventTypes in new EventTypes[22]
             {
-                EventTypes.ExternalEvent1GeneralAlarm, EventTypes.ExternalEvent2GeneralAlarm,
-                EventTypes.ExternalEvent3Leakage, EventTypes.ExternalEvent4Consumption,
+                EventTypes.ExternalEvent1, EventTypes.ExternalEvent2,
+                EventTypes.ExternalEvent3, EventTypes.ExternalEvent4,
                 EventTypes.CpuAlarmRcvdFromNonVolatileMemoryRecovered,
                 EventTypes.CpuAlarmCheckSumError, EventTypes.CpuAlarm,
                 EventTypes.GenericCpuAlarmErrorInArgumentsOrCommand,
@@ -1498,8 +1498,8 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
                 EventTypes.VoltageTooLowOrSupplyFailureAlarm2To3Volts,
                 EventTypes.VoltageTooLowOrSupplyFailureAlarm3To3_5Volts,
                 EventTypes.VoltageTooLowOrSupplyFailureAlarmGreater3_5Volts,
-                EventTypes.EventsFromDevice1, EventTypes.EventsFromDevice2, EventTypes.EventFromDevice3,
-                EventTypes.EventsFromDevice4, EventTypes.AllSystemEventsCleared, EventTypes.GlobalLock,
+                EventTypes.ExternalDeviceEvent1, EventTypes.ExternalDeviceEvent2, EventTypes.ExternalDeviceEvent3,
+                EventTypes.ExternalDeviceEvent4, EventTypes.AllSystemEventsCleared, EventTypes.GlobalLock,
                 EventTypes.DelayedGlobalLock7And14Day, EventTypes.DelayedGlobalLock,
                 EventTypes.DelayedGlobalLockCancelled
             })

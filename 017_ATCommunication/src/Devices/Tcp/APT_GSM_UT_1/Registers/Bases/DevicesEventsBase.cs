@@ -35,10 +35,10 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1.Registers.Bases
 
             // Byte 3 bits 0-3 are the input events of pins 0..3. Byte 2 and byte 1 hold the device
             // and modem events. Byte 2 bit 2 is not mapped.
-            if ((byte3 & 0x01) > 0) { r.Add(Types.InputEventPin0); }
-            if ((byte3 & 0x02) > 0) { r.Add(Types.InputEventPin1); }
-            if ((byte3 & 0x04) > 0) { r.Add(Types.InputEventPin2); }
-            if ((byte3 & 0x08) > 0) { r.Add(Types.InputEventPin3); }
+            if ((byte3 & 0x01) > 0) { r.Add(Types.ExternalEvent1); }
+            if ((byte3 & 0x02) > 0) { r.Add(Types.ExternalEvent2); }
+            if ((byte3 & 0x04) > 0) { r.Add(Types.ExternalEvent3); }
+            if ((byte3 & 0x08) > 0) { r.Add(Types.ExternalEvent4); }
 
             if ((byte2 & 0x01) > 0) { r.Add(Types.LimitExceed); }
             if ((byte2 & 0x02) > 0) { r.Add(Types.InterfaceLeak); }
