@@ -184,5 +184,33 @@ namespace Torroza.Tests
                 converter.Dispose();
             }
         }
+
+        [Fact]
+        public void TerminalReadIsAnsweredByATelegramTheConverterRelaysWhileListening()
+        {
+            using (var stand_in = new AtWmbus02.Converter())
+            {
+                var port = new SerialPortDataSource(stand_in.PortName, Converter.Device.SerialPortSettings.BaudRate);
+                port.Open();
+                var converter = new Converter.Device(new Aes(), port, TimeSpan.FromSeconds(5));
+                var terminal = (Wmbus161.Device)DeviceBase.GetDevice(SoftwareType.Client, Types.AtWmbus161, new Aes(), Key);
+                terminal.RadioNumber = 12345678;
+                var heard = new BlockingCollection<PsionCmdListienWmbus>();
+                converter.FrameReceived += frame => heard.Add((PsionCmdListienWmbus)frame.CommandData);
+
+                converter.StartListeningWmbus();
+                // the meter sends once the converter listens
+                Assert.True(System.Threading.SpinWait.SpinUntil(() => converter.IsListening, TimeSpan.FromSeconds(10)));
+                stand_in.Telegrams.Enqueue(WithBlockCrcs(Telegram(new byte[2], T1Block().Skip(2).ToArray())));
+
+                PsionCmdListienWmbus answer;
+                Assert.True(heard.TryTake(out answer, TimeSpan.FromSeconds(10)), "no telegram relayed");
+                terminal.Decode(answer.WmbusFrame);
+                var read = terminal.GetReads(new DateTime(2024, 3, 15, 10, 25, 0)).First();
+                Assert.Equal(new DateTime(2024, 3, 15, 10, 20, 0), read.ReadDate);
+                Assert.Equal(12.345m, read.Parameters.OfType<AT.Models.Parameters.Numeric>().Single(p => p.Type == ParameterTypes.FlowVolume).Value);
+                converter.Dispose();
+            }
+        }
 }
 }
