@@ -197,10 +197,13 @@ namespace Torroza.Tests
                 terminal.RadioNumber = 12345678;
                 var heard = new BlockingCollection<PsionCmdListienWmbus>();
                 converter.FrameReceived += frame => heard.Add((PsionCmdListienWmbus)frame.CommandData);
+                var listen = new BlockingCollection<Converter.TransactionCompletedArgs>();
+                converter.TransactionCompleted += a => listen.Add(a);
 
                 converter.StartListeningWmbus();
                 // the meter sends once the converter listens
-                Assert.True(System.Threading.SpinWait.SpinUntil(() => converter.IsListening, TimeSpan.FromSeconds(10)));
+                Converter.TransactionCompletedArgs started;
+                Assert.True(listen.TryTake(out started, TimeSpan.FromSeconds(10)) && started.CompletedSuccesful);
                 stand_in.Telegrams.Enqueue(WithBlockCrcs(Telegram(new byte[2], T1Block().Skip(2).ToArray())));
 
                 PsionCmdListienWmbus answer;
