@@ -342,5 +342,8 @@ namespace AT.Models.Devices
     ResidentialHeatCooling = 918,
     CerisDongle = 919,
     CerisDongleUsb = 920,
+    // the water pulse modules whose AES keys the key import matches under either name
+    WaterPulseSQ = 921,
+    WaterPulseQT = 922,
   }
 }
