@@ -182,6 +182,7 @@ namespace Torroza.Tests
                 Assert.Equal(TransactionStatus.CompletedSuccessfully, result.Status);
                 Assert.Equal(Key, stand_in.AesKey);
                 converter.Dispose();
+                port.Dispose();
             }
         }
 
@@ -213,6 +214,7 @@ namespace Torroza.Tests
                 Assert.Equal(new DateTime(2024, 3, 15, 10, 20, 0), read.ReadDate);
                 Assert.Equal(12.345m, read.Parameters.OfType<AT.Models.Parameters.Numeric>().Single(p => p.Type == ParameterTypes.FlowVolume).Value);
                 converter.Dispose();
+                port.Dispose();
             }
         }
 }
