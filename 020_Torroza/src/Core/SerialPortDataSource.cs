@@ -77,7 +77,7 @@ namespace Torroza.Core.Devices
             if (poll(fds, 1, 100) <= 0)
                 return 0;
             int count = read(_terminal, buffer, (IntPtr)buffer.Length);
-            if (count < 0)
+            if (count <= 0) // ready but nothing to read: the terminal was closed
                 throw new IOException("Cannot read " + _portName);
             return count;
         }
