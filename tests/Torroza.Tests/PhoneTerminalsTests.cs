@@ -246,6 +246,27 @@ namespace Torroza.Tests
         }
 
         [Fact]
+        public void AndroidReadOfAnotherDeviceTypeThanItsModuleIsAnInconsistency()
+        {
+            // the module's maker code, Hw and Sw (APA, 7, 5) name MiveTroV27; the read says another type
+            CreatePhoneRoutes("APA", 5, 0, new byte[0], null);
+            using (var connection = new SQLiteConnection("Data Source=" + _routes))
+            using (var command = new SQLiteCommand("UPDATE ODCZYTY_WODOMIERZY SET TYP_URZ = @type", connection))
+            {
+                connection.Open();
+                command.Parameters.AddWithValue("@type", (int)AT.Models.Devices.Types.AtWmbus161);
+                command.ExecuteNonQuery();
+            }
+            SQLiteConnection.ClearAllPools();
+            using (var terminal = new Torroza.Terminals.Android.Terminal())
+            {
+                ConnectAndRead(terminal);
+                var inconsistency = ((Torroza.Models.Models.Errors.IErrors)terminal.Database.GetRoutes().Single()).DeviceInconsistences.Single();
+                Assert.Equal(4711u, inconsistency.RadioNumber);
+            }
+        }
+
+        [Fact]
         public void AndroidTerminalWithoutPhoneIsNotConnected()
         {
             using (var terminal = new Torroza.Terminals.Android.Terminal())
