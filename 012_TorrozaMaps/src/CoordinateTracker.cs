@@ -30,7 +30,7 @@ namespace Torroza.Maps
 		}
 
 		private const string _url = @"http://nominatim.geocoder.example/?q={0}&format=xml";
-		// The setting GeocoderUrl (appSettings) points the search at another geocoder, e.g. the stand-in on this machine.
+		// The setting GeocoderUrl (appSettings), where set, takes the place of the default geocoder address.
 		private static string Url => System.Configuration.ConfigurationManager.AppSettings["GeocoderUrl"] ?? _url;
 		/// <summary>
 		/// Takes only the first place element and returns (longitude, latitude), longitude first.
