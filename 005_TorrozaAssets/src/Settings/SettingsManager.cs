@@ -33,7 +33,7 @@ namespace Torroza.Assets.Settings
             }
         }
 
-        // The alarms left out of the default list; the tree names none.
+        // The alarms left out of the default list; empty, so the default list leaves out no alarm.
         public readonly AT.Models.Events.Types[] DiagnosticAlarms = new AT.Models.Events.Types[0];
 
         public Torroza.Terminals.Types TerminalSetting
