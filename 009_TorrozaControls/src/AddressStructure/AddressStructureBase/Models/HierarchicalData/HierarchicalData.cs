@@ -127,6 +127,7 @@ namespace Torroza.Controls.AddressStructure.AddressStructureBase.Models.Hierarch
             RootNodes = new SortableObservableCollection<T>(roots);
             RootNodes.Sort();
             OnRootNodesChange();
+            RaisePropertyChanged(nameof(AllNodesDictionary));
             OnReloadedCollection();
             RaiseAllCanExecuteChanged();
         }
