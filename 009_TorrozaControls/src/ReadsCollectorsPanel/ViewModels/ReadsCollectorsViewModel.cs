@@ -133,6 +133,15 @@ namespace Torroza.Controls.ReadsCollectorsPanel.ViewModels
         /// </summary>
         private void OnRefreshCommandExecuted()
         {
+            using (var scope = Program.Container.BeginLifetimeScope())
+            {
+                var service = scope.Resolve<IReadsCollectorsService>();
+                Collection.Clear();
+                foreach (var collector in service.Get())
+                {
+                    Collection.Add(collector);
+                }
+            }
         }
 
 
