@@ -5,8 +5,7 @@ using System.Reflection;
 namespace Torroza.Core.Languages
 {
     /// <summary>
-    /// The string table: "id=text" lines of Strings.txt, \n for a new line. The table's texts are not in the tree: an id
-    /// shows itself, and Strings.txt gives the ids the program formats values into the places of those values.
+    /// The string table: "id=text" lines of Strings.txt, \n for a new line; an id without a line shows itself.
     /// </summary>
     public class Language
     {

@@ -9,10 +9,9 @@ using Torroza.Core.Managers;
 namespace Torroza.Core.Devices
 {
     /// <summary>
-    /// The converter's serial port as the byte stream 017's devices talk through. A pseudo-terminal
-    /// (/dev/pts/N) has no modem lines, which Mono's SerialPort sets on opening, so it is read and
-    /// written as the plain terminal it is, also where it is reached through a link (the converter stand-in
-    /// links its terminal as /dev/ttyUSB&lt;N&gt;).
+    /// The converter's serial port as the byte stream the communication devices talk through. A port
+    /// whose path resolves to a pseudo-terminal (/dev/pts/N), directly or through a link, has no modem
+    /// lines for SerialPort to set on opening, so it is read and written as a plain terminal.
     /// </summary>
     public class SerialPortDataSource : IDataSource, IDataLogger
     {

@@ -125,8 +125,8 @@ namespace Torroza.Forms
 
         private void menuItem_Oblicz_Click(object sender, EventArgs e)
         {
-            // Frames sent in a month of the given working days and hours; the tree holds no rule for
-            // the charge a frame takes at a given power, so no battery life is derived from them.
+            // The wM-Bus and configuration frames sent in a month of the given working days and hours,
+            // each with the power it is sent at, and the wM-Bus bytes they make.
             decimal sekundyPracy = nud_LiczbaDniPracyWMiesiącu.Value * nud_LiczbaGodzinPracy.Value * 3600;
             decimal ramkiWmbus = Math.Floor(sekundyPracy / nud_OkresRamkiWmbus.Value);
             decimal ramkiCfg = Math.Floor(sekundyPracy / nud_OkresRamkiCfg.Value);
