@@ -126,15 +126,3 @@ namespace Torroza.Controls.Helpers
         }
     }
 }
-
-namespace Torroza.Controls.Devices
-{
-    /// <summary>Stand-in for the WorkAbout Pro terminal's register check: this machine has no such terminal.</summary>
-    public static class WorkAboutPro
-    {
-        public static void CheckRegisters()
-        {
-            MessageBox.Show("WorkAbout Pro: -");
-        }
-    }
-}
