@@ -14,17 +14,19 @@ namespace Torroza.Forms
 {
     public partial class ModuleForm
     {
-        /// <summary>Listens through the converter for the given time; each frame of a route device wanted is stored as its read.</summary>
+        /// <summary>Listens through the converter for the given time; each frame of a route device wanted that holds fewer reads than the settings' most per device is stored as its read.</summary>
         protected void Listen(Database database, Route route, Func<Device, bool> wanted, TimeSpan time)
         {
             var converter = ConverterManager.Current.Converter;
             if (converter == null)
                 return;
             var read = new HashSet<Device>();
+            Func<Device, bool> open = d => wanted(d) && ReadsOf(database, d.DataRow) < SettingsManager.Current.MaxReadsPerDevice;
+            var devices = route.AllDevices.Count(open);
             AT.Communication.Protocols.BT1.Commands.Answers.WmbusFrameReceivedEventHandler received = frame =>
             {
                 var device = route.Find(frame.CommandData as PsionCmdListienWmbus);
-                if (device == null || !wanted(device))
+                if (device == null || !open(device))
                     return;
                 device.WmbusDevice.Decode(((PsionCmdListienWmbus)frame.CommandData).WmbusFrame);
                 device.ReadRequestCompleted(null);
@@ -33,7 +35,7 @@ namespace Torroza.Forms
             Cursor.Current = Cursors.WaitCursor;
             converter.FrameReceived += received;
             converter.StartListeningWmbus();
-            for (var end = DateTime.Now + time; DateTime.Now < end && read.Count < route.AllDevices.Count(wanted); )
+            for (var end = DateTime.Now + time; DateTime.Now < end && read.Count < devices; )
             {
                 Application.DoEvents();
                 System.Threading.Thread.Sleep(50);
