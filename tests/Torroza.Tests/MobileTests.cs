@@ -321,6 +321,35 @@ namespace Torroza.Tests
         }
 
         [Fact]
+        public void MetisSettingsCancelledTurnTheIntegrationOffOnlyWhereConnectingToTheServiceFailed()
+        {
+            Reset(false);
+            var service = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            service.Start();
+            SettingsManager.Current.MetisServiceIp = System.Net.IPAddress.Loopback;
+            SettingsManager.Current.MetisServicePort = ((System.Net.IPEndPoint)service.LocalEndpoint).Port;
+            SettingsManager.Current.MetisServiceOn = true;
+            Run(() =>
+            {
+                var settings = Create("Torroza.Forms.Settings");
+                settings.Show();
+                var integration = Field(settings, "checkBox_MetisIntegration");
+                Field(settings, "button_MetisIntegrationSettings").PerformClick();
+                Assert.True((bool)integration.Checked);
+                service.Stop();
+                Field(settings, "button_MetisIntegrationSettings").PerformClick();
+                Assert.False((bool)integration.Checked);
+                settings.Close();
+            }, form =>
+            {
+                if (((object)form).GetType().Name != "MetisServiceSettingsEditForm")
+                    return Confirm(form);
+                form.Close();
+                return true;
+            });
+        }
+
+        [Fact]
         public void SplashScreenOpensTheHandheldDatabase()
         {
             Reset(false);

@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.Net;
+using System.Net.Sockets;
 using System.Windows.Forms;
 
 namespace Torroza.Core.Metis2Integration
@@ -21,7 +22,7 @@ namespace Torroza.Core.Metis2Integration
 
         public MetisServiceData MetisServiceData { get; private set; }
 
-        /// <summary>Null: the form has not tried to connect.</summary>
+        /// <summary>Whether connecting to the service at the initial address and port failed as the form opened; null: the form has not tried to connect.</summary>
         public bool? ConnectingOnInitialSettingsFailed { get; private set; }
 
         public MetisServiceSettingsEditForm(IPAddress ip, int port, string userName, string password, string clientId)
@@ -42,6 +43,19 @@ namespace Torroza.Core.Metis2Integration
             Controls.Add(ok);
             Controls.Add(cancel);
             CancelButton = cancel;
+            Load += (s, e) =>
+            {
+                try
+                {
+                    using (var client = new TcpClient())
+                        client.Connect(ip, port);
+                    ConnectingOnInitialSettingsFailed = false;
+                }
+                catch (Exception)
+                {
+                    ConnectingOnInitialSettingsFailed = true;
+                }
+            };
         }
 
         private void Ok()
