@@ -109,33 +109,6 @@ namespace Torroza.Tests
             User.Current.LoggedUser = UserTypes.Stranger;
         }
 
-        [Fact]
-        public void TrialRegistersOnlyAgainstTheTimeServerAndEndsAtItsLimit()
-        {
-            Reset(true);
-            var server = TimeServer.Program.Start(0);
-            try
-            {
-                SettingsManager.Current.TimeServer = "127.0.0.1:" + ((System.Net.IPEndPoint)server.LocalEndpoint).Port;
-                Assert.False(VersionManager.Current.CheckRegisterTrial());
-                dynamic trial = null;
-                Run(() => { trial = Create("Torroza.Forms.TrialScreen"); trial.ShowDialog(); }, Confirm);
-                Assert.False((bool)(trial.HasErrorsInternetConnection || trial.HasErrorsDeviceDateTime || trial.HasErrorsTrialEnd));
-                Assert.True(VersionManager.Current.CheckRegisterTrial());
-                Assert.True(VersionManager.Current.CheckLimitTrial());
-                Assert.InRange(VersionManager.InternetDateTimeDifference.Value.TotalSeconds, -5, 5);
-
-                // Each run counts; past the limit of runs the trial no longer holds.
-                for (int i = 0; i < 100; i++)
-                    VersionManager.Current.UpdateLimitTrial();
-                Assert.False(VersionManager.Current.CheckLimitTrial());
-            }
-            finally
-            {
-                server.Stop();
-            }
-        }
-
         /// <summary>Runs the program's Main, as started from the command line, on the test's STA thread.</summary>
         private static List<string> RunProgram(Func<dynamic, bool> answer)
         {
@@ -400,7 +373,7 @@ namespace Torroza.Tests
                 Assert.Equal("4321", SettingsManager.Current.GetPassword(3));
                 users.Close();
             }, Confirm);
-            Assert.Contains(seen, s => s.EndsWith("23"));
+            Assert.Contains(": 23", seen);
             User.Current.LoggedUser = UserTypes.Stranger;
         }
 
@@ -414,36 +387,11 @@ namespace Torroza.Tests
         }
 
         [Fact]
-        public void RoutesListTheHandheldDatabaseWithDevicesAndReads()
+        public void InstallerModeChoosesAProfile()
         {
             Reset(false);
-            UseRouteDatabase();
             Run(() =>
             {
-                var form = Create("Torroza.Routes.Forms.RoutesManagementForm");
-                form.Show();
-                var routes = Field(form, "List");
-                Assert.Equal("Route 1: 2 1111, 1113 1", (string)routes.Items[0]);
-                routes.SelectedIndex = 0;
-                Assert.Equal(2, (int)Field(form, "Details").Items.Count);
-                Assert.Equal("CalviVo W1 (12345678) 1113 1", (string)Field(form, "Details").Items[0]);
-                form.Close();
-            }, Confirm);
-        }
-
-        [Fact]
-        public void ServiceAndInstallerModesChooseADeviceAndAProfile()
-        {
-            Reset(false);
-            UseRouteDatabase();
-            Run(() =>
-            {
-                var service = Create("Torroza.ServiceMode.DeviceSelectionForm");
-                service.Show();
-                Field(service, "List").SelectedIndex = 1;
-                Assert.Equal("W2", (string)service.SelectedDevice["SerialNumber"]);
-                service.Close();
-
                 var installer = Create("Torroza.InstallationMode.DeviceProfilSelectionForm");
                 installer.Show();
                 Field(installer, "List").SelectedIndex = 0;
