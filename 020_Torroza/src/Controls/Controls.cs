@@ -115,7 +115,7 @@ namespace Torroza.Controls
 
 namespace Torroza.Controls.Helpers
 {
-    /// <summary>Handheld security flag (a device setting; kept for the run here).</summary>
+    /// <summary>Handheld security flag, set by the program at its start.</summary>
     public static class Program
     {
         public static int SecurityFlag { get; private set; }
