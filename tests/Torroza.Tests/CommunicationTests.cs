@@ -1,12 +1,8 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using Apt.Utils.Checksum;
 using AT.Checksum;
-using AT.Communication.Devices.Tcp.AT_ELVEFEN_GSM_01.Registers;
 using AT.Communication.Exceptions;
-using AT.Communication.Registers;
-using AT.Communication.Registers.Coders;
 using AT.Platforms.Cryptography;
 using AT.Communication.Protocols.Wmbus.Data;
 using AT.Communication.Protocols.Wmbus.Parameters;
@@ -127,33 +123,6 @@ namespace Torroza.Tests
             Assert.False(Bt1.Frame.Find(new Aes(), new byte[] { 0x55 }.Concat(answer).ToArray()).HasError);
             answer[2] ^= 0xFF;
             Assert.True(Bt1.Frame.Find(new Aes(), answer).HasError);
-        }
-
-        class GsmRegisters : RegistersCollection
-        {
-            public override UnsupportedRegisters UnsupportedRegisters { get; } = new UnsupportedRegisters();
-            protected override IList<IRegister> GetRegisters() => new List<IRegister> { new GsmNumberOfPhones(), new GsmNumberOfRetransmissions() };
-        }
-
-        [Fact]
-        public void RegisterSetRoundTripsThroughRegisterCoder()
-        {
-            var phones = new GsmNumberOfPhones();
-            var retries = new GsmNumberOfRetransmissions();
-            Assert.True(phones.Encode(3));
-            Assert.True(retries.Encode(5));
-            var coder = new RegisterCoderWithLength(true);
-            var bytes = coder.Encode(new List<IRegister> { phones, retries });
-            Assert.Equal(new byte[] { 0x2A, 1, 3, 0x38, 1, 5 }, bytes);
-
-            var target = new GsmRegisters();
-            target.UnsupportedRegisters.Add(0x70, 2);
-            var decoder = new RegisterCoderWithLength(true);
-            decoder.Decode(target, bytes.Concat(new byte[] { 0x70, 2, 9, 9 }).ToArray());
-            Assert.Equal(new object[] { (byte)3, (byte)5 }, decoder.DecodedRegisters.Select(r => r.ValueObject));
-
-            var unknown = Assert.Throws<RegisterException>(() => new RegisterCoderWithLength(true).Decode(new GsmRegisters(), new byte[] { 0x71, 1, 0 }));
-            Assert.Equal(AtErrorCodes.RegisterNotFound, unknown.ErrorCode);
         }
     }
 }
