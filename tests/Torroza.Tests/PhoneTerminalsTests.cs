@@ -129,21 +129,6 @@ namespace Torroza.Tests
             }
         }
 
-        private static IRoute DesktopRoute()
-        {
-            var building = new Node { Name = "Dębowa 2", Type = AddressNodeTypes.Building };
-            var flat = new Node { Name = "7", Type = AddressNodeTypes.Local, Parent = building };
-            building.Childrens.Add(flat);
-            flat.MeasurementPoints.Add(new Point
-            {
-                Name = "555", RadioNumber = 555, Type = AT.Models.Devices.Types.CalviVo, Model = AT.Models.Devices.Models.CalviVo._02_21_1_1_01,
-                MeasuredValue = MeasuredValue.ColdWaterVolume, Location = LocationTypes.Kitchen, AddressNode = flat
-            });
-            var route = new Route { Name = "Trasa z komputera" };
-            route.Buildings.Add(new Link { Route = route, AddressNode = building, OrderNumer = 1 });
-            return route;
-        }
-
         /// <summary>
         /// Connects the terminal and gives the phone's water meter, with its reads.
         /// </summary>
@@ -167,7 +152,7 @@ namespace Torroza.Tests
         /// </summary>
         private string[] SendRouteAndDisconnect(TerminalBase terminal)
         {
-            terminal.Database.AddRoute(DesktopRoute());
+            terminal.Database.AddRoute(WindowsMobileTerminalTests.DesktopRoute());
             Run(terminal, terminal.Disconnect);
             Assert.True(terminal.Error == null, terminal.Error?.ToString());
             return PhoneRouteNames(_routes);
@@ -204,7 +189,7 @@ namespace Torroza.Tests
 
                 // the monthly volumes at the end of the day before each billing day (the 1st), newest first
                 Assert.Equal(new decimal?[] { 1.234m, 1.0m }, LoggedVolumes(point, new DateTime(2024, 2, 29, 23, 59, 59), new DateTime(2024, 1, 31, 23, 59, 59)));
-                Assert.Equal(new[] { "Trasa 1", "Trasa z komputera" }, SendRouteAndDisconnect(terminal));
+                Assert.Equal(new[] { "Trasa 1", "Desktop route" }, SendRouteAndDisconnect(terminal));
             }
         }
 
@@ -240,7 +225,7 @@ namespace Torroza.Tests
                 Assert.True(alarms[AT.Models.Events.Types.ReverseFlow].IsStored);
 
                 Assert.Equal(new decimal?[] { 10m, 1.234m }, LoggedVolumes(point, new DateTime(2024, 3, 1), new DateTime(2024, 2, 1)));
-                Assert.Equal(new[] { "Trasa 1", "Trasa z komputera" }, SendRouteAndDisconnect(terminal));
+                Assert.Equal(new[] { "Trasa 1", "Desktop route" }, SendRouteAndDisconnect(terminal));
                 Assert.Equal(1, asked);
             }
         }
@@ -277,52 +262,6 @@ namespace Torroza.Tests
                 Assert.False(terminal.IsConnected);
                 Assert.Equal(CommunicationErrorTypes.DatabaseReadError, Assert.IsType<CommunicationException>(terminal.Error).CommunicationError);
             }
-        }
-
-        class Node : IAddressNode
-        {
-            public string Name { get; set; }
-            public IAddressNode Parent { get; set; }
-            public ICollection<IAddressNode> Childrens { get; set; } = new List<IAddressNode>();
-            public AddressNodeTypes Type { get; set; }
-            public ICollection<IMeasurementPoint> MeasurementPoints { get; set; } = new List<IMeasurementPoint>();
-            public string Comment { get; set; }
-            public string Owner { get; set; }
-            public ICollection<IRouteAddressNode> RouteAddressNode { get; set; }
-            public decimal? Latitude { get; set; }
-            public decimal? Longitude { get; set; }
-        }
-
-        class Point : IMeasurementPoint
-        {
-            public AT.Models.Devices.Types Type { get; set; }
-            public Enum Model { get; set; }
-            public uint RadioNumber { get; set; }
-            public byte[] AesKey { get; set; }
-            public string Name { get; set; }
-            public MeasuredValue MeasuredValue { get; set; }
-            public string MeterNumber { get; set; }
-            public IAddressNode AddressNode { get; set; }
-            public LocationTypes Location { get; set; }
-            public bool MainMeter { get; set; }
-            public IMeasurementPoint MainMeasurementPoint { get; set; }
-            public string Comments { get; set; }
-            public ICollection<IRead> Reads { get; set; }
-            public decimal? Latitude { get; set; }
-            public decimal? Longitude { get; set; }
-        }
-
-        class Route : IRoute
-        {
-            public string Name { get; set; }
-            public ICollection<IRouteAddressNode> Buildings { get; set; } = new List<IRouteAddressNode>();
-        }
-
-        class Link : IRouteAddressNode
-        {
-            public IRoute Route { get; set; }
-            public IAddressNode AddressNode { get; set; }
-            public int OrderNumer { get; set; }
         }
     }
 }

@@ -31,7 +31,7 @@ namespace Torroza.Tests
             Directory.Delete(_dir, true);
         }
 
-        private static IRoute DesktopRoute()
+        internal static IRoute DesktopRoute()
         {
             var building = DatabaseTests.NewNode("Oak St 5", AddressNodeTypes.Building);
             var flat = DatabaseTests.NewNode("7", AddressNodeTypes.Local, building);
