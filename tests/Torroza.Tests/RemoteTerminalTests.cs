@@ -4,11 +4,7 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
-using Autofac;
-using Torroza.Models.Models.ReadsCollectors;
-using AT.Communication.Reads;
 using Torroza.Models.Routes;
-using Torroza.Models.Terminals;
 using Torroza.Terminals;
 using Torroza.Terminals.Remote.Services;
 using RemoteModels = Torroza.Terminals.Remote.Models;
@@ -19,11 +15,6 @@ namespace Torroza.Tests
     [Collection("Settings")]
     public class RemoteTerminalTests
     {
-        class RemoteProgram : TestProgram
-        {
-            internal static void Use(IContainer container) { Container = container; }
-        }
-
         static string FreePrefix()
         {
             var probe = new TcpListener(IPAddress.Loopback, 0);
@@ -33,17 +24,10 @@ namespace Torroza.Tests
             return "http://127.0.0.1:" + port + "/";
         }
 
-        // The program's registrations for the remote terminal; the licence carries the server address.
+        // The program's services; the licence carries the server address.
         static HttpListener StartServerWithLicence(DateTime validTo)
         {
-            TestProgram.Start();
-            var builder = new ContainerBuilder();
-            builder.RegisterType<LicenceService>().As<IIm4LicenceService>();
-            builder.RegisterType<WebReadsCollectorsService>().As<IReadsCollectorsService>();
-            builder.RegisterType<Apt.OmsFrame.Decoder.FrameDecoder>().As<IFrameDecoder>();
-            builder.RegisterType<Torroza.Services.EncryptionService>().As<Torroza.Models.Models.SonarServer.IEncryptionService>();
-            builder.RegisterType<Torroza.Services.SonarServerService>().As<Torroza.Models.Models.SonarServer.ISonarServerService>().SingleInstance();
-            RemoteProgram.Use(builder.Build());
+            DesktopProgram.Use(TorrozaProgram.BuildContainer());
             var prefix = FreePrefix();
             var licences = new LicenceService();
             licences.SetLicence(licences.GenerateLicenceKey(prefix.TrimEnd('/'), "collector-admin", "s3cret", 3, validTo));
