@@ -21,13 +21,6 @@ namespace Torroza.Tests
             public DateTime MeasuredDate { get; set; }
         }
 
-        private class TestProgram : Torroza.Models.Program
-        {
-            public TestProgram() { Current = this; }
-            public override string AssemblyVersion { get; protected set; } = string.Empty;
-            public override string FullSemVer { get; protected set; }
-        }
-
         private static readonly Row[] Rows =
         {
             new Row { Id = 1, Name = "A1", Volume = 5 },
@@ -94,7 +87,7 @@ namespace Torroza.Tests
         [Fact]
         public void WaterBalanceNeedsANameAndAReadKind()
         {
-            if (Torroza.Models.Program.Current == null) new TestProgram();
+            TestProgram.Start();
             var main = DatabaseTests.NewPoint("Main meter", 9, null);
             main.MainMeter = true;
             var dir = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "torroza-wb-" + Guid.NewGuid().ToString("N"));
@@ -115,7 +108,7 @@ namespace Torroza.Tests
         [Fact]
         public void SearchNarrowsRadioNumbersByMeasuredQuantity()
         {
-            if (Torroza.Models.Program.Current == null) new TestProgram();
+            TestProgram.Start();
             var dir = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "torroza-search-" + Guid.NewGuid().ToString("N"));
             var model = new Torroza.Database.Local.Model(dir);
             var building = DatabaseTests.NewNode("5", AddressNodeTypes.Building, DatabaseTests.NewNode("Main", AddressNodeTypes.Street));
@@ -143,7 +136,7 @@ namespace Torroza.Tests
         [Fact]
         public void PinEditionTakesFourHexSignsAsTheDevicePin()
         {
-            if (Torroza.Models.Program.Current == null) new TestProgram();
+            TestProgram.Start();
             var vm = new Torroza.Controls.DeviceTypePinWindow.ViewModels.PinEditionViewModel(null, new List<Torroza.Database.Local.PinDeviceType>());
 
             vm.StringPinCode = "12aB";

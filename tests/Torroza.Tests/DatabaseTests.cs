@@ -30,14 +30,6 @@ namespace Torroza.Tests
             => new Imported.Read { MeasurementPoint = point, MeasurementDate = date, ReadType = ReadTypes.Instant,
                 Data = new List<IReadData> { new WaterMeterRead { Volume = volume } } };
 
-        // The program sets Program.Current; settings read it (an empty version: nothing is saved).
-        private class TestProgram : Torroza.Models.Program
-        {
-            public TestProgram() { Current = this; }
-            public override string AssemblyVersion { get; protected set; } = string.Empty;
-            public override string FullSemVer { get; protected set; }
-        }
-
         private readonly string _dir = Path.Combine(Path.GetTempPath(), "torroza-db-" + Guid.NewGuid().ToString("N"));
 
         public void Dispose()
@@ -147,7 +139,7 @@ namespace Torroza.Tests
             model.AddAddressNode(building);
             var point = model.AddMeasurementPoint(NewPoint("P", 9, building));
             var date = new DateTime(2024, 3, 1);
-            new TestProgram();
+            TestProgram.Start();
             var alarmType = AT.Models.Events.Types.MagneticField;
             Torroza.Assets.Settings.SettingsManager.Current.AvailableAlarms = new[] { alarmType };
             Read NewEntity(int day) => new Read { Id = Guid.NewGuid(), MeasurementDate = date.AddDays(day), SystemDate = date, ReadType_Id = (int)ReadTypes.Logged, MeasurementPoint_Id = point.Id };
@@ -203,7 +195,7 @@ namespace Torroza.Tests
         [Fact]
         public void WaterBalanceOfAMainMeterIsCalculatedAndWrittenAsPdf()
         {
-            new TestProgram();
+            TestProgram.Start();
             var building = NewNode("1", AddressNodeTypes.Building, NewNode("Main", AddressNodeTypes.Street));
             var main = NewPoint("M", 1, building);
             main.MainMeter = true;

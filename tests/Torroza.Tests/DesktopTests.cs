@@ -12,6 +12,7 @@ using Torroza.Controls.SettingsPanel.ViewModels;
 using Torroza.Database.Local;
 using Torroza.Database.Local.Views;
 using Torroza.Files.Export.Exports;
+using Torroza.Models.Models.SonarServer;
 using Torroza.ViewModels;
 using Xunit;
 
@@ -36,6 +37,23 @@ namespace Torroza.Tests
             Start();
             Container = container;
         }
+    }
+
+    /// <summary>
+    /// The licence server as the desktop program asks it, refusing: no map, no remote terminal.
+    /// </summary>
+    class RefusingSonarServer : ISonarServerService
+    {
+        public event EventHandler LicenseChanged;
+        public bool MapAccessGranted => false;
+        public string Email => null;
+        public bool RemoteTerminalAccessGranted => false;
+        public void Authenticate(string email, string password, string appName, bool rememberMe) { }
+        public bool GetMapAccess() => false;
+        public bool GetRemoteTerminalAccess() => false;
+        public void Initialize() { }
+        public void SetCredentials(string userName, string password, bool rememberMe) { }
+        public Tuple<string, string, bool> GetCredentials() => null;
     }
 
     [Collection("Settings")]

@@ -26,26 +26,12 @@ namespace Torroza.Tests
     [Collection("Settings")]
     public class ImportTests : IDisposable
     {
-        private class SonarServer : ISonarServerService
-        {
-            public event EventHandler LicenseChanged;
-            public bool MapAccessGranted { get; set; }
-            public string Email => null;
-            public bool RemoteTerminalAccessGranted => false;
-            public void Authenticate(string email, string password, string appName, bool rememberMe) { }
-            public bool GetMapAccess() => MapAccessGranted;
-            public bool GetRemoteTerminalAccess() => false;
-            public void Initialize() { }
-            public void SetCredentials(string userName, string password, bool rememberMe) { }
-            public Tuple<string, string, bool> GetCredentials() => null;
-        }
-
         private readonly string _dir = Path.Combine(Path.GetTempPath(), "torroza-import-" + Guid.NewGuid().ToString("N"));
         private readonly List<Model> _models = new List<Model>();
 
         public ImportTests()
         {
-            DesktopProgram.Use(b => b.RegisterInstance(new SonarServer()).As<ISonarServerService>());
+            DesktopProgram.Use(b => b.RegisterInstance(new RefusingSonarServer()).As<ISonarServerService>());
             Directory.CreateDirectory(_dir);
         }
 

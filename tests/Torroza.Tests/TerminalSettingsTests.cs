@@ -10,24 +10,9 @@ namespace Torroza.Tests
     [Collection("Settings")]
     public class TerminalSettingsTests
     {
-        // The server answer the view model asks for the remote terminal's access: refused.
-        private class SonarServer : ISonarServerService
-        {
-            public event EventHandler LicenseChanged;
-            public bool MapAccessGranted => false;
-            public string Email => null;
-            public bool RemoteTerminalAccessGranted => false;
-            public void Authenticate(string email, string password, string appName, bool rememberMe) { }
-            public bool GetMapAccess() => false;
-            public bool GetRemoteTerminalAccess() => false;
-            public void Initialize() { }
-            public void SetCredentials(string userName, string password, bool rememberMe) { }
-            public Tuple<string, string, bool> GetCredentials() => null;
-        }
-
         private static void WithTerminalSetting(Terminals.Types stored, Action test)
         {
-            DesktopProgram.Use(b => b.RegisterInstance(new SonarServer()).As<ISonarServerService>());
+            DesktopProgram.Use(b => b.RegisterInstance(new RefusingSonarServer()).As<ISonarServerService>());
             var saved = SettingsManager.GetTerminalSetting();
             try
             {
