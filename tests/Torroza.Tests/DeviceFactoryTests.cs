@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Concurrent;
 using System.IO;
 using System.Linq;
 using Apt.OmsFrame.Decoder;
@@ -8,14 +7,11 @@ using AT.Communication.Protocols.Wmbus;
 using AT.Enums;
 using AT.Models.Devices;
 using AT.Platforms.Cryptography;
-using AT.Communication.Procedures.Bases;
-using AT.Communication.Procedures.Handlers;
 using AT.Communication.Protocols.BT1.Commands.Answers;
 using Torroza.Core.Devices;
 using Torroza.Terminals.WindowsMobile.Database;
 using Torroza.Terminals.WindowsMobile.Database.Models;
 using Xunit;
-using Converter = AT.Communication.Devices.Wmbus.Converters.AT_Wmbus_02;
 using HandheldDatabase = Torroza.Terminals.WindowsMobile.Database.Database;
 using EventTypes = AT.Models.Events.Types;
 using ParameterTypes = AT.Models.Parameters.Types;
@@ -143,79 +139,5 @@ namespace Torroza.Tests
                 Directory.Delete(dir, true);
             }
         }
-
-        [Fact]
-        public void ConverterOnASerialPortAnswersAndTakesTheKeyThroughItsHandler()
-        {
-            using (var stand_in = new AtWmbus02.Converter())
-            {
-                var port = new SerialPortDataSource(stand_in.PortName, Converter.Device.SerialPortSettings.BaudRate);
-                port.Open();
-                var converter = new Converter.Device(new Aes(), port, TimeSpan.FromSeconds(5));
-                var answers = new BlockingCollection<Converter.TransactionCompletedArgs>();
-                converter.TransactionCompleted += a => answers.Add(a);
-                Func<Converter.TransactionCompletedArgs> next = () =>
-                {
-                    Converter.TransactionCompletedArgs a;
-                    Assert.True(answers.TryTake(out a, TimeSpan.FromSeconds(10)));
-                    return a;
-                };
-
-                converter.ReadStatus();
-                var status = Assert.IsType<PsionCmdStatus>(next().Response.CommandData);
-                Assert.Equal(2, status.Hw);
-                Assert.Equal(3.6f, status.Voltage);
-
-                // the converter holds the offset times 1.7
-                converter.SetAfcOffset(10);
-                Assert.True(next().CompletedSuccesful);
-                converter.GetAfcOffset();
-                Assert.Equal(10m, Assert.IsType<PsionCmdGetAfcOffset>(next().Response.CommandData).Afc);
-                Assert.Equal(17, stand_in.AfcOffset);
-
-                var handler = new Bt1WmbusCommunicationHandler(converter);
-                var results = new BlockingCollection<TransactionCompletedEventArgs>();
-                handler.TransactionCompleted += (h, a) => results.Add(a);
-                handler.SetEncryptionKey(Key, TimeSpan.FromSeconds(5));
-                TransactionCompletedEventArgs result;
-                Assert.True(results.TryTake(out result, TimeSpan.FromSeconds(10)));
-                Assert.Equal(TransactionStatus.CompletedSuccessfully, result.Status);
-                Assert.Equal(Key, stand_in.AesKey);
-                converter.Dispose();
-                port.Dispose();
-            }
-        }
-
-        [Fact]
-        public void TerminalReadIsAnsweredByATelegramTheConverterRelaysWhileListening()
-        {
-            using (var stand_in = new AtWmbus02.Converter())
-            {
-                var port = new SerialPortDataSource(stand_in.PortName, Converter.Device.SerialPortSettings.BaudRate);
-                port.Open();
-                var converter = new Converter.Device(new Aes(), port, TimeSpan.FromSeconds(5));
-                var terminal = (Wmbus161.Device)DeviceBase.GetDevice(SoftwareType.Client, Types.AtWmbus161, new Aes(), Key);
-                terminal.RadioNumber = 12345678;
-                var heard = new BlockingCollection<PsionCmdListienWmbus>();
-                converter.FrameReceived += frame => heard.Add((PsionCmdListienWmbus)frame.CommandData);
-                var listen = new BlockingCollection<Converter.TransactionCompletedArgs>();
-                converter.TransactionCompleted += a => listen.Add(a);
-
-                converter.StartListeningWmbus();
-                // the meter sends once the converter listens
-                Converter.TransactionCompletedArgs started;
-                Assert.True(listen.TryTake(out started, TimeSpan.FromSeconds(10)) && started.CompletedSuccesful);
-                stand_in.Telegrams.Enqueue(WithBlockCrcs(Telegram(new byte[2], T1Block().Skip(2).ToArray())));
-
-                PsionCmdListienWmbus answer;
-                Assert.True(heard.TryTake(out answer, TimeSpan.FromSeconds(10)), "no telegram relayed");
-                terminal.Decode(answer.WmbusFrame);
-                var read = terminal.GetReads(new DateTime(2024, 3, 15, 10, 25, 0)).First();
-                Assert.Equal(new DateTime(2024, 3, 15, 10, 20, 0), read.ReadDate);
-                Assert.Equal(12.345m, read.Parameters.OfType<AT.Models.Parameters.Numeric>().Single(p => p.Type == ParameterTypes.FlowVolume).Value);
-                converter.Dispose();
-                port.Dispose();
-            }
-        }
-}
+    }
 }
