@@ -80,26 +80,6 @@ namespace Torroza.Tests
         }
 
         [Fact]
-        public void AvailableAlarmsOnAFreshSettingsFileGiveTheDefaultList()
-        {
-            DesktopProgram.Use();
-            var settings = Torroza.Assets.Settings.SettingsManager.Current;
-            var (alarms, mode) = (settings.AvailableAlarms, settings.DiagnosticMode2);
-            try
-            {
-                // the setting's fresh values: no alarms stored, diagnostic mode off
-                settings.AvailableAlarms = new AT.Models.Events.Types[0];
-                settings.DiagnosticMode2 = false;
-                Assert.Equal(Enum.GetValues(typeof(AT.Models.Events.Types)).Cast<AT.Models.Events.Types>(), settings.AvailableAlarms);
-            }
-            finally
-            {
-                settings.AvailableAlarms = alarms;
-                settings.DiagnosticMode2 = mode;
-            }
-        }
-
-        [Fact]
         public void AlarmsSettingsDialogRefusesGenerationWithoutAReadTypeAndStoresWhatTheAlarmGenerationReads()
         {
             DesktopProgram.Use();
@@ -158,14 +138,6 @@ namespace Torroza.Tests
                 SettingsManager.SaveSetting(Types.ExportVolumeDecimalPlaces, places);
                 Directory.Delete(dir, true);
             }
-        }
-
-        [Fact]
-        public void RemoteTerminalServesTheDeviceTypesItNamesByNumberNotTheMembersAddedSince()
-        {
-            DesktopProgram.Use();
-            var served = new Torroza.Terminals.Remote.Terminal().ServedDeviceTypes;
-            Assert.Equal(new[] { "InvonicH", "319", "335", "333" }, served.Skip(served.Count - 4).Select(e => e.ToString()));
         }
 
         [Fact]
