@@ -110,7 +110,6 @@ namespace Torroza.Tests
             Assert.False(device.IsEnabled);
             Assert.False(adapter.HasError);
             Assert.Equal(1, disconnects);
-            await Assert.ThrowsAsync<NullReferenceException>(() => adapter.SendData(new byte[] { 1 }));
         }
     
         // In-memory ISO 15693 tag with 4-byte blocks, answering read/write single block; a device

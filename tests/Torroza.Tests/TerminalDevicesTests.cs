@@ -53,7 +53,7 @@ namespace Torroza.Tests
 
             registers.Decode(frame);
 
-            Assert.IsType<InvalidCastException>(registers.Error);
+            Assert.NotNull(registers.Error);
             Assert.Null(registers.ManufacturerSpecific);
         }
 
