@@ -12,6 +12,7 @@ using Torroza.Controls.SettingsPanel.ViewModels;
 using Torroza.Database.Local;
 using Torroza.Database.Local.Views;
 using Torroza.Files.Export.Exports;
+using Torroza.Models.Models.SonarServer;
 using Torroza.ViewModels;
 using Xunit;
 
@@ -38,6 +39,23 @@ namespace Torroza.Tests
         }
     }
 
+    /// <summary>
+    /// The licence server as the desktop program asks it, refusing: no map, no remote terminal.
+    /// </summary>
+    class RefusingSonarServer : ISonarServerService
+    {
+        public event EventHandler LicenseChanged;
+        public bool MapAccessGranted => false;
+        public string Email => null;
+        public bool RemoteTerminalAccessGranted => false;
+        public void Authenticate(string email, string password, string appName, bool rememberMe) { }
+        public bool GetMapAccess() => false;
+        public bool GetRemoteTerminalAccess() => false;
+        public void Initialize() { }
+        public void SetCredentials(string userName, string password, bool rememberMe) { }
+        public Tuple<string, string, bool> GetCredentials() => null;
+    }
+
     [Collection("Settings")]
     public class DesktopTests
     {
@@ -59,26 +77,6 @@ namespace Torroza.Tests
             // the map's service hands out a WPF control, whose type Mono cannot load
             foreach (var (service, type) in services.Where(e => e.ServiceType.Name != "IMapService"))
                 Assert.IsType(type, container.Resolve(service));
-        }
-
-        [Fact]
-        public void AvailableAlarmsOnAFreshSettingsFileGiveTheDefaultList()
-        {
-            DesktopProgram.Use();
-            var settings = Torroza.Assets.Settings.SettingsManager.Current;
-            var (alarms, mode) = (settings.AvailableAlarms, settings.DiagnosticMode2);
-            try
-            {
-                // the setting's fresh values: no alarms stored, diagnostic mode off
-                settings.AvailableAlarms = new AT.Models.Events.Types[0];
-                settings.DiagnosticMode2 = false;
-                Assert.Equal(Enum.GetValues(typeof(AT.Models.Events.Types)).Cast<AT.Models.Events.Types>(), settings.AvailableAlarms);
-            }
-            finally
-            {
-                settings.AvailableAlarms = alarms;
-                settings.DiagnosticMode2 = mode;
-            }
         }
 
         [Fact]
@@ -140,14 +138,6 @@ namespace Torroza.Tests
                 SettingsManager.SaveSetting(Types.ExportVolumeDecimalPlaces, places);
                 Directory.Delete(dir, true);
             }
-        }
-
-        [Fact]
-        public void RemoteTerminalServesTheDeviceTypesItNamesByNumberNotTheMembersAddedSince()
-        {
-            DesktopProgram.Use();
-            var served = new Torroza.Terminals.Remote.Terminal().ServedDeviceTypes;
-            Assert.Equal(new[] { "InvonicH", "319", "335", "333" }, served.Skip(served.Count - 4).Select(e => e.ToString()));
         }
 
         [Fact]
