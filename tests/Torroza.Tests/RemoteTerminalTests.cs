@@ -59,7 +59,8 @@ namespace Torroza.Tests
                 collector.Password = "first";
                 collector.Description = "block A";
                 service.Add(collector);
-                var stored = service.Get().Single();
+                // The reads-collectors panel lists what the server holds.
+                var stored = new Torroza.Controls.ReadsCollectorsPanel.ViewModels.ReadsCollectorsViewModel(null).Collection.Single();
                 Assert.Equal(("anna", "first", "block A"), (stored.Login, stored.Password, stored.Description));
 
                 stored.Description = "block B";
