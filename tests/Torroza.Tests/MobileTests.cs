@@ -194,6 +194,7 @@ namespace Torroza.Tests
                 // Service and installer modes need a service user and the converter; each screen is closed as it opens.
                 var buttons = new Queue<string>(new[] { "button_Login", "button_Route", "button_ServiceMode", "button_InstallerMode", "button_BatteryCalculator", "button_Settings", "button_Exit" });
                 bool waiting = false;
+                string user = null;
                 var seen = RunFirstStart(form =>
                 {
                     if (Confirm(form))
@@ -207,6 +208,7 @@ namespace Torroza.Tests
                     if (!waiting && buttons.Count > 0 && ConverterManager.Current.IsConverterAvaible)
                     {
                         User.Current.LoggedUser = UserTypes.Serwisant;
+                        user = Field(form, "lbl_User").Text;
                         waiting = buttons.Peek() != "button_Exit";
                         Click(form, buttons.Dequeue());
                     }
@@ -214,6 +216,8 @@ namespace Torroza.Tests
                 });
                 Assert.Equal(new[] { "MainForm", "Users", "RoutesManagementForm", "DeviceSelectionForm", "DeviceProfilSelectionForm", "BatteryLifeCalculator", "Settings" },
                     seen.Where(s => !s.Contains(":") && s != "TrialScreen" && s != "SplashScreen").ToArray());
+                // The main form shows the logged-in user's caption (string 152 for the service user) in text 156.
+                Assert.Equal("156 152", user);
                 Assert.False(ConverterManager.Current.IsConverterAvaible);
             }
         }
