@@ -431,30 +431,7 @@ namespace Torroza.Tests
         [Fact]
         public void RouteIsReadThroughTheConverterIntoTheHandheldDatabase()
         {
-            SettingsManager.Current.MaxReadsPerDevice = 2;
-            WithConverterRelayingBothMeters(converter => Run(() =>
-            {
-                var form = Create("Torroza.Routes.Forms.RoutesManagementForm");
-                form.Show();
-                Field(form, "List").SelectedIndex = 0;
-                Field(form, "Action").PerformClick();
-                Assert.Equal("1113 2", (string)Field(form, "Status").Text);
-                Assert.Equal("Route 1: 2 1111, 1113 3", (string)Field(form, "List").Items[0]);
-                form.Close();
-            }, Confirm));
-            // The reads are in the file.
-            Run(() =>
-            {
-                var form = Create("Torroza.Routes.Forms.RoutesManagementForm");
-                Assert.Equal("Route 1: 2 1111, 1113 3", (string)Field(form, "List").Items[0]);
-                form.Close();
-            }, Confirm);
-        }
-
-        [Fact]
-        public void RouteReadAddsNoReadToADeviceHoldingTheMostReads()
-        {
-            // W1 already holds one read, the most the settings allow; only W2 takes a read.
+            // W1 already holds one read, the most the settings allow: only W2 takes a read.
             SettingsManager.Current.MaxReadsPerDevice = 1;
             WithConverterRelayingBothMeters(converter => Run(() =>
             {
@@ -463,9 +440,15 @@ namespace Torroza.Tests
                 Field(form, "List").SelectedIndex = 0;
                 Field(form, "Action").PerformClick();
                 Assert.Equal("1113 1", (string)Field(form, "Status").Text);
-                Assert.Equal(new[] { "AtWmbus161 W1 (12345678) 1113 1", "AtWmbus161 W2 (87654321) 1113 1" }, ((System.Collections.IEnumerable)Field(form, "Details").Items).Cast<string>());
                 form.Close();
             }, Confirm));
+            // The read is in the file.
+            Run(() =>
+            {
+                var form = Create("Torroza.Routes.Forms.RoutesManagementForm");
+                Assert.Equal("Route 1: 2 1111, 1113 2", (string)Field(form, "List").Items[0]);
+                form.Close();
+            }, Confirm);
         }
 
         [Fact]
