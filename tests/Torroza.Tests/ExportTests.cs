@@ -145,7 +145,8 @@ namespace Torroza.Tests
             TemplateExportStrategyFactory.GetStrategy(ExportPatternStrategy.Default, PanelType.WatermeterPanel).Export(template);
             // the title the user gave the panel's volume column heads it in the file
             var titles = (ColumnHeaderManager)ColumnHeaderManagerCollection.Current.GetManager(PanelType.WatermeterPanel);
-            if (titles["Volume"] == null) titles.AddColumn(ColumnHeader.FromString("Volume;Volume;Volume;Volume"));
+            // the water-meter panel (WPF, not created here) gives its manager this header as it loads its columns
+            if (titles["Volume"] == null) titles.AddColumn("Volume");
             titles["Volume"].CurrentValue = "Objętość";
             var reads = new IViewRead[] { Row(new ViewWaterMeterRead { Volume = 12.39m, MeasuredValueId = (int)AT.Models.Devices.MeasuredValue.HotWaterVolume }), Row(new ViewGasMeterRead()) };
 

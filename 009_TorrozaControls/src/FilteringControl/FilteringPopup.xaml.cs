@@ -144,6 +144,7 @@ namespace Torroza.Controls.FilteringControl
             switch (PanelType)
             {
                 case Assets.Settings.PanelType.WatermeterPanel:
+                case Assets.Settings.PanelType.WatermeterMonthlyReport:
                     resultList.Add(MeasuredValue.ColdWaterVolume);
                     resultList.Add(MeasuredValue.HotWaterVolume);
                     break;

@@ -94,8 +94,14 @@ namespace Torroza.Controls.ReadsPanels.Classes
         public static void LoadColumnSettings(DataGridControl grid, PanelType panelType, Dictionary<string, MenuItem> menuItems)
         {
             var hidden = SettingsManager.Current.GetColumnVisibilityForGridSettings(panelType);
+            var titles = (ColumnHeaderManager)ColumnHeaderManagerCollection.Current.GetManager(panelType);
             foreach (var column in grid.Columns)
+            {
+                // A column the stored titles lack gets the language text of its key; the column shows its header.
+                if (titles[column.FieldName] == null) titles.AddColumn(column.FieldName);
+                column.Title = titles[column.FieldName];
                 Show(column, !hidden.Contains(column.FieldName), menuItems);
+            }
         }
 
         public static void ResetColumns(DataGridControl grid, Dictionary<string, MenuItem> menuItems)

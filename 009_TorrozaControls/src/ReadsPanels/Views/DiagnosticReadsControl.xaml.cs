@@ -250,7 +250,7 @@ namespace Torroza.Controls.ReadsPanels.Views
                 { DeviceDateMenuItem.Name, DeviceDateMenuItem},
                 { MeasuredDateMenuItem.Name, MeasuredDateMenuItem},
                 { ReadTypeNameMenuItem.Name, ReadTypeNameMenuItem},
-                { RemainingWorkTimeMenuItem.Name, RemainingWorkTimeMenuItem},
+                { BatteryTimeLeftMenuItem.Name, BatteryTimeLeftMenuItem},
                 { ManufacturerCodeMenuItem.Name, ManufacturerCodeMenuItem},
                 { AfcMenuItem.Name, AfcMenuItem},
                 { RssiMenuItem.Name, RssiMenuItem},

@@ -252,12 +252,12 @@ namespace Torroza.Controls.ReadsPanels.Views
                 {nameof(FlowTemperatureMenuItem), FlowTemperatureMenuItem},
                 {nameof(VolumeMenuItem), VolumeMenuItem},
                 {nameof(EnergyMenuItem), EnergyMenuItem},
-                {nameof(EnergyUnitMenuItem), EnergyUnitMenuItem},
+                {nameof(UnitMenuItem), UnitMenuItem},
                 {nameof(ClientNumberItem), ClientNumberItem},
                 {nameof(ManufacturerNumberItem), ManufacturerNumberItem},
                 {nameof(MeasuredDateMenuItem), MeasuredDateMenuItem},
                 {nameof(ReadTypeNameMenuItem), ReadTypeNameMenuItem},
-                {nameof(MeasurementKindMenuItem), MeasurementKindMenuItem}
+                {nameof(HeatMeterReadTypeNameMenuItem), HeatMeterReadTypeNameMenuItem}
             };
         }
 
