@@ -34,7 +34,7 @@ namespace Torroza.Controls.TerminalManagement.ViewModels
         private  List<RouteViewModel> _allRoutesToAdd;
 
         // Commands
-        private RelayCommand _acceptCommand, _cancelCommand, _addRouteCommand, _removeRouteCommand, _isModeAddCommand, _isModeAddEndCommand, _clearDataCommand, _loadDataCommand, _showRoutErrorsCommand, _saveErrorsCommand;
+        private RelayCommand _acceptCommand, _cancelCommand, _addRouteCommand, _removeRouteCommand, _isModeAddCommand, _isModeAddEndCommand, _clearDataCommand, _loadDataCommand, _showRoutErrorsCommand, _saveErrorsCommand, _saveUnreadCommand;
         
         private List<AT.Models.Devices.Types> _unservedDeviceTypes;
         private  RouteViewModel[] _allRouteToAdd;
@@ -149,6 +149,13 @@ namespace Torroza.Controls.TerminalManagement.ViewModels
             get
             {
                 return _saveErrorsCommand ?? (_saveErrorsCommand = new RelayCommand(SaveErrors));
+            }
+        }
+        public RelayCommand SaveUnreadCommand
+        {
+            get
+            {
+                return _saveUnreadCommand ?? (_saveUnreadCommand = new RelayCommand(SaveUnread));
             }
         }
         public RelayCommand ShowRoutErrorsCommand
@@ -954,6 +961,26 @@ namespace Torroza.Controls.TerminalManagement.ViewModels
                 {
                     var result = GetStringErros(Errors);
                     File.WriteAllText(dialog.FileName, result);
+                }
+                catch (Exception ex)
+                {
+                    Log.Current.Write(string.Format("{0}; {1}", GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name), ex);
+                    MessageBox.Show(Application.Current.MainWindow, LanguageManager.String("ApplicationErrorOccured"), LanguageManager.Current.GetString("FileError", false), MessageBoxButton.OK, MessageBoxImage.Error);
+                }
+            }
+        }
+        private void SaveUnread()
+        {
+            var dialog = new SaveFileDialog
+            {
+                Filter = "CSV File | *.csv"
+            };
+            if (dialog.ShowDialog() == true)
+            {
+                try
+                {
+                    var result = new DeviceMeterNumberUnreadReport().Create(CurrentRoutes);
+                    File.WriteAllText(dialog.FileName, result, Encoding.GetEncoding("Windows-1250"));
                 }
                 catch (Exception ex)
                 {
