@@ -134,6 +134,21 @@ namespace Torroza.Tests
         }
 
         [Fact]
+        public void MeasurementPointAcceptedWithMainMeterBoxIsAMainMeter()
+        {
+            var point = new Torroza.Controls.AddressStructure.AddressStructureBase.Models.MeasurementPointNew
+                { MeasuredValue = MeasuredValue.ColdWaterVolume, Type = Types.AtWmbus01, Model = AT.Models.Devices.Models.AtWmbus01.Basic };
+            var type = point.GetType().Assembly.GetType("Torroza.Controls.AddressStructure.EditableAddressStructure.ViewModels.MeasurementPointEditViewModel", true);
+            var vm = Activator.CreateInstance(type, point, (Func<Types, uint, bool>)((t, r) => true), true);
+
+            type.GetProperty("RadioNumber").SetValue(vm, (uint?)7);
+            type.GetProperty("MainMeter").SetValue(vm, true);
+
+            Assert.True((bool)type.GetMethod("AcceptChange").Invoke(vm, null));
+            Assert.True(point.MainMeter);
+        }
+
+        [Fact]
         public void PinEditionTakesFourHexSignsAsTheDevicePin()
         {
             TestProgram.Start();

@@ -383,6 +383,7 @@ namespace Torroza.Controls.AddressStructure.EditableAddressStructure.ViewModels
                 measurement.Type = DeviceType.Value;
                 measurement.RadioNumber = RadioNumber.Value;
                 measurement.Comments = Comments;
+                measurement.MainMeter = MainMeter;
 
                 if (DeviceModel != null) {
                     measurement.Model = DeviceModel;
