@@ -15,5 +15,10 @@ namespace Torroza.Controls.ReadsCollectorsPanel.Views
             Closed += (s, e) => viewModel.Cleanup();
             DataContext = viewModel;
         }
+
+        private void CancelButton_OnClick(object sender, RoutedEventArgs e)
+        {
+            Close();
+        }
     }
 }
