@@ -119,7 +119,7 @@ namespace Torroza
             foreach (ColumnBase columnBase in columns)
             {
                 var loadedTextBlock = loadedTextBlocks.FirstOrDefault(tb => ((ColumnHeader)tb.DataContext).LocalizeValue == columnBase.FieldName || FieldNameAdapter.MapReverse(columnBase.FieldName, panelType) == ((ColumnHeader)tb.DataContext).LocalizeValue);
-                dictionary.Add( columnBase.FieldName, loadedTextBlock?.Text);
+                dictionary.Add( columnBase.FieldName, loadedTextBlock?.Text ?? (columnBase.Title as ColumnHeader)?.CurrentValue);
             }
 
             return dictionary;

@@ -158,6 +158,23 @@ namespace Torroza.Tests
         }
 
         [Fact]
+        public void GasTemplateExportFillsTheGridsEnergyColumn()
+        {
+            var format = new ExportTemplateFormatSettings
+            {
+                ColumnSeparator = ";", TextQualifier = "", DatetimeFormat = "yyyy",
+                DecimalPart = new RoundSettings { Rounding = FloatPointRounding.RoundDown, NumberOfDecimalPlaces = 1, DecimalSeparator = '.' },
+                FileSettings = new ExportFileSettings { Encoding = EncodingType.Utf8, EndOfLineSeparator = EndOfLineSeparatorType.Lf }
+            };
+            TemplateExportStrategyFactory.GetStrategy(ExportPatternStrategy.Default, PanelType.GasmeterPanel).Export(new ExportTemplateSettings { Columns = new[] { "Energy" }, Format = format });
+            var reads = new IViewRead[] { Row(new ViewGasMeterRead { Energy = 4.25m }) };
+
+            RunExport(new ExportTemplateBasedReadsInPanel(File("g.csv"), _model, reads, PanelType.GasmeterPanel, new Torroza.ViewModels.ColumnHeadersService()), File("g.csv"));
+
+            Assert.Equal("4.2\n", System.IO.File.ReadAllText(File("g.csv")));
+        }
+
+        [Fact]
         public void MonthlyReportAddsOneVolumeColumnPerMonthNewestFirst()
         {
             var read = Row(new ViewWaterMeterRead { MeasuredValueId = (int)AT.Models.Devices.MeasuredValue.ColdWaterVolume, LastMonthReadsList = new List<LastReadInMonth>

@@ -5,14 +5,12 @@ namespace Torroza.Controls.AutoParameters
 {
 	/// <summary>
 	/// A reads grid's field name and the key its column title (and an export template) names it by are the same, but
-	/// for these: the heat meter grid's MeasurementKind and EnergyUnit are the keys HeatMeterReadTypeName and Unit, the
-	/// gas meter grid's Energy is EnergyWithUnit (the columns 024's template export writes from those fields).
+	/// for this: the gas meter grid's Energy is EnergyWithUnit (a column 024's template export writes from that field).
 	/// </summary>
 	public static class FieldNameAdapter
 	{
 		private static readonly Dictionary<PanelType, Dictionary<string, string>> Keys = new Dictionary<PanelType, Dictionary<string, string>>
 		{
-			{ PanelType.HeatmeterPanel, new Dictionary<string, string> { { "MeasurementKind", "HeatMeterReadTypeName" }, { "EnergyUnit", "Unit" } } },
 			{ PanelType.GasmeterPanel, new Dictionary<string, string> { { "Energy", "EnergyWithUnit" } } },
 		};
 

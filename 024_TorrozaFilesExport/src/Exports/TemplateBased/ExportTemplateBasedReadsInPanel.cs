@@ -417,6 +417,7 @@ namespace Torroza.Files.Export.Exports.TemplateBased
                         output[i] = dataGasmeterRead.CorrectedVolume;
                         break;
 
+                    case "Energy":
                     case "EnergyWithUnit":
                         output[i] = dataGasmeterRead.Energy;
                         break;
