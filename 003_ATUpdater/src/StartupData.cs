@@ -116,8 +116,8 @@ namespace AT.Updater {
         throw new Exception("Invalid FileToDownload extension. Should be .zip");
       }
 
-      if (uri.Scheme != Uri.UriSchemeHttp) {
-        throw new Exception("Invalid FileToDownload address. Http address expected!");
+      if (uri.Scheme != Uri.UriSchemeHttp && uri.Scheme != Uri.UriSchemeHttps) {
+        throw new Exception("Invalid FileToDownload address. Http or https address expected!");
       }
     }
 
