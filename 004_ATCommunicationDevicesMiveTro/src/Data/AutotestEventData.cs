@@ -19,7 +19,7 @@ namespace AT.Communication.Devices.MiveTro.Data
         public byte Ifq { get; }
         public byte Crc { get; }
 
-        int IRegister.DataLength => 20;
+        int IRegister.DataLength => 17;
 
         Register IRegister.Register => Register.AutotestEvent;
 
