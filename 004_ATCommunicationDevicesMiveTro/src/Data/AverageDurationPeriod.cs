@@ -34,7 +34,7 @@ namespace AT.Communication.Devices.MiveTro.Data
                 throw new ArgumentException(nameof(index));
             }
 
-            destination[index] = 0;
+            destination[index] = this.Value;
         }
     }
 }
