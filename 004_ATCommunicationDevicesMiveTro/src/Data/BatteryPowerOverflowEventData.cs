@@ -14,7 +14,7 @@ namespace AT.Communication.Devices.MiveTro.Data
         public uint Duration { get; }
         public RtcClock3B FirstOccurrence { get; }
 
-        int IRegister.DataLength => 10;
+        int IRegister.DataLength => 7;
 
         Register IRegister.Register => Register.BatteryPowerOverflowEvent;
 
@@ -55,7 +55,7 @@ namespace AT.Communication.Devices.MiveTro.Data
                 throw new ArgumentNullException(nameof(destination));
             }
 
-            if (index < 0 || destination.Length < index + 10)
+            if (index < 0 || destination.Length < index + 7)
             {
                 throw new ArgumentException(nameof(index));
             }
