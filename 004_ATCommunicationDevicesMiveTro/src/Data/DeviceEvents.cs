@@ -78,11 +78,11 @@ namespace AT.Communication.Devices.MiveTro.Data {
             // the low nibble of index + 2.
             Int32 firstU = encodedData.ToInt32(index, true) & 0xFFFFF;
             // Current events come from the remaining 12 bits. The high nibble of byte index + 2
-            // gives bits 0–3, and byte index + 3 gives bits 4–11. Bits 4 and 5 of that byte are
-            // also copied to bits 15 and 16.
+            // gives bits 0–3, and the low nibble of byte index + 3 gives bits 4–7. Bits 4 and 5 of
+            // that byte go to bits 15 and 16.
             Enums.Events secondU = (Enums.Events)(
                     (encodedData[index + 2] >> 4) |
-                    (encodedData[index + 3] << 4) |
+                    ((encodedData[index + 3] & 0x0F) << 4) |
                     ((encodedData[index + 3] & 0x30) << 11)
                     );
 
