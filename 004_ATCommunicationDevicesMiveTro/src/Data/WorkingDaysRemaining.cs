@@ -14,7 +14,7 @@ namespace AT.Communication.Devices.MiveTro.Data
 		{
 			get
 			{
-				return 2;
+				return 4;
 			}
 		}
 
