@@ -582,6 +582,7 @@ namespace AT.Communication.Devices.MiveTro.ManufacturerSpecificStructures
             var result = new Configuration(null, null, null, null, null)
             {
                 _settingsNumber = _settingsNumber,
+                SettingsNumberType = SettingsNumberType,
                 _measurementDeviceFactoryNumber = _measurementDeviceFactoryNumber,
                 _communicationDeviceFactoryNumber = _communicationDeviceFactoryNumber,
                 _customerNumber = _customerNumber,
