@@ -9,9 +9,9 @@ namespace Torroza.Import.Models
     {
         public Types Type { get; set; }
         /// <summary>
-        /// Pin can be set only inside this class, and the constructor leaves it null.
+        /// Pin can be set from outside this class, and the constructor leaves it null.
         /// </summary>
-        public byte[] Pin { get; private set; }
+        public byte[] Pin { get; set; }
 
 
         public PinDeviceType()
