@@ -34,7 +34,7 @@ namespace Torroza.Import.Tasks
                     {
                         if (CurrentWorker.CancellationPending)
                         {
-                            return;
+                            break;
                         }
 
                         try
@@ -58,7 +58,7 @@ namespace Torroza.Import.Tasks
 
                         if (worker.CancellationPending)
                         {
-                            return;
+                            break;
                         }
 
                         ReportProgress(worker, curr, Settings.Lines.Count);
