@@ -269,6 +269,7 @@ namespace Torroza.Import.Tasks.CsvTasks
                     Settings.Objects.AddressNodes.Add(n);
                     parent.Childrens.Add(n);
                 }
+                parent = n;
             }
             //Nazwa punktu pomiarowego
             string measurementPointName = null;
