@@ -218,16 +218,17 @@ namespace Torroza.Import.Tasks.CsvTasks
 			}
 
 			string routeName = null;
-			Route route = null;
+			IRoute route = null;
 			// The route column is optional. Routes are matched by name, so a name already in
 			// Settings.Objects.Routes is not added twice.
 			if (c.Length > 17 && !string.IsNullOrEmpty(c[17]) && !string.IsNullOrWhiteSpace(c[17]))
 			{
 				routeName = c[17];
-				route = new Route() { Name = routeName };
+				route = Settings.Objects.Routes.FirstOrDefault(e => e.Name == routeName);
 
-				if (Settings.Objects.Routes.All(e => e.Name != routeName))
+				if (route == null)
 				{
+					route = new Route() { Name = routeName };
 					Settings.Objects.Routes.Add(route);
 				}
 			}
@@ -269,7 +270,7 @@ namespace Torroza.Import.Tasks.CsvTasks
 					parent.Childrens.Add(addressNode);
 				}
 
-				if (route != null)
+				if (route != null && !Settings.Objects.RouteAddressNodes.Any(e => e.Route.Name == route.Name && e.AddressNode == addressNode))
 				{
 					// Appends the building after the highest OrderNumer already on that route. If
 					// the route holds 1, 2 and 3, this entry gets 4; on an empty route it gets 1.
