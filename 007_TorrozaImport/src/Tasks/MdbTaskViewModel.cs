@@ -85,9 +85,13 @@ namespace Torroza.Import.Tasks
                         try { MigrateRecord(rowNumber, rows); }
                         catch (Exception exception) { AddError(rowNumber, exception); }
 
-                        // On cancellation the method returns at once, skipping the final block, so
-                        // IsBusy stays true and IsCompleted stays false.
-                        if (worker.CancellationPending == true) return;
+                        // On cancellation the method returns at once, skipping the final block; only
+                        // IsBusy is cleared, so IsCompleted stays false.
+                        if (worker.CancellationPending == true)
+                        {
+                            Invoke(() => { IsBusy = false; RaisePropertyChanged("State"); });
+                            return;
+                        }
 
                         ReportProgress(worker, rowNumber, table.Rows.Count);
                         rowNumber++;
@@ -141,11 +145,6 @@ namespace Torroza.Import.Tasks
                 Data = new Collection<IReadData>(),
             };
 
-            // Diagnostic data is attached before the meter data is checked, so a rejected read can
-            // still leave its diagnostic entry in DiagnosticReads and ReadDatas.
-            if (diagnosticRead is IDiagnosticRead)
-                AddDiagnosticRead(read, diagnosticRead as DiagnosticRead);
-            
             if (meterSpecifiedRead is WaterMeterRead)
                 anyError = AddWaterMeterRead(rowNumber, identity, read, meterSpecifiedRead as WaterMeterRead);
 
@@ -162,6 +161,10 @@ namespace Torroza.Import.Tasks
             // with only its diagnostic data, if any.
             if (anyError == false)
             {
+                // Diagnostic data is attached only after the meter data is accepted.
+                if (diagnosticRead is IDiagnosticRead)
+                    AddDiagnosticRead(read, diagnosticRead as DiagnosticRead);
+
                 // Skipping a null point matters only here: the Add*MeterRead helpers dereference
                 // MeasurementPoint without a check.
                 if (read.MeasurementPoint != null)
@@ -191,9 +194,9 @@ namespace Torroza.Import.Tasks
             var existsRead = read.MeasurementPoint.Reads.FirstOrDefault(e => e.MeasurementDate == read.MeasurementDate && e.ReadType == read.ReadType);
             if (existsRead != null)
             {
-                // For gas meters, the error is raised when the volume is equal to the existing
+                // For gas meters, the error is raised when the volume differs from the existing
                 // one.
-                var existsData = existsRead.Data.OfType<IGasMeterRead>().FirstOrDefault(e => e.Volume == readData.Volume);
+                var existsData = existsRead.Data.OfType<IGasMeterRead>().FirstOrDefault(e => e.Volume != readData.Volume);
                 if (existsData != null)
                 {
                     AddError(rowNumber, LanguageManager.Current.GetString("DoubledRead"), identity);
@@ -225,7 +228,7 @@ namespace Torroza.Import.Tasks
             if (existsRead != null)
             {
                 // For water meters, the error is raised when the volume differs from the existing
-                // one, the opposite test from the gas meter.
+                // one, the same test as for the gas meter.
                 var existsData = existsRead.Data.OfType<IWaterMeterRead>().FirstOrDefault(e => e.Volume != readData.Volume);
                 if (existsData != null)
                 {
