@@ -58,8 +58,11 @@ namespace Torroza.Import.Tasks.MdbTasks
             // radio number falls through to the note.
             if (!row.IsNr_RadiowyNull() && Settings.MeasurementPointNameSource == MeasurementPointNameSource.RadioNumber) measurementPointName = row.Nr_Radiowy.ToString(System.Globalization.CultureInfo.InvariantCulture);
 
-            // The note is used only if no name was found yet and the setting allows it.
-            if (string.IsNullOrWhiteSpace(measurementPointName) && Settings.GetMeasurementPointNameFromRadioNumberIfNoteEmpty && !row.IsUwagiNull()) measurementPointName = row.Uwagi;
+            // The note is used if no name was found yet; the radio number follows if the note is
+            // empty and the setting allows it.
+            if (string.IsNullOrWhiteSpace(measurementPointName) && !row.IsUwagiNull()) measurementPointName = row.Uwagi;
+
+            if (string.IsNullOrWhiteSpace(measurementPointName) && Settings.GetMeasurementPointNameFromRadioNumberIfNoteEmpty && !row.IsNr_RadiowyNull()) measurementPointName = row.Nr_Radiowy.ToString(System.Globalization.CultureInfo.InvariantCulture);
 
             // A point with no usable name is rejected instead of stored unnamed.
             if (string.IsNullOrWhiteSpace(measurementPointName)) throw new MigrateException(rowNumber, Torroza.Assets.Languages.LanguageManager.Current.GetString("UnableSetMeasurementPointName", false), row.Id);
@@ -70,7 +73,7 @@ namespace Torroza.Import.Tasks.MdbTasks
             {
                 SourceId = row.Id,
                 Name = measurementPointName,
-                RadioNumber = (uint)row.Nr_Radiowy,
+                RadioNumber = !row.IsNr_RadiowyNull() ? (uint)row.Nr_Radiowy : default(uint),
                 Type = GetDeviceType(rowNumber, row.Typ_Miernika, row.Id),
                 Model = GetDeviceModel(rowNumber, row.Typ_Miernika, row.Id),
                 MeasuredValue = GetMeasuredValue(rowNumber, row.Typ_Miernika, row.Param_1, row.Id),
