@@ -54,7 +54,7 @@ namespace Torroza.Import.Tasks.MdbTasks
                 error = row.BŁĄD < 0 ? (row.BŁĄD & Int16.MaxValue) | 32768 : row.BŁĄD;
 
             // ReSharper disable once PossibleInvalidOperationException
-            int? errorCode = informations | error;
+            int? errorCode = informations == null && error == null ? (int?) null : (informations ?? 0) | (error ?? 0);
 
             // AddNewRead may return null, in which case no parameters or meter number are written
             // for this row.
