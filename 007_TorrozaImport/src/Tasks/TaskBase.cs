@@ -28,6 +28,10 @@ namespace Torroza.Import.Tasks
 
         private DateTime? _lastProgressUpdate = null;
 
+        // The dispatcher of the thread that builds the task (the UI thread, which builds the
+        // imports); Run is called on the import's worker thread.
+        private readonly Dispatcher _dispatcher = Dispatcher.CurrentDispatcher;
+
         #endregion
         #region === PROPERTIES ===
 
@@ -266,10 +270,10 @@ namespace Torroza.Import.Tasks
         /// <param name="action"> Akcja do wykonania. </param>
         protected void Invoke(Action action)
         {
-            // CurrentDispatcher belongs to the calling thread, so this compares that dispatcher
-            // with the calling thread.
-            if (Dispatcher.CurrentDispatcher.CheckAccess() == false)
-                Dispatcher.CurrentDispatcher.BeginInvoke(new Action(action.Invoke));
+            // Calls from other threads are queued onto the dispatcher of the thread that built
+            // the task.
+            if (_dispatcher.CheckAccess() == false)
+                _dispatcher.BeginInvoke(new Action(action.Invoke));
             else
                 action.Invoke();
         }
