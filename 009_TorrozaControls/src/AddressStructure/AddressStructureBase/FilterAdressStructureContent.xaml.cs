@@ -90,6 +90,7 @@ namespace Torroza.Controls.AddressStructure.AddressStructureBase
             // its value occurs here.
             var mvArray =
                 addressStructureViewModel.AllNodes.OfType<MeasurementPointNodeViewModelBase>()
+                    .Where(s => s.Node != null)
                     .Select(s => s.Node.MeasuredValue)
                     .Distinct()
                     .ToArray();
