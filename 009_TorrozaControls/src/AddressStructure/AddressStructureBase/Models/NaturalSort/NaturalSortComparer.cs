@@ -77,8 +77,8 @@ namespace Torroza.Controls.AddressStructure.AddressStructureBase.Models.NaturalS
             // function.
             if (_propertyPath != null)
             {
-                fullStringX = _propertyPath.GetValue(x).ToString();
-                fullStringY = _propertyPath.GetValue(y).ToString();
+                fullStringX = Convert.ToString(_propertyPath.GetValue(x));
+                fullStringY = Convert.ToString(_propertyPath.GetValue(y));
             }
             else
             {
