@@ -29,14 +29,14 @@ namespace Torroza.Controls.AddressStructure.AddressStructureBase.Models.NaturalS
 
         public void Sort(IComparer<string> comparer)
         {
-            // Insertion sort in place. An item moves only when Compare returns exactly 1, so equal
+            // Insertion sort in place. An item moves only when Compare returns a positive value, so equal
             // items keep their order.
             for (var i = 1; i < Count; i++)
             {
                 var tmp = this[i];
                 var j = i;
                 while (j > 0
-                       && comparer.Compare(this[j - 1].ToString(), tmp.ToString()) == 1)
+                       && comparer.Compare(this[j - 1].ToString(), tmp.ToString()) > 0)
                 {
                     this[j] = this[j - 1];
                     j--;
@@ -56,7 +56,7 @@ namespace Torroza.Controls.AddressStructure.AddressStructureBase.Models.NaturalS
                 var tmp = this[i];
                 var j = i;
                 while (j > 0
-                       && comparer.Compare(this[j - 1], tmp) == 1)
+                       && comparer.Compare(this[j - 1], tmp) > 0)
                 {
                     this[j] = this[j - 1];
                     j--;
