@@ -47,8 +47,8 @@ namespace Torroza.Controls.AddressStructure.AddressStructureBase.Models.TreeBase
         {
             get
             {
-                // Built once and sorted; RaisePropertyChanged("RootCollection") in
-                // OnRootNodesChange does not reset it.
+                // Built once and sorted; OnRootNodesChange and CleanupCollection reset it so it
+                // is rebuilt on the next read.
                 if (_rootCollection == null && this.RootNodes != null)
                 {
                     _rootCollection = new SortableObservableCollection<TreeNodeBase>(this.RootNodes);
@@ -150,6 +150,7 @@ namespace Torroza.Controls.AddressStructure.AddressStructureBase.Models.TreeBase
 
         protected override void OnRootNodesChange()
         {
+            _rootCollection = null;
             RaisePropertyChanged("RootCollection");
             base.OnRootNodesChange();
         }
@@ -169,6 +170,7 @@ namespace Torroza.Controls.AddressStructure.AddressStructureBase.Models.TreeBase
             }
             base.CleanupCollection();
             
+            _rootCollection = null;
             RaisePropertyChanged("RootCollection");
             RaisePropertyChanged("RootNodes");
         }
