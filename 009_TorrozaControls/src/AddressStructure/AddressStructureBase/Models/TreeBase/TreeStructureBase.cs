@@ -167,6 +167,7 @@ namespace Torroza.Controls.AddressStructure.AddressStructureBase.Models.TreeBase
 
         protected override void OnRootNodesChange()
         {
+            _rootCollection = null;
             RaisePropertyChanged("RootCollection");
             base.OnRootNodesChange();
         }
