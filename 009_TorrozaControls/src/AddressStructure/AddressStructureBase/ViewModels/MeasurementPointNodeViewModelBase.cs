@@ -28,7 +28,7 @@ namespace Torroza.Controls.AddressStructure.AddressStructureBase.ViewModels
             get
             {
                 return TreeStructure.AllNodes
-                    .Where(node => node is IMeasurementPoint && (((IMeasurementPoint)node).MainMeasurementPoint).Equals(Node))
+                    .Where(node => node is MeasurementPointNodeViewModelBase && Equals(((MeasurementPointNodeViewModelBase)node).Node.MainMeasurementPoint, Node))
                     .Cast<MeasurementPointNodeViewModelBase>().ToArray();
             }
         }
