@@ -79,14 +79,18 @@ namespace Torroza.Controls.AddressStructure.CheckableAddressStructure.ViewModels
 
         /// <summary>
         /// All children true gives true, all false gives false, and anything else, including a null
-        /// child, gives null. A node with no children ends up true with a count of zero. The result
+        /// child, gives null. A node with no children keeps its own state with a count of zero. The result
         /// then bubbles up to the root.
         /// </summary>
         public void RefreshCheckedCount()
         {
             CheckedMeasurePointsCount = Childrens.OfType<ICheckable>().Sum(s => s.CheckedMeasurePointsCount);
 
-            if (Childrens.OfType<ICheckable>().All(e => e.IsChecked.HasValue && e.IsChecked.Value))
+            if (!Childrens.OfType<ICheckable>().Any())
+            {
+                // Without checkable children the node keeps its own state.
+            }
+            else if (Childrens.OfType<ICheckable>().All(e => e.IsChecked.HasValue && e.IsChecked.Value))
                 _isChecked = true;
             else if (Childrens.OfType<ICheckable>().All(e => e.IsChecked.HasValue && !e.IsChecked.Value))
                 _isChecked = false;
@@ -99,6 +103,7 @@ namespace Torroza.Controls.AddressStructure.CheckableAddressStructure.ViewModels
 
         public void SetSofyChecked(bool? isChecked)
         {
+            _refreshSoftCheckedCountRequest = 0;
             Childrens.OfType<ICheckable>().ToList().ForEach(e => e.SetSofyChecked(isChecked));
             _isChecked = isChecked;
             RaisePropertyChanged(nameof(IsChecked));
