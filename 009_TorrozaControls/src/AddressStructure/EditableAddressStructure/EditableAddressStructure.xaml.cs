@@ -88,10 +88,8 @@ namespace Torroza.Controls.AddressStructure.EditableAddressStructure
             Vm.ShowDiagnositicReading += _viewModel_ShowDiagnositicReading;
             Vm.ShowAlarmReading += _viewModel_ShowAlarmReading;
             Vm.AddressNodesRemove += _viewModel_AddressNodesRemove;
-            // Modifications are forwarded through the AddressNodesRemove event, not
-            // AddressNodesModify, so subscribers of AddressNodesModify are not notified by the
-            // view model.
-            Vm.AddressNodesModify += _viewModel_AddressNodesRemove;
+            // Modifications are forwarded through the AddressNodesModify event.
+            Vm.AddressNodesModify += OnAddressNodesModify;
         }
 
         private void _viewModel_AddressNodesRemove(IEnumerable<IAddressNode> addressNodes)
@@ -258,11 +256,16 @@ namespace Torroza.Controls.AddressStructure.EditableAddressStructure
             }
         }
 
+        protected override void OnPreviewMouseLeftButtonDown(MouseButtonEventArgs e)
+        {
+            _dragStart = e.GetPosition(this);
+            base.OnPreviewMouseLeftButtonDown(e);
+        }
+
         protected override void OnMouseMove(MouseEventArgs e)
         {
 
-            // _dragStart is never assigned, so the distance is measured from the point (0,0) of
-            // the control, not from where the press happened.
+            // The distance is measured from where the press happened.
             if (e.LeftButton == MouseButtonState.Pressed && _draggedItem != null)
             {
                 // A drag starts only when the pointer is over a tree item, so moving over the
