@@ -1271,6 +1271,7 @@ namespace Torroza.Controls.AddressStructure.EditableAddressStructure.ViewModels
             }
             catch (Exception exc)
             {
+                Log.Current.Write(GetType().Name + @"; " + MethodBase.GetCurrentMethod().Name, exc);
                 e.Cancel = true;
                 e.Result = exc;
             }
@@ -1298,8 +1299,6 @@ namespace Torroza.Controls.AddressStructure.EditableAddressStructure.ViewModels
             if (e.Cancelled)
             {
                 BusyAgregator.IsBusyChanged(this, false);
-                if (e.Result is Exception)
-                    throw e.Result as Exception;
                 MessageBox.Show(Application.Current.MainWindow, LanguageManager.String("DeletingError"));
             }
             else
