@@ -425,6 +425,7 @@ namespace Torroza.Controls.AddressStructure.EditableAddressStructure.ViewModels
                 (_measurementPoint as MeasurementPointNew).Type = DeviceType.Value;
                 (_measurementPoint as MeasurementPointNew).RadioNumber = RadioNumber.Value;
                 _measurementPoint.Comments = Comments;
+                (_measurementPoint as MeasurementPointNew).MainMeter = MainMeter;
                 if (DeviceModel != null)
                     (_measurementPoint as MeasurementPointNew).Model = DeviceModel;
             }
