@@ -71,16 +71,16 @@ namespace Torroza.Controls
         if (_senders.Count == 0)
           return DefaultMessage;
 
-        if (LastSender == null)
-          return DefaultMessage;
+        var lastKey = _senders.Keys.Last();
 
-        // LastSender is the key itself, so this lookup cannot miss.
-        var msg = _senders[LastSender];
+        // lastKey is the key itself, so this lookup cannot miss.
+        var msg = _senders[lastKey];
         if (!string.IsNullOrEmpty(msg))
           return msg;
 
-        if (!string.IsNullOrEmpty(LastSender.Message))
-          return LastSender.Message;
+        var task = lastKey as IBusyAgregatorTaskMessage;
+        if (task != null && !string.IsNullOrEmpty(task.Message))
+          return task.Message;
 
         return DefaultMessage;
       }
