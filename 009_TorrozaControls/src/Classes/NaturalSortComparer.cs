@@ -74,8 +74,8 @@ namespace Torroza.Controls.Classes
             // PropertyInfo), then the parameterised function, else the item's own ToString.
             if (_propertyPath != null)
             {
-                xx = _propertyPath.GetValue(x).ToString();
-                yy = _propertyPath.GetValue(y).ToString();
+                xx = Convert.ToString(_propertyPath.GetValue(x));
+                yy = Convert.ToString(_propertyPath.GetValue(y));
             }
             else if (_getPropertyFunction != null)
             {
