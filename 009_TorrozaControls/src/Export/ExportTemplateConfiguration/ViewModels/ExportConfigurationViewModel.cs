@@ -508,6 +508,10 @@ namespace Torroza.Controls.Export.ExportTemplateConfiguration.ViewModels
             foreach (string header in settings.Columns)
             {
                 ColumnHeader local = AvailableHeaders.FirstOrDefault(h => h.LocalizeValue == header);
+                if (local is null)
+                {
+                    continue;
+                }
 
                 ChosenHeaders.Add(local);
                 AvailableHeaders.Remove(local);
@@ -634,7 +638,7 @@ namespace Torroza.Controls.Export.ExportTemplateConfiguration.ViewModels
                 if (!string.IsNullOrEmpty(TextQualifier?.Value) && _datetimeFormat.Contains(TextQualifier.Value) ||
                     !string.IsNullOrEmpty(ColumnSeparator?.Value) && _datetimeFormat.Contains(ColumnSeparator.Value))
 
-                    AddError(nameof(DatetimeFormat), LanguageManager.Current.GetString(result.ErrorMessage));
+                    AddError(nameof(DatetimeFormat), LanguageManager.Current.GetString(DatetimeFormatValidator.InvalidFormatError));
                 else
                     RemoveError(nameof(DatetimeFormat));
             }
