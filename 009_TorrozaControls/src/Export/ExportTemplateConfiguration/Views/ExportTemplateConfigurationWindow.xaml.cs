@@ -119,6 +119,10 @@ namespace Torroza.Controls.Export.ExportTemplateConfiguration.Views
         /// </summary>
         private void AvailableHeadersDrop(object sender, DragEventArgs e)
         {
+            if (!e.Data.GetDataPresent(typeof(ColumnHeader)))
+            {
+                return;
+            }
             var dropped = ElementDropped(ViewModel.ChosenHeaders, AvailableHeaders, ViewModel.AvailableHeaders, e);
 
             ViewModel.SelectedAvailableHeader = dropped.Item1;
@@ -131,6 +135,10 @@ namespace Torroza.Controls.Export.ExportTemplateConfiguration.Views
 
         private void ChosenHeadersDrop(object sender, DragEventArgs e)
         {
+            if (!e.Data.GetDataPresent(typeof(ColumnHeader)))
+            {
+                return;
+            }
             var dropped = ElementDropped(ViewModel.AvailableHeaders, ChosenHeaders, ViewModel.ChosenHeaders, e);
 
             ViewModel.SelectedChosenHeader = dropped.Item1;
