@@ -67,9 +67,8 @@ namespace Torroza.Controls.Extensions
 		{
 			var storybord = new Storyboard();
 
-			// Despite the name, this only collapses the element after the given delay; opacity is
-			// not animated.
-			storybord.VisibilityAnimation(miliseconds);
+			// Animates the element's opacity in over the given duration.
+			storybord.AddFadeIn(miliseconds);
 
 			storybord.Begin(element);
 		}
