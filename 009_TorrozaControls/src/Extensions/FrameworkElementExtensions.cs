@@ -59,7 +59,7 @@ namespace Torroza.Controls.Extensions
         public static void FadeIn(this FrameworkElement element, int miliseconds)
         {
             var storybord = new Storyboard();
-            storybord.VisibilityAnimation(miliseconds);
+            storybord.AddFadeIn(miliseconds);
             storybord.Begin(element);
         }
     }
