@@ -124,7 +124,7 @@ namespace Torroza.Controls.FilteringControl
                 }
                 if (ViewModel.ShowReads.CanExecute(new ShowReadsOptions()))
                 {
-                    ViewModel.ShowReads.Execute(FilteringPopupType.GetShowReadsCommandParameters());
+                    ViewModel.ShowReads.Execute(new ShowReadsOptions());
                 }
             }
         }
