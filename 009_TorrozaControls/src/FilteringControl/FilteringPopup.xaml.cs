@@ -432,6 +432,9 @@ namespace Torroza.Controls.FilteringControl
             if (FiltrMeasurementQuantityCheckBox.IsChecked.HasValue && FiltrMeasurementQuantityCheckBox.IsChecked.Value)
                 return true;
 
+            if (FiltrAccountingPeriodCheckBox.IsChecked.HasValue && FiltrAccountingPeriodCheckBox.IsChecked.Value)
+                return true;
+
             if (MeasurementPointNameCheckBox.IsChecked.HasValue && MeasurementPointNameCheckBox.IsChecked.Value)
                 if (String.IsNullOrEmpty(MeasurementPointNameTextBox.Text))
                     MeasurementPointNameCheckBox.IsChecked = false;
