@@ -187,7 +187,7 @@ namespace Torroza.Controls.Import.ViewModels
 		{
 			// Worker is null until Next has run, so executing Cancel before that throws
 			// NullReferenceException.
-			get { return _cancelCommand ?? (_cancelCommand = new RelayCommand(() => { Worker.CancelCompleted += this.Worker_CancelCompleted;  Worker.Cancel(); })); }
+			get { return _cancelCommand ?? (_cancelCommand = new RelayCommand(() => { Worker.CancelCompleted -= this.Worker_CancelCompleted; Worker.CancelCompleted += this.Worker_CancelCompleted;  Worker.Cancel(); })); }
 		}
 
 		/// <summary>
