@@ -148,6 +148,7 @@ namespace Torroza.Controls.Import.ViewModels
             {
                 return _cancelCommand ?? (_cancelCommand = new RelayCommand(() =>
                     {
+                        Worker.CancelCompleted -= Worker_CancelCompleted;
                         Worker.CancelCompleted += Worker_CancelCompleted;
                         // IsBusy is cleared in Worker_CancelCompleted once the worker reports the
                         // cancel, not here.
