@@ -182,7 +182,7 @@ namespace Torroza.Controls.ReadsCollectorsPanel.ViewModels
         /// Проверка на доступность выполнения команды - сохранить
         /// </summary>
         /// <returns></returns>
-        private bool CanExecuteSaveCommand() => !string.IsNullOrWhiteSpace(LoginName) && !string.IsNullOrWhiteSpace(Description);
+        private bool CanExecuteSaveCommand() => !string.IsNullOrWhiteSpace(LoginName) && LoginName.Length >= 4 && !string.IsNullOrWhiteSpace(Description) && Description.Length >= 4;
 
         #endregion DelegateCommands
 
