@@ -692,16 +692,25 @@ namespace Torroza.Controls.ReadsPanels.ViewModels
                 }
                 Task.Factory.StartNew(() =>
                 {
-                    BusyAgregator.IsBusyChanged(this, true);
-                    Dispatcher.CurrentDispatcher.Invoke(() =>
+                    try
                     {
-                        var collection = GetCollection();
-                        if (collection != null)
+                        BusyAgregator.IsBusyChanged(this, true);
+                        // Runs on this pool thread: ExportReadsCommand waits for CollectionBuilt
+                        // on the UI thread.
+                        Dispatcher.CurrentDispatcher.Invoke(() =>
                         {
-                            _collection = collection;
-                            RaisePropertyChanged(nameof(Collection));
-                        }
-                    });
+                            var collection = GetCollection();
+                            if (collection != null)
+                            {
+                                _collection = collection;
+                                RaisePropertyChanged(nameof(Collection));
+                            }
+                        });
+                    }
+                    catch (Exception exception)
+                    {
+                        Log.Current.Write(GetType().Name + "; " + nameof(BuildCollection), exception);
+                    }
                     BusyAgregator.IsBusyChanged(this, false);
                     ExportCommand?.RaiseCanExecuteChanged();
                     // CollectionReloaded fires before CollectionBuilt is set, so its handlers run
@@ -760,16 +769,14 @@ namespace Torroza.Controls.ReadsPanels.ViewModels
             var groupAddressNode = FilterDescriptors.FirstOrDefault(e => e.PropertyName == "BuildingAddressNode" && e.Operator == FilterOperator.StartsWith);
             var regionGroupAddressNode = FilterDescriptors.FirstOrDefault(e => e.PropertyName == "Group" && e.Operator == FilterOperator.StartsWith);
 
-            // The meter number filter is taken out of FilterDescriptors, so it never reaches the
-            // database query. It is applied below as a StartsWith match, and only to
+            // The meter number filter is left out of the database query. It is applied below
+            // as a StartsWith match, and only to
             // ViewWaterMeterRead rows.
             var wmNumberFilter = FilterDescriptors.FirstOrDefault(e => e.PropertyName == "WatermeterNumber" && e.Value != null && !string.IsNullOrEmpty(e.Value.ToString()));
-            if (wmNumberFilter != null)
-                FilterDescriptors.Remove(wmNumberFilter);
 
             //Если необходимо убрать фильтры для случая (лог алармов/не только последние/группа по тексту),
             //то необходимо дополнительно установить флаг _needRefreshAfterVisible в true
-            var query = FilterDescriptors.Where(e => !alarmFilters.Contains(e.PropertyName));
+            var query = FilterDescriptors.Where(e => !alarmFilters.Contains(e.PropertyName) && e != wmNumberFilter);
 
             // This flag only chooses the warning text. When rows are filtered after loading, the
             // user is told the shown count may be smaller than the number checked.
@@ -895,7 +902,7 @@ namespace Torroza.Controls.ReadsPanels.ViewModels
                 item.Building = address.Building?.Name;
                 item.BuildingAddressNode = address.Building;
 
-                if (groupAddressNode != null && !address.Building.Name.StartsWith(groupAddressNode.Value.ToString()))
+                if (groupAddressNode != null && (address.Building == null || !address.Building.Name.StartsWith(groupAddressNode.Value.ToString())))
                 {
                     reads.Remove(item);
                     continue;
