@@ -112,7 +112,7 @@ namespace Torroza.Controls.ReadsPanels.ViewModels
                 // uses the earliest read in the view, or January of the current year when there
                 // are none.
                 var from = FilterDescriptors.FirstOrDefault(e => e.PropertyName == "MeasuredDate" && e.Operator == FilterOperator.IsGreaterThanOrEqualTo);
-                if (from != null)
+                if (from != null && from.GetDateTimeValue() != null)
                 {
                     if (from.GetDateTimeValue() != null)
                     {
