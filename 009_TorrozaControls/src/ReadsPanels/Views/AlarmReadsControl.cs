@@ -23,8 +23,8 @@ namespace Torroza.Controls.ReadsPanels.Views
   public partial class AlarmReadsControl : IReadPanel
   {
     /// <summary>
-    /// Set when a refresh is requested while the panel is hidden; the next Loaded event uses it and
-    /// clears it.
+    /// Set when a refresh is requested; a visible panel uses it and clears it at once, a hidden one
+    /// on its next Loaded event.
     /// </summary>
     private bool _refreshPanelOnLoad;
     /// <summary>
@@ -333,6 +333,7 @@ namespace Torroza.Controls.ReadsPanels.Views
         {
           if (IsVisible)
           {
+            _refreshPanelOnLoad = true;
             OnRefreshPanelLoad(this, new RoutedEventArgs());
           }
           else
