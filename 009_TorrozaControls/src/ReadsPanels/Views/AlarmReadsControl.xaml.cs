@@ -330,6 +330,7 @@ namespace Torroza.Controls.ReadsPanels.Views
                     // OnRefreshPanelLoad uses, then clears, on the next Loaded.
                     if (IsVisible)
                     {
+                        _refreshPanelOnLoad = true;
                         OnRefreshPanelLoad(this, new RoutedEventArgs());
                     }
                     else
