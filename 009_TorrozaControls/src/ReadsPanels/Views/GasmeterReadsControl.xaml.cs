@@ -45,8 +45,8 @@ namespace Torroza.Controls.ReadsPanels.Views
             (nameof(ShowGasMeterReadsCommand), typeof(RelayCommand<ShowReadsRequest>), typeof(GasmeterReadsControl), new PropertyMetadata(null));
 
         /// <summary>
-        /// Set when a refresh is requested while the panel is hidden. It is consumed and cleared by
-        /// the next Loaded event.
+        /// Set when a refresh is requested. A visible panel consumes and clears it at once; a hidden
+        /// one does so on the next Loaded event.
         /// </summary>
         private bool _refreshPanelOnLoad;
 
@@ -453,6 +453,7 @@ namespace Torroza.Controls.ReadsPanels.Views
             {
                 if (IsVisible)
                 {
+                    _refreshPanelOnLoad = true;
                     OnRefreshPanelLoad(this, new RoutedEventArgs());
                 }
                 else
