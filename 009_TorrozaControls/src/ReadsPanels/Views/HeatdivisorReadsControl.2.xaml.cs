@@ -420,6 +420,7 @@ namespace Torroza.Controls.ReadsPanels.Views
 					// only sets the flag, and the refresh waits until its next Loaded event.
 					if (IsVisible)
 					{
+						_refreshPanelOnLoad = true;
 						OnRefreshPanelLoad(this, new RoutedEventArgs());
 					}
 					else
@@ -435,7 +436,7 @@ namespace Torroza.Controls.ReadsPanels.Views
 		{
 			// Returns at once unless a refresh is pending: the constructor hooks this handler to
 			// every Loaded event, so each showing of the panel reaches here, but only the flag set
-			// while the panel was hidden lets the reads be fetched again.
+			// by RefreshPanelOnNextLoad lets the reads be fetched again.
 			if (!_refreshPanelOnLoad)
 			{
 				return;
