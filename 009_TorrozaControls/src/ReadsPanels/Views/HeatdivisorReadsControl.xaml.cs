@@ -358,7 +358,10 @@ namespace Torroza.Controls.ReadsPanels.Views
                 if (reloadPanel)
                 { 
                     if (IsVisible)
+                    {
+                        _refreshPanelOnLoad = true;
                         OnRefreshPanelLoad(this, new RoutedEventArgs());
+                    }
                     else
                         _refreshPanelOnLoad = true;
                 }
