@@ -445,6 +445,7 @@ namespace Torroza.Controls.ReadsPanels.Views
                 {
                     if (IsVisible)
                     {
+                        _refreshPanelOnLoad = true;
                         OnRefreshPanelLoad(this, new RoutedEventArgs());
                     }
                     else
