@@ -447,10 +447,9 @@ namespace Torroza.Controls.ReadsPanels.Views
             {
                 if (reloadPanel)
                 {
+                    _refreshPanelOnLoad = true;
                     if (IsVisible)
                         OnRefreshPanelLoad(this, new RoutedEventArgs());
-                    else
-                        _refreshPanelOnLoad = true;
                 }
             }
         }
