@@ -437,6 +437,7 @@ namespace Torroza.Controls.ReadsPanels.Views
                 {
                     if (IsVisible)
                     {
+                        _refreshPanelOnLoad = true;
                         OnRefreshPanelLoad(this, new RoutedEventArgs());
                     }
                     else
@@ -449,7 +450,7 @@ namespace Torroza.Controls.ReadsPanels.Views
 
         /// <summary>
         /// This handler stays attached for the control's whole life, so it runs on every Loaded. It
-        /// only reloads when RefreshPanelOnNextLoad set the flag while the panel was hidden, and it
+        /// only reloads when RefreshPanelOnNextLoad set the flag, and it
         /// clears the flag so each request reloads once.
         /// </summary>
         private void OnRefreshPanelLoad(object sender, RoutedEventArgs e)
