@@ -462,6 +462,7 @@ namespace Torroza.Controls.ReadsPanels.Views
                 {
                     if (IsVisible)
                     {
+                        _refreshPanelOnLoad = true;
                         OnRefreshPanelLoad(this, new RoutedEventArgs());
                     }
                     else
