@@ -351,7 +351,10 @@ namespace Torroza.Controls.ReadsPanels.Views
         {
           // A hidden panel does not query now; the flag makes the next Loaded run the refresh.
           if (IsVisible)
+          {
+            _refreshPanelOnLoad = true;
             OnRefreshPanelLoad(this, new RoutedEventArgs());
+          }
           else
             _refreshPanelOnLoad = true;
         }
