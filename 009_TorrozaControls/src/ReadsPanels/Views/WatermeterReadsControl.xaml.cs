@@ -432,7 +432,10 @@ namespace Torroza.Controls.ReadsPanels.Views
                 if (reloadPanel)
                 {
                     if (this.IsVisible)
+                    {
+                        _refreshPanelOnLoad = true;
                         OnRefreshPanelLoad(this, new RoutedEventArgs());
+                    }
                     else
                         _refreshPanelOnLoad = true;
                 }
