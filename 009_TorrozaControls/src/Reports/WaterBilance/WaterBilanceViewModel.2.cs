@@ -257,6 +257,13 @@ namespace Torroza.Controls.Reports.WaterBilance
                     // and MessageBox be shown here.
                     worker.RunWorkerCompleted += delegate (object ss, RunWorkerCompletedEventArgs ee)
                     {
+                        if (ee.Error != null)
+                        {
+                            MessageBox.Show(ee.Error.Message);
+                            IsBusy = false;
+                            return;
+                        }
+
                         string fn = string.Format("{0}__{1}__{2}_{3}_{4}_{5}_{6}", LanguageManager.String("MeasurementPointBalance"), _mainMeasurementPoint.Name, DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day, DateTime.Now.Hour, DateTime.Now.Minute);
 
                         var dlg = new SaveFileDialog
