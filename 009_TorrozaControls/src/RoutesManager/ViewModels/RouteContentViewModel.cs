@@ -89,6 +89,7 @@ namespace Torroza.Controls.RoutesManager.ViewModels
             {
                 _currentModelsSet.RemoveAddressNodeRoute(SelectedBuilding);
                 SelectedBuilding = null;
+                _buildingCollection = null;
                 ReorganizeOrder();
                 RefreshView();
             }
