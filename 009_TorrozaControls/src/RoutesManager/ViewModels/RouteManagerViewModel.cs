@@ -223,8 +223,8 @@ namespace Torroza.Controls.RoutesManager.ViewModels
         }
 
         /// <summary>
-        /// Rename mode is left first so the Selected setter is not blocked later; if the pending
-        /// name fails validation, Edit stays true.
+        /// Rename mode is left first so the Selected setter is not blocked later. The pending name
+        /// is put back first, as the route goes anyway, so leaving cannot fail validation.
         /// </summary>
         private void OnDeleteRouteCommandExecuted()
         {
@@ -232,6 +232,7 @@ namespace Torroza.Controls.RoutesManager.ViewModels
             {
                 if (Edit)
                 {
+                    NewName = Selected.Name;
                     Edit = false;
                 }
                 OnRouteDelete(new List<RouteViewModel> { Selected });
