@@ -306,6 +306,8 @@ namespace Torroza.Controls.SearchPanel.ViewModels
             if ( !SelectedMeasuredQuantity.HasValue )
             {
                 RaisePropertyChanged( () => DeviceTypes );
+                _radioNumbers = null;
+                RaisePropertyChanged( () => RadioNumbers );
                 return;
             }
 
