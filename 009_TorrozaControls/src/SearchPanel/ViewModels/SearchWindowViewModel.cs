@@ -429,10 +429,12 @@ namespace Torroza.Controls.SearchPanel.ViewModels
         /// </summary>
         private void OnSelectedMeasuredQuantitychanged()
         {
-            // Clearing the quantity only re-offers all device types.
+            // Clearing the quantity re-offers all device types and rebuilds the radio list.
             if (SelectedMeasuredQuantity == null)
             {
                 RaisePropertyChanged("DeviceTypes");
+                _radioNumbers = null;
+                RaisePropertyChanged("RadioNumbers");
                 return;
             }
 
