@@ -221,9 +221,9 @@ namespace Torroza.Controls.SettingsPanel.ViewModels
         {
             if (!CanSelectWindowsMobile && IsWindowsMobileSelected)
             {
-                // Setting the "no terminal" flag leaves IsWindowsMobileSelected true, and
-                // GetSelectedTerminal checks that flag first, so Windows Mobile can still be what
-                // is saved.
+                // Clear the Windows Mobile flag as well, since GetSelectedTerminal checks that flag
+                // first.
+                IsWindowsMobileSelected = false;
                 IsNoTerminalSelected = true;
             }
         }
@@ -232,8 +232,9 @@ namespace Torroza.Controls.SettingsPanel.ViewModels
         {
             if (!CanSelectAndroid && IsAndroidSelected)
             {
-                // Same for Android: IsAndroidSelected stays true, so GetSelectedTerminal can still
-                // return Android unless the Windows Mobile flag is set.
+                // Same for Android: clear IsAndroidSelected so GetSelectedTerminal cannot return
+                // Android.
+                IsAndroidSelected = false;
                 IsNoTerminalSelected = true;
             }
         }
