@@ -314,6 +314,7 @@ namespace Torroza.Controls.SettingsPanel.ViewModels
         {
             if (!CanSelectAndroid && IsAndroidSelected)
             {
+                IsAndroidSelected = false;
                 IsNoTerminalSelected = true;
             }
         }
