@@ -39,6 +39,7 @@ namespace Torroza.Controls.TerminalManagement.ViewModels
         private List<AT.Models.Devices.Types> _unservedDeviceTypes;
         private  RouteViewModel[] _allRouteToAdd;
         private  List<RouteViewModel> _routesToAddWithoutBuildings;
+        private Exception _addRouteException;
 
         #region Private Fields
         // PROPERTIES
@@ -492,6 +493,7 @@ namespace Torroza.Controls.TerminalManagement.ViewModels
         private void OnAddRoutesCommandExecuted()
         {
             _routesToAddWithoutBuildings = new List<RouteViewModel>();
+            _addRouteException = null;
             if (SelectedRoutesToAdd.Any())
             {
                 _worker = new BackgroundWorker();
@@ -675,8 +677,12 @@ namespace Torroza.Controls.TerminalManagement.ViewModels
                 OnShowErrorMessage(true, LanguageManager.String("NoBuildingsInRoute") + ": " + string.Join(", ", _routesToAddWithoutBuildings.Select(r => r.Name)));
             }
 
-            if (e.Result is Exception)
-                throw ((Exception)e.Result);
+            if (_addRouteException != null)
+            {
+                var addRouteException = _addRouteException;
+                _addRouteException = null;
+                throw addRouteException;
+            }
         }
         private void _worker_DoWork(object sender, DoWorkEventArgs e)
         {
@@ -697,7 +703,7 @@ namespace Torroza.Controls.TerminalManagement.ViewModels
                 {
                     // A failure does not stop the loop. Only the last exception is kept, and it is
                     // rethrown on the UI thread after the completion handling runs.
-                    e.Result = ex;
+                    _addRouteException = ex;
                     e.Cancel = true;
                 }
             }
