@@ -232,14 +232,14 @@ namespace Torroza.Terminals.WindowsMobile.Database.DataSetTableAdapters
             this._commandCollection[4].Parameters.Add(param);
             this._commandCollection[5] = new global::System.Data.SqlServerCe.SqlCeCommand();
             this._commandCollection[5].Connection = this.Connection;
-            // Here the route is taken from the joined Read row, so an alarm is listed under the
-            // route of its reading. Alarms without a matching reading are left out by the inner
-            // join.
+            // Here the route is taken from ReadAlarm's own Route_Id column, as in the route
+            // delete, so an alarm is listed under its stored route whether or not its reading
+            // exists.
             this._commandCollection[5].CommandText = "SELECT ReadAlarm.Count, ReadAlarm.DevicePath, ReadAlarm.Duration, ReadAlarm.FirstOcurence, ReadAlarm.IsCurrent, " +
                 "ReadAlarm.IsDeviceAlarm, ReadAlarm.IsService, ReadAlarm.IsStored, ReadAlarm.LastOcurence, " +
                 "ReadAlarm.Occurred, ReadAlarm.Read_Id, ReadAlarm.Route_Id, ReadAlarm.Type, ReadAlarm.Volume " +
-                "FROM ReadAlarm INNER JOIN [Read] ON ReadAlarm.Read_Id = [Read].Id " +
-                "WHERE ([Read].Route_Id = @routeId)";
+                "FROM ReadAlarm " +
+                "WHERE (ReadAlarm.Route_Id = @routeId)";
             this._commandCollection[5].CommandType = System.Data.CommandType.Text;
             this._commandCollection[5].Parameters.Add(new global::System.Data.SqlServerCe.SqlCeParameter("@routeId", System.Data.SqlDbType.Int, 4, System.Data.ParameterDirection.Input, true, ((byte)(0)), ((byte)(0)), "Route_Id", System.Data.DataRowVersion.Current, null));
         }
@@ -334,7 +334,7 @@ namespace Torroza.Terminals.WindowsMobile.Database.DataSetTableAdapters
         public virtual int FillByRouteId(DataSet.ReadAlarmDataTable dataTable, int routeId)
         {
             this.Adapter.SelectCommand = this.CommandCollection[5];
-            // The filter uses the route of each alarm's reading, as in command slot 5.
+            // The filter uses each alarm's own route, as in command slot 5.
             this.Adapter.SelectCommand.Parameters[0].Value = ((int)(routeId));
             if ((this.ClearBeforeFill == true))
             {
