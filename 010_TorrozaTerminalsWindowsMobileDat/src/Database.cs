@@ -357,7 +357,14 @@ namespace Torroza.Terminals.WindowsMobile.Database
             // Read and its child tables key on uniqueidentifier, and the rest key on int. Tables
             // with a foreign key to Route or Read cascade deletes from it.
             var commands = @"
-                           CREATE TABLE [Device] (
+                           CREATE TABLE [Route] (
+	[Id] int NOT NULL PRIMARY KEY, 
+	[Name] nvarchar(100), 
+	[Data] binary(300)
+)
+GO
+
+CREATE TABLE [Device] (
 	[Id] int NOT NULL PRIMARY KEY, 
 	[Route_Id] int NOT NULL, 
 	[Node_Id] int NOT NULL, 
@@ -522,13 +529,6 @@ CREATE TABLE [ReadData] (
 		REFERENCES [Read] ([Id])
 		ON UPDATE CASCADE ON DELETE CASCADE
 )
-GO
-
-CREATE TABLE [Route] (
-	[Id] int NOT NULL PRIMARY KEY, 
-	[Name] nvarchar(100), 
-	[Data] binary(300)
-)
 GO";
 
             ExecuteNonQuery(commands);
@@ -590,7 +590,7 @@ GO";
             };
             // DeviceType is a tinyint column, so the enum is narrowed to a byte.
             command.Parameters.Add("DeviceType", (byte)deviceType);
-            command.Parameters.Add("RadioNumber", radioNumber);
+            command.Parameters.Add("RadioNumber", (long)radioNumber);
             try
             {
                 var r = command.ExecuteScalar();
