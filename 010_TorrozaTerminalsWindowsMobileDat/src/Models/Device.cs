@@ -435,6 +435,7 @@ namespace Torroza.Terminals.WindowsMobile.Database.Models
 
                 readRow.EndEdit();
                 DateTimeReads.Push(readData.ReadDate);
+                HasReads = true;
                 #endregion
 
                 #region parameters
@@ -471,6 +472,8 @@ namespace Torroza.Terminals.WindowsMobile.Database.Models
                         // lists and so count as diagnostic.
                         readRow.HasDeviceAlarm = resultList.Any(a => !_systemDeviceEvents.Contains(a.Type) && !_systemDeviceErrors.Contains(a.Type));
                         readRow.HasDiagnosticAlarm = resultList.Any(a => _systemDeviceEvents.Contains(a.Type));
+                        if (readRow.HasDeviceAlarm) HasReadDeviceAlarm = true;
+                        if (readRow.HasDiagnosticAlarm) HasReadDiagnosticAlarm = true;
                     }
 
                     // Signal data and the manufacturer code are attached only to alarm-type reads.
