@@ -19,7 +19,7 @@ namespace Torroza.Terminals.Remote.Im4Models.Entities
         {
             if (node is AggregateNode node1)
             {
-                return node1.Id.Equals(node1.Id);
+                return Id.Equals(node1.Id);
             }
 
             return false;
