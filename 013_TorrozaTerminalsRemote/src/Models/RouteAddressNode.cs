@@ -36,11 +36,11 @@ namespace Torroza.Terminals.Remote.Models
 
         public RouteAddressNode(IRoute route, IAddressNode addressNode, int orderNumer)
         {
-            Route = new Route(route);
+            Route = route as Route ?? new Route(route);
             OrderNumer = orderNumer;
 
-            // A null address node leaves AddressNode null. The route is wrapped without a null
-            // check.
+            // A null address node leaves AddressNode null. A route that is not a Route is wrapped
+            // without a null check.
             if (addressNode != null)
             {
                 AddressNode = new AddressNode(addressNode);
