@@ -109,10 +109,14 @@ namespace Torroza.Database.Local
             if (oldParentAddressNode == null) { throw new ArgumentNullException("oldParentAddressNode"); }
             if (newParentAddressNode == null) { throw new ArgumentNullException("newParentAddressNode"); }
 
-            // The new parent is looked up before the old one is checked. If it is not found it
-            // stays null, and the children are detached to the top level rather than the call
-            // failing.
+            // The new parent is looked up before the old one is checked. If it is not found the
+            // call fails and nothing is changed.
             AddressNode newParentNode = FindAddressNode(newParentAddressNode);
+            if (newParentNode == null)
+            {
+                throw new ObjectNotFoundException(String.Format(
+                    "IAddressNode object (name: {0} type: {1}) not found in context", newParentAddressNode.Name, newParentAddressNode.Type));
+            }
             AddressNode parentNode = FindAddressNode(oldParentAddressNode);
             if (parentNode != null)
             {
@@ -616,10 +620,13 @@ namespace Torroza.Database.Local
         {
             if (iRouteAddressNode == null) { throw new ArgumentNullException("iRouteAddressNode"); }
 
-            // The lookup includes OrderNumer, so the entry is found only if its stored order
-            // number already equals the given one. The assignment below then writes the same
-            // value.
-            AddressNodeRoute addressNodeRoute = FindAddressNodeRoute(iRouteAddressNode);
+            // The lookup uses only the node and the route, so the entry is found whatever its
+            // stored order number, and the assignment below writes the new value.
+            AddressNode addressNode = FindAddressNode(iRouteAddressNode.AddressNode);
+            Route route = FindRoute(iRouteAddressNode.Route);
+            AddressNodeRoute addressNodeRoute = (addressNode != null && route != null)
+                ? AddressNodeRoute.FirstOrDefault(e => e.Addressnode_Id == addressNode.Id && e.Route_Id == route.Id)
+                : null;
             if (addressNodeRoute != null)
             {
                 addressNodeRoute.OrderNumber = iRouteAddressNode.OrderNumer;
