@@ -890,7 +890,7 @@ namespace Torroza.Database.Local
         {
             // The values are read from this context, so each item is tracked and the reassignment
             // below is picked up by SaveChanges.
-            foreach (InspectionVariantValue item in InspectionVariantValue.Where(i => i.InspectionVariantId == fromvariantId))
+            foreach (InspectionVariantValue item in InspectionVariantValue.Where(i => i.InspectionVariantId == fromvariantId).ToList())
             {
                 item.InspectionVariantId = toVariantId;
                 UpdateInspectionVariantValue(item);
