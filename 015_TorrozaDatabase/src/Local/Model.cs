@@ -119,7 +119,7 @@ namespace Torroza.Database.Local
                 var transaction = dbConnection.BeginTransaction();
 
                 var dictionaryEnumerator =
-                    Resources.ResourceManager.GetResourceSet(System.Globalization.CultureInfo.CurrentCulture, false, false)
+                    Resources.ResourceManager.GetResourceSet(System.Globalization.CultureInfo.CurrentCulture, true, true)
                              .GetEnumerator();
 
                 Dictionary<System.Version, object> scriptValues = new Dictionary<System.Version, object>();
@@ -183,6 +183,7 @@ namespace Torroza.Database.Local
 
                                        // Any "]" in the name is doubled so the name stays a valid
                                        // bracketed identifier.
+                                       dbCommandUpdate.Transaction = transaction;
                                        dbCommandUpdate.CommandText = string.Format("ALTER TABLE HeatDivisorRead DROP CONSTRAINT [{0}]", contraintName.Replace("]", "]]"));
                                        dbCommandUpdate.ExecuteNonQuery();
 
@@ -195,6 +196,7 @@ namespace Torroza.Database.Local
                                    {
                                        DbCommand dbCommandUpdate = (DbCommand)dbConnection.CreateCommand();
 
+                                       dbCommandUpdate.Transaction = transaction;
                                        dbCommandUpdate.CommandText = "DROP TABLE [PinDeviceType]";
                                        dbCommandUpdate.ExecuteNonQuery();
 
@@ -205,6 +207,7 @@ namespace Torroza.Database.Local
                                {
                                    DbCommand dbCommandUpdate = (DbCommand)dbConnection.CreateCommand();
 
+                                   dbCommandUpdate.Transaction = transaction;
                                    dbCommandUpdate.CommandText = e.Trim();
                                    dbCommandUpdate.ExecuteNonQuery();
                                }
