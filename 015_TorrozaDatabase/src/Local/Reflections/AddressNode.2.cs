@@ -53,7 +53,7 @@ namespace Torroza.Database.Local.Reflections
 			var iAddressnode = (IAddressNode)obj; Guid parentId = Guid.Empty;
 			// The parent chain is resolved first, because the child is keyed by its parent's
 			// stored Id.
-			if (iAddressnode.Parent != null) parentId = FindInReflection(iAddressnode.Parent);
+			if (iAddressnode.Parent != null && (parentId = FindInReflection(iAddressnode.Parent)) == Guid.Empty) return Guid.Empty;
 
 			{ if (iAddressnode == null) throw new ArgumentNullException("iAddressnode"); }
 			// Lookup key is type, then name, then parent Id, with Guid.Empty standing for a root.
