@@ -61,7 +61,11 @@ namespace Torroza.Database.Local.Reflections
             Guid parent_Id = Guid.Empty;
 
             if (item.Parent != null)
+            {
                 parent_Id = FindInReflection(item.Parent);
+                if (parent_Id == Guid.Empty)
+                    return Guid.Empty;
+            }
 
             // Matches on type, name and parent Id, with the parent resolved first by recursion. A
             // root uses Guid.Empty, as stored in OnReflect. If several stored nodes share the key,
