@@ -452,7 +452,7 @@ namespace Torroza.Database.Local.Reflections
                                 // Compact datetime range, so it is stored as NULL like a missing
                                 // value.
                                 dataRowAlarmRead["FirstOccurrence"] = iAlarmRead.FirstOccurrence.HasValue && iAlarmRead.FirstOccurrence != emptyDateTime ? iAlarmRead.FirstOccurrence : (object)DBNull.Value;
-                                dataRowAlarmRead["LastOccurrence"] = iAlarmRead.LastOccurrence.HasValue ? iAlarmRead.LastOccurrence : (object)DBNull.Value;
+                                dataRowAlarmRead["LastOccurrence"] = iAlarmRead.LastOccurrence.HasValue && iAlarmRead.LastOccurrence != emptyDateTime ? iAlarmRead.LastOccurrence : (object)DBNull.Value;
                                 dataTableAlarmRead.Rows.Add(dataRowAlarmRead);
                             }
                         }
