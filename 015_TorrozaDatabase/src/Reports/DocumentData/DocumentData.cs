@@ -365,6 +365,11 @@ namespace Torroza.Database.Reports.DocumentData
             }
             set
             {
+                if (value == null)
+                {
+                    SourceDataAxis = null;
+                    return;
+                }
                 SourceDataAxis = new KeyValuePair<int, int>[value.Length];
 
                 for (int i = 0; i < value.Length; i++)
@@ -482,6 +487,7 @@ namespace Torroza.Database.Reports.DocumentData
     [XmlInclude(typeof(TableDataSortable))]
     [XmlInclude(typeof(ChartData))]
     [XmlInclude(typeof(ParagraphData))]
+    [XmlInclude(typeof(ImageData))]
     [XmlInclude(typeof(DateTimeOffset))]
     public class DocumentData : IDisposable
     {
@@ -819,6 +825,10 @@ namespace Torroza.Database.Reports.DocumentData
         public string Title { get; set; }
         public byte[] Data { get; set; }
         public bool ScaleToFit { get; set; }
+
+        public ImageData()
+        {
+        } //required for deserializer
 
         public ImageData(bool newPage, bool scaleToFit, string title, byte[] data)
         {
