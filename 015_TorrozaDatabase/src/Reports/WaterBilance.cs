@@ -156,10 +156,9 @@ namespace Torroza.Database.Reports
 
                 decimal? usageMainMeasurementPoint = _usageDatas.Where(e => e.MeasurementPoint == measurementPoint).Select(e => e.Usage).FirstOrDefault();
 
-                // Sub-meter usage is left empty whenever any usage entry has no usage, including
-                // entries unrelated to this main meter, so a single gap anywhere hides the
-                // difference and percent columns.
-                decimal? usageSubMeasurementPoints = _usageDatas.All(e => e.Usage != null) ? _usageDatas.Where(e => _measurementPoints.Where(f => f.MeasurementPoint2 == measurementPoint).Select(f => f).Contains(e.MeasurementPoint)).Sum(e => e.Usage) : null;
+                // Sub-meter usage is left empty whenever any usage entry of a sub-meter of this
+                // main meter has no usage, which hides the difference and percent columns.
+                decimal? usageSubMeasurementPoints = _usageDatas.Where(e => _measurementPoints.Where(f => f.MeasurementPoint2 == measurementPoint).Select(f => f).Contains(e.MeasurementPoint)).All(e => e.Usage != null) ? _usageDatas.Where(e => _measurementPoints.Where(f => f.MeasurementPoint2 == measurementPoint).Select(f => f).Contains(e.MeasurementPoint)).Sum(e => e.Usage) : null;
 
                 // Counts the main meter itself plus the points whose MainMeasurementPoint is this
                 // meter, and only those carrying at least one error.
@@ -256,9 +255,9 @@ namespace Torroza.Database.Reports
                 // m3 over that span gives an average of 2.000. Both reads must carry a Read for
                 // the span to exist.
                 decimal? totalDays = usageData?.LastWaterMeterRead?.Read != null && usageData.FirstWaterMeterRead?.Read != null ? (decimal?)(usageData.LastWaterMeterRead.Read.MeasurementDate - usageData.FirstWaterMeterRead.Read.MeasurementDate).TotalDays : null;
-                // When the first and last reads share a timestamp, totalDays is zero and the
-                // decimal division throws DivideByZeroException.
-                decimal? averageUsage = (totalDays != null && usageData != null) ? ((usageData.Usage != null) ? ((decimal?)((usageData.Usage.Value) / totalDays.Value)) : null) : null;
+                // When the first and last reads share a timestamp, totalDays is zero and no
+                // average is given.
+                decimal? averageUsage = (totalDays != null && totalDays.Value != 0 && usageData != null) ? ((usageData.Usage != null) ? ((decimal?)((usageData.Usage.Value) / totalDays.Value)) : null) : null;
 
                 var errors = new ListOfStrings();
 
