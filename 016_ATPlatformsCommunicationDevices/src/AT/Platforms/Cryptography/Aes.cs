@@ -34,7 +34,9 @@ namespace AT.Platforms.Cryptography
                     using (var csDecrypt = new System.Security.Cryptography.CryptoStream(msDecrypt, decryptor, System.Security.Cryptography.CryptoStreamMode.Read))
                     using (var srDecrypt = new StreamReader(csDecrypt))
                     {
-                        srDecrypt.BaseStream.Read(decr, 0, encyptedData.Length);
+                        int total = 0, read;
+                        while (total < decr.Length && (read = srDecrypt.BaseStream.Read(decr, total, decr.Length - total)) > 0)
+                            total += read;
                     }
                 }
                 return decr;
