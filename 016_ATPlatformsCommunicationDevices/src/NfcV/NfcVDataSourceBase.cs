@@ -322,7 +322,11 @@ namespace AT.Platforms.Communication.Devices.NfcV
 				{
 					var response = WaitForDeviceResponse();
 					if (response == 0)
+					{
+						if (!IsCanceled)
+							TaskCompleted(this, 2);
 						return;
+					}
 
 					// Rounds the reply length up to 4-byte units, plus one header block: a
 					// response of 10 gives 13 / 4 + 1 = 4.
@@ -581,6 +585,7 @@ namespace AT.Platforms.Communication.Devices.NfcV
 		public void ResetEeprom(byte fill=0)
 		{
 			// 320 bytes are filled with the fill value and written from address 0.
+			IsCanceled = false;
 			var data = new byte[320];
 			data.Fill(0, data.Length, fill);
 
