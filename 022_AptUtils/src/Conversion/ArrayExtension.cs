@@ -45,7 +45,7 @@ namespace Apt.Utils.Conversion
                 }
                 
                 // Clear moved elements
-                Array.Clear(array, index, offset);
+                Array.Clear(array, index, Math.Min(offset, length));
             }
             else if (offset < 0)
             {
@@ -60,7 +60,7 @@ namespace Apt.Utils.Conversion
                 }
 
                 // Clear moved elements
-                Array.Clear(array, index + length + offset, -offset);
+                Array.Clear(array, Math.Max(index, index + length + offset), Math.Min(-offset, length));
             }
             else
                 throw new ArgumentOutOfRangeException("offset", "offset cannot be 0");
@@ -296,7 +296,7 @@ namespace Apt.Utils.Conversion
                 var upper = (Byte)(b / 16);
 
                 // Adding space if required. Checking if there's anything to add.                    
-                var leftPaddingWithPrefix = zeroLeftPadding + prefix.Length + (zeroLeftPadding >= 2 || upper <= 0 ? 0 : 1);
+                var leftPaddingWithPrefix = (zeroLeftPadding >= 2 ? zeroLeftPadding : (upper > 0 ? 2 : 1)) + prefix.Length;
                 if (spaceLeftPadding > leftPaddingWithPrefix)
                 {
                     var max2 = curr + (spaceLeftPadding - leftPaddingWithPrefix);
@@ -338,7 +338,7 @@ namespace Apt.Utils.Conversion
                     b = array[i];
                     upper = (Byte)(b / 16);
 
-                    leftPaddingWithPrefix = zeroLeftPadding + prefix.Length + (zeroLeftPadding >= 2 || upper <= 0 ? 0 : 1);
+                    leftPaddingWithPrefix = (zeroLeftPadding >= 2 ? zeroLeftPadding : (upper > 0 ? 2 : 1)) + prefix.Length;
                     if (spaceLeftPadding > leftPaddingWithPrefix)
                     {
                         var max2 = curr + (spaceLeftPadding - leftPaddingWithPrefix);
