@@ -17,13 +17,13 @@ namespace AT.Conversion
         /// <returns>Binary decimal value.</returns>
         public static decimal BcdToDecimalWithStopByte(byte[] bcd, int index, int length, bool littleEndian) {
             // Each byte is read high nibble first, then low nibble, and the first 0xF nibble ends
-            // the number. Bytes go in array order when littleEndian is true and from the last byte
-            // back when it is false. Example: {0x12, 0x3F} with littleEndian true gives 123.
+            // the number. Bytes go from the last byte back when littleEndian is true and in array
+            // order when it is false. Example: {0x12, 0x3F} with littleEndian false gives 123.
             decimal decimalValue = 0;
             for (int i = index; i < index + length; i++) {
-                // Maps the loop counter to a byte position. For big endian it walks from index +
+                // Maps the loop counter to a byte position. For little endian it walks from index +
                 // length - 1 down to index.
-                int j = littleEndian ? i : (index + length - 1) - (i - index);
+                int j = littleEndian ? (index + length - 1) - (i - index) : i;
                 byte item = bcd[j];
                 // The variable named lo holds the high nibble here, because that nibble is the
                 // earlier digit.
@@ -95,6 +95,7 @@ namespace AT.Conversion
                     value /= 10;
                     destinationArray[index] = (byte)((lo << 4) | 0x0F);
                     index++;
+                    if (index == destinationIndex + length) return;
                 }
                 // Each pass packs the next two digits, lower digit in the low nibble. Example,
                 // little endian, length 2, value 123: the first pass writes 0x23 and the second
