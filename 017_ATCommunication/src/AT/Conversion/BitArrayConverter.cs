@@ -46,7 +46,7 @@ namespace AT.Conversion
             for (int i = 0; i < length; i++) {
                 // Position startbit + i becomes bit i of the result, least significant bit first.
                 // This is the inverse of SetValue.
-                result |= (byte)(bArray[i + startbit] ? 1 << i : 0);
+                result |= (bArray[i + startbit] ? 1 << i : 0);
             }
             return result;
         }
