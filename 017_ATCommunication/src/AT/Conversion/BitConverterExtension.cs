@@ -248,7 +248,7 @@ namespace AT.Conversion
             try
             {
                 ptr = System.Runtime.InteropServices.Marshal.AllocHGlobal(size);
-                System.Runtime.InteropServices.Marshal.StructureToPtr(@struct, ptr, true); //delete the memory allocated to the unmanaged pointer 
+                System.Runtime.InteropServices.Marshal.StructureToPtr(@struct, ptr, false); //the unmanaged memory is fresh, so there is nothing old to delete
                 System.Runtime.InteropServices.Marshal.Copy(ptr, buffer, 0, size);
             }
             finally
@@ -674,10 +674,9 @@ namespace AT.Conversion
         /// </summary>
         public static byte[] GetBytes(string str)
         {
-            // Sized to the character count, so the text must encode to one byte per character.
-            // Characters outside ASCII need more bytes, and UTF8.GetBytes then throws because the
-            // array is too short.
-            byte[] array = new byte[str.Length];
+            // Sized to the UTF-8 byte count, so characters outside ASCII that need more than one
+            // byte still fit in the array.
+            byte[] array = new byte[System.Text.Encoding.UTF8.GetByteCount(str)];
             GetBytes(str, 0, str.Length, array, 0);
             return array;
         }
