@@ -37,16 +37,18 @@ namespace AT.Utils.IntelHex
             {
                 Error = null;
                 uint extandedAddress = 0;
-                // The last split element is skipped, so the input is expected to end with a
-                // newline. Without one, the final record line is ignored.
-                var lines = EncodedContent.Split(new string[] { Environment.NewLine }, StringSplitOptions.None);
+                // Any common line ending is accepted. An empty last element after a trailing
+                // newline is skipped.
+                var lines = EncodedContent.Split(new string[] { "\r\n", "\n", "\r" }, StringSplitOptions.None);
                 Content = new HexData(FillByte);
-                for (int i = 0; i < lines.Length - 1; i++)
+                for (int i = 0; i < lines.Length; i++)
                 {
                     DataBlock block;
                     try
                     {
                         var line = lines[i];
+                        if (line.Length == 0 && i == lines.Length - 1)
+                            break;
                         // A valid record is ":" followed by whole hex bytes, so its length must be
                         // odd.
                         if (line.Length % 2 != 1)
@@ -103,13 +105,12 @@ namespace AT.Utils.IntelHex
                     {
                         case RecordTypes.Address16b:
                             var absoluteAddress = block.ExtendedAddress + extandedAddress;
-                            // Only the first record is padded from address 0. Later records are
-                            // appended back to back, so address gaps between them are not filled.
-                            if (i == 0 & fillFromStart)
-                            {
-                                for (; address < absoluteAddress; address++)
-                                    binStream.WriteByte(fillByte);
-                            }
+                            // The first data record is padded from address 0 when fillFromStart is
+                            // set. Address gaps between later records are filled.
+                            if (binStream.Length == 0 && !fillFromStart)
+                                address = absoluteAddress;
+                            for (; address < absoluteAddress; address++)
+                                binStream.WriteByte(fillByte);
                             binStream.Write(block.Data, 0, block.Data.Length);
                             address += (uint)block.Data.Length;
                             break;
