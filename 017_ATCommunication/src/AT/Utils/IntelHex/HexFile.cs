@@ -239,11 +239,11 @@ namespace AT.Utils.IntelHex
             {
                 var mid = (start + end) / 2;
                 var record = Records[mid];
-                var dataLength = record.Data == null ? 0 : record.Data.Length;
+                var dataLength = record.Data == null || record.RecordType != 0x00 ? 0 : record.Data.Length;
                 if (record.Address + dataLength > address && record.Address <= address)
                     return record;
 
-                if (record.Address >= address)
+                if (record.Address > address)
                     end = mid - 1;
                 else
                     start = mid + 1;
