@@ -46,9 +46,9 @@ namespace AT.Utils.IntelHex
 
             sb.Append(':');
             sb.Append(new byte[1] {byteCount}.ToHexString());
-            // BitConverter uses the platform byte order, which on little-endian hosts puts the
-            // address bytes in the reverse of the big-endian order that Decode reads.
-            sb.Append(BitConverter.GetBytes(Address).ToHexString());
+            // Uses big-endian bytes (littleEndian false), the same order Decode reads, written
+            // without a separator like the data.
+            sb.Append(BitConverterExtension.GetBytes(Address, false).ToString(string.Empty));
             sb.Append(new byte[1] {RecordType}.ToHexString());
             sb.Append(Data.ToString(string.Empty));
             sb.Append(new byte[1] {Crc}.ToHexString());
