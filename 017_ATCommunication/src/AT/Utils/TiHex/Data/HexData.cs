@@ -119,7 +119,7 @@ namespace AT.Utils.TiHex.Data
         /// <summary>
         /// Writes data at address. Gaps before existing blocks become new blocks, and overlapping
         /// or adjacent blocks are written in place or extended. Bytes that land beyond the last
-        /// block are not written.
+        /// block are appended as a new block.
         /// </summary>
         public void WriteBytes(uint address, byte[] data)
         {
@@ -189,6 +189,14 @@ namespace AT.Utils.TiHex.Data
                 if (data.Length - index == 0)
                     return;
             }
+
+            var remainingCount = data.Length - index;
+            if (remainingCount > 0)
+            {
+                var tailData = new byte[remainingCount];
+                Array.Copy(data, index, tailData, 0, remainingCount);
+                Add(lastWritedAddres, tailData);
+            }
         }
         #endregion
     }
@@ -228,9 +236,8 @@ namespace AT.Utils.TiHex.Data
             if(value == null)
                 throw new ArgumentNullException("value");
 
-            // Checks the character count, not the UTF-8 byte count. Multi-byte characters can
-            // still produce more than dataLength bytes, which are written in full.
-            if(value.Length > dataLength)
+            // Checks the UTF-8 byte count, so multi-byte characters cannot exceed dataLength.
+            if(System.Text.Encoding.UTF8.GetByteCount(value) > dataLength)
                 throw new ArgumentOutOfRangeException("value", string.Format("value can't be longer than {0}", dataLength));
 
             var asciiData = System.Text.Encoding.UTF8.GetBytes(value);
