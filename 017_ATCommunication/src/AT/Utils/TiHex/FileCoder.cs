@@ -34,9 +34,8 @@ namespace AT.Utils.TiHex
         {
             try
             {
-                // Only the platform newline is recognized as a line separator. A file using
-                // another line ending arrives as a single line and fails to decode.
-                var lines = EncodedContent.Split(new[] { Environment.NewLine }, StringSplitOptions.None);
+                // CRLF, LF and CR are all recognized as line separators.
+                var lines = EncodedContent.Split(new[] { "\r\n", "\n", "\r" }, StringSplitOptions.None);
 
                 Content = new HexData(FillByte);
                 var recordLines = new List<byte[]>();
