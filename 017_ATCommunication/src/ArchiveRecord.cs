@@ -20,10 +20,10 @@ using System;using AT.Conversion; namespace AT.Communication.Devices.Wmbus.Termi
             MeterState = BitConverterExtension.ToUInt32(data, 0, false);
             var flag = BitConverterExtension.ToUInt16(data,4,false);
             // Bit 15 of the flag word is Ad. The three alarm values are five-bit fields taken at
-            // shifts 9, 4 and 0.
+            // shifts 10, 5 and 0.
             Ad = (flag & 0x8000) > 0;
-            Alarm1St = (byte)((flag >> 9) & 0x1F);
-            Alarm2Nd = (byte)((flag >> 4) & 0x1F);
+            Alarm1St = (byte)((flag >> 10) & 0x1F);
+            Alarm2Nd = (byte)((flag >> 5) & 0x1F);
             AlarmMagneticField = (byte)(flag & 0x1F);
             WorkWithError = BitConverterExtension.ToUInt16(data,6, false);
             ConsumptionWithError = BitConverterExtension.ToUInt16(data, 8, false);
