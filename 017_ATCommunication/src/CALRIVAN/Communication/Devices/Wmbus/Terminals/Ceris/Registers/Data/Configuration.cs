@@ -77,14 +77,13 @@ namespace AT.Communication.Devices.Wmbus.Terminals.Ceris.Registers.Data
         public Months MiesiaceP
         {
             get { return (Months)(FlagiIMiesiaceP & 0xFFF0); }
-            // The setter ORs into the word, so assigning never clears months that were already
-            // set. Reset the word through the internal setter to remove them.
-            set { FlagiIMiesiaceP |= (ushort)value; }
+            // The setter replaces the month bits and keeps the profile nibble.
+            set { FlagiIMiesiaceP = (ushort)((FlagiIMiesiaceP & 0x0F) | (ushort)value); }
         }
         public T1FrameProfiles ProfileP
         {
             get { return (T1FrameProfiles)(FlagiIMiesiaceP & 0x0F); }
-            // This also ORs, so a new profile is combined with the old nibble rather than
+            // This ORs, so a new profile is combined with the old nibble rather than
             // replacing it.
             internal set { FlagiIMiesiaceP |= (byte)value; }
         }
@@ -96,8 +95,8 @@ namespace AT.Communication.Devices.Wmbus.Terminals.Ceris.Registers.Data
         public Months MiesiaceP2
         {
             get { return (Months)(FlagiIMiesiaceP2 & 0xFFF0); }
-            // Same OR behaviour as the first months property. Earlier month bits persist.
-            set { FlagiIMiesiaceP2 |= (ushort)value; }
+            // Same behaviour as the first months property.
+            set { FlagiIMiesiaceP2 = (ushort)((FlagiIMiesiaceP2 & 0x0F) | (ushort)value); }
         }
         public T1FrameProfiles ProfileP2
         {
