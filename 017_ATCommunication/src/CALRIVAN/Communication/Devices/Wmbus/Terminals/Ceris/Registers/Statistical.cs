@@ -336,28 +336,28 @@ namespace AT.Communication.Devices.Wmbus.Terminals.Ceris.Registers
             result[52] = (byte)(value.CzasTHS8B & 0xFF);
             // Mirrors the decode's reversed nibble order for the "M" block. The high nibble holds
             // the first value here.
-            result[57] = (byte)((value.LTHS28M >> 16) & 0x0F);
+            result[57] = (byte)((value.LTHS28M >> 12) & 0xF0);
             result[53] = (byte)((value.LTHS28M >> 8) & 0xFF);
             result[54] = (byte)(value.LTHS28M & 0xFF);
-            result[57] |= (byte)((value.R28M >> 12) & 0xF0);
+            result[57] |= (byte)((value.R28M >> 16) & 0x0F);
             result[55] = (byte)((value.R28M >> 8) & 0xFF);
             result[56] = (byte)(value.R28M & 0xFF);
-            result[62] = (byte)((value.LTHS33M >> 16) & 0x0F);
+            result[62] = (byte)((value.LTHS33M >> 12) & 0xF0);
             result[58] = (byte)((value.LTHS33M >> 8) & 0xFF);
             result[59] = (byte)(value.LTHS33M & 0xFF);
-            result[62] |= (byte)((value.R33M >> 12) & 0xF0);
+            result[62] |= (byte)((value.R33M >> 16) & 0x0F);
             result[60] = (byte)((value.R33M >> 8) & 0xFF);
             result[61] = (byte)(value.R33M & 0xFF);
-            result[67] = (byte)((value.LTHS38M >> 16) & 0x0F);
+            result[67] = (byte)((value.LTHS38M >> 12) & 0xF0);
             result[63] = (byte)((value.LTHS38M >> 8) & 0xFF);
             result[64] = (byte)(value.LTHS38M & 0xFF);
-            result[67] |= (byte)((value.R38M >> 12) & 0xF0);
+            result[67] |= (byte)((value.R38M >> 16) & 0x0F);
             result[65] = (byte)((value.R38M >> 8) & 0xFF);
             result[66] = (byte)(value.R38M & 0xFF);
-            result[72] = (byte)((value.LTHS50M >> 16) & 0x0F);
+            result[72] = (byte)((value.LTHS50M >> 12) & 0xF0);
             result[68] = (byte)((value.LTHS50M >> 8) & 0xFF);
             result[69] = (byte)(value.LTHS50M & 0xFF);
-            result[72] |= (byte)((value.R50M >> 12) & 0xF0);
+            result[72] |= (byte)((value.R50M >> 16) & 0x0F);
             result[70] = (byte)((value.R50M >> 8) & 0xFF);
             result[71] = (byte)(value.R50M & 0xFF);
             // The byte casts truncate, so only the low 20 bits of each total survive.
