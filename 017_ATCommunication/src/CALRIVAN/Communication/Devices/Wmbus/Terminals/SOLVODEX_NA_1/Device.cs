@@ -553,7 +553,7 @@ namespace CALRIVAN.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1
             var reads = new Dictionary<DateTime, ReadData>();
             // The fill order matters, because FillDictionary lets a later source overwrite an
             // earlier one with the same date.
-            if (this.Registers.MemoryVolumeProfile != null)
+            if (this.Registers.MemoryVolumeProfile != null && this.Registers.MemoryVolumeProfile.Value != null)
             {
                 FillDictionary(reads, this.Registers.MemoryVolumeProfile.Value);
             }
@@ -582,7 +582,7 @@ namespace CALRIVAN.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1
             }
 
             // The cast throws InvalidCastException if the register under this number is of another
-            // type. A missing register gives null, which skips all consumption reads.
+            // type. A missing register gives null, which skips the EnergyConsumption1 reads.
             var ec = (EnergyConsumption1)this.Registers.GetReadRegister((byte)CALVIVORegisters.EnergyConsumption1);
             if (ec != null)
             {
@@ -613,16 +613,30 @@ namespace CALRIVAN.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1
                         }
                     }
                 }
+            }
 
-                // This loop sits inside the EnergyConsumption1 check, so EnergyConsumptionX
-                // registers are collected only when EnergyConsumption1 was read. Dictionary.Add
-                // throws ArgumentException when the date is already a key, unlike the merge above.
-                foreach (var energyConsumption in this.Registers.GetReadRegisters(r => r is EnergyConsumptionX).Cast<EnergyConsumptionX>())
+            // EnergyConsumptionX registers are collected whether or not EnergyConsumption1 was
+            // read. A read on a date already present is merged into the existing entry, as above.
+            foreach (var energyConsumption in this.Registers.GetReadRegisters(r => r is EnergyConsumptionX).Cast<EnergyConsumptionX>())
+            {
+                var ecReads = energyConsumption.GetReads(readDate, isSureReading);
+                if (ecReads != null)
                 {
-                    var ecReads = energyConsumption.GetReads(readDate, isSureReading);
-                    if (ecReads != null)
+                    foreach (var read in ecReads)
                     {
-                        foreach (var read in ecReads)
+                        if (reads.ContainsKey(read.ReadDate))
+                        {
+                            if (read.Parameters != null && read.Parameters.Any())
+                            {
+                                reads[read.ReadDate].Parameters.AddRange(read.Parameters);
+                            }
+
+                            if (read.Events != null && read.Events.Any())
+                            {
+                                reads[read.ReadDate].Events.AddRange(read.Events);
+                            }
+                        }
+                        else
                         {
                             reads.Add(read.ReadDate, read);
                         }
