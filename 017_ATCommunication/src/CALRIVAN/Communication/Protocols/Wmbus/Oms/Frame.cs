@@ -210,7 +210,7 @@ namespace AT.Communication.Protocols.Wmbus.Oms
 				case CiFieldTypes.ManufacturerSpecyfic_0xAB:
 				case CiFieldTypes.ManufacturerSpecyfic_0xAC:
 				case CiFieldTypes.ManufacturerSpecyfic_0xAD:
-				// 0xAE is not in this list, so it falls through to the null return.
+				case (CiFieldTypes)0xAE:
 				case CiFieldTypes.ManufacturerSpecyfic_0xAF:
 				case CiFieldTypes.ManufacturerSpecyfic_0xB0:
 				case CiFieldTypes.ManufacturerSpecyfic_0xB1:
