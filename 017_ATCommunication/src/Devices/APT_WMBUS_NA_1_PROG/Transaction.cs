@@ -78,7 +78,9 @@ namespace AT.Communication.Devices.APT_WMBUS_NA_1_PROG
             {
                 // Frames are handled in arrival order, so an acknowledge that comes before an
                 // error frame still stops the timer first.
-                foreach (var r in GetAllFrames(dataReceived, request))
+                var frames = GetAllFrames(dataReceived, request);
+                _recivedFrames.Clear();
+                foreach (var r in frames)
                 {
                     if (r.HasError)
                         return null;
