@@ -103,7 +103,7 @@ namespace AT.Communication.Devices.AT_WMBUS_16_PROG
 
 			// Error frames are still added to _recivedFrames before completion, so AllFrames also
 			// contains them.
-			foreach (var  frame in frames)
+			foreach (var  frame in frames.Skip(_recivedFrames.Count))
 			{
 				//frame has error - stop
 				if(frame.HasError)
