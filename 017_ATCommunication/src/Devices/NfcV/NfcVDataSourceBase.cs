@@ -501,9 +501,10 @@ namespace AT.Communication.Devices.NfcV
 					ReadAllBlocks();
 					break;
 				case WaitingTask.SendData:
-					// Replays the last frame given to RunRequest, not the data stored in
-					// _pendingTask.
-					RunRequest(_request);
+					// Replays the data, start and block count stored in _pendingTask.
+					_startAddres = _pendingTask.Start;
+					_nrOfBlocks = _pendingTask.Blocks;
+					SendData(_pendingTask.Data);
 					break;
 				case WaitingTask.ResetEeprom:
 					// The fill byte was stored in Start when the task was saved.
