@@ -87,6 +87,11 @@ namespace AT.Communication.Devices.Reads
 					// device date they are taken by readDate.
 					loggedReads = _readsProvider.GetLoggedReads(dateTime.Value, true);
 
+					if (instantRead == null)
+					{
+						instantRead = new ReadData(readFormDate, ReadTypes.Average, new List<ParameterBase>());
+					}
+
 					eventParametersFiled = true;
 
 					instantRead.Events = GetEventsDetails(readDate, loggedReads).ToList();
@@ -124,6 +129,11 @@ namespace AT.Communication.Devices.Reads
 				instantRead = _readsProvider.GetInstantRead(readFormDate);
 			
 				loggedReads = _readsProvider.GetLoggedReads(readFormDate, false);
+
+				if (instantRead == null)
+				{
+					instantRead = new ReadData(readFormDate, ReadTypes.Average, new List<ParameterBase>());
+				}
 
 				eventParametersFiled = true;
 
@@ -286,7 +296,7 @@ namespace AT.Communication.Devices.Reads
 
 				//raise event device date
 				if (
-						!(deviceDateAndTime.TimeOfDay.HasValue ? DeviceDateAndTime.Combine(deviceDateAndTime.Date.Value, deviceDateAndTime.TimeOfDay.Value) : deviceDateAndTime.Date.Value).AreSynchronized(
+						!DeviceDateAndTime.Combine(deviceDateAndTime.Date.Value, deviceDateAndTime.TimeOfDay.HasValue ? deviceDateAndTime.TimeOfDay.Value : readDate.TimeOfDay).AreSynchronized(
 							readDate, _readsProvider.TimeSynchronizationThreshold))
 				{
 					var alarm = collection.GetOrCreateAlarm(Types.DeviceDateAlarm, _currentDevicePath);
