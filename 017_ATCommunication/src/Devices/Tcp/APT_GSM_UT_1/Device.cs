@@ -821,7 +821,7 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
                         case 25:
                             var registerSampleBufferConfig =
                                 (SampleBufferConfig) this.Registers.GetReadRegister((byte) 14);
-                            if (pinCofigs != null)
+                            if (pinCofigs != null && registerSampleBufferConfig != null)
                             {
                                 var pinConfiguration =
                                     pinCofigs.FirstOrDefault((Func<PinConfiguration, bool>) (e =>
@@ -1356,7 +1356,8 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
                                     var event1 = alarm;
                                     // An event code of 0 means none, so ApplicationEventCode is
                                     // set to null instead of 0.
-                                    var nullable2 = ((PinEventProperties) pinEventPropertiesBase.ValueObject)
+                                    var nullable2 = pinEventPropertiesBase != null &&
+                                        ((PinEventProperties) pinEventPropertiesBase.ValueObject)
                                         .EventCode != (ushort) 0
                                         ? new ushort?(((PinEventProperties) pinEventPropertiesBase.ValueObject)
                                             .EventCode)
