@@ -71,9 +71,8 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1.Registers
 
             foreach (var config in value)
             {
-                // InterfaceNumber is not written into b0 here, so bits 0-1 of b0 are always
-                // encoded as zero.
-                byte b0 = 0;
+                // Bits 0-1 of b0 hold the interface number, 0..3.
+                byte b0 = (byte)(config.InterfaceNumber & 0x03);
                 byte b1 = 0;
                 if (config.IsMeasurementInput) { b0 |= 0x04; }
                 if (config.IsForwardPulse) { b0 |= 0x08; }
