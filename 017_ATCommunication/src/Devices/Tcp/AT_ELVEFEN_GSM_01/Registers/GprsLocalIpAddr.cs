@@ -28,7 +28,7 @@ namespace AT.Communication.Devices.Tcp.AT_ELVEFEN_GSM_01.Registers
 
 		protected override byte[] OnEncode(string value)
 		{
-			return BitConverterExtension.StringToIpAddressBytes(value);
+			return BitConverterExtension.StringToIpAddressBytes(value).Reverse().ToArray();
 		}
 		#endregion
 	}
