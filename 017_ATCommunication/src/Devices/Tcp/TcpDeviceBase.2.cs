@@ -178,7 +178,7 @@ namespace AT.Communication.Devices.Tcp
                     }
                     else if (frameSt1.Command == CommandCode.ProtCmdDiagnostic)
                     {
-                        var diagnostic = new Protocols.St1.Frame(new Protocols.St1.Commands.Requests.ProtCmdDiagnostic(), true, frameSt1.ProtocolType);
+                        var diagnostic = new Protocols.St1.Frame(new Protocols.St1.Commands.Responses.ProtCmdDiagnostic(), true, frameSt1.ProtocolType);
                         this.SendSt1Frame(diagnostic);
 
                         if (this.OnDiagnosticServed != null)
