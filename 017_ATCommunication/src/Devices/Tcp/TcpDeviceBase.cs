@@ -36,6 +36,7 @@ namespace AT.Communication.Devices.Tcp
             Initialize(dataSource, transactionTimeout);
             this.DataSource.OnDataReceived += this.DataSource_OnDataReceived;
             this.DataSource.OnDataSent += this.DataSource_OnDataSent;
+            this.DataSource.OnException += this.Device_OnException;
         }
         #endregion
 
