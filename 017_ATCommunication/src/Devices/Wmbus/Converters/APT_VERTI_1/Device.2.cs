@@ -26,6 +26,7 @@ namespace AT.Communication.Devices.Wmbus.Converters.APT_VERTI_1
     {
         private Net0Frame.Reminder _reminder;
         private object _net0LockObject = new object();
+        private System.Threading.Tasks.Task _receiveQueue = System.Threading.Tasks.Task.FromResult(0);
         /// <summary>
         /// Sentinel for "no previous/next task" in the chain links; it is ushort.MaxValue.
         /// </summary>
@@ -256,8 +257,10 @@ namespace AT.Communication.Devices.Wmbus.Converters.APT_VERTI_1
                         TaskListAdd(defaultTaskConfiguration, tasks);
 
                         taskCompletedCountdown.Wait();
-                        lock (_taskCompletedCountdowns)
-                            _taskCompletedCountdowns?.Remove(taskCompletedCountdown);
+                        var countdowns = _taskCompletedCountdowns;
+                        if (countdowns != null)
+                            lock (countdowns)
+                                countdowns.Remove(taskCompletedCountdown);
                         TransactionCompleted -= transactionCompleted[0];
                         SnifferFrameReceived -= eventHandlers[0];
                         TaskCompleted -= eventHandlers[1];
@@ -307,12 +310,11 @@ namespace AT.Communication.Devices.Wmbus.Converters.APT_VERTI_1
                             countdownEvent.Signal();
                             continue;
                         }
-                        // One-slot array so the handler can unsubscribe itself; it releases the
+                        // One-slot array holding this add's own callback; it releases the
                         // semaphore and counts this task down.
                         Action[] taskAdded = { null };
                         taskAdded[0] = () =>
                         {
-                            _taskAdded -= taskAdded[0];
                             semaphore.Release();
                             countdownEvent.Signal();
                         };
@@ -320,12 +322,11 @@ namespace AT.Communication.Devices.Wmbus.Converters.APT_VERTI_1
                         // is in flight and GetPreviousTaskId below already sees the task added
                         // just before it and chains the new one after it.
                         semaphore.Wait();
-                        _taskAdded += taskAdded[0];
 
                         Task task = defaultTaskConfiguration ? 
                             CreateTask(sniffedFrame, autoNkeEnabledTasks.Contains(i)) : 
                             CreateTask(tasks[i]);
-                        TaskListAdd(task);
+                        TaskListAdd(task, taskAdded[0]);
                     }
 
                     countdownEvent.Wait();
@@ -334,6 +335,11 @@ namespace AT.Communication.Devices.Wmbus.Converters.APT_VERTI_1
         }
 
         public void TaskListAdd(Task task)
+        {
+            TaskListAdd(task, null);
+        }
+
+        private void TaskListAdd(Task task, Action taskAdded)
         {
             RunRequest(new TaskListAdd(task),
                 result =>
@@ -364,8 +370,9 @@ namespace AT.Communication.Devices.Wmbus.Converters.APT_VERTI_1
                             }
                         }
                     }
-                    // Raised whether or not the add succeeded, so the TaskListAdd loop waiting on
+                    // Run whether or not the add succeeded, so the TaskListAdd loop waiting on
                     // the semaphore and countdown always moves on.
+                    taskAdded?.Invoke();
                     _taskAdded?.Invoke();
                 });
         }
@@ -505,7 +512,10 @@ namespace AT.Communication.Devices.Wmbus.Converters.APT_VERTI_1
         private void DataSource_OnDataReceived(IDataSource source, byte[] dataReceived)
         {
             // Each chunk is parsed on a pool thread so the data source's callback returns at once.
-            System.Threading.Tasks.Task.Factory.StartNew(ProcessDataReceived, dataReceived);
+            lock (_net0LockObject)
+            {
+                _receiveQueue = _receiveQueue.ContinueWith(previous => ProcessDataReceived(dataReceived), TaskScheduler.Default);
+            }
         }
 
         private void ProcessDataReceived(object state)
@@ -688,11 +698,14 @@ namespace AT.Communication.Devices.Wmbus.Converters.APT_VERTI_1
         protected override void OnDisposing()
         {
             // Releases every waiter before the events are detached.
-            foreach (CountdownEvent countdown in _taskCompletedCountdowns)
+            lock (_taskCompletedCountdowns)
             {
-                while (!countdown.Signal()) ;
+                foreach (CountdownEvent countdown in _taskCompletedCountdowns)
+                {
+                    while (!countdown.Signal()) ;
+                }
+                _taskCompletedCountdowns.Clear();
             }
-            _taskCompletedCountdowns.Clear();
             _taskCompletedCountdowns = null;
 
             DataSource.OnDataReceived -= DataSource_OnDataReceived;
