@@ -111,6 +111,7 @@ namespace AT.Communication.Devices.Wmbus.Converters.APT_VERTI_1
     /// </summary>
     private readonly Dictionary<ushort, TaskListEntry> _taskList = new Dictionary<ushort, TaskListEntry>();
     private object _net0LockObject = new object();
+    private readonly object _taskListAddLockObject = new object();
     /// <summary>
     /// Countdowns of running AddTasksAndWaitForResults calls, kept so that a list clear or dispose
     /// can release their waits.
@@ -602,9 +603,9 @@ namespace AT.Communication.Devices.Wmbus.Converters.APT_VERTI_1
             progressSemaphore.Wait();
           }
 
-          // One count per task. It is signalled on a failed add or on the task's status report, or
-          // drained by TaskListClear and dispose.
-          using (CountdownEvent taskCompletedCountdown = new CountdownEvent(tasks.Length))
+          // One count per task with data. It is signalled on a failed add or on the task's status
+          // report, or drained by TaskListClear and dispose.
+          using (CountdownEvent taskCompletedCountdown = new CountdownEvent(tasks.Count(task => task.TaskData != null)))
           {
             lock (_taskCompletedCountdowns)
             {
@@ -697,9 +698,13 @@ namespace AT.Communication.Devices.Wmbus.Converters.APT_VERTI_1
             // No timeout: this returns only when all counts are taken or drained.
             taskCompletedCountdown.Wait();
 
-            lock (_taskCompletedCountdowns)
+            List<CountdownEvent> taskCompletedCountdowns = _taskCompletedCountdowns;
+            if (taskCompletedCountdowns != null)
             {
-              _taskCompletedCountdowns?.Remove(taskCompletedCountdown);
+              lock (taskCompletedCountdowns)
+              {
+                taskCompletedCountdowns.Remove(taskCompletedCountdown);
+              }
             }
 
             TransactionCompleted -= transactionCompleted[0];
@@ -733,6 +738,7 @@ namespace AT.Communication.Devices.Wmbus.Converters.APT_VERTI_1
         .GroupBy(filter => filter.Item2.GetHashCode(), filter => filter.Item1)
         .Select(filterGroup => filterGroup.Max(filter => filter))) : null;
 
+      lock (_taskListAddLockObject)
       using (CountdownEvent countdownEvent = new CountdownEvent(tasks.Length))
       using (SemaphoreSlim semaphore = new SemaphoreSlim(1, 1))
       {
