@@ -44,8 +44,7 @@ namespace AT.Communication.Devices.Wmbus.Converters.APT_VERTI_1.Registers
             for (var byteIndex = 0; byteIndex < 4; byteIndex++)
             {
                 events[byteIndex] = new HashSet<Events>();
-                // Decode reads each word as little-endian. Encode below passes false for
-                // endianness instead.
+                // Decode reads each word as little-endian, matching Encode below.
                 var flagByte = (Events)data.ToUInt16(byteIndex * 2, true);
                 foreach (var e in Enum.GetValues(typeof(Events)).OfType<Events>())
                 {
@@ -73,10 +72,10 @@ namespace AT.Communication.Devices.Wmbus.Converters.APT_VERTI_1.Registers
             for (var byteIndex = 0; byteIndex < 4; byteIndex++)
             {
                 var eventCodeGroup = value[byteIndex];
-                // Each flag is cast to byte before being ORed in, so bits above 7 are dropped. A
+                // Each flag is cast to ushort before being ORed in, so all 16 bits are kept. A
                 // null group leaves its two bytes zero.
-                var eventCode = eventCodeGroup?.Aggregate<Events, ushort>(0, (current, e) => (ushort)(current | (byte)e));
-                if(eventCode != null) eventCode.Value.GetBytes(false, buffer, byteIndex * 2);
+                var eventCode = eventCodeGroup?.Aggregate<Events, ushort>(0, (current, e) => (ushort)(current | (ushort)e));
+                if(eventCode != null) eventCode.Value.GetBytes(true, buffer, byteIndex * 2);
             }
             return buffer;
         }
