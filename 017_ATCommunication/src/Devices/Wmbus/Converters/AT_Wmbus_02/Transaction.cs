@@ -48,7 +48,7 @@ namespace AT.Communication.Devices.Wmbus.Converters.AT_Wmbus_02
 			}
 
 			if (ConfirmationTransactionCompleted != null)
-				ConfirmationTransactionCompleted(this, new ConfirmationCompletedArgs<Frame>(Request, !e.Canceled && !e.ConfirmationTimeout));
+				ConfirmationTransactionCompleted(this, new ConfirmationCompletedArgs<Frame>(Request, !e.Canceled && !e.Timeout));
 
 			if (e.Timeout)
 			{
