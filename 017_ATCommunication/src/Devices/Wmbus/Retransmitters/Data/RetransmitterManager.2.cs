@@ -117,7 +117,9 @@ namespace AT.Communication.Devices.Wmbus.Retransmitters.Data
                                                                 encodedData.Length - (2 /*b7 + confField. */ + configurationFiledLengthb7));
                     var headerb7 = new Header.HeaderB7.HeaderB7(encodedData);
                     _retransmitterResult.RetransmitterHeadersData.Add(headerb7);
-                    _retransmitterResult.RetransmittersData.AddRange(headerb7.Decode(encodedData));
+                    var decodedb7 = headerb7.Decode(encodedData);
+                    if (decodedb7 != null)
+                        _retransmitterResult.RetransmittersData.AddRange(decodedb7);
                     SetHeaders(restDataB7);
                     break;
             }
