@@ -113,7 +113,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1.Registers
 				new AT.Models.Parameters.Numeric(AT.Models.Parameters.Types.TransmittingCurrentPrefixed, Value.LevelOfVoltageAfterTransmission, null, AT.Models.Parameters.Units.A),
 				new AT.Models.Parameters.Numeric(AT.Models.Parameters.Types.TransmittingVoltagePrefixed, Value.VoltageAfterTransmission, null, AT.Models.Parameters.Units.A),
 				new AT.Models.Parameters.Numeric(AT.Models.Parameters.Types.TransmittingPower, Value.PowerLevelOfRadiation),
-				new AT.Models.Parameters.Numeric(AT.Models.Parameters.Types.Temperature, Value.Temperature, null, AT.Models.Parameters.Units.Kelvin)
+				new AT.Models.Parameters.Numeric(AT.Models.Parameters.Types.Temperature, Value.Temperature + 273.15M, null, AT.Models.Parameters.Units.Kelvin)
 			};
 		}
 
