@@ -216,7 +216,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1
 			// also feed Clock3B, the events and the energy history.
 			var dateTimeProvider = new DateTimeProvider (clock4B, clockMbus2B, clockMbus4B, clockMbus6B);
 			// This DeviceEvents instance is shared by the event registers below; the list also
-			// holds a separate DeviceEvents object.
+			// holds this same DeviceEvents object.
 			var deviceEvents = new DeviceEvents();
 			// EnergyConsumption1 is shared with each EnergyConsumptionX, numbers 113 to 126, so
 			// all of them refer to one instance.
@@ -269,7 +269,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1
 				new PulseHistoryDate2(),
 				new PulseHistoryCount1(),
 				new PulseHistoryCount2(),
-				new DeviceEvents(),
+				deviceEvents,
 				new BatteryLowVoltageThreshold(),
 				new BatteryLifeThreshold(),
 				new BatteryWearLevelThreshold(),
