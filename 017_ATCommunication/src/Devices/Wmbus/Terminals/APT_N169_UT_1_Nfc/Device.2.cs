@@ -238,9 +238,6 @@ namespace AT.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1
                         }
                     }
 
-                    // Reads from EnergyConsumption1 are also added directly. The same dated reads
-                    // can therefore appear twice, once here and once from the daily dictionary.
-                    readDataList.AddRange(((EnergyConsumption1)t).Value.Values);
                 }
 
                 if (t is EnergyConsumptionX)
