@@ -112,7 +112,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1_Nfc
             if (OnErrorsReceived == null)
                 return;
 
-            var count = response.EncodedData[0];
+            var count = response.EncodedData.Length == 0 ? 0 : Math.Min((int)response.EncodedData[0], response.EncodedData.Length - 1);
             var errorCodes = new List<NfcVErrorCodes>();
             for (int i = count; i > 1; i--)
             {
