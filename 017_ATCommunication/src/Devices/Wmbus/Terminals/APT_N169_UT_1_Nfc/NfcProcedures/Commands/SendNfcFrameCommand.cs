@@ -49,7 +49,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1_Nfc.NfcProcedur
                     // Errors for a single register, reported as faulty or not found, do not fail
                     // the command. Any other error, or one that is not an AtException, stops it
                     // with that error.
-                    if (ex != null && ex.ErrorCode != AtErrorCodes.RegisterHasError && ex.ErrorCode != AtErrorCodes.RegisterNotFound)
+                    if (ex == null || (ex.ErrorCode != AtErrorCodes.RegisterHasError && ex.ErrorCode != AtErrorCodes.RegisterNotFound))
                     {
                         this.OnCompleted(CommandStatus.Error, this.TerminalDevice.Error);
                         return;
