@@ -421,7 +421,10 @@ namespace AT.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1_Nfc.NfcProcedur
                 // cleared.
                 foreach (var register in TerminalDevice.Registers.Registers.Cast<IWmbusRegister>().Where(register => register.IsLoggedReadRegister && !register.IsReadOnly))
                 {
-                    registersToWrite.Add(register.Number, register);
+                    if (!registersToWrite.ContainsKey(register.Number))
+                    {
+                        registersToWrite.Add(register.Number, register);
+                    }
                 }
             }
 
