@@ -740,9 +740,8 @@ namespace AT.Communication.Devices.Wmbus.Terminals.APT_WMBUS_NA_1
                             (ushort)field.ValueObject);
                         break;
                     case FieldsNumbers.VolumeDuringTheDayThreshold:
-                        // These flags are set here as soon as one part arrives, so the group is
-                        // marked for sending even when the other parts of the group are missing.
-                        // The checks after the loop do not clear them.
+                        // These flags are set here as soon as one part arrives. The checks after
+                        // the loop clear them again when other parts of the group are missing.
                         command.MeasurementWithoutChangeThresholdFlag = true;
                         command.MeasurementWithoutChangeThreshold.VolumeDuringTheDay.Encode(
                             (ushort)field.ValueObject);
@@ -817,13 +816,13 @@ namespace AT.Communication.Devices.Wmbus.Terminals.APT_WMBUS_NA_1
             if (command.ReverseVolumeThreshold.VolumeThreshold.Data != null && command.ReverseVolumeThreshold.FlowThreshold.Data != null)
                 command.ReverseVolumeThresholdFlag = true;
 
-            if (command.MeasurementWithoutChangeThreshold.VolumeDuringTheDay.Data != null
+            command.MeasurementWithoutChangeThresholdFlag =
+                command.MeasurementWithoutChangeThreshold.VolumeDuringTheDay.Data != null
                 && command.MeasurementWithoutChangeThreshold.VolumeDuringPeriod.Data != null
-                && command.MeasurementWithoutChangeThreshold.Period.Data != null)
-                command.MeasurementWithoutChangeThresholdFlag = true;
+                && command.MeasurementWithoutChangeThreshold.Period.Data != null;
 
-            if (command.LeakageThreshold.Duration.Data != null && command.LeakageThreshold.Threshold.Data != null)
-                command.LeakageThresholdFlag = true;
+            command.LeakageThresholdFlag =
+                command.LeakageThreshold.Duration.Data != null && command.LeakageThreshold.Threshold.Data != null;
 
             // Configuration writes use C-field 0x73, the same as reset events, the AES key frame
             // and the storage sleep mode frame. Read requests use 0x43 and ending factory mode
