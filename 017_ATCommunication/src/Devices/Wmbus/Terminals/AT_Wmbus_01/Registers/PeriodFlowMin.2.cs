@@ -20,8 +20,8 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_01.Registers
             get
             {
                 // Largest divisor of the leakage period no greater than half of it, e.g. leakage
-                // 60 gives 30. With no leakage value the one-byte limit applies.
-                if (this.PeriodLeakage.Value.HasValue)
+                // 60 gives 30. With no leakage value, or one below 2, the one-byte limit applies.
+                if (this.PeriodLeakage.Value.HasValue && this.PeriodLeakage.Value.Value >= 2)
                 {
                     int value = this.PeriodLeakage.Value.Value / 2;
                     
