@@ -24,7 +24,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_01.Registers
         {
             get
             {
-                if (PeriodFlowMin.Value != null)
+                if (PeriodFlowMin.Value != null && PeriodFlowMin.Value.Value != 0)
                 {
                     byte max = 255;
 
