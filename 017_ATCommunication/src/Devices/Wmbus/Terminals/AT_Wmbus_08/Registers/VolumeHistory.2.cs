@@ -136,7 +136,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_08.Registers
 			{
 				var date = DateTimeExtension.AddMonths(readDate, -monthIndex);
 				var index = date.Month - 1;
-				var pulseCount = BitConverterExtension.ToInt32(data, 2 + index*4);
+				var pulseCount = BitConverterExtension.ToInt32(data, 2 + index*4, true);
 				var volume = (pulseCount*PulseWeight).Round(3);
 				var parameters = new List<ParameterBase> 
 								 { 
