@@ -100,13 +100,14 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_08.Registers
         {
             var isSureReading = false;
             // Without a date from DecodeManually, the device clock is used and the readings are
-            // marked sure. The date then stays stored for later decodes.
-            if (!_readDateTime.HasValue)
+            // marked sure. The clock date is not stored, so each later decode reads the clock again.
+            var readDateTime = _readDateTime;
+            if (!readDateTime.HasValue)
             {
-                _readDateTime = ClockValue;
+                readDateTime = ClockValue;
                 isSureReading = true;
             }
-            return InternalDecode(data, _readDateTime.Value, isSureReading);
+            return InternalDecode(data, readDateTime.Value, isSureReading);
         }
 
         public override bool Decode(byte[] data)
