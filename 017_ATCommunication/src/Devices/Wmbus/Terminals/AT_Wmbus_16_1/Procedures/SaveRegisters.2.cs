@@ -318,11 +318,11 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_16_1.Procedures
                     // dispose sets the event and ends it early.
                     _resetEvent.WaitOne((int)_periodForTurningOnStorageMode.TotalMilliseconds);
 
-                    // On abort, completion is raised once here and once more below with the
-                    // transaction status.
+                    // On abort, completion is raised only here, with the aborted status.
                     if (_cancelled)
                     {
                         RaiseCompleted(ProcedureStatus.Aborted);
+                        return;
                     }
                 }
 
