@@ -316,6 +316,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_16_1.Procedures
 					if (_cancelled)
 					{
 						RaiseCompleted(ProcedureStatus.Aborted, null);
+						return;
 					}
 				}
 				RaiseCompleted(ToProcedureStatus(args.Status), args.Error);
