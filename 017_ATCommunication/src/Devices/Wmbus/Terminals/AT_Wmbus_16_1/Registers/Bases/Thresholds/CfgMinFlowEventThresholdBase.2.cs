@@ -126,7 +126,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_16_1.Registers.Bases
         {
             flow = MathExtensions.Round(flow, this.flowDecimalPlaces);
             // The cast to byte relies on the earlier check against the 1..254 range of the limits.
-            return (byte)ManufacturerFlowCalculator.CalculateRegisterValueDt0_3600(this.PulseType, this.AverageDurationPeriod, this.FlowThresholdDtUnit, flow);
+            return (byte)System.Math.Round(ManufacturerFlowCalculator.CalculateRegisterValueDt0_3600(this.PulseType, this.AverageDurationPeriod, this.FlowThresholdDtUnit, flow));
         }
 
         #endregion
