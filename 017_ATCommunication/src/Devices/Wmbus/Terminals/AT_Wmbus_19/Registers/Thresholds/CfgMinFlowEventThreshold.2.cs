@@ -15,7 +15,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_19.Registers.Thresho
     /// part, each with its own unit and precision, and both depend on the watermeter pulse type and
     /// averaging period.
     /// </summary>
-    public class CfgMinFlowEventThreshold : CfgMinFlowEventThresholdBase, IDependentRegister
+    public partial class CfgMinFlowEventThreshold : CfgMinFlowEventThresholdBase, IDependentRegister
     {
 		private readonly RegisterDependncyResolver _dependncyResolver;
 		private readonly Watermeter _watermeter;
