@@ -366,7 +366,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_G_01.Registers
             var ptr = (int)data[9];
             var press = new uint[count];
             // for read next to last...
-            var cn = ((ptr < count) ? ptr - count + 1 + 5 : ptr - count + 1);
+            var cn = ((ptr < count) ? ptr - count + 1 + 12 : ptr - count + 1);
             for (var j = 0; j < count; j++)
             {
                 // The modulo 48 keeps each read inside the 12-entry ring, as long as cn + j is not
