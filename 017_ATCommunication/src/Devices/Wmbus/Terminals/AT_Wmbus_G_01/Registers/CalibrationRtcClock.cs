@@ -5,12 +5,12 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_G_01.Registers
     {
         public override sbyte MinValue
         {
-            get { return -126; }
+            get { return -62; }
         }
 
         public override sbyte MaxValue
         {
-            get { return 126; }
+            get { return 62; }
         }
 
         public override byte Length
