@@ -28,13 +28,13 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_G_01.Registers
 			if ((data[3] & 128) != 0)
 			{
 				var dCopy = ArrayExtension.Clone(data);
-				dCopy[3] &= 128;
+				dCopy[3] &= 127;
 
-				return -dCopy.ToInt32(0, false);
+				return dCopy.ToInt32(0, false);
 			}
 			else
 			{
-				return data.ToInt32(0, false);
+				return -data.ToInt32(0, false);
 			}
 		}
 
