@@ -43,9 +43,9 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_G_01.Registers
                     // The sign bit is cleared on a copy, so the caller's buffer is left unchanged.
                     var dataClone = ArrayExtension.Clone(data);
                     dataClone[3]  = (byte)(dataClone[3] & 127);
-                    return -BitConverterExtension.ToInt32(dataClone, 0, false);
+                    return BitConverterExtension.ToInt32(dataClone, 0, false);
                 }
-                return BitConverterExtension.ToInt32(data, 0, false);
+                return -BitConverterExtension.ToInt32(data, 0, false);
         }
 
         /// <summary>
