@@ -36,8 +36,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_G_01.Registers
             // writes the word with the same byte-order flag.
             var wmbusParameter = EnumExtensionT<Data.WmbusParameters>.GetValues(BitConverterExtension.ToUInt16(data, 0, false)).ToList();
             var day            = data[2];
-            // A raw day of 0 or 29–31 is flagged as last day. The raw day is kept too, so callers
-            // can still see which value the device sent.
+            // A raw day of 0 or 29–31 is flagged as last day, which clears the raw day.
             var settelmentDay =
                 new SettelmentDay((byte?)day,
                                   (day == 0 || (day >= 29 && day <= 31)));

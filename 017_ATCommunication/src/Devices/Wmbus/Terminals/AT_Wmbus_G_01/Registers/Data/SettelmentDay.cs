@@ -14,7 +14,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_G_01.Registers.Data
         }
 
         /// <summary>
-        /// Day is set before LastDaty. Because the field starts false, the given Day survives the
+        /// Day is set before LastDaty. When lastday is true, the given Day is cleared by the
         /// assignment.
         /// </summary>
         public SettelmentDay(byte? day, bool lastday)
@@ -26,8 +26,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_G_01.Registers.Data
         #region Properties
 
         /// <summary>
-        /// Day is cleared whenever this is assigned while it is already true, whatever the new
-        /// value is.
+        /// Day is cleared whenever this is assigned true.
         /// </summary>
         public bool LastDaty
         {
@@ -37,7 +36,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_G_01.Registers.Data
             }
             set
             {
-                if (_lastDaty)
+                if (value)
                 {
                     Day = null;
                 }
