@@ -22,7 +22,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_G_01.Registers
 
         public Data.ExtendedAsynchronousMode MaxValue
         {
-            get { return new Data.ExtendedAsynchronousMode(99,999,23,23,59,59); }
+            get { return new Data.ExtendedAsynchronousMode(99,999,23,59,23,59); }
         }
 
         
