@@ -27,12 +27,11 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_G_01.Registers
 
 		protected override TimeSpan OnDecode(byte[] data)
 		{
-			// A clear top bit in the hour byte means negative, the opposite of how other
-			// sign-flagged registers read.
+			// A clear top bit in the hour byte means negative, as in the other sign-flagged
+			// registers.
 			var isPositive = (data[2] & 0x80) == 0;
-			// The hour byte is used with its sign bit still set, so a positive reading gains 128
-			// hours.
-			var ret = new TimeSpan(data[2], data[1], data[0]);
+			// The sign bit is masked off the hour byte before it is used.
+			var ret = new TimeSpan(data[2] & 0x7F, data[1], data[0]);
 
 			if (isPositive)
 			{
@@ -48,7 +47,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_G_01.Registers
 
 			// Only the Hours, Minutes and Seconds components are written, and the sign flag goes
 			// into bit 7 of the hour byte.
-			return new[] { (byte)value.Seconds, (byte)value.Minutes, (byte)(value.Hours | (byte)(neg ? 0 : 0x80)), (byte)0x00 };
+			return new[] { (byte)value.Duration().Seconds, (byte)value.Duration().Minutes, (byte)(value.Duration().Hours | (byte)(neg ? 0 : 0x80)), (byte)0x00 };
 		}
 	}
 }
