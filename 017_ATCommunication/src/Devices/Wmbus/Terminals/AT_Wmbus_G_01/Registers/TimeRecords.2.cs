@@ -8,7 +8,7 @@ using AT.Communication.Registers;
 namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_G_01.Registers
 {
 	/// <summary>
-	/// Six-byte register, though decoding reads offsets up to 7 and reuses bytes 4 and 5.
+	/// Six-byte register; decoding reuses bytes 4 and 5 and reads the word at offset 6 only when present.
 	/// </summary>
 	public class TimeRecords : Register<Data.TimeRecords>
 	{
@@ -34,7 +34,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_G_01.Registers
 				workingTime: TimeSpan.FromDays(data.ToUInt16(0, false)),
 				outOfLimitsTime: TimeSpan.FromMinutes(data.ToUInt16(2, false)),
 				overloadTime: TimeSpan.FromMinutes(data.ToUInt16(4, false)),
-				seriousErrTime: TimeSpan.FromMinutes(data.ToUInt16(6, false)),
+				seriousErrTime: data.Length >= 8 ? TimeSpan.FromMinutes(data.ToUInt16(6, false)) : TimeSpan.Zero,
 				batteryLifeTime: data[4],
 				powerCount: data[5]
 			);
