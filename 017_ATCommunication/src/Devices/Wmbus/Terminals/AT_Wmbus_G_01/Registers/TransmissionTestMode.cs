@@ -73,9 +73,9 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_G_01.Registers
             }
 
             var settings = new byte[Length];
-            BitConverterExtension.GetBytes((short)value.Td, false, settings, 0);
-            BitConverterExtension.GetBytes((short)value.Td, false, settings, 0);
-            BitConverterExtension.GetBytes((short)value.Td, false, settings, 0);
+            BitConverterExtension.GetBytes((short)value.Tt, false, settings, 0);
+            BitConverterExtension.GetBytes((short)value.Tcnt, false, settings, 2);
+            BitConverterExtension.GetBytes((short)value.Td, false, settings, 4);
 
 
             return settings;
