@@ -333,7 +333,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.Ceris
             {
                 var secondRead = reads.Where(e => e.ReadDate == readData.ReadDate).Skip(1).FirstOrDefault();
 
-                if (secondRead != null && secondRead.Parameters != null && secondRead.Parameters.Any())
+                if (secondRead != null && secondRead != readData && secondRead.Parameters != null && secondRead.Parameters.Any())
                 {
                     readData.Parameters.AddRange(secondRead.Parameters.ToList());
                     secondRead.Parameters.Clear();
