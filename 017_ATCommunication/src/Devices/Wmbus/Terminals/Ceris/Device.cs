@@ -342,7 +342,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.Ceris
                 if (readData.Parameters != null && readData.Parameters.Any())
                 {
                     var nextReadData = loggedReads.Where(e => e.ReadDate == readData.ReadDate).Skip(1).FirstOrDefault();
-                    if (nextReadData != null && nextReadData.Parameters != null && nextReadData.Parameters.Any())
+                    if (nextReadData != null && !ReferenceEquals(nextReadData, readData) && nextReadData.Parameters != null && nextReadData.Parameters.Any())
                     {
                         readData.Parameters.AddRange(nextReadData.Parameters.ToList());
                         nextReadData.Parameters.Clear();
