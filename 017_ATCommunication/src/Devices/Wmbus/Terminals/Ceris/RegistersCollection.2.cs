@@ -133,9 +133,9 @@ namespace AT.Communication.Devices.Wmbus.Terminals.Ceris
         public override List<IRegister> GetReadRegisters(bool withErrors)
         {
             var registers = base.GetReadRegisters(withErrors);
-            // Composite frames are appended to the base list when read, whatever withErrors says,
-            // so those with errors are still included.
-            registers.AddRange(_cerisFrames.Values.Where(register => register.IsRead));
+            // Composite frames are appended to the base list when read, and only without an error
+            // unless withErrors is set.
+            registers.AddRange(_cerisFrames.Values.Where(register => register.IsRead && (!register.HasError | withErrors)));
             return registers;
         }
 
