@@ -143,7 +143,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.Ceris
         {
             List<IRegister> returnedRegisters = base.GetReadRegisters(withErrors);
             // Frame registers are appended after the base list, and only those already read.
-            returnedRegisters.AddRange(_cerisFrames.Values.Where(register => register.IsRead));
+            returnedRegisters.AddRange(_cerisFrames.Values.Where(register => register.IsRead && (withErrors || !register.HasError)));
             return returnedRegisters;
         }
 
