@@ -244,6 +244,8 @@ namespace AT.Communication.Devices.Wmbus.Terminals.E_ITN_30_51
         {
             // Builds the logged reads only to see whether any exist; this needs the
             // settlement-date register to have been read.
+            if (Registers.GetReadRegister((byte)EitnApplicationData.MeterReadingDate) == null)
+                return false;
             var data = OnGetLoggedReads(DateTime.Now, true);
             return data != null && data.Length > 0;
         }
@@ -260,13 +262,16 @@ namespace AT.Communication.Devices.Wmbus.Terminals.E_ITN_30_51
 
             //Generate carried forward date
             var endOfBillingPeriodPrevious = ((SettlementDate)settleDateRegister).Value.AddMilliseconds(-1);
-            DateTime endOfBillingPeriodCurrent =
-                new DateTime(readDate.Year, readDate.Month, ((SettlementDate)settleDateRegister).Value.Day, 0, 0, 0).AddMilliseconds(-1);
+            // A settlement day past the end of a shorter month closes the period at that month's end.
+            var settleDay = ((SettlementDate)settleDateRegister).Value.Day;
+            Func<DateTime, DateTime> endOfPeriod = month => month.AddDays(Math.Min(settleDay - 1, DateTime.DaysInMonth(month.Year, month.Month))).AddMilliseconds(-1);
+            var monthStart = new DateTime(readDate.Year, readDate.Month, 1, 0, 0, 0);
+            DateTime endOfBillingPeriodCurrent = endOfPeriod(monthStart);
 
             // Example: read date 20.05.2014 and settlement day 15 give 14.05.2014 23:59:59.999,
             // which is before the read date and is kept. With read date 10.05.2014 the same value
             // is later, so 14.04.2014 23:59:59.999 is used.
-            endOfBillingPeriodCurrent = endOfBillingPeriodCurrent < readDate ? endOfBillingPeriodCurrent : endOfBillingPeriodCurrent.AddMonths(-1);
+            endOfBillingPeriodCurrent = endOfBillingPeriodCurrent < readDate ? endOfBillingPeriodCurrent : endOfPeriod(monthStart.AddMonths(-1));
 
             var reading = new List<ReadData>();
 
