@@ -46,7 +46,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.E_ITN_30_51.Registers
             var data = new Byte[Length];
             Byte day = (Byte)value.Day;
             Byte month = (Byte)value.Month;
-            Byte year = (Byte)(value.Year & 0x0F);
+            Byte year = (Byte)((value.Year - 2000) & 0x7F);
 
             data[0] = day;
             data[0] = (Byte)(data[0] | (month << 5));
