@@ -18,7 +18,8 @@ namespace AT.Communication.Devices.Wmbus.Terminals.E_ITN_30_51.Registers
             int day = data[0] & 0x1F;
             int month = ((data[0] & 0xE0) >> 5) | ((data[1] & 0x01) << 3);
             int year = ((data[1] & 0xFE) >> 1) + 2000;
-            // Decoding never yields null, so any successful decode counts as an alarm.
+            // A zero day and month decode as null, meaning no seal damage was recorded.
+            if (day == 0 && month == 0) return null;
             return new DateTime(year, month, day);
         }
 
