@@ -42,6 +42,10 @@ namespace AT.Communication.Devices.Wmbus.Terminals.E_ITN_30_51.Registers
             var month = ((data[0] & 0xE0) >> 5) | ((data[1] & 0x01) << 3);
             var year = DateTime.Now.Year;
 
+            if (month == 2 && day == 29)
+                while (!DateTime.IsLeapYear(year) || new DateTime(year, 2, 29) > DateTime.Now)
+                    year--;
+
             var value = new DateTime(year, month, day);
             if (value > DateTime.Now)
                 value = value.AddYears(-1);
