@@ -84,9 +84,10 @@ namespace AT.Communication.Devices.Wmbus.Terminals.HeatMeters {
 
         public void Decode(ParametersCollection parameters) {
             // Reads from an earlier frame are dropped first, so each frame's reads replace the
-            // previous set. Parameters already in WmbusParameters are not cleared here, so they
-            // stay in the grouping.
+            // previous set. Parameters from an earlier frame are dropped as well, so only the
+            // current frame's records are grouped.
             _meterReadToStorageNumberMap.Clear();
+            _parameters = new ParametersCollectionDictionary();
             // Records whose DIF byte is 47 are left out of the parameter store; every other record
             // is grouped by its storage number.
             WmbusParameters.AddRange(parameters.Parameters, p => p.DIB.Dif != 47);
