@@ -59,11 +59,11 @@ namespace AT.Communication.Devices.Wmbus.Terminals.Models.Thresholds
 		{
 			// Limits are 2.0-3.0 V, about registers 157 down to 104, since a higher voltage gives
 			// a smaller register.
-			if (this.ThreasholdVoltage1 < MinVoltage || this.ThreasholdVoltage1 > MaxVoltage)
+			if (_threashold1 > CalculateRegister(MinVoltage) || _threashold1 < CalculateRegister(MaxVoltage))
 			{
 				throw new ArgumentOutOfRangeException("value", string.Format("ThreasholdVoltage1 must be in range <{0}, {1}>", MinVoltage, MaxVoltage));				
 			}
-			if (this.ThreasholdVoltage2 < MinVoltage || this.ThreasholdVoltage2 > MaxVoltage)
+			if (_threashold2 > CalculateRegister(MinVoltage) || _threashold2 < CalculateRegister(MaxVoltage))
 			{
 				throw new ArgumentOutOfRangeException("value", string.Format("ThreasholdVoltage2 must be in range <{0}, {1}>", MinVoltage, MaxVoltage));				
 			}
