@@ -419,18 +419,31 @@ namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1
                         }
                     }
                 }
-                //13
-                foreach (EnergyConsumptionX register in this.Registers.GetReadRegisters(e => e is EnergyConsumptionX))
+            }
+            //13
+            foreach (EnergyConsumptionX register in this.Registers.GetReadRegisters(e => e is EnergyConsumptionX))
+            {
+                var consumptionRegisterReads = register.GetReads(readDate, isSureReading);
+                if (consumptionRegisterReads != null)
                 {
-                    var consumptionRegisterReads = register.GetReads(readDate, isSureReading);
-                    if (consumptionRegisterReads != null)
+                    foreach (var read in consumptionRegisterReads)
                     {
-                        foreach (var read in consumptionRegisterReads)
+                        // A read on a date already present, whether from a profile, from
+                        // EnergyConsumption1 or from another EnergyConsumptionX register, is
+                        // merged as in the EnergyConsumption1 loop.
+                        if (readsDict.ContainsKey(read.ReadDate))
                         {
-                            // Add throws ArgumentException if the date is already present, whether
-                            // from a profile, from EnergyConsumption1 or from another
-                            // EnergyConsumptionX register. Unlike the EnergyConsumption1 loop,
-                            // nothing here merges reads.
+                            if (read.Parameters != null && read.Parameters.Any())
+                            {
+                                readsDict[read.ReadDate].Parameters.AddRange(read.Parameters);
+                            }
+                            if (read.Events != null && read.Events.Any())
+                            {
+                                readsDict[read.ReadDate].Events.AddRange(read.Events);
+                            }
+                        }
+                        else
+                        {
                             readsDict.Add(read.ReadDate, read);
                         }
                     }
