@@ -66,7 +66,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Registers
 
         public override AT.Models.Parameters.ParameterBase[] GetParameters()
         {
-            if(Value.DateAndTime!=null)
+            if(Value!=null && Value.DateAndTime!=null)
             return new AT.Models.Parameters.ParameterBase[] { new AT.Models.Parameters.DateTime(AT.Models.Parameters.Types.DateTime, (DateTime)Value.DateAndTime) };
 
             // With no date, the result is an empty array rather than one holding a null entry.
