@@ -192,9 +192,9 @@ namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Registers.Thres
             // A threshold that rounds to 0 throws DivideByZeroException below.
             threshold = WatermeterValue.RoundDm3(threshold);
 
-            // The cast truncates instead of rounding. A quotient above 255 throws
+            // The quotient is rounded half away from zero. A result above 255 throws
             // OverflowException.
-            return (byte)(3600.0M / WatermeterValue.AveragingDurationValue * WatermeterValue.PulseWeightDm3 / threshold);
+            return (byte)System.Math.Round(3600.0M / WatermeterValue.AveragingDurationValue * WatermeterValue.PulseWeightDm3 / threshold, System.MidpointRounding.AwayFromZero);
         }
 
         /// <summary>
