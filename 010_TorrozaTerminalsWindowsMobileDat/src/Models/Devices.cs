@@ -351,6 +351,7 @@ namespace Torroza.Terminals.WindowsMobile.Database.Models
                 // After the loop, the top of the stack holds the read date of the highest read
                 // type.
                 DateTimeReads.Push(read.ReadDate);
+                HasReads = true;
 
                 // Parameters of Unknown type are never stored.
                 foreach (ParameterBase parameter in read.Parameters.Where(e => e.Type != ParameterTypes.Unknown))
@@ -381,6 +382,8 @@ namespace Torroza.Terminals.WindowsMobile.Database.Models
                         // is left false here.
                         readRow.HasDeviceAlarm = eventsToAssign.Any(a => !_systemDeviceEvents.Contains(a.Type) && !_systemDeviceErrors.Contains(a.Type));
                         readRow.HasDiagnosticAlarm = eventsToAssign.Any(a => _systemDeviceEvents.Contains(a.Type));
+                        if (readRow.HasDeviceAlarm) HasReadDeviceAlarm = true;
+                        if (readRow.HasDiagnosticAlarm) HasReadDiagnosticAlarm = true;
                     }
                     // RSSI, AFC and manufacturer code come from the radio device, not from the
                     // read. They are stored on each D2 row.
