@@ -178,6 +178,16 @@ namespace Torroza.Tests
         }
 
         [Fact]
+        public void NfcVResetEepromAfterABreakWritesTheFill()
+        {
+            var tag = new MemoryTag();
+            tag.SetNfcVTag(new object());
+            tag.BreakAllTasks();
+            tag.ResetEeprom(0x5A);
+            Assert.Equal(0x5A, tag.Memory[0]);
+        }
+
+        [Fact]
         public void NfcVRequestWaitsForTagAndReruns()
         {
             var tag = new MemoryTag { Reply = N169Reply(new byte[] { 1 }) };
