@@ -80,6 +80,7 @@ namespace Torroza.Tests
             Assert.Throws<ArgumentException>(() => HexConverter.GetBytes("01 XY"));
             Assert.Equal(new byte[] { 0x01, 0xAB, 0xFF }, "01ABFF".ParseBytes());
             Assert.Equal("01 AB FF", new byte[] { 0x01, 0xAB, 0xFF }.ToString(0, 3, ArrayExtension.ElementFormat.Hex, " ", 2));
+            Assert.Equal("  A  AB", new byte[] { 0x0A, 0xAB }.ToString(0, 2, ArrayExtension.ElementFormat.Hex, " ", 0, 3));
         }
 
         [Fact]
