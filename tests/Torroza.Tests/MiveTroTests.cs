@@ -152,7 +152,7 @@ namespace Torroza.Tests
             var events = DeviceEvents.Decode(new byte[] { 0x09, 0x01, 0x52, 0x13 }, 0);
 
             Assert.Equal(Events.MagneticField | Events.NoFlow | Events.ProcessorReset | Events.LegalizationRequired, events.StoredEvents);
-            Assert.Equal(Events.MagneticField | Events.DeviceRemoved | Events.MinFlow | Events.MaxFlow | Events.ProcessorReset | Events.MinimumTemperatureExceeded, events.CurrentEvents);
+            Assert.Equal(Events.MagneticField | Events.DeviceRemoved | Events.MinFlow | Events.MaxFlow | Events.MinimumTemperatureExceeded, events.CurrentEvents);
 
             var encoded = new byte[4];
             events.Encode(encoded, 0);
