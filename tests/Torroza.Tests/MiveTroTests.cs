@@ -54,6 +54,16 @@ namespace Torroza.Tests
         }
 
         [Fact]
+        public void AverageDurationPeriodEncodesItsValue()
+        {
+            var stream = new byte[] { (byte)Register.AverageDurationPeriod, 30 };
+            var coder = new RegisterCoder();
+            var encoded = new byte[stream.Length];
+            coder.Encode(coder.Decode(stream, 0, stream.Length), encoded, 0);
+            Assert.Equal(stream, encoded);
+        }
+
+        [Fact]
         public void MemoryDateEncodesTheLayoutDecodeReads()
         {
             var date = new DateTime(2023, 11, 28, 21, 45, 0);
