@@ -64,6 +64,15 @@ namespace Torroza.Tests
         }
 
         [Fact]
+        public void BatteryPowerOverflowEventIsSevenBytesInAStream()
+        {
+            var stream = new byte[] { (byte)Register.BatteryPowerOverflowEvent, 0, 0, 0, 0x10, 0x0E, 0, 0, (byte)Register.Volume, 0x39, 0x30, 0, 0 };
+            var regs = new RegisterCoder().Decode(stream, 0, stream.Length).ToList();
+            Assert.Equal(3600u, ((BatteryPowerOverflowEventData)regs[0]).Duration);
+            Assert.Equal(12345u, ((Volume)regs[1]).Value);
+        }
+
+        [Fact]
         public void MemoryDateEncodesTheLayoutDecodeReads()
         {
             var date = new DateTime(2023, 11, 28, 21, 45, 0);
