@@ -73,6 +73,18 @@ namespace Torroza.Tests
         }
 
         [Fact]
+        public void AutotestEventIsSeventeenBytesInAStream()
+        {
+            var stream = new byte[20];
+            stream[0] = (byte)Register.AutotestEvent;
+            stream[7] = 4;                                        // count
+            stream[18] = (byte)Register.ProcessorTemperature; stream[19] = 25;
+            var regs = new RegisterCoder().Decode(stream, 0, stream.Length).ToList();
+            Assert.Equal(4, ((AutotestEventData)regs[0]).Count);
+            Assert.Equal(25, ((ProcessorTemperature)regs[1]).Value);
+        }
+
+        [Fact]
         public void MemoryDateEncodesTheLayoutDecodeReads()
         {
             var date = new DateTime(2023, 11, 28, 21, 45, 0);
