@@ -85,6 +85,15 @@ namespace Torroza.Tests
         }
 
         [Fact]
+        public void WorkingDaysRemainingIsFourBytesInAStream()
+        {
+            var stream = new byte[] { (byte)Register.WorkingDaysRemaining, 0x10, 0x27, 0, 0, (byte)Register.ProcessorTemperature, 25 };
+            var regs = new RegisterCoder().Decode(stream, 0, stream.Length).ToList();
+            Assert.Equal(10000u, ((WorkingDaysRemaining)regs[0]).Value);
+            Assert.Equal(25, ((ProcessorTemperature)regs[1]).Value);
+        }
+
+        [Fact]
         public void MemoryDateEncodesTheLayoutDecodeReads()
         {
             var date = new DateTime(2023, 11, 28, 21, 45, 0);
