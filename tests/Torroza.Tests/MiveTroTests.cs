@@ -170,6 +170,13 @@ namespace Torroza.Tests
         }
 
         [Fact]
+        public void ClonedConfigurationKeepsTheSettingsNumberType()
+        {
+            var cfg = Configuration.Decode(ConfigurationBlock(), 0, false);
+            Assert.Equal(cfg.Encode(), cfg.Clone(null, null, null).Encode());
+        }
+
+        [Fact]
         public void FactoryRecordDecodesAndEncodesBack()
         {
             var record = new byte[45];
