@@ -16,7 +16,7 @@ namespace AT.Communication.Devices.MiveTro.Data
         /// </summary>
         int IRegister.DataLength
         {
-            get { return 10; }
+            get { return 7; }
         }
 
         Register IRegister.Register
@@ -85,7 +85,7 @@ namespace AT.Communication.Devices.MiveTro.Data
                 throw new ArgumentNullException(nameof(destination));
             }
 
-            if (index < 0 || destination.Length < (index + 10))
+            if (index < 0 || destination.Length < (index + 7))
             {
                 throw new ArgumentException(nameof(index));
             }
