@@ -64,33 +64,19 @@ namespace Torroza.Tests
         }
 
         [Fact]
-        public void BatteryPowerOverflowEventIsSevenBytesInAStream()
+        public void EventRecordsAreSteppedOverByTheirOwnLength()
         {
-            var stream = new byte[] { (byte)Register.BatteryPowerOverflowEvent, 0, 0, 0, 0x10, 0x0E, 0, 0, (byte)Register.Volume, 0x39, 0x30, 0, 0 };
+            // Battery power overflow (7 bytes), autotest event (17), working days remaining (4), then a processor temperature.
+            var stream = new byte[33];
+            stream[0] = (byte)Register.BatteryPowerOverflowEvent; stream[4] = 0x10; stream[5] = 0x0E;
+            stream[8] = (byte)Register.AutotestEvent; stream[15] = 4;
+            stream[26] = (byte)Register.WorkingDaysRemaining; stream[27] = 0x10; stream[28] = 0x27;
+            stream[31] = (byte)Register.ProcessorTemperature; stream[32] = 25;
             var regs = new RegisterCoder().Decode(stream, 0, stream.Length).ToList();
             Assert.Equal(3600u, ((BatteryPowerOverflowEventData)regs[0]).Duration);
-            Assert.Equal(12345u, ((Volume)regs[1]).Value);
-        }
-
-        [Fact]
-        public void AutotestEventIsSeventeenBytesInAStream()
-        {
-            var stream = new byte[20];
-            stream[0] = (byte)Register.AutotestEvent;
-            stream[7] = 4;                                        // count
-            stream[18] = (byte)Register.ProcessorTemperature; stream[19] = 25;
-            var regs = new RegisterCoder().Decode(stream, 0, stream.Length).ToList();
-            Assert.Equal(4, ((AutotestEventData)regs[0]).Count);
-            Assert.Equal(25, ((ProcessorTemperature)regs[1]).Value);
-        }
-
-        [Fact]
-        public void WorkingDaysRemainingIsFourBytesInAStream()
-        {
-            var stream = new byte[] { (byte)Register.WorkingDaysRemaining, 0x10, 0x27, 0, 0, (byte)Register.ProcessorTemperature, 25 };
-            var regs = new RegisterCoder().Decode(stream, 0, stream.Length).ToList();
-            Assert.Equal(10000u, ((WorkingDaysRemaining)regs[0]).Value);
-            Assert.Equal(25, ((ProcessorTemperature)regs[1]).Value);
+            Assert.Equal(4, ((AutotestEventData)regs[1]).Count);
+            Assert.Equal(10000u, ((WorkingDaysRemaining)regs[2]).Value);
+            Assert.Equal(25, ((ProcessorTemperature)regs[3]).Value);
         }
 
         [Fact]
