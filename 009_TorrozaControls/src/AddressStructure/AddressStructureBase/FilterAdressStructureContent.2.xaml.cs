@@ -74,7 +74,7 @@ namespace Torroza.Controls.AddressStructure.AddressStructureBase
             if (addressStructureViewModel == null || addressStructureViewModel.AllNodes == null || !addressStructureViewModel.AllNodes.OfType<MeasurementPointNodeViewModelBase>().Any())
                 return;
 
-            var measuredValueses = addressStructureViewModel.AllNodes.OfType<MeasurementPointNodeViewModelBase>().Select(s => s.Node.MeasuredValue).Distinct().ToArray();
+            var measuredValueses = addressStructureViewModel.AllNodes.OfType<MeasurementPointNodeViewModelBase>().Where(s => s.Node != null).Select(s => s.Node.MeasuredValue).Distinct().ToArray();
             var converter = new MeasuredValueToDisplayName();
 
             // Only cold and hot water are offered; each box starts checked if any point measures
