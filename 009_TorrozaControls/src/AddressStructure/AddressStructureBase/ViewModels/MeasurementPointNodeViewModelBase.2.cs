@@ -31,9 +31,7 @@ namespace Torroza.Controls.AddressStructure.AddressStructureBase.ViewModels
         {
             get
             {
-                // Tests whether tree nodes implement IMeasurementPoint, and throws if a matching
-                // point has a null MainMeasurementPoint.
-                return TreeStructure.AllNodes.Where(node => (node is IMeasurementPoint) && ((IMeasurementPoint)node).MainMeasurementPoint.Equals(Node)).Cast<MeasurementPointNodeViewModelBase>().ToArray();
+                return TreeStructure.AllNodes.Where(node => (node is MeasurementPointNodeViewModelBase) && Equals(((MeasurementPointNodeViewModelBase)node).Node.MainMeasurementPoint, Node)).Cast<MeasurementPointNodeViewModelBase>().ToArray();
             }
         }
 
