@@ -1239,9 +1239,8 @@ namespace Torroza.Controls.AddressStructure.EditableAddressStructure.ViewModels
 			}
 			catch (Exception exception)
 			{
-				// Setting Cancel reports the failure to the completed handler as a cancellation,
-				// and the exception travels in Result because the handler checks e.Cancelled
-				// first.
+				// Setting Cancel reports the failure to the completed handler as a cancellation.
+				Log.Current.Write(string.Format("{0}; {1}", GetType().Name, MethodBase.GetCurrentMethod().Name), exception);
 				e.Cancel = true;
 				e.Result = exception;
 			}
@@ -1265,13 +1264,6 @@ namespace Torroza.Controls.AddressStructure.EditableAddressStructure.ViewModels
 			if (e.Cancelled)
 			{
 				BusyAgregator.IsBusyChanged(this, false);
-				if (e.Result is Exception)
-				{
-					// The exception stored in e.Result is rethrown on the UI thread, so the
-					// DeletingError message below is shown only when cancellation carried no
-					// exception.
-					throw e.Result as Exception;
-				}
 				MessageBox.Show(Application.Current.MainWindow, LanguageManager.String("DeletingError"));
 			}
 			else
