@@ -113,7 +113,7 @@ namespace Torroza.Controls.ReadsPanels.ViewModels
             {
                 bool fdFound = false;
                 var fdBegin = FilterDescriptors.FirstOrDefault(e => e.PropertyName == "MeasuredDate" && e.Operator == FilterOperator.IsGreaterThanOrEqualTo);
-                if (fdBegin != null)
+                if (fdBegin != null && fdBegin.GetDateTimeValue() != null)
                 {
                     if (fdBegin.GetDateTimeValue() is DateTime fdBeginValue)
                     {
@@ -231,12 +231,8 @@ namespace Torroza.Controls.ReadsPanels.ViewModels
             var fdGroup = FilterDescriptors.FirstOrDefault(e => e.PropertyName == "Group" && e.Operator == FilterOperator.StartsWith);
 
             var fdWm = FilterDescriptors.FirstOrDefault(e => e.PropertyName == "WatermeterNumber" && e.Value != null && !string.IsNullOrEmpty(e.Value.ToString()));
-            if(fdWm != null)
-            {
-                FilterDescriptors.Remove(fdWm);
-            }
 
-            var filters = FilterDescriptors.Where(e => !alarmFilters.Contains(e.PropertyName));
+            var filters = FilterDescriptors.Where(e => !alarmFilters.Contains(e.PropertyName) && e != fdWm);
             PageDescriptor<IViewRead> pageDescriptor = new PageDescriptor<IViewRead>(1, 1000, null, new List<FilterDescriptor>(filters));
             var sortedQuery = Query.OrderBy(e => e.DeviceTypeId).ThenBy(e => e.RadioNumber).ThenByDescending(e => e.MeasuredDate);
             var query = pageDescriptor.GetQueryWithFilterOnly(sortedQuery);
