@@ -201,13 +201,10 @@ namespace Torroza.Controls.ReadsPanels.ViewModels
             FilterDescriptor addressFilter = FilterDescriptors.FirstOrDefault(e => e.PropertyName == "BuildingAddressNode" && e.Operator == FilterOperator.StartsWith);
             FilterDescriptor groupFilter = FilterDescriptors.FirstOrDefault(e => e.PropertyName == "Group" && e.Operator == FilterOperator.StartsWith);
             FilterDescriptor wmFilter = FilterDescriptors.FirstOrDefault(e => e.PropertyName == "WatermeterNumber" && e.Value != null && !string.IsNullOrEmpty(e.Value.ToString()));
-            
-            // Remove Wm filter
-            if(wmFilter != null) FilterDescriptors.Remove(wmFilter);
 
 
-            //Initialize query real
-            IEnumerable<FilterDescriptor> filter = FilterDescriptors.Where(e => !alarmFilters.Contains(e.PropertyName));
+            //Initialize query real, without the Wm filter
+            IEnumerable<FilterDescriptor> filter = FilterDescriptors.Where(e => !alarmFilters.Contains(e.PropertyName) && e != wmFilter);
             PageDescriptor<IViewRead> pd = new PageDescriptor<IViewRead>(1, 1000, null, new List<FilterDescriptor>(filter));
             IQueryable<IViewRead> query = pd.GetQueryWithFilterOnly(Query.OrderBy(e => e.DeviceTypeId).ThenBy(e => e.RadioNumber).ThenByDescending(e => e.MeasuredDate));
 
