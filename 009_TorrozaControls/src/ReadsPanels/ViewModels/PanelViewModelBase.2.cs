@@ -438,12 +438,11 @@ namespace Torroza.Controls.ReadsPanels.ViewModels
             var groupFilter = FilterDescriptors.FirstOrDefault(e => e.PropertyName == "Group" &&
                 e.Operator == FilterOperator.StartsWith);
 
-            // The meter number filter is taken out of the descriptor list, so it is applied in
-            // memory only to water meter reads. This changes the shared FilterDescriptors list.
+            // The meter number filter is left out of the database filter, so it is applied in
+            // memory only to water meter reads.
             var watermeterNumber = FilterDescriptors.FirstOrDefault(e => e.PropertyName == "WatermeterNumber" && 
                 e.Value != null && !string.IsNullOrEmpty(e.Value.ToString()));
-            if (watermeterNumber != null) FilterDescriptors.Remove(watermeterNumber);
-            var colFilter = FilterDescriptors.Where(e => !alarmFilters.Contains(e.PropertyName));
+            var colFilter = FilterDescriptors.Where(e => !alarmFilters.Contains(e.PropertyName) && e != watermeterNumber);
 
             // When rows are thinned after loading, the count below is only an upper bound, and the
             // warning is worded to say so.
