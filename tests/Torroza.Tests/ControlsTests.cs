@@ -148,6 +148,25 @@ namespace Torroza.Tests
             Assert.True(point.MainMeter);
         }
 
+        #region Issue 39 (part 009, address structure to reads panels)
+
+        [Fact]
+        public void CheckingAStreetAboveAPartlyCheckedBuildingCountsEveryPoint()
+        {
+            var street = DatabaseTests.NewNode("Main", AddressNodeTypes.Street);
+            var building = DatabaseTests.NewNode("5", AddressNodeTypes.Building, street);
+            var p1 = DatabaseTests.NewPoint("WM1", 1, building);
+            var p2 = DatabaseTests.NewPoint("WM2", 2, building);
+            var vm = new CheckableAddressStructureViewModel();
+            vm.SetModels(new IMeasurementPoint[] { p1, p2 }, new IMeasurementPoint[] { p1 }, new IAddressNode[] { street, building });
+
+            ((CheckableAddressNodeViewModel)vm.RootNodes.Single()).IsChecked = true;
+
+            Assert.Equal(2, vm.CheckedMeasurePointsCount);
+        }
+
+        #endregion
+
         [Fact]
         public void PinEditionTakesFourHexSignsAsTheDevicePin()
         {
