@@ -165,6 +165,17 @@ namespace Torroza.Tests
             Assert.Equal(2, vm.CheckedMeasurePointsCount);
         }
 
+        [Fact]
+        public void ReadsCollectorWithAThreeSignLoginCannotBeSaved()
+        {
+            var vm = new Torroza.Controls.ReadsCollectorsPanel.ViewModels.ReadsCollectorEditViewModel(null, new Torroza.Terminals.Remote.Models.ReadCollector(Guid.NewGuid()));
+
+            vm.LoginName = "abc";
+            vm.Description = "Collector";
+
+            Assert.False(vm.SaveCommand.CanExecute(null));
+        }
+
         #endregion
 
         [Fact]
