@@ -174,6 +174,26 @@ namespace Torroza.Tests
             Assert.Equal("4.2\n", System.IO.File.ReadAllText(File("g.csv")));
         }
 
+        #region Issue 39 (part 009, export template window)
+
+        [Fact]
+        public void SavedTemplateColumnWithoutAHeaderIsNotChosen()
+        {
+            var format = new ExportTemplateFormatSettings
+            {
+                ColumnSeparator = ";", TextQualifier = "", DatetimeFormat = "yyyy",
+                DecimalPart = new RoundSettings { Rounding = FloatPointRounding.RoundDown, NumberOfDecimalPlaces = 1, DecimalSeparator = '.' },
+                FileSettings = new ExportFileSettings { Encoding = EncodingType.Utf8, EndOfLineSeparator = EndOfLineSeparatorType.Lf }
+            };
+            TemplateExportStrategyFactory.GetStrategy(ExportPatternStrategy.Default, PanelType.HeatmeterPanel).Export(new ExportTemplateSettings { Columns = new[] { "NoSuchColumn" }, Format = format });
+
+            var vm = new Torroza.Controls.Export.ExportTemplateConfiguration.ViewModels.ExportConfigurationViewModel(PanelType.HeatmeterPanel);
+
+            Assert.DoesNotContain(null, vm.ChosenHeaders);
+        }
+
+        #endregion
+
         [Fact]
         public void MonthlyReportAddsOneVolumeColumnPerMonthNewestFirst()
         {
