@@ -275,6 +275,13 @@ namespace Torroza.Controls.Reports.WaterBilance
                     bw.DoWork += (ss, ee) => (ee.Argument as WaterBilance)?.Serve();
                     bw.RunWorkerCompleted += (ss, ee) =>
                     {
+                        if (ee.Error != null)
+                        {
+                            MessageBox.Show(ee.Error.Message);
+                            this.IsBusy = false;
+                            return;
+                        }
+
                         // Date parts are not zero-padded, so 9:05 appears as _9_5.
                         String fileName = String.Format("{0}__{1}__{2}_{3}_{4}_{5}_{6}",
                             LanguageManager.String("MeasurementPointBalance"), _mainMeasurementPoint.Name,
