@@ -306,6 +306,7 @@ namespace Torroza.Controls.SettingsPanel.ViewModels
         {
             if (!CanSelectWindowsMobile && IsWindowsMobileSelected)
             {
+                IsWindowsMobileSelected = false;
                 IsNoTerminalSelected = true;
             }
         }
