@@ -165,6 +165,15 @@ namespace Torroza.Controls.TerminalManagement.Views
 
         private void ListOnDeviceView_OnSelectionChanged(object sender, SelectionChangedEventArgs e)
         {
+            // The row just added to the selection is the one the user clicked.
+            var added = e.AddedItems.OfType<RouteViewModel>().LastOrDefault();
+            if (added != null)
+            {
+                added.Selected = !added.Selected;
+                RefreshHederCurrentRoutesChecked();
+                return;
+            }
+
             SetCurrentRoutesCheckedBySelect();
         }
 
@@ -253,6 +262,15 @@ namespace Torroza.Controls.TerminalManagement.Views
 
         private void RoutesListView_OnSelectionChanged(object sender, SelectionChangedEventArgs e)
         {
+            // As on the device list, the row just added to the selection is the one clicked.
+            var added = e.AddedItems.OfType<RouteViewModel>().LastOrDefault();
+            if (added != null)
+            {
+                added.Selected = !added.Selected;
+                RefreshHederAllRoutesChecked();
+                return;
+            }
+
             SetAllRoutesCheckedBySelect();
         }
 
