@@ -48,6 +48,31 @@ namespace Torroza.Tests
         }
 
         [Fact]
+        public void DeletingABuildingFromARouteRenumbersTheOthersWithoutAGap()
+        {
+            var dir = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "torroza-route-" + Guid.NewGuid().ToString("N"));
+            var model = new Torroza.Database.Local.Model(dir);
+            var street = DatabaseTests.NewNode("Main", AddressNodeTypes.Street);
+            var route = new Torroza.Import.Models.Route { Name = "R" };
+            model.AddRoute(route);
+            for (int i = 1; i <= 3; i++)
+            {
+                var building = DatabaseTests.NewNode(i.ToString(), AddressNodeTypes.Building, street);
+                model.AddAddressNode(building);
+                model.AddAddressNodeRoute(new Torroza.Controls.RoutesManager.ViewModels.RouteAddressNode(route, building, i));
+            }
+            var vm = new Torroza.Controls.RoutesManager.ViewModels.RouteContentViewModel(route, model);
+
+            vm.SelectedBuilding = vm.BuildingCollection[1];
+            vm.DeleteSelectedBuilding();
+
+            Assert.Equal(new[] { "1", "3" }, vm.BuildingCollection.Select(b => b.AddressNode.Name));
+            Assert.Equal(new[] { 1, 2 }, vm.BuildingCollection.Select(b => b.OrderNumer));
+            model.Dispose();
+            System.IO.Directory.Delete(dir, true);
+        }
+
+        [Fact]
         public void FilterWithoutValueIsLeftOutAndDefaultOrderIsById()
         {
             var filters = new List<FilterDescriptor>
