@@ -38,6 +38,17 @@ namespace Torroza.Tests
         }
 
         [Fact]
+        public void ASavedAndroidTerminalFoundUnavailableIsSavedAsNoTerminal()
+        {
+            WithTerminalSetting(Terminals.Types.Android, () =>
+            {
+                var viewModel = new TerminalSettingsWindowViewModel { CanSelectAndroid = false };
+                viewModel.SaveChanges();
+                Assert.Equal(Terminals.Types.NoTerminal, SettingsManager.GetTerminalSetting());
+            });
+        }
+
+        [Fact]
         public void ASavedRemoteTerminalWithoutRemoteAccessFallsBackToNoTerminal()
         {
             WithTerminalSetting(Terminals.Types.Remote, () =>
