@@ -324,6 +324,7 @@ namespace Torroza.Controls.SettingsPanel.ViewModels
         {
             if (!CanSelectSonarMobile1 && IsSonarMobile1Selected)
             {
+                IsSonarMobile1Selected = false;
                 IsNoTerminalSelected = true;
             }
         }
