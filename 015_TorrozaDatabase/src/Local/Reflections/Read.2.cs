@@ -408,11 +408,10 @@ namespace Torroza.Database.Local.Reflections
                             // keeps the DataRow default of DBNull.
                             if (alarm.IsActive != null) { row2["IsActive"] = alarm.IsActive; }
                             if (alarm.IsStored != null) { row2["IsStored"] = alarm.IsStored; }
-                            // A FirstOccurrence equal to DateTime(1,1,1) is treated as "no value"
-                            // and stored as NULL, just like a null one. LastOccurrence gets no
-                            // such check.
+                            // A FirstOccurrence or LastOccurrence equal to DateTime(1,1,1) is
+                            // treated as "no value" and stored as NULL, just like a null one.
                             row2["FirstOccurrence"] = alarm.FirstOccurrence == null || alarm.FirstOccurrence == tDate ? (object)System.DBNull.Value : alarm.FirstOccurrence;
-                            row2["LastOccurrence"] = alarm.LastOccurrence == null ? (object)System.DBNull.Value : alarm.LastOccurrence;
+                            row2["LastOccurrence"] = alarm.LastOccurrence == null || alarm.LastOccurrence == tDate ? (object)System.DBNull.Value : alarm.LastOccurrence;
 
                             dt3.Rows.Add(row2);
                         }
