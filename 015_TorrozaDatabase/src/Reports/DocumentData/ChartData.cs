@@ -61,7 +61,11 @@ namespace Torroza.Database.Reports.DocumentData
                 return null;
             }
             set {
-                // Assumes the serializer hands over a non-null array.
+                if (value == null)
+                {
+                    SourceDataAxis = null;
+                    return;
+                }
                 SourceDataAxis = new KeyValuePair<int, int>[value.Length];
                 for (int i = 0; i < value.Length; i++)
                     SourceDataAxis[i] = new KeyValuePair<int, int>(value[i].Key, value[i].Value);
