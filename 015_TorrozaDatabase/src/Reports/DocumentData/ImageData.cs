@@ -9,6 +9,10 @@ namespace Torroza.Database.Reports.DocumentData
     /// </summary>
     public class ImageData : IDisposable
     {
+        public ImageData()
+        {
+        } //required for deserializer
+
         public ImageData(bool newPage, bool scaleToFit, string title, byte[] data)
         {
             NewPage = newPage;
