@@ -95,6 +95,21 @@ namespace Torroza.Tests
         }
     
         [Fact]
+        public void AddModelsSetAddsANodeUnderANewParentThoughARootHasItsName()
+        {
+            var model = new Model(_dir);
+            model.AddAddressNode(NewNode("Main", AddressNodeTypes.Street));
+            var street = NewNode("Main", AddressNodeTypes.Street, NewNode("Town", AddressNodeTypes.Locality));
+            var set = new Torroza.Import.Classes.Objects();
+            set.AddressNodes.AddRange(new[] { street.Parent, street });
+
+            model.AddModelsSet(set);
+
+            Assert.Equal(new[] { "Main" }, model.AddressNode.Where(e => e.AddressNode2.Name == "Town").Select(e => e.Name));
+            model.Dispose();
+        }
+    
+        [Fact]
         public void AddressStructureRoutesAndAesKeysAreEdited()
         {
             var streetA = NewNode("A", AddressNodeTypes.Street);
