@@ -147,6 +147,22 @@ namespace Torroza.Tests
         }
     
         [Fact]
+        public void ModifyAddressNodeRouteChangesTheOrderNumber()
+        {
+            var building = NewNode("1", AddressNodeTypes.Building);
+            var route = new Imported.Route { Name = "R" };
+            var model = new Model(_dir);
+            model.AddAddressNode(building);
+            model.AddRoute(route);
+            model.AddAddressNodeRoute(new RouteLink(route, building, 3));
+
+            model.ModifyAddressNodeRoute(new RouteLink(route, building, 5));
+
+            Assert.Equal(5, model.AddressNodeRoute.Single().OrderNumber);
+            model.Dispose();
+        }
+    
+        [Fact]
         public void ReadsPanelViewsReturnTheReadsPutIn()
         {
             var building = NewNode("1", AddressNodeTypes.Building);
