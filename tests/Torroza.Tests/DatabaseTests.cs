@@ -264,6 +264,33 @@ namespace Torroza.Tests
         }
     
         [Fact]
+        public void WaterBalanceSumsTheSubMetersThoughAnUnrelatedMeterHasNoUsage()
+        {
+            TestProgram.Start();
+            var building = NewNode("1", AddressNodeTypes.Building);
+            var main = NewPoint("M", 1, building);
+            main.MainMeter = true;
+            var sub = NewPoint("S", 2, building);
+            var model = new Model(_dir);
+            model.AddAddressNode(building);
+            foreach (var point in new[] { main, sub, NewPoint("X", 3, building) }) model.AddMeasurementPoint(point);
+            model.AssignMainMeasurementPoint(new[] { sub }, main);
+            DateTime from = new DateTime(2024, 1, 1), to = new DateTime(2024, 1, 31);
+            foreach (var (point, first, last) in new[] { (main, 100m, 130m), (sub, 10m, 30m) })
+            {
+                model.AddRead(NewRead(point, from, first));
+                model.AddRead(NewRead(point, to, last));
+            }
+            var report = new Torroza.Database.Reports.WaterBilance("Balance", model.MeasurementPoint.ToList(), model.Read.ToList(), new List<ReadTypes> { ReadTypes.Instant }, from, to);
+
+            report.Serve();
+
+            using (var xlsx = DocumentFormat.OpenXml.Packaging.SpreadsheetDocument.Open(new MemoryStream(report.XlsxResultFile), false))
+                Assert.Equal(new[] { "1", "30", "20", "10" }, xlsx.WorkbookPart.WorksheetParts.First().Worksheet.Descendants<DocumentFormat.OpenXml.Spreadsheet.CellValue>().Select(v => v.Text).Take(4));
+            model.Dispose();
+        }
+    
+        [Fact]
         public void UpdateKeepsACurrentFileAndVersionsOfOtherFiles()
         {
             var file = Path.Combine(_dir, "current.sdf");
