@@ -12,6 +12,7 @@ using Xunit;
 using Read = Torroza.Database.Local.Read;
 using Imported = Torroza.Import.Models;
 using RouteLink = Torroza.Controls.RoutesManager.ViewModels.RouteAddressNode;
+using Docs = Torroza.Database.Reports.DocumentData;
 
 namespace Torroza.Tests
 {
@@ -288,6 +289,19 @@ namespace Torroza.Tests
             using (var xlsx = DocumentFormat.OpenXml.Packaging.SpreadsheetDocument.Open(new MemoryStream(report.XlsxResultFile), false))
                 Assert.Equal(new[] { "1", "30", "20", "10" }, xlsx.WorkbookPart.WorksheetParts.First().Worksheet.Descendants<DocumentFormat.OpenXml.Spreadsheet.CellValue>().Select(v => v.Text).Take(4));
             model.Dispose();
+        }
+    
+        [Fact]
+        public void ReportDocumentWithAnImageAndAChartWithoutAxesIsWrittenAndReadBack()
+        {
+            var document = new Docs.DocumentData();
+            document.AddElement(new Docs.ImageData(false, true, "Logo", new byte[] { 1, 2 }));
+            document.AddElement(new Docs.ChartData());
+
+            var loaded = Docs.Serializer.DeserializeFromBytes<Docs.DocumentData>(Docs.Serializer.SerializeToBytes(document));
+
+            Assert.Equal(new byte[] { 1, 2 }, loaded.Elements.OfType<Docs.ImageData>().Single().Data);
+            Assert.Null(loaded.Elements.OfType<Docs.ChartData>().Single().SourceDataAxis);
         }
     
         [Fact]
