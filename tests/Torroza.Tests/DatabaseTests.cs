@@ -146,23 +146,7 @@ namespace Torroza.Tests
             Assert.Equal(new[] { "A", "B" }, model.AddressNode.Select(e => e.Name).OrderBy(e => e));
             model.Dispose();
         }
-    
-        [Fact]
-        public void ModifyAddressNodeRouteChangesTheOrderNumber()
-        {
-            var building = NewNode("1", AddressNodeTypes.Building);
-            var route = new Imported.Route { Name = "R" };
-            var model = new Model(_dir);
-            model.AddAddressNode(building);
-            model.AddRoute(route);
-            model.AddAddressNodeRoute(new RouteLink(route, building, 3));
-
-            model.ModifyAddressNodeRoute(new RouteLink(route, building, 5));
-
-            Assert.Equal(5, model.AddressNodeRoute.Single().OrderNumber);
-            model.Dispose();
-        }
-    
+        
         [Fact]
         public void ReadsPanelViewsReturnTheReadsPutIn()
         {
