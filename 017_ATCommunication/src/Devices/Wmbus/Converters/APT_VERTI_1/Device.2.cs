@@ -176,10 +176,10 @@ namespace AT.Communication.Devices.Wmbus.Converters.APT_VERTI_1
                         progressSemaphore.Wait();
                     }
 
-                    // Reaches zero when every task has either failed to be added or reported
-                    // completion. It is kept in _taskCompletedCountdowns so a task list clear or
-                    // dispose can release this wait.
-                    using (var taskCompletedCountdown = new CountdownEvent(tasks.Length))
+                    // Reaches zero when every task with data has either failed to be added or
+                    // reported completion. It is kept in _taskCompletedCountdowns so a task list
+                    // clear or dispose can release this wait.
+                    using (var taskCompletedCountdown = new CountdownEvent(tasks.Count(task => task.TaskData != null)))
                     {
                         lock (_taskCompletedCountdowns)
                         {
