@@ -459,12 +459,15 @@ namespace AT.Communication.Devices.Wmbus.Converters.APT_VERTI_1
     /// </summary>
     protected override void OnDisposing()
     {
-      foreach (CountdownEvent countdownEvent in _taskCompletedCountdowns)
+      lock (_taskCompletedCountdowns)
       {
-        while (!countdownEvent.Signal()) { }
-      }
+        foreach (CountdownEvent countdownEvent in _taskCompletedCountdowns)
+        {
+          while (!countdownEvent.Signal()) { }
+        }
 
-      _taskCompletedCountdowns.Clear();
+        _taskCompletedCountdowns.Clear();
+      }
       _taskCompletedCountdowns = null;
       DataSource.OnDataReceived -= DataSource_OnDataReceived;
 
