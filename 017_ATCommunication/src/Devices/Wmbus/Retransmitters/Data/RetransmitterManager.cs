@@ -133,7 +133,9 @@ namespace AT.Communication.Devices.Wmbus.Retransmitters.Data
                     var header2 = new Header.HeaderB7.HeaderB7(encodedData);
 
                     this._retransmitterResult.RetransmitterHeadersData.Add(header2);
-                    this._retransmitterResult.RetransmittersData.AddRange(header2.Decode(encodedData));
+                    var decoded2 = header2.Decode(encodedData);
+                    if (decoded2 != null)
+                        this._retransmitterResult.RetransmittersData.AddRange(decoded2);
 
                     SetHeaders(data2);
                     break;
