@@ -736,7 +736,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.APT_WMBUS_NA_1
             // These checks run after the loop because each one needs every member of its group:
             // pulse count with pulse weight, all four reading date parts, all six auto-reset
             // periods, and both parts of each threshold. A group supplied only in part keeps its
-            // flag clear, unless the loop has already set that flag.
+            // flag clear, and the flags the loop set for it are cleared again.
             if (entry.Volume.NumberOfPulses.Data != null && entry.Volume.VPerRev.Data != null)
                 entry.VPerRevAndNumberOfPulsesFlag = true;
 
@@ -763,11 +763,9 @@ namespace AT.Communication.Devices.Wmbus.Terminals.APT_WMBUS_NA_1
             if (entry.ReverseVolumeThreshold.VolumeThreshold.Data != null && entry.ReverseVolumeThreshold.FlowThreshold.Data != null)
                 entry.ReverseVolumeThresholdFlag = true;
 
-            if (entry.MeasurementWithoutChangeThreshold.VolumeDuringTheDay.Data != null && entry.MeasurementWithoutChangeThreshold.VolumeDuringPeriod.Data != null && entry.MeasurementWithoutChangeThreshold.Period.Data != null)
-                entry.MeasurementWithoutChangeThresholdFlag = true;
+            entry.MeasurementWithoutChangeThresholdFlag = entry.MeasurementWithoutChangeThreshold.VolumeDuringTheDay.Data != null && entry.MeasurementWithoutChangeThreshold.VolumeDuringPeriod.Data != null && entry.MeasurementWithoutChangeThreshold.Period.Data != null;
 
-            if (entry.LeakageThreshold.Duration.Data != null && entry.LeakageThreshold.Threshold.Data != null)
-                entry.LeakageThresholdFlag = true;
+            entry.LeakageThresholdFlag = entry.LeakageThreshold.Duration.Data != null && entry.LeakageThreshold.Threshold.Data != null;
 
             return new Communication.Protocols.APT_WMBUS_NA_1.Frame(GetWmbusFrameHeader(0x73),
                 entry,
