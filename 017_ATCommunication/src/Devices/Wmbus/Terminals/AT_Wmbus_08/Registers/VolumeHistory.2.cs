@@ -95,15 +95,16 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_08.Registers
 		protected override ReadData[] OnDecode(byte[] data)
 		{
 			// Without a date from DecodeManually, the device clock is used and the reading is
-			// marked as sure.
+			// marked as sure. The clock date is not stored, so each later decode reads the clock again.
 			var isSureReading = false;
-			if (!_readDateTime.HasValue)
+			var readDateTime = _readDateTime;
+			if (!readDateTime.HasValue)
 			{
-				_readDateTime = ClockValue;
+				readDateTime = ClockValue;
 				isSureReading = true;
 			}
 
-			return InternalDecode(data, _readDateTime.Value, isSureReading);
+			return InternalDecode(data, readDateTime.Value, isSureReading);
 		}
 
 		public override bool Decode(byte[] data)
