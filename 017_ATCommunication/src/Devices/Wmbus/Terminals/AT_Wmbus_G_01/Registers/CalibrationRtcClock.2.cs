@@ -15,12 +15,12 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_G_01.Registers
 	{
 		public override sbyte MinValue
 		{
-			get { return -126; }
+			get { return -62; }
 		}
 
 		public override sbyte MaxValue
 		{
-			get { return 126; }
+			get { return 62; }
 		}
 
 		public override byte Length
@@ -42,8 +42,8 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_G_01.Registers
 		{
 			var posNeg = (data[0] & 0x80) != 0x00;
 
-			// Only 5 bits are kept, so a decoded value never exceeds ±62 even though MinValue and
-			// MaxValue allow ±126.
+			// Only 5 bits are kept, so a decoded value never exceeds ±62, the MinValue and
+			// MaxValue limits.
 			var ret = (sbyte)(data[0] & 0x1f);
 
 			if (!posNeg)
