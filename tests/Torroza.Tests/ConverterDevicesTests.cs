@@ -48,6 +48,15 @@ namespace Torroza.Tests
             Assert.Null(manager.GetOrginalFrame(Relayed(0xB6, 60, 0x10, 0x20, 0x30, 0x40, 0x2D, 0x2C)));
             Assert.Null(manager.GetOrginalFrame(Relayed(0xB7, 6, 0x10, 0x20, 0x30, 0x40, 0x2D, 0x2C)));
         }
+
+        [Fact]
+        public void RelayHeadersWithAB7BlockAreListed()
+        {
+            // the retransmitter's header, then a 0xB7 block with configuration length 2
+            var result = new RetransmitterManager().GetResult(RelayHeader.Concat(new byte[] { 0xB7, 2, 0x10, 0x20 }).ToArray());
+
+            Assert.IsType<AT.Communication.Devices.Wmbus.Retransmitters.Data.Header.HeaderB7.HeaderB7>(Assert.Single(result.RetransmitterHeadersData));
+        }
     
         [Fact]
         public void GsmModuleReadRegistersRequestAndAnswerDecodeIntoRegisterValues()
