@@ -4,6 +4,7 @@ using Xunit;
 using EventTypes = AT.Models.Events.Types;
 using Eitn = AT.Communication.Devices.Wmbus.Terminals.E_ITN_30_51;
 using Wmbus161 = AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_16_1.Registers;
+using G01 = AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_G_01.Registers;
 
 namespace Torroza.Tests
 {
@@ -42,6 +43,19 @@ namespace Torroza.Tests
             Assert.Equal((ushort)1234, ((Eitn.Registers.BearingsPrevYear)registers.GetOrCreateRegister((byte)Eitn.EitnApplicationData.BearingsPreviousYear)).Value);
             Assert.Equal((ushort)300, ((Eitn.Registers.BearingsActualYear)registers.GetOrCreateRegister((byte)Eitn.EitnApplicationData.EnergyPrevious)).Value);
             Assert.Equal(21.5m, ((Eitn.Registers.AverageTempPrevYear)registers.GetOrCreateRegister((byte)Eitn.EitnApplicationData.PreviousAverageTemperature)).Value);
+        }
+
+        [Fact]
+        public void FullHourlyArchiveIsReadOldestFirst()
+        {
+            // energy, year 2024, 15.03 10:00, 12 entries with the newest in slot 0; slot k holds k + 1
+            var data = new byte[58];
+            new byte[] { 0, 0, 0xE8, 0x07, 3, 15, 10, 0, 12, 0 }.CopyTo(data, 0);
+            for (var k = 0; k < 12; k++) data[13 + 4 * k] = (byte)(k + 1);
+            var archive = new G01.ArchiveHours(22);
+
+            Assert.True(archive.Decode(data), archive.Error?.ToString());
+            Assert.Equal(new uint[] { 2, 3, 4, 5, 6, 7, 8, 9, 10, 11, 12, 1 }, archive.Value.Records);
         }
 
         [Fact]
