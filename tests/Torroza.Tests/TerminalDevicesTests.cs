@@ -59,6 +59,17 @@ namespace Torroza.Tests
         }
 
         [Fact]
+        public void RtcCalibrationAtItsLimitReadsBackUnchanged()
+        {
+            var calibration = new G01.CalibrationRtcClock();
+            Assert.True(calibration.Encode(calibration.MaxValue), calibration.Error?.ToString());
+
+            var read = new G01.CalibrationRtcClock();
+            Assert.True(read.Decode(calibration.Data), read.Error?.ToString());
+            Assert.Equal(calibration.MaxValue, read.Value);
+        }
+
+        [Fact]
         public void FrameWithoutManufacturerDataIsReportedNotThrown()
         {
             var frame = new Frame(Frame(0x78, 0x01, 0xFD, 0x17, 0x00), false);
