@@ -4,6 +4,7 @@ using Xunit;
 using EventTypes = AT.Models.Events.Types;
 using Eitn = AT.Communication.Devices.Wmbus.Terminals.E_ITN_30_51;
 using Wmbus161 = AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_16_1.Registers;
+using Wmbus01 = AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_01;
 using G01 = AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_G_01.Registers;
 
 namespace Torroza.Tests
@@ -67,6 +68,18 @@ namespace Torroza.Tests
             var read = new G01.CalibrationRtcClock();
             Assert.True(read.Decode(calibration.Data), read.Error?.ToString());
             Assert.Equal(calibration.MaxValue, read.Value);
+        }
+
+        [Fact]
+        public void FlowPeriodFallsBackToOneMinuteWhenTheLeakagePeriodIsZero()
+        {
+            var registers = new Wmbus01.RegistersCollection(new[] { AT.Enums.WaterMeterPulseTypes.PULSE_1_L_PER_IMP }, new AT.Communication.Registers.Coders.UnsupportedRegisters());
+            var leakage = (Wmbus01.Registers.PeriodLeakage)registers.GetOrCreateRegister(12);
+            var flow = (Wmbus01.Registers.PeriodFlowMin)registers.GetOrCreateRegister(11);
+            Assert.True(leakage.Decode(new byte[] { 0 }));
+
+            Assert.True(flow.Encode(5), flow.Error?.ToString());
+            Assert.Equal(new byte[] { 1 }, flow.Data);
         }
 
         [Fact]
