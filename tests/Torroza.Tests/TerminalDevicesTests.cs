@@ -5,6 +5,7 @@ using EventTypes = AT.Models.Events.Types;
 using Eitn = AT.Communication.Devices.Wmbus.Terminals.E_ITN_30_51;
 using Wmbus161 = AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_16_1.Registers;
 using Wmbus01 = AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_01;
+using Wmbus08 = AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_08.Registers;
 using G01 = AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_G_01.Registers;
 
 namespace Torroza.Tests
@@ -80,6 +81,20 @@ namespace Torroza.Tests
 
             Assert.True(flow.Encode(5), flow.Error?.ToString());
             Assert.Equal(new byte[] { 1 }, flow.Data);
+        }
+
+        [Fact]
+        public void MonthlyPulseCountsAreLittleEndian()
+        {
+            var clock = new Wmbus08.Clock();
+            Assert.True(clock.Decode(new byte[] { 0, 0, 12, 6, 15, 3, 24 }), clock.Error?.ToString()); // 15.03.2024 12:00
+            var data = new byte[50];
+            data[0] = 1; data[1] = 3;                 // logged on 1 March
+            data[10] = 0x39; data[11] = 0x30;         // March's slot: 12345 pulses
+            var history = new Wmbus08.VolumeHistory(1m, clock);
+
+            Assert.True(history.Decode(data), history.Error?.ToString());
+            Assert.Equal(12345m, ((AT.Models.Parameters.Numeric)history.Value[0].Parameters[0]).Value);
         }
 
         [Fact]
