@@ -251,7 +251,7 @@ namespace Torroza.Import.Imports
         /// </summary>
         public virtual void Dispose()
         {
-            if (Worker.IsBusy)
+            if (Worker != null && Worker.IsBusy)
             {
                 Cancel();
             }
