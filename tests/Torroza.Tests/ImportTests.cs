@@ -90,6 +90,20 @@ namespace Torroza.Tests
         }
 
         [Fact]
+        public void EachBuildingIsPutOnceOnTheRouteItsRowsName()
+        {
+            var model = NewModel();
+            var file = WriteFile("pc3.csv", Pc3Header,
+                "G;B1;;L1;;1001;2;1;0;;AT-WMBUS-01;Basic;M;;;;;R1;;",
+                "G;B1;;L2;;1002;2;1;0;;AT-WMBUS-01;Basic;M;;;;;R1;;",
+                "G;B2;;L1;;1003;2;1;0;;AT-WMBUS-01;Basic;M;;;;;R1;;");
+
+            model.AddModelsSet((Objects)Run(new ImportPc3FromCsv(ImportTypes.TorrozaPc3Csv, file, MeasurementPointNameSource.RadioNumber, false, model)));
+
+            Assert.Equal(new[] { "B1 1", "B2 2" }, model.AddressNodeRoute.ToList().OrderBy(e => e.OrderNumer).Select(e => e.AddressNode.Name + " " + e.OrderNumer));
+        }
+
+        [Fact]
         public void RowsBreakingTheRulesAndDuplicatesInFileOrDatabaseAreReportedNotImported()
         {
             var model = NewModel();
@@ -215,5 +229,6 @@ namespace Torroza.Tests
             var read = model.Read.Single();
             Assert.Equal(new object[] { 12.5m, new DateTime(2020, 5, 1), 0x8001 }, new object[] { read.WaterMeterRead.Volume, read.MeasurementDate, read.DiagnosticRead.ErrorCode });
         }
+
     }
 }
