@@ -230,5 +230,26 @@ namespace Torroza.Tests
             Assert.Equal(new object[] { 12.5m, new DateTime(2020, 5, 1), 0x8001 }, new object[] { read.WaterMeterRead.Volume, read.MeasurementDate, read.DiagnosticRead.ErrorCode });
         }
 
+        private static Settings MdbSettings(MeasurementPointNameSource source) => new Settings(ImportTypes.TorrozaPc2Mdb, "pc2.mdb", source, false, Types.AtWmbus01, Types.AtWmbus01, Types.AtWmbus01,
+            Types.AtWmbus01, AT.Models.Devices.Models.AtWmbus01.Basic, AT.Models.Devices.Models.AtWmbus01.Basic, AT.Models.Devices.Models.AtWmbus01.Basic, AT.Models.Devices.Models.AtWmbus01.Basic);
+
+        private static void RunTasks(params TaskBase[] tasks)
+        {
+            foreach (var task in tasks) task.Run(new BackgroundWorker { WorkerReportsProgress = true });
+        }
+
+        [Fact]
+        public void DevicesNamedByTheNoteAreTakenAlsoWithoutARadioNumber()
+        {
+            var settings = MdbSettings(MeasurementPointNameSource.Note);
+            var n = DBNull.Value;
+            var devices = new Devices(settings) { Rows = Table(new Inkasent2PcDataSet.UrządzeniaDataTable(),
+                new object[] { 1000, n, n, n, 4242, 2, 1, 1, false, "bath" }, new object[] { 1001, n, n, n, n, 2, 1, 1, false, "hall" }) };
+            RunTasks(devices);
+
+            Assert.Empty(devices.Errors);
+            Assert.Equal(new[] { "bath", "hall" }, settings.Objects.MeasurementPoints.Select(e => e.Name));
+        }
+
     }
 }
