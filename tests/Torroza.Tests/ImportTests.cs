@@ -251,5 +251,17 @@ namespace Torroza.Tests
             Assert.Equal(new[] { "bath", "hall" }, settings.Objects.MeasurementPoints.Select(e => e.Name));
         }
 
+        [Fact]
+        public void AWaterReadWithFlagsButNoErrorColumnKeepsTheFlagsAsItsErrorCode()
+        {
+            var settings = MdbSettings(MeasurementPointNameSource.RadioNumber);
+            var n = DBNull.Value;
+            RunTasks(new Devices(settings) { Rows = Table(new Inkasent2PcDataSet.UrządzeniaDataTable(), new object[] { 1000, n, n, n, 4242, 2, 1, 1, false, n }) },
+                new WaterReads(settings) { Rows = Table(new Inkasent2PcDataSet.ODCZYTY_WODOMIERZYDataTable(),
+                    new object[] { 5, 4242, new DateTime(2020, 5, 1), 12.5, n, (short)1, n, n, n, n, n, n, n, n, n, n }) });
+
+            Assert.Equal(1, ((Objects)settings.Objects).DiagnosticReads.Single().ErrorCode);
+        }
+
     }
 }
