@@ -263,5 +263,18 @@ namespace Torroza.Tests
             Assert.Equal(1, ((Objects)settings.Objects).DiagnosticReads.Single().ErrorCode);
         }
 
+        [Fact]
+        public void ARejectedDoubledReadLeavesNoDiagnosticData()
+        {
+            var settings = MdbSettings(MeasurementPointNameSource.RadioNumber);
+            var n = DBNull.Value;
+            RunTasks(new Devices(settings) { Rows = Table(new Inkasent2PcDataSet.UrządzeniaDataTable(), new object[] { 1000, n, n, n, 4242, 2, 1, 1, false, n }) },
+                new WaterReads(settings) { Rows = Table(new Inkasent2PcDataSet.ODCZYTY_WODOMIERZYDataTable(),
+                    new object[] { 5, 4242, new DateTime(2020, 5, 1), 12.5, n, n, n, n, n, n, n, n, n, n, n, n },
+                    new object[] { 6, 4242, new DateTime(2020, 5, 1), 13.5, n, n, n, n, n, n, n, n, n, n, n, n }) });
+
+            var objects = (Objects)settings.Objects;
+            Assert.Equal(objects.Reads.Single(), objects.DiagnosticReads.Single().Read);
+        }
     }
 }
