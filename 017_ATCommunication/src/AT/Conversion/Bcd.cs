@@ -129,6 +129,7 @@ namespace AT.Conversion
                     value /= 10;
                     destinationArray[index] = (byte)((lo << 4) | 0x0F);
                     index--;
+                    if (index < destinationIndex) return;
                 }
                 // Same digit packing as the little endian branch, with the index moving down
                 // instead of up.
