@@ -57,8 +57,8 @@ namespace Apt.Utils.HexFormats.IntelHex
 
         /// <summary>
         /// Returns the data-record bytes in record order up to the end-of-file record, or null if
-        /// there is none. Gaps between records are not filled. Leading fill from address 0 happens
-        /// only when the very first record is a data record.
+        /// there is none. Gaps between records are filled with fillByte, and so is the start from
+        /// address 0 when fillFromStart is set.
         /// </summary>
         public byte[] ContentToBin(bool fillFromStart = true, byte fillByte = 0xff)
         {
@@ -75,13 +75,13 @@ namespace Apt.Utils.HexFormats.IntelHex
                         case RecordTypes.Address16b:
 	                        var address = block.ExtendedAddress + extendedAddress;
 
-		                    if (i == 0 & fillFromStart)
+		                    if (binary.Length == 0 && !fillFromStart)
+			                    lastAddress = address;
+
+		                    while (lastAddress < address)
 		                    {
-			                    while (lastAddress < address)
-			                    {
-				                    binary.WriteByte(fillByte);
-				                    lastAddress++;
-			                    }
+			                    binary.WriteByte(fillByte);
+			                    lastAddress++;
 		                    }
 
 	                        binary.Write(block.Data, 0, block.Data.Length);
@@ -159,18 +159,20 @@ namespace Apt.Utils.HexFormats.IntelHex
 				var extendedAddress = (uint)0;
 
 				// "\r\n" is listed before "\r" so that CRLF counts as one break; two breaks would
-				// leave empty lines that fail the length check. The last element is skipped, so
-				// the text must end with a line break after the end-of-file record.
+				// leave empty lines that fail the length check. An empty last element after a
+				// trailing line break is skipped.
 				var lines = EncodedContent.Split(new[] { "\r\n", "\r", "\n" }, StringSplitOptions.None);
 				Content = new HexData(FillByte);
 
-				for (var i = 0; i < lines.Length - 1; i++)
+				for (var i = 0; i < lines.Length; i++)
 				{
                     DataBlock block;
 				    
                     try 
                     {
                         var line = lines[i];
+                        if (line.Length == 0 && i == lines.Length - 1)
+                            break;
                         
                         // A record is ':' followed by hex pairs, so its length is odd.
                         if (line.Length % 2 != 1)
