@@ -124,10 +124,8 @@ namespace Apt.Utils.HexFormats.TiHex
         {
             try
             {
-                var nl = Environment.NewLine;
-                // Lines must end with Environment.NewLine. Other line endings are not split and
-                // make the line fail to parse.
-                var lines = EncodedContent.Split(new[] { nl }, StringSplitOptions.None);
+                // CRLF, LF and CR are all recognized as line separators.
+                var lines = EncodedContent.Split(new[] { "\r\n", "\n", "\r" }, StringSplitOptions.None);
 
                 Content = new HexData(FillByte);
 
