@@ -197,6 +197,15 @@ namespace Apt.Utils.HexFormats.TiHex.Data
 	            if (data.Length - nextIndex == 0)
 	            return;
             }
+
+            // Bytes left after the last block are appended as a new block.
+            var tailSize = data.Length - nextIndex;
+            if (tailSize > 0)
+            {
+                var tailData = new byte[tailSize];
+                Array.Copy(data, nextIndex, tailData, 0, tailSize);
+                Blocks.Add(CreateDataBlock(nextAddress, tailData));
+            }
         }
 		#endregion
 
