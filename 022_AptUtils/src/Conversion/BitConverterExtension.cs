@@ -843,10 +843,8 @@ namespace Apt.Utils.Conversion
         /// <returns>Tablica bajtów, która zawiera zakodowany w UTF-8 ciąg znaków.</returns>
         public static byte[] GetBytes(this string str)
         {
-            // The buffer has one byte per char, so every char must encode to a single UTF-8 byte.
-            // A char needing more leaves too little room and makes Encoding.GetBytes throw
-            // ArgumentException.
-            byte[] retVal = new byte[str.Length];
+            // The buffer is sized to the UTF-8 byte count, so chars that take several bytes fit.
+            byte[] retVal = new byte[Encoding.UTF8.GetByteCount(str)];
             GetBytes(str, 0, str.Length, retVal, 0);
             return retVal;
         }
