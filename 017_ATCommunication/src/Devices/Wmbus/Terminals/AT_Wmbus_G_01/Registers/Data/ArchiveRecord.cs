@@ -61,11 +61,11 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_G_01.Registers.Data
 
 			var q = data.ToUInt16(4, false);
 
-			// Bit 15 holds Ad, bits 9–13 and 4–8 hold the two alarms, and bits 0–4 hold the
+			// Bit 15 holds Ad, bits 10–14 and 5–9 hold the two alarms, and bits 0–4 hold the
 			// magnetic-field alarm.
 			Ad = (q & 0x8000) > 0;
-			Alarm1St = (byte)((q >> 9) & 0x1f);
-			Alarm2Nd = (byte)((q >> 4) & 0x1f);
+			Alarm1St = (byte)((q >> 10) & 0x1f);
+			Alarm2Nd = (byte)((q >> 5) & 0x1f);
 			AlarmMagneticField = (byte)(q & 0x1f);
 
 			WorkWithError = data.ToUInt16(6, false);
