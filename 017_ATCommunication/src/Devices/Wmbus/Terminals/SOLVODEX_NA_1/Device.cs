@@ -365,7 +365,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1
             // profile, then consumption registers.
             var readsDict = new Dictionary<DateTime, ReadData>();
             //1
-            if (this.Registers.MemoryVolumeProfile != null)
+            if (this.Registers.MemoryVolumeProfile != null && this.Registers.MemoryVolumeProfile.Value != null)
             {
                 FillDictionary(readsDict, this.Registers.MemoryVolumeProfile.Value);
             }
