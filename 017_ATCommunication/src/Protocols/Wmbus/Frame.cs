@@ -199,6 +199,7 @@ namespace AT.Communication.Protocols.Wmbus
                 case CiFieldTypes.ManufacturerSpecyfic_0xAB:
                 case CiFieldTypes.ManufacturerSpecyfic_0xAC:
                 case CiFieldTypes.ManufacturerSpecyfic_0xAD:
+                case (CiFieldTypes)0xAE:
                 case CiFieldTypes.ManufacturerSpecyfic_0xAF:
                 case CiFieldTypes.ManufacturerSpecyfic_0xB0:
                 case CiFieldTypes.ManufacturerSpecyfic_0xB1:
