@@ -149,7 +149,7 @@ namespace AT.Communication.Devices.Tcp
                         }
                         else if (frameSt1.Command == CommandCode.ProtCmdDiagnostic)
                         {
-                            var response = new Frame(new Protocols.St1.Commands.Requests.ProtCmdDiagnostic(), true, frameSt1.ProtocolType);
+                            var response = new Frame(new Protocols.St1.Commands.Responses.ProtCmdDiagnostic(), true, frameSt1.ProtocolType);
                             this.SendSt1Frame(response);
                             if (this.OnDiagnosticServed != null)
                             {
