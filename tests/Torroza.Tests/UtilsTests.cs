@@ -73,6 +73,12 @@ namespace Torroza.Tests
         }
 
         [Fact]
+        public void Utf8StringWithMultiByteCharEncodes()
+        {
+            Assert.Equal(new byte[] { 0x61, 0xC4, 0x85 }, "a\u0105".GetBytes());
+        }
+
+        [Fact]
         public void HexStrings()
         {
             Assert.Equal(new byte[] { 0x01, 0xAB, 0xFF }, HexConverter.GetBytes("01 AB ff"));
@@ -108,6 +114,25 @@ namespace Torroza.Tests
         }
 
         [Fact]
+        public void IntelHexWithoutLastNewlineGivesImageWithGapsFilled()
+        {
+            var coder = new IntelCoder(":0200000055AAFF" + NL + ":0100040011EA" + NL + ":00000001FF");
+            Assert.False(coder.HasError, coder.Error?.Message);
+            Assert.Equal(new byte[] { 0x55, 0xAA, 0xFF, 0xFF, 0x11 }, coder.ContentToBin());
+        }
+
+        [Fact]
+        public void IntelHexFileReadsDataBehindBaseRecordAndEncodesAddresses()
+        {
+            var text = ":020000040000FA" + NL + ":020000001122CB" + NL + ":02000200334485" + NL + ":0200040055663F" + NL + ":00000001FF" + NL;
+            var file = new AT.Utils.IntelHex.HexFile(text);
+            Assert.True(file.TryGetByte(0, out var value));
+            Assert.Equal(0x11, value);
+            file.Encode();
+            Assert.Equal(text, file.FileContent);
+        }
+
+        [Fact]
         public void TiTxtParseAndEncode()
         {
             var text = "@c000" + NL + "01 02 03 04 05 06 07 08 09 0A 0B 0C 0D 0E 0F 10 " + NL + "11 12 " + NL
@@ -122,6 +147,15 @@ namespace Torroza.Tests
             Assert.False(coder.HasError);
             Assert.Equal(text.ToLowerInvariant(), coder.EncodedContent.ToLowerInvariant());
             Assert.True(new TiCoder("@c000" + NL + "01 02 " + NL).HasError);
+        }
+
+        [Fact]
+        public void TiTxtWithCrLfDecodesAndKeepsBytesWrittenPastLastBlock()
+        {
+            var coder = new TiCoder("@0010\r\n01 02 \r\nq\r\n");
+            Assert.False(coder.HasError, coder.Error?.Message);
+            coder.Content.WriteBytes(0x20, new byte[] { 0x03 });
+            Assert.Equal(new byte[] { 0x03 }, coder.Content.GetBytes(0x20, 1));
         }
 
         [Fact]
