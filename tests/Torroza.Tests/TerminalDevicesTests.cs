@@ -111,6 +111,43 @@ namespace Torroza.Tests
         }
 
         [Fact]
+        public void ManufacturerCiAeFrameKeepsItsData()
+        {
+            var telegram = Frame(0xAE, 0x01, 0x02);
+            var frame = new Frame(telegram, false);
+            frame.DecodeApplicationData();
+            var oms = new AT.Communication.Protocols.Wmbus.Oms.Frame(telegram, null, null, false);
+            oms.DecodeApplicationData();
+
+            Assert.IsType<AT.Communication.Protocols.Wmbus.ApplicationData.ManufacturerHeaderApplicationData>(frame.ApplicationData);
+            Assert.IsType<AT.Communication.Protocols.Wmbus.ApplicationData.ManufacturerHeaderApplicationData>(oms.ApplicationData);
+        }
+
+        [Fact]
+        public void GasMeterArchiveAlarmFieldsDoNotOverlap()
+        {
+            // flag word 0x4210: bits 14, 9 and 4, the top bit of each five-bit alarm field
+            var record = new AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_G_01.Registers.Data.ArchiveRecord(
+                new byte[] { 0, 0, 0, 0, 0x42, 0x10, 0, 0, 0, 0 });
+
+            Assert.Equal(0x10, record.Alarm1St);
+            Assert.Equal(0x10, record.Alarm2Nd);
+            Assert.Equal(0x10, record.AlarmMagneticField);
+        }
+
+        [Fact]
+        public void CerisStatisticsEncodeAsTheyDecode()
+        {
+            var register = new AT.Communication.Devices.Wmbus.Terminals.Ceris.Registers.Statistical();
+            Assert.True(register.Encode(new AT.Communication.Devices.Wmbus.Terminals.Ceris.Registers.Data.Statistical { LTHS28M = 0x10001, R28M = 0x20002 }));
+            var decoded = new AT.Communication.Devices.Wmbus.Terminals.Ceris.Registers.Statistical();
+            Assert.True(decoded.Decode(register.Data));
+
+            Assert.Equal(0x10001u, decoded.Value.LTHS28M);
+            Assert.Equal(0x20002u, decoded.Value.R28M);
+        }
+
+        [Fact]
         public void WaterMeterEventBitsMapToStoredAndCurrentAlarms()
         {
             var events = new Wmbus161.DeviceEvents();
