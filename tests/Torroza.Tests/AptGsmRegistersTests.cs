@@ -45,6 +45,29 @@ namespace Torroza.Tests
         }
 
         [Fact]
+        public void PinInterfaceNumberWrittenIsReadBack()
+        {
+            var pins = Enumerable.Range(0, 4).Select(i => new Gsm.Registers.Data.PinConfiguration { PinNumber = (byte)i, InterfaceNumber = (byte)(3 - i) }).ToArray();
+            var written = new Gsm.Registers.PinConfig();
+            Assert.True(written.Encode(pins));
+            var read = new Gsm.Registers.PinConfig();
+            Assert.True(read.Decode(written.Data));
+
+            Assert.Equal(new byte[] { 3, 2, 1, 0 }, read.Value.Select(p => p.InterfaceNumber).ToArray());
+        }
+
+        [Fact]
+        public void LocalIpAddressWrittenIsReadBack()
+        {
+            var written = new AT.Communication.Devices.Tcp.AT_ELVEFEN_GSM_01.Registers.GprsLocalIpAddr();
+            Assert.True(written.Encode("10.1.2.3"));
+            var read = new AT.Communication.Devices.Tcp.AT_ELVEFEN_GSM_01.Registers.GprsLocalIpAddr();
+            Assert.True(read.Decode(written.Data.ToArray()));
+
+            Assert.Equal("10.1.2.3", read.Value);
+        }
+
+        [Fact]
         public void EventRegistryReadGivesEachRecordItsDetails()
         {
             byte[] stamp = { 0x24, 0x03, 0x15, 0x10, 0x00, 0x00 };   // BCD 2024-03-15 10:00:00
