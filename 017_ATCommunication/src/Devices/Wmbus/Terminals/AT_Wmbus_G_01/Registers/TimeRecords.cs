@@ -20,14 +20,14 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_G_01.Registers
 
         /// <summary>
         /// The word at offset 0 counts whole days, and the words at offsets 2, 4 and 6 count
-        /// minutes.
+        /// minutes; the six-byte payload has no word at offset 6, which then reads as zero.
         /// </summary>
         protected override Data.TimeRecords OnDecode(byte[] data)
         {
             var days  = BitConverterExtension.ToUInt16(data, 0, false);
             var day1 = BitConverterExtension.ToUInt16(data, 2, false);
             var timeSt = BitConverterExtension.ToUInt16(data, 4, false);
-            var timeBlk = BitConverterExtension.ToUInt16(data, 6, false);
+            var timeBlk = data.Length >= 8 ? BitConverterExtension.ToUInt16(data, 6, false) : (ushort)0;
             var calibration = data[4];
             var total = data[5];
 
