@@ -259,6 +259,8 @@ namespace AT.Communication.Devices.Wmbus.Terminals.E_ITN_30_51
         {
             var readRegisters = Registers.GetReadRegisters();
             var settleDateRegister = Registers.GetReadRegister((byte)EitnApplicationData.MeterReadingDate);
+            if (settleDateRegister == null)
+                return new ReadData[0];
 
             //Generate carried forward date
             var endOfBillingPeriodPrevious = ((SettlementDate)settleDateRegister).Value.AddMilliseconds(-1);
