@@ -214,7 +214,8 @@ namespace AT.Communication.Devices.Wmbus.Terminals.E_ITN_30_51
                         var settleDate = (SettlementDate)register;
                         // Example: read date 10.03.2014 and settlement date 15.06 give 15.06.2014,
                         // which is later than the read date, so 15.06.2013 is used.
-                        var date = new DateTime(readDate.Year, settleDate.Value.Month, settleDate.Value.Day);
+                        // A 29 February settlement date falls on 28 February in other years.
+                        var date = new DateTime(readDate.Year, settleDate.Value.Month, Math.Min(settleDate.Value.Day, DateTime.DaysInMonth(readDate.Year, settleDate.Value.Month)));
                         var settleDateTime = (date > readDate)
                             ? date.AddYears(-1)
                             : date;
