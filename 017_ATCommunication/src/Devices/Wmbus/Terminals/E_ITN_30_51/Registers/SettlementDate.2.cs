@@ -20,6 +20,10 @@ namespace AT.Communication.Devices.Wmbus.Terminals.E_ITN_30_51.Registers
 
             // The year is taken from the local time, so results depend on when decoding runs.
             int year = DateTime.Now.Year;
+            // 29 February is placed in the latest leap year that is not later than now.
+            if (month == 2 && day == 29)
+                while (!DateTime.IsLeapYear(year) || new DateTime(year, 2, 29) > DateTime.Now)
+                    year--;
             DateTime date = new DateTime(year, month, day);
             // A settlement date later than now is taken as last year's. For example, 31 Dec read
             // on 5 Jan gives the previous year.
