@@ -54,7 +54,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.E_ITN_30_51.Registers
             {
                 Byte day = (Byte)value.Value.Day;
                 Byte month = (Byte)value.Value.Month;
-                Byte year = (Byte)(value.Value.Year & 0x0F);
+                Byte year = (Byte)((value.Value.Year - 2000) & 0x7F);
 
                 data[0] = day;
                 data[0] = (Byte)(data[0] | (month << 5));
