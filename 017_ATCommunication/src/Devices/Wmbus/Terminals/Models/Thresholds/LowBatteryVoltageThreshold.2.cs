@@ -67,13 +67,13 @@ namespace AT.Communication.Devices.Wmbus.Terminals.Models.Thresholds
 		}
 
 		/// <summary>
-		/// Range checks use the voltage recomputed from the stored byte, not the value the caller
-		/// set.
+		/// Range checks compare the stored byte with the bytes of the limits, since 3.0 V is stored
+		/// as 104, which reads back as 3.01 V.
 		/// </summary>
 		internal byte[] Encode()
 		{
-			if (ThreasholdVoltage1 < MinVoltage ||
-				ThreasholdVoltage1 > MaxVoltage)
+			if (_threashold1 > CalculateRegister(MinVoltage) ||
+				_threashold1 < CalculateRegister(MaxVoltage))
 			{
 				throw new ArgumentOutOfRangeException("value",
 					String.Format("ThreasholdVoltage1 must be in range <{0}, {1}>",
@@ -81,8 +81,8 @@ namespace AT.Communication.Devices.Wmbus.Terminals.Models.Thresholds
 					MaxVoltage));
 			}
 
-			if (ThreasholdVoltage2 < MinVoltage ||
-				ThreasholdVoltage2 > MaxVoltage)
+			if (_threashold2 > CalculateRegister(MinVoltage) ||
+				_threashold2 < CalculateRegister(MaxVoltage))
 			{
 				throw new ArgumentOutOfRangeException("value",
 					String.Format("ThreasholdVoltage2 must be in range <{0}, {1}>",
