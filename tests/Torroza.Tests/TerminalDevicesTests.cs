@@ -98,6 +98,23 @@ namespace Torroza.Tests
         }
 
         [Fact]
+        public void SettlementDayPastTheEndOfTheReadMonthStillGivesReads()
+        {
+            var frame = new Frame(Frame(0xA0,
+                0x9F, 0x01, 0x00,   // settlement date 31.12
+                0xD2, 0x04, 0x00, 0x00, 0x2C, 0x01,
+                0x8A, 0x30,         // transmission date 10.04.2024, April has 30 days
+                0x80, 0x15, 0x00, 0x13), false);
+            var device = new Eitn.Device();
+            device.Decode(frame);
+            Assert.Null(device.Error);
+
+            var reads = device.GetReads(new DateTime(2024, 4, 10, 12, 0, 0));
+
+            Assert.NotEmpty(reads);
+        }
+
+        [Fact]
         public void FrameWithoutManufacturerDataIsReportedNotThrown()
         {
             var frame = new Frame(Frame(0x78, 0x01, 0xFD, 0x17, 0x00), false);
