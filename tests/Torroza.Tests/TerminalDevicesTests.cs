@@ -165,6 +165,17 @@ namespace Torroza.Tests
         }
 
         [Fact]
+        public void ConsumptionCounterTopBitMarksAPositiveValue()
+        {
+            var counter = new G01.ConditionOfConsumption();
+
+            Assert.True(counter.Encode(-258));
+            Assert.Equal(new byte[] { 0x00, 0x00, 0x01, 0x02 }, counter.Data);
+            Assert.True(counter.Decode(new byte[] { 0x00, 0x00, 0x01, 0x82 }));
+            Assert.Equal(258, counter.Value);
+        }
+
+        [Fact]
         public void WaterMeterEventBitsMapToStoredAndCurrentAlarms()
         {
             var events = new Wmbus161.DeviceEvents();
