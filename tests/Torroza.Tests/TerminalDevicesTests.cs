@@ -176,6 +176,17 @@ namespace Torroza.Tests
         }
 
         [Fact]
+        public void TimeDifferentialRoundTripsBothSigns()
+        {
+            var register = new G01.TimeDifferential();
+
+            Assert.True(register.Decode(new byte[] { 3, 2, 0x81, 0 }));
+            Assert.Equal(new TimeSpan(1, 2, 3), register.Value);
+            Assert.True(register.Encode(new TimeSpan(-1, -2, -3)));
+            Assert.Equal(new byte[] { 3, 2, 1, 0 }, register.Data);
+        }
+
+        [Fact]
         public void WaterMeterEventBitsMapToStoredAndCurrentAlarms()
         {
             var events = new Wmbus161.DeviceEvents();
