@@ -187,6 +187,20 @@ namespace Torroza.Tests
         }
 
         [Fact]
+        public void TransmissionTestModeEncodesEachFieldWhereItIsDecoded()
+        {
+            var register = new G01.TransmissionTestMode();
+            Assert.True(register.Encode(new G01.Data.TransmissionTestMode(10, 300, 5)));
+
+            var read = new G01.TransmissionTestMode();
+            Assert.True(read.Decode(register.Data));
+
+            Assert.Equal(10, read.Value.Tt);
+            Assert.Equal(300, read.Value.Tcnt);
+            Assert.Equal(5, read.Value.Td);
+        }
+
+        [Fact]
         public void WaterMeterEventBitsMapToStoredAndCurrentAlarms()
         {
             var events = new Wmbus161.DeviceEvents();
