@@ -201,6 +201,15 @@ namespace Torroza.Tests
         }
 
         [Fact]
+        public void TimeRecordsDecodeFromTheirSixBytes()
+        {
+            var register = new G01.TimeRecords();
+
+            Assert.True(register.Decode(new byte[] { 0, 2, 0, 30, 0, 0 }));
+            Assert.Equal(TimeSpan.FromDays(2), register.Value.WorkTime);
+        }
+
+        [Fact]
         public void WaterMeterEventBitsMapToStoredAndCurrentAlarms()
         {
             var events = new Wmbus161.DeviceEvents();
