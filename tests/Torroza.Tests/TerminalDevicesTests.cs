@@ -210,6 +210,15 @@ namespace Torroza.Tests
         }
 
         [Fact]
+        public void ReadDateEncodesTheYearAsItsOffsetFrom2000()
+        {
+            var register = new Eitn.Registers.ReadDate();
+
+            Assert.True(register.Encode(new DateTime(2024, 3, 15)));
+            Assert.Equal(new byte[] { 0x6F, 0x30 }, register.Data);
+        }
+
+        [Fact]
         public void WaterMeterEventBitsMapToStoredAndCurrentAlarms()
         {
             var events = new Wmbus161.DeviceEvents();
