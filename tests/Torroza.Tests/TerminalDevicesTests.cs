@@ -7,6 +7,8 @@ using Wmbus161 = AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_16_1.Register
 using Wmbus01 = AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_01;
 using Wmbus08 = AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_08.Registers;
 using G01 = AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_G_01.Registers;
+using HeatMeterDevice = AT.Communication.Devices.Wmbus.Terminals.HeatMeters.HeatMeterDevice;
+using ParametersCollection = AT.Communication.Protocols.Wmbus.Parameters.ParametersCollection;
 
 namespace Torroza.Tests
 {
@@ -216,6 +218,17 @@ namespace Torroza.Tests
 
             Assert.True(register.Encode(new DateTime(2024, 3, 15)));
             Assert.Equal(new byte[] { 0x6F, 0x30 }, register.Data);
+        }
+
+        [Fact]
+        public void HeatMeterGroupsOnlyTheLatestFrameRecords()
+        {
+            var device = new HeatMeterDevice(AT.Models.Devices.Types.AtWmbusMr09, "APA", 55, new System.Collections.Generic.HashSet<byte> { 17 });
+
+            device.Decode(new ParametersCollection(new byte[] { 0x04, 0x13, 0x39, 0x30, 0x00, 0x00 })); // volume 12345 l
+            device.Decode(new ParametersCollection(new byte[] { 0x04, 0x06, 0x10, 0x00, 0x00, 0x00 })); // energy 16 kWh
+
+            Assert.Single(device.WmbusParameters.GetParameters(0));
         }
 
         [Fact]
