@@ -117,6 +117,22 @@ namespace Torroza.Tests
         }
 
         [Fact]
+        public void SettlementDateOf29FebruaryGivesAPreviousReadDateInACommonYear()
+        {
+            var frame = new Frame(Frame(0xA0,
+                0x5D, 0x00, 0x00,   // settlement date 29.02
+                0xD2, 0x04, 0x00, 0x00, 0x2C, 0x01,
+                0x8A, 0x32,         // transmission date 10.04.2025
+                0x80, 0x15, 0x00, 0x13), false);
+            var device = new Eitn.Device();
+            device.Decode(frame);
+
+            var reads = device.GetReads(new DateTime(2025, 4, 10, 12, 0, 0));
+
+            Assert.Contains(reads[0].Parameters, p => p.Type == AT.Models.Parameters.Types.PreviousReadDate);
+        }
+
+        [Fact]
         public void FrameWithoutManufacturerDataIsReportedNotThrown()
         {
             var frame = new Frame(Frame(0x78, 0x01, 0xFD, 0x17, 0x00), false);
