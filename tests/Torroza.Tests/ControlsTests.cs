@@ -73,28 +73,6 @@ namespace Torroza.Tests
         }
 
         [Fact]
-        public void SearchOffersAllRadioNumbersAgainWhenTheQuantityIsCleared()
-        {
-            TestProgram.Start();
-            var dir = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "torroza-search-" + Guid.NewGuid().ToString("N"));
-            var model = new Torroza.Database.Local.Model(dir);
-            var building = DatabaseTests.NewNode("5", AddressNodeTypes.Building, DatabaseTests.NewNode("Main", AddressNodeTypes.Street));
-            model.AddAddressNode(building);
-            model.AddMeasurementPoint(DatabaseTests.NewPoint("WM1", 20, building));
-            model.AddMeasurementPoint(DatabaseTests.NewPoint("WM2", 10, building, MeasuredValue.HotWaterVolume));
-            var vm = new Torroza.Controls.SearchPanel.ViewModels.SearchWindowViewModel(model);
-            vm.LoadData();
-
-            vm.SelectedMeasuredQuantity = MeasuredValue.HotWaterVolume;
-            Assert.Equal("WM2", Assert.Single(vm.RadioNumbers).Name);
-            vm.DeleteSelectedMeasuredQuantity.Execute(null);
-
-            Assert.Equal(new uint[] { 10, 20 }, vm.RadioNumbers.Select(p => p.RadioNumber));
-            model.Dispose();
-            System.IO.Directory.Delete(dir, true);
-        }
-
-        [Fact]
         public void FilterWithoutValueIsLeftOutAndDefaultOrderIsById()
         {
             var filters = new List<FilterDescriptor>
@@ -176,6 +154,8 @@ namespace Torroza.Tests
             Assert.Null(vm.SelectedRadioNumber);
             Assert.True(vm.HasErrors);
             Assert.Equal("WM2", Assert.Single(vm.RadioNumbers).Name);
+            vm.DeleteSelectedMeasuredQuantity.Execute(null);
+            Assert.Equal(new uint[] { 10, 20, 30 }, vm.RadioNumbers.Select(p => p.RadioNumber));
             model.Dispose();
             System.IO.Directory.Delete(dir, true);
         }
