@@ -59,6 +59,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1
             {
                 throw new ArgumentNullException("frame");
             }
+            Error = null;
             try
             {
                 if (frame.ApplicationData == null)
