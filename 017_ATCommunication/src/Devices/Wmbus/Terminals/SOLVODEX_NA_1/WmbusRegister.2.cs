@@ -141,6 +141,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1
             try
             {
                 IsRead = true;
+                IsInvalid = false;
                 if (parameter == null)
                 {
                     throw new ArgumentNullException("parameter");
@@ -149,8 +150,8 @@ namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1
                 _parameter = parameter;
                 // Manufacturer-specific and device-specific error flag records skip the
                 // invalid-value check. Other invalid values set IsInvalid and fail the decode.
-                if (parameter.VIB.VifCode != VIF_CODES.VIF_MANUFACTURER_SPECIFIC && 
-                    parameter.VIB.VifCode != VIF_CODES.VIF_FD_ERROR_FLAGS_BINARY_DEVICE_SPECIFIC && 
+                if ((parameter.VIB == null || (parameter.VIB.VifCode != VIF_CODES.VIF_MANUFACTURER_SPECIFIC && 
+                    parameter.VIB.VifCode != VIF_CODES.VIF_FD_ERROR_FLAGS_BINARY_DEVICE_SPECIFIC)) && 
                     parameter.DataValue != null && parameter.DataValue.Invalid)
                 {
                     IsInvalid = true;
