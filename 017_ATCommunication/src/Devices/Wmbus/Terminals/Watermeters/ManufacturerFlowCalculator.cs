@@ -20,7 +20,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.Watermeters
 				case Units.M3perH:
 					return 1.0M;
 				case Units.CubicMetersPerMinute:
-					return 0.001M;
+					return 1.0M / 60;
 				default:
 					throw new ArgumentOutOfRangeException("unit");
 			}
