@@ -95,13 +95,15 @@ namespace AT.Communication.Protocols.APT_VERTI_1.Commands.Responses
 
             try
             {
-                // The encoded block holds serial, block, block count and RSSI (4 + 2 + 2 + 1 = 9
-                // bytes), with no status byte and no time to end.
-                var encodedData = new byte[9];
-                BitConverterExtension.GetBytes(Progress.DeviceSn, true, encodedData, 0);
-                BitConverterExtension.GetBytes(Progress.Block, true, encodedData, 4);
-                BitConverterExtension.GetBytes(Progress.Blocks, true, encodedData, 6);
-                encodedData[8] = (byte)Progress.Rssi;
+                // The encoded block holds status, serial, block, block count, RSSI and time to end
+                // (1 + 4 + 2 + 2 + 1 + 2 = 12 bytes).
+                var encodedData = new byte[12];
+                encodedData[0] = (byte)StatusCode;
+                Bcd.GetBytes(Progress.DeviceSn, true, encodedData, 1, 4);
+                BitConverterExtension.GetBytes(Progress.Block, true, encodedData, 5);
+                BitConverterExtension.GetBytes(Progress.Blocks, true, encodedData, 7);
+                encodedData[9] = (byte)Progress.Rssi;
+                BitConverterExtension.GetBytes(Progress.Afc, true, encodedData, 10);
 
                 return encodedData;
             }
