@@ -95,8 +95,8 @@ namespace AT.Communication.Protocols.APT_VERTI_2.Commands.Answers
 		{
 			if ( InvalidRegisters == null )
 			{
-				// With InvalidRegisters null the payload is empty and carries no status byte.
-				return ArrayExtension.Empty;
+				// With InvalidRegisters null the payload carries only the status byte.
+				return new[] { ( byte )StatusCode };
 			}
 
 			var result = new byte[ InvalidRegisters.Length + 1 ];
