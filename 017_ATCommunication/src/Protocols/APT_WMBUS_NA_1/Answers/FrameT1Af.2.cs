@@ -51,13 +51,13 @@ namespace AT.Communication.Protocols.APT_WMBUS_NA_1.Answers {
         public FrameT1Af(CryptoEngineBase cryptoEngine, Byte[] cryptographicKey, Address address)
             : base(cryptoEngine, cryptographicKey, address, 0, CiFieldTypes.ManufacturerSpecyfic_0xAF) {
             // Each flag field gets its own code cast to a byte, so every entry reads and writes
-            // its own bit pattern within byte 4. Three entries use IsCurrentFlagSet and one uses
+            // its own bit pattern within byte 4. Two entries use IsCurrentFlagSet and two use
             // IsStoredFlagSet; which class is used decides how that flag is decoded.
             var d = new Dictionary<TestEventCodes, FieldBaseT<Boolean>> {
                 { TestEventCodes.TheActualLevelOfTheSignalSystemTheResonant1IsProjectlyRegistered, new IsCurrentFlagSet(((Byte)TestEventCodes.TheActualLevelOfTheSignalSystemTheResonant1IsProjectlyRegistered)) },
                 { TestEventCodes.TheActualLevelOfTheSignalSystemTheResonant2IsProjectlyRegistered, new IsCurrentFlagSet(((Byte)TestEventCodes.TheActualLevelOfTheSignalSystemTheResonant2IsProjectlyRegistered)) },
                 { TestEventCodes.TheLevelOfTheSignalSystemTheResonant1IsProjectlyRegistered, new IsStoredFlagSet(((Byte)TestEventCodes.TheLevelOfTheSignalSystemTheResonant1IsProjectlyRegistered)) },
-                { TestEventCodes.TheLevelOfTheSignalSystemTheResonant2IsProjectlyRegistered, new IsCurrentFlagSet(((Byte)TestEventCodes.TheLevelOfTheSignalSystemTheResonant2IsProjectlyRegistered)) }
+                { TestEventCodes.TheLevelOfTheSignalSystemTheResonant2IsProjectlyRegistered, new IsStoredFlagSet(((Byte)TestEventCodes.TheLevelOfTheSignalSystemTheResonant2IsProjectlyRegistered)) }
             };
             // Wrapped read-only so callers can read and set the flag fields but cannot add or
             // remove codes. Encoding ORs every entry into byte 4, so an extra entry would change
