@@ -147,7 +147,7 @@ namespace AT.Communication.Protocols.APT_WMBUS_NA_1.Answers
 
 			// The first two bytes stay outside the aligned part. The remaining 5 header bytes plus
 			// the records are padded to a 16-byte boundary, and any padding stays zero.
-			byte[] data = new byte[2 + GetAlignedLength(5 + len, 16)];
+			byte[] data = new byte[2 + GetAlignedLength(5 + len + events.Count, 16)];
 
 			data[0] = (byte)CiField;
 			data[1] = Acc;
@@ -192,7 +192,7 @@ namespace AT.Communication.Protocols.APT_WMBUS_NA_1.Answers
 			{
 				EncodeEvent(eve.Id, data, idx);
 
-				idx += eve.Length;
+				idx += eve.Length + 1;
 			}
 
 			
@@ -755,6 +755,12 @@ namespace AT.Communication.Protocols.APT_WMBUS_NA_1.Answers
 			{
 				events.Add(MagneticField);
 				res += MagneticField.Length;
+			}
+
+			if (BatteryPowerOverflow != null)
+			{
+				events.Add(BatteryPowerOverflow);
+				res += BatteryPowerOverflow.Length;
 			}
 
 			if (MaximumSpeedRotationExceeded != null)
