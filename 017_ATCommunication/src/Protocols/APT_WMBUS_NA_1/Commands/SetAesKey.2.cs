@@ -46,8 +46,8 @@ namespace AT.Communication.Protocols.APT_WMBUS_NA_1.Commands
 
         protected override byte[] OnEncodeWithoutEncryption()
 		{
-			// CI and access number 2, address 8, key 16, verification code 8, padding 6: 40 bytes.
-			var result = new byte[2 + 8 + 16 + 8 + 6];
+			// CI and access number 2, address 8, control bytes 2, key 16, verification code 8, padding 6: 42 bytes.
+			var result = new byte[2 + 8 + 2 + 16 + 8 + 6];
 
             result[0] = (byte)CiField;
             result[1] = Acc;
