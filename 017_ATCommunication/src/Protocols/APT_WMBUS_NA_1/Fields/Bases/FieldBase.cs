@@ -203,7 +203,7 @@ namespace AT.Communication.Protocols.APT_WMBUS_NA_1.Fields.Bases
                 offset -= (byte)unconsumedBitsCount;
                 for (; unconsumedBitsCount < 8; unconsumedBitsCount++)
                 {
-                    if (position == -1)
+                    if (position == 0)
                     {
                         return result;
                     }
