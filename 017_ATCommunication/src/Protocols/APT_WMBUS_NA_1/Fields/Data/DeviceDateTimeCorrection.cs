@@ -37,7 +37,7 @@ namespace AT.Communication.Protocols.APT_WMBUS_NA_1.Fields.Data
         /// Restituisce la rappesentazione in formato stringa dell'oggetto.
         /// </summary>
         /// <returns></returns>
-        public override string ToString() => $"{(IsNegative ? "" : "-")}{CorrectionValue}";
+        public override string ToString() => $"{(IsNegative ? "-" : "")}{CorrectionValue}";
 
         #endregion
         #region Operatori della struttura 'DeviceDateTimeCorrection'.
