@@ -62,9 +62,11 @@ namespace AT.Communication.Protocols.APT_WMBUS_NA_1_PROG
             // A frame needs at least seven bytes, so a shorter tail is left unscanned.
             while (index <= encodedData.Length - MinFrameLength) {
                 if (ValidateSyncHeader(encodedData, index)) {
-                    // The length comes from the frame's own length byte and is not checked against
-                    // the buffer, so a cut-off frame at the end makes Array.Copy throw.
+                    // The length comes from the frame's own length byte; a frame cut off at the
+                    // end of the buffer is left unscanned.
                     var framelength = GetFrameLength(encodedData, index);
+                    if (index + framelength > encodedData.Length)
+                        break;
                     var outFrame = new byte[framelength];
                     Array.Copy(encodedData, index, outFrame, 0, framelength);
                     outFrames.Add(outFrame);
