@@ -90,9 +90,9 @@ namespace AT.Communication.Protocols.AT_ELVEFEN_GSM_01
 
             if (CommandData.HasError) throw new Exception("CommandData has error", CommandData.Exception);
             var cmdDataLength = CommandData.EncodedData != null ? CommandData.EncodedData.Length : 0;
-            // One is added for the command byte; e.g. 8 payload bytes give len 9 and a 11-byte
-            // buffer before the CRC.
-            var len = (ushort)(cmdDataLength + 1);
+            // One is added for the command byte, and one more for the status byte of a response;
+            // e.g. a request with 8 payload bytes gives len 9 and a 11-byte buffer before the CRC.
+            var len = (ushort)(cmdDataLength + (CommandData.IsRequest ? 1 : 2));
 
             var ret = new byte[len + 2];
             BitConverterExtension.GetBytes(len, true, ret, 0); //2 bytes len
@@ -109,10 +109,11 @@ namespace AT.Communication.Protocols.AT_ELVEFEN_GSM_01
                 if (commandRp == null) throw new Exception("commandData is null");
                 // Responses are sent with bit 0x80 set, mirroring the check in OnDecode.
                 ret[2] = (byte)(commandRp.Code | 0x80); //set IsResponse flag
+                ret[3] = (byte)commandRp.StatusCode;
             }
 
             if (CommandData.EncodedData != null && CommandData.EncodedData.Length != 0)
-                Buffer.BlockCopy(CommandData.EncodedData, 0, ret, 3, CommandData.EncodedData.Length);
+                Buffer.BlockCopy(CommandData.EncodedData, 0, ret, CommandData.IsRequest ? 3 : 4, CommandData.EncodedData.Length);
 
             // The CRC is appended last, so it covers the length, command byte and payload.
             ret = (new Crc16()).AppendCrc(ret);
