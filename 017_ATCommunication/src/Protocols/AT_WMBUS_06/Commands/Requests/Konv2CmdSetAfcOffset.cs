@@ -67,7 +67,7 @@ namespace AT.Communication.Protocols.AT_WMBUS_06.Commands.Requests
             // Two bytes of offset plus two bytes of CRC give a four-byte payload, e.g. an offset
             // of -5 always yields four bytes.
             byte[] encodedData = BitConverter.GetBytes(OffsetAfc);
-            Crc16.AppendCrc(encodedData);
+            encodedData = Crc16.AppendCrc(encodedData);
 
             return encodedData;
         }
