@@ -63,10 +63,10 @@ namespace AT.Communication.Protocols.AT_WMBUS_06.Commands.Requests
 
         protected override byte[] OnEncode()
         {
-            // DataToUpgrade itself is passed on to AppendCrc rather than a copy, so the property
-            // and the returned payload are one and the same array.
+            // DataToUpgrade is passed on to AppendCrc, and the array it returns (the data
+            // followed by the CRC) is the payload.
             byte[] encodedData = DataToUpgrade;
-            Crc16.AppendCrc(encodedData);
+            encodedData = Crc16.AppendCrc(encodedData);
 
             return encodedData;
         }
