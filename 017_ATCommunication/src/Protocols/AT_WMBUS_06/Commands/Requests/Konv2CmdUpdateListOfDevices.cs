@@ -99,17 +99,16 @@ namespace AT.Communication.Protocols.AT_WMBUS_06.Commands.Requests
                     Array.Copy(BitConverterExtension.BCDToBytes((int)DevicesList[i].RadioNumber, false), 0, encodedData,
                         i * 8, 4);
                 encodedData[i*8 + 4] = DevicesList[i].MField[0];
-                // The format bit is cleared in the stored M-field, so it only steers the number
-                // encoding and never reaches the record bytes.
-                encodedData[i*8 + 5] = (byte) (DevicesList[i].MField[1] & 0x7F);
+                // The format bit is kept in the stored M-field, so the decoder can read the number
+                // encoding from the record bytes.
+                encodedData[i*8 + 5] = DevicesList[i].MField[1];
                 encodedData[i*8 + 6] = DevicesList[i].DeviceType;
                 encodedData[i*8 + 7] = 0; //Settings +Reserved currently not supported
             }
 
             // One CRC covers all records; an empty list still yields a 2-byte payload holding only
             // the CRC.
-            Crc16.AppendCrc(encodedData);
-            return encodedData;
+            return Crc16.AppendCrc(encodedData);
         }
 
     }
