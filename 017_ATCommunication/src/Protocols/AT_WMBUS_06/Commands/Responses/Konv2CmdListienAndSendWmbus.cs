@@ -46,9 +46,9 @@ namespace AT.Communication.Protocols.AT_WMBUS_06.Commands.Responses
                 throw new FormatException("Invalid CRC");
             }
 
-            // The last five bytes are taken as trailer, while the fields below read only two of
-            // them, then the CRC; the rest is the radio frame.
-            var fullFrame = encodedData.GetSubArray(0, encodedData.Length - 5);
+            // The last four bytes are the trailer: RSSI, offset byte, then the CRC; the rest is
+            // the radio frame.
+            var fullFrame = encodedData.GetSubArray(0, encodedData.Length - 4);
             WmbusFrame = new Wmbus.Frame(fullFrame, false);
 
             Rssi = encodedData[encodedData.Length - 4];
