@@ -33,10 +33,10 @@ namespace AT.Communication.Protocols.AT_WMBUS_16_PROG.Commands.Overlay
       // The value is made big-endian and then packed into the 12-bit frame layout.
       Byte[] data = BitConverter.GetBytes(FcOffset);
       Array.Reverse(data);
-      // The sign goes into bit 7 of the low byte when the high byte is above 0x80.
+      // The sign goes into bit 11 of the 12-bit value (bit 3 of the high byte) when the high byte is above 0x80.
       if (data[0] > 0x80)
       {
-        data[1] |= 0x80;
+        data[0] |= 0x08;
       }
       // Only bits 8 to 11 stay in the high byte.
       data[0] &= 0x0F;
