@@ -36,7 +36,7 @@ namespace AT.Communication.Protocols.AT_WMBUS_16_PROG.Commands.Overlay
             Array.Reverse(bytes);
 
             if (bytes[0] > 128)
-                bytes[1] |= 128;
+                bytes[0] |= 8;
 
             // Only the low four bits of the high byte remain, so the value goes out as 12 bits.
             // Example: 2047 gives 0x07 0xFF.
