@@ -33,11 +33,11 @@ namespace AT.Communication.Protocols.AT_WMBUS_16_PROG.Commands.Programmer
       // The bytes are reversed to big-endian order, then packed into the frame layout.
       Byte[] data = BitConverter.GetBytes(FcOffset);
       Array.Reverse(data);
-      // The sign is carried into bit 7 of the low byte when the high byte is above 0x80, as for
-      // negative values like -1 (0xFF, 0xFF).
+      // The sign is carried into bit 3 of the high byte (bit 11 of the value) when the high byte
+      // is above 0x80, as for negative values like -1 (0xFF, 0xFF).
       if (data[0] > 0x80)
       {
-        data[1] |= 0x80;
+        data[0] |= 0x08;
       }
       // Only the low nibble of the high byte is kept, so bits 8 to 11 go out as the upper part of
       // the value.
