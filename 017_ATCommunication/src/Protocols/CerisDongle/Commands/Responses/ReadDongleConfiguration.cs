@@ -90,8 +90,9 @@ namespace AT.Communication.Protocols.CerisDongle.Commands.Responses
 
         protected override byte[] OnEncode()
         {
-            // Firmware must also be set, since its Length is read below.
+            // A null Firmware is written as empty text.
             if (Configuration == null) throw new InvalidOperationException(string.Format("{0} is null.", "Configuration"));
+            var firmware = Configuration.Firmware ?? string.Empty;
 
             var encodedData = new byte[36];
             encodedData[0] = Configuration.Power;
@@ -103,7 +104,7 @@ namespace AT.Communication.Protocols.CerisDongle.Commands.Responses
             BitConverterExtension.GetBytes(Configuration.PrivateKey, false, encodedData, 11);
             // Firmware is limited to 23 characters; characters over one UTF-8 byte can still
             // overrun the block.
-            Encoding.UTF8.GetBytes(Configuration.Firmware, 0, Math.Min(23, Configuration.Firmware.Length), encodedData, 13);
+            Encoding.UTF8.GetBytes(firmware, 0, Math.Min(23, firmware.Length), encodedData, 13);
             _dataWithoutEncryption = encodedData;
             // Encrypting a clone keeps _dataWithoutEncryption as readable plaintext.
             return Encryption.Encrypt(ArrayExtension.Clone(encodedData));
