@@ -150,6 +150,11 @@ namespace AT.Communication.Protocols.CnRe5
                 {
                     throw new Exception("commandData is null");
                 }
+
+                if (CommandData.EncodedData != null)
+                {
+                    Array.Copy(CommandData.EncodedData, encoded, encodedDataLength);
+                }
             }
 
             return encoded;
