@@ -281,7 +281,7 @@ namespace AT.Communication.Protocols.NORTAREN.Answers
                 case AT.Communication.Protocols.NORTAREN.Fields.Data.ReadingsPeriod.Month:
                     result = new DateTime(year: this.DeviceDateTime.Value.Year,
                         month: this.DeviceDateTime.Value.Month,
-                        day: (int)day,
+                        day: needsCorrection ? DateTime.DaysInMonth(this.DeviceDateTime.Value.Year, this.DeviceDateTime.Value.Month) : (int)day,
                         hour: 0,
                         minute: 0,
                         second: 0);
