@@ -377,7 +377,8 @@ namespace AT.Communication.Protocols.Net0
             {
                 var arr = new byte[ptrEtx - ptrStx + 1];
                 Array.Copy(data, ptrStx, arr, 0, arr.Length);
-                return new Frame(arr, false);
+                var frame = new Frame(arr, false);
+                return frame.HasError ? null : frame;
             }
             return null;
         }
