@@ -87,6 +87,10 @@ namespace AT.Communication.Protocols.Net0
                     
             lock (this)
             {
+                if (_disposed)
+                {
+                    return;
+                }
                 _que.Add(recivedData);
             }
         }
