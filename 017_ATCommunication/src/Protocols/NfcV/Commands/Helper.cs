@@ -308,7 +308,7 @@ namespace AT.Communication.Protocols.NfcV.Commands
         public static string StringForceDigit(string sstringToFormat, int nbOfDigit)
         {
             var rtString = sstringToFormat.Replace(" ", "").Replace("-", "").Replace(Environment.NewLine, "");
-            if (rtString.Length == 4) return rtString;
+            if (rtString.Length == nbOfDigit) return rtString;
             if (rtString.Length < nbOfDigit)
             {
                 while (rtString.Length != nbOfDigit)
