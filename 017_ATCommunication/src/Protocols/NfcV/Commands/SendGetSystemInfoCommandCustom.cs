@@ -407,9 +407,9 @@ namespace AT.Communication.Protocols.NfcV.Commands
             {
                 return false;
             }
-            // Status byte 0 means success. At least 12 bytes are needed to reach the UID, the
-            // DSFID at 10 and the AFI at 11.
-            if ((getSystemInfoResponse[0] == 0x00) && (getSystemInfoResponse.Length >= 12))
+            // Status byte 0 means success. At least 15 bytes are needed to reach the UID, the
+            // DSFID at 10, the AFI at 11 and the size and IC reference fields up to byte 14.
+            if ((getSystemInfoResponse[0] == 0x00) && (getSystemInfoResponse.Length >= 15))
             {
                 string uid = "";
                 var id = new byte[8];
@@ -696,6 +696,10 @@ namespace AT.Communication.Protocols.NfcV.Commands
                     DeviceData.SetDsfid(Helper.ConvertHexByteToString(getSystemInfoResponse[10]));
                     //Afi
                     DeviceData.SetAfi(Helper.ConvertHexByteToString(getSystemInfoResponse[11]));
+                    if (DeviceData.IsBasedOnTwoBytesAddress() && getSystemInfoResponse.Length < 16)
+                    {
+                        return false;
+                    }
                     if (DeviceData.IsBasedOnTwoBytesAddress())
                     {
                         // In two-byte mode the memory size takes two bytes, stored little endian.
