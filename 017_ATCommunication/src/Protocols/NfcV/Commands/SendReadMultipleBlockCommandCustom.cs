@@ -49,8 +49,8 @@ namespace AT.Communication.Protocols.NfcV.Commands
             // Read single block
             for (int i = 0; i <= _nbOfBlockToRead * 4 - 4; i += 4)
             {
-                int iPage = _startAddress[0] + i / 256;
-                int iBlock = _startAddress[1] + i / 4 - iPage * 255;
+                int iPage = (_startAddress[0] * 256 + _startAddress[1] + i / 4) / 256;
+                int iBlock = (_startAddress[1] + i / 4) % 256;
                 byte[] retVal = null;
                 // A reply whose status is 0x01 is retried, with the counter allowing up to three
                 // attempts in total. A null reply is retried without limit.
