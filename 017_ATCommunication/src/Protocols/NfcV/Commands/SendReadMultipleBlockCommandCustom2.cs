@@ -46,14 +46,15 @@ namespace AT.Communication.Protocols.NfcV.Commands
 
             // Calculate the number of loop for reading 128 bytes per read operations
             int iNbOfaveragedLecture;
+            int iNbOfBlocksToCover = iNbOfBlocksToRead + Helper.Convert2BytesHexaFormatToInt(_startAddress) % 32;
             // The chunk count is rounded up. For example, 40 blocks need 2 reads.
-            if (iNbOfBlocksToRead % 32 == 0)
+            if (iNbOfBlocksToCover % 32 == 0)
             {
-                iNbOfaveragedLecture = iNbOfBlocksToRead / 32;
+                iNbOfaveragedLecture = iNbOfBlocksToCover / 32;
             }
             else
             {
-                iNbOfaveragedLecture = iNbOfBlocksToRead / 32 + 1;
+                iNbOfaveragedLecture = iNbOfBlocksToCover / 32 + 1;
             }
 
             byte[] bSTartReadAddress = Helper.ConvertIntTo2BytesHexaFormat(iStartAddress);
