@@ -118,6 +118,7 @@ namespace AT.Communication.Protocols.Wmbus.Oms.ApplicationData
 			var allOutput = new byte[data.Length - 2];
 			Array.Copy(data, allOutput, startIndex);
 			Array.Copy(output, 2, allOutput, startIndex, numberOfBlocks * blockSize - 2);
+			Array.Copy(data, startIndex + numberOfBlocks * blockSize, allOutput, startIndex + numberOfBlocks * blockSize - 2, data.Length - startIndex - numberOfBlocks * blockSize);
 			return allOutput;
 		}
 
