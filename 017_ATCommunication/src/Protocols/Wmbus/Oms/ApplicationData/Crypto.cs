@@ -98,6 +98,7 @@ namespace AT.Communication.Protocols.Wmbus.Oms.ApplicationData
             Array.Copy(data, dat, startIndex);
 
             Array.Copy(tmp, 2, dat, startIndex, (numberOfBlocks * blockSize - 2));
+            Array.Copy(data, startIndex + numberOfBlocks * blockSize, dat, startIndex + numberOfBlocks * blockSize - 2, m - numberOfBlocks * blockSize);
 
             return dat;
         }
