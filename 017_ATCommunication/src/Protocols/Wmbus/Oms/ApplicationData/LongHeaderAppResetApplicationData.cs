@@ -14,6 +14,7 @@ namespace AT.Communication.Protocols.Wmbus.Oms.ApplicationData
             CiField = ciField;
             AesKey = cryptographicKey;
             CryptoEngine = cryptoEngine;
+            Engine = cryptoEngine;
             ((EncodedDataBase)this).Decode(applicationData);
         }
 
