@@ -83,7 +83,7 @@ namespace AT.Communication.Protocols.Wmbus.Oms.ApplicationData
 			if (encodedData == null) throw new ArgumentNullException();
 			var minHeaderSize = Header.Lenght + 1;
 
-			if (Header.Configuration.EncryptionMode == EncryptionModes.AesCbcVZmienny)
+			if (Header.Configuration.EncryptionMode == EncryptionModes.AesCbcIv || Header.Configuration.EncryptionMode == EncryptionModes.AesCbcVZmienny)
 			{
 				if (AesKey == null)
 					throw new AtException(AtErrorCodes.NoEncryptionKey);
