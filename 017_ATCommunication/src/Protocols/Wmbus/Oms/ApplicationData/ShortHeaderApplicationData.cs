@@ -61,7 +61,8 @@ namespace AT.Communication.Protocols.Wmbus.Oms.ApplicationData
                 throw new ArgumentNullException();
 
             int startIndex = (Header.Lenght + 1);
-            if (Header.Configuration.EncryptionMode == EncryptionModes.AesCbcVZmienny)
+            if (Header.Configuration.EncryptionMode == EncryptionModes.AesCbcVZmienny ||
+                Header.Configuration.EncryptionMode == EncryptionModes.AesCbcIv)
             {
                 if (AesKey == null)
                     throw new AtException(AtErrorCodes.NoEncryptionKey);
