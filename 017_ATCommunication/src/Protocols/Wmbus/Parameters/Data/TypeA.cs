@@ -76,7 +76,7 @@ namespace AT.Communication.Protocols.Wmbus.Parameters.Data
             // 15 marks the value as negative instead.
             if (l >= 10 && l <= 14) { _invalid = true; return; }
             var n = h == 15;
-            var result = (Decimal)(h * 10 + l);
+            var result = (Decimal)((n ? 0 : h) * 10 + l);
             index--;
             for (; index >= 0; index--)
             {
