@@ -29,7 +29,16 @@ namespace AT.Communication.Protocols.Wmbus.Parameters.Data
         {
             // The second argument is passed as true in both directions, so Decode and Encode use
             // the same byte order.
-            Value = (decimal)data.ToSingle(0, true);
+            try
+            {
+                Value = (decimal)data.ToSingle(0, true);
+            }
+            catch (OverflowException)
+            {
+                // NaN, infinity or a reading beyond the decimal range has no decimal value.
+                Value = null;
+                Invalid = true;
+            }
         }
 
         public byte[] Encode()
