@@ -76,11 +76,11 @@ namespace AT.Communication.Protocols.Wmbus.Parameters.Data
         public byte[] Encode()
         {
             if (!Value.HasValue)
-                return new byte[2];
+                return new byte[3];
             if (Invalid)
-                return EncodeInvalid(2);
+                return EncodeInvalid(3);
             // The output is three bytes, with the unused high bits set to 1. The null and invalid
-            // cases return only two bytes.
+            // cases return three zero bytes.
             return new[]{
                 (byte) (Value.Value.Second | ((byte)0xC0)), 
                 (byte) (Value.Value.Minute | ((byte)0xC0)), 
@@ -89,7 +89,7 @@ namespace AT.Communication.Protocols.Wmbus.Parameters.Data
 
         protected byte[] EncodeInvalid(int length)
         {
-            return new byte[2];
+            return new byte[length];
         }
 
         private bool IsInvalid(byte[] data)
