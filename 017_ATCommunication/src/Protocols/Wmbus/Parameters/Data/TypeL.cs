@@ -90,12 +90,12 @@ namespace AT.Communication.Protocols.Wmbus.Parameters.Data
             }
             foreach (var day in Value.Days)
             {
-                SetBit(data, ((int)day) + 53);
+                SetBit(data, (((int)day) % 7) + 53);
             }
             // Setting the same day bits a second time has no further effect.
             foreach (var day in Value.Days)
             {
-                SetBit(data, ((int)day) + 53);
+                SetBit(data, (((int)day) % 7) + 53);
             }
             foreach (var hour in Value.Hours)
             {
