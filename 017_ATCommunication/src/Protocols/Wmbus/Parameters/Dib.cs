@@ -106,9 +106,8 @@ namespace AT.Communication.Protocols.Wmbus.Parameters
 
         private void SetSubunit(byte[] dife, ushort subunit)
         {
-            // Subunit takes one bit (0x40) per extension byte; only existing bits are ORed, so for
-            // example subunit 5 sets bit 6 in the first three bytes regardless of which bits are
-            // zero.
+            // Subunit takes one bit (0x40) per extension byte, least significant bit first; bit 6
+            // is set only in bytes whose subunit bit is one.
             if (subunit == 0) return;
 
             var sub = subunit;
@@ -119,7 +118,10 @@ namespace AT.Communication.Protocols.Wmbus.Parameters
                     break;
                 }
 
-                dife[i] |= 0x40;
+                if ((sub & 0x01) != 0)
+                {
+                    dife[i] |= 0x40;
+                }
                 sub >>= 1;
             }
         }
