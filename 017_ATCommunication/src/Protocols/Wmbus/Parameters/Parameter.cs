@@ -42,7 +42,11 @@ namespace AT.Communication.Protocols.Wmbus.Parameters
 
 			byte[] vife;
 			if (vifeAction == VifeAction.None)
+			{
 				vife = vib.Vife.GetSubArray(0, vib.Vife.Length - 1);
+				if (vife.Length != 0)
+					vife[vife.Length - 1] = ExtensionBit.Set(vife[vife.Length - 1], false);
+			}
 			// if new VIFE is added
 			else if (parameter.VifeAction == VifeAction.None)
 			{
@@ -151,13 +155,13 @@ namespace AT.Communication.Protocols.Wmbus.Parameters
 		{
 			if (DIB.NoVib == false)
 			{
-				// No return here, so the TypeC result can still be overwritten by the generic
-				// switch below.
+				// Returns here, so the TypeC result is not overwritten by the generic switch below.
 				if (VIB.VifeCombinableType == VifeCombinableTypes.VIFE_OBIS_DECLARATION || VIB.VifCode == VIF_CODES.VIF_BUS_ADDRESS)
 				{
 					var typeC = new TypeC((decimal?)DataValue);
 					DataValue = typeC;
 					Data = typeC.Encode(DIB.DataField.Type);
+					return;
 				}
 
 				if (VIB.VifCode == VIF_CODES.VIF_FD_LISTENING_WINDOW_MANAGEMENT)
