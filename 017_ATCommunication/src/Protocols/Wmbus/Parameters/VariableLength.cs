@@ -50,7 +50,8 @@ namespace AT.Communication.Protocols.Wmbus.Parameters
                     // bytes 'B', 'A', ' '.
                     value = Encoding.UTF8.GetBytes(((string)parameter.DataValue.ObjectValue).PadLeft(length));
                     Array.Reverse(value, 0, value.Length);
-                    return lvar.Merge(value);
+                    parameter.DIB.DataField.Lvar = GetLVarByte(vlt, value.Length);
+                    return new byte[] { parameter.DIB.DataField.Lvar.Value }.Merge(value);
                 case VariableLengthTypes.LVAR_POSITIVE_BCD:
                     var bPos = new Data.TypeA((Decimal?)parameter.DataValue);
                     // The parameter's value is replaced by the TypeA instance that was actually
@@ -192,9 +193,9 @@ namespace AT.Communication.Protocols.Wmbus.Parameters
                 case VariableLengthTypes.LVAR_BINARY_NUMBER_16_32:
                     return (lvar - 0xEC) * 4;
                 case VariableLengthTypes.LVAR_BINARY_NUMBER_48B:
-                    return 6 * 8;
+                    return 6;
                 case VariableLengthTypes.LVAR_BINARY_NUMBER_64B:
-                    return 8 * 8;
+                    return 8;
                 default:
                     break;
             }
