@@ -381,6 +381,7 @@ namespace AT.Communication.Protocols.Wmbus.Parameters
             if (vifCode == VIF_CODES.VIF_MANUFACTURER_SPECIFIC)
             {
                 Array.Copy(manufacturerVife, 0, result, index, manufacturerVife.Length);
+                index += manufacturerVife.Length;
             }
             else
             {
@@ -405,11 +406,11 @@ namespace AT.Communication.Protocols.Wmbus.Parameters
                         index += manufacturerVife.Length;
                     }
                 }
-                // The action byte, when present, is always the last VIFE.
-                if (vifeActionAsInt != null)
-                {
-                    result[index] = (byte)(vifeActionAsInt.Value & 0xFF);
-                }
+            }
+            // The action byte, when present, is always the last VIFE.
+            if (vifeActionAsInt != null)
+            {
+                result[index] = (byte)(vifeActionAsInt.Value & 0xFF);
             }
 
             // Every byte but the last gets the extension bit, so the decoder keeps reading. The
