@@ -45,10 +45,10 @@ namespace AT.Communication.Reads
             Parameters = parameters;
             ReadDate = date;
 
-            // Drops the millisecond part so that Equals, which compares dates exactly, matches
+            // Drops the fraction of a second so that Equals, which compares dates exactly, matches
             // readings taken within the same second, e.g. 12:00:05.730 becomes 12:00:05.000.
-            if (ReadDate.Millisecond > 0)
-                ReadDate = ReadDate.AddMilliseconds(ReadDate.Millisecond * -1);
+            if (ReadDate.Ticks % TimeSpan.TicksPerSecond > 0)
+                ReadDate = ReadDate.AddTicks(-(ReadDate.Ticks % TimeSpan.TicksPerSecond));
 
             // A null parameter list becomes an empty one, so Count and the loops never meet null.
             if (Parameters == null)
@@ -63,8 +63,8 @@ namespace AT.Communication.Reads
             ReadDate = date;
 
             // Same whole-second truncation as the three-argument constructor.
-            if (ReadDate.Millisecond > 0)
-                ReadDate = ReadDate.AddMilliseconds(ReadDate.Millisecond * -1);
+            if (ReadDate.Ticks % TimeSpan.TicksPerSecond > 0)
+                ReadDate = ReadDate.AddTicks(-(ReadDate.Ticks % TimeSpan.TicksPerSecond));
 
             if (Parameters == null)
                 Parameters = new List<ParameterBase>();
