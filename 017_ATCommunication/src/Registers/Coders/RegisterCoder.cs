@@ -75,8 +75,8 @@ namespace AT.Communication.Registers.Coders
         /// </summary>
         public List<IRegister> DecodedRegisters
         {
-            // Decode appends to this list and this class never clears it, so it accumulates across
-            // calls on the same coder.
+            // Decode clears this list at the start of each call and then appends to it, so it
+            // holds only the registers of the latest call.
             get;
             private set;
         }
@@ -252,6 +252,7 @@ namespace AT.Communication.Registers.Coders
             // j is the exclusive end; for example, pointer 3 and length 10 decode bytes 3 through
             // 12.
             int j = pointer + length;
+            DecodedRegisters.Clear();
 
             while (pointer < j)
             {
