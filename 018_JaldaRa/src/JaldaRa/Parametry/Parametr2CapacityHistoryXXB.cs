@@ -59,8 +59,9 @@ namespace JaldaRa.Parametry
                             dayPivot = 1;
                         }
 
-                        // Throws if the day byte is beyond the length of dt's month, for example
-                        // 31 in a 30-day month.
+                        // A day byte beyond the length of dt's month, for example 31 in a 30-day
+                        // month, is taken as that month's last day; a day byte of 0 as day 1.
+                        dayPivot = Math.Max(1, Math.Min(dayPivot, DateTime.DaysInMonth(dtOrg.Year, dtOrg.Month)));
                         dtOrg = new DateTime(dtOrg.Year, dtOrg.Month, dayPivot, dtOrg.Hour, dtOrg.Minute, dtOrg.Second, dtOrg.Millisecond, dtOrg.Kind);
                         // If dt is already on or past the boundary day, the newest boundary is
                         // taken as next month's, so the first row lands on the current month's
