@@ -76,9 +76,9 @@ namespace JaldaRa.Parametry
                 // gives hour 14 and minute 37.
                 var h = tmp & 0x1F;
                 var m = (tmp >> 5) & 0x3F;
-                // The seconds come from data[index + 1]. A short array or an out-of-range field
+                // The seconds come from data[index + 2]. A short array or an out-of-range field
                 // throws, which sets BłądDekodowania and leaves Wartość as it was.
-                Wartość = new TimeSpan((Int32)h, (Int32)m, (Int32)data[index + 1]);
+                Wartość = new TimeSpan((Int32)h, (Int32)m, (Int32)data[index + 2]);
                 BłądDekodowania = false;
             }
             catch (Exception){ BłądDekodowania = true; }
