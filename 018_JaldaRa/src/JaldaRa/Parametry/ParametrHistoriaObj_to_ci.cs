@@ -127,11 +127,11 @@ namespace JaldaRa.Parametry
                 byte day = data[0];
                 byte lastMonth = data[1];
 
-                // Step one day past the last stored date; if that month is not yet before the
-                // current month, it must belong to the previous year.
+                // Step one day past the last stored date; if that day is not yet before the
+                // current day, it must belong to the previous year.
                 DateTime lastDate = Odczyt.PobierzDatę(day, lastMonth, dt.Year);
                 lastDate = lastDate.AddDays(1);
-                if (lastMonth >= dt.Month)
+                if (lastMonth > dt.Month || (lastMonth == dt.Month && day >= dt.Day))
                 {
                     lastDate = Odczyt.PobierzDatę(day, lastMonth, dt.Year - 1);
                     lastDate = lastDate.AddDays(1);
