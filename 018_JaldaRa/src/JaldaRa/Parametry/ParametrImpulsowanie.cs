@@ -39,10 +39,10 @@ namespace JaldaRa.Parametry
             try
             {
                 byte[] mess = new byte[1];
-                // Any value that is not a byte encodes as 0 with no error flag set.
-                if (this.Wartość != null && this.Wartość.GetType() == typeof(byte))
+                // A null value encodes as 0; any other value is converted to a byte.
+                if (this.Wartość != null)
                 {
-                    mess[0] = (byte)this.Wartość;
+                    mess[0] = Convert.ToByte(this.Wartość);
                 }
                 return mess;
             }
