@@ -24,10 +24,10 @@ namespace JaldaRa.Parametry
             try
             {
                 decimal[] napięcia = this.Wartość as decimal[];
-                // Encoding truncates and does not round: 3.60 V * 21.1 = 75.96, which becomes 75
-                // and decodes back as 3.55 V. A voltage above about 12.08 V overflows the byte
+                // Encoding rounds to the nearest count: 3.60 V * 21.1 = 75.96, which becomes 76
+                // and decodes back as 3.60 V. A voltage above about 12.1 V overflows the byte
                 // cast and lands in the catch.
-                return new byte[] {(byte)(napięcia[0] * 21.10m), (byte)(napięcia[1] * 21.10m) };
+                return new byte[] {(byte)Math.Round(napięcia[0] * 21.10m), (byte)Math.Round(napięcia[1] * 21.10m) };
             }
             catch (Exception)
             {
