@@ -25,9 +25,9 @@ namespace JaldaRa.Parametry
             try
             {
                 decimal[] napięcia = this.Wartość as decimal[];
-                // Needs at least three elements and truncates like the other voltage registers:
+                // Needs at least three elements and rounds to the nearest count:
                 // 3.0 V * 21.1 = 63.3, which is sent as 63.
-                return new byte[] { (byte)(napięcia[0] * 21.10m), (byte)(napięcia[1] * 21.10m), (byte)(napięcia[2] * 21.10m) };
+                return new byte[] { (byte)Math.Round(napięcia[0] * 21.10m), (byte)Math.Round(napięcia[1] * 21.10m), (byte)Math.Round(napięcia[2] * 21.10m) };
             }
             catch (Exception)
             {
