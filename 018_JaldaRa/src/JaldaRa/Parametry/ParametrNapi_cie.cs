@@ -25,8 +25,8 @@ namespace JaldaRa.Parametry
             byte n = 0;
             try
             {
-                // Truncates: 3.3 V * 21.1 = 69.63, which is sent as 69.
-                n =(byte)( (decimal)Wartość * 21.10m);
+                // Rounds: 3.3 V * 21.1 = 69.63, which is sent as 70.
+                n =(byte)Math.Round( (decimal)Wartość * 21.10m);
             }
             catch (Exception)
             {
