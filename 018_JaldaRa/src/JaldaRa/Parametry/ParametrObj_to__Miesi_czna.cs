@@ -79,9 +79,12 @@ namespace JaldaRa.Parametry
             {
                 byte d = data[0];
                 byte m = data[1];
-                // The check's result is ignored, so an invalid day or month still goes on to the
-                // date lookup.
-                Odczyt.CzyDataHistoriiMiesięcznejPoprawna(d, m);
+                // An invalid day or month marks a decoding error and stops before the date lookup.
+                if (!Odczyt.CzyDataHistoriiMiesięcznejPoprawna(d, m))
+                {
+                    BłądDekodowania = true;
+                    return;
+                }
                 Int32 i = (data[5] << 24 | data[4] << 16 | data[3] << 8 | data[2]);
                 decimal D =  Impulsowanie.ObliczObjętość(i, Urządzenie.TypImpulsowania);
 
