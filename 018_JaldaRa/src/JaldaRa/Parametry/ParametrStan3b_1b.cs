@@ -57,8 +57,8 @@ namespace JaldaRa.Parametry
         /// <returns></returns>
         public override string ToString()
         {
-            if (Wartość != null && Wartość.GetType() == typeof(DateTime))
-                return ((DateTime)Wartość).ToString();
+            if (Wartość != null && Wartość.GetType() == typeof(double))
+                return ((double)Wartość).ToString();
             else
                 return "-";
         }
