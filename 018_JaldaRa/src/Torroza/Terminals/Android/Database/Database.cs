@@ -150,7 +150,10 @@ namespace Torroza.Terminals.Android.Database
             // the command before Update runs.
             _connection.Open();
 
-            var transaction = _connection.BeginTransaction();
+            SQLiteTransaction transaction = null;
+            try
+            {
+            transaction = _connection.BeginTransaction();
             _routeDataAdapter.UpdateCommand.Transaction = transaction;
             _routeDataAdapter.Update(DataSetIs.Route);
             transaction.Commit();
@@ -189,8 +192,14 @@ namespace Torroza.Terminals.Android.Database
             _readHeatMeterDataAdapter.UpdateCommand.Transaction = transaction;
             _readHeatMeterDataAdapter.Update(DataSetIs.ReadHeatMeter);
             transaction.Commit();
-
-            _connection.Close();
+            }
+            finally
+            {
+                // Disposing a transaction that was not committed rolls it back.
+                if (transaction != null)
+                    transaction.Dispose();
+                _connection.Close();
+            }
         }
 
         public void DeleteRoute(int id)
