@@ -122,6 +122,10 @@ namespace Torroza.Terminals.Android.Models
                 // For a day-31 start the monthly anchor is the last day of the reading month, e.g.
                 // reading 10 Feb 2024 gives 29 Feb, stepped back to 31 Jan.
                 apbs = new DateTime(rdd.Year, rdd.Month, DateTime.DaysInMonth(rdd.Year, rdd.Month));
+                if (DateTime.Compare(rdd, apbs) < 0)
+                {
+                    apbs = new DateTime(rdd.Year, rdd.Month, 1).AddDays(-1);
+                }
                 
             }
 
