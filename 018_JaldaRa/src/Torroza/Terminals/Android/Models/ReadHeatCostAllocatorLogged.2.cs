@@ -108,9 +108,8 @@ namespace Torroza.Terminals.Android.Models
             this.SureReading = true;
 
             var date = Convert.ToDateTime(readRow.DATA_ODCZYTU);
-            // The settlement start is read before its null check; only its month and day are kept,
-            // re-anchored to the read year.
-            var settlementBiginDate = Convert.ToDateTime(readRow.POCZĄTEK_OKRESU_ROZLICZENIOWEGO);
+            // Only the settlement start's month and day are kept, re-anchored to the read year.
+            var settlementBiginDate = readRow.IsPOCZĄTEK_OKRESU_ROZLICZENIOWEGONull() ? DateTime.MinValue : Convert.ToDateTime(readRow.POCZĄTEK_OKRESU_ROZLICZENIOWEGO);
 
             var lastMeasurePaymentDate = new DateTime();
             // Day 31 is treated as "end of month" and mapped to the last day of each month, so a
@@ -120,7 +119,7 @@ namespace Torroza.Terminals.Android.Models
                 settlementBiginDate = new DateTime(date.Year, settlementBiginDate.Month, settlementBiginDate.Day);
                 // Monthly boundary uses the settlement day in the read month, e.g. read 2024-05-10
                 // with start day 15 gives 2024-05-15, stepped back below to 2024-04-15.
-                lastMeasurePaymentDate = new DateTime(date.Year, date.Month, settlementBiginDate.Day);
+                lastMeasurePaymentDate = new DateTime(date.Year, date.Month, Math.Min(settlementBiginDate.Day, DateTime.DaysInMonth(date.Year, date.Month)));
             }
             else
             {
@@ -269,13 +268,13 @@ namespace Torroza.Terminals.Android.Models
             SureReading = true;
 
             var date = Convert.ToDateTime(readRow.DATA_ODCZYTU);
-            var settlementBiginDate = Convert.ToDateTime(readRow.POCZĄTEK_OKRESU_ROZLICZENIOWEGO);
+            var settlementBiginDate = readRow.IsPOCZĄTEK_OKRESU_ROZLICZENIOWEGONull() ? DateTime.MinValue : Convert.ToDateTime(readRow.POCZĄTEK_OKRESU_ROZLICZENIOWEGO);
 
             var lastMeasurePaymentDate = new DateTime();
             if (settlementBiginDate.Day != 31)
             {
                 settlementBiginDate = new DateTime(date.Year, settlementBiginDate.Month, settlementBiginDate.Day);
-                lastMeasurePaymentDate = new DateTime(date.Year, date.Month, settlementBiginDate.Day);
+                lastMeasurePaymentDate = new DateTime(date.Year, date.Month, Math.Min(settlementBiginDate.Day, DateTime.DaysInMonth(date.Year, date.Month)));
             }
             else
             {
