@@ -298,8 +298,7 @@ namespace Torroza.Terminals.Android
         /// </summary>
         void OnDisconnectingMSD(DatabaseBase database, string filePath, bool changesRejected)
         {
-            // Any failure while copying back or disposing is swallowed, so a failed write to the
-            // drive goes unreported.
+            // Any failure while copying back or disposing is passed on to the caller.
             try
             {
                 if (!changesRejected)
@@ -308,7 +307,7 @@ namespace Torroza.Terminals.Android
                 }
                 DisposeDatabase(database, filePath);
             }
-            catch (Exception) { }
+            catch (Exception) { throw; }
         }
 
         /// <summary>
@@ -389,6 +388,8 @@ namespace Torroza.Terminals.Android
             if (timerDeviceWorking) return;
 
             timerDeviceWorking = true;
+            try
+            {
 
             // While no terminal is known, each tick scans MTP devices first and then drives; once
             // one is found, ticks only check that the same device is still present.
@@ -499,7 +500,11 @@ namespace Torroza.Terminals.Android
                 }
             }
 
-            timerDeviceWorking = false;
+            }
+            finally
+            {
+                timerDeviceWorking = false;
+            }
         }
 
         public override List<AT.Models.Devices.Types> ServedDeviceTypes //Переопределяем обслуживаемые типы устройств
