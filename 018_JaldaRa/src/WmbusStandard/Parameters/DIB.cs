@@ -27,7 +27,7 @@ namespace WmbusStandard.Parameters
 
             this.DataField = new DataField(this.DIF, data);
 
-            this.FunctionField = (FunctionFields)((this.DIF & 0x30) >> 4);
+            this.FunctionField = (FunctionFields)(this.DIF & 0x30);
             CalculateStorageNumber();
             CalculateTariff();
         }
