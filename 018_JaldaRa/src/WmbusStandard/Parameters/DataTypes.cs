@@ -85,14 +85,14 @@ namespace WmbusStandard.Parameters
         {
             try
             {
-                int second = data[0];
+                int second = data[0] & 0x3F;
                 int min = data[1] & 0x3F;
                 int hour = data[2] & 0x1F;
                 int day = data[3] & 0x1F;
                 int month = (data[4] & 0x0F);
                 int year = ((data[3] & 0xE0) >> 5) | ((data[4] & 0xF0) >> 1);
                 year = 2000 + year;
-                return new DateTime(year, month, day, hour, min, 0);
+                return new DateTime(year, month, day, hour, min, second);
             }
             catch (Exception)
             {
