@@ -125,7 +125,7 @@ namespace WmbusStandard.Parameters
         /// <summary>
         /// Classifies the VIF by its low seven bits, so the extension flag never changes the type.
         /// Values 0x00 to 0x7A are Primary, 0x7C is PlainText, 0x7E is Any and 0x7F is
-        /// ManufacturerSpecific. 0x7B and 0x7D match no branch, and VIF_TYPE keeps its default.
+        /// ManufacturerSpecific. 0x7B and 0x7D are Linear.
         /// </summary>
         private void SetVifType()
         {
@@ -133,6 +133,10 @@ namespace WmbusStandard.Parameters
             if ((VIF & 0x7F) < 0x7B) //primary VIF type
             {
                 VIF_TYPE = VIF_TYPES.Primary;
+            }
+            else if ((VIF & 0x7F) == 0x7B || (VIF & 0x7F) == 0x7D) //linear extension VIF type
+            {
+                VIF_TYPE = VIF_TYPES.Linear;
             }
             else if ((VIF & 0x7F) == 0x7C) //plaintext VIF type
             {
