@@ -226,7 +226,8 @@ namespace Torroza.ViewModels.Commands
 
         private void CsvWorkerProgressChanged(object sender, string currentTaskName, int currentTaskProgress)
         {
-            _currentlyOpenedWindow.ViewModel.Progress = currentTaskProgress;
+            if (_currentlyOpenedWindow != null)
+                _currentlyOpenedWindow.ViewModel.Progress = currentTaskProgress;
         }
 
         public event EventHandler CancelCompleted;
@@ -298,9 +299,18 @@ namespace Torroza.ViewModels.Commands
 
         private void DatabaseWorker_OnRunWorkerCompleted(object sender, RunWorkerCompletedEventArgs runWorkerCompletedEventArgs)
         {
-            var result = (WorkerResult) runWorkerCompletedEventArgs.Result;
-            MessageBox.Show(_owner, string.Format(LanguageManager.Current.GetString("AesKeysActualizationCompleted"),
-                result.TotalAesKeyDowloaded, result.TotalAesKeyUpdated));
+            if (runWorkerCompletedEventArgs.Error != null)
+            {
+                Log.Current.Write(runWorkerCompletedEventArgs.Error);
+                MessageBox.Show(_owner, runWorkerCompletedEventArgs.Error.Message,
+                    LanguageManager.Current.GetString("Error"), MessageBoxButton.OK, MessageBoxImage.Error);
+            }
+            else
+            {
+                var result = (WorkerResult) runWorkerCompletedEventArgs.Result;
+                MessageBox.Show(_owner, string.Format(LanguageManager.Current.GetString("AesKeysActualizationCompleted"),
+                    result.TotalAesKeyDowloaded, result.TotalAesKeyUpdated));
+            }
 
             _currentlyOpenedWindow?.IsBusyChanged(false);
             _databaseWorker.DoWork -= DatabaseWorker_DoWork;
