@@ -74,7 +74,8 @@ namespace Torroza.ViewModels.Commands
                             System.Diagnostics.Process.Start(fbd.FileName);
                         }
                     }
-                    catch (IOException e)
+                    catch (Exception e) when (e is IOException || e is UnauthorizedAccessException
+                        || e is System.ComponentModel.Win32Exception)
                     {
                         MessageBox.Show(Application.Current.MainWindow, e.Message,
                             LanguageManager.Current.GetString("Error"), MessageBoxButton.OK, MessageBoxImage.Error);
