@@ -178,6 +178,8 @@ namespace Torroza.ViewModels.Commands
                 }
                 finally
                 {
+                    viewModel.CurrentModelsSet.ActivateCollectionChangedEvents = true;
+
                     // The progress handler is detached and the commands rebound only while the
                     // application is still Running.
                     if (ApplicationStateManager.Current.State == ApplicationStates.Running)
