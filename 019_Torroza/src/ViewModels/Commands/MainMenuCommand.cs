@@ -123,7 +123,7 @@ namespace Torroza.ViewModels.Commands
             {
                 if (this.Owner.Dispatcher.CheckAccess() == true)
                 {
-                    this.Owner.Dispatcher.BeginInvoke(DispatcherPriority.DataBind, new Action(() => this.CanExecuteChanged(this, new EventArgs())));
+                    this.Owner.Dispatcher.BeginInvoke(DispatcherPriority.DataBind, new Action(() => this.CanExecuteChanged?.Invoke(this, new EventArgs())));
                 }
             }
         }
