@@ -47,10 +47,18 @@ namespace Torroza.ViewModels.Commands
                     }
                     catch (System.IO.IOException exceptionE)
                     {
-                        // Only IOException is caught here and shown with its own message. Other
+                        // I/O, access and process-start exceptions are caught here and shown with their own message. Other
                         // exceptions leave Execute.
                         MessageBox.Show(System.Windows.Application.Current.MainWindow, exceptionE.Message, LanguageManager.Current.GetString("Error"), MessageBoxButton.OK, MessageBoxImage.Hand);
                     } 
+                    catch (UnauthorizedAccessException exceptionE)
+                    {
+                        MessageBox.Show(System.Windows.Application.Current.MainWindow, exceptionE.Message, LanguageManager.Current.GetString("Error"), MessageBoxButton.OK, MessageBoxImage.Hand);
+                    }
+                    catch (System.ComponentModel.Win32Exception exceptionE)
+                    {
+                        MessageBox.Show(System.Windows.Application.Current.MainWindow, exceptionE.Message, LanguageManager.Current.GetString("Error"), MessageBoxButton.OK, MessageBoxImage.Hand);
+                    }
                 }
             }
         }
