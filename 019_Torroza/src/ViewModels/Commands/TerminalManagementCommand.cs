@@ -268,8 +268,14 @@ namespace Torroza.ViewModels.Commands
                         // switched back on afterwards, so the whole import lands as one batch
                         // rather than raising an event for every added object.
                         _viewModel.CurrentModelsSet.ActivateCollectionChangedEvents = false;
-                        _viewModel.CurrentModelsSet.AddModelsSet(_objectsToAdd);
-                        _viewModel.CurrentModelsSet.ActivateCollectionChangedEvents = true;
+                        try
+                        {
+                            _viewModel.CurrentModelsSet.AddModelsSet(_objectsToAdd);
+                        }
+                        finally
+                        {
+                            _viewModel.CurrentModelsSet.ActivateCollectionChangedEvents = true;
+                        }
                         UpdateWatermeterNumbers(_objectsToAdd);
 
                         // Обработаем отсавшиеся несоответствия
@@ -360,9 +366,9 @@ namespace Torroza.ViewModels.Commands
                             Name = groupNodeName,
                             Type = AddressNodeTypes.Street
                         };
-                        parent.Childrens.Add(childAddressNode);
                         _objectsToAdd.AddressNodes.Add(parent);
                     }
+                    parent.Childrens.Add(childAddressNode);
                     childAddressNode.Parent = parent;
                 }
 
