@@ -62,6 +62,7 @@ namespace Torroza.Terminals.WindowsMobile.Models
             RadioNumber = (uint)deviceRow.RadioNumber;
             Location = deviceRow.IsLocationNull() ? LocationTypes.Unknown : GetLocation(deviceRow.Location);
             Comments = deviceRow.IsCommentNull() ? string.Empty : deviceRow.Comment;
+            AesKey = deviceRow.IsAesKeyNull() ? null : deviceRow.AesKey;
             MainMeasurementPoint = mainMeasurementPoint;
             // Reads are sorted by meter date so each Read sees only the earlier reads in Reads as
             // its previous reads, which the heat cost allocator values depend on.
