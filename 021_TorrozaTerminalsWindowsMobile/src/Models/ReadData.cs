@@ -20,8 +20,8 @@ namespace Torroza.Terminals.WindowsMobile.Models
         }
 
         /// <summary>
-        /// Returns the volume or flow scaled by the prefix. For m3 the result is divided by 1000,
-        /// so 2.5 m3 with no prefix gives 0.0025, while ft3 values are only scaled.
+        /// Returns the volume or flow in cubic metres, scaled by the prefix. Litres are divided by
+        /// 1000, so 2500 l with no prefix gives 2.5, while m3 values are only scaled.
         /// </summary>
         protected decimal GetValueM3(IParameter value)
         {
