@@ -113,6 +113,11 @@ namespace Apt.Utils.Conversion
 
                         destinationArray[index] = (Byte) ((t << 4) | 0x0F);
                         index++;
+
+                        if (index == destinationIndex + length)
+                        {
+                            return;
+                        }
                     }
 
                     // Decimal division keeps the fraction (123 / 10 is 12.3). The byte cast of
@@ -136,7 +141,7 @@ namespace Apt.Utils.Conversion
                         value /= 10;
                         if ((t > 0) || (value > Decimal.Zero))
                         {
-                            destinationArray[index] |= (Byte) ((s << 4) | t);
+                            destinationArray[index] = (Byte) ((s << 4) | t);
                         }
 
                         if (value < Decimal.One)
@@ -166,6 +171,11 @@ namespace Apt.Utils.Conversion
 
                         destinationArray[index] = (Byte) ((t << 4) | 0x0F);
                         index--;
+
+                        if (index < destinationIndex)
+                        {
+                            return;
+                        }
                     }
 
                     while (true)
@@ -184,7 +194,7 @@ namespace Apt.Utils.Conversion
 
                         if ((t > 0) || (value > Decimal.Zero))
                         {
-                            destinationArray[index] |= (Byte) ((s << 4) | t);
+                            destinationArray[index] = (Byte) ((s << 4) | t);
                         }
 
                         if (value < Decimal.One)
