@@ -20,7 +20,7 @@ namespace Apt.Utils.Conversion
                 throw new ArgumentOutOfRangeException("startbit");
             }
 
-            if (startbit + len < bArray.Length)
+            if (len < 0)
             {
                 throw new ArgumentException("len");
             }
@@ -47,7 +47,7 @@ namespace Apt.Utils.Conversion
                 throw new ArgumentOutOfRangeException("startbit");
             }
 
-            if (startbit + len < bArray.Length)
+            if (len < 0)
             {
                 throw new ArgumentException("len");
             }
