@@ -194,6 +194,10 @@ namespace Apt.Utils.Conversion
         public static DateTime AddMonths(this DateTime dateTime, int months)
         {
             var dt = dateTime.AddDays(1);
+            if (dt.Day != 1)
+            {
+                return dateTime.AddMonths(months);
+            }
             dt = dt.AddMonths(months);
             return dt.AddDays(-1);
         }
