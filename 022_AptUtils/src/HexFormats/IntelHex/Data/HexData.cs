@@ -103,9 +103,9 @@ namespace Apt.Utils.HexFormats.IntelHex.Data
 
             if (Blocks.Count == 0)
             {
-                // The first write becomes one block with base 0 that keeps only the low 16 bits of
-                // address, so 0x12345 lands at 0x2345. The block keeps the caller's array.
-                Add(0, (ushort)address, data);
+                // The first write becomes one block whose base is the 64K segment of address and whose
+                // local address is the low 16 bits, so 0x12345 gives base 0x10000 and 0x2345. The block keeps the caller's array.
+                Add(address & 0xFFFF0000u, (ushort)address, data);
                 return;
             }
 
@@ -119,8 +119,8 @@ namespace Apt.Utils.HexFormats.IntelHex.Data
                 var baseAddress = block.BaseAddress;
 
                 // There is a gap before this block. The new block fills only the gap and takes
-                // this block's base, with its local address as the offset from it: base 0x10000
-                // and gap start 0x10020 give 0x0020. Insert moves this block to the next index,
+                // the 64K segment of the gap start as its base, with its local address as the offset from it:
+                // gap start 0x10020 gives base 0x10000 and 0x0020. Insert moves this block to the next index,
                 // which is visited next.
                 if (block.ExtendedAddress > nextAddress)
                 {
@@ -132,7 +132,7 @@ namespace Apt.Utils.HexFormats.IntelHex.Data
 
                     var nextData = new byte[remainSize];
                     Array.Copy(data, nextIndex, nextData, 0, remainSize);
-                    var nextBlock = CreateDataBlock(baseAddress, (ushort)(nextAddress - (uint) baseAddress), nextData);
+                    var nextBlock = CreateDataBlock(nextAddress & 0xFFFF0000u, (ushort)nextAddress, nextData);
                     Blocks.Insert(blockIndex, nextBlock);
 
                     nextAddress += (uint) remainSize;
@@ -172,6 +172,13 @@ namespace Apt.Utils.HexFormats.IntelHex.Data
                 
                 if (data.Length - nextIndex == 0)
                     return;
+            }
+
+            if (nextIndex < data.Length)
+            {
+                var tailData = new byte[data.Length - nextIndex];
+                Array.Copy(data, nextIndex, tailData, 0, tailData.Length);
+                Blocks.Add(CreateDataBlock(nextAddress & 0xFFFF0000u, (ushort)nextAddress, tailData));
             }
         }
 		#endregion
