@@ -184,8 +184,7 @@ namespace Apt.Utils.HexFormats.IntelHex
                         block = new DataBlock(extendedAddress, line);
                         // These records set the base address passed to every later record.
                         if (block.RecordType == RecordTypes.ExtendedSegmentAddress20b
-                        || (block.RecordType == RecordTypes.ExtendedSegmentAddress32b)
-                        || (block.RecordType == RecordTypes.StartExecutionAddress32b))
+                        || (block.RecordType == RecordTypes.ExtendedSegmentAddress32b))
                             extendedAddress = (uint)block.Value;
                     }
                     catch (FormatException e)
