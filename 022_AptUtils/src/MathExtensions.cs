@@ -63,7 +63,7 @@ namespace Apt.Utils {
         public static decimal Ceiling(this decimal value, int digits) {
             var factor = PowerOf10(digits);
             value = value * factor;
-            value = (decimal)Math.Ceiling((double)value);
+            value = Math.Ceiling(value);
             value = value / factor;
             return value;
         }
@@ -89,7 +89,7 @@ namespace Apt.Utils {
         /// Removes the fraction toward zero: -1.7 gives -1, 1.7 gives 1.
         /// </summary>
         public static decimal Turncate(this decimal value) {
-            return value < 0m ? (decimal)Math.Ceiling((double)value) : Math.Floor(value);
+            return value < 0m ? Math.Ceiling(value) : Math.Floor(value);
         }
 
         /// <summary>
