@@ -86,10 +86,15 @@ namespace Apt.Utils.Threading
             if (this._isDisposed)
                 throw new ObjectDisposedException(GetType().Name);
 
+            if (_thread == null)
+                return;
+
             _cancellationTokenSource.Cancel(false);
             _millisecondsDueTime = -1;
             _millisecondsPeriod = -1;
             _resetEvent.Set();
+            _thread.Dispose();
+            _thread = null;
         }
 
         private void DoWork(ThreadController controller, object state)
@@ -106,7 +111,10 @@ namespace Apt.Utils.Threading
                     if (!_resetEvent.WaitOne(_millisecondsDueTime))
                         _resetEvent.Reset();
                     else
+                    {
+                        _resetEvent.Reset();
                         continue;
+                    }
                 }
 
                 while (!controller.IsCancellationRequested)
