@@ -370,15 +370,15 @@ namespace AT.Models.Devices
 
         /// <summary>
         /// Normalises a name for comparison by removing "-", " ", "_" and "." and uppercasing the
-        /// rest. For example, "CN-R-433-1-ra-B" becomes "CNR4331RAB". Other characters, including
-        /// the non-breaking space in one MP130 name, are left in place.
+        /// rest. For example, "CN-R-433-1-ra-B" becomes "CNR4331RAB". The non-breaking space in one
+        /// MP130 name is removed as well. Other characters are left in place.
         /// </summary>
         private static string CleanString(string e)
         {
-            // Only these four characters are stripped. Adding one here changes how every display
+            // Only these five characters are stripped. Adding one here changes how every display
             // name and every input compares, and may merge names that are distinct today.
-            var ignoredChars = new[] {"-", " ", "_", "."};
-            return e.Replace(ignoredChars[0], "").Replace(ignoredChars[1], "").Replace(ignoredChars[2], "").Replace(ignoredChars[3], "").ToUpper();
+            var ignoredChars = new[] {"-", " ", "_", ".", "\u00A0"};
+            return e.Replace(ignoredChars[0], "").Replace(ignoredChars[1], "").Replace(ignoredChars[2], "").Replace(ignoredChars[3], "").Replace(ignoredChars[4], "").ToUpper();
         }
     }
 }
