@@ -47,6 +47,7 @@ namespace AT.Models.Devices
                 new KeyValuePair<Types, MeterSets>(Types.AtWmbus04, MeterSets.WaterMeter),
                 new KeyValuePair<Types, MeterSets>(Types.AtWmbus07, MeterSets.WaterMeter),
                 new KeyValuePair<Types, MeterSets>(Types.AtWmbus08, MeterSets.WaterMeter),
+                new KeyValuePair<Types, MeterSets>(Types.AtWmbus082, MeterSets.WaterMeter),
                 new KeyValuePair<Types, MeterSets>(Types.AtWmbus09, MeterSets.WaterMeter),
                 new KeyValuePair<Types, MeterSets>(Types.AtWmbus10, MeterSets.WaterMeter),
                 new KeyValuePair<Types, MeterSets>(Types.AtWmbus11, MeterSets.WaterMeter),
@@ -423,6 +424,8 @@ namespace AT.Models.Devices
                     return typeof(UnifloGxE);
                 case Types.UnifloGxS:
                     return typeof(UnifloGxS);
+                case Types.Ultrimis:
+                    return typeof(Ultrimis);
                 case Types.AptWmbusNa1:
                     return typeof(AptWmbusNa1);
                 case Types.AptVerti1:
