@@ -92,7 +92,8 @@ namespace Torroza.Files.Export
 
         /// <summary>
         /// When set, this fixes both the dialog filters and the mapping from the chosen filter
-        /// index. It must then only hold types that are keys of _exports.
+        /// index for reads with measured values outside the alarm panel. It must then only hold
+        /// types that are keys of _exports.
         /// </summary>
         private readonly ExportTypes[] _exportTypes;
         private PanelType _panelType;
@@ -215,7 +216,9 @@ namespace Torroza.Files.Export
 
                 // _exportTypes, when given, replaces the computed list for the filters. The switch
                 // below uses the same source, so filter index and type stay aligned.
-                filterString = String.Join("|", _exportTypes != null ? _exportTypes.Select(e => _exports[e].FileFilter) : measuredExportTypes.Select(e => _exports[e].FileFilter));
+                if (_exportTypes != null)
+                    measuredExportTypes = _exportTypes.ToList();
+                filterString = String.Join("|", measuredExportTypes.Select(e => _exports[e].FileFilter));
             }
             else
             {
@@ -236,7 +239,7 @@ namespace Torroza.Files.Export
 
                 // FilterIndex is 1-based, hence the minus one. For example, choosing the second
                 // filter selects element 1.
-                switch ((_exportTypes != null) ? _exportTypes[saveFileDialog.FilterIndex - 1] : measuredExportTypes[saveFileDialog.FilterIndex - 1])
+                switch (measuredExportTypes[saveFileDialog.FilterIndex - 1])
                 {
                     case ExportTypes.Excel:
                         return new ExportXlsx(FilePath, Database, Reads);
