@@ -253,7 +253,9 @@ namespace Torroza.Files.Export
 
 				// This list and the one indexed after the dialog closes must be the same list in
 				// the same order.
-				filter = string.Join ( "|", _exportTypes != null ? _exportTypes.Select ( e => _exports[e].FileFilter ) : supportedTypes.Select(e => _exports[e].FileFilter));
+				if (_exportTypes != null)
+					supportedTypes = _exportTypes.ToList();
+				filter = string.Join ( "|", supportedTypes.Select(e => _exports[e].FileFilter));
 			}
 			else
 			{
@@ -283,7 +285,7 @@ namespace Torroza.Files.Export
 				FilePath = dlg.FileName;
 
 				// FilterIndex is 1-based: index 1 selects element 0.
-				var selectedType = _exportTypes != null ? _exportTypes[dlg.FilterIndex - 1] : supportedTypes[dlg.FilterIndex - 1];
+				var selectedType = supportedTypes[dlg.FilterIndex - 1];
 
 				return GetExportTypeInstance(selectedType);
 			}
