@@ -258,6 +258,7 @@ namespace Torroza.Files.Export.Exports.TemplateBased
             catch (Exception exception)
             {
                 Console.WriteLine(exception);
+                throw;
             }
         }
 
