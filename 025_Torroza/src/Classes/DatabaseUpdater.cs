@@ -249,11 +249,16 @@ namespace Torroza.Classes
                 return _viewModel.CurrentModelsSet.AddressNode.FirstOrDefault(e => e.AddressNodeType_Id == 3 && e.Name == addressNode.Name);
             }
 
-            // The match needs both name and type to be equal. Otherwise the terminal node itself
-            // is returned unchanged.
+            // The match needs both name and type to be equal. Otherwise the stored building with the
+            // same name is returned, or the terminal node itself when none exists.
             var childInList = partialAddressNodeDatas.FirstOrDefault(e => e.Name == addressNode.Name && e.Type == addressNode.Type);
 
-            return childInList ?? addressNode;
+            if (childInList != null)
+            {
+                return childInList;
+            }
+
+            return _viewModel.CurrentModelsSet.AddressNode.FirstOrDefault(e => e.AddressNodeType_Id == 3 && e.Name == addressNode.Name) ?? addressNode;
         }
 
         /// <summary>
@@ -375,7 +380,7 @@ namespace Torroza.Classes
                 {
                     // Only points of the terminal MeasurementPoint type are considered. Points of
                     // other IMeasurementPoint implementations are skipped.
-                    a.MeasurementPoints.OfType<Terminals.WindowsMobile.Models.MeasurementPoint>().ToList().ForEach(pointsToUpdate.Add);
+                    a.MeasurementPoints?.OfType<Terminals.WindowsMobile.Models.MeasurementPoint>().ToList().ForEach(pointsToUpdate.Add);
                 });
             });
 
