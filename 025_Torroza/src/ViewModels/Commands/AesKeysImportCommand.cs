@@ -166,6 +166,13 @@ namespace Torroza.ViewModels.Commands
                 _currentlyOpenedWindow.IsBusyChanged(false);
             }
 
+            if (e.Error != null)
+            {
+                Log.Current.Write(e.Error);
+                MessageBox.Show(_owner, e.Error.Message,
+                    LanguageManager.Current.GetString("Error"), MessageBoxButton.OK, MessageBoxImage.Hand);
+                return;
+            }
 
             var errors = ((AesImportTask)((ImportFromCsv)_csvWorker).CsvImportTask).ErrorLines;
             if (errors.Any())
@@ -257,12 +264,15 @@ namespace Torroza.ViewModels.Commands
         }
 
         /// <summary>
-        /// Assumes the window is still open. This handler is only detached on completion or cancel,
+        /// The window may be closed meanwhile. This handler is only detached on completion or cancel,
         /// not when the window closes.
         /// </summary>
         private void CsvWorkerProgressChanged(object sender, string currentTaskName, int currentTaskProgress)
         {
-            _currentlyOpenedWindow.ViewModel.Progress = currentTaskProgress;
+            if (_currentlyOpenedWindow != null)
+            {
+                _currentlyOpenedWindow.ViewModel.Progress = currentTaskProgress;
+            }
         }
 
         /// <summary>
@@ -344,10 +354,19 @@ namespace Torroza.ViewModels.Commands
 
         private void DatabaseWorker_OnRunWorkerCompleted(object sender, RunWorkerCompletedEventArgs runWorkerCompletedEventArgs)
         {
-            var workerResult = (WorkerResult)runWorkerCompletedEventArgs.Result;
-            MessageBox.Show(_owner,
-                string.Format(LanguageManager.Current.GetString("AesKeysActualizationCompleted"),
-                    workerResult.TotalAesKeyDowloaded, workerResult.TotalAesKeyUpdated));
+            if (runWorkerCompletedEventArgs.Error != null)
+            {
+                Log.Current.Write(runWorkerCompletedEventArgs.Error);
+                MessageBox.Show(_owner, runWorkerCompletedEventArgs.Error.Message,
+                    LanguageManager.Current.GetString("Error"), MessageBoxButton.OK, MessageBoxImage.Hand);
+            }
+            else
+            {
+                var workerResult = (WorkerResult)runWorkerCompletedEventArgs.Result;
+                MessageBox.Show(_owner,
+                    string.Format(LanguageManager.Current.GetString("AesKeysActualizationCompleted"),
+                        workerResult.TotalAesKeyDowloaded, workerResult.TotalAesKeyUpdated));
+            }
             if (_currentlyOpenedWindow != null)
             {
                 _currentlyOpenedWindow.IsBusyChanged(false);
