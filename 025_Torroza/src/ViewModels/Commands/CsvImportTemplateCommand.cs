@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel;
 using System.Diagnostics;
 using System.IO;
 using System.Text;
@@ -51,6 +52,16 @@ namespace Torroza.ViewModels.Commands
                     catch (IOException ioException)
                     {
                         MessageBox.Show(System.Windows.Application.Current.MainWindow, ioException.Message,
+                            LanguageManager.Current.GetString("Error"), MessageBoxButton.OK, MessageBoxImage.Hand);
+                    }
+                    catch (UnauthorizedAccessException accessException)
+                    {
+                        MessageBox.Show(System.Windows.Application.Current.MainWindow, accessException.Message,
+                            LanguageManager.Current.GetString("Error"), MessageBoxButton.OK, MessageBoxImage.Hand);
+                    }
+                    catch (Win32Exception win32Exception)
+                    {
+                        MessageBox.Show(System.Windows.Application.Current.MainWindow, win32Exception.Message,
                             LanguageManager.Current.GetString("Error"), MessageBoxButton.OK, MessageBoxImage.Hand);
                     }
                 }
