@@ -2,6 +2,7 @@ using Torroza.Assets.Languages;
 using Torroza.Assets.Properties;
 using Torroza.ViewModels;
 using System;
+using System.ComponentModel;
 using System.Diagnostics;
 using System.IO;
 using System.Windows;
@@ -48,11 +49,11 @@ namespace Torroza.ViewModels.Commands
                         // Any existing file at the chosen path is overwritten.
                         File.WriteAllBytes(dlg.FileName, Resources.FormatPlikuImportu);
                         _templatePath = dlg.FileName;
-                        // Only IOException is reported; other failures, such as no PDF viewer,
-                        // propagate from here.
+                        // I/O, access and launch failures, such as no PDF viewer,
+                        // are reported below.
                         Process.Start(string.Format("{0}", _templatePath));
                     }
-                    catch (IOException ex)
+                    catch (Exception ex) when (ex is IOException || ex is UnauthorizedAccessException || ex is Win32Exception)
                     {
                         Xceed.Wpf.Toolkit.MessageBox.Show(System.Windows.Application.Current.MainWindow,ex.Message, LanguageManager.Current.GetString("Error"),
                                         System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Error);
