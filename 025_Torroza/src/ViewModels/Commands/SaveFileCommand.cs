@@ -62,11 +62,13 @@ namespace Torroza.ViewModels.Commands
                     else
                     {
                         var worker = new BackgroundWorker { WorkerReportsProgress = true };
-                        // Runs even when the save threw, so the success message and completion
-                        // event still follow a failure.
+                        // Runs even when the save threw; a failed save is marked cancelled, so the
+                        // success message and completion event are skipped then.
                         worker.RunWorkerCompleted += (s, e) =>
                         {
                             worker.Dispose();
+                            if (e.Cancelled)
+                                return;
                             ViewModel.ShowBottomBarMessage(string.Format(LanguageManager.String("FileSuccesfullySaved")),
                                                            new System.Uri("/Inkasent.Assets;component/Graphics/Toolbar/Save.png", System.UriKind.Relative));
                             // An empty name with false refreshes the title for the existing file.
@@ -83,6 +85,7 @@ namespace Torroza.ViewModels.Commands
                             }
                             catch (Exception ex)
                             {
+                                e.Cancel = true;
                                 IsBusy = false;
                                 Log.Current.Write(string.Format("{0}; {1}", GetType().Name, MethodInfo.GetCurrentMethod().Name), ex);
                                 Owner.Dispatcher.Invoke((Action)(() =>
