@@ -140,6 +140,14 @@ namespace Torroza.ViewModels.Commands
         private void DatabaseWorker_OnRunImportCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
             _currentlyOpenedWindow?.IsBusyChanged(false);
+            if (e.Error != null)
+            {
+                Log.Current.Write(e.Error);
+                MessageBox.Show(_owner, e.Error.Message,
+                    LanguageManager.Current.GetString("Error"), MessageBoxButton.OK, MessageBoxImage.Error);
+                return;
+            }
+
             var errors = ((_csvWorker as ImportPc2FromCsv).CsvImportTask as AesImportTask).ErrorLines;
             if(errors.Any())
             {
