@@ -76,7 +76,7 @@ namespace Torroza.ViewModels.Commands
             // Raised only when called on the owner's UI thread; calls from other threads are
             // ignored. Queued at DataBind priority rather than raised inline.
             if (CanExecuteChanged != null && Owner.Dispatcher.CheckAccess())
-                Owner.Dispatcher.BeginInvoke(DispatcherPriority.DataBind, (Action)(() => CanExecuteChanged(this, new EventArgs())));
+                Owner.Dispatcher.BeginInvoke(DispatcherPriority.DataBind, (Action)(() => CanExecuteChanged?.Invoke(this, new EventArgs())));
         }
     }
 }
