@@ -120,7 +120,7 @@ namespace Torroza.ViewModels.Commands
                     {
                         IsBusy = true;
                         // Collection-changed events stay off during the bulk merge and are turned
-                        // back on afterwards. If AddModelsSet throws, they are not turned back on.
+                        // back on afterwards, also when AddModelsSet throws.
                         ViewModel.CurrentModelsSet.ActivateCollectionChangedEvents = false;
                         ViewModel.CurrentModelsSet.Progress += CurrentModelsSetOnProgress;
                         ViewModel.CurrentModelsSet.AddModelsSet(modelsSet);
@@ -148,6 +148,7 @@ namespace Torroza.ViewModels.Commands
                     }
                     finally
                     {
+                        ViewModel.CurrentModelsSet.ActivateCollectionChangedEvents = true;
                         if (ApplicationStateManager.Current.State == ApplicationStates.Operational)
                         {
                             // The progress handler is detached on every exit path, as long as the
