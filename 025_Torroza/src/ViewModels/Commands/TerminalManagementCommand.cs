@@ -160,8 +160,11 @@ namespace Torroza.ViewModels.Commands {
                         CleanEmptyAddressNodes(_objectsToAdd, AddressNodeTypes.Flat);
                         // Collection-changed notifications stay off for the bulk add.
                         _viewModel.CurrentModelsSet.ActivateCollectionChangedEvents = false;
-                        _viewModel.CurrentModelsSet.AddModelsSet(_objectsToAdd);
-                        _viewModel.CurrentModelsSet.ActivateCollectionChangedEvents = true;
+                        try {
+                            _viewModel.CurrentModelsSet.AddModelsSet(_objectsToAdd);
+                        } finally {
+                            _viewModel.CurrentModelsSet.ActivateCollectionChangedEvents = true;
+                        }
                         // Runs after the merge so that the modified points belong to the current
                         // models set.
                         UpdateWatermeterNumbers(_objectsToAdd);
