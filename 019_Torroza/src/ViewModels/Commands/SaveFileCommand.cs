@@ -64,6 +64,9 @@ namespace Torroza.ViewModels.Commands
                         worker.RunWorkerCompleted += (s, e) =>
                         {
                             worker.Dispose();
+                            // A failed save is marked cancelled: no success message, no completion.
+                            if (e.Cancelled)
+                                return;
                             ViewModel.ShowBottomBarMessage(string.Format(LanguageManager.String("FileSuccesfullySaved")),
                                 new Uri("/Torroza.Assets;component/Graphics/Toolbar/Save.png", UriKind.Relative));
                             // Passes an empty name, unlike save-as, which passes the new path.
@@ -85,6 +88,7 @@ namespace Torroza.ViewModels.Commands
                             }
                             catch (Exception ex)
                             {
+                                e.Cancel = true;
                                 IsBusy = false;
                                 Assets.Logs.Log.Current.Write(GetType().Name + "; " + MethodInfo.GetCurrentMethod().Name, ex);
                                 Owner.Dispatcher.Invoke(new Action(() =>
