@@ -67,6 +67,9 @@ namespace Torroza.ViewModels.Commands
                             // The worker is used only once, so it is disposed as soon as it has
                             // finished.
                             worker.Dispose();
+                            // A failed save is marked cancelled: no title change, message or completion.
+                            if (e.Cancelled)
+                                return;
                             ViewModel.UpdateWindowTitle(savedFileName, false);
                             ViewModel.ShowBottomBarMessage(string.Format(LanguageManager.String("FileSuccesfullySavedAs"), savedFileName),
                                 new Uri("/Torroza.Assets;component/Graphics/Toolbar/Save.png", UriKind.Relative));
@@ -87,6 +90,7 @@ namespace Torroza.ViewModels.Commands
                             }
                             catch (Exception ex)
                             {
+                                e.Cancel = true;
                                 IsBusy = false;
                                 Assets.Logs.Log.Current.Write(GetType().Name + "; " + MethodInfo.GetCurrentMethod().Name, ex);
                                 // DoWork runs off the UI thread, so the message box is sent to the
