@@ -62,11 +62,13 @@ namespace Torroza.ViewModels.Commands
                     {
 
                         var worker = new BackgroundWorker { WorkerReportsProgress = true };
-                        // Runs on the UI thread even after a failed save, so the title, success
-                        // message and completion event still fire.
+                        // Runs on the UI thread even after a failed save; a failed save is marked
+                        // cancelled, so the title, success message and completion event are skipped.
                         worker.RunWorkerCompleted += (s, e) =>
                         {
                             worker.Dispose();
+                            if (e.Cancelled)
+                                return;
                             ViewModel.UpdateWindowTitle(savedFileName, false);
                             ViewModel.ShowBottomBarMessage(string.Format(LanguageManager.String("FileSuccesfullySavedAs"), savedFileName),
                                                            new System.Uri("/Inkasent.Assets;component/Graphics/Toolbar/Save.png", System.UriKind.Relative));
@@ -86,6 +88,7 @@ namespace Torroza.ViewModels.Commands
                             }
                             catch (Exception ex)
                             {
+                                e.Cancel = true;
                                 IsBusy = false;
                                 Log.Current.Write(string.Format("{0}; {1}", GetType().Name, MethodInfo.GetCurrentMethod().Name), ex);
                                 // The error box is marshalled to the owner's UI thread.
