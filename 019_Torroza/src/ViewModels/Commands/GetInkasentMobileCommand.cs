@@ -33,7 +33,7 @@ namespace Torroza.ViewModels.Commands
                 {
                     File.WriteAllBytes(fbd.FileName, Torroza.Assets.Properties.Resources.InkasentMobile);
                 }
-                catch (IOException e)
+                catch (Exception e) when (e is IOException || e is UnauthorizedAccessException)
                 {
                     MessageBox.Show(System.Windows.Application.Current.MainWindow, e.Message,
                         LanguageManager.Current.GetString("Error"), MessageBoxButton.OK, MessageBoxImage.Error);
