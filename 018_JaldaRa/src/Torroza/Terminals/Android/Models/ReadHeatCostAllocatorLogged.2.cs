@@ -125,6 +125,10 @@ namespace Torroza.Terminals.Android.Models
             {
                 settlementBiginDate = new DateTime(date.Year, settlementBiginDate.Month, DateTime.DaysInMonth(date.Year, settlementBiginDate.Month));
                 lastMeasurePaymentDate = new DateTime(date.Year, date.Month, DateTime.DaysInMonth(date.Year, date.Month));
+                if (DateTime.Compare(date, lastMeasurePaymentDate) < 0)
+                {
+                    lastMeasurePaymentDate = new DateTime(date.Year, date.Month, 1).AddDays(-1);
+                }
             }
 
             // If the read precedes this month's boundary the boundary has not been reached yet, so
@@ -280,6 +284,10 @@ namespace Torroza.Terminals.Android.Models
             {
                 settlementBiginDate = new DateTime(date.Year, settlementBiginDate.Month, DateTime.DaysInMonth(date.Year, settlementBiginDate.Month));
                 lastMeasurePaymentDate = new DateTime(date.Year, date.Month, DateTime.DaysInMonth(date.Year, date.Month));
+                if (DateTime.Compare(date, lastMeasurePaymentDate) < 0)
+                {
+                    lastMeasurePaymentDate = new DateTime(date.Year, date.Month, 1).AddDays(-1);
+                }
             }
 
             if (DateTime.Compare(date, lastMeasurePaymentDate) < 0)
