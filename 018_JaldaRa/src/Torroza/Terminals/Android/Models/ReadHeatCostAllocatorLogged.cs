@@ -74,6 +74,8 @@ namespace Torroza.Terminals.Android.Models
 			{
 				StartDateLogged = new DateTime(MeasurementDateToDate.Year, StartDateLoggedTemp.Month, DateTime.DaysInMonth(MeasurementDateToDate.Year, StartDateLoggedTemp.Month));
 				StartMonthPrevDateLogged = new DateTime(MeasurementDateToDate.Year, MeasurementDateToDate.Month, DateTime.DaysInMonth(MeasurementDateToDate.Year, MeasurementDateToDate.Month));
+				if (DateTime.Compare(MeasurementDateToDate, StartMonthPrevDateLogged) < 0)
+					StartMonthPrevDateLogged = new DateTime(MeasurementDateToDate.Year, MeasurementDateToDate.Month, 1).AddDays(-1);
 			}
 
 			// Rolls the anchor back to the latest month start on or before the reading. Example:
@@ -218,6 +220,8 @@ namespace Torroza.Terminals.Android.Models
 			{
 				StartDateLogged = new DateTime(MeasurementDateToDate.Year, StartDateLoggedTemp.Month, DateTime.DaysInMonth(MeasurementDateToDate.Year, StartDateLoggedTemp.Month));
 				StartMonthPrevDateLogged = new DateTime(MeasurementDateToDate.Year, MeasurementDateToDate.Month, DateTime.DaysInMonth(MeasurementDateToDate.Year, MeasurementDateToDate.Month));
+				if (DateTime.Compare(MeasurementDateToDate, StartMonthPrevDateLogged) < 0)
+					StartMonthPrevDateLogged = new DateTime(MeasurementDateToDate.Year, MeasurementDateToDate.Month, 1).AddDays(-1);
 			}
 
 			if (DateTime.Compare(MeasurementDateToDate, StartMonthPrevDateLogged) < 0)
