@@ -230,6 +230,32 @@ namespace Torroza.Tests
             }
         }
 
+        private static IHeatDivisorRead Monthly(IRead read)
+        {
+            return read.Data.OfType<IHeatDivisorRead>().Single(e => e.AccountingPeriodType == AT.Models.Reads.BillingPeriodType.Month);
+        }
+
+        [Fact]
+        public void AndroidHeatCostAllocatorReadInFebruaryKeepsItsMonthlyPeriods()
+        {
+            // a read of 10 Feb 2024 with monthly values; the settlement starts on 30 January, then on 31 January (month ends)
+            var row = (DataSetIS.ReadHeatCostAllocatorRow)new DataSetIS().ReadHeatCostAllocator.NewRow();
+            row["NR_RADIOWY"] = 1u;
+            row["DATA_ODCZYTU"] = new DateTime(2024, 2, 10, 12, 0, 0);
+            row["KOD_PRODUCENTA"] = "APA";
+            row["SOFT"] = (byte)2;
+            row["POMIAR_POPRZEDNI_MIESIECZNY_OKRES"] = "5";
+            row["POMIAR_POPRZEDNI_MIESIECZNY_OKRES_ROCZNY"] = "7";
+            row["POCZĄTEK_OKRESU_ROZLICZENIOWEGO"] = new DateTime(2023, 1, 30);
+            var point = DatabaseTests.NewPoint("HCA", 1, null);
+            Assert.Equal(5u, Monthly(new AndroidModels.ReadHeatCostAllocatorLogged(row, point, AT.Models.Reads.BillingPeriodType.Month)).Indication);
+
+            row["POCZĄTEK_OKRESU_ROZLICZENIOWEGO"] = new DateTime(2023, 1, 31);
+            Assert.Equal(new DateTime(2024, 1, 31), Monthly(new AndroidModels.ReadHeatCostAllocator(row, point)).AccountingPeriodStartDate);
+            // the logged read holds the month before the last completed one
+            Assert.Equal(new DateTime(2023, 12, 31), Monthly(new AndroidModels.ReadHeatCostAllocatorLogged(row, point, AT.Models.Reads.BillingPeriodType.Month)).AccountingPeriodStartDate);
+        }
+
         [Fact]
         public void AndroidReadOfAnotherDeviceTypeThanItsModuleIsAnInconsistency()
         {
