@@ -61,11 +61,8 @@ namespace AT.Utils.IntelHex
                         // records must come before the data they apply to.
                         block = new DataBlock(extandedAddress, line);
                         if (block.RecordType == RecordTypes.ExtendedSegmentAddress20b ||
-                            block.RecordType == RecordTypes.ExtendedSegmentAddress32b ||
-                            block.RecordType == RecordTypes.StartExecutionAddress32b)
+                            block.RecordType == RecordTypes.ExtendedSegmentAddress32b)
                         {
-                            // A StartExecutionAddress32b record also replaces the base here, using
-                            // its jump address.
                             extandedAddress = (uint)block.Value;
                         }
                     }
