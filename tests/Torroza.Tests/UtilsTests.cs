@@ -54,6 +54,8 @@ namespace Torroza.Tests
             Assert.Equal(12345678u, Bcd.ToUInt32(new byte[] { 0x78, 0x56, 0x34, 0x12 }, true));
             Assert.Equal(new byte[] { 0x3F, 0x12 }, Bcd.GetBytesWithStopByte(123m, true, 2));
             Assert.Equal(123m, Bcd.BcdToDecimalWithStopByte(new byte[] { 0x3F, 0x12 }, 0, 2, true));
+            Assert.Equal(new byte[] { 0x3F }, Bcd.GetBytesWithStopByte(3m, true, 1));
+            Assert.Equal(new byte[] { 0x3F }, Bcd.GetBytesWithStopByte(3m, false, 1));
             Assert.Equal((byte)45, ((byte)0x45).ToInt8());
         }
 
@@ -119,6 +121,26 @@ namespace Torroza.Tests
             var coder = new IntelCoder(":0200000055AAFF" + NL + ":0100040011EA" + NL + ":00000001FF");
             Assert.False(coder.HasError, coder.Error?.Message);
             Assert.Equal(new byte[] { 0x55, 0xAA, 0xFF, 0xFF, 0x11 }, coder.ContentToBin());
+        }
+
+        [Fact]
+        public void IntelHexStartAddressRecordLeavesLaterDataInPlace()
+        {
+            var coder = new IntelCoder(":0400000500000004F3" + NL + ":0200000055AAFF" + NL + ":00000001FF" + NL);
+            Assert.False(coder.HasError, coder.Error?.Message);
+            Assert.Equal(new byte[] { 0x55, 0xAA }, coder.ContentToBin());
+        }
+
+        [Fact]
+        public void IntelHexImageKeepsWritesAbove64KPastItsLastBlockAndBelowIt()
+        {
+            var image = new Apt.Utils.HexFormats.IntelHex.Data.HexData(0xFF);
+            image.WriteData(0x12345, new byte[] { 0x01 });
+            image.WriteData(0x12350, new byte[] { 0x02 });
+            image.WriteData(0x100, new byte[] { 0x03 });
+            Assert.Equal(new byte[] { 0x01 }, image.ReadData(0x12345, 1));
+            Assert.Equal(new byte[] { 0x02 }, image.ReadData(0x12350, 1));
+            Assert.Equal(new byte[] { 0x03 }, image.ReadData(0x100, 1));
         }
 
         [Fact]
