@@ -174,6 +174,20 @@ namespace Torroza.Tests
             Assert.Equal("4.2\n", System.IO.File.ReadAllText(File("g.csv")));
         }
 
+        [Fact]
+        public void TemplateExportThatCannotWriteItsFileReportsTheError()
+        {
+            var export = new ExportTemplateBasedReadsInPanel(Path.Combine(_dir, "gone", "t.csv"), _model, new IViewRead[0], PanelType.GasmeterPanel, new Torroza.ViewModels.ColumnHeadersService());
+            using (var done = new ManualResetEventSlim())
+            {
+                Exception error = null;
+                export.Completed += (s, e) => { error = e.Error; done.Set(); };
+                export.Run();
+                Assert.True(done.Wait(20000));
+                Assert.NotNull(error);
+            }
+        }
+
         #region Issue 39 (part 009, export template window)
 
         [Fact]
