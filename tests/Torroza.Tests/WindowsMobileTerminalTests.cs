@@ -91,6 +91,7 @@ namespace Torroza.Tests
                 var route = db.GetRoutes().Single();
                 Assert.Equal("Route 1", route.Name);
                 Assert.Equal(new[] { "12345678", "87654321" }, route.Buildings.Single().AddressNode.MeasurementPoints.Select(p => p.Name));
+                Assert.Equal(new[] { Enumerable.Range(1, 16).Select(i => (byte)i).ToArray(), null }, route.Buildings.Single().AddressNode.MeasurementPoints.Select(p => p.AesKey));
 
                 db.AddRoute(DesktopRoute());
                 db.DeleteRoute(route);
