@@ -186,6 +186,7 @@ namespace Torroza.Tests
             Assert.Equal("AT-WMBUS-05-1", DeviceTypeNameEncoder.GetName(DeviceTypes.AtWmbus051));
             Assert.Equal(DeviceTypes.AtWmbus051, DeviceTypeNameEncoder.GetDeviceType("at_wmbus 05.1"));
             Assert.Equal(DeviceTypes.AtWmbus162, DeviceTypeNameEncoder.GetDeviceType("at-wmbus-16"));
+            Assert.Equal(DeviceTypes.Mp13010001, DeviceTypeNameEncoder.GetDeviceType("MP130 100-01"));
             Assert.Throws<ArgumentException>(() => DeviceTypeNameEncoder.GetDeviceType("no such meter"));
             Assert.Throws<ArgumentNullException>(() => DeviceTypeNameEncoder.GetDeviceType(" - "));
             Assert.Equal(TypeOfConfigurationSecurity.Limit, AT.Models.Devices.Helper.GetConfigurationSecurity(DeviceTypes.AtWmbus162, AtWmbus162.Basic));
