@@ -146,6 +146,7 @@ namespace Torroza.Terminals.Android.Models
             // A null PARAM1 is treated as 0, which means cold water.
             MeasuredValue = GetMeasuredValue((MeterTypes)deviceRow.TYP_MIERNIKA, deviceRow.IsPARAM1Null() == true ? 0 : deviceRow.PARAM1);
             RadioNumber = deviceRow.NR_RADIOWY;
+            AesKey = deviceRow.AES;
             Comments = deviceRow.IsUWAGINull() != true
                     ? deviceRow.UWAGI
                     : "";
