@@ -110,6 +110,8 @@ namespace Torroza.Terminals.Android.Models
 
             RadioNumber = deviceRow.NR_RADIOWY;
 
+            AesKey = deviceRow.AES;
+
             Comments = !deviceRow.IsUWAGINull() ? deviceRow.UWAGI : "";
 
             Reads = new List<IRead>();
