@@ -155,6 +155,7 @@ namespace Torroza.Terminals.SonarMobile1.Models
             MeasuredValue = GetMeasuredValue((MeterTypes)deviceRow.TYP_MIERNIKA, deviceRow.IsPARAM1Null() ? 0 : deviceRow.PARAM1);
             MeterNumber = ((!deviceRow.IsNR_MIERNIKANull()) ? deviceRow.NR_MIERNIKA : String.Empty);
             RadioNumber = deviceRow.NR_RADIOWY;
+            AesKey = deviceRow.AES;
             Comments = ((!deviceRow.IsUWAGINull()) ? deviceRow.UWAGI : "");
 
             decimal latitude;
