@@ -27,11 +27,11 @@ namespace Torroza.Tests
         // Volume in litres (VIF 0x13: 10^-3 m3) as a 32-bit integer: 12345.
         static byte[] Records => new byte[] { 0x04, 0x13, 0x39, 0x30, 0x00, 0x00 };
 
-        static byte[] EncodeTelegram(EncryptionModes mode)
+        static byte[] EncodeTelegram(EncryptionModes mode, byte[] records = null)
         {
             var conf = new ConfigurationField { EncryptionMode = mode, NumberOfEncryptedBlocks = (byte)(mode == EncryptionModes.NoEncryption ? 0 : 1) };
             var app = new OmsData.ShortHeaderApplicationData(CiFieldTypes.ResponseFromDevice_0x7A, 0x21, 0x00, conf,
-                new ParametersCollection(Records), new Aes(), Key);
+                new ParametersCollection(records ?? Records), new Aes(), Key);
             var frame = new MeterFrame(app);
             frame.Encode();
             Assert.False(frame.HasError, frame.Exception?.ToString());
@@ -69,6 +69,15 @@ namespace Torroza.Tests
             var wrong = DecodeTelegram(telegram, new byte[16]);
             Assert.True(wrong.HasError);
             Assert.Equal(AtErrorCodes.InvalidEncryptionKey, Assert.IsType<AtException>(wrong.Exception).ErrorCode);
+        }
+
+        [Fact]
+        public void AesMode4TelegramKeepsItsPlainTail()
+        {
+            // Three records (18 bytes) and one encrypted block: the last 4 bytes stay plain.
+            var records = Records.Concat(new byte[] { 0x04, 0x13, 1, 0, 0, 0, 0x04, 0x13, 2, 0, 0, 0 }).ToArray();
+            var frame = DecodeTelegram(EncodeTelegram(EncryptionModes.AesCbcIv, records), Key);
+            Assert.Equal(new[] { 12345m, 1m, 2m }, frame.ApplicationData.Parameters.Parameters.Select(p => (decimal)p.DataValue));
         }
 
         [Fact]
