@@ -81,6 +81,16 @@ namespace Torroza.Tests
         }
 
         [Fact]
+        public void WmbusRecordFieldsDecode()
+        {
+            // BCD with the sign nibble F, a 48-bit binary LVAR (6 bytes) and subunit 5 (binary 101).
+            Assert.Equal(-234m, new AT.Communication.Protocols.Wmbus.Parameters.Data.TypeA(new byte[] { 0x34, 0xF2 }, 2).Value);
+            Assert.Equal(6, VariableLength.GetLength(0xF5));
+            var dib = new Dib(DataFieldTypes.DIF_32_BIT_INTEGER, FunctionFields.InstantaneousValue, 0, 0, 5);
+            Assert.Equal(5, new Dib(dib.Dif, dib.Dife).Subunit);
+        }
+
+        [Fact]
         public void Na1ReadCommandIsEncryptedWithTheMeterKey()
         {
             var address = new Na1.Address(12345678, "APT", 1, 7);
