@@ -91,6 +91,14 @@ namespace Torroza.Tests
         }
 
         [Fact]
+        public void CnRe5ResponseFrameCarriesTheCounters()
+        {
+            var frame = new AT.Communication.Protocols.CnRe5.Frame(new AT.Communication.Protocols.CnRe5.Commands.Responses.CmdRead { Interface1 = 0x0102, Interface4 = 7 });
+            var back = (AT.Communication.Protocols.CnRe5.Commands.Responses.CmdRead)new AT.Communication.Protocols.CnRe5.Frame(frame.EncodedData).CommandData;
+            Assert.Equal(new ushort[] { 0x0102, 7 }, new[] { back.Interface1, back.Interface4 });
+        }
+
+        [Fact]
         public void Na1ReadCommandIsEncryptedWithTheMeterKey()
         {
             var address = new Na1.Address(12345678, "APT", 1, 7);
