@@ -99,6 +99,14 @@ namespace Torroza.Tests
         }
 
         [Fact]
+        public void Net0SearchSkipsACorruptFrame()
+        {
+            // An escape byte right before ETX breaks the first frame; the second still comes through.
+            var frames = AT.Communication.Protocols.Net0.Frame.FindFrames(new byte[] { 0x02, 0x01, 0x10, 0x03, 0x02, 0x05, 0x10, 0x90, 0x03 });
+            Assert.Equal(new byte[] { 0x05, 0x10 }, Assert.Single(frames).Data);
+        }
+
+        [Fact]
         public void Na1ReadCommandIsEncryptedWithTheMeterKey()
         {
             var address = new Na1.Address(12345678, "APT", 1, 7);
