@@ -116,6 +116,7 @@ namespace AT.Communication.Registers.Coders
             int pointer, int length)
         {
             int endByte = pointer + length;
+            DecodedRegisters.Clear();
             // The loop trusts each register length. A register near the end can read past endByte,
             // and the array bounds throw.
             while (pointer < endByte)
