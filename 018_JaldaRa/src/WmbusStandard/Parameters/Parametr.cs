@@ -79,7 +79,9 @@ namespace WmbusStandard.Parameters
                         DataValue = (decimal)BitConverter.ToInt32(Data, 0);
                         break;
                     case DataFields.DIF_32_BIT_REAL:
-                        DataValue = (decimal)BitConverter.ToSingle(Data, 0);
+                        // NaN, infinity or a reading beyond the decimal range has no decimal value.
+                        float real = BitConverter.ToSingle(Data, 0);
+                        DataValue = Math.Abs(real) < 7.9e28f ? (object)(decimal)real : null;
                         break;
                     case DataFields.DIF_48_BIT_INTEGER:
                         // Sign-extends a 6-byte little-endian value into 8 bytes before
