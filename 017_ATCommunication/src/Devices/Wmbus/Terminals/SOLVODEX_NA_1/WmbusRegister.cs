@@ -251,14 +251,15 @@ namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1
 
         /// <summary>
         /// IsRead is set before any check, so it stays true even when decoding fails. The invalid
-        /// flag is not checked for manufacturer-specific or FD error-flag VIFs. IsInvalid is only
-        /// ever set here, never cleared.
+        /// flag is not checked for manufacturer-specific or FD error-flag VIFs. IsInvalid is
+        /// cleared at each decode.
         /// </summary>
         public virtual bool Decode(Parameter parameter)
         {
             try
             {
                 this.IsRead = true;
+                this.IsInvalid = false;
 
                 if (parameter == null)
                 {
@@ -267,8 +268,8 @@ namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1
 
                 this._parameter = parameter;
 
-                if(parameter.VIB.VifCode != VIF_CODES.VIF_MANUFACTURER_SPECIFIC 
-                    && parameter.VIB.VifCode != VIF_CODES.VIF_FD_ERROR_FLAGS_BINARY_DEVICE_SPECIFIC
+                if((parameter.VIB == null || (parameter.VIB.VifCode != VIF_CODES.VIF_MANUFACTURER_SPECIFIC 
+                    && parameter.VIB.VifCode != VIF_CODES.VIF_FD_ERROR_FLAGS_BINARY_DEVICE_SPECIFIC))
                     && parameter.DataValue != null)
                 {
                     if (parameter.DataValue.Invalid)
