@@ -52,9 +52,8 @@ namespace AT.Communication.Protocols.APT_VERTI_2.Commands.Answers
 
         protected override byte[] OnEncode()
         {
-            // A null list encodes as an empty payload with no status byte, which AnswerBase-style
-            // decoding rejects as too short.
-            if (InvalidRegisters == null) return ArrayExtension.Empty;
+            // A null list encodes as the status byte alone.
+            if (InvalidRegisters == null) return new[] { (byte)StatusCode };
 
             byte[] result = new byte[InvalidRegisters.Length + 1];
             result[0] = (byte)StatusCode;
