@@ -117,7 +117,7 @@ namespace AT.Communication.Protocols.APT_WMBUS_NA_1.Fields.Bases
 
 				while (bit < Bit.NumberOfBitsInByte)
 				{
-					if (length == -1)
+					if (length == 0)
 					{
 						return result;
 					}
