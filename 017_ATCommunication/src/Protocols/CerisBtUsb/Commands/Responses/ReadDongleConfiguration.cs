@@ -82,8 +82,9 @@ namespace AT.Communication.Protocols.CerisBtUsb.Commands.Responses
             ((uint)(this.Configuration.Frequency * 1000000)).GetBytes(false, data, 7);
             this.Configuration.PrivateKey.GetBytes(false, data, 11);
             // Firmware is cut to 35 characters; a multi-byte UTF-8 character could still need more
-            // than 35 bytes.
-            Encoding.UTF8.GetBytes(this.Configuration.Firmware, 0, Math.Min(35, this.Configuration.Firmware.Length), data, 13);
+            // than 35 bytes. A null Firmware is written as empty text.
+            var firmware = this.Configuration.Firmware ?? string.Empty;
+            Encoding.UTF8.GetBytes(firmware, 0, Math.Min(35, firmware.Length), data, 13);
             _dataWithoutEncryption = data;
             return Encryption.Encrypt(ArrayExtension.Clone(data));
         }
