@@ -10,6 +10,8 @@ using Xunit;
 using OmsData = AT.Communication.Protocols.Wmbus.Oms.ApplicationData;
 using Bt1 = AT.Communication.Protocols.BT1;
 using Na1 = AT.Communication.Protocols.APT_WMBUS_NA_1;
+using Verti1 = AT.Communication.Protocols.APT_VERTI_1;
+using Verti2 = AT.Communication.Protocols.APT_VERTI_2;
 
 namespace Torroza.Tests
 {
@@ -158,6 +160,19 @@ namespace Torroza.Tests
             Assert.False(Bt1.Frame.Find(new Aes(), new byte[] { 0x55 }.Concat(answer).ToArray()).HasError);
             answer[2] ^= 0xFF;
             Assert.True(Bt1.Frame.Find(new Aes(), answer).HasError);
+        }
+
+        [Fact]
+        public void VertiAnswersDecodeAsEncoded()
+        {
+            var progress = new Verti1.Commands.Responses.Na1ProgrammingProgress(Verti1.Enums.StatusCodes.Success,
+                new Verti1.Structs.ProgrammingProgress(12345678, 3, 10, -70, 120));
+            var read = new Verti1.Commands.Responses.Na1ProgrammingProgress(progress.EncodedData).Progress;
+            Assert.Equal(new object[] { 12345678u, (ushort)3, (ushort)10, (sbyte)-70, (short)120 },
+                new object[] { read.DeviceSn, read.Block, read.Blocks, read.Rssi, read.Afc });
+
+            var write = new Verti2.Commands.Answers.WriteRegisters(Verti2.StatusCodes.InvalidValue, null);
+            Assert.Equal(Verti2.StatusCodes.InvalidValue, new Verti2.Commands.Answers.WriteRegisters(write.EncodedData).StatusCode);
         }
     }
 }
