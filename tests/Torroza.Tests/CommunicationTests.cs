@@ -174,5 +174,24 @@ namespace Torroza.Tests
             var write = new Verti2.Commands.Answers.WriteRegisters(Verti2.StatusCodes.InvalidValue, null);
             Assert.Equal(Verti2.StatusCodes.InvalidValue, new Verti2.Commands.Answers.WriteRegisters(write.EncodedData).StatusCode);
         }
+
+        [Fact]
+        public void Na1StoredEventsEncodeAsTheyDecode()
+        {
+            var address = new Na1.Address(12345678, "APT", 1, 7);
+            var sent = new Na1.Answers.ReadStoredEvents(new Aes(), Key, address);
+            // Check and flag bytes, a battery power overflow record (code 8: first occurrence,
+            // duration), a low battery voltage record (code 11: two times, duration), padding.
+            sent.SetUserData(new byte[] { 0x2F, 0x2F, 0x01, 0x80, 0, 8, 1, 2, 3, 4, 5, 11, 6, 7, 8, 9, 10, 11, 12, 13 }.Concat(new byte[12]).ToArray());
+            var decoded = new Na1.Answers.ReadStoredEvents(new Aes(), Key, address);
+            decoded.Decode(sent.EncodedData);
+            decoded.Encode();
+
+            var again = new Na1.Answers.ReadStoredEvents(new Aes(), Key, address);
+            again.Decode(decoded.EncodedData);
+            Assert.False(again.HasError, again.Exception?.ToString());
+            Assert.Equal(0x0504u, again.BatteryPowerOverflow.Duration.Value);
+            Assert.Equal(0x0D0Cu, again.LowBatteryVoltage.Duration.Value);
+        }
     }
 }
