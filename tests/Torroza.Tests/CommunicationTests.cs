@@ -12,6 +12,7 @@ using Bt1 = AT.Communication.Protocols.BT1;
 using Na1 = AT.Communication.Protocols.APT_WMBUS_NA_1;
 using Verti1 = AT.Communication.Protocols.APT_VERTI_1;
 using Verti2 = AT.Communication.Protocols.APT_VERTI_2;
+using Elv = AT.Communication.Protocols.AT_ELVEFEN_GSM_01;
 
 namespace Torroza.Tests
 {
@@ -192,6 +193,15 @@ namespace Torroza.Tests
             Assert.False(again.HasError, again.Exception?.ToString());
             Assert.Equal(0x0504u, again.BatteryPowerOverflow.Duration.Value);
             Assert.Equal(0x0D0Cu, again.LowBatteryVoltage.Duration.Value);
+        }
+
+        [Fact]
+        public void ElvefenResponseFrameKeepsStatusAndPayloadApart()
+        {
+            var sent = new Elv.Frame(new Elv.Commands.Answers.CmdReadRegs(new byte[] { 1, 2, 3 }));
+            var received = new Elv.Frame(sent.EncodedData);
+            Assert.Equal((byte)0, received.Status);
+            Assert.Equal(new byte[] { 1, 2, 3 }, ((Elv.Commands.Answers.CmdReadRegs)received.CommandData).RegistersData);
         }
     }
 }
