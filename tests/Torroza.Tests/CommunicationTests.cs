@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using Apt.Utils.Checksum;
 using AT.Checksum;
@@ -13,6 +14,7 @@ using Na1 = AT.Communication.Protocols.APT_WMBUS_NA_1;
 using Verti1 = AT.Communication.Protocols.APT_VERTI_1;
 using Verti2 = AT.Communication.Protocols.APT_VERTI_2;
 using Elv = AT.Communication.Protocols.AT_ELVEFEN_GSM_01;
+using K06 = AT.Communication.Protocols.AT_WMBUS_06;
 
 namespace Torroza.Tests
 {
@@ -202,6 +204,24 @@ namespace Torroza.Tests
             var received = new Elv.Frame(sent.EncodedData);
             Assert.Equal((byte)0, received.Status);
             Assert.Equal(new byte[] { 1, 2, 3 }, ((Elv.Commands.Answers.CmdReadRegs)received.CommandData).RegistersData);
+        }
+
+        [Fact]
+        public void Konv2RequestsCarryTheirCrc()
+        {
+            var offset = new K06.Commands.Requests.Konv2CmdSetAfcOffset(300);
+            offset.Encode();
+            var readOffset = new K06.Commands.Requests.Konv2CmdSetAfcOffset();
+            readOffset.Decode(offset.EncodedData);
+            Assert.Equal((short)300, readOffset.OffsetAfc);
+
+            // The M-field's top bit marks a binary radio number.
+            var list = new K06.Commands.Requests.Konv2CmdUpdateListOfDevices(new List<K06.Data.DeviceRegistration> { new K06.Data.DeviceRegistration(0x12345678, new byte[] { 0x01, 0x86 }, 7) });
+            list.Encode();
+            var readList = new K06.Commands.Requests.Konv2CmdUpdateListOfDevices();
+            readList.Decode(list.EncodedData);
+            Assert.False(readList.HasError, readList.Exception?.ToString());
+            Assert.Equal(0x12345678u, readList.DevicesList.Single().RadioNumber);
         }
     }
 }
