@@ -15,6 +15,7 @@ using Verti1 = AT.Communication.Protocols.APT_VERTI_1;
 using Verti2 = AT.Communication.Protocols.APT_VERTI_2;
 using Elv = AT.Communication.Protocols.AT_ELVEFEN_GSM_01;
 using K06 = AT.Communication.Protocols.AT_WMBUS_06;
+using Prog16 = AT.Communication.Protocols.AT_WMBUS_16_PROG.Commands;
 
 namespace Torroza.Tests
 {
@@ -222,6 +223,22 @@ namespace Torroza.Tests
             readList.Decode(list.EncodedData);
             Assert.False(readList.HasError, readList.Exception?.ToString());
             Assert.Equal(0x12345678u, readList.DevicesList.Single().RadioNumber);
+        }
+
+        [Fact]
+        public void NegativeFcOffsetReadsBackAsSaved()
+        {
+            var save = new Prog16.Programmer.ProgrammerRadioSaveFcOffsetCommand(-256);
+            save.Encode();
+            var get = new Prog16.Programmer.ProgrammerRadioGetFcOffsetCommand();
+            get.DecodeRecivedData(save.EncodedData.Skip(1).ToArray());
+            Assert.Equal((short)-256, get.FcOffset);
+
+            var overlay = new Prog16.Overlay.OverlayRadioSaveFcOffsetCommand(-2048);
+            overlay.Encode();
+            var overlayGet = new Prog16.Overlay.OverlayRadioGetFcOffsetCommand();
+            overlayGet.DecodeRecivedData(overlay.EncodedData.Skip(1).ToArray());
+            Assert.Equal((short)-2048, overlayGet.FcOffset);
         }
     }
 }
