@@ -64,5 +64,16 @@ namespace Torroza.Tests
             Assert.Equal(-2, read.Value.Broadcasting);
             Assert.Equal(300, read.Value.Receiving);
         }
+
+        [Fact]
+        public void ErrorTellsOfTheLastFrameOnly()
+        {
+            var registers = Collection();
+            registers.Decode(Frame(0x04, 0x13, 0x39)); // a record cut short
+            Assert.NotNull(registers.Error);
+
+            registers.Decode(Frame(0x0C, 0x78, 0x78, 0x56, 0x34, 0x12));
+            Assert.Null(registers.Error);
+        }
     }
 }
