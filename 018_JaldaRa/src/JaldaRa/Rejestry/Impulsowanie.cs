@@ -80,8 +80,8 @@ namespace JaldaRa.Rejestry
         }
 
         /// <summary>
-        /// Volume in m³ converted to pulses, multiplied by 1000 and rounded, then encoded as bytes.
-        /// E.g. 1 m³ at 10 l/imp gives 100000.
+        /// Volume in m³ converted to litres, divided by litres per pulse and rounded, then encoded as bytes.
+        /// E.g. 1 m³ at 10 l/imp gives 100.
         /// </summary>
         public static byte[] PobierzTablicęImpulsów(decimal Objętość, TypImpulsowania typImpulsowania)
         {
