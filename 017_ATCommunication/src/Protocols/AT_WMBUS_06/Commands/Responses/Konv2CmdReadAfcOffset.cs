@@ -39,14 +39,14 @@ namespace AT.Communication.Protocols.AT_WMBUS_06.Commands.Responses
                 throw new FormatException("Invalic CRC");
             }
 
-            // The offset is read big-endian.
+            // The offset is read little-endian.
             OffsetAfc = encodedData.ToInt16(0, true);
         }
 
         protected override byte[] OnEncode()
         {
-            // BitConverter uses the platform byte order, which need not match the big-endian read
-            // in OnDecode.
+            // BitConverter uses the platform byte order, which is the little-endian read of OnDecode
+            // on little-endian hosts.
             var bytes = BitConverter.GetBytes(OffsetAfc);
             var crc = new Crc16();
             return crc.AppendCrc(bytes);
