@@ -175,7 +175,7 @@ namespace Torroza.Tests
             Assert.True(point.MainMeter);
         }
 
-        #region Issue 39 (part 009, address structure to reads panels)
+        #region Address structure to reads panels
 
         [Fact]
         public void CheckingAStreetAboveAPartlyCheckedBuildingCountsEveryPoint()

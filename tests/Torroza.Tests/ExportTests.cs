@@ -188,7 +188,7 @@ namespace Torroza.Tests
             }
         }
 
-        #region Issue 39 (part 009, export template window)
+        #region Export template window
 
         [Fact]
         public void SavedTemplateColumnWithoutAHeaderIsNotChosen()
