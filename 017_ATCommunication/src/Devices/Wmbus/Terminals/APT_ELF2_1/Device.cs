@@ -429,8 +429,8 @@ namespace AT.Communication.Devices.Wmbus.Terminals.APT_ELF2_1
 				{
 					continue;
 				}
-				var num = (RegisterCodes)register.Number;
-				switch (num)
+				var registerCode = (RegisterCodes)register.Number;
+				switch (registerCode)
 				{
 					case RegisterCodes.Energy:
 					{
