@@ -17,7 +17,6 @@ using AT.Models.Parameters;
 using AT.Models.Reads;
 using AT.Prototypes;
 using Apt.Utils;
-using Apt.Utils.Conversion;
 using IRegister = AT.Communication.Registers.IRegister;
 using Types = AT.Communication.Protocols.Wmbus.Parameters.VIF_CODES;
 using DateTime = System.DateTime;

@@ -20,7 +20,6 @@ using AT.Models.Events;
 using AT.Models.Reads;
 using AT.Prototypes;
 using Apt.Utils;
-using Apt.Utils.Conversion;
 using Frame = AT.Communication.Protocols.Wmbus.Oms.Frame;
 using ParameterDateTime = AT.Models.Parameters.DateTime;
 using LongHeaderApplicationData = AT.Communication.Protocols.Wmbus.Oms.ApplicationData.LongHeaderApplicationData;

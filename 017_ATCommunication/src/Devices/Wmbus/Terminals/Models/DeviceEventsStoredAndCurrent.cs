@@ -6,7 +6,6 @@ using AT.Communication.Registers;
 using Apt.Utils.Conversion;
 using AT.Events;
 using Apt.Utils;
-using Apt.Utils.Conversion;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.Models
 {

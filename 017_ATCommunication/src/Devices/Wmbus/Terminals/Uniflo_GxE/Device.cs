@@ -18,7 +18,6 @@ using AT.Models.Events;
 using AT.Models.Parameters;
 using AT.Models.Reads;
 using Apt.Utils;
-using Apt.Utils.Conversion;
 using Frame = AT.Communication.Protocols.Wmbus.Frame;
 using ValueTypes = AT.Communication.Protocols.Wmbus.Data.ValueTypes;
 using LongHeaderApplicationData = AT.Communication.Protocols.Wmbus.Oms.ApplicationData.LongHeaderApplicationData;

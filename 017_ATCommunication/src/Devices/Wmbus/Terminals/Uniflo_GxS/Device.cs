@@ -19,7 +19,6 @@ using AT.Models.Parameters;
 using AT.Models.Reads;
 using AT.Prototypes;
 using Apt.Utils;
-using Apt.Utils.Conversion;
 using AT.Communication.Registers;
 using System.Collections.Concurrent;
 using DateTime = System.DateTime;

@@ -4,7 +4,6 @@ using AT.Communication.Protocols.Wmbus.Parameters;
 using Apt.Utils.Conversion;
 using AT.Models.Parameters;
 using Apt.Utils;
-using Apt.Utils.Conversion;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1.Registers
 {

@@ -3,7 +3,6 @@ using AT.Communication.Protocols.Wmbus.Parameters;
 using AT.Communication.Registers;
 using Apt.Utils.Conversion;
 using Apt.Utils;
-using Apt.Utils.Conversion;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

@@ -1,7 +1,6 @@
 using AT.Communication.Protocols.Wmbus.Parameters;
 using AT.Communication.Devices.Wmbus.Terminals.Models;
 using Apt.Utils;
-using Apt.Utils.Conversion;
 using BaseTypes = AT.Models.Parameters.Types;
 using AT.Models.Parameters;
 using Apt.Utils.Conversion;

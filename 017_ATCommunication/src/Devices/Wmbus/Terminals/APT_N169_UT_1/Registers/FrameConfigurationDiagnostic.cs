@@ -6,7 +6,6 @@ using Apt.Utils.Conversion;
 using AT.Communication.Registers;
 using AT.Models.Parameters;
 using Apt.Utils;
-using Apt.Utils.Conversion;
 using BaseTypes = AT.Models.Parameters.Types;
 using BaseTypes2 = AT.Models.Events.Types;
 

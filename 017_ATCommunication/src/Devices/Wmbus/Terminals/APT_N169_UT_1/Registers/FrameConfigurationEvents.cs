@@ -3,7 +3,6 @@ using AT.Communication.Protocols.Wmbus.Parameters;
 using Apt.Utils.Conversion;
 using AT.Models.Events;
 using Apt.Utils;
-using Apt.Utils.Conversion;
 using System.Collections.Generic;
 using System.Linq;
 using BaseTypes = AT.Models.Parameters.Types;

@@ -8,7 +8,6 @@ using System.Collections.Generic;
 using System.Linq;
 using AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_01.Registers.Data;
 using Apt.Utils;
-using Apt.Utils.Conversion;
 using AT.Communication.Registers;
 using Types = AT.Models.Events.Types;
 using Parameters = AT.Models.Parameters.Types;

@@ -7,7 +7,6 @@ using AT.Events;
 using AT.Models.Events;
 using AT.Models.Parameters;
 using Apt.Utils;
-using Apt.Utils.Conversion;
 using Types = AT.Models.Events.Types;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_04.Registers

@@ -8,7 +8,6 @@ using AT.Events;
 using AT.Models.Events;
 using AT.Models.Parameters;
 using Apt.Utils;
-using Apt.Utils.Conversion;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_07.Registers
 {

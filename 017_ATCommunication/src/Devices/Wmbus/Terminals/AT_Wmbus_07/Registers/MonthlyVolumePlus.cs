@@ -6,7 +6,6 @@ using Apt.Utils.Conversion;
 using AT.Models.Parameters;
 using AT.Models.Reads;
 using Apt.Utils;
-using Apt.Utils.Conversion;
 using DateTime = System.DateTime;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_07.Registers

@@ -4,7 +4,6 @@ using Apt.Utils.Conversion;
 using AT.Events;
 using AT.Models.Events;
 using Apt.Utils;
-using Apt.Utils.Conversion;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_08.Registers
 {

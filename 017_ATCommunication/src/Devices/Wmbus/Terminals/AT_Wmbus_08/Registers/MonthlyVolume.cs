@@ -10,7 +10,6 @@ using AT.Events;
 using AT.Models.Parameters;
 using AT.Models.Reads;
 using Apt.Utils;
-using Apt.Utils.Conversion;
 using EventTypes = AT.Models.Events.Types;
 using DateTime = System.DateTime;
 

@@ -2,7 +2,6 @@ using System.ComponentModel;
 using AT.Communication.Registers;
 using Apt.Utils.Conversion;
 using Apt.Utils;
-using Apt.Utils.Conversion;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_08.Registers
 {

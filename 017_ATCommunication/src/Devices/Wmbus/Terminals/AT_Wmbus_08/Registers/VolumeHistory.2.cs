@@ -10,7 +10,6 @@ using AT.Models.Events;
 using AT.Models.Parameters;
 using AT.Models.Reads;
 using Apt.Utils;
-using Apt.Utils.Conversion;
 using Types = AT.Models.Parameters.Types;
 using Units = AT.Models.Parameters.Units;
 using DateTime = System.DateTime;

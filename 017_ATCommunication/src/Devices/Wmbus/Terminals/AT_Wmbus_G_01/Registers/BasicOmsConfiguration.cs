@@ -5,7 +5,6 @@ using AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_G_01.Registers.Data;
 using AT.Communication.Registers;
 using Apt.Utils.Conversion;
 using Apt.Utils;
-using Apt.Utils.Conversion;
 namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_G_01.Registers
 {
     /// <summary>

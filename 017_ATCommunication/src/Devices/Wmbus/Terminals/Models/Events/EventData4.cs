@@ -4,7 +4,6 @@ using Apt.Utils.Conversion;
 using AT.Enums;
 using AT.Models.Parameters;
 using Apt.Utils;
-using Apt.Utils.Conversion;
 using DateTime = System.DateTime;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.Models.Events

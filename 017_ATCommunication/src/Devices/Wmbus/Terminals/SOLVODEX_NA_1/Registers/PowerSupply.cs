@@ -4,7 +4,6 @@ using AT.Communication.Protocols.Wmbus.Parameters;
 using Apt.Utils.Conversion;
 using AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Registers.Common;
 using Apt.Utils;
-using Apt.Utils.Conversion;
 using System.Collections.Generic;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Registers

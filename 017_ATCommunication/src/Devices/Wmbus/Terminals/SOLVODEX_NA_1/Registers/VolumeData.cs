@@ -12,7 +12,6 @@ using AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Profiles;
 using AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Registers.Data;
 using AT.Communication.Protocols.Wmbus.Parameters.Data;
 using Apt.Utils;
-using Apt.Utils.Conversion;
 using Units = AT.Communication.Protocols.Wmbus.Data.Units;
 using ValueTypes = AT.Communication.Protocols.Wmbus.Data.ValueTypes;
 using DateTime = System.DateTime;

@@ -6,7 +6,6 @@ using AT.Communication.Protocols.Wmbus.Parameters.Data;
 using AT.Communication.Registers;
 using Apt.Utils.Conversion;
 using Apt.Utils;
-using Apt.Utils.Conversion;
 using System;
 using System.ComponentModel;
 

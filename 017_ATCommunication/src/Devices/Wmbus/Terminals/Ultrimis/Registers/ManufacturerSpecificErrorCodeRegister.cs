@@ -3,7 +3,6 @@ using Apt.Utils.Conversion;
 using AT.Events;
 using AT.Models.Events;
 using Apt.Utils;
-using Apt.Utils.Conversion;
 using Types = AT.Models.Events.Types;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.Ultrimis.Registers

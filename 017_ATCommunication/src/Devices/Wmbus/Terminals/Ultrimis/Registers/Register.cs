@@ -6,7 +6,6 @@ using AT.Models.Devices;
 using AT.Models.Events;
 using AT.Models.Parameters;
 using Apt.Utils;
-using Apt.Utils.Conversion;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.Ultrimis.Registers
 {

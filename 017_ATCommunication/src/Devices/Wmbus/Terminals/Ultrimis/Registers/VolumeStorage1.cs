@@ -2,7 +2,6 @@ using AT.Communication.Registers;
 using Apt.Utils.Conversion;
 using AT.Models.Devices;
 using Apt.Utils;
-using Apt.Utils.Conversion;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.Ultrimis.Registers
 {

@@ -1,6 +1,5 @@
 using Apt.Utils.Conversion;
 using Apt.Utils;
-using Apt.Utils.Conversion;
 using System;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1.Registers.Thresholds

@@ -3,7 +3,6 @@ using AT.Communication.Registers;
 using Apt.Utils.Conversion;
 using AT.Models.Parameters;
 using Apt.Utils;
-using Apt.Utils.Conversion;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_08.Registers.Bases
 {

@@ -9,7 +9,6 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_16_1.Registers.Bases
     using AT.Meters;
     using AT.Models.Parameters;
     using Apt.Utils;
-    using Apt.Utils.Conversion;
 
     /// <summary>
     /// Writable volume register stored as a 4-byte pulse count and shown as a rounded volume in

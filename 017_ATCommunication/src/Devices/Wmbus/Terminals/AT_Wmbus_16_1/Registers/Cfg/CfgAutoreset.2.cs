@@ -11,7 +11,6 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_16_1.Registers.Cfg
     using AT.Models.Parameters;
     using AT.Communication.Registers;
     using Apt.Utils;
-    using Apt.Utils.Conversion;
 
     using Types = AT.Models.Events.Types;
 

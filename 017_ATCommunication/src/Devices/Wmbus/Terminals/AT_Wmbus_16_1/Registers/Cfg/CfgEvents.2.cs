@@ -12,7 +12,6 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_16_1.Registers.Cfg
     using AT.Models.Events;
     using AT.Models.Parameters;
     using Apt.Utils;
-    using Apt.Utils.Conversion;
 
     using Types = AT.Models.Events.Types;
 

@@ -2,7 +2,6 @@ using System;
 
 using Apt.Utils;
 using Apt.Utils.Conversion;
-using Apt.Utils.Conversion;
 using AT.Communication.Registers;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_G_01.Registers.Data

@@ -5,7 +5,6 @@ using System.Linq;
 using Apt.Utils.Conversion;
 using AT.Models.Events;
 using Apt.Utils;
-using Apt.Utils.Conversion;
 
 using BitConverter = Apt.Utils.Conversion.BitConverterExtension;
 

@@ -5,7 +5,6 @@ using AT.Communication.Protocols.Wmbus.Parameters.Data;
 using Apt.Utils.Conversion;
 using AT.Models.Parameters;
 using Apt.Utils;
-using Apt.Utils.Conversion;
 using System;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Registers.Thresholds

@@ -5,7 +5,6 @@ using AT.Communication.Protocols.Wmbus.Parameters;
 using AT.Communication.Registers;
 using Apt.Utils.Conversion;
 using Apt.Utils;
-using Apt.Utils.Conversion;
 using AT.Models.Parameters;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Registers.Thresholds
