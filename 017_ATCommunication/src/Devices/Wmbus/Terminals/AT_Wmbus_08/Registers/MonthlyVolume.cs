@@ -148,8 +148,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_08.Registers
                                      new Numeric(Types.Volume, volume,null, Units.M3, "1.1")
                                  };
 
-            var readData = new ReadData(readDateTime, ReadTypes.VolumeHistory, parameters, isSureReading);
-            return readData;
+            return new ReadData(readDateTime, ReadTypes.VolumeHistory, parameters, isSureReading);
         }
 
         protected override byte[] OnEncode(ReadData value)

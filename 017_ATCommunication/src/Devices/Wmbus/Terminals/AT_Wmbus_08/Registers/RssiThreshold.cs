@@ -69,8 +69,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_08.Registers
         {
             var value = (Decimal)data[0];
             // Inverse of encode; example: byte 41 gives (41 + 11) / 2 - 120 = -94.
-            var rxi = (Int16) (((value + 11)/2 - 120));
-            return rxi;
+            return (Int16) (((value + 11)/2 - 120));
         }
 
         protected override Byte[] OnEncode(Decimal value)

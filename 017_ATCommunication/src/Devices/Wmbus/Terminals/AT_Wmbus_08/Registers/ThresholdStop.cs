@@ -113,8 +113,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_08.Registers
                 rejestr = MinRegValue;
             }
 
-            var vale = round(120m/rejestr*(PulseWeight*1000), 0);
-            return vale;
+            return round(120m/rejestr*(PulseWeight*1000), 0);
         }
 
         public override byte[] Data

@@ -108,8 +108,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1.Registers.Thres
             byte val2 = CalculateRegisterValue(value.VoltageAfterTransmission);
 
             // Written in the same order that OnDecode reads them.
-            byte[] result = new byte[] { val1, val2 };
-            return result;
+            return new byte[] { val1, val2 };
         }
 
         #endregion

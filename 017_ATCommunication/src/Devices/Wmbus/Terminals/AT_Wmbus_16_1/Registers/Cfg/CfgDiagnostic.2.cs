@@ -51,8 +51,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_16_1.Registers.Cfg
                     return 0;
                 }
 
-                var result = GetOccupiedFrameLength(Value);
-                return result;
+                return GetOccupiedFrameLength(Value);
             }
         }
 
