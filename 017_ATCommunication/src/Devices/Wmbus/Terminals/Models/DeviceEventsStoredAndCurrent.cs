@@ -9,7 +9,6 @@ using Apt.Utils;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.Models
 {
-    // Bugzilla #12216, #16953
     public class DeviceEventsStoredAndCurrent
     {
         public byte Current { get; internal set; }                               // value from Register.LastChange.ActiveEventsBitMap (offset = EncodedData[2])
