@@ -103,27 +103,27 @@ namespace AT.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1
 						// are dropped.
 						if (parameter.VIB.VifeCombinableType == VifeCombinableTypes.VIFE_ACCUMULATION_NEGATIVE_CONTRIBUTION) {
 							if (parameter.DIB.Subunit == 0)
-								register = InternalGetOrCreateRegister(18);
+								register = InternalGetOrCreateRegister(RegisterCodes.NumberOfPulsesBackward1);
 							else if (parameter.DIB.Subunit == 1)
-								register = InternalGetOrCreateRegister(21);
+								register = InternalGetOrCreateRegister(RegisterCodes.NumberOfPulsesBackward2);
 						}
 						else if (parameter.DIB.Storage == 0) {
 							if (parameter.DIB.Subunit == 0)
-								register = InternalGetOrCreateRegister(16);
+								register = InternalGetOrCreateRegister(RegisterCodes.NumberOfPulses1);
 							else if (parameter.DIB.Subunit == 1)
-								register = InternalGetOrCreateRegister(19);
+								register = InternalGetOrCreateRegister(RegisterCodes.NumberOfPulses2);
 						}
 						else if (parameter.DIB.Storage == 8) {
 							if (parameter.DIB.Subunit == 0)
-								register = InternalGetOrCreateRegister(67);
+								register = InternalGetOrCreateRegister(RegisterCodes.PulseHistoryCount1);
 							else if (parameter.DIB.Subunit == 1)
-								register = InternalGetOrCreateRegister(68);
+								register = InternalGetOrCreateRegister(RegisterCodes.PulseHistoryCount2);
 						}
 						break;
 					case ValueTypes.OperatingTime:
 						// Operating time is mapped only when given in days.
 						if (parameter.VIB.Unit == Units.TimeDays)
-							register = InternalGetOrCreateRegister(48);
+							register = InternalGetOrCreateRegister(RegisterCodes.BatteryLife);
 						break;
 					case ValueTypes.Datetime:
 						// A current datetime is told apart by its data field width: 16-bit goes to
@@ -131,40 +131,40 @@ namespace AT.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1
 						if (parameter.DIB.Storage == 0) {
 							switch (parameter.DIB.DataField.Type) {
 								case DataFieldTypes.DIF_16_BIT_INTEGER:
-									register = InternalGetOrCreateRegister(3);
+									register = InternalGetOrCreateRegister(RegisterCodes.ClockMbus2B);
 									break;
 								case DataFieldTypes.DIF_32_BIT_INTEGER:
-									register = InternalGetOrCreateRegister(4);
+									register = InternalGetOrCreateRegister(RegisterCodes.ClockMbus4B);
 									break;
 								case DataFieldTypes.DIF_48_BIT_INTEGER:
-									register = InternalGetOrCreateRegister(5);
+									register = InternalGetOrCreateRegister(RegisterCodes.ClockMbus6B);
 									break;
 							}
 						}
 						else if (parameter.DIB.Storage == 8) {
 							if (parameter.DIB.Subunit == 0)
-								register = InternalGetOrCreateRegister(65);
+								register = InternalGetOrCreateRegister(RegisterCodes.PulseHistoryDate1);
 							else if (parameter.DIB.Subunit == 1)
-								register = InternalGetOrCreateRegister(66);
+								register = InternalGetOrCreateRegister(RegisterCodes.PulseHistoryDate2);
 						}
 						break;
 					case ValueTypes.HardwareVersionNumber:
-						register = InternalGetOrCreateRegister(8);
+						register = InternalGetOrCreateRegister(RegisterCodes.HardwareVersionNumber);
 						break;
 					case ValueTypes.HardwareMertologyFrimwareVersionNumber:
-						register = InternalGetOrCreateRegister(9);
+						register = InternalGetOrCreateRegister(RegisterCodes.SoftwareVersionNumber);
 						break;
 					case ValueTypes.SecurityKey:
-						register = InternalGetOrCreateRegister(39);
+						register = InternalGetOrCreateRegister(RegisterCodes.AesKey);
 						break;
 					case ValueTypes.PeriodOfNominalDataTransmission:
-						register = InternalGetOrCreateRegister(32);
+						register = InternalGetOrCreateRegister(RegisterCodes.TransmissionSettingsSynchronus);
 						break;
 					case ValueTypes.ParameterSetIdentification:
-						register = InternalGetOrCreateRegister(10);
+						register = InternalGetOrCreateRegister(RegisterCodes.SettingsNumber);
 						break;
 					case ValueTypes.SpecialSuplierInformation:
-						register = InternalGetOrCreateRegister(11);
+						register = InternalGetOrCreateRegister(RegisterCodes.ProviderInfo);
 						break;
 				}
 			}
@@ -182,7 +182,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1
 				return;
 			}
 			if (parameter.VIB.VifCode == VIF_CODES.VIF_FD_ERROR_FLAGS_BINARY_DEVICE_SPECIFIC) {
-				var deviceEvents = InternalGetOrCreateRegister(72);
+				var deviceEvents = InternalGetOrCreateRegister(RegisterCodes.DeviceEvents);
 
 				deviceEvents.Decode (parameter);
 				return;
