@@ -573,31 +573,30 @@ namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Procedures
 
                 if (frameIsFull)
                 {
-                    var numbers1 = RequestLengthChecker.RegistersToWrite.Keys.ToList();
-                    if (RequestLengthChecker.RegistersToWrite.ContainsKey(39))
+                    var frameNumbers = RequestLengthChecker.RegistersToWrite.Keys.ToList();
+                    if (RequestLengthChecker.RegistersToWrite.ContainsKey(RegisterCodes.AesKey))
                     {
-                        key = ((AesKey) RequestLengthChecker.RegistersToWrite[39]).Value;
+                        key = ((AesKey) RequestLengthChecker.RegistersToWrite[RegisterCodes.AesKey]).Value;
                     }
 
                     // The numbers set only records what has been sent and is not read anywhere
                     // else.
-                    foreach (var n1 in numbers1)
+                    foreach (var frameNumber in frameNumbers)
                     {
-                        if (numbers.Contains(n1))
+                        if (numbers.Contains(frameNumber))
                         {
                             continue;
                         }
 
-                        numbers.Add(n1);
+                        numbers.Add(frameNumber);
                     }
 
                     RequestLengthChecker.Reset();
-                    CommandBase command = new SndUd1WriteCommand(TerminalDevice, numbers1, null);
+                    CommandBase command = new SndUd1WriteCommand(TerminalDevice, frameNumbers, null);
                     AppendCommand(command);
                     if (key != null)
                     {
-                        var key1 = key;
-                        AppendCommand(new SetCommunicationHandlerEncryptionKey(key1));
+                        AppendCommand(new SetCommunicationHandlerEncryptionKey(key));
                         key = null;
                     }
                 }
@@ -605,19 +604,18 @@ namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Procedures
 
             if (RequestLengthChecker.RegistersToWrite.Count > 0)
             {
-                var numbers1 = RequestLengthChecker.RegistersToWrite.Keys.ToList();
-                if (RequestLengthChecker.RegistersToWrite.ContainsKey(39))
+                var frameNumbers = RequestLengthChecker.RegistersToWrite.Keys.ToList();
+                if (RequestLengthChecker.RegistersToWrite.ContainsKey(RegisterCodes.AesKey))
                 {
-                    key = ((AesKey) RequestLengthChecker.RegistersToWrite[39]).Value;
+                    key = ((AesKey) RequestLengthChecker.RegistersToWrite[RegisterCodes.AesKey]).Value;
                 }
 
                 RequestLengthChecker.Reset();
-                CommandBase command = new SndUd1WriteCommand(TerminalDevice, numbers1, null);
+                CommandBase command = new SndUd1WriteCommand(TerminalDevice, frameNumbers, null);
                 AppendCommand(command);
                 if (key != null)
                 {
-                    var key1 = key;
-                    AppendCommand(new SetCommunicationHandlerEncryptionKey(key1));
+                    AppendCommand(new SetCommunicationHandlerEncryptionKey(key));
                 }
             }
         }
