@@ -75,13 +75,13 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_16_1.Registers.Event
 
 	        // The alarm type comes from the injected configuration rather than a fixed value.
 	        // First date, last date and count are copied, and each is flagged for checking.
-	        var alarm7 = collection.GetOrCreateAlarm(_deviceEvents.EventConfiguration(Types.AccessError));
-	        alarm7.FirstOccurenceStartDate = Value.FirstOccurence.Date;
-	        alarm7.CheckFirstOccurenceStartDate = true;
-            alarm7.LastOccurenceEndDate = Value.LastOccurence.Date;
-            alarm7.CheckLastOccurenceEndDate = true;
-	        alarm7.Count = Value.Count;
-	        alarm7.CheckCount = true;
+	        var alarm = collection.GetOrCreateAlarm(_deviceEvents.EventConfiguration(Types.AccessError));
+	        alarm.FirstOccurenceStartDate = Value.FirstOccurence.Date;
+	        alarm.CheckFirstOccurenceStartDate = true;
+            alarm.LastOccurenceEndDate = Value.LastOccurence.Date;
+            alarm.CheckLastOccurenceEndDate = true;
+	        alarm.Count = Value.Count;
+	        alarm.CheckCount = true;
 	    }
 
 	    #endregion #region AT.Communication.Registers.Register implemntation.

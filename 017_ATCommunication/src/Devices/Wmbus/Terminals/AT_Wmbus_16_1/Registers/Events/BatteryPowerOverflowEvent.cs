@@ -77,11 +77,11 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_16_1.Registers.Event
 
 	        // This register carries only a first occurrence and a duration, so no last date or
 	        // count is set on the alarm.
-	        var alarm2 = collection.GetOrCreateAlarm(_deviceEvents.EventConfiguration(Types.BatteryPowerOverflow));
-	        alarm2.FirstOccurenceStartDate = Value.FirstOccurence.Date;
-	        alarm2.CheckFirstOccurenceStartDate = true;
-	        alarm2.Duration = Value.Duration;
-	        alarm2.CheckDuration = true;
+	        var alarm = collection.GetOrCreateAlarm(_deviceEvents.EventConfiguration(Types.BatteryPowerOverflow));
+	        alarm.FirstOccurenceStartDate = Value.FirstOccurence.Date;
+	        alarm.CheckFirstOccurenceStartDate = true;
+	        alarm.Duration = Value.Duration;
+	        alarm.CheckDuration = true;
 	    }
 
         #endregion #region AT.Communication.Registers.Register implemntation.

@@ -77,13 +77,13 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_16_1.Registers.Event
 
 	        // First date, last date and duration are copied and flagged. EventData3 supplies no
 	        // count to this alarm.
-	        var alarm7 = collection.GetOrCreateAlarm(_deviceEvents.EventConfiguration(Types.LowBatteryVoltage));
-	        alarm7.FirstOccurenceStartDate = Value.FirstOccurence.Date;
-	        alarm7.CheckFirstOccurenceStartDate = true;
-            alarm7.LastOccurenceEndDate = Value.LastOccurence.Date;
-            alarm7.CheckLastOccurenceEndDate = true;
-	        alarm7.Duration = Value.Duration;
-	        alarm7.CheckDuration = true;
+	        var alarm = collection.GetOrCreateAlarm(_deviceEvents.EventConfiguration(Types.LowBatteryVoltage));
+	        alarm.FirstOccurenceStartDate = Value.FirstOccurence.Date;
+	        alarm.CheckFirstOccurenceStartDate = true;
+            alarm.LastOccurenceEndDate = Value.LastOccurence.Date;
+            alarm.CheckLastOccurenceEndDate = true;
+	        alarm.Duration = Value.Duration;
+	        alarm.CheckDuration = true;
 	    }
 
 	    #endregion #region AT.Communication.Registers.Register implemntation.

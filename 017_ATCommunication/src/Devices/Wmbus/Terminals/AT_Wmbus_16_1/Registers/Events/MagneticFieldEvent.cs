@@ -75,15 +75,15 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_16_1.Registers.Event
 
 	        // First date, last date, duration and count are all copied from EventData1 and each is
 	        // flagged for checking.
-	        var alarm1 = collection.GetOrCreateAlarm(_deviceEvents.EventConfiguration(Types.MagneticField));
-	        alarm1.FirstOccurenceStartDate = Value.FirstOccurence.Date;
-	        alarm1.CheckFirstOccurenceStartDate = true;
-	        alarm1.LastOccurenceEndDate = Value.LastOccurence.Date;
-	        alarm1.CheckLastOccurenceEndDate = true;
-	        alarm1.Duration = Value.Duration;
-	        alarm1.CheckDuration = true;
-	        alarm1.Count = Value.Count;
-	        alarm1.CheckCount = true;
+	        var alarm = collection.GetOrCreateAlarm(_deviceEvents.EventConfiguration(Types.MagneticField));
+	        alarm.FirstOccurenceStartDate = Value.FirstOccurence.Date;
+	        alarm.CheckFirstOccurenceStartDate = true;
+	        alarm.LastOccurenceEndDate = Value.LastOccurence.Date;
+	        alarm.CheckLastOccurenceEndDate = true;
+	        alarm.Duration = Value.Duration;
+	        alarm.CheckDuration = true;
+	        alarm.Count = Value.Count;
+	        alarm.CheckCount = true;
 	    }
 
 	    #endregion #region AT.Communication.Registers.Register implemntation.

@@ -76,15 +76,15 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_16_1.Registers.Event
 
             // First date, last date, duration and count are copied from EventData1 and each is
             // flagged for checking.
-            var alarm6 = collection.GetOrCreateAlarm(_deviceEvents.EventConfiguration(Types.NoFlow));
-            alarm6.FirstOccurenceStartDate = Value.FirstOccurence.Date;
-            alarm6.CheckFirstOccurenceStartDate = true;
-            alarm6.LastOccurenceEndDate = Value.LastOccurence.Date;
-            alarm6.CheckLastOccurenceEndDate = true;
-            alarm6.Duration = Value.Duration;
-            alarm6.CheckDuration = true;
-            alarm6.Count = Value.Count;
-            alarm6.CheckCount = true;
+            var alarm = collection.GetOrCreateAlarm(_deviceEvents.EventConfiguration(Types.NoFlow));
+            alarm.FirstOccurenceStartDate = Value.FirstOccurence.Date;
+            alarm.CheckFirstOccurenceStartDate = true;
+            alarm.LastOccurenceEndDate = Value.LastOccurence.Date;
+            alarm.CheckLastOccurenceEndDate = true;
+            alarm.Duration = Value.Duration;
+            alarm.CheckDuration = true;
+            alarm.Count = Value.Count;
+            alarm.CheckCount = true;
         }
 
 		#endregion

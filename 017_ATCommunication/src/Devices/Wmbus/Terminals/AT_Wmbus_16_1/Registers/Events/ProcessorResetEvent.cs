@@ -81,15 +81,15 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_16_1.Registers.Event
 
 	        // Alarm type is taken from the injected configuration. Only the dates are marked as
 	        // checked.
-	        var alarm15 = collection.GetOrCreateAlarm(_deviceEvents.EventConfiguration(Types.ProcessorReset));
-	        alarm15.FirstOccurenceStartDate = Value.FirstOccurence.Date;
-	        alarm15.CheckFirstOccurenceStartDate = true;
-	        alarm15.LastOccurenceEndDate = Value.LastOccurence.Date;
-	        alarm15.CheckLastOccurenceEndDate = true;
+	        var alarm = collection.GetOrCreateAlarm(_deviceEvents.EventConfiguration(Types.ProcessorReset));
+	        alarm.FirstOccurenceStartDate = Value.FirstOccurence.Date;
+	        alarm.CheckFirstOccurenceStartDate = true;
+	        alarm.LastOccurenceEndDate = Value.LastOccurence.Date;
+	        alarm.CheckLastOccurenceEndDate = true;
             // The count is the total across all reset kinds from EeReset. Unlike the dates, it is
             // stored but not flagged for checking.
-            alarm15.Count = Value.EeReset.AllResets;
-            alarm15.CheckCount = false;
+            alarm.Count = Value.EeReset.AllResets;
+            alarm.CheckCount = false;
 	    }
 
         #endregion #region AT.Communication.Registers.Register implemntation.

@@ -74,15 +74,15 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_16_1.Registers.Event
 	        }
 
             // First date, last date, duration and count are all copied and flagged for checking.
-            var alarm8 = collection.GetOrCreateAlarm(_deviceEvents.EventConfiguration(Types.StrongLighting));
-            alarm8.FirstOccurenceStartDate = Value.FirstOccurence.Date;
-            alarm8.CheckFirstOccurenceStartDate = true;
-            alarm8.LastOccurenceEndDate = Value.LastOccurence.Date;
-            alarm8.CheckLastOccurenceEndDate = true;
-            alarm8.Duration = Value.Duration;
-            alarm8.CheckDuration = true;
-            alarm8.Count = Value.Count;
-            alarm8.CheckCount = true;
+            var alarm = collection.GetOrCreateAlarm(_deviceEvents.EventConfiguration(Types.StrongLighting));
+            alarm.FirstOccurenceStartDate = Value.FirstOccurence.Date;
+            alarm.CheckFirstOccurenceStartDate = true;
+            alarm.LastOccurenceEndDate = Value.LastOccurence.Date;
+            alarm.CheckLastOccurenceEndDate = true;
+            alarm.Duration = Value.Duration;
+            alarm.CheckDuration = true;
+            alarm.Count = Value.Count;
+            alarm.CheckCount = true;
         }
 
         #endregion #region AT.Communication.Registers.Register implemntation.

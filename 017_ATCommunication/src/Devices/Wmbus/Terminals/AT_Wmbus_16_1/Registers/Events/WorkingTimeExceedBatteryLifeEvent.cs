@@ -78,11 +78,11 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_16_1.Registers.Event
 
 	        // Like the battery overflow event, only the first occurrence and the duration are set.
 	        // No last date or count is copied.
-	        var alarm3 = collection.GetOrCreateAlarm(_deviceEvents.EventConfiguration(Types.WorkingTimeExceedBatteryLife));
-	        alarm3.FirstOccurenceStartDate = Value.FirstOccurence.Date;
-	        alarm3.CheckFirstOccurenceStartDate = true;
-	        alarm3.Duration = Value.Duration;
-	        alarm3.CheckDuration = true;
+	        var alarm = collection.GetOrCreateAlarm(_deviceEvents.EventConfiguration(Types.WorkingTimeExceedBatteryLife));
+	        alarm.FirstOccurenceStartDate = Value.FirstOccurence.Date;
+	        alarm.CheckFirstOccurenceStartDate = true;
+	        alarm.Duration = Value.Duration;
+	        alarm.CheckDuration = true;
 	    }
 
         #endregion #region AT.Communication.Registers.Register implemntation.
