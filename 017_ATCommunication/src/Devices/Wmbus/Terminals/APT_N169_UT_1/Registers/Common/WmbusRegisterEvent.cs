@@ -152,9 +152,9 @@ namespace AT.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1.Registers.Commo
             // DateAndTimeError alarm is raised as well.
             if (!this.DeviceDateTimeProvider.DateAndTime.HasValue)
             {
-                var evt1 = collection.GetOrCreateAlarm(AT.Models.Events.Types.DateAndTimeError, (string)null);
-                evt1.Occurred = true;
-                evt1.IsCurrent = true;
+                var dateAndTimeErrorAlarm = collection.GetOrCreateAlarm(AT.Models.Events.Types.DateAndTimeError, (string)null);
+                dateAndTimeErrorAlarm.Occurred = true;
+                dateAndTimeErrorAlarm.IsCurrent = true;
             }
 
             if (this.EventType != null)
