@@ -6,11 +6,9 @@ using AT.Communication.Registers;
 using Apt.Utils.Conversion;
 using AT.Events;
 using Apt.Utils;
-using Apt.Utils.Conversion;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.Models
 {
-    // Bugzilla #12216, #16953
     public class DeviceEventsStoredAndCurrent
     {
         public byte Current { get; internal set; }                               // value from Register.LastChange.ActiveEventsBitMap (offset = EncodedData[2])

@@ -10,7 +10,6 @@ using AT.Events;
 using AT.Models.Parameters;
 using AT.Models.Reads;
 using Apt.Utils;
-using Apt.Utils.Conversion;
 using EventTypes = AT.Models.Events.Types;
 using DateTime = System.DateTime;
 
@@ -149,8 +148,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_08.Registers
                                      new Numeric(Types.Volume, volume,null, Units.M3, "1.1")
                                  };
 
-            var readData = new ReadData(readDateTime, ReadTypes.VolumeHistory, parameters, isSureReading);
-            return readData;
+            return new ReadData(readDateTime, ReadTypes.VolumeHistory, parameters, isSureReading);
         }
 
         protected override byte[] OnEncode(ReadData value)
