@@ -398,19 +398,19 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
                 var counterInterfacesConfigs = this.GetCounterInterfacesConfigs();
                 foreach (var counterInterfase in counterInterfaces)
                 {
-                    var array1 = pinCofigs.Where((Func<PinConfiguration, bool>) (e =>
+                    var forwardPulsePins = pinCofigs.Where((Func<PinConfiguration, bool>) (e =>
                     {
                         if (e.IsMeasurementInput && e.PinType == PinTypes.ForwardPulse)
                             return (int) e.InterfaceNumber == (int) counterInterfase.InterfaceNumber;
                         return false;
                     })).ToArray();
-                    var array2 = pinCofigs.Where((Func<PinConfiguration, bool>) (e =>
+                    var reversePulsePins = pinCofigs.Where((Func<PinConfiguration, bool>) (e =>
                     {
                         if (e.IsMeasurementInput && e.PinType == PinTypes.ReversePulse)
                             return (int) e.InterfaceNumber == (int) counterInterfase.InterfaceNumber;
                         return false;
                     })).ToArray();
-                    var array3 = pinCofigs.Where((Func<PinConfiguration, bool>) (e =>
+                    var balancePulsePins = pinCofigs.Where((Func<PinConfiguration, bool>) (e =>
                     {
                         if (e.IsMeasurementInput && e.PinType == PinTypes.BalancePulse)
                             return (int) e.InterfaceNumber == (int) counterInterfase.InterfaceNumber;
@@ -419,67 +419,67 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
                     // This requires at most one forward, one reverse and one balance pin per
                     // interface. The SingleOrDefault calls below rely on that, returning null for
                     // zero matches.
-                    if (array1.Length <= 1 && array2.Length <= 1 && array3.Length <= 1)
+                    if (forwardPulsePins.Length <= 1 && reversePulsePins.Length <= 1 && balancePulsePins.Length <= 1)
                     {
-                        var forwardPulse = SingleOrDefault(array1);
-                        var reversePulse = SingleOrDefault(array2);
-                        var balancePulse = SingleOrDefault(array3);
+                        var forwardPulse = SingleOrDefault(forwardPulsePins);
+                        var reversePulse = SingleOrDefault(reversePulsePins);
+                        var balancePulse = SingleOrDefault(balancePulsePins);
                         if (forwardPulse != null || reversePulse != null || balancePulse != null)
                         {
-                            var path1 = forwardPulse != null ? GetPath(forwardPulse.InterfaceNumber) : null;
-                            var path2 = reversePulse != null ? GetPath(reversePulse.InterfaceNumber) : null;
-                            string str = balancePulse != null ? GetPath(balancePulse.InterfaceNumber) : null;
+                            var forwardPath = forwardPulse != null ? GetPath(forwardPulse.InterfaceNumber) : null;
+                            var reversePath = reversePulse != null ? GetPath(reversePulse.InterfaceNumber) : null;
+                            string balancePulsePath = balancePulse != null ? GetPath(balancePulse.InterfaceNumber) : null;
                             // The balanced counter is reported on the balance pin's path. If there
                             // is no balance pin but both forward and reverse exist, it falls back
                             // to the forward path.
-                            var path3 = str ?? (path1 != null && path2 != null ? path1 : null);
+                            var balancedPath = balancePulsePath ?? (forwardPath != null && reversePath != null ? forwardPath : null);
                             // The pulse weight is taken only when exactly one config matches this
                             // interface. With none or several it stays null and no
                             // PulseWeight is emitted.
-                            var numericValue1 =
+                            var pulseWeight =
                                 (decimal?)
                                 SingleOrDefault(counterInterfacesConfigs,
                                     (Func<CounterInterfaceConfig, bool>) (e =>
                                         (int) e.InterfaceNumber == (int) counterInterfase.InterfaceNumber))
                                     ?.Pulse;
-                            var num4 = forwardPulse != null && path1 != null
+                            var forwardCounter = forwardPulse != null && forwardPath != null
                                 ? new int?((int) counterInterfase.CounterForward)
                                 : new int?();
-                            var num5 = reversePulse != null && path2 != null
+                            var reverseCounter = reversePulse != null && reversePath != null
                                 ? new int?((int) counterInterfase.CounterReverse)
                                 : new int?();
                             // The balanced value is produced either for an explicit balance pin or
                             // for a forward-plus-reverse pair. Otherwise it stays null.
-                            var num6 = !(balancePulse == null || path3 == null)
+                            var balancedCounter = !(balancePulse == null || balancedPath == null)
                                 ? new int?(counterInterfase.CounterBalanced)
-                                : !num4.HasValue || !num5.HasValue
+                                : !forwardCounter.HasValue || !reverseCounter.HasValue
                                     ? new int?()
                                     : new int?(counterInterfase.CounterBalanced);
-                            if (num4.HasValue)
+                            if (forwardCounter.HasValue)
                             {
                                 parameterBaseList.Add(new Numeric(Types.PulsesForward,
-                                    (decimal) num4.Value, path1));
+                                    (decimal) forwardCounter.Value, forwardPath));
                                 parameterBaseList.Add((ParameterBase) new Bit(Types.InstantCounterConfiguration,
-                                    forwardPulse.DefaultConfiguration, path1));
+                                    forwardPulse.DefaultConfiguration, forwardPath));
                                 // The same pulse weight is repeated on every path that got a
                                 // counter, so each path carries its own weight.
-                                if (numericValue1.HasValue)
+                                if (pulseWeight.HasValue)
                                     parameterBaseList.Add(new Numeric(Types.PulseWeight,
-                                        numericValue1.Value, path1));
+                                        pulseWeight.Value, forwardPath));
                             }
 
-                            if (num5.HasValue)
+                            if (reverseCounter.HasValue)
                             {
                                 parameterBaseList.Add(new Numeric(Types.ReversePulses,
-                                    (decimal) num5.Value, path2));
+                                    (decimal) reverseCounter.Value, reversePath));
                                 parameterBaseList.Add((ParameterBase) new Bit(Types.InstantCounterConfiguration,
-                                    reversePulse.DefaultConfiguration, path2));
-                                if (numericValue1.HasValue)
+                                    reversePulse.DefaultConfiguration, reversePath));
+                                if (pulseWeight.HasValue)
                                     parameterBaseList.Add(new Numeric(Types.PulseWeight,
-                                        numericValue1.Value, path2));
+                                        pulseWeight.Value, reversePath));
                             }
 
-                            if (num6.HasValue)
+                            if (balancedCounter.HasValue)
                             {
                                 // The value and configuration for the balanced counter are emitted
                                 // only for a real balance pin. The pulse weight below is still
@@ -487,14 +487,14 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
                                 if (balancePulse != null)
                                 {
                                     parameterBaseList.Add(new Numeric(Types.Pulses,
-                                        (decimal) num6.Value, path3));
+                                        (decimal) balancedCounter.Value, balancedPath));
                                     parameterBaseList.Add((ParameterBase) new Bit(Types.InstantCounterConfiguration,
-                                        balancePulse.DefaultConfiguration, path3));
+                                        balancePulse.DefaultConfiguration, balancedPath));
                                 }
 
-                                if (numericValue1.HasValue)
+                                if (pulseWeight.HasValue)
                                     parameterBaseList.Add(new Numeric(Types.PulseWeight,
-                                        numericValue1.Value, path3));
+                                        pulseWeight.Value, balancedPath));
                             }
                         }
                     }
@@ -665,15 +665,15 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
                     else if (devicesOngoingEvents != null && devicesStoredEvents != null)
                     {
                         var deviceEventType = this.GetExternalEventType(pinConfig.InterfaceNumber);
-                        var flag1 = ((IEnumerable<EventTypes>) devicesOngoingEvents.Events).Contains(deviceEventType);
-                        var flag2 = ((IEnumerable<EventTypes>) devicesStoredEvents.Events).Contains(deviceEventType);
+                        var isOngoing = ((IEnumerable<EventTypes>) devicesOngoingEvents.Events).Contains(deviceEventType);
+                        var isStored = ((IEnumerable<EventTypes>) devicesStoredEvents.Events).Contains(deviceEventType);
                         // Value encoding: bit 1 means ongoing and bit 0 means stored. For example,
                         // both give 3, stored only gives 1, and neither gives 0, which is still
                         // emitted.
                         var numericValue = (byte) 0;
-                        if (flag1)
+                        if (isOngoing)
                             numericValue |= (byte) 2;
-                        if (flag2)
+                        if (isStored)
                             numericValue |= (byte) 1;
                         var path = GetPath(pinConfig.InterfaceNumber);
                         parameterBaseList.Add(new Numeric(Types.ExternalEventType, (decimal) numericValue, path));
@@ -714,73 +714,73 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
                         case 5:
                             // An interface number outside 0–3 leaves the path null. The value is
                             // then reported without a path instead of throwing as GetPath would.
-                            var value1 = ((InterfacesEventsBase) idRegister).Value;
-                            if (value1 == null)
+                            var ongoingInterfacesEvents = ((InterfacesEventsBase) idRegister).Value;
+                            if (ongoingInterfacesEvents == null)
                                 continue;
-                            foreach (var interfacesEvents in value1)
+                            foreach (var interfacesEvents in ongoingInterfacesEvents)
                             {
-                                string str = null;
+                                string path = null;
                                 switch (interfacesEvents.InterfaceNumber)
                                 {
                                     case 0:
-                                        str = "1.1";
+                                        path = "1.1";
                                         break;
                                     case 1:
-                                        str = "2.1";
+                                        path = "2.1";
                                         break;
                                     case 2:
-                                        str = "3.1";
+                                        path = "3.1";
                                         break;
                                     case 3:
-                                        str = "4.1";
+                                        path = "4.1";
                                         break;
                                 }
 
                                 parameterBaseList.Add(new Numeric(Types.InterfacesOngoingEvents,
-                                    (decimal) interfacesEvents.EventsCode, str));
+                                    (decimal) interfacesEvents.EventsCode, path));
                             }
 
                             continue;
                         case 6:
-                            var value2 = ((InterfacesEventsBase) idRegister).Value;
-                            if (value2 == null)
+                            var storedInterfacesEvents = ((InterfacesEventsBase) idRegister).Value;
+                            if (storedInterfacesEvents == null)
                                 continue;
-                            foreach (var interfacesEvents in value2)
+                            foreach (var interfacesEvents in storedInterfacesEvents)
                             {
-                                string str = null;
+                                string path = null;
                                 switch (interfacesEvents.InterfaceNumber)
                                 {
                                     case 0:
-                                        str = "1.1";
+                                        path = "1.1";
                                         break;
                                     case 1:
-                                        str = "2.1";
+                                        path = "2.1";
                                         break;
                                     case 2:
-                                        str = "3.1";
+                                        path = "3.1";
                                         break;
                                     case 3:
-                                        str = "4.1";
+                                        path = "4.1";
                                         break;
                                 }
 
                                 parameterBaseList.Add(new Numeric(Types.InterfacesStoredEvents,
-                                    (decimal) interfacesEvents.EventsCode, str));
+                                    (decimal) interfacesEvents.EventsCode, path));
                             }
 
                             continue;
                         case 7:
-                            var value3 = ((DevicesEventsBase) idRegister).Value;
-                            if (value3 == null)
+                            var ongoingDevicesEvents = ((DevicesEventsBase) idRegister).Value;
+                            if (ongoingDevicesEvents == null)
                                 continue;
                             parameterBaseList.Add(new Numeric(Types.DevicesOngoingEvents,
-                                (decimal) value3.EventsCode));
+                                (decimal) ongoingDevicesEvents.EventsCode));
                             continue;
                         case 8:
-                            var value4 = ((DevicesEventsBase) idRegister).Value;
-                            if (value4 == null)
+                            var storedDevicesEvents = ((DevicesEventsBase) idRegister).Value;
+                            if (storedDevicesEvents == null)
                                 continue;
-                            parameterBaseList.Add(new Numeric(Types.DevicesStoredEvents, (decimal) value4.EventsCode));
+                            parameterBaseList.Add(new Numeric(Types.DevicesStoredEvents, (decimal) storedDevicesEvents.EventsCode));
                             continue;
                         // These registers are consumed by the counter, config, pin or sample code
                         // above, or are not exposed as parameters.
@@ -846,30 +846,30 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
                             continue;
                         case 28:
                             // The value is already a TimeSpan and is passed through unchanged.
-                            var timeSpan1 = ((TransmissionClockOffset) idRegister).Value;
-                            parameterBaseList.Add(new Period(Types.TransmissionClockOffset, timeSpan1));
+                            var transmissionClockOffset = ((TransmissionClockOffset) idRegister).Value;
+                            parameterBaseList.Add(new Period(Types.TransmissionClockOffset, transmissionClockOffset));
                             continue;
                         case 29:
                             var transmissionClockPeriod =
                                 ((AT.Communication.Devices.Tcp.APT_GSM_UT_1.Registers.TransmissionClock) idRegister)
                                 .Value;
-                            var timeSpan2 =
+                            var transmissionPeriod =
                                 this.ConvertTransmissionClockPeriodToTimespan(transmissionClockPeriod);
-                            parameterBaseList.Add(new Period(Types.TransmissionPeriod, timeSpan2));
+                            parameterBaseList.Add(new Period(Types.TransmissionPeriod, transmissionPeriod));
                             continue;
                         case 30:
                             var measuringClockPeriod =
                                 ((AT.Communication.Devices.Tcp.APT_GSM_UT_1.Registers.MeasuringClock) idRegister)
                                 .Value;
-                            var timeSpan3 = this.ConvertMeasuringClockPeriodToTimespan(measuringClockPeriod);
-                            parameterBaseList.Add(new Period(Types.MeasurementPeriod, timeSpan3));
+                            var measurementPeriod = this.ConvertMeasuringClockPeriodToTimespan(measuringClockPeriod);
+                            parameterBaseList.Add(new Period(Types.MeasurementPeriod, measurementPeriod));
                             continue;
                         case 14:
                             // GetPath throws when the config names an interface outside 0–3.
-                            var path1 =
+                            var sampleBufferPath =
                                 GetPath(((SampleBufferConfig) idRegister).Value.InterfaceNumber);
                             parameterBaseList.Add(new Bit(Types.IsSampleBufferOn,
-                                ((SampleBufferConfig) idRegister).Value.IsEnabled, path1));
+                                ((SampleBufferConfig) idRegister).Value.IsEnabled, sampleBufferPath));
                             continue;
                         case 34:
                             parameterBaseList.Add(new Alphanumeric(Types.SoftwareServerAddress,
@@ -884,45 +884,45 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
                         // the parameter type.
                         case 36:
                             var parameterBaseList1 = parameterBaseList;
-                            var alphanumeric1 = new Alphanumeric(Types.ServerAddress,
+                            var serverAddress1 = new Alphanumeric(Types.ServerAddress,
                                 ((RegisterAsciiStringBase) idRegister).Value);
-                            alphanumeric1.Index = (byte) 1;
-                            parameterBaseList1.Add((ParameterBase) alphanumeric1);
+                            serverAddress1.Index = (byte) 1;
+                            parameterBaseList1.Add((ParameterBase) serverAddress1);
                             continue;
                         case 37:
                             var parameterBaseList2 = parameterBaseList;
-                            var numeric1 = new Numeric(Types.ServerPort,
+                            var serverPort1 = new Numeric(Types.ServerPort,
                                 (decimal) ((RegisterUInt16) idRegister).Value);
-                            numeric1.Index = (byte) 1;
-                            parameterBaseList2.Add((ParameterBase) numeric1);
+                            serverPort1.Index = (byte) 1;
+                            parameterBaseList2.Add((ParameterBase) serverPort1);
                             continue;
                         case 38:
                             var parameterBaseList3 = parameterBaseList;
-                            var alphanumeric2 = new Alphanumeric(Types.ServerAddress,
+                            var serverAddress2 = new Alphanumeric(Types.ServerAddress,
                                 ((RegisterAsciiStringBase) idRegister).Value);
-                            alphanumeric2.Index = (byte) 2;
-                            parameterBaseList3.Add((ParameterBase) alphanumeric2);
+                            serverAddress2.Index = (byte) 2;
+                            parameterBaseList3.Add((ParameterBase) serverAddress2);
                             continue;
                         case 39:
                             var parameterBaseList4 = parameterBaseList;
-                            var numeric2 = new Numeric(Types.ServerPort,
+                            var serverPort2 = new Numeric(Types.ServerPort,
                                 (decimal) ((RegisterUInt16) idRegister).Value);
-                            numeric2.Index = (byte) 2;
-                            parameterBaseList4.Add((ParameterBase) numeric2);
+                            serverPort2.Index = (byte) 2;
+                            parameterBaseList4.Add((ParameterBase) serverPort2);
                             continue;
                         case 40:
                             var parameterBaseList5 = parameterBaseList;
-                            var alphanumeric3 = new Alphanumeric(Types.ServerAddress,
+                            var serverAddress3 = new Alphanumeric(Types.ServerAddress,
                                 ((RegisterAsciiStringBase) idRegister).Value);
-                            alphanumeric3.Index = (byte) 3;
-                            parameterBaseList5.Add((ParameterBase) alphanumeric3);
+                            serverAddress3.Index = (byte) 3;
+                            parameterBaseList5.Add((ParameterBase) serverAddress3);
                             continue;
                         case 41:
                             var parameterBaseList6 = parameterBaseList;
-                            var numeric3 = new Numeric(Types.ServerPort,
+                            var serverPort3 = new Numeric(Types.ServerPort,
                                 (decimal) ((RegisterUInt16) idRegister).Value);
-                            numeric3.Index = (byte) 3;
-                            parameterBaseList6.Add((ParameterBase) numeric3);
+                            serverPort3.Index = (byte) 3;
+                            parameterBaseList6.Add((ParameterBase) serverPort3);
                             continue;
                         case 42:
                             parameterBaseList.Add(new Alphanumeric(Types.ApnName,
@@ -938,10 +938,10 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
                             continue;
                         case 45:
                             // The register holds seconds. For example, 90 becomes 00:01:30.
-                            var timeSpan4 =
+                            var connectionTimeout =
                                 TimeSpan.FromSeconds(
                                     (double) ((GprsTransmissionTimeout) idRegister).Value);
-                            parameterBaseList.Add(new Period(Types.ConnectionTimeout, timeSpan4));
+                            parameterBaseList.Add(new Period(Types.ConnectionTimeout, connectionTimeout));
                             continue;
                         case 46:
                             var modemMonitoring =
@@ -1001,24 +1001,24 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
                             // Registers 49–51 are the three GSM phone numbers and share one type,
                             // told apart by Index 1–3.
                             var parameterBaseList7 = parameterBaseList;
-                            var alphanumeric4 = new Alphanumeric(Types.PhoneNumber,
+                            var phoneNumber1 = new Alphanumeric(Types.PhoneNumber,
                                 ((GsmPhoneNumber1) idRegister).Value);
-                            alphanumeric4.Index = (byte) 1;
-                            parameterBaseList7.Add((ParameterBase) alphanumeric4);
+                            phoneNumber1.Index = (byte) 1;
+                            parameterBaseList7.Add((ParameterBase) phoneNumber1);
                             continue;
                         case 50:
                             var parameterBaseList8 = parameterBaseList;
-                            var alphanumeric5 = new Alphanumeric(Types.PhoneNumber,
+                            var phoneNumber2 = new Alphanumeric(Types.PhoneNumber,
                                 ((GsmPhoneNumber2) idRegister).Value);
-                            alphanumeric5.Index = (byte) 2;
-                            parameterBaseList8.Add((ParameterBase) alphanumeric5);
+                            phoneNumber2.Index = (byte) 2;
+                            parameterBaseList8.Add((ParameterBase) phoneNumber2);
                             continue;
                         case 51:
                             var parameterBaseList9 = parameterBaseList;
-                            var alphanumeric6 = new Alphanumeric(Types.PhoneNumber,
+                            var phoneNumber3 = new Alphanumeric(Types.PhoneNumber,
                                 ((GsmPhoneNumber3) idRegister).Value);
-                            alphanumeric6.Index = (byte) 3;
-                            parameterBaseList9.Add((ParameterBase) alphanumeric6);
+                            phoneNumber3.Index = (byte) 3;
+                            parameterBaseList9.Add((ParameterBase) phoneNumber3);
                             continue;
                         case 52:
                             parameterBaseList.Add(new Numeric(Types.MaximalNumberOfConnectionAttempts,
@@ -1048,9 +1048,9 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
                         case 134:
                             // The readout clock is in hours. OnGetLoggedReads uses the same value
                             // as the spacing between history points.
-                            var readoutClock1 = ((ReadoutClock) idRegister).Value;
+                            var readoutClock = ((ReadoutClock) idRegister).Value;
                             parameterBaseList.Add(new Period(Types.ReadoutPeriod,
-                                TimeSpan.FromHours((double) readoutClock1), (string) null, new byte?()));
+                                TimeSpan.FromHours((double) readoutClock), (string) null, new byte?()));
                             continue;
                         default:
                             continue;
@@ -1100,21 +1100,21 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
                         // Interfaces with no readouts contribute nothing.
                         if (interfaceReadout.ReadoutsCount > 0)
                         {
-                            var pinConfigurationArray1 = pinCofigs.Where((Func<PinConfiguration, bool>) (e =>
+                            var forwardPulsePins = pinCofigs.Where((Func<PinConfiguration, bool>) (e =>
                             {
                                 if (e.IsMeasurementInput && e.PinType == PinTypes.ForwardPulse)
                                     return (int) e.InterfaceNumber ==
                                            (int) interfaceReadout.InterfaceNumber;
                                 return false;
                             })).ToArray();
-                            var pinConfigurationArray2 = pinCofigs.Where((Func<PinConfiguration, bool>) (e =>
+                            var reversePulsePins = pinCofigs.Where((Func<PinConfiguration, bool>) (e =>
                             {
                                 if (e.IsMeasurementInput && e.PinType == PinTypes.ReversePulse)
                                     return (int) e.InterfaceNumber ==
                                            (int) interfaceReadout.InterfaceNumber;
                                 return false;
                             })).ToArray();
-                            var pinConfigurationArray3 = pinCofigs.Where((Func<PinConfiguration, bool>) (e =>
+                            var balancePulsePins = pinCofigs.Where((Func<PinConfiguration, bool>) (e =>
                             {
                                 if (e.IsMeasurementInput && e.PinType == PinTypes.BalancePulse)
                                     return (int) e.InterfaceNumber ==
@@ -1123,13 +1123,13 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
                             })).ToArray();
                             // The same ambiguity rule as the instant reads applies: more than one
                             // pin of a type on one interface skips the interface.
-                            if (pinConfigurationArray1.Length <= 1 && pinConfigurationArray2.Length <= 1 &&
-                                pinConfigurationArray3.Length <= 1)
+                            if (forwardPulsePins.Length <= 1 && reversePulsePins.Length <= 1 &&
+                                balancePulsePins.Length <= 1)
                             {
-                                var forwardPulse = SingleOrDefault(pinConfigurationArray1);
-                                var reversePulse = SingleOrDefault(pinConfigurationArray2);
-                                var balancePulse = SingleOrDefault(pinConfigurationArray3);
-                                decimal? nullable1 = new decimal?();
+                                var forwardPulse = SingleOrDefault(forwardPulsePins);
+                                var reversePulse = SingleOrDefault(reversePulsePins);
+                                var balancePulse = SingleOrDefault(balancePulsePins);
+                                decimal? pulseWeight = new decimal?();
                                 if (counterInterfacesConfigs != null)
                                 {
                                     var configInterfaceConfig =
@@ -1138,32 +1138,32 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
                                                 (int) e.InterfaceNumber ==
                                                 (int) interfaceReadout.InterfaceNumber));
                                     if (configInterfaceConfig != null)
-                                        nullable1 = new decimal?((decimal) configInterfaceConfig.Pulse);
+                                        pulseWeight = new decimal?((decimal) configInterfaceConfig.Pulse);
                                 }
 
                                 if (forwardPulse != null || reversePulse != null || balancePulse != null)
                                 {
-                                    var path1 = forwardPulse != null ? GetPath(forwardPulse.InterfaceNumber) : null;
-                                    var path2 = reversePulse != null ? GetPath(reversePulse.InterfaceNumber) : null;
-                                    var path3 = balancePulse != null ? GetPath(balancePulse.InterfaceNumber) : null;
+                                    var forwardPath = forwardPulse != null ? GetPath(forwardPulse.InterfaceNumber) : null;
+                                    var reversePath = reversePulse != null ? GetPath(reversePulse.InterfaceNumber) : null;
+                                    var balancePulsePath = balancePulse != null ? GetPath(balancePulse.InterfaceNumber) : null;
                                     // The balanced path uses the same fallback as the instant
                                     // reads. The balance pin is preferred, otherwise the forward
                                     // path when both directions exist.
-                                    var path4 = path3 ?? (path1 != null && path2 != null ? path1 : null);
+                                    var balancedPath = balancePulsePath ?? (forwardPath != null && reversePath != null ? forwardPath : null);
                                     var dateTime = interfaceReadout.ReadoutDate;
-                                    var num1 = interfaceReadout.ForwardRecentReadout;
-                                    var num2 = interfaceReadout.ReverseRecentReadout;
-                                    var num3 = interfaceReadout.BalancedRecentReadout;
+                                    var forwardReadout = interfaceReadout.ForwardRecentReadout;
+                                    var reverseReadout = interfaceReadout.ReverseRecentReadout;
+                                    var balancedReadout = interfaceReadout.BalancedRecentReadout;
                                     var parameterBaseList = new List<ParameterBase>();
                                     if (forwardPulse != null)
                                     {
                                         parameterBaseList.Add(new Numeric(Types.PulsesForward,
-                                            (decimal) num1, path1));
+                                            (decimal) forwardReadout, forwardPath));
                                         // All() keeps PulseWeight to one entry per timestamp
                                         // list. Only the first direction present carries the
                                         // weight, unlike the instant read, which repeats it per
                                         // path.
-                                        if (nullable1.HasValue && parameterBaseList.All(
+                                        if (pulseWeight.HasValue && parameterBaseList.All(
                                                 (Func<ParameterBase, bool>) (e =>
                                                 {
                                                     if ((int) e.Type != (int) Types.PulseWeight)
@@ -1171,14 +1171,14 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
                                                     return false;
                                                 })))
                                             parameterBaseList.Add(new Numeric(Types.PulseWeight,
-                                                nullable1.Value, path1));
+                                                pulseWeight.Value, forwardPath));
                                     }
 
                                     if (reversePulse != null)
                                     {
                                         parameterBaseList.Add(new Numeric(Types.ReversePulses,
-                                            (decimal) num2, path2));
-                                        if (nullable1.HasValue && parameterBaseList.All(
+                                            (decimal) reverseReadout, reversePath));
+                                        if (pulseWeight.HasValue && parameterBaseList.All(
                                                 (Func<ParameterBase, bool>) (e =>
                                                 {
                                                     if ((int) e.Type != (int) Types.PulseWeight)
@@ -1186,7 +1186,7 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
                                                     return false;
                                                 })))
                                             parameterBaseList.Add(new Numeric(Types.PulseWeight,
-                                                nullable1.Value, path2));
+                                                pulseWeight.Value, reversePath));
                                     }
 
                                     if (balancePulse != null)
@@ -1195,8 +1195,8 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
                                         // only for a real balance pin. Older points also cover the
                                         // forward-plus-reverse case below.
                                         parameterBaseList.Add(new Numeric(Types.Pulses,
-                                            (decimal) num3, path4));
-                                        if (nullable1.HasValue && parameterBaseList.All(
+                                            (decimal) balancedReadout, balancedPath));
+                                        if (pulseWeight.HasValue && parameterBaseList.All(
                                                 (Func<ParameterBase, bool>) (e =>
                                                 {
                                                     if ((int) e.Type != (int) Types.PulseWeight)
@@ -1204,22 +1204,22 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
                                                     return false;
                                                 })))
                                             parameterBaseList.Add(new Numeric(Types.PulseWeight,
-                                                nullable1.Value, path4));
+                                                pulseWeight.Value, balancedPath));
                                     }
 
                                     // Readouts from different interfaces with the same timestamp
                                     // are merged into one ReadData, so each hour appears once.
-                                    var readData1 = readDataList.FirstOrDefault((Func<ReadData, bool>) (e =>
+                                    var recentReadData = readDataList.FirstOrDefault((Func<ReadData, bool>) (e =>
                                         e.ReadDate == dateTime && e.Type == ReadTypes.Hourly));
-                                    if (readData1 == null)
+                                    if (recentReadData == null)
                                     {
-                                        readData1 = new ReadData(dateTime, ReadTypes.Hourly, parameterBaseList,
+                                        recentReadData = new ReadData(dateTime, ReadTypes.Hourly, parameterBaseList,
                                             isSureReading);
-                                        readDataList.Add(readData1);
+                                        readDataList.Add(recentReadData);
                                     }
                                     else
                                     {
-                                        readData1.Parameters.AddRange((IEnumerable<ParameterBase>) parameterBaseList);
+                                        recentReadData.Parameters.AddRange((IEnumerable<ParameterBase>) parameterBaseList);
                                     }
 
                                     // ReadoutsCount includes the recent value, so there are Count
@@ -1229,76 +1229,76 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
                                     // 992 at T−2h.
                                     for (var index = 0; index < interfaceReadout.ReadoutsCount - 1; ++index)
                                     {
-                                        var parameterBaseList1 = new List<ParameterBase>();
+                                        var historyParameterList = new List<ParameterBase>();
                                         // The spacing is the readout clock in hours, not a fixed
                                         // hour, even though the reads are typed Logged1Hour.
                                         dateTime = dateTime.AddHours((double) -readRegister.Value);
-                                        var numericValue1 = nullable1;
+                                        var numericValue1 = pulseWeight;
                                         if (forwardPulse != null)
                                         {
                                             // Deltas are applied cumulatively. ForwardDelta[index]
                                             // is the change between point index and point index+1.
-                                            num1 -= interfaceReadout.ForwardDelta[index];
-                                            parameterBaseList1.Add(new Numeric(Types.PulsesForward,
-                                                (decimal) num1, path1));
-                                            if (numericValue1.HasValue && parameterBaseList1.All(
+                                            forwardReadout -= interfaceReadout.ForwardDelta[index];
+                                            historyParameterList.Add(new Numeric(Types.PulsesForward,
+                                                (decimal) forwardReadout, forwardPath));
+                                            if (numericValue1.HasValue && historyParameterList.All(
                                                     (Func<ParameterBase, bool>) (e =>
                                                     {
                                                         if ((int) e.Type != (int) Types.PulseWeight)
                                                             return true;
                                                         return false;
                                                     })))
-                                                parameterBaseList1.Add(new Numeric(Types.PulseWeight,
-                                                    numericValue1.Value, path1));
+                                                historyParameterList.Add(new Numeric(Types.PulseWeight,
+                                                    numericValue1.Value, forwardPath));
                                         }
 
                                         if (reversePulse != null)
                                         {
-                                            num2 -= interfaceReadout.ReverseDelta[index];
-                                            parameterBaseList1.Add(new Numeric(Types.ReversePulses,
-                                                (decimal) num2, path2));
-                                            if (numericValue1.HasValue && parameterBaseList1.All(
+                                            reverseReadout -= interfaceReadout.ReverseDelta[index];
+                                            historyParameterList.Add(new Numeric(Types.ReversePulses,
+                                                (decimal) reverseReadout, reversePath));
+                                            if (numericValue1.HasValue && historyParameterList.All(
                                                     (Func<ParameterBase, bool>) (e =>
                                                     {
                                                         if ((int) e.Type != (int) Types.PulseWeight)
                                                             return true;
                                                         return false;
                                                     })))
-                                                parameterBaseList1.Add(new Numeric(Types.PulseWeight,
-                                                    numericValue1.Value, path2));
+                                                historyParameterList.Add(new Numeric(Types.PulseWeight,
+                                                    numericValue1.Value, reversePath));
                                         }
 
                                         if (balancePulse != null || forwardPulse != null && reversePulse != null)
                                         {
-                                            num3 -= interfaceReadout.BalancedDelta[index];
-                                            parameterBaseList1.Add(new Numeric(Types.Pulses,
-                                                (decimal) num3, path4));
-                                            if (numericValue1.HasValue && parameterBaseList1.All(
+                                            balancedReadout -= interfaceReadout.BalancedDelta[index];
+                                            historyParameterList.Add(new Numeric(Types.Pulses,
+                                                (decimal) balancedReadout, balancedPath));
+                                            if (numericValue1.HasValue && historyParameterList.All(
                                                     (Func<ParameterBase, bool>) (e =>
                                                     {
                                                         if ((int) e.Type != (int) Types.PulseWeight)
                                                             return true;
                                                         return false;
                                                     })))
-                                                parameterBaseList1.Add(new Numeric(Types.PulseWeight,
-                                                    numericValue1.Value, path4));
+                                                historyParameterList.Add(new Numeric(Types.PulseWeight,
+                                                    numericValue1.Value, balancedPath));
                                         }
 
                                         // The merge uses exact DateTime equality. Interfaces whose
                                         // readout dates differ by any amount produce separate
                                         // reads.
-                                        var readData2 = readDataList.FirstOrDefault((Func<ReadData, bool>) (e =>
+                                        var historyReadData = readDataList.FirstOrDefault((Func<ReadData, bool>) (e =>
                                             e.ReadDate == dateTime && e.Type == ReadTypes.Hourly));
-                                        if (readData2 == null)
+                                        if (historyReadData == null)
                                         {
-                                            readData2 = new ReadData(dateTime, ReadTypes.Hourly,
-                                                parameterBaseList1, isSureReading);
-                                            readDataList.Add(readData2);
+                                            historyReadData = new ReadData(dateTime, ReadTypes.Hourly,
+                                                historyParameterList, isSureReading);
+                                            readDataList.Add(historyReadData);
                                         }
                                         else
                                         {
-                                            readData2.Parameters.AddRange(
-                                                (IEnumerable<ParameterBase>) parameterBaseList1);
+                                            historyReadData.Parameters.AddRange(
+                                                (IEnumerable<ParameterBase>) historyParameterList);
                                         }
                                     }
                                 }
@@ -1356,14 +1356,14 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
                                     var event1 = alarm;
                                     // An event code of 0 means none, so ApplicationEventCode is
                                     // set to null instead of 0.
-                                    var nullable2 = pinEventPropertiesBase != null &&
+                                    var eventCode = pinEventPropertiesBase != null &&
                                         ((PinEventProperties) pinEventPropertiesBase.ValueObject)
                                         .EventCode != (ushort) 0
                                         ? new ushort?(((PinEventProperties) pinEventPropertiesBase.ValueObject)
                                             .EventCode)
                                         : new ushort?();
-                                    var nullable3 = nullable2.HasValue ? new int?((int) nullable2.GetValueOrDefault()) : new int?();
-                                    event1.ApplicationEventCode = nullable3;
+                                    var applicationEventCode = eventCode.HasValue ? new int?((int) eventCode.GetValueOrDefault()) : new int?();
+                                    event1.ApplicationEventCode = applicationEventCode;
                                     // The same alarm object can be marked both current (here) and
                                     // stored (below), because GetOrCreateAlarm returns the
                                     // existing pair.
