@@ -883,46 +883,40 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
                         // 1–3. Index tells the servers apart because they share
                         // the parameter type.
                         case 36:
-                            var parameterBaseList1 = parameterBaseList;
                             var serverAddress1 = new Alphanumeric(Types.ServerAddress,
                                 ((RegisterAsciiStringBase) idRegister).Value);
                             serverAddress1.Index = (byte) 1;
-                            parameterBaseList1.Add((ParameterBase) serverAddress1);
+                            parameterBaseList.Add(serverAddress1);
                             continue;
                         case 37:
-                            var parameterBaseList2 = parameterBaseList;
                             var serverPort1 = new Numeric(Types.ServerPort,
                                 (decimal) ((RegisterUInt16) idRegister).Value);
                             serverPort1.Index = (byte) 1;
-                            parameterBaseList2.Add((ParameterBase) serverPort1);
+                            parameterBaseList.Add(serverPort1);
                             continue;
                         case 38:
-                            var parameterBaseList3 = parameterBaseList;
                             var serverAddress2 = new Alphanumeric(Types.ServerAddress,
                                 ((RegisterAsciiStringBase) idRegister).Value);
                             serverAddress2.Index = (byte) 2;
-                            parameterBaseList3.Add((ParameterBase) serverAddress2);
+                            parameterBaseList.Add(serverAddress2);
                             continue;
                         case 39:
-                            var parameterBaseList4 = parameterBaseList;
                             var serverPort2 = new Numeric(Types.ServerPort,
                                 (decimal) ((RegisterUInt16) idRegister).Value);
                             serverPort2.Index = (byte) 2;
-                            parameterBaseList4.Add((ParameterBase) serverPort2);
+                            parameterBaseList.Add(serverPort2);
                             continue;
                         case 40:
-                            var parameterBaseList5 = parameterBaseList;
                             var serverAddress3 = new Alphanumeric(Types.ServerAddress,
                                 ((RegisterAsciiStringBase) idRegister).Value);
                             serverAddress3.Index = (byte) 3;
-                            parameterBaseList5.Add((ParameterBase) serverAddress3);
+                            parameterBaseList.Add(serverAddress3);
                             continue;
                         case 41:
-                            var parameterBaseList6 = parameterBaseList;
                             var serverPort3 = new Numeric(Types.ServerPort,
                                 (decimal) ((RegisterUInt16) idRegister).Value);
                             serverPort3.Index = (byte) 3;
-                            parameterBaseList6.Add((ParameterBase) serverPort3);
+                            parameterBaseList.Add(serverPort3);
                             continue;
                         case 42:
                             parameterBaseList.Add(new Alphanumeric(Types.ApnName,
@@ -1000,25 +994,22 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
                         case 49:
                             // Registers 49–51 are the three GSM phone numbers and share one type,
                             // told apart by Index 1–3.
-                            var parameterBaseList7 = parameterBaseList;
                             var phoneNumber1 = new Alphanumeric(Types.PhoneNumber,
                                 ((GsmPhoneNumber1) idRegister).Value);
                             phoneNumber1.Index = (byte) 1;
-                            parameterBaseList7.Add((ParameterBase) phoneNumber1);
+                            parameterBaseList.Add(phoneNumber1);
                             continue;
                         case 50:
-                            var parameterBaseList8 = parameterBaseList;
                             var phoneNumber2 = new Alphanumeric(Types.PhoneNumber,
                                 ((GsmPhoneNumber2) idRegister).Value);
                             phoneNumber2.Index = (byte) 2;
-                            parameterBaseList8.Add((ParameterBase) phoneNumber2);
+                            parameterBaseList.Add(phoneNumber2);
                             continue;
                         case 51:
-                            var parameterBaseList9 = parameterBaseList;
                             var phoneNumber3 = new Alphanumeric(Types.PhoneNumber,
                                 ((GsmPhoneNumber3) idRegister).Value);
                             phoneNumber3.Index = (byte) 3;
-                            parameterBaseList9.Add((ParameterBase) phoneNumber3);
+                            parameterBaseList.Add(phoneNumber3);
                             continue;
                         case 52:
                             parameterBaseList.Add(new Numeric(Types.MaximalNumberOfConnectionAttempts,
@@ -1233,7 +1224,6 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
                                         // The spacing is the readout clock in hours, not a fixed
                                         // hour, even though the reads are typed Logged1Hour.
                                         dateTime = dateTime.AddHours((double) -readRegister.Value);
-                                        var numericValue1 = pulseWeight;
                                         if (forwardPulse != null)
                                         {
                                             // Deltas are applied cumulatively. ForwardDelta[index]
@@ -1241,7 +1231,7 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
                                             forwardReadout -= interfaceReadout.ForwardDelta[index];
                                             historyParameterList.Add(new Numeric(Types.PulsesForward,
                                                 (decimal) forwardReadout, forwardPath));
-                                            if (numericValue1.HasValue && historyParameterList.All(
+                                            if (pulseWeight.HasValue && historyParameterList.All(
                                                     (Func<ParameterBase, bool>) (e =>
                                                     {
                                                         if ((int) e.Type != (int) Types.PulseWeight)
@@ -1249,7 +1239,7 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
                                                         return false;
                                                     })))
                                                 historyParameterList.Add(new Numeric(Types.PulseWeight,
-                                                    numericValue1.Value, forwardPath));
+                                                    pulseWeight.Value, forwardPath));
                                         }
 
                                         if (reversePulse != null)
@@ -1257,7 +1247,7 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
                                             reverseReadout -= interfaceReadout.ReverseDelta[index];
                                             historyParameterList.Add(new Numeric(Types.ReversePulses,
                                                 (decimal) reverseReadout, reversePath));
-                                            if (numericValue1.HasValue && historyParameterList.All(
+                                            if (pulseWeight.HasValue && historyParameterList.All(
                                                     (Func<ParameterBase, bool>) (e =>
                                                     {
                                                         if ((int) e.Type != (int) Types.PulseWeight)
@@ -1265,7 +1255,7 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
                                                         return false;
                                                     })))
                                                 historyParameterList.Add(new Numeric(Types.PulseWeight,
-                                                    numericValue1.Value, reversePath));
+                                                    pulseWeight.Value, reversePath));
                                         }
 
                                         if (balancePulse != null || forwardPulse != null && reversePulse != null)
@@ -1273,7 +1263,7 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
                                             balancedReadout -= interfaceReadout.BalancedDelta[index];
                                             historyParameterList.Add(new Numeric(Types.Pulses,
                                                 (decimal) balancedReadout, balancedPath));
-                                            if (numericValue1.HasValue && historyParameterList.All(
+                                            if (pulseWeight.HasValue && historyParameterList.All(
                                                     (Func<ParameterBase, bool>) (e =>
                                                     {
                                                         if ((int) e.Type != (int) Types.PulseWeight)
@@ -1281,7 +1271,7 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
                                                         return false;
                                                     })))
                                                 historyParameterList.Add(new Numeric(Types.PulseWeight,
-                                                    numericValue1.Value, balancedPath));
+                                                    pulseWeight.Value, balancedPath));
                                         }
 
                                         // The merge uses exact DateTime equality. Interfaces whose
@@ -1353,7 +1343,6 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
                                 {
                                     var alarm =
                                         collection.GetOrCreateAlarm(new EventTypeDevicePathPair(type, path));
-                                    var event1 = alarm;
                                     // An event code of 0 means none, so ApplicationEventCode is
                                     // set to null instead of 0.
                                     var eventCode = pinEventPropertiesBase != null &&
@@ -1363,7 +1352,7 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
                                             .EventCode)
                                         : new ushort?();
                                     var applicationEventCode = eventCode.HasValue ? new int?((int) eventCode.GetValueOrDefault()) : new int?();
-                                    event1.ApplicationEventCode = applicationEventCode;
+                                    alarm.ApplicationEventCode = applicationEventCode;
                                     // The same alarm object can be marked both current (here) and
                                     // stored (below), because GetOrCreateAlarm returns the
                                     // existing pair.
