@@ -107,7 +107,7 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
         /// </summary>
         protected virtual UnsupportedRegisters UnsupportedRegisters
         {
-            get { return (UnsupportedRegisters) null; }
+            get { return null; }
         }
 
         /// <summary>
@@ -166,8 +166,8 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
                 // non-zero status has already been applied above, and only the error is reported.
                 if (response.StatusCode != (byte) 0)
                     throw new Exception(string.Format("Response 0x{0:X2} has status:  0x{1:X2}( {2} )",
-                        (object) code, (object) response.StatusCode,
-                        (object) (StatusCodes) response.StatusCode));
+                        code, response.StatusCode,
+                        (StatusCodes) response.StatusCode));
             }
             catch (Exception ex)
             {
@@ -221,12 +221,12 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
                 throw new ArgumentException("St1Frame data isn't long enough.");
             this._hw = commandData.Data[0];
             this.Sw = commandData.Data[1];
-            this.SimCardNumber = Bcd.BcdToDecimalWithStopByte(commandData.Data, 2, 10, true).ToString((IFormatProvider)CultureInfo.InvariantCulture);
+            this.SimCardNumber = Bcd.BcdToDecimalWithStopByte(commandData.Data, 2, 10, true).ToString(CultureInfo.InvariantCulture);
             // The false flag selects the byte order used by BitConverterExtension, presumably
             // big-endian. For example, bytes 00 00 01 02 give 258. DeviceNumber is the decimal
             // text of this value.
             this.SerialNumber = BitConverterExtension.ToUInt32(commandData.Data, 12, false);
-            this.DeviceNumber = this.SerialNumber.ToString((IFormatProvider)CultureInfo.InvariantCulture);
+            this.DeviceNumber = this.SerialNumber.ToString(CultureInfo.InvariantCulture);
             this.Ts = commandData.Data[16];
             // RSSI is reinterpreted as signed. For example, 0xB5 becomes -75. It must not be
             // widened as unsigned.
@@ -248,7 +248,7 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
                 return new DeviceDateAndTime(
                     new DateTime?(registerWithValue.Value),
                     new TimeSpan?(registerWithValue.Value.TimeOfDay));
-            return (DeviceDateAndTime) null;
+            return null;
         }
 
         protected override AT.Communication.Registers.RegistersCollection GetRegisters()
@@ -299,7 +299,7 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
         {
             var registerWithValue = (PinConfig) this.Registers.GetReadRegister((byte) 15);
             if (registerWithValue == null)
-                return (PinConfiguration[]) null;
+                return null;
             return registerWithValue.Value;
         }
 
@@ -323,7 +323,7 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
         {
             var registerWithValue = (InterfacesOngoingEvents) this.Registers.GetReadRegister((byte) 5);
             if (registerWithValue == null)
-                return (InterfacesEvents[]) null;
+                return null;
             return registerWithValue.Value;
         }
 
@@ -331,7 +331,7 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
         {
             var registerWithValue = (InterfacesStoredEvents) this.Registers.GetReadRegister((byte) 6);
             if (registerWithValue == null)
-                return (InterfacesEvents[]) null;
+                return null;
             return registerWithValue.Value;
         }
 
@@ -339,7 +339,7 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
         {
             var registerWithValue = (DeviceOngoingEvents) this.Registers.GetReadRegister((byte) 7);
             if (registerWithValue == null)
-                return (DeviceEvents) null;
+                return null;
             return registerWithValue.Value;
         }
 
@@ -347,7 +347,7 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
         {
             var registerWithValue = (DeviceStoredEvents) this.Registers.GetReadRegister((byte) 8);
             if (registerWithValue == null)
-                return (DeviceEvents) null;
+                return null;
             return registerWithValue.Value;
         }
 
@@ -459,7 +459,7 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
                             {
                                 parameterBaseList.Add(new Numeric(Types.PulsesForward,
                                     (decimal) forwardCounter.Value, forwardPath));
-                                parameterBaseList.Add((ParameterBase) new Bit(Types.InstantCounterConfiguration,
+                                parameterBaseList.Add(new Bit(Types.InstantCounterConfiguration,
                                     forwardPulse.DefaultConfiguration, forwardPath));
                                 // The same pulse weight is repeated on every path that got a
                                 // counter, so each path carries its own weight.
@@ -472,7 +472,7 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
                             {
                                 parameterBaseList.Add(new Numeric(Types.ReversePulses,
                                     (decimal) reverseCounter.Value, reversePath));
-                                parameterBaseList.Add((ParameterBase) new Bit(Types.InstantCounterConfiguration,
+                                parameterBaseList.Add(new Bit(Types.InstantCounterConfiguration,
                                     reversePulse.DefaultConfiguration, reversePath));
                                 if (pulseWeight.HasValue)
                                     parameterBaseList.Add(new Numeric(Types.PulseWeight,
@@ -488,7 +488,7 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
                                 {
                                     parameterBaseList.Add(new Numeric(Types.Pulses,
                                         (decimal) balancedCounter.Value, balancedPath));
-                                    parameterBaseList.Add((ParameterBase) new Bit(Types.InstantCounterConfiguration,
+                                    parameterBaseList.Add(new Bit(Types.InstantCounterConfiguration,
                                         balancePulse.DefaultConfiguration, balancedPath));
                                 }
 
@@ -501,7 +501,7 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
                 }
             }
 
-            return (IEnumerable<ParameterBase>) parameterBaseList;
+            return parameterBaseList;
         }
 
         /// <summary>
@@ -696,19 +696,19 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
                     switch (idRegister.Number)
                     {
                         case 1:
-                            parameterBaseList.Add((ParameterBase) new Numeric(Types.SoftwareVersion,
+                            parameterBaseList.Add(new Numeric(Types.SoftwareVersion,
                                 (decimal) ((DeviceSoftwareVersion) idRegister).Value));
                             continue;
                         case 2:
-                            parameterBaseList.Add((ParameterBase) new Numeric(Types.HardwareVersion,
+                            parameterBaseList.Add(new Numeric(Types.HardwareVersion,
                                 (decimal) ((DeviceHardwareVersion) idRegister).Value));
                             continue;
                         case 3:
-                            parameterBaseList.Add((ParameterBase) new Numeric(Types.DeviceSerialNumber,
+                            parameterBaseList.Add(new Numeric(Types.DeviceSerialNumber,
                                 (decimal) ((DeviceSerialNumber) idRegister).Value));
                             continue;
                         case 4:
-                            parameterBaseList.Add((ParameterBase) new Numeric(Types.DeviceCode,
+                            parameterBaseList.Add(new Numeric(Types.DeviceCode,
                                 (decimal) ((DeviceCode) idRegister).Value));
                             continue;
                         case 5:
@@ -1049,7 +1049,7 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
                 }
             }
 
-            return (IEnumerable<ParameterBase>) parameterBaseList;
+            return parameterBaseList;
         }
 
         /// <summary>
@@ -1210,7 +1210,7 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
                                     }
                                     else
                                     {
-                                        recentReadData.Parameters.AddRange((IEnumerable<ParameterBase>) parameterBaseList);
+                                        recentReadData.Parameters.AddRange(parameterBaseList);
                                     }
 
                                     // ReadoutsCount includes the recent value, so there are Count
@@ -1300,11 +1300,11 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
                 // An empty result returns null rather than an empty array, which the caller takes
                 // to mean no logged data.
                 if (readDataList.Count <= 0)
-                    return (ReadData[]) null;
+                    return null;
                 return readDataList.ToArray();
             }
 
-            return (ReadData[]) null;
+            return null;
         }
 
         /// <summary>
@@ -1434,7 +1434,7 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
                 case EventTypes.ExternalDeviceEvent4:
                     return "4.1";
                 default:
-                    return (string) null;
+                    return null;
             }
         }
 
