@@ -157,7 +157,7 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
                             throw readRegisters.Exception;
                         break;
                     case (byte) 36:
-                        ((SamplesBuffer) this.Registers.GetOrCreateRegister((byte) 26))
+                        ((SamplesBuffer) this.Registers.GetOrCreateRegister(RegisterCodes.SamplesBuffer))
                             .Decode(response.EncodedData);
                         break;
                 }
@@ -243,7 +243,7 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
         /// </summary>
         protected override DeviceDateAndTime OnGetDeviceDateTime()
         {
-            var registerWithValue = (Rtc) this.Registers.GetReadRegister((byte) 27);
+            var registerWithValue = (Rtc) this.Registers.GetReadRegister(RegisterCodes.Rtc);
             if (registerWithValue != null)
                 return new DeviceDateAndTime(
                     new DateTime?(registerWithValue.Value),
@@ -264,7 +264,7 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
         public List<CounterInterface> GetCounterInterfaces()
         {
             var counterInterfaceList = new List<CounterInterface>();
-            foreach (var number in new byte[4] {(byte) 16, (byte) 17, (byte) 18, (byte) 19})
+            foreach (var number in new byte[4] {RegisterCodes.CounterInterface0, RegisterCodes.CounterInterface1, RegisterCodes.CounterInterface2, RegisterCodes.CounterInterface3})
             {
                 var readRegister = (RegisterCounterInterface) this.Registers.GetReadRegister(number);
                 if (readRegister != null && readRegister.Value != null)
@@ -281,7 +281,7 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
         private List<CounterInterfaceConfig> GetCounterInterfacesConfigs()
         {
             var counterInterfaceList = new List<CounterInterfaceConfig>();
-            foreach (var number in new byte[4] {(byte) 21, (byte) 22, (byte) 23, (byte) 24})
+            foreach (var number in new byte[4] {RegisterCodes.CounterInterface0Config, RegisterCodes.CounterInterface1Config, RegisterCodes.CounterInterface2Config, RegisterCodes.CounterInterface3Config})
             {
                 var readRegister = (RegisterCounterInterfaceConfig) this.Registers.GetReadRegister(number);
                 if (readRegister != null && readRegister.Value != null)
@@ -297,7 +297,7 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
         /// </summary>
         public PinConfiguration[] GetPinCofigs()
         {
-            var registerWithValue = (PinConfig) this.Registers.GetReadRegister((byte) 15);
+            var registerWithValue = (PinConfig) this.Registers.GetReadRegister(RegisterCodes.PinConfig);
             if (registerWithValue == null)
                 return null;
             return registerWithValue.Value;
@@ -312,16 +312,16 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
         {
             return new PinEventPropertiesBase[4]
             {
-                (PinEventPropertiesBase) this.Registers.GetReadRegister((byte) 99),
-                (PinEventPropertiesBase) this.Registers.GetReadRegister((byte) 100),
-                (PinEventPropertiesBase) this.Registers.GetReadRegister((byte) 101),
-                (PinEventPropertiesBase) this.Registers.GetReadRegister((byte) 102)
+                (PinEventPropertiesBase) this.Registers.GetReadRegister(RegisterCodes.PinEventProperties0),
+                (PinEventPropertiesBase) this.Registers.GetReadRegister(RegisterCodes.PinEventProperties1),
+                (PinEventPropertiesBase) this.Registers.GetReadRegister(RegisterCodes.PinEventProperties2),
+                (PinEventPropertiesBase) this.Registers.GetReadRegister(RegisterCodes.PinEventProperties3)
             };
         }
 
         private InterfacesEvents[] GetInterfacesOngoingEvents()
         {
-            var registerWithValue = (InterfacesOngoingEvents) this.Registers.GetReadRegister((byte) 5);
+            var registerWithValue = (InterfacesOngoingEvents) this.Registers.GetReadRegister(RegisterCodes.InterfacesOngoingEvents);
             if (registerWithValue == null)
                 return null;
             return registerWithValue.Value;
@@ -329,7 +329,7 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
 
         private InterfacesEvents[] GetInterfacesStoredEvents()
         {
-            var registerWithValue = (InterfacesStoredEvents) this.Registers.GetReadRegister((byte) 6);
+            var registerWithValue = (InterfacesStoredEvents) this.Registers.GetReadRegister(RegisterCodes.InterfacesStoredEvents);
             if (registerWithValue == null)
                 return null;
             return registerWithValue.Value;
@@ -337,7 +337,7 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
 
         private DeviceEvents GetDevicesOngoingEvents()
         {
-            var registerWithValue = (DeviceOngoingEvents) this.Registers.GetReadRegister((byte) 7);
+            var registerWithValue = (DeviceOngoingEvents) this.Registers.GetReadRegister(RegisterCodes.DeviceOngoingEvents);
             if (registerWithValue == null)
                 return null;
             return registerWithValue.Value;
@@ -345,7 +345,7 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
 
         private DeviceEvents GetDevicesStoredEvents()
         {
-            var registerWithValue = (DeviceStoredEvents) this.Registers.GetReadRegister((byte) 8);
+            var registerWithValue = (DeviceStoredEvents) this.Registers.GetReadRegister(RegisterCodes.DeviceStoredEvents);
             if (registerWithValue == null)
                 return null;
             return registerWithValue.Value;
@@ -695,23 +695,23 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
                 {
                     switch (idRegister.Number)
                     {
-                        case 1:
+                        case RegisterCodes.DeviceSoftwareVersion:
                             parameterBaseList.Add(new Numeric(Types.SoftwareVersion,
                                 (decimal) ((DeviceSoftwareVersion) idRegister).Value));
                             continue;
-                        case 2:
+                        case RegisterCodes.DeviceHardwareVersion:
                             parameterBaseList.Add(new Numeric(Types.HardwareVersion,
                                 (decimal) ((DeviceHardwareVersion) idRegister).Value));
                             continue;
-                        case 3:
+                        case RegisterCodes.DeviceSerialNumber:
                             parameterBaseList.Add(new Numeric(Types.DeviceSerialNumber,
                                 (decimal) ((DeviceSerialNumber) idRegister).Value));
                             continue;
-                        case 4:
+                        case RegisterCodes.DeviceCode:
                             parameterBaseList.Add(new Numeric(Types.DeviceCode,
                                 (decimal) ((DeviceCode) idRegister).Value));
                             continue;
-                        case 5:
+                        case RegisterCodes.InterfacesOngoingEvents:
                             // An interface number outside 0–3 leaves the path null. The value is
                             // then reported without a path instead of throwing as GetPath would.
                             var ongoingInterfacesEvents = ((InterfacesEventsBase) idRegister).Value;
@@ -741,7 +741,7 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
                             }
 
                             continue;
-                        case 6:
+                        case RegisterCodes.InterfacesStoredEvents:
                             var storedInterfacesEvents = ((InterfacesEventsBase) idRegister).Value;
                             if (storedInterfacesEvents == null)
                                 continue;
@@ -769,14 +769,14 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
                             }
 
                             continue;
-                        case 7:
+                        case RegisterCodes.DeviceOngoingEvents:
                             var ongoingDevicesEvents = ((DevicesEventsBase) idRegister).Value;
                             if (ongoingDevicesEvents == null)
                                 continue;
                             parameterBaseList.Add(new Numeric(Types.DevicesOngoingEvents,
                                 (decimal) ongoingDevicesEvents.EventsCode));
                             continue;
-                        case 8:
+                        case RegisterCodes.DeviceStoredEvents:
                             var storedDevicesEvents = ((DevicesEventsBase) idRegister).Value;
                             if (storedDevicesEvents == null)
                                 continue;
@@ -784,26 +784,26 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
                             continue;
                         // These registers are consumed by the counter, config, pin or sample code
                         // above, or are not exposed as parameters.
-                        case 9:
-                        case 10:
-                        case 11:
-                        case 12:
-                        case 13:
-                        case 15:
-                        case 16:
-                        case 17:
-                        case 18:
-                        case 19:
-                        case 21:
-                        case 22:
-                        case 23:
-                        case 24:
-                        case 26:
-                        case 31:
-                        case 32:
+                        case RegisterCodes.InterfacesEventTransmissionEnable:
+                        case RegisterCodes.InterfacesEventRegistryEnable:
+                        case RegisterCodes.DeviceEventTransmissionEnable:
+                        case RegisterCodes.DeviceEventRegistryEnable:
+                        case RegisterCodes.EventRegistry:
+                        case RegisterCodes.PinConfig:
+                        case RegisterCodes.CounterInterface0:
+                        case RegisterCodes.CounterInterface1:
+                        case RegisterCodes.CounterInterface2:
+                        case RegisterCodes.CounterInterface3:
+                        case RegisterCodes.CounterInterface0Config:
+                        case RegisterCodes.CounterInterface1Config:
+                        case RegisterCodes.CounterInterface2Config:
+                        case RegisterCodes.CounterInterface3Config:
+                        case RegisterCodes.SamplesBuffer:
+                        case RegisterCodes.DeviceOperationTime:
+                        case RegisterCodes.GsmPinCode:
                         case 33:
-                        case 53:
-                        case 54:
+                        case RegisterCodes.InterfacesEventSmsEnable:
+                        case RegisterCodes.DeviceEventSmsEnable:
                         case 55:
                         case 56:
                         case 57:
@@ -813,14 +813,14 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
                         case 61:
                         case 62:
                         case 63:
-                        case 64:
+                        case RegisterCodes.BatteryLowAlarmTresh:
                             continue;
                         // Register 25 (sample count) has no interface of its own. The interface is
                         // borrowed from the sample buffer config in register 14, and the value is
                         // emitted only if a measurement pin uses it.
-                        case 25:
+                        case RegisterCodes.SamplesCount:
                             var registerSampleBufferConfig =
-                                (SampleBufferConfig) this.Registers.GetReadRegister((byte) 14);
+                                (SampleBufferConfig) this.Registers.GetReadRegister(RegisterCodes.SampleBufferConfig);
                             if (pinCofigs != null && registerSampleBufferConfig != null)
                             {
                                 var pinConfiguration =
@@ -840,16 +840,16 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
                             }
 
                             continue;
-                        case 27:
+                        case RegisterCodes.Rtc:
                             parameterBaseList.Add(new AT.Models.Parameters.DateTime(Types.DeviceDateTime,
                                 ((Rtc) idRegister).Value));
                             continue;
-                        case 28:
+                        case RegisterCodes.TransmissionClockOffset:
                             // The value is already a TimeSpan and is passed through unchanged.
                             var transmissionClockOffset = ((TransmissionClockOffset) idRegister).Value;
                             parameterBaseList.Add(new Period(Types.TransmissionClockOffset, transmissionClockOffset));
                             continue;
-                        case 29:
+                        case RegisterCodes.TransmissionClock:
                             var transmissionClockPeriod =
                                 ((AT.Communication.Devices.Tcp.APT_GSM_UT_1.Registers.TransmissionClock) idRegister)
                                 .Value;
@@ -857,87 +857,87 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
                                 this.ConvertTransmissionClockPeriodToTimespan(transmissionClockPeriod);
                             parameterBaseList.Add(new Period(Types.TransmissionPeriod, transmissionPeriod));
                             continue;
-                        case 30:
+                        case RegisterCodes.MeasuringClock:
                             var measuringClockPeriod =
                                 ((AT.Communication.Devices.Tcp.APT_GSM_UT_1.Registers.MeasuringClock) idRegister)
                                 .Value;
                             var measurementPeriod = this.ConvertMeasuringClockPeriodToTimespan(measuringClockPeriod);
                             parameterBaseList.Add(new Period(Types.MeasurementPeriod, measurementPeriod));
                             continue;
-                        case 14:
+                        case RegisterCodes.SampleBufferConfig:
                             // GetPath throws when the config names an interface outside 0–3.
                             var sampleBufferPath =
                                 GetPath(((SampleBufferConfig) idRegister).Value.InterfaceNumber);
                             parameterBaseList.Add(new Bit(Types.IsSampleBufferOn,
                                 ((SampleBufferConfig) idRegister).Value.IsEnabled, sampleBufferPath));
                             continue;
-                        case 34:
+                        case RegisterCodes.GprsProgServer:
                             parameterBaseList.Add(new Alphanumeric(Types.SoftwareServerAddress,
                                 ((GprsProgServer) idRegister).Value));
                             continue;
-                        case 35:
+                        case RegisterCodes.GprsProgServerPort:
                             parameterBaseList.Add(new Numeric(Types.SoftwareServerPort,
                                 (decimal) ((GprsProgServerPort) idRegister).Value));
                             continue;
                         // Registers 36/38/40 are the addresses and 37/39/41 the ports of servers
                         // 1–3. Index tells the servers apart because they share
                         // the parameter type.
-                        case 36:
+                        case RegisterCodes.GprsServer1:
                             var serverAddress1 = new Alphanumeric(Types.ServerAddress,
                                 ((RegisterAsciiStringBase) idRegister).Value);
                             serverAddress1.Index = (byte) 1;
                             parameterBaseList.Add(serverAddress1);
                             continue;
-                        case 37:
+                        case RegisterCodes.GprsServer1Port:
                             var serverPort1 = new Numeric(Types.ServerPort,
                                 (decimal) ((RegisterUInt16) idRegister).Value);
                             serverPort1.Index = (byte) 1;
                             parameterBaseList.Add(serverPort1);
                             continue;
-                        case 38:
+                        case RegisterCodes.GprsServer2:
                             var serverAddress2 = new Alphanumeric(Types.ServerAddress,
                                 ((RegisterAsciiStringBase) idRegister).Value);
                             serverAddress2.Index = (byte) 2;
                             parameterBaseList.Add(serverAddress2);
                             continue;
-                        case 39:
+                        case RegisterCodes.GprsServer2Port:
                             var serverPort2 = new Numeric(Types.ServerPort,
                                 (decimal) ((RegisterUInt16) idRegister).Value);
                             serverPort2.Index = (byte) 2;
                             parameterBaseList.Add(serverPort2);
                             continue;
-                        case 40:
+                        case RegisterCodes.GprsServer3:
                             var serverAddress3 = new Alphanumeric(Types.ServerAddress,
                                 ((RegisterAsciiStringBase) idRegister).Value);
                             serverAddress3.Index = (byte) 3;
                             parameterBaseList.Add(serverAddress3);
                             continue;
-                        case 41:
+                        case RegisterCodes.GprsServer3Port:
                             var serverPort3 = new Numeric(Types.ServerPort,
                                 (decimal) ((RegisterUInt16) idRegister).Value);
                             serverPort3.Index = (byte) 3;
                             parameterBaseList.Add(serverPort3);
                             continue;
-                        case 42:
+                        case RegisterCodes.GprsApnName:
                             parameterBaseList.Add(new Alphanumeric(Types.ApnName,
                                 ((GprsApnName) idRegister).Value));
                             continue;
-                        case 43:
+                        case RegisterCodes.GprsApnUsername:
                             parameterBaseList.Add(new Alphanumeric(Types.ApnUserName,
                                 ((GprsApnUsername) idRegister).Value));
                             continue;
-                        case 44:
+                        case RegisterCodes.GprsApnPassword:
                             parameterBaseList.Add(new Alphanumeric(Types.ApnPassword,
                                 ((GprsApnPassword) idRegister).Value));
                             continue;
-                        case 45:
+                        case RegisterCodes.GprsTransmissionTimeout:
                             // The register holds seconds. For example, 90 becomes 00:01:30.
                             var connectionTimeout =
                                 TimeSpan.FromSeconds(
                                     (double) ((GprsTransmissionTimeout) idRegister).Value);
                             parameterBaseList.Add(new Period(Types.ConnectionTimeout, connectionTimeout));
                             continue;
-                        case 46:
+                        case RegisterCodes.ModemStatusStruct:
                             var modemMonitoring =
                                 ((AT.Communication.Devices.Tcp.APT_GSM_UT_1.Registers.ModemStatusStruct) idRegister)
                                 .Value;
@@ -967,7 +967,7 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
                             parameterBaseList.Add(new Numeric(Types.AmountOfDataReceived,
                                 (decimal) modemMonitoring.BytesReceived, SiPrefixes.NoPrefix, Units.bytes));
                             continue;
-                        case 47:
+                        case RegisterCodes.TransmissionCountersStruct:
                             var transmissionCountersStruct =
                                 ((AT.Communication.Devices.Tcp.APT_GSM_UT_1.Registers.TransmissionCountersStruct) idRegister)
                                 .Value;
@@ -980,7 +980,7 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
                             parameterBaseList.Add(new Numeric(Types.ModemTurnOnCounter,
                                 (decimal) transmissionCountersStruct.ModemTurnOnCounter));
                             continue;
-                        case 48:
+                        case RegisterCodes.GsmMonthlySmsLimit:
                             var gsmMonthlySmsLimit =
                                 ((AT.Communication.Devices.Tcp.APT_GSM_UT_1.Registers.GsmMonthlySmsLimit) idRegister)
                                 .Value;
@@ -991,7 +991,7 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
                             parameterBaseList.Add(new Numeric(Types.MaximalNumberOfSmsSent,
                                 (decimal) gsmMonthlySmsLimit.Limit));
                             continue;
-                        case 49:
+                        case RegisterCodes.GsmPhoneNumber1:
                             // Registers 49–51 are the three GSM phone numbers and share one type,
                             // told apart by Index 1–3.
                             var phoneNumber1 = new Alphanumeric(Types.PhoneNumber,
@@ -999,44 +999,44 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
                             phoneNumber1.Index = (byte) 1;
                             parameterBaseList.Add(phoneNumber1);
                             continue;
-                        case 50:
+                        case RegisterCodes.GsmPhoneNumber2:
                             var phoneNumber2 = new Alphanumeric(Types.PhoneNumber,
                                 ((GsmPhoneNumber2) idRegister).Value);
                             phoneNumber2.Index = (byte) 2;
                             parameterBaseList.Add(phoneNumber2);
                             continue;
-                        case 51:
+                        case RegisterCodes.GsmPhoneNumber3:
                             var phoneNumber3 = new Alphanumeric(Types.PhoneNumber,
                                 ((GsmPhoneNumber3) idRegister).Value);
                             phoneNumber3.Index = (byte) 3;
                             parameterBaseList.Add(phoneNumber3);
                             continue;
-                        case 52:
+                        case RegisterCodes.GprsTransmissionRetriesLimit:
                             parameterBaseList.Add(new Numeric(Types.MaximalNumberOfConnectionAttempts,
                                 (decimal) ((GprsTransmissionRetriesLimit) idRegister).Value));
                             continue;
-                        case 96:
+                        case RegisterCodes.DeviceBootloaderVersion:
                             parameterBaseList.Add(new Numeric(Types.BootloaderVersion,
                                 (decimal) ((DeviceBootloaderVersion) idRegister).Value));
                             continue;
-                        case 97:
+                        case RegisterCodes.RegisterWriteCount:
                             parameterBaseList.Add(new Numeric(Types.RegisterWriteCount,
                                 (decimal) ((RegisterWriteCount) idRegister).Value));
                             continue;
-                        case 98:
+                        case RegisterCodes.DeviceLocation:
                             parameterBaseList.Add(new Alphanumeric(Types.Location,
                                 ((DeviceLocation) idRegister).Value));
                             continue;
-                        case 65:
+                        case RegisterCodes.BatteryVoltage:
                             parameterBaseList.Add(new Numeric(Types.BatteryVoltage,
                                 (decimal) ((BatteryVoltage) idRegister).Value, SiPrefixes.NoPrefix, Units.V,
                                 (string) null, new byte?()));
                             continue;
-                        case 20:
+                        case RegisterCodes.PinStates:
                             parameterBaseList.Add(new Numeric(Types.BinaryInputState,
                                 (decimal) ((PinStates) idRegister).Data[0], (string) null, new byte?()));
                             continue;
-                        case 134:
+                        case RegisterCodes.ReadoutClock:
                             // The readout clock is in hours. OnGetLoggedReads uses the same value
                             // as the spacing between history points.
                             var readoutClock = ((ReadoutClock) idRegister).Value;
@@ -1060,7 +1060,7 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
         private List<InterfaceReadouts> GetInterfaceReadouts()
         {
             var interfaceReadoutsList = new List<InterfaceReadouts>();
-            foreach (var number in new byte[4] {(byte) 128, (byte) 129, (byte) 130, (byte) 131})
+            foreach (var number in new byte[4] {RegisterCodes.InterfaceReadouts0, RegisterCodes.InterfaceReadouts1, RegisterCodes.InterfaceReadouts2, RegisterCodes.InterfaceReadouts3})
             {
                 var readRegister = (InterfaceReadoutsBase) this.Registers.GetReadRegister(number);
                 if (readRegister != null && readRegister.Value != null)
@@ -1081,7 +1081,7 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
             var pinCofigs = this.GetPinCofigs();
             var interfaceReadoutsList = this.GetInterfaceReadouts();
             var counterInterfacesConfigs = this.GetCounterInterfacesConfigs();
-            var readRegister = (ReadoutClock) this.Registers.GetReadRegister((byte) 134);
+            var readRegister = (ReadoutClock) this.Registers.GetReadRegister(RegisterCodes.ReadoutClock);
             if (pinCofigs != null && readRegister != null)
             {
                 if (interfaceReadoutsList != null)
@@ -1444,7 +1444,7 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
         /// </summary>
         protected override bool OnAreLoggedReadsReceived()
         {
-            return this.Registers.GetReadRegister((byte) 26, true) != null;
+            return this.Registers.GetReadRegister(RegisterCodes.SamplesBuffer, true) != null;
         }
 
         protected override void OnDecode(FrameBase frame)
