@@ -107,7 +107,7 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
         /// </summary>
         protected virtual UnsupportedRegisters UnsupportedRegisters
         {
-            get { return (UnsupportedRegisters) null; }
+            get { return null; }
         }
 
         /// <summary>
@@ -157,7 +157,7 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
                             throw readRegisters.Exception;
                         break;
                     case (byte) 36:
-                        ((SamplesBuffer) this.Registers.GetOrCreateRegister((byte) 26))
+                        ((SamplesBuffer) this.Registers.GetOrCreateRegister(RegisterCodes.SamplesBuffer))
                             .Decode(response.EncodedData);
                         break;
                 }
@@ -166,8 +166,8 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
                 // non-zero status has already been applied above, and only the error is reported.
                 if (response.StatusCode != (byte) 0)
                     throw new Exception(string.Format("Response 0x{0:X2} has status:  0x{1:X2}( {2} )",
-                        (object) code, (object) response.StatusCode,
-                        (object) (StatusCodes) response.StatusCode));
+                        code, response.StatusCode,
+                        (StatusCodes) response.StatusCode));
             }
             catch (Exception ex)
             {
@@ -221,12 +221,12 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
                 throw new ArgumentException("St1Frame data isn't long enough.");
             this._hw = commandData.Data[0];
             this.Sw = commandData.Data[1];
-            this.SimCardNumber = Bcd.BcdToDecimalWithStopByte(commandData.Data, 2, 10, true).ToString((IFormatProvider)CultureInfo.InvariantCulture);
+            this.SimCardNumber = Bcd.BcdToDecimalWithStopByte(commandData.Data, 2, 10, true).ToString(CultureInfo.InvariantCulture);
             // The false flag selects the byte order used by BitConverterExtension, presumably
             // big-endian. For example, bytes 00 00 01 02 give 258. DeviceNumber is the decimal
             // text of this value.
             this.SerialNumber = BitConverterExtension.ToUInt32(commandData.Data, 12, false);
-            this.DeviceNumber = this.SerialNumber.ToString((IFormatProvider)CultureInfo.InvariantCulture);
+            this.DeviceNumber = this.SerialNumber.ToString(CultureInfo.InvariantCulture);
             this.Ts = commandData.Data[16];
             // RSSI is reinterpreted as signed. For example, 0xB5 becomes -75. It must not be
             // widened as unsigned.
@@ -243,12 +243,12 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
         /// </summary>
         protected override DeviceDateAndTime OnGetDeviceDateTime()
         {
-            var registerWithValue = (Rtc) this.Registers.GetReadRegister((byte) 27);
+            var registerWithValue = (Rtc) this.Registers.GetReadRegister(RegisterCodes.Rtc);
             if (registerWithValue != null)
                 return new DeviceDateAndTime(
                     new DateTime?(registerWithValue.Value),
                     new TimeSpan?(registerWithValue.Value.TimeOfDay));
-            return (DeviceDateAndTime) null;
+            return null;
         }
 
         protected override AT.Communication.Registers.RegistersCollection GetRegisters()
@@ -264,7 +264,7 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
         public List<CounterInterface> GetCounterInterfaces()
         {
             var counterInterfaceList = new List<CounterInterface>();
-            foreach (var number in new byte[4] {(byte) 16, (byte) 17, (byte) 18, (byte) 19})
+            foreach (var number in new byte[4] {RegisterCodes.CounterInterface0, RegisterCodes.CounterInterface1, RegisterCodes.CounterInterface2, RegisterCodes.CounterInterface3})
             {
                 var readRegister = (RegisterCounterInterface) this.Registers.GetReadRegister(number);
                 if (readRegister != null && readRegister.Value != null)
@@ -281,7 +281,7 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
         private List<CounterInterfaceConfig> GetCounterInterfacesConfigs()
         {
             var counterInterfaceList = new List<CounterInterfaceConfig>();
-            foreach (var number in new byte[4] {(byte) 21, (byte) 22, (byte) 23, (byte) 24})
+            foreach (var number in new byte[4] {RegisterCodes.CounterInterface0Config, RegisterCodes.CounterInterface1Config, RegisterCodes.CounterInterface2Config, RegisterCodes.CounterInterface3Config})
             {
                 var readRegister = (RegisterCounterInterfaceConfig) this.Registers.GetReadRegister(number);
                 if (readRegister != null && readRegister.Value != null)
@@ -297,9 +297,9 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
         /// </summary>
         public PinConfiguration[] GetPinCofigs()
         {
-            var registerWithValue = (PinConfig) this.Registers.GetReadRegister((byte) 15);
+            var registerWithValue = (PinConfig) this.Registers.GetReadRegister(RegisterCodes.PinConfig);
             if (registerWithValue == null)
-                return (PinConfiguration[]) null;
+                return null;
             return registerWithValue.Value;
         }
 
@@ -312,42 +312,42 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
         {
             return new PinEventPropertiesBase[4]
             {
-                (PinEventPropertiesBase) this.Registers.GetReadRegister((byte) 99),
-                (PinEventPropertiesBase) this.Registers.GetReadRegister((byte) 100),
-                (PinEventPropertiesBase) this.Registers.GetReadRegister((byte) 101),
-                (PinEventPropertiesBase) this.Registers.GetReadRegister((byte) 102)
+                (PinEventPropertiesBase) this.Registers.GetReadRegister(RegisterCodes.PinEventProperties0),
+                (PinEventPropertiesBase) this.Registers.GetReadRegister(RegisterCodes.PinEventProperties1),
+                (PinEventPropertiesBase) this.Registers.GetReadRegister(RegisterCodes.PinEventProperties2),
+                (PinEventPropertiesBase) this.Registers.GetReadRegister(RegisterCodes.PinEventProperties3)
             };
         }
 
         private InterfacesEvents[] GetInterfacesOngoingEvents()
         {
-            var registerWithValue = (InterfacesOngoingEvents) this.Registers.GetReadRegister((byte) 5);
+            var registerWithValue = (InterfacesOngoingEvents) this.Registers.GetReadRegister(RegisterCodes.InterfacesOngoingEvents);
             if (registerWithValue == null)
-                return (InterfacesEvents[]) null;
+                return null;
             return registerWithValue.Value;
         }
 
         private InterfacesEvents[] GetInterfacesStoredEvents()
         {
-            var registerWithValue = (InterfacesStoredEvents) this.Registers.GetReadRegister((byte) 6);
+            var registerWithValue = (InterfacesStoredEvents) this.Registers.GetReadRegister(RegisterCodes.InterfacesStoredEvents);
             if (registerWithValue == null)
-                return (InterfacesEvents[]) null;
+                return null;
             return registerWithValue.Value;
         }
 
         private DeviceEvents GetDevicesOngoingEvents()
         {
-            var registerWithValue = (DeviceOngoingEvents) this.Registers.GetReadRegister((byte) 7);
+            var registerWithValue = (DeviceOngoingEvents) this.Registers.GetReadRegister(RegisterCodes.DeviceOngoingEvents);
             if (registerWithValue == null)
-                return (DeviceEvents) null;
+                return null;
             return registerWithValue.Value;
         }
 
         private DeviceEvents GetDevicesStoredEvents()
         {
-            var registerWithValue = (DeviceStoredEvents) this.Registers.GetReadRegister((byte) 8);
+            var registerWithValue = (DeviceStoredEvents) this.Registers.GetReadRegister(RegisterCodes.DeviceStoredEvents);
             if (registerWithValue == null)
-                return (DeviceEvents) null;
+                return null;
             return registerWithValue.Value;
         }
 
@@ -398,19 +398,19 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
                 var counterInterfacesConfigs = this.GetCounterInterfacesConfigs();
                 foreach (var counterInterfase in counterInterfaces)
                 {
-                    var array1 = pinCofigs.Where((Func<PinConfiguration, bool>) (e =>
+                    var forwardPulsePins = pinCofigs.Where((Func<PinConfiguration, bool>) (e =>
                     {
                         if (e.IsMeasurementInput && e.PinType == PinTypes.ForwardPulse)
                             return (int) e.InterfaceNumber == (int) counterInterfase.InterfaceNumber;
                         return false;
                     })).ToArray();
-                    var array2 = pinCofigs.Where((Func<PinConfiguration, bool>) (e =>
+                    var reversePulsePins = pinCofigs.Where((Func<PinConfiguration, bool>) (e =>
                     {
                         if (e.IsMeasurementInput && e.PinType == PinTypes.ReversePulse)
                             return (int) e.InterfaceNumber == (int) counterInterfase.InterfaceNumber;
                         return false;
                     })).ToArray();
-                    var array3 = pinCofigs.Where((Func<PinConfiguration, bool>) (e =>
+                    var balancePulsePins = pinCofigs.Where((Func<PinConfiguration, bool>) (e =>
                     {
                         if (e.IsMeasurementInput && e.PinType == PinTypes.BalancePulse)
                             return (int) e.InterfaceNumber == (int) counterInterfase.InterfaceNumber;
@@ -419,67 +419,67 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
                     // This requires at most one forward, one reverse and one balance pin per
                     // interface. The SingleOrDefault calls below rely on that, returning null for
                     // zero matches.
-                    if (array1.Length <= 1 && array2.Length <= 1 && array3.Length <= 1)
+                    if (forwardPulsePins.Length <= 1 && reversePulsePins.Length <= 1 && balancePulsePins.Length <= 1)
                     {
-                        var forwardPulse = SingleOrDefault(array1);
-                        var reversePulse = SingleOrDefault(array2);
-                        var balancePulse = SingleOrDefault(array3);
+                        var forwardPulse = SingleOrDefault(forwardPulsePins);
+                        var reversePulse = SingleOrDefault(reversePulsePins);
+                        var balancePulse = SingleOrDefault(balancePulsePins);
                         if (forwardPulse != null || reversePulse != null || balancePulse != null)
                         {
-                            var path1 = forwardPulse != null ? GetPath(forwardPulse.InterfaceNumber) : null;
-                            var path2 = reversePulse != null ? GetPath(reversePulse.InterfaceNumber) : null;
-                            string str = balancePulse != null ? GetPath(balancePulse.InterfaceNumber) : null;
+                            var forwardPath = forwardPulse != null ? GetPath(forwardPulse.InterfaceNumber) : null;
+                            var reversePath = reversePulse != null ? GetPath(reversePulse.InterfaceNumber) : null;
+                            string balancePulsePath = balancePulse != null ? GetPath(balancePulse.InterfaceNumber) : null;
                             // The balanced counter is reported on the balance pin's path. If there
                             // is no balance pin but both forward and reverse exist, it falls back
                             // to the forward path.
-                            var path3 = str ?? (path1 != null && path2 != null ? path1 : null);
+                            var balancedPath = balancePulsePath ?? (forwardPath != null && reversePath != null ? forwardPath : null);
                             // The pulse weight is taken only when exactly one config matches this
                             // interface. With none or several it stays null and no
                             // PulseWeight is emitted.
-                            var numericValue1 =
+                            var pulseWeight =
                                 (decimal?)
                                 SingleOrDefault(counterInterfacesConfigs,
                                     (Func<CounterInterfaceConfig, bool>) (e =>
                                         (int) e.InterfaceNumber == (int) counterInterfase.InterfaceNumber))
                                     ?.Pulse;
-                            var num4 = forwardPulse != null && path1 != null
+                            var forwardCounter = forwardPulse != null && forwardPath != null
                                 ? new int?((int) counterInterfase.CounterForward)
                                 : new int?();
-                            var num5 = reversePulse != null && path2 != null
+                            var reverseCounter = reversePulse != null && reversePath != null
                                 ? new int?((int) counterInterfase.CounterReverse)
                                 : new int?();
                             // The balanced value is produced either for an explicit balance pin or
                             // for a forward-plus-reverse pair. Otherwise it stays null.
-                            var num6 = !(balancePulse == null || path3 == null)
+                            var balancedCounter = !(balancePulse == null || balancedPath == null)
                                 ? new int?(counterInterfase.CounterBalanced)
-                                : !num4.HasValue || !num5.HasValue
+                                : !forwardCounter.HasValue || !reverseCounter.HasValue
                                     ? new int?()
                                     : new int?(counterInterfase.CounterBalanced);
-                            if (num4.HasValue)
+                            if (forwardCounter.HasValue)
                             {
                                 parameterBaseList.Add(new Numeric(Types.PulsesForward,
-                                    (decimal) num4.Value, path1));
-                                parameterBaseList.Add((ParameterBase) new Bit(Types.InstantCounterConfiguration,
-                                    forwardPulse.DefaultConfiguration, path1));
+                                    (decimal) forwardCounter.Value, forwardPath));
+                                parameterBaseList.Add(new Bit(Types.InstantCounterConfiguration,
+                                    forwardPulse.DefaultConfiguration, forwardPath));
                                 // The same pulse weight is repeated on every path that got a
                                 // counter, so each path carries its own weight.
-                                if (numericValue1.HasValue)
+                                if (pulseWeight.HasValue)
                                     parameterBaseList.Add(new Numeric(Types.PulseWeight,
-                                        numericValue1.Value, path1));
+                                        pulseWeight.Value, forwardPath));
                             }
 
-                            if (num5.HasValue)
+                            if (reverseCounter.HasValue)
                             {
                                 parameterBaseList.Add(new Numeric(Types.ReversePulses,
-                                    (decimal) num5.Value, path2));
-                                parameterBaseList.Add((ParameterBase) new Bit(Types.InstantCounterConfiguration,
-                                    reversePulse.DefaultConfiguration, path2));
-                                if (numericValue1.HasValue)
+                                    (decimal) reverseCounter.Value, reversePath));
+                                parameterBaseList.Add(new Bit(Types.InstantCounterConfiguration,
+                                    reversePulse.DefaultConfiguration, reversePath));
+                                if (pulseWeight.HasValue)
                                     parameterBaseList.Add(new Numeric(Types.PulseWeight,
-                                        numericValue1.Value, path2));
+                                        pulseWeight.Value, reversePath));
                             }
 
-                            if (num6.HasValue)
+                            if (balancedCounter.HasValue)
                             {
                                 // The value and configuration for the balanced counter are emitted
                                 // only for a real balance pin. The pulse weight below is still
@@ -487,21 +487,21 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
                                 if (balancePulse != null)
                                 {
                                     parameterBaseList.Add(new Numeric(Types.Pulses,
-                                        (decimal) num6.Value, path3));
-                                    parameterBaseList.Add((ParameterBase) new Bit(Types.InstantCounterConfiguration,
-                                        balancePulse.DefaultConfiguration, path3));
+                                        (decimal) balancedCounter.Value, balancedPath));
+                                    parameterBaseList.Add(new Bit(Types.InstantCounterConfiguration,
+                                        balancePulse.DefaultConfiguration, balancedPath));
                                 }
 
-                                if (numericValue1.HasValue)
+                                if (pulseWeight.HasValue)
                                     parameterBaseList.Add(new Numeric(Types.PulseWeight,
-                                        numericValue1.Value, path3));
+                                        pulseWeight.Value, balancedPath));
                             }
                         }
                     }
                 }
             }
 
-            return (IEnumerable<ParameterBase>) parameterBaseList;
+            return parameterBaseList;
         }
 
         /// <summary>
@@ -665,15 +665,15 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
                     else if (devicesOngoingEvents != null && devicesStoredEvents != null)
                     {
                         var deviceEventType = this.GetExternalEventType(pinConfig.InterfaceNumber);
-                        var flag1 = ((IEnumerable<EventTypes>) devicesOngoingEvents.Events).Contains(deviceEventType);
-                        var flag2 = ((IEnumerable<EventTypes>) devicesStoredEvents.Events).Contains(deviceEventType);
+                        var isOngoing = ((IEnumerable<EventTypes>) devicesOngoingEvents.Events).Contains(deviceEventType);
+                        var isStored = ((IEnumerable<EventTypes>) devicesStoredEvents.Events).Contains(deviceEventType);
                         // Value encoding: bit 1 means ongoing and bit 0 means stored. For example,
                         // both give 3, stored only gives 1, and neither gives 0, which is still
                         // emitted.
                         var numericValue = (byte) 0;
-                        if (flag1)
+                        if (isOngoing)
                             numericValue |= (byte) 2;
-                        if (flag2)
+                        if (isStored)
                             numericValue |= (byte) 1;
                         var path = GetPath(pinConfig.InterfaceNumber);
                         parameterBaseList.Add(new Numeric(Types.ExternalEventType, (decimal) numericValue, path));
@@ -695,115 +695,115 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
                 {
                     switch (idRegister.Number)
                     {
-                        case 1:
-                            parameterBaseList.Add((ParameterBase) new Numeric(Types.SoftwareVersion,
+                        case RegisterCodes.DeviceSoftwareVersion:
+                            parameterBaseList.Add(new Numeric(Types.SoftwareVersion,
                                 (decimal) ((DeviceSoftwareVersion) idRegister).Value));
                             continue;
-                        case 2:
-                            parameterBaseList.Add((ParameterBase) new Numeric(Types.HardwareVersion,
+                        case RegisterCodes.DeviceHardwareVersion:
+                            parameterBaseList.Add(new Numeric(Types.HardwareVersion,
                                 (decimal) ((DeviceHardwareVersion) idRegister).Value));
                             continue;
-                        case 3:
-                            parameterBaseList.Add((ParameterBase) new Numeric(Types.DeviceSerialNumber,
+                        case RegisterCodes.DeviceSerialNumber:
+                            parameterBaseList.Add(new Numeric(Types.DeviceSerialNumber,
                                 (decimal) ((DeviceSerialNumber) idRegister).Value));
                             continue;
-                        case 4:
-                            parameterBaseList.Add((ParameterBase) new Numeric(Types.DeviceCode,
+                        case RegisterCodes.DeviceCode:
+                            parameterBaseList.Add(new Numeric(Types.DeviceCode,
                                 (decimal) ((DeviceCode) idRegister).Value));
                             continue;
-                        case 5:
+                        case RegisterCodes.InterfacesOngoingEvents:
                             // An interface number outside 0–3 leaves the path null. The value is
                             // then reported without a path instead of throwing as GetPath would.
-                            var value1 = ((InterfacesEventsBase) idRegister).Value;
-                            if (value1 == null)
+                            var ongoingInterfacesEvents = ((InterfacesEventsBase) idRegister).Value;
+                            if (ongoingInterfacesEvents == null)
                                 continue;
-                            foreach (var interfacesEvents in value1)
+                            foreach (var interfacesEvents in ongoingInterfacesEvents)
                             {
-                                string str = null;
+                                string path = null;
                                 switch (interfacesEvents.InterfaceNumber)
                                 {
                                     case 0:
-                                        str = "1.1";
+                                        path = "1.1";
                                         break;
                                     case 1:
-                                        str = "2.1";
+                                        path = "2.1";
                                         break;
                                     case 2:
-                                        str = "3.1";
+                                        path = "3.1";
                                         break;
                                     case 3:
-                                        str = "4.1";
+                                        path = "4.1";
                                         break;
                                 }
 
                                 parameterBaseList.Add(new Numeric(Types.InterfacesOngoingEvents,
-                                    (decimal) interfacesEvents.EventsCode, str));
+                                    (decimal) interfacesEvents.EventsCode, path));
                             }
 
                             continue;
-                        case 6:
-                            var value2 = ((InterfacesEventsBase) idRegister).Value;
-                            if (value2 == null)
+                        case RegisterCodes.InterfacesStoredEvents:
+                            var storedInterfacesEvents = ((InterfacesEventsBase) idRegister).Value;
+                            if (storedInterfacesEvents == null)
                                 continue;
-                            foreach (var interfacesEvents in value2)
+                            foreach (var interfacesEvents in storedInterfacesEvents)
                             {
-                                string str = null;
+                                string path = null;
                                 switch (interfacesEvents.InterfaceNumber)
                                 {
                                     case 0:
-                                        str = "1.1";
+                                        path = "1.1";
                                         break;
                                     case 1:
-                                        str = "2.1";
+                                        path = "2.1";
                                         break;
                                     case 2:
-                                        str = "3.1";
+                                        path = "3.1";
                                         break;
                                     case 3:
-                                        str = "4.1";
+                                        path = "4.1";
                                         break;
                                 }
 
                                 parameterBaseList.Add(new Numeric(Types.InterfacesStoredEvents,
-                                    (decimal) interfacesEvents.EventsCode, str));
+                                    (decimal) interfacesEvents.EventsCode, path));
                             }
 
                             continue;
-                        case 7:
-                            var value3 = ((DevicesEventsBase) idRegister).Value;
-                            if (value3 == null)
+                        case RegisterCodes.DeviceOngoingEvents:
+                            var ongoingDevicesEvents = ((DevicesEventsBase) idRegister).Value;
+                            if (ongoingDevicesEvents == null)
                                 continue;
                             parameterBaseList.Add(new Numeric(Types.DevicesOngoingEvents,
-                                (decimal) value3.EventsCode));
+                                (decimal) ongoingDevicesEvents.EventsCode));
                             continue;
-                        case 8:
-                            var value4 = ((DevicesEventsBase) idRegister).Value;
-                            if (value4 == null)
+                        case RegisterCodes.DeviceStoredEvents:
+                            var storedDevicesEvents = ((DevicesEventsBase) idRegister).Value;
+                            if (storedDevicesEvents == null)
                                 continue;
-                            parameterBaseList.Add(new Numeric(Types.DevicesStoredEvents, (decimal) value4.EventsCode));
+                            parameterBaseList.Add(new Numeric(Types.DevicesStoredEvents, (decimal) storedDevicesEvents.EventsCode));
                             continue;
                         // These registers are consumed by the counter, config, pin or sample code
                         // above, or are not exposed as parameters.
-                        case 9:
-                        case 10:
-                        case 11:
-                        case 12:
-                        case 13:
-                        case 15:
-                        case 16:
-                        case 17:
-                        case 18:
-                        case 19:
-                        case 21:
-                        case 22:
-                        case 23:
-                        case 24:
-                        case 26:
-                        case 31:
-                        case 32:
+                        case RegisterCodes.InterfacesEventTransmissionEnable:
+                        case RegisterCodes.InterfacesEventRegistryEnable:
+                        case RegisterCodes.DeviceEventTransmissionEnable:
+                        case RegisterCodes.DeviceEventRegistryEnable:
+                        case RegisterCodes.EventRegistry:
+                        case RegisterCodes.PinConfig:
+                        case RegisterCodes.CounterInterface0:
+                        case RegisterCodes.CounterInterface1:
+                        case RegisterCodes.CounterInterface2:
+                        case RegisterCodes.CounterInterface3:
+                        case RegisterCodes.CounterInterface0Config:
+                        case RegisterCodes.CounterInterface1Config:
+                        case RegisterCodes.CounterInterface2Config:
+                        case RegisterCodes.CounterInterface3Config:
+                        case RegisterCodes.SamplesBuffer:
+                        case RegisterCodes.DeviceOperationTime:
+                        case RegisterCodes.GsmPinCode:
                         case 33:
-                        case 53:
-                        case 54:
+                        case RegisterCodes.InterfacesEventSmsEnable:
+                        case RegisterCodes.DeviceEventSmsEnable:
                         case 55:
                         case 56:
                         case 57:
@@ -813,14 +813,14 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
                         case 61:
                         case 62:
                         case 63:
-                        case 64:
+                        case RegisterCodes.BatteryLowAlarmTresh:
                             continue;
                         // Register 25 (sample count) has no interface of its own. The interface is
                         // borrowed from the sample buffer config in register 14, and the value is
                         // emitted only if a measurement pin uses it.
-                        case 25:
+                        case RegisterCodes.SamplesCount:
                             var registerSampleBufferConfig =
-                                (SampleBufferConfig) this.Registers.GetReadRegister((byte) 14);
+                                (SampleBufferConfig) this.Registers.GetReadRegister(RegisterCodes.SampleBufferConfig);
                             if (pinCofigs != null && registerSampleBufferConfig != null)
                             {
                                 var pinConfiguration =
@@ -840,110 +840,104 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
                             }
 
                             continue;
-                        case 27:
+                        case RegisterCodes.Rtc:
                             parameterBaseList.Add(new AT.Models.Parameters.DateTime(Types.DeviceDateTime,
                                 ((Rtc) idRegister).Value));
                             continue;
-                        case 28:
+                        case RegisterCodes.TransmissionClockOffset:
                             // The value is already a TimeSpan and is passed through unchanged.
-                            var timeSpan1 = ((TransmissionClockOffset) idRegister).Value;
-                            parameterBaseList.Add(new Period(Types.TransmissionClockOffset, timeSpan1));
+                            var transmissionClockOffset = ((TransmissionClockOffset) idRegister).Value;
+                            parameterBaseList.Add(new Period(Types.TransmissionClockOffset, transmissionClockOffset));
                             continue;
-                        case 29:
+                        case RegisterCodes.TransmissionClock:
                             var transmissionClockPeriod =
                                 ((AT.Communication.Devices.Tcp.APT_GSM_UT_1.Registers.TransmissionClock) idRegister)
                                 .Value;
-                            var timeSpan2 =
+                            var transmissionPeriod =
                                 this.ConvertTransmissionClockPeriodToTimespan(transmissionClockPeriod);
-                            parameterBaseList.Add(new Period(Types.TransmissionPeriod, timeSpan2));
+                            parameterBaseList.Add(new Period(Types.TransmissionPeriod, transmissionPeriod));
                             continue;
-                        case 30:
+                        case RegisterCodes.MeasuringClock:
                             var measuringClockPeriod =
                                 ((AT.Communication.Devices.Tcp.APT_GSM_UT_1.Registers.MeasuringClock) idRegister)
                                 .Value;
-                            var timeSpan3 = this.ConvertMeasuringClockPeriodToTimespan(measuringClockPeriod);
-                            parameterBaseList.Add(new Period(Types.MeasurementPeriod, timeSpan3));
+                            var measurementPeriod = this.ConvertMeasuringClockPeriodToTimespan(measuringClockPeriod);
+                            parameterBaseList.Add(new Period(Types.MeasurementPeriod, measurementPeriod));
                             continue;
-                        case 14:
+                        case RegisterCodes.SampleBufferConfig:
                             // GetPath throws when the config names an interface outside 0–3.
-                            var path1 =
+                            var sampleBufferPath =
                                 GetPath(((SampleBufferConfig) idRegister).Value.InterfaceNumber);
                             parameterBaseList.Add(new Bit(Types.IsSampleBufferOn,
-                                ((SampleBufferConfig) idRegister).Value.IsEnabled, path1));
+                                ((SampleBufferConfig) idRegister).Value.IsEnabled, sampleBufferPath));
                             continue;
-                        case 34:
+                        case RegisterCodes.GprsProgServer:
                             parameterBaseList.Add(new Alphanumeric(Types.SoftwareServerAddress,
                                 ((GprsProgServer) idRegister).Value));
                             continue;
-                        case 35:
+                        case RegisterCodes.GprsProgServerPort:
                             parameterBaseList.Add(new Numeric(Types.SoftwareServerPort,
                                 (decimal) ((GprsProgServerPort) idRegister).Value));
                             continue;
                         // Registers 36/38/40 are the addresses and 37/39/41 the ports of servers
                         // 1–3. Index tells the servers apart because they share
                         // the parameter type.
-                        case 36:
-                            var parameterBaseList1 = parameterBaseList;
-                            var alphanumeric1 = new Alphanumeric(Types.ServerAddress,
+                        case RegisterCodes.GprsServer1:
+                            var serverAddress1 = new Alphanumeric(Types.ServerAddress,
                                 ((RegisterAsciiStringBase) idRegister).Value);
-                            alphanumeric1.Index = (byte) 1;
-                            parameterBaseList1.Add((ParameterBase) alphanumeric1);
+                            serverAddress1.Index = (byte) 1;
+                            parameterBaseList.Add(serverAddress1);
                             continue;
-                        case 37:
-                            var parameterBaseList2 = parameterBaseList;
-                            var numeric1 = new Numeric(Types.ServerPort,
+                        case RegisterCodes.GprsServer1Port:
+                            var serverPort1 = new Numeric(Types.ServerPort,
                                 (decimal) ((RegisterUInt16) idRegister).Value);
-                            numeric1.Index = (byte) 1;
-                            parameterBaseList2.Add((ParameterBase) numeric1);
+                            serverPort1.Index = (byte) 1;
+                            parameterBaseList.Add(serverPort1);
                             continue;
-                        case 38:
-                            var parameterBaseList3 = parameterBaseList;
-                            var alphanumeric2 = new Alphanumeric(Types.ServerAddress,
+                        case RegisterCodes.GprsServer2:
+                            var serverAddress2 = new Alphanumeric(Types.ServerAddress,
                                 ((RegisterAsciiStringBase) idRegister).Value);
-                            alphanumeric2.Index = (byte) 2;
-                            parameterBaseList3.Add((ParameterBase) alphanumeric2);
+                            serverAddress2.Index = (byte) 2;
+                            parameterBaseList.Add(serverAddress2);
                             continue;
-                        case 39:
-                            var parameterBaseList4 = parameterBaseList;
-                            var numeric2 = new Numeric(Types.ServerPort,
+                        case RegisterCodes.GprsServer2Port:
+                            var serverPort2 = new Numeric(Types.ServerPort,
                                 (decimal) ((RegisterUInt16) idRegister).Value);
-                            numeric2.Index = (byte) 2;
-                            parameterBaseList4.Add((ParameterBase) numeric2);
+                            serverPort2.Index = (byte) 2;
+                            parameterBaseList.Add(serverPort2);
                             continue;
-                        case 40:
-                            var parameterBaseList5 = parameterBaseList;
-                            var alphanumeric3 = new Alphanumeric(Types.ServerAddress,
+                        case RegisterCodes.GprsServer3:
+                            var serverAddress3 = new Alphanumeric(Types.ServerAddress,
                                 ((RegisterAsciiStringBase) idRegister).Value);
-                            alphanumeric3.Index = (byte) 3;
-                            parameterBaseList5.Add((ParameterBase) alphanumeric3);
+                            serverAddress3.Index = (byte) 3;
+                            parameterBaseList.Add(serverAddress3);
                             continue;
-                        case 41:
-                            var parameterBaseList6 = parameterBaseList;
-                            var numeric3 = new Numeric(Types.ServerPort,
+                        case RegisterCodes.GprsServer3Port:
+                            var serverPort3 = new Numeric(Types.ServerPort,
                                 (decimal) ((RegisterUInt16) idRegister).Value);
-                            numeric3.Index = (byte) 3;
-                            parameterBaseList6.Add((ParameterBase) numeric3);
+                            serverPort3.Index = (byte) 3;
+                            parameterBaseList.Add(serverPort3);
                             continue;
-                        case 42:
+                        case RegisterCodes.GprsApnName:
                             parameterBaseList.Add(new Alphanumeric(Types.ApnName,
                                 ((GprsApnName) idRegister).Value));
                             continue;
-                        case 43:
+                        case RegisterCodes.GprsApnUsername:
                             parameterBaseList.Add(new Alphanumeric(Types.ApnUserName,
                                 ((GprsApnUsername) idRegister).Value));
                             continue;
-                        case 44:
+                        case RegisterCodes.GprsApnPassword:
                             parameterBaseList.Add(new Alphanumeric(Types.ApnPassword,
                                 ((GprsApnPassword) idRegister).Value));
                             continue;
-                        case 45:
+                        case RegisterCodes.GprsTransmissionTimeout:
                             // The register holds seconds. For example, 90 becomes 00:01:30.
-                            var timeSpan4 =
+                            var connectionTimeout =
                                 TimeSpan.FromSeconds(
                                     (double) ((GprsTransmissionTimeout) idRegister).Value);
-                            parameterBaseList.Add(new Period(Types.ConnectionTimeout, timeSpan4));
+                            parameterBaseList.Add(new Period(Types.ConnectionTimeout, connectionTimeout));
                             continue;
-                        case 46:
+                        case RegisterCodes.ModemStatusStruct:
                             var modemMonitoring =
                                 ((AT.Communication.Devices.Tcp.APT_GSM_UT_1.Registers.ModemStatusStruct) idRegister)
                                 .Value;
@@ -973,7 +967,7 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
                             parameterBaseList.Add(new Numeric(Types.AmountOfDataReceived,
                                 (decimal) modemMonitoring.BytesReceived, SiPrefixes.NoPrefix, Units.bytes));
                             continue;
-                        case 47:
+                        case RegisterCodes.TransmissionCountersStruct:
                             var transmissionCountersStruct =
                                 ((AT.Communication.Devices.Tcp.APT_GSM_UT_1.Registers.TransmissionCountersStruct) idRegister)
                                 .Value;
@@ -986,7 +980,7 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
                             parameterBaseList.Add(new Numeric(Types.ModemTurnOnCounter,
                                 (decimal) transmissionCountersStruct.ModemTurnOnCounter));
                             continue;
-                        case 48:
+                        case RegisterCodes.GsmMonthlySmsLimit:
                             var gsmMonthlySmsLimit =
                                 ((AT.Communication.Devices.Tcp.APT_GSM_UT_1.Registers.GsmMonthlySmsLimit) idRegister)
                                 .Value;
@@ -997,60 +991,57 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
                             parameterBaseList.Add(new Numeric(Types.MaximalNumberOfSmsSent,
                                 (decimal) gsmMonthlySmsLimit.Limit));
                             continue;
-                        case 49:
+                        case RegisterCodes.GsmPhoneNumber1:
                             // Registers 49–51 are the three GSM phone numbers and share one type,
                             // told apart by Index 1–3.
-                            var parameterBaseList7 = parameterBaseList;
-                            var alphanumeric4 = new Alphanumeric(Types.PhoneNumber,
+                            var phoneNumber1 = new Alphanumeric(Types.PhoneNumber,
                                 ((GsmPhoneNumber1) idRegister).Value);
-                            alphanumeric4.Index = (byte) 1;
-                            parameterBaseList7.Add((ParameterBase) alphanumeric4);
+                            phoneNumber1.Index = (byte) 1;
+                            parameterBaseList.Add(phoneNumber1);
                             continue;
-                        case 50:
-                            var parameterBaseList8 = parameterBaseList;
-                            var alphanumeric5 = new Alphanumeric(Types.PhoneNumber,
+                        case RegisterCodes.GsmPhoneNumber2:
+                            var phoneNumber2 = new Alphanumeric(Types.PhoneNumber,
                                 ((GsmPhoneNumber2) idRegister).Value);
-                            alphanumeric5.Index = (byte) 2;
-                            parameterBaseList8.Add((ParameterBase) alphanumeric5);
+                            phoneNumber2.Index = (byte) 2;
+                            parameterBaseList.Add(phoneNumber2);
                             continue;
-                        case 51:
-                            var parameterBaseList9 = parameterBaseList;
-                            var alphanumeric6 = new Alphanumeric(Types.PhoneNumber,
+                        case RegisterCodes.GsmPhoneNumber3:
+                            var phoneNumber3 = new Alphanumeric(Types.PhoneNumber,
                                 ((GsmPhoneNumber3) idRegister).Value);
-                            alphanumeric6.Index = (byte) 3;
-                            parameterBaseList9.Add((ParameterBase) alphanumeric6);
+                            phoneNumber3.Index = (byte) 3;
+                            parameterBaseList.Add(phoneNumber3);
                             continue;
-                        case 52:
+                        case RegisterCodes.GprsTransmissionRetriesLimit:
                             parameterBaseList.Add(new Numeric(Types.MaximalNumberOfConnectionAttempts,
                                 (decimal) ((GprsTransmissionRetriesLimit) idRegister).Value));
                             continue;
-                        case 96:
+                        case RegisterCodes.DeviceBootloaderVersion:
                             parameterBaseList.Add(new Numeric(Types.BootloaderVersion,
                                 (decimal) ((DeviceBootloaderVersion) idRegister).Value));
                             continue;
-                        case 97:
+                        case RegisterCodes.RegisterWriteCount:
                             parameterBaseList.Add(new Numeric(Types.RegisterWriteCount,
                                 (decimal) ((RegisterWriteCount) idRegister).Value));
                             continue;
-                        case 98:
+                        case RegisterCodes.DeviceLocation:
                             parameterBaseList.Add(new Alphanumeric(Types.Location,
                                 ((DeviceLocation) idRegister).Value));
                             continue;
-                        case 65:
+                        case RegisterCodes.BatteryVoltage:
                             parameterBaseList.Add(new Numeric(Types.BatteryVoltage,
                                 (decimal) ((BatteryVoltage) idRegister).Value, SiPrefixes.NoPrefix, Units.V,
                                 (string) null, new byte?()));
                             continue;
-                        case 20:
+                        case RegisterCodes.PinStates:
                             parameterBaseList.Add(new Numeric(Types.BinaryInputState,
                                 (decimal) ((PinStates) idRegister).Data[0], (string) null, new byte?()));
                             continue;
-                        case 134:
+                        case RegisterCodes.ReadoutClock:
                             // The readout clock is in hours. OnGetLoggedReads uses the same value
                             // as the spacing between history points.
-                            var readoutClock1 = ((ReadoutClock) idRegister).Value;
+                            var readoutClock = ((ReadoutClock) idRegister).Value;
                             parameterBaseList.Add(new Period(Types.ReadoutPeriod,
-                                TimeSpan.FromHours((double) readoutClock1), (string) null, new byte?()));
+                                TimeSpan.FromHours((double) readoutClock), (string) null, new byte?()));
                             continue;
                         default:
                             continue;
@@ -1058,7 +1049,7 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
                 }
             }
 
-            return (IEnumerable<ParameterBase>) parameterBaseList;
+            return parameterBaseList;
         }
 
         /// <summary>
@@ -1069,7 +1060,7 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
         private List<InterfaceReadouts> GetInterfaceReadouts()
         {
             var interfaceReadoutsList = new List<InterfaceReadouts>();
-            foreach (var number in new byte[4] {(byte) 128, (byte) 129, (byte) 130, (byte) 131})
+            foreach (var number in new byte[4] {RegisterCodes.InterfaceReadouts0, RegisterCodes.InterfaceReadouts1, RegisterCodes.InterfaceReadouts2, RegisterCodes.InterfaceReadouts3})
             {
                 var readRegister = (InterfaceReadoutsBase) this.Registers.GetReadRegister(number);
                 if (readRegister != null && readRegister.Value != null)
@@ -1090,7 +1081,7 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
             var pinCofigs = this.GetPinCofigs();
             var interfaceReadoutsList = this.GetInterfaceReadouts();
             var counterInterfacesConfigs = this.GetCounterInterfacesConfigs();
-            var readRegister = (ReadoutClock) this.Registers.GetReadRegister((byte) 134);
+            var readRegister = (ReadoutClock) this.Registers.GetReadRegister(RegisterCodes.ReadoutClock);
             if (pinCofigs != null && readRegister != null)
             {
                 if (interfaceReadoutsList != null)
@@ -1100,21 +1091,21 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
                         // Interfaces with no readouts contribute nothing.
                         if (interfaceReadout.ReadoutsCount > 0)
                         {
-                            var pinConfigurationArray1 = pinCofigs.Where((Func<PinConfiguration, bool>) (e =>
+                            var forwardPulsePins = pinCofigs.Where((Func<PinConfiguration, bool>) (e =>
                             {
                                 if (e.IsMeasurementInput && e.PinType == PinTypes.ForwardPulse)
                                     return (int) e.InterfaceNumber ==
                                            (int) interfaceReadout.InterfaceNumber;
                                 return false;
                             })).ToArray();
-                            var pinConfigurationArray2 = pinCofigs.Where((Func<PinConfiguration, bool>) (e =>
+                            var reversePulsePins = pinCofigs.Where((Func<PinConfiguration, bool>) (e =>
                             {
                                 if (e.IsMeasurementInput && e.PinType == PinTypes.ReversePulse)
                                     return (int) e.InterfaceNumber ==
                                            (int) interfaceReadout.InterfaceNumber;
                                 return false;
                             })).ToArray();
-                            var pinConfigurationArray3 = pinCofigs.Where((Func<PinConfiguration, bool>) (e =>
+                            var balancePulsePins = pinCofigs.Where((Func<PinConfiguration, bool>) (e =>
                             {
                                 if (e.IsMeasurementInput && e.PinType == PinTypes.BalancePulse)
                                     return (int) e.InterfaceNumber ==
@@ -1123,13 +1114,13 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
                             })).ToArray();
                             // The same ambiguity rule as the instant reads applies: more than one
                             // pin of a type on one interface skips the interface.
-                            if (pinConfigurationArray1.Length <= 1 && pinConfigurationArray2.Length <= 1 &&
-                                pinConfigurationArray3.Length <= 1)
+                            if (forwardPulsePins.Length <= 1 && reversePulsePins.Length <= 1 &&
+                                balancePulsePins.Length <= 1)
                             {
-                                var forwardPulse = SingleOrDefault(pinConfigurationArray1);
-                                var reversePulse = SingleOrDefault(pinConfigurationArray2);
-                                var balancePulse = SingleOrDefault(pinConfigurationArray3);
-                                decimal? nullable1 = new decimal?();
+                                var forwardPulse = SingleOrDefault(forwardPulsePins);
+                                var reversePulse = SingleOrDefault(reversePulsePins);
+                                var balancePulse = SingleOrDefault(balancePulsePins);
+                                decimal? pulseWeight = new decimal?();
                                 if (counterInterfacesConfigs != null)
                                 {
                                     var configInterfaceConfig =
@@ -1138,32 +1129,32 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
                                                 (int) e.InterfaceNumber ==
                                                 (int) interfaceReadout.InterfaceNumber));
                                     if (configInterfaceConfig != null)
-                                        nullable1 = new decimal?((decimal) configInterfaceConfig.Pulse);
+                                        pulseWeight = new decimal?((decimal) configInterfaceConfig.Pulse);
                                 }
 
                                 if (forwardPulse != null || reversePulse != null || balancePulse != null)
                                 {
-                                    var path1 = forwardPulse != null ? GetPath(forwardPulse.InterfaceNumber) : null;
-                                    var path2 = reversePulse != null ? GetPath(reversePulse.InterfaceNumber) : null;
-                                    var path3 = balancePulse != null ? GetPath(balancePulse.InterfaceNumber) : null;
+                                    var forwardPath = forwardPulse != null ? GetPath(forwardPulse.InterfaceNumber) : null;
+                                    var reversePath = reversePulse != null ? GetPath(reversePulse.InterfaceNumber) : null;
+                                    var balancePulsePath = balancePulse != null ? GetPath(balancePulse.InterfaceNumber) : null;
                                     // The balanced path uses the same fallback as the instant
                                     // reads. The balance pin is preferred, otherwise the forward
                                     // path when both directions exist.
-                                    var path4 = path3 ?? (path1 != null && path2 != null ? path1 : null);
+                                    var balancedPath = balancePulsePath ?? (forwardPath != null && reversePath != null ? forwardPath : null);
                                     var dateTime = interfaceReadout.ReadoutDate;
-                                    var num1 = interfaceReadout.ForwardRecentReadout;
-                                    var num2 = interfaceReadout.ReverseRecentReadout;
-                                    var num3 = interfaceReadout.BalancedRecentReadout;
+                                    var forwardReadout = interfaceReadout.ForwardRecentReadout;
+                                    var reverseReadout = interfaceReadout.ReverseRecentReadout;
+                                    var balancedReadout = interfaceReadout.BalancedRecentReadout;
                                     var parameterBaseList = new List<ParameterBase>();
                                     if (forwardPulse != null)
                                     {
                                         parameterBaseList.Add(new Numeric(Types.PulsesForward,
-                                            (decimal) num1, path1));
+                                            (decimal) forwardReadout, forwardPath));
                                         // All() keeps PulseWeight to one entry per timestamp
                                         // list. Only the first direction present carries the
                                         // weight, unlike the instant read, which repeats it per
                                         // path.
-                                        if (nullable1.HasValue && parameterBaseList.All(
+                                        if (pulseWeight.HasValue && parameterBaseList.All(
                                                 (Func<ParameterBase, bool>) (e =>
                                                 {
                                                     if ((int) e.Type != (int) Types.PulseWeight)
@@ -1171,14 +1162,14 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
                                                     return false;
                                                 })))
                                             parameterBaseList.Add(new Numeric(Types.PulseWeight,
-                                                nullable1.Value, path1));
+                                                pulseWeight.Value, forwardPath));
                                     }
 
                                     if (reversePulse != null)
                                     {
                                         parameterBaseList.Add(new Numeric(Types.ReversePulses,
-                                            (decimal) num2, path2));
-                                        if (nullable1.HasValue && parameterBaseList.All(
+                                            (decimal) reverseReadout, reversePath));
+                                        if (pulseWeight.HasValue && parameterBaseList.All(
                                                 (Func<ParameterBase, bool>) (e =>
                                                 {
                                                     if ((int) e.Type != (int) Types.PulseWeight)
@@ -1186,7 +1177,7 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
                                                     return false;
                                                 })))
                                             parameterBaseList.Add(new Numeric(Types.PulseWeight,
-                                                nullable1.Value, path2));
+                                                pulseWeight.Value, reversePath));
                                     }
 
                                     if (balancePulse != null)
@@ -1195,8 +1186,8 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
                                         // only for a real balance pin. Older points also cover the
                                         // forward-plus-reverse case below.
                                         parameterBaseList.Add(new Numeric(Types.Pulses,
-                                            (decimal) num3, path4));
-                                        if (nullable1.HasValue && parameterBaseList.All(
+                                            (decimal) balancedReadout, balancedPath));
+                                        if (pulseWeight.HasValue && parameterBaseList.All(
                                                 (Func<ParameterBase, bool>) (e =>
                                                 {
                                                     if ((int) e.Type != (int) Types.PulseWeight)
@@ -1204,22 +1195,22 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
                                                     return false;
                                                 })))
                                             parameterBaseList.Add(new Numeric(Types.PulseWeight,
-                                                nullable1.Value, path4));
+                                                pulseWeight.Value, balancedPath));
                                     }
 
                                     // Readouts from different interfaces with the same timestamp
                                     // are merged into one ReadData, so each hour appears once.
-                                    var readData1 = readDataList.FirstOrDefault((Func<ReadData, bool>) (e =>
+                                    var recentReadData = readDataList.FirstOrDefault((Func<ReadData, bool>) (e =>
                                         e.ReadDate == dateTime && e.Type == ReadTypes.Hourly));
-                                    if (readData1 == null)
+                                    if (recentReadData == null)
                                     {
-                                        readData1 = new ReadData(dateTime, ReadTypes.Hourly, parameterBaseList,
+                                        recentReadData = new ReadData(dateTime, ReadTypes.Hourly, parameterBaseList,
                                             isSureReading);
-                                        readDataList.Add(readData1);
+                                        readDataList.Add(recentReadData);
                                     }
                                     else
                                     {
-                                        readData1.Parameters.AddRange((IEnumerable<ParameterBase>) parameterBaseList);
+                                        recentReadData.Parameters.AddRange(parameterBaseList);
                                     }
 
                                     // ReadoutsCount includes the recent value, so there are Count
@@ -1229,76 +1220,75 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
                                     // 992 at T−2h.
                                     for (var index = 0; index < interfaceReadout.ReadoutsCount - 1; ++index)
                                     {
-                                        var parameterBaseList1 = new List<ParameterBase>();
+                                        var historyParameterList = new List<ParameterBase>();
                                         // The spacing is the readout clock in hours, not a fixed
                                         // hour, even though the reads are typed Logged1Hour.
                                         dateTime = dateTime.AddHours((double) -readRegister.Value);
-                                        var numericValue1 = nullable1;
                                         if (forwardPulse != null)
                                         {
                                             // Deltas are applied cumulatively. ForwardDelta[index]
                                             // is the change between point index and point index+1.
-                                            num1 -= interfaceReadout.ForwardDelta[index];
-                                            parameterBaseList1.Add(new Numeric(Types.PulsesForward,
-                                                (decimal) num1, path1));
-                                            if (numericValue1.HasValue && parameterBaseList1.All(
+                                            forwardReadout -= interfaceReadout.ForwardDelta[index];
+                                            historyParameterList.Add(new Numeric(Types.PulsesForward,
+                                                (decimal) forwardReadout, forwardPath));
+                                            if (pulseWeight.HasValue && historyParameterList.All(
                                                     (Func<ParameterBase, bool>) (e =>
                                                     {
                                                         if ((int) e.Type != (int) Types.PulseWeight)
                                                             return true;
                                                         return false;
                                                     })))
-                                                parameterBaseList1.Add(new Numeric(Types.PulseWeight,
-                                                    numericValue1.Value, path1));
+                                                historyParameterList.Add(new Numeric(Types.PulseWeight,
+                                                    pulseWeight.Value, forwardPath));
                                         }
 
                                         if (reversePulse != null)
                                         {
-                                            num2 -= interfaceReadout.ReverseDelta[index];
-                                            parameterBaseList1.Add(new Numeric(Types.ReversePulses,
-                                                (decimal) num2, path2));
-                                            if (numericValue1.HasValue && parameterBaseList1.All(
+                                            reverseReadout -= interfaceReadout.ReverseDelta[index];
+                                            historyParameterList.Add(new Numeric(Types.ReversePulses,
+                                                (decimal) reverseReadout, reversePath));
+                                            if (pulseWeight.HasValue && historyParameterList.All(
                                                     (Func<ParameterBase, bool>) (e =>
                                                     {
                                                         if ((int) e.Type != (int) Types.PulseWeight)
                                                             return true;
                                                         return false;
                                                     })))
-                                                parameterBaseList1.Add(new Numeric(Types.PulseWeight,
-                                                    numericValue1.Value, path2));
+                                                historyParameterList.Add(new Numeric(Types.PulseWeight,
+                                                    pulseWeight.Value, reversePath));
                                         }
 
                                         if (balancePulse != null || forwardPulse != null && reversePulse != null)
                                         {
-                                            num3 -= interfaceReadout.BalancedDelta[index];
-                                            parameterBaseList1.Add(new Numeric(Types.Pulses,
-                                                (decimal) num3, path4));
-                                            if (numericValue1.HasValue && parameterBaseList1.All(
+                                            balancedReadout -= interfaceReadout.BalancedDelta[index];
+                                            historyParameterList.Add(new Numeric(Types.Pulses,
+                                                (decimal) balancedReadout, balancedPath));
+                                            if (pulseWeight.HasValue && historyParameterList.All(
                                                     (Func<ParameterBase, bool>) (e =>
                                                     {
                                                         if ((int) e.Type != (int) Types.PulseWeight)
                                                             return true;
                                                         return false;
                                                     })))
-                                                parameterBaseList1.Add(new Numeric(Types.PulseWeight,
-                                                    numericValue1.Value, path4));
+                                                historyParameterList.Add(new Numeric(Types.PulseWeight,
+                                                    pulseWeight.Value, balancedPath));
                                         }
 
                                         // The merge uses exact DateTime equality. Interfaces whose
                                         // readout dates differ by any amount produce separate
                                         // reads.
-                                        var readData2 = readDataList.FirstOrDefault((Func<ReadData, bool>) (e =>
+                                        var historyReadData = readDataList.FirstOrDefault((Func<ReadData, bool>) (e =>
                                             e.ReadDate == dateTime && e.Type == ReadTypes.Hourly));
-                                        if (readData2 == null)
+                                        if (historyReadData == null)
                                         {
-                                            readData2 = new ReadData(dateTime, ReadTypes.Hourly,
-                                                parameterBaseList1, isSureReading);
-                                            readDataList.Add(readData2);
+                                            historyReadData = new ReadData(dateTime, ReadTypes.Hourly,
+                                                historyParameterList, isSureReading);
+                                            readDataList.Add(historyReadData);
                                         }
                                         else
                                         {
-                                            readData2.Parameters.AddRange(
-                                                (IEnumerable<ParameterBase>) parameterBaseList1);
+                                            historyReadData.Parameters.AddRange(
+                                                (IEnumerable<ParameterBase>) historyParameterList);
                                         }
                                     }
                                 }
@@ -1310,11 +1300,11 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
                 // An empty result returns null rather than an empty array, which the caller takes
                 // to mean no logged data.
                 if (readDataList.Count <= 0)
-                    return (ReadData[]) null;
+                    return null;
                 return readDataList.ToArray();
             }
 
-            return (ReadData[]) null;
+            return null;
         }
 
         /// <summary>
@@ -1353,17 +1343,16 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
                                 {
                                     var alarm =
                                         collection.GetOrCreateAlarm(new EventTypeDevicePathPair(type, path));
-                                    var event1 = alarm;
                                     // An event code of 0 means none, so ApplicationEventCode is
                                     // set to null instead of 0.
-                                    var nullable2 = pinEventPropertiesBase != null &&
+                                    var eventCode = pinEventPropertiesBase != null &&
                                         ((PinEventProperties) pinEventPropertiesBase.ValueObject)
                                         .EventCode != (ushort) 0
                                         ? new ushort?(((PinEventProperties) pinEventPropertiesBase.ValueObject)
                                             .EventCode)
                                         : new ushort?();
-                                    var nullable3 = nullable2.HasValue ? new int?((int) nullable2.GetValueOrDefault()) : new int?();
-                                    event1.ApplicationEventCode = nullable3;
+                                    var applicationEventCode = eventCode.HasValue ? new int?((int) eventCode.GetValueOrDefault()) : new int?();
+                                    alarm.ApplicationEventCode = applicationEventCode;
                                     // The same alarm object can be marked both current (here) and
                                     // stored (below), because GetOrCreateAlarm returns the
                                     // existing pair.
@@ -1445,7 +1434,7 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
                 case EventTypes.ExternalDeviceEvent4:
                     return "4.1";
                 default:
-                    return (string) null;
+                    return null;
             }
         }
 
@@ -1455,7 +1444,7 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
         /// </summary>
         protected override bool OnAreLoggedReadsReceived()
         {
-            return this.Registers.GetReadRegister((byte) 26, true) != null;
+            return this.Registers.GetReadRegister(RegisterCodes.SamplesBuffer, true) != null;
         }
 
         protected override void OnDecode(FrameBase frame)
