@@ -5,7 +5,7 @@ using System.Collections.Specialized;
 namespace Torroza.Models
 {
     /// <summary>
-    /// A collection of imported models, as 007's ModelsCollection implements it.
+    /// A collection of imported models, as Torroza.Import's ModelsCollection implements it.
     /// </summary>
     public interface IModelsCollection<T> : IEnumerable<T>, INotifyCollectionChanged, IDisposable
     {
