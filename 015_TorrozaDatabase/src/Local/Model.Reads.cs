@@ -120,13 +120,13 @@ namespace Torroza.Database.Local
                 }
                 else
                 {
-                    throw new ObjectNotFoundException(string.Format("IMeasurement object (device type: {0} radio number: {1}) not found in context", iRead.MeasurementPoint.Type, ((IWmbusDevice)iRead.MeasurementPoint).RadioNumber));
+                    throw new ObjectNotFoundException(string.Format("IMeasurement object (device type: {0} radio number: {1}) not found in context", iRead.MeasurementPoint.Type, iRead.MeasurementPoint.RadioNumber));
                 }
             }
             else
             {
                 throw new InvalidDataException(
-                    $"Read of device {iRead.MeasurementPoint.Type} {((IWmbusDevice)iRead.MeasurementPoint).RadioNumber} with date {iRead.MeasurementDate} and type {iRead.ReadType} already exists in database");
+                    $"Read of device {iRead.MeasurementPoint.Type} {iRead.MeasurementPoint.RadioNumber} with date {iRead.MeasurementDate} and type {iRead.ReadType} already exists in database");
             }
             return read;
         }

@@ -33,7 +33,7 @@ namespace Torroza.Database.Local
         private AlarmRead FindAlarmRead(Torroza.Models.Reads.IAlarmRead iAlarmRead, Read read)
         {
             if (iAlarmRead == null) { throw new ArgumentNullException("iAlarmRead"); }
-            if (((IReadData)iAlarmRead).Read == null) { throw new ArgumentNullException("iAlarmRead.Read"); }
+            if (iAlarmRead.Read == null) { throw new ArgumentNullException("iAlarmRead.Read"); }
 
             // The read parameter is dereferenced without a null check, even though the checks
             // above are on iAlarmRead.Read.
@@ -52,7 +52,7 @@ namespace Torroza.Database.Local
         public bool FindAndUpdateMeasurementPoint(int deviceTypeId, int radioNumber, byte[] aesKey)
         {
             var measurementPoint = MeasurementPoint
-                .FirstOrDefault(e => e.RadioNumber == radioNumber && e.DeviceType_Id == (int)deviceTypeId);
+                .FirstOrDefault(e => e.RadioNumber == radioNumber && e.DeviceType_Id == deviceTypeId);
 
             // Returns false when no point has this type and radio number, and nothing is saved in
             // that case.

@@ -179,7 +179,7 @@ namespace Torroza.Database.Local
 
                                    if (!string.IsNullOrEmpty(contraintName))
                                    {
-                                       DbCommand dbCommandUpdate = (DbCommand)dbConnection.CreateCommand();
+                                       DbCommand dbCommandUpdate = dbConnection.CreateCommand();
 
                                        // Any "]" in the name is doubled so the name stays a valid
                                        // bracketed identifier.
@@ -194,7 +194,7 @@ namespace Torroza.Database.Local
                                {
                                    if (pinDeviceTypeTableExists)
                                    {
-                                       DbCommand dbCommandUpdate = (DbCommand)dbConnection.CreateCommand();
+                                       DbCommand dbCommandUpdate = dbConnection.CreateCommand();
 
                                        dbCommandUpdate.Transaction = transaction;
                                        dbCommandUpdate.CommandText = "DROP TABLE [PinDeviceType]";
@@ -205,7 +205,7 @@ namespace Torroza.Database.Local
                                }
                                else
                                {
-                                   DbCommand dbCommandUpdate = (DbCommand)dbConnection.CreateCommand();
+                                   DbCommand dbCommandUpdate = dbConnection.CreateCommand();
 
                                    dbCommandUpdate.Transaction = transaction;
                                    dbCommandUpdate.CommandText = e.Trim();
