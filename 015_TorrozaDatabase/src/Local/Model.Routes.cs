@@ -459,18 +459,18 @@ namespace Torroza.Database.Local
 
             // If any point is not found, the exception stops the loop before SaveChanges, so
             // earlier key changes stay pending in the context and are not stored by this call.
-            foreach (IMeasurementPoint parameter1 in iMeasurementPoints)
+            foreach (IMeasurementPoint iMeasurementPoint in iMeasurementPoints)
             {
-                MeasurementPoint measurementPoint = FindMeasurementPoint(parameter1);
+                MeasurementPoint measurementPoint = FindMeasurementPoint(iMeasurementPoint);
                 if (measurementPoint != null)
                 {
-                    measurementPoint.AesKey = parameter1.AesKey;
+                    measurementPoint.AesKey = iMeasurementPoint.AesKey;
                 }
                 else
                 {
                     throw new ObjectNotFoundException(String.Format(
                         "IMeasurement object (device type: {0} radio number: {1}) not found in context",
-                        parameter1.Type, parameter1.RadioNumber));
+                        iMeasurementPoint.Type, iMeasurementPoint.RadioNumber));
                 }
             }
 
