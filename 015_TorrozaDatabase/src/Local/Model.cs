@@ -331,7 +331,7 @@ namespace Torroza.Database.Local
                 AddModelsSetBegin(this);
         }
 
-        private void OnddModelsSetEnd()
+        private void OnAddModelsSetEnd()
         {
             if (AddModelsSetEnd != null)
                 AddModelsSetEnd(this);
@@ -799,7 +799,7 @@ namespace Torroza.Database.Local
                 }
                 #endregion
                 
-                OnddModelsSetEnd();
+                OnAddModelsSetEnd();
                 AllowDisposeEvent.Set();
 
             }
