@@ -1,6 +1,7 @@
 using Torroza.Assets;
 using Torroza.Assets.Settings.Models;
 using Torroza.Models;
+using Torroza.Models.Reads;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -17,10 +18,10 @@ namespace Torroza.Database.Local
             if (alarmsStandingWaterMetersSettings == null || !alarmsStandingWaterMetersSettings.IsGenerateAlarm) return;
             List<int> readTypesList = new List<int>();
 
-            if (alarmsStandingWaterMetersSettings.IsInstantRead) readTypesList.Add(3);
-            if (alarmsStandingWaterMetersSettings.IsLoggedRead) readTypesList.Add(4);
-            if (alarmsStandingWaterMetersSettings.IsManualInkasentRead) readTypesList.Add(1);
-            if (alarmsStandingWaterMetersSettings.IsManualReciverRead) readTypesList.Add(2);
+            if (alarmsStandingWaterMetersSettings.IsInstantRead) readTypesList.Add((int)ReadTypes.Instant);
+            if (alarmsStandingWaterMetersSettings.IsLoggedRead) readTypesList.Add((int)ReadTypes.Logged);
+            if (alarmsStandingWaterMetersSettings.IsManualInkasentRead) readTypesList.Add((int)ReadTypes.ManualInkasent);
+            if (alarmsStandingWaterMetersSettings.IsManualReciverRead) readTypesList.Add((int)ReadTypes.ManualReciver);
 
             if (readTypesList.Count == 0) return;
              decimal diffVolume = alarmsStandingWaterMetersSettings.DiffVolume;

@@ -821,12 +821,12 @@ namespace Torroza.Database.Local
         private static byte GetProgressValue(IModelsSet iModelsSet)
         {
             int returnValue =
-                ((iModelsSet.RouteCollection == null || !iModelsSet.RouteCollection.Any()) ? 0x0000 : 0x0004)
-                | ((iModelsSet.RouteAddressNodeCollection == null || !iModelsSet.RouteAddressNodeCollection.Any()) ? 0x0000 : 0x0008)
-                | ((iModelsSet.MeasurementPointCollection == null || !iModelsSet.MeasurementPointCollection.Any()) ? 0x0000 : 0x0002)
-                | ((iModelsSet.AddressNodeCollection == null || !iModelsSet.AddressNodeCollection.Any()) ? 0x0000 : 0x0001)
-                | ((iModelsSet.ReadCollection == null || !iModelsSet.ReadCollection.Any()) ? 0x0000 : 0x0010)
-                | ((iModelsSet.PinDeviceTypeCollection == null || !iModelsSet.PinDeviceTypeCollection.Any()) ? 0x0000 : 0x0020);
+                ((iModelsSet.RouteCollection == null || !iModelsSet.RouteCollection.Any()) ? 0x0000 : (int)Local.Progress.Collections.Route)
+                | ((iModelsSet.RouteAddressNodeCollection == null || !iModelsSet.RouteAddressNodeCollection.Any()) ? 0x0000 : (int)Local.Progress.Collections.RouteAddressNode)
+                | ((iModelsSet.MeasurementPointCollection == null || !iModelsSet.MeasurementPointCollection.Any()) ? 0x0000 : (int)Local.Progress.Collections.MeasurementPoint)
+                | ((iModelsSet.AddressNodeCollection == null || !iModelsSet.AddressNodeCollection.Any()) ? 0x0000 : (int)Local.Progress.Collections.AddressNode)
+                | ((iModelsSet.ReadCollection == null || !iModelsSet.ReadCollection.Any()) ? 0x0000 : (int)Local.Progress.Collections.Read)
+                | ((iModelsSet.PinDeviceTypeCollection == null || !iModelsSet.PinDeviceTypeCollection.Any()) ? 0x0000 : (int)Local.Progress.Collections.PinDeviceType);
 
             return (byte)returnValue;
         }
