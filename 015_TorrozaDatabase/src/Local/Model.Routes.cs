@@ -37,11 +37,9 @@ namespace Torroza.Database.Local
 
             // The read parameter is dereferenced without a null check, even though the checks
             // above are on iAlarmRead.Read.
-            AlarmRead alarmRead = AlarmRead
+            return AlarmRead
                 .FirstOrDefault(e => e.Read != null && e.Read.Id == read.Id &&
                     e.AlarmType_Id == (int)iAlarmRead.AlarmType);
-
-            return alarmRead;
         }
 
         #endregion

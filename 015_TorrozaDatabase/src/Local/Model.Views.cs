@@ -61,7 +61,7 @@ namespace Torroza.Database.Local
             var ids = SettingsManager.Current.AvailableAlarms.Select(s => (int)s).ToList();
 
             // Joins against the in-memory id list rather than filtering with Where.
-            var res = AlarmRead.Join(ids, x => x.AlarmType_Id, y => y, (x, y) => x)
+            return AlarmRead.Join(ids, x => x.AlarmType_Id, y => y, (x, y) => x)
                 .Select(e => new ViewAlarm
                 {
                     Read_Id = e.Read_Id,
@@ -69,7 +69,6 @@ namespace Torroza.Database.Local
                     FirstOccurrence = e.FirstOccurrence,
                     LastOccurrence = e.LastOccurrence
                 });
-            return res;
         }
 
         /// <summary>
@@ -84,8 +83,7 @@ namespace Torroza.Database.Local
             // An empty array yields an empty result, since no parameter type can match.
             var parametersTypesId = parametersTypes.Select(s => (int)s);
             
-            var result = ReadAdditionalData.Where(e => e.Read_Id == readId && parametersTypesId.Contains(e.ParameterType_Id));
-            return result;
+            return ReadAdditionalData.Where(e => e.Read_Id == readId && parametersTypesId.Contains(e.ParameterType_Id));
         }
 
         public delegate void CollectionChangedEventHandler(object sender, System.Collections.Specialized.NotifyCollectionChangedEventArgs e);
