@@ -179,7 +179,7 @@ namespace Torroza.Database.Local
 
                                    if (!string.IsNullOrEmpty(contraintName))
                                    {
-                                       DbCommand dbCommandUpdate = (DbCommand)dbConnection.CreateCommand();
+                                       DbCommand dbCommandUpdate = dbConnection.CreateCommand();
 
                                        // Any "]" in the name is doubled so the name stays a valid
                                        // bracketed identifier.
@@ -194,7 +194,7 @@ namespace Torroza.Database.Local
                                {
                                    if (pinDeviceTypeTableExists)
                                    {
-                                       DbCommand dbCommandUpdate = (DbCommand)dbConnection.CreateCommand();
+                                       DbCommand dbCommandUpdate = dbConnection.CreateCommand();
 
                                        dbCommandUpdate.Transaction = transaction;
                                        dbCommandUpdate.CommandText = "DROP TABLE [PinDeviceType]";
@@ -205,7 +205,7 @@ namespace Torroza.Database.Local
                                }
                                else
                                {
-                                   DbCommand dbCommandUpdate = (DbCommand)dbConnection.CreateCommand();
+                                   DbCommand dbCommandUpdate = dbConnection.CreateCommand();
 
                                    dbCommandUpdate.Transaction = transaction;
                                    dbCommandUpdate.CommandText = e.Trim();
@@ -331,7 +331,7 @@ namespace Torroza.Database.Local
                 AddModelsSetBegin(this);
         }
 
-        private void OnddModelsSetEnd()
+        private void OnAddModelsSetEnd()
         {
             if (AddModelsSetEnd != null)
                 AddModelsSetEnd(this);
@@ -799,7 +799,7 @@ namespace Torroza.Database.Local
                 }
                 #endregion
                 
-                OnddModelsSetEnd();
+                OnAddModelsSetEnd();
                 AllowDisposeEvent.Set();
 
             }
@@ -821,12 +821,12 @@ namespace Torroza.Database.Local
         private static byte GetProgressValue(IModelsSet iModelsSet)
         {
             int returnValue =
-                ((iModelsSet.RouteCollection == null || !iModelsSet.RouteCollection.Any()) ? 0x0000 : 0x0004)
-                | ((iModelsSet.RouteAddressNodeCollection == null || !iModelsSet.RouteAddressNodeCollection.Any()) ? 0x0000 : 0x0008)
-                | ((iModelsSet.MeasurementPointCollection == null || !iModelsSet.MeasurementPointCollection.Any()) ? 0x0000 : 0x0002)
-                | ((iModelsSet.AddressNodeCollection == null || !iModelsSet.AddressNodeCollection.Any()) ? 0x0000 : 0x0001)
-                | ((iModelsSet.ReadCollection == null || !iModelsSet.ReadCollection.Any()) ? 0x0000 : 0x0010)
-                | ((iModelsSet.PinDeviceTypeCollection == null || !iModelsSet.PinDeviceTypeCollection.Any()) ? 0x0000 : 0x0020);
+                ((iModelsSet.RouteCollection == null || !iModelsSet.RouteCollection.Any()) ? 0x0000 : (int)Local.Progress.Collections.Route)
+                | ((iModelsSet.RouteAddressNodeCollection == null || !iModelsSet.RouteAddressNodeCollection.Any()) ? 0x0000 : (int)Local.Progress.Collections.RouteAddressNode)
+                | ((iModelsSet.MeasurementPointCollection == null || !iModelsSet.MeasurementPointCollection.Any()) ? 0x0000 : (int)Local.Progress.Collections.MeasurementPoint)
+                | ((iModelsSet.AddressNodeCollection == null || !iModelsSet.AddressNodeCollection.Any()) ? 0x0000 : (int)Local.Progress.Collections.AddressNode)
+                | ((iModelsSet.ReadCollection == null || !iModelsSet.ReadCollection.Any()) ? 0x0000 : (int)Local.Progress.Collections.Read)
+                | ((iModelsSet.PinDeviceTypeCollection == null || !iModelsSet.PinDeviceTypeCollection.Any()) ? 0x0000 : (int)Local.Progress.Collections.PinDeviceType);
 
             return (byte)returnValue;
         }

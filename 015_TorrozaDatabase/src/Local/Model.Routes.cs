@@ -33,15 +33,13 @@ namespace Torroza.Database.Local
         private AlarmRead FindAlarmRead(Torroza.Models.Reads.IAlarmRead iAlarmRead, Read read)
         {
             if (iAlarmRead == null) { throw new ArgumentNullException("iAlarmRead"); }
-            if (((IReadData)iAlarmRead).Read == null) { throw new ArgumentNullException("iAlarmRead.Read"); }
+            if (iAlarmRead.Read == null) { throw new ArgumentNullException("iAlarmRead.Read"); }
 
             // The read parameter is dereferenced without a null check, even though the checks
             // above are on iAlarmRead.Read.
-            AlarmRead alarmRead = AlarmRead
+            return AlarmRead
                 .FirstOrDefault(e => e.Read != null && e.Read.Id == read.Id &&
                     e.AlarmType_Id == (int)iAlarmRead.AlarmType);
-
-            return alarmRead;
         }
 
         #endregion
@@ -52,7 +50,7 @@ namespace Torroza.Database.Local
         public bool FindAndUpdateMeasurementPoint(int deviceTypeId, int radioNumber, byte[] aesKey)
         {
             var measurementPoint = MeasurementPoint
-                .FirstOrDefault(e => e.RadioNumber == radioNumber && e.DeviceType_Id == (int)deviceTypeId);
+                .FirstOrDefault(e => e.RadioNumber == radioNumber && e.DeviceType_Id == deviceTypeId);
 
             // Returns false when no point has this type and radio number, and nothing is saved in
             // that case.
@@ -459,18 +457,18 @@ namespace Torroza.Database.Local
 
             // If any point is not found, the exception stops the loop before SaveChanges, so
             // earlier key changes stay pending in the context and are not stored by this call.
-            foreach (IMeasurementPoint parameter1 in iMeasurementPoints)
+            foreach (IMeasurementPoint iMeasurementPoint in iMeasurementPoints)
             {
-                MeasurementPoint measurementPoint = FindMeasurementPoint(parameter1);
+                MeasurementPoint measurementPoint = FindMeasurementPoint(iMeasurementPoint);
                 if (measurementPoint != null)
                 {
-                    measurementPoint.AesKey = parameter1.AesKey;
+                    measurementPoint.AesKey = iMeasurementPoint.AesKey;
                 }
                 else
                 {
                     throw new ObjectNotFoundException(String.Format(
                         "IMeasurement object (device type: {0} radio number: {1}) not found in context",
-                        parameter1.Type, parameter1.RadioNumber));
+                        iMeasurementPoint.Type, iMeasurementPoint.RadioNumber));
                 }
             }
 
