@@ -138,14 +138,14 @@ namespace Torroza.Controls.AddressStructure.AddressStructureBase.Models.NaturalS
 
             var currentChar = str[startIndex];
 
-            var num = 0;
+            var chunkLength = 0;
 
             var chunk = new char[max];
 
             // Extracting characters
             do
             {
-                chunk[num++] = currentChar;
+                chunk[chunkLength++] = currentChar;
 
                 startIndex++;
 
@@ -157,7 +157,7 @@ namespace Torroza.Controls.AddressStructure.AddressStructureBase.Models.NaturalS
                 currentChar = str[startIndex];
             } while (char.IsDigit(currentChar) == char.IsDigit(chunk[0]));
 
-            return new string(chunk, 0, num);
+            return new string(chunk, 0, chunkLength);
         }
 
         /// <summary>
