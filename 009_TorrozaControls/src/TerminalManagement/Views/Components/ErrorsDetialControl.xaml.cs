@@ -35,9 +35,9 @@ namespace Torroza.Controls.TerminalManagement.Views.Components
         /// <param name="e">The <see cref="DependencyPropertyChangedEventArgs"/> instance containing the event data.</param>
         static void AnimatePropertyChanged(DependencyObject d,DependencyPropertyChangedEventArgs e)
         {
-            ErrorsDetialControl obj = d as ErrorsDetialControl;
+            ErrorsDetialControl control = d as ErrorsDetialControl;
 
-            if (obj==null)
+            if (control==null)
                 return;
 
             if (!(e.NewValue is bool))
@@ -45,11 +45,11 @@ namespace Torroza.Controls.TerminalManagement.Views.Components
 
                 if (!(bool)e.NewValue)
                 {
-                    obj.SlideOutToLeftAndFadeOut(300, false);
+                    control.SlideOutToLeftAndFadeOut(300, false);
                 }
                 else
                 {
-                    obj.SlideInFromLeftAndFadeIn(300, false);
+                    control.SlideInFromLeftAndFadeIn(300, false);
                 }
             
 
