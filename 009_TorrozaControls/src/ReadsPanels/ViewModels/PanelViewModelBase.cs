@@ -599,8 +599,7 @@ namespace Torroza.Controls.ReadsPanels.ViewModels
                 return LanguageManager.Current.GetString(deviceType.ToString());
 
             var model = Helper.GetTypeModel(deviceType, deviceModel);
-            var modelName = LanguageManager.Current.GetString(deviceType.ToString()) + " (" + LanguageManager.Current.GetString(model.ToString()) + ")";
-            return modelName;
+            return LanguageManager.Current.GetString(deviceType.ToString()) + " (" + LanguageManager.Current.GetString(model.ToString()) + ")";
         }
 
         /// <summary>
@@ -988,11 +987,10 @@ namespace Torroza.Controls.ReadsPanels.ViewModels
                 PageSizeToSet = _defaultPageSize;
             if (PageSizeToSet == -1)
                 PageSizeToSet = reads.Count;
-            var colview = new PagedCollectionView.PagedCollectionView(reads)
+            return new PagedCollectionView.PagedCollectionView(reads)
             {
                 PageSize = PageSizeToSet
             };
-            return colview;
         }
 
 
