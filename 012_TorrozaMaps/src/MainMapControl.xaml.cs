@@ -131,7 +131,7 @@ namespace Torroza.Maps
 		}
 		public void Refresh()
 		{
-			SetDatabase(ModelsSet as Model);
+			SetDatabase(ModelsSet);
 		}
 		private void MapManipulationInertiaStarting(object sender, ManipulationInertiaStartingEventArgs e)
 		{

@@ -117,7 +117,7 @@ namespace Torroza.Controls.AddressStructure.EditableAddressStructure
 
             if (measurementPoint is MeasurementPoint)
             {
-                request.DeviceType = ((AT.Models.Devices.IDevice)measurementPoint).Type;
+                request.DeviceType = measurementPoint.Type;
             }
 
             if (_showReadsCommand.CanExecute(request))
@@ -138,7 +138,7 @@ namespace Torroza.Controls.AddressStructure.EditableAddressStructure
 
             if (measurementPoint is MeasurementPoint)
             {
-                request.DeviceType = ((AT.Models.Devices.IDevice)measurementPoint).Type;
+                request.DeviceType = measurementPoint.Type;
             }
 
             if (_showReadsCommand.CanExecute(request))
@@ -159,7 +159,7 @@ namespace Torroza.Controls.AddressStructure.EditableAddressStructure
 
             if (measurementPoint is MeasurementPoint)
             {
-                request.DeviceType = ((AT.Models.Devices.IDevice)measurementPoint).Type;
+                request.DeviceType = measurementPoint.Type;
             }
 
             if (_showReadsCommand.CanExecute(request))

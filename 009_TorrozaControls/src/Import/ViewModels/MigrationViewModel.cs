@@ -166,7 +166,7 @@ namespace Torroza.Controls.Import.ViewModels
                 // The task name is used both to filter entries and as the resource key for the
                 // window titles.
                 var errors = _objects.Errors.Where(e => e.TaskName == taskName).Select(e => e.Exception);
-                var window = new ErrorWindow(LanguageManager.Current.GetString(taskName) as string, errors,
+                var window = new ErrorWindow(LanguageManager.Current.GetString(taskName), errors,
                     LanguageManager.Current.GetString("Errors") + " - " + LanguageManager.Current.GetString(taskName), LanguageManager.Current.GetString("ShowErrors"));
                 window.ShowDialog();
             }
@@ -180,7 +180,7 @@ namespace Torroza.Controls.Import.ViewModels
             {
                 // Warnings reuse ErrorWindow, switched to warning mode through IsWarning.
                 var errors = _objects.Warnings.Where(e => e.TaskName == taskName).Select(e => e.Exception);
-                var window = new ErrorWindow(LanguageManager.Current.GetString(taskName) as string, errors,
+                var window = new ErrorWindow(LanguageManager.Current.GetString(taskName), errors,
                     LanguageManager.Current.GetString("Warnings") + " - " + LanguageManager.Current.GetString(taskName), LanguageManager.Current.GetString("ShowWarnings"));
                 window.IsWarning(true);
                 window.ShowDialog();

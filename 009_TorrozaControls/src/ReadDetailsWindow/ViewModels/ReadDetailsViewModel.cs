@@ -189,7 +189,7 @@ namespace Torroza.Controls.ReadDetailsWindow.ViewModels
             var newAlarms = new List<string>();
             if (read != null && read.Read != null)
             {
-                var repRead = _currentModelSet.FindRead((IRead)read.Read);
+                var repRead = _currentModelSet.FindRead(read.Read);
                 if (repRead != null)
                 {
                     // Only alarms enabled in settings are listed. The join keeps the order of

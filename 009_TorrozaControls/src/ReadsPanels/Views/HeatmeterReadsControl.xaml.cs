@@ -190,7 +190,7 @@ namespace Torroza.Controls.ReadsPanels.Views
                 {
                     selectedModels = new List<IViewRead>();
                     List<object> list = new List<object>((IEnumerable<object>)DataGrid.SelectedItems);
-                    list.ForEach((Action<object>)(elem => { selectedModels.Add((IViewRead)elem); }));
+                    list.ForEach(elem => { selectedModels.Add((IViewRead)elem); });
                 }
                 ViewModel.SelectedItems = selectedModels;
             }

@@ -211,7 +211,7 @@ namespace Torroza.Controls.ReadsPanels.Views
                 ColumnBase coll = DataGrid.Columns[menuItem.Tag.ToString()];
                 if (coll != null)
                 {
-                    coll.Visible = (bool)menuItem.IsChecked;
+                    coll.Visible = menuItem.IsChecked;
                 }
                 // Settings are saved even when no column matches the Tag.
                 SaveColumnSettings();
