@@ -24,14 +24,14 @@ namespace Apt.Changelog.Wpf
 
         private static void OnHtmlChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            var btrx = d as BrowserControl;
+            var browserControl = d as BrowserControl;
             var html = e.NewValue as IHtmlContent;
 
             // A null value or a target that isn't a BrowserControl skips navigation, so the
             // previously shown page stays.
-            if (btrx != null && html != null)
+            if (browserControl != null && html != null)
             {
-                btrx.WebBrowser1.NavigateToString(html.GetContent());
+                browserControl.WebBrowser1.NavigateToString(html.GetContent());
             }
         }
     }
