@@ -148,17 +148,17 @@ namespace Torroza.Controls.ReadsPanels.Views
 
             DataGrid.Columns.ToList().ForEach(col =>
             {
-                DependencyPropertyDescriptor pd1 = DependencyPropertyDescriptor.FromProperty(ColumnBase.VisiblePositionProperty, typeof(ColumnBase));
-                if (pd1 != null) pd1.AddValueChanged(col, OnColumnPositionChanged);
+                DependencyPropertyDescriptor positionDescriptor = DependencyPropertyDescriptor.FromProperty(ColumnBase.VisiblePositionProperty, typeof(ColumnBase));
+                if (positionDescriptor != null) positionDescriptor.AddValueChanged(col, OnColumnPositionChanged);
 
-                DependencyPropertyDescriptor pd2 = DependencyPropertyDescriptor.FromProperty(ColumnBase.SortDirectionProperty, typeof(ColumnBase));
-                if (pd2 != null)
+                DependencyPropertyDescriptor sortDirectionDescriptor = DependencyPropertyDescriptor.FromProperty(ColumnBase.SortDirectionProperty, typeof(ColumnBase));
+                if (sortDirectionDescriptor != null)
                 {
                     // Each column gets its position and sort listeners only once, because OnLoaded
                     // unsubscribes itself. A sort direction change is forwarded to the view model
                     // with the column's field name and sort path.
-                    pd2.RemoveValueChanged(col, (a, b) => this.ToString());
-                    pd2.AddValueChanged(col, (a, b) =>
+                    sortDirectionDescriptor.RemoveValueChanged(col, (a, b) => this.ToString());
+                    sortDirectionDescriptor.AddValueChanged(col, (a, b) =>
                     {
                         ViewModel.SortingStateChanged(col.FieldName, col.GetSortPath(), col.SortDirection);
                     });
