@@ -179,8 +179,8 @@ namespace Torroza.Controls.ReadsPanels.Views
                     selectedModels = new List<IViewRead>();
                     // The selection is copied first; the cast throws if an item is not an
                     // IViewRead.
-                    var tt = new List<Object>(dataGrid.SelectedItems);
-                    tt.ForEach(elem => selectedModels.Add((IViewRead) elem));
+                    var selection = new List<Object>(dataGrid.SelectedItems);
+                    selection.ForEach(elem => selectedModels.Add((IViewRead) elem));
                 }
 
                 ViewModel.SelectedItems = selectedModels;
