@@ -968,7 +968,7 @@ namespace Torroza.Controls.ReadsPanels.ViewModels
                 if (item is ViewDiagnosticRead)
                 {
                     var diag = item as ViewDiagnosticRead;
-                    var extTemperature = diag.Read.ReadAdditionalData.FirstOrDefault(e => e.ParameterType_Id == 22);
+                    var extTemperature = diag.Read.ReadAdditionalData.FirstOrDefault(e => e.ParameterType_Id == (int)AT.Models.Parameters.Types.ExternalTemperature);
                     if (extTemperature != null && extTemperature.Value != null)
                         diag.ExternalTemperature = Convert.ToDecimal(extTemperature.Value, System.Globalization.CultureInfo.InvariantCulture);
                 }
