@@ -599,8 +599,7 @@ namespace Torroza.Controls.ReadsPanels.ViewModels
                 return LanguageManager.Current.GetString(deviceType.ToString());
 
             var model = Helper.GetTypeModel(deviceType, deviceModel);
-            var modelName = LanguageManager.Current.GetString(deviceType.ToString()) + " (" + LanguageManager.Current.GetString(model.ToString()) + ")";
-            return modelName;
+            return LanguageManager.Current.GetString(deviceType.ToString()) + " (" + LanguageManager.Current.GetString(model.ToString()) + ")";
         }
 
         /// <summary>
@@ -969,7 +968,7 @@ namespace Torroza.Controls.ReadsPanels.ViewModels
                 if (item is ViewDiagnosticRead)
                 {
                     var diag = item as ViewDiagnosticRead;
-                    var extTemperature = diag.Read.ReadAdditionalData.FirstOrDefault(e => e.ParameterType_Id == 22);
+                    var extTemperature = diag.Read.ReadAdditionalData.FirstOrDefault(e => e.ParameterType_Id == (int)AT.Models.Parameters.Types.ExternalTemperature);
                     if (extTemperature != null && extTemperature.Value != null)
                         diag.ExternalTemperature = Convert.ToDecimal(extTemperature.Value, System.Globalization.CultureInfo.InvariantCulture);
                 }
@@ -988,11 +987,10 @@ namespace Torroza.Controls.ReadsPanels.ViewModels
                 PageSizeToSet = _defaultPageSize;
             if (PageSizeToSet == -1)
                 PageSizeToSet = reads.Count;
-            var colview = new PagedCollectionView.PagedCollectionView(reads)
+            return new PagedCollectionView.PagedCollectionView(reads)
             {
                 PageSize = PageSizeToSet
             };
-            return colview;
         }
 
 
