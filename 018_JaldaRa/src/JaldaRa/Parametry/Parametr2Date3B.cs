@@ -62,7 +62,7 @@ namespace JaldaRa.Parametry
 
                 // Month is data[2] bits 0–3 and day is data[1] bits 0–4. The hour joins data[0]
                 // bits 6–7 with data[1] bits 5–7, and the minute is data[0] bits 0–5.
-                Wartość = new DateTime((Int32)y, (Int32)(data[2] & 0xf), (Int32)(data[1] & 0x1f), ((data[0] >> 6) & 0x3) | ((data[1] >> 3) & 0x1C), (Int32)(data[0] & 0x3f), 0);
+                Wartość = new DateTime(y, data[2] & 0xf, data[1] & 0x1f, ((data[0] >> 6) & 0x3) | ((data[1] >> 3) & 0x1C), data[0] & 0x3f, 0);
                 BłądDekodowania = false;
             }
             catch (Exception)

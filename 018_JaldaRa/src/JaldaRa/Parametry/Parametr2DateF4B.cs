@@ -62,7 +62,7 @@ namespace JaldaRa.Parametry
                 // data[1] are ignored.
                 var h = (data[1] & 31);
                 var n = (data[0] & 63);
-                Wartość = new DateTime((Int32)y, (Int32)m, (Int32)d, h, n, 0);
+                Wartość = new DateTime(y, m, d, h, n, 0);
                 BłądDekodowania = false;
             }
             catch (Exception)

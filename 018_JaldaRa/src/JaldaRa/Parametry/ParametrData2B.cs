@@ -89,7 +89,7 @@ namespace JaldaRa.Parametry
                 tmp >>= 4;
                 var y = 2000 + tmp;
                 // A zero or out-of-range day or month throws here and sets BłądDekodowania.
-                Wartość = new DateTime((Int32)y, (Int32)m, (Int32)d);
+                Wartość = new DateTime(y, m, d);
                 BłądDekodowania = false;
             }
             catch (Exception){ BłądDekodowania = true; }

@@ -47,9 +47,9 @@ namespace JaldaRa.Parametry
                 decimal[] polaAzm = new decimal[3];
                 // The first two channels share one linear scale and the third has its own; results
                 // are rounded to 2 decimals, for example a raw 10 on channel 0 gives 10.67.
-                polaAzm[0] = (decimal)Math.Round( -1.381M * data[0] + 24.48M, 2);
-                polaAzm[1] = (decimal)Math.Round( -1.381M * data[1] + 24.48M, 2);
-                polaAzm[2] = (decimal)Math.Round((-1.245M) * data[2] + 80.74M, 2);
+                polaAzm[0] = Math.Round( -1.381M * data[0] + 24.48M, 2);
+                polaAzm[1] = Math.Round( -1.381M * data[1] + 24.48M, 2);
+                polaAzm[2] = Math.Round((-1.245M) * data[2] + 80.74M, 2);
                 Wartość = polaAzm;
                 BłądDekodowania = false;
             }
