@@ -96,8 +96,8 @@ namespace JaldaRa.Parametry
 
                 // Pulse count is little-endian: data[1] is the low byte and data[4] the high byte.
                 // Bytes 01 02 00 00 give 0x0201 = 513 pulses.
-                decimal obj = Impulsowanie.ObliczObjętość((data[1] | (data[2] << 8) | (data[3] << 16) | (data[4] << 24)), Urządzenie.TypImpulsowania);
-                Wartość = new Odczyt(dataODczytu, obj);
+                decimal objętość = Impulsowanie.ObliczObjętość((data[1] | (data[2] << 8) | (data[3] << 16) | (data[4] << 24)), Urządzenie.TypImpulsowania);
+                Wartość = new Odczyt(dataODczytu, objętość);
             }
             catch (Exception)
             {
