@@ -59,8 +59,7 @@ namespace Torroza.Forms
             this.lbl_AppVersion.Text = String.Format("{0} {1}.{2}.{3}.{4}",
                 Language.GetString("TorrozaName"),
                 Assembly.GetExecutingAssembly().GetName().Version.Major, Assembly.GetExecutingAssembly().GetName().Version.Minor, Assembly.GetExecutingAssembly().GetName().Version.Build, Assembly.GetExecutingAssembly().GetName().Version.Revision);
-            string labvidebugtext = (string)string.Empty + "";
-            this.labelDebug.Text = labvidebugtext;
+            this.labelDebug.Text = string.Empty;
 
 
             // Подключить автоматическое обновление надписи о текущем состояине пользователя.
@@ -175,7 +174,7 @@ namespace Torroza.Forms
             User.Current.UserChanged -= new EventHandler( User_UserChanged );
 
             // Сохранить настройки. НЕ УДАЛЯТЬ!
-            ((Torroza.Controls.Settings.Settings)SettingsManager.Current).Save();
+            SettingsManager.Current.Save();
         }
 
         #endregion Удаление объекта
