@@ -461,15 +461,15 @@ namespace Torroza.Forms
             var result = new Byte[16];
             // Upper-casing lets lowercase hex through. Spaces and dashes are separators only, so
             // "AB-CD" and "ABCD" parse alike.
-            var str2 = str.Replace(" ", "").Replace("-", "").ToUpper();
+            var hexDigits = str.Replace(" ", "").Replace("-", "").ToUpper();
             // The limit is 32 hex digits for 16 bytes, counted after removing spaces and dashes.
             // Fewer digits leave the trailing bytes zero.
-            if (str2.Length > 32)
+            if (hexDigits.Length > 32)
                 return null;
 
-            for (int i = 0; i < str2.Length; i++)
+            for (int i = 0; i < hexDigits.Length; i++)
             {
-                Byte b = (Byte)str2[i];
+                Byte b = (Byte)hexDigits[i];
 
                 if ((b >= 48) && (b <= 57))
                     b = (Byte)(b - 48);
