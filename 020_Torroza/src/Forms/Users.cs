@@ -137,7 +137,7 @@ namespace Torroza.Forms
 			// Index 0 changes level 2 and index 1 changes level 3. This follows the order of the
 			// two items added in the constructor.
 			if(this.comboBox1.SelectedIndex == 0)
-				if (Torroza.Core.Users.User.Current.ChangePswd(this.tbx_OldPassword.Text, this.tbx_NewPassword.Text, (byte)2))
+				if (Torroza.Core.Users.User.Current.ChangePswd(this.tbx_OldPassword.Text, this.tbx_NewPassword.Text, (byte)UserTypes.Administrator))
 				{
 					this.tbx_OldPassword.Text = "";
 					this.tbx_NewPassword.Text = "";
@@ -145,7 +145,7 @@ namespace Torroza.Forms
 				}
 				else MessageBox.Show(Language.GetString(23), "", MessageBoxButtons.OK, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button1);	
 			else if (this.comboBox1.SelectedIndex == 1)
-				if (Torroza.Core.Users.User.Current.ChangePswd(this.tbx_OldPassword.Text, this.tbx_NewPassword.Text, (byte)3))
+				if (Torroza.Core.Users.User.Current.ChangePswd(this.tbx_OldPassword.Text, this.tbx_NewPassword.Text, (byte)UserTypes.Inkasent))
 				{
 					this.tbx_OldPassword.Text = "";
 					this.tbx_NewPassword.Text = "";
