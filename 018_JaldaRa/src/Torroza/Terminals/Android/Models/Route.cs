@@ -29,10 +29,10 @@ namespace Torroza.Terminals.Android.Models
         {
             var result = new List<IError>();
             // Every building must be a RouteAddressNode, because any other implementation becomes
-            // null here and s.AddressNode then throws.
-            foreach (var s in Buildings.Select(s => s as RouteAddressNode).ToArray())
+            // null here and building.AddressNode then throws.
+            foreach (var building in Buildings.Select(node => node as RouteAddressNode).ToArray())
             {
-                result.AddRange(AdressNodeChecked(s.AddressNode));
+                result.AddRange(AdressNodeChecked(building.AddressNode));
             }
             return result;
         }
@@ -46,10 +46,10 @@ namespace Torroza.Terminals.Android.Models
             var result = new List<IError>();
             foreach (var mp in addressNode.MeasurementPoints)
             {
-                var s = (mp as IErrors);
-                if (s != null&& s.HasErrors)
+                var pointErrors = (mp as IErrors);
+                if (pointErrors != null&& pointErrors.HasErrors)
                 {
-                    result.AddRange(s.Errors);
+                    result.AddRange(pointErrors.Errors);
                 }
             }
             foreach (var c in addressNode.Childrens)
@@ -74,9 +74,9 @@ namespace Torroza.Terminals.Android.Models
         private IEnumerable<IDeviceInconsistency> GetInconsistences()
         {
             var result = new List<IDeviceInconsistency>();
-            foreach (var s in Buildings.Select(s => s as RouteAddressNode).ToArray())
+            foreach (var building in Buildings.Select(node => node as RouteAddressNode).ToArray())
             {
-                result.AddRange(AdressNodeGetInconsistences(s.AddressNode));
+                result.AddRange(AdressNodeGetInconsistences(building.AddressNode));
             }
             return result;
         }
@@ -90,10 +90,10 @@ namespace Torroza.Terminals.Android.Models
             var result = new List<IDeviceInconsistency>();
             foreach (var mp in addressNode.MeasurementPoints)
             {
-                var s = (mp as IErrors);
-                if (s != null && s.HasDeviceInconsistences)
+                var pointErrors = (mp as IErrors);
+                if (pointErrors != null && pointErrors.HasDeviceInconsistences)
                 {
-                    result.AddRange(s.DeviceInconsistences);
+                    result.AddRange(pointErrors.DeviceInconsistences);
                 }
             }
             foreach (var c in addressNode.Childrens)
