@@ -453,15 +453,15 @@ namespace Torroza.Terminals.Android.Models
                     // before any volume is decoded with it.
                     var bImpulsowanie = readRow.IsIMPULSOWANIENull() == true ? (byte)0 : Convert.ToByte(readRow.IMPULSOWANIE);
                     device.TypImpulsowania = JaldaRa.Rejestry.Impulsowanie.DekodujRejestr(bImpulsowanie);
-                    var testVol = new byte[4];
+                    var recordField = new byte[4];
                     // HIST_OBJ holds 8-byte records: a 4-byte date followed by a 4-byte volume.
                     // The record count is Length / 8, so a 20-byte array yields 2 records and its
-                    // last 4 bytes are ignored. testVol is reused, and each Array.Copy overwrites
+                    // last 4 bytes are ignored. recordField is reused, and each Array.Copy overwrites
                     // all four of its bytes.
                     for (var i = 0; i < (bHistObj.Length / 8); i++)
                     {
-                        Array.Copy(bHistObj, i * 8, testVol, 0, testVol.Length);
-                        JaldaRa.Parametry.Parametr tmpParam = new JaldaRa.Parametry.Parametr2DateF4B(device, 128, testVol);
+                        Array.Copy(bHistObj, i * 8, recordField, 0, recordField.Length);
+                        JaldaRa.Parametry.Parametr tmpParam = new JaldaRa.Parametry.Parametr2DateF4B(device, 128, recordField);
                         // If the date fails to decode, the whole record is skipped and its volume
                         // is never read.
                         if (tmpParam.BłądDekodowania != true)
@@ -469,8 +469,8 @@ namespace Torroza.Terminals.Android.Models
                             var histDate = (DateTime)tmpParam.Wartość;
 
                             // decode Volume
-                            Array.Copy(bHistObj, i * 8 + 4, testVol, 0, testVol.Length);
-                            tmpParam = new JaldaRa.Parametry.ParametrObjętość(device, 144, testVol);
+                            Array.Copy(bHistObj, i * 8 + 4, recordField, 0, recordField.Length);
+                            tmpParam = new JaldaRa.Parametry.ParametrObjętość(device, 144, recordField);
                             if (tmpParam.BłądDekodowania != true)
                             {
                                 var read = new ReadWatermeterLogged(this, Convert.ToDecimal(tmpParam.Wartość, ConvertCulture), sn, histDate);
