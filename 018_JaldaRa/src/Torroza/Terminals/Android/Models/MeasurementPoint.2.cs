@@ -295,8 +295,8 @@ namespace Torroza.Terminals.Android.Models
                         // cold-meter read.
                         if (readHeatMeterRow.IsPOMIAR_ENERGIA_CHLODUNull() != true)
                         {
-                            var read2 = new ReadHeatMeter(readHeatMeterRow, this, HeatMeterReadTypes.CoolingMeasurement);
-                            Reads.Add(read2);
+                            var coolingRead = new ReadHeatMeter(readHeatMeterRow, this, HeatMeterReadTypes.CoolingMeasurement);
+                            Reads.Add(coolingRead);
                         }
                         if (readHeatMeterRow.IsKOD_PRODUCENTANull() != true && readHeatMeterRow.IsSOFTNull() != true)
                         {
