@@ -37,7 +37,7 @@ namespace Apt.OmsFrame.Decoder
 
                 if (terminal == null)
                 {
-                    throw new UnsupportedDeviceException((int)deviceType);
+                    throw new UnsupportedDeviceException(deviceType);
                 }
 
                 terminal.RadioNumber = radioNumber;

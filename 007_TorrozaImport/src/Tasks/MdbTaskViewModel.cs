@@ -170,7 +170,7 @@ namespace Torroza.Import.Tasks
                 if (read.MeasurementPoint != null)
                     read.MeasurementPoint.Reads.Add(read);
 
-                ((Objects)Settings.Objects).Reads.Add(read);
+                Settings.Objects.Reads.Add(read);
 
                 return read;
             }
@@ -208,8 +208,8 @@ namespace Torroza.Import.Tasks
             // accepted.
             readData.Read = read;
             read.Data.Add(readData);
-            ((Objects)Settings.Objects).GasMeterReads.Add(readData);
-            ((Objects)Settings.Objects).ReadDatas.Add(readData);
+            Settings.Objects.GasMeterReads.Add(readData);
+            Settings.Objects.ReadDatas.Add(readData);
 
             return false;
         }
@@ -240,8 +240,8 @@ namespace Torroza.Import.Tasks
 
             readData.Read = read;
             read.Data.Add(readData);
-            ((Objects)Settings.Objects).WaterMeterReads.Add(readData);
-            ((Objects)Settings.Objects).ReadDatas.Add(readData);
+            Settings.Objects.WaterMeterReads.Add(readData);
+            Settings.Objects.ReadDatas.Add(readData);
 
             return false;
         }
@@ -270,8 +270,8 @@ namespace Torroza.Import.Tasks
 
             readData.Read = read;
             read.Data.Add(readData);
-            ((Objects)Settings.Objects).HeatMeterReads.Add(readData);
-            ((Objects)Settings.Objects).ReadDatas.Add(readData);
+            Settings.Objects.HeatMeterReads.Add(readData);
+            Settings.Objects.ReadDatas.Add(readData);
 
             return false;
         }
@@ -300,8 +300,8 @@ namespace Torroza.Import.Tasks
 
             readData.Read = read;
             read.Data.Add(readData);
-            ((Objects)Settings.Objects).HeatDivisorReads.Add(readData);
-            ((Objects)Settings.Objects).ReadDatas.Add(readData);
+            Settings.Objects.HeatDivisorReads.Add(readData);
+            Settings.Objects.ReadDatas.Add(readData);
 
             return false;
         }
@@ -338,8 +338,8 @@ namespace Torroza.Import.Tasks
                 };
 
                 read.Data.Add(readParameter);
-                ((Objects)Settings.Objects).ReadAdditionalDatas.Add(readParameter);
-                ((Objects)Settings.Objects).ReadDatas.Add(readParameter);
+                Settings.Objects.ReadAdditionalDatas.Add(readParameter);
+                Settings.Objects.ReadDatas.Add(readParameter);
             }
         }
 
@@ -378,8 +378,8 @@ namespace Torroza.Import.Tasks
                 };
 
                 read.Data.Add(readParameter);
-                ((Objects)Settings.Objects).ReadAdditionalDatas.Add(readParameter);
-                ((Objects)Settings.Objects).ReadDatas.Add(readParameter);
+                Settings.Objects.ReadAdditionalDatas.Add(readParameter);
+                Settings.Objects.ReadDatas.Add(readParameter);
             }
         }
 
@@ -396,8 +396,8 @@ namespace Torroza.Import.Tasks
                 diagnosticRead.Read = read;
 
                 read.Data.Add(diagnosticRead);
-                ((Objects)Settings.Objects).DiagnosticReads.Add(diagnosticRead);
-                ((Objects)Settings.Objects).ReadDatas.Add(diagnosticRead);
+                Settings.Objects.DiagnosticReads.Add(diagnosticRead);
+                Settings.Objects.ReadDatas.Add(diagnosticRead);
             }
         }
     

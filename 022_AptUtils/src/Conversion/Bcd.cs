@@ -729,8 +729,8 @@ namespace Apt.Utils.Conversion
                 var indexWithEndian = littleEndian ? index + length - 1 - (i - index) : i;
 
                 var b = bcd[indexWithEndian];
-                var trist = (Int32) (b >> 4);
-                var sixt = (Int32) (b & 0x0F);
+                var trist = b >> 4;
+                var sixt = b & 0x0F;
 
                 if ((trist > 9) || (sixt > 9))
                 {
@@ -855,8 +855,8 @@ namespace Apt.Utils.Conversion
                 var indexWithEndian = littleEndian ? index + length - 1 - (i - index) : i;
 
                 var b = bcd[indexWithEndian];
-                var trist = (Int32) (b >> 4);
-                var sixt = (Int32) (b & 0x0F);
+                var trist = b >> 4;
+                var sixt = b & 0x0F;
 
                 if ((trist > 9) || (sixt > 9))
                 {

@@ -34,7 +34,7 @@ namespace Torroza.Files.Export.Exports
             var deviceModelToStringConverter = new DeviceModelToStringConverter();
             var measuredValueToMeterTypeConverter = new MeasuredValueToMeterTypeConverter();
             var measuredValueToParam1Converter = new MeasuredValueToParam1Converter();
-            foreach (var measurementPoint in ((Entities)Database).MeasurementPoint)
+            foreach (var measurementPoint in Database.MeasurementPoint)
             {
                 var node = measurementPoint.AddressNode ?? throw new NullReferenceException(LanguageManager.Current.GetString("NoAddressForMeasurementPoint"));
                 var address = CreateAddress(node);

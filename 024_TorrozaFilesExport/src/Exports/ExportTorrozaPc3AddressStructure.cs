@@ -47,7 +47,7 @@ namespace Torroza.Files.Export.Exports
             var deviceModelToStringConverter = new DeviceModelToStringConverter();
             var measuredValueToMeterTypeConverter = new MeasuredValueToMeterTypeConverter();
             var measuredValueToParam1Converter = new MeasuredValueToParam1Converter();
-            foreach (var measurementPoint in ((Entities) Database).MeasurementPoint)
+            foreach (var measurementPoint in Database.MeasurementPoint)
             {
                 var addressStructure = new DataTorrozaPc3AddressStructure();
                 addressStructure.Owner = measurementPoint.AddressNode != null ? measurementPoint.AddressNode.Owner : string.Empty;

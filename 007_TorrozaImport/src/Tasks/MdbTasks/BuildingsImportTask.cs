@@ -49,7 +49,7 @@ namespace Torroza.Import.Tasks.MdbTasks
         protected override DataTable GetFilledDataTable()
         {
             BudynkiTableAdapter adapter = new BudynkiTableAdapter();
-            adapter.Connection = ((Settings)Settings).SourceDbConnection;
+            adapter.Connection = Settings.SourceDbConnection;
             DataSets.Inkasent2PcDataSet.BudynkiDataTable table = new DataSets.Inkasent2PcDataSet.BudynkiDataTable();
             adapter.Fill(table);
 
@@ -76,7 +76,7 @@ namespace Torroza.Import.Tasks.MdbTasks
                 Type = AddressNodeTypes.Building,
                 Name = row.Nazwa,
                 Comment = row.Uwagi,
-                Parent = ((Objects)Settings.Objects).AddressNodes.FirstOrDefault(e => e is AddressNode && (e as AddressNode).SourceId == row.Id_Spółdzielni && (e as AddressNode).Type == AddressNodeTypes.Group),
+                Parent = Settings.Objects.AddressNodes.FirstOrDefault(e => e is AddressNode && (e as AddressNode).SourceId == row.Id_Spółdzielni && (e as AddressNode).Type == AddressNodeTypes.Group),
                 Childrens = new Collection<IAddressNode>(),
             };
 
@@ -85,7 +85,7 @@ namespace Torroza.Import.Tasks.MdbTasks
             if (addressNode.Parent != null)
                 addressNode.Parent.Childrens.Add(addressNode);
 
-            ((Objects)Settings.Objects).AddressNodes.Add(addressNode);
+            Settings.Objects.AddressNodes.Add(addressNode);
         }
 
         #endregion

@@ -62,7 +62,7 @@ namespace Torroza.Import.Tasks.MdbTasks
             if (vers < 4 || vers > 5)
                 AddError(1, LanguageManager.Current.GetString("IncorrectDatabaseVersion"));
 
-            ((Settings)Settings).DatabaseVersion = vers.Value;
+            Settings.DatabaseVersion = vers.Value;
         }
 
         /// <summary>
@@ -73,7 +73,7 @@ namespace Torroza.Import.Tasks.MdbTasks
         {
             Wersja_bazyTableAdapter adapter = new Wersja_bazyTableAdapter();
 
-            adapter.Connection = ((Settings)Settings).SourceDbConnection;
+            adapter.Connection = Settings.SourceDbConnection;
 
             Wersja_bazyDataTable table = new Wersja_bazyDataTable();
 

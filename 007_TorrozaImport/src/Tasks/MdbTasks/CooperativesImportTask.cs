@@ -63,7 +63,7 @@ namespace Torroza.Import.Tasks.MdbTasks
                 Childrens = new Collection<IAddressNode>(),
             };
 
-            ((Objects)Settings.Objects).AddressNodes.Add(addressNode);
+            Settings.Objects.AddressNodes.Add(addressNode);
         }
 
         /// <summary>
@@ -73,7 +73,7 @@ namespace Torroza.Import.Tasks.MdbTasks
         protected override DataTable GetFilledDataTable()
         {
             SpółdzielnieTableAdapter adapter = new SpółdzielnieTableAdapter();
-            adapter.Connection = ((Settings)Settings).SourceDbConnection;
+            adapter.Connection = Settings.SourceDbConnection;
             DataSets.Inkasent2PcDataSet.SpółdzielnieDataTable table = new DataSets.Inkasent2PcDataSet.SpółdzielnieDataTable();
             adapter.Fill(table);
 

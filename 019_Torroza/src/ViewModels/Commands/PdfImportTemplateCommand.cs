@@ -38,7 +38,7 @@ namespace Torroza.ViewModels.Commands
                 {
                     try
                     {
-                        byte[] file = (byte[])(LanguageManager.Current.IsPlCulture() ? Resources.FormatPlikuImportuPl : Resources.FormatPlikuImportuEn);
+                        byte[] file = LanguageManager.Current.IsPlCulture() ? Resources.FormatPlikuImportuPl : Resources.FormatPlikuImportuEn;
                                                                        
                         System.IO.File.WriteAllBytes(saveFileDialog.FileName, file);
                         // Process.Start opens the saved file with the default shell handler for
