@@ -41,12 +41,12 @@ namespace Torroza.ViewModels.Commands
 
         public void Execute(object parameter)
         {
-            using (var fbd = new SaveFileDialog())
+            using (var saveFileDialog = new SaveFileDialog())
             {
-                fbd.Filter = LanguageManager.Current.GetString("Files") + " *.csv|*.csv";
+                saveFileDialog.Filter = LanguageManager.Current.GetString("Files") + " *.csv|*.csv";
 
-                fbd.FileName = FilePath;
-                DialogResult result = fbd.ShowDialog();
+                saveFileDialog.FileName = FilePath;
+                DialogResult result = saveFileDialog.ShowDialog();
 
                 if (result == System.Windows.Forms.DialogResult.OK)
                 {
@@ -70,8 +70,8 @@ namespace Torroza.ViewModels.Commands
 
                             // The file is written in Windows-1250 and then opened in the default
                             // program for .csv files.
-                            File.WriteAllBytes(fbd.FileName, GetBytes(fileContent));
-                            System.Diagnostics.Process.Start(fbd.FileName);
+                            File.WriteAllBytes(saveFileDialog.FileName, GetBytes(fileContent));
+                            System.Diagnostics.Process.Start(saveFileDialog.FileName);
                         }
                     }
                     catch (Exception e) when (e is IOException || e is UnauthorizedAccessException

@@ -24,14 +24,14 @@ namespace Torroza.ViewModels.Commands
 
         public void Execute(object parameter)
         {
-            using (var fbd = new SaveFileDialog())
+            using (var saveFileDialog = new SaveFileDialog())
             {
-                fbd.Filter = LanguageManager.Current.GetString("Files") + " *.cab|*.cab";
-                fbd.FileName = FilePath;
-                if (fbd.ShowDialog() != DialogResult.OK) return;
+                saveFileDialog.Filter = LanguageManager.Current.GetString("Files") + " *.cab|*.cab";
+                saveFileDialog.FileName = FilePath;
+                if (saveFileDialog.ShowDialog() != DialogResult.OK) return;
                 try
                 {
-                    File.WriteAllBytes(fbd.FileName, Torroza.Assets.Properties.Resources.InkasentMobile);
+                    File.WriteAllBytes(saveFileDialog.FileName, Torroza.Assets.Properties.Resources.InkasentMobile);
                 }
                 catch (Exception e) when (e is IOException || e is UnauthorizedAccessException)
                 {
