@@ -125,9 +125,9 @@ namespace Torroza.ViewModels
     {
         get
         {
-            using (var container = Program.Container.BeginLifetimeScope())
+            using (var scope = Program.Container.BeginLifetimeScope())
             {
-                return container.Resolve<ISonarServerService>().RemoteTerminalAccessGranted;
+                return scope.Resolve<ISonarServerService>().RemoteTerminalAccessGranted;
             }
         }
     }
@@ -579,9 +579,9 @@ namespace Torroza.ViewModels
             // Called before MainWindowLoaded is set, so a terminal error here only sets
             // OpenTerminalSettingsOnLoad.
             CreateTerminal();
-            using (var container = Program.Container.BeginLifetimeScope())
+            using (var scope = Program.Container.BeginLifetimeScope())
             {
-                var sonarServerService = container.Resolve<ISonarServerService>();
+                var sonarServerService = scope.Resolve<ISonarServerService>();
                 // Every property derived from the licence resolves the service on each read and
                 // has no backing field. Bindings only re-read them when these notifications are
                 // raised.
@@ -620,7 +620,7 @@ namespace Torroza.ViewModels
         /// </summary>
         private void OnCurrentModelsSetChange()
         {
-            var lattEffortTask = new Task(() =>
+            var delayedCollectionTask = new Task(() =>
             {
                 Thread.Sleep(5000);
                 _owner.Dispatcher.BeginInvoke(DispatcherPriority.Background, new Action(() =>
@@ -630,7 +630,7 @@ namespace Torroza.ViewModels
                 }));
             });
 
-            lattEffortTask.Start();
+            delayedCollectionTask.Start();
         }
 
         /// <summary>
