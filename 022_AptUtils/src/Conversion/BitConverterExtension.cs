@@ -965,17 +965,17 @@ namespace Apt.Utils.Conversion
             // Stops at the first zero byte inside the range and decodes only what precedes it as
             // UTF-8, so {0x41, 0x42, 0x00, 0x43} gives "AB". Without a zero the full length is
             // decoded.
-            int index3 = index;
+            int position = index;
             int endIndex = index + length - 1;
 
-            while (index3 <= endIndex)
+            while (position <= endIndex)
             {
-                if (arr[index3] == 0)
+                if (arr[position] == 0)
                 {
-                    length = index3 - index;
+                    length = position - index;
                     break;
                 }
-                ++index3;
+                ++position;
             }
 
             return Encoding.UTF8.GetString(arr, index, length);
