@@ -71,9 +71,9 @@ namespace AT.Communication.Devices.MiveTro.Data {
             // Decode takes a single byte, not an array, unlike the other registers. The low 7 bits
             // hold the timeout in minutes (0–127), and bit 7 holds the first-mode flag.
             byte timeout = (byte)(encodedData & 0x7F);
-            bool flag = (encodedData & 0x80) > 0;
+            bool firstModeInExploitationMode = (encodedData & 0x80) > 0;
 
-            return new ControlStateConfiguration(timeout, flag);
+            return new ControlStateConfiguration(timeout, firstModeInExploitationMode);
         }
         #endregion
 
