@@ -152,10 +152,10 @@ namespace AT.Platforms.Communication.Devices.Bluetooth
                     return;
                 }
                 //more devices
-                var s = await  ShowSelectBluetoothDeviceDialog(pairedDevices.Select(BtDevice).ToArray());
+                var selectedDevice = await  ShowSelectBluetoothDeviceDialog(pairedDevices.Select(BtDevice).ToArray());
                 // A null selection leaves the connection untouched.
-                if(s!=null)
-                    await TryConnect(s);
+                if(selectedDevice!=null)
+                    await TryConnect(selectedDevice);
             }
             catch (Exception)
             {
@@ -170,10 +170,10 @@ namespace AT.Platforms.Communication.Devices.Bluetooth
                 return false;
             // The name match is exact and case-sensitive, and with duplicate names the first match
             // wins.
-            var o = GetPairedDevices()?.FirstOrDefault(f => f.Name == btDeviceName);
+            var device = GetPairedDevices()?.FirstOrDefault(f => f.Name == btDeviceName);
 
             // This returns false when no adapter is set or no paired device has that name.
-            return o != null && await TryConnect(o).ConfigureAwait(false);
+            return device != null && await TryConnect(device).ConfigureAwait(false);
         }
 
         public async Task<bool> TryConnect(BtDeviceInfoBase device)
