@@ -337,7 +337,7 @@ namespace AT.Models.Devices
     SlaveAt_13 = 915,
     NZR23D_05 = 916,
     WaterMeter = 900,
-    // device types the 017 drivers report (APT_ELF2_1 by model, the Ceris dongles)
+    // device types the AT.Communication drivers report (APT_ELF2_1 by model, the Ceris dongles)
     ResidentialHeat = 917,
     ResidentialHeatCooling = 918,
     CerisDongle = 919,
@@ -345,7 +345,7 @@ namespace AT.Models.Devices
     // the water pulse modules whose AES keys the key import matches under either name
     WaterPulseSQ = 921,
     WaterPulseQT = 922,
-    // the phone terminals' device types (011 and 018 TypeHelper), after the highest declared value
+    // the phone terminals' device types (the SonarMobile1 and JaldaRa TypeHelper), after the highest declared value
     MiveTroApaN = 923,
     AptMfc8LoraV27 = 924,
     AptMfc8V2 = 925,

@@ -218,7 +218,7 @@ namespace AT.Models.Events
     Other4 = 209,
     RadioMeasuringMode = 210,
     SnifferModeActive = 211,
-    // events the 017 drivers raise (APT_ELF2_1, Ultrimis, AT_ELVEFEN_GSM_01, APT_WMBUS_NA_1)
+    // events the AT.Communication drivers raise (APT_ELF2_1, Ultrimis, AT_ELVEFEN_GSM_01, APT_WMBUS_NA_1)
     HardwareFault = 213,
     MeasurementTrackError = 214,
     CoilsDamaged = 215,
@@ -261,7 +261,7 @@ namespace AT.Models.Events
     BoardFailure = 252,
     IncorrectWorkTimeTemperature = 253,
     ImpactOnPiezoSensor = 254,
-    // events of APT_GSM_UT_1's event registers; 213-282 are left to the 017 drivers' events
+    // events of APT_GSM_UT_1's event registers; 213-282 are left to the AT.Communication drivers' events
     InputEventPin0 = 283,
     InputEventPin1 = 284,
     InputEventPin2 = 285,

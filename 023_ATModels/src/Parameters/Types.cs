@@ -276,7 +276,7 @@ namespace AT.Models.Parameters
     WearTheBatteryForTheEntireOperatingTimeOfTheDevice = 1165,
     WriteOperationsThatAutoresetWasPerformed = 1166,
     Wwdg = 1167,
-    // parameters the 017 drivers read (APT_ELF2_1, AT_ELVEFEN_GSM_01, APT_N169_UT_1_Nfc, APT_WMBUS_NA_1, Ultrimis)
+    // parameters the AT.Communication drivers read (APT_ELF2_1, AT_ELVEFEN_GSM_01, APT_N169_UT_1_Nfc, APT_WMBUS_NA_1, Ultrimis)
     GeneralCounter = 1168,
     IndexValueM3 = 1169,
     CurrentFlowM3H = 1170,

@@ -30,7 +30,7 @@ namespace Torroza.Import.Tasks.CsvTasks
 
 		/// <summary>
 		/// Pairs each device type with the MeterType column values it accepts: the meter type of each value the
-		/// device measures (023's device list).
+		/// device measures (AT.Models' device list).
 		/// </summary>
 		private readonly List<KeyValuePair<Types, int>> _deviceTypeMeasurementSet = Helper.DeviceTypeMeasuredValue
 			.Select(e => new KeyValuePair<Types, int>(e.Key, (int)new MeasuredValueToMeterTypeConverter().Convert(e.Value, typeof(int), null, CultureInfo.InvariantCulture))).ToList();

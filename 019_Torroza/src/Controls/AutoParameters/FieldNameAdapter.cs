@@ -5,7 +5,7 @@ namespace Torroza.Controls.AutoParameters
 {
 	/// <summary>
 	/// A reads grid's field name and the key its column title (and an export template) names it by are the same, but
-	/// for this: the gas meter grid's Energy is EnergyWithUnit (a column 024's template export writes from that field).
+	/// for this: the gas meter grid's Energy is EnergyWithUnit (a column the Torroza.Files.Export template export writes from that field).
 	/// </summary>
 	public static class FieldNameAdapter
 	{
