@@ -91,9 +91,9 @@ namespace Torroza.ViewModels
             {
                 var sourceBytes = EncryptBytes(Encoding.UTF8.GetBytes(_userName + _password));
                 
-                var msb = new System.ServiceModel.BasicHttpBinding() { MaxBufferSize = Int32.MaxValue, MaxReceivedMessageSize = 2147483647 };
+                var binding = new System.ServiceModel.BasicHttpBinding() { MaxBufferSize = Int32.MaxValue, MaxReceivedMessageSize = 2147483647 };
 
-                authServiceClient.Endpoint.Binding = msb;
+                authServiceClient.Endpoint.Binding = binding;
                 var updateDate = new DateTime(1990, 1, 1);
                 //LoginByUserName
                 var loginServiceResult = authServiceClient.LoginByUserName(new SecuredWebServiceHeader
@@ -105,7 +105,7 @@ namespace Torroza.ViewModels
 
                 if (loginServiceResult.Identity.HasValue)
                 {
-                    aesKeyServiceClient.Endpoint.Binding = msb;
+                    aesKeyServiceClient.Endpoint.Binding = binding;
                     var guid = loginServiceResult.Identity.Value;
                     var bytes = EncryptBytes(Encoding.UTF8.GetBytes(guid.ToString()));
                     var keyResult = aesKeyServiceClient.GetDeviceAesKeyList(new PeltaTro.SoapSessionCredentials()
