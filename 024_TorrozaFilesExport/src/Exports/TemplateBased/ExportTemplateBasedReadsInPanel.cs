@@ -198,11 +198,11 @@ namespace Torroza.Files.Export.Exports.TemplateBased
                 {
                     // This cannot be null here, because maxMothsCount was taken from these same
                     // items and is greater than 0.
-                    var firstOrDefault = items.FirstOrDefault(e => e.Months.Length == maxMothsCount);
+                    var itemWithMostMonths = items.FirstOrDefault(e => e.Months.Length == maxMothsCount);
                     // Month headings run newest first. Each one is the localized volume label
                     // followed by the month in the year-month pattern of the UI culture.
-                    headers.AddRange(((firstOrDefault != null)
-                            ? firstOrDefault.Months
+                    headers.AddRange(((itemWithMostMonths != null)
+                            ? itemWithMostMonths.Months
                                 .OrderByDescending(ob => ob).ToList()
                             : null)
                         .Select(e => string.Format(LanguageManager.UiCulture, "{0} {1:y}",
