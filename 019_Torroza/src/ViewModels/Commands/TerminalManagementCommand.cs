@@ -473,10 +473,10 @@ namespace Torroza.ViewModels.Commands
                 }
 
                 //Если текущий адресный узел был в маршруте - удаляем
-                var mra = objectsToAdd.RouteAddressNodes.Where(a => a.AddressNode == adressToRemoweByType[j]).ToArray();
-                for (var k = 0; k < mra.Length; k++)
+                var routeAddressNodesToRemove = objectsToAdd.RouteAddressNodes.Where(a => a.AddressNode == adressToRemoweByType[j]).ToArray();
+                for (var k = 0; k < routeAddressNodesToRemove.Length; k++)
                 {
-                    objectsToAdd.RouteAddressNodes.Remove(mra[k]);
+                    objectsToAdd.RouteAddressNodes.Remove(routeAddressNodesToRemove[k]);
                 }
             }
 
