@@ -91,7 +91,7 @@ namespace Torroza.ViewModels
             {
                 var sourceBytes = EncryptBytes(Encoding.UTF8.GetBytes(_userName + _password));
                 
-                var binding = new System.ServiceModel.BasicHttpBinding() { MaxBufferSize = Int32.MaxValue, MaxReceivedMessageSize = 2147483647 };
+                var binding = new System.ServiceModel.BasicHttpBinding() { MaxBufferSize = Int32.MaxValue, MaxReceivedMessageSize = Int32.MaxValue };
 
                 authServiceClient.Endpoint.Binding = binding;
                 var updateDate = new DateTime(1990, 1, 1);
