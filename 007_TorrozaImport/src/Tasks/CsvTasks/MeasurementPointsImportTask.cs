@@ -30,7 +30,7 @@ namespace Torroza.Import.Tasks.CsvTasks
 
 		/// <summary>
 		/// Pairs each device type with the MeterType column values it accepts: the meter type of each value the
-		/// device measures (023's device list).
+		/// device measures (AT.Models' device list).
 		/// </summary>
 		private readonly List<KeyValuePair<Types, int>> _deviceTypeMeasurementSet = Helper.DeviceTypeMeasuredValue
 			.Select(e => new KeyValuePair<Types, int>(e.Key, (int)new MeasuredValueToMeterTypeConverter().Convert(e.Value, typeof(int), null, CultureInfo.InvariantCulture))).ToList();
@@ -388,13 +388,13 @@ namespace Torroza.Import.Tasks.CsvTasks
 				AddressNode = parent,
 				Location = (LocationTypes)(int)location,
 				Type = (Types)deviceType,
-				Model = (Enum)deviceModel,
-				MeasuredValue = GetMeasuredValue(rowNumber, (uint)meterType, param1),
+				Model = deviceModel,
+				MeasuredValue = GetMeasuredValue(rowNumber, meterType, param1),
 				MeterNumber = null,
 				MainMeter = false,
 				Comments = c[(int)CsvFileColumns.Note],
 				Name = name,
-				RadioNumber = (uint)radioNumber,
+				RadioNumber = radioNumber,
 				MainMeasurementPoint = null,
 				Latitude = latitude,
 				Longitude = longitude
