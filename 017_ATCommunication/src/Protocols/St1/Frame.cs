@@ -179,7 +179,7 @@ namespace AT.Communication.Protocols.St1
                 packetData[0] = (Byte)((Byte)response.Code | 0x80);
             }
             BitConverterExtension.GetBytes((UInt16)ProtocolType, true, packetData, 1);
-            Int32 length = (Int32)CommandData.EncodedData.Length;
+            Int32 length = CommandData.EncodedData.Length;
             // The length is cut to one byte, so a payload over 255 bytes wraps the stored length.
             packetData[3] = (Byte)length;
 

@@ -200,7 +200,7 @@ namespace AT.Communication.Protocols.APT_WMBUS_NA_1.Answers
 			byte[] buffer = new byte[98];
 
 			buffer[0] = (byte)CiField;
-			buffer[1] = (Byte)Acc;
+			buffer[1] = Acc;
 			// Bytes 2 and 3 and the last byte hold the 0x2F markers that VerifyDecryption checks.
 			buffer[2] = 0x2F;
 			buffer[3] = 0x2F;

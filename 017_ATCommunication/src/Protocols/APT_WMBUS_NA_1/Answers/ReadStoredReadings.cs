@@ -55,7 +55,7 @@ namespace AT.Communication.Protocols.APT_WMBUS_NA_1.Answers
 
                 this.ReadingPulseWeights[i] = readingPulseWeight;
 
-                readingPulseWeight.DateTime = this.CalculateDateTime((int)(i + 1));
+                readingPulseWeight.DateTime = this.CalculateDateTime(i + 1);
                 // For example, a multiplier of 10 and 250 pulses give 10 * 250 / 1000 = 2.5.
                 readingPulseWeight.Volume = this.CalculateVolume((int)readingPulseWeight.NumberOfPulses.Value);
             }

@@ -35,7 +35,7 @@ namespace AT.Communication.Protocols.APT_WMBUS_NA_1.Fields
 
             // Example: bytes 07 56 34 12 give 0x7 | 0x560 | 0x34000 | 0x1200000 = 0x1234567. The
             // upper nibble of byte 0 is discarded.
-            return (uint)(((uint)(data[0] & 0x0F)) | (((uint)data[1]) << 4) | (((uint)data[2]) << 12) | (((uint)data[3]) << 20));
+            return ((uint)(data[0] & 0x0F)) | (((uint)data[1]) << 4) | (((uint)data[2]) << 12) | (((uint)data[3]) << 20);
         }
 
         protected override byte[] OnEncode(uint value)

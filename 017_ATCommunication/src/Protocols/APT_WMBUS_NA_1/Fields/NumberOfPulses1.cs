@@ -35,7 +35,7 @@ namespace AT.Communication.Protocols.APT_WMBUS_NA_1.Fields
 
             // Example: bytes 03 00 01 00 give 3 | (1 << 10) = 1027; the top six bits of byte 0 are
             // discarded.
-            return (uint)(((uint)(data[0] & 0x03)) | (((uint)data[1]) << 2) | (((uint)data[2]) << 10) | (((uint)data[3]) << 18));
+            return ((uint)(data[0] & 0x03)) | (((uint)data[1]) << 2) | (((uint)data[2]) << 10) | (((uint)data[3]) << 18);
         }
 
         protected override byte[] OnEncode(uint value)

@@ -37,7 +37,7 @@ namespace AT.Communication.Protocols.APT_WMBUS_NA_1.Fields
 
             // Byte 0 is least significant: bytes 01 02 03 04 decode to 0x04030201. Bytes past the
             // fourth are ignored.
-            return (uint)(((uint)data[0]) | (((uint)data[1]) << 8) | (((uint)data[2]) << 16) | (((uint)data[3]) << 24));
+            return ((uint)data[0]) | (((uint)data[1]) << 8) | (((uint)data[2]) << 16) | (((uint)data[3]) << 24);
         }
 
         protected override byte[] OnEncode(uint value)

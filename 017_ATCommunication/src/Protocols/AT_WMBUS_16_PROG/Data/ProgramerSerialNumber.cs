@@ -39,7 +39,7 @@ namespace AT.Communication.Protocols.AT_WMBUS_16_PROG.Data
 
 			BCD_Num = (UInt16)(BCD_Num / 10);
 
-			FabricalNumber = (UInt16)BCD_Num;
+			FabricalNumber = BCD_Num;
 		}
 		#endregion
 	}

@@ -195,7 +195,7 @@ namespace AT.Communication.Protocols.APT_WMBUS_NA_1.Fields.Bases
             var position = this.BitOffset + this.Length <= this.Data.Length * 8
                 ? this.Length
                 : this.Data.Length * 8 - this.BitOffset;
-            var result = new System.Collections.BitArray((int) position);
+            var result = new System.Collections.BitArray(position);
             byte offset = this.BitOffset;
             for (int index = this.Data.Length - 1; index >= 0; index--)
             {

@@ -58,7 +58,7 @@ namespace AT.Communication.Protocols.Wmbus.Parameters.Data
             if (isInvalid(data, length)) { _invalid = true; Value = null; return; }
             switch (length)
             {
-                case 1: Value = (byte)data[0]; return;
+                case 1: Value = data[0]; return;
                 case 2: Value = BitConverterExtension.ToUInt16(data, 0, true); return;
                 // The 3-byte and 6-byte forms are widened to 4 and 8 bytes before conversion; the
                 // value is unsigned, so no sign is extended.
