@@ -41,14 +41,14 @@ namespace AT.Communication.Protocols.CerisBtUsb
             }
             // "OK" right after the code marks a reply, so the reply type is built instead of the
             // command type.
-            var flag = ((encodedData.Length >= 7) && (encodedData[5] == 'O')) && (encodedData[6] == 'K');
+            var isResponse = ((encodedData.Length >= 7) && (encodedData[5] == 'O')) && (encodedData[6] == 'K');
             var commandCode = encodedData.GetCharString(3, 2);
             // An "RD" reply carries no "OK", so any "RD" frame with a payload is taken as a reply;
             // a bare five-byte "RD" stays a command.
             if (global::System.String.Equals(commandCode, "RD") && (encodedData.Length > 5)) {
-                flag = true;
+                isResponse = true;
             }
-            var commandData = flag ? this.GetResponse(commandCode) : this.GetCommand(commandCode);
+            var commandData = isResponse ? this.GetResponse(commandCode) : this.GetCommand(commandCode);
             // The payload passed on starts after "AT^" and the code, so for replies it still
             // begins with the "OK" bytes.
             commandData.Decode(encodedData.GetSubArray(3 + commandCode.Length, encodedData.Length - 3 - commandCode.Length));
@@ -79,8 +79,8 @@ namespace AT.Communication.Protocols.CerisBtUsb
             var encodedDataOffset = 5;
             // "RD" replies are written without "OK", matching the decode rule that treats any "RD"
             // frame with payload as a reply.
-            var flag = this.CommandData.IsResponse && !global::System.String.Equals(commandCode, "RD");
-            if (flag) {
+            var hasOk = this.CommandData.IsResponse && !global::System.String.Equals(commandCode, "RD");
+            if (hasOk) {
                 encodedDataOffset = 7;
             }
             var encodedData = new byte[encodedDataOffset + this.CommandData.EncodedData.Length];
@@ -89,7 +89,7 @@ namespace AT.Communication.Protocols.CerisBtUsb
             // exactly two.
             encodedData[3] = (byte)commandCode[0];
             encodedData[4] = (byte)commandCode[1];
-            if (flag) {
+            if (hasOk) {
                 encodedData[5] = (byte)'O';
                 encodedData[6] = (byte)'K';
             }

@@ -192,10 +192,10 @@ namespace AT.Communication.Registers.Coders
         public IRegister DecodeRegister(IRegisterInstanceProvider registerInstanceProvider, byte[] sourceArray, int pointer)
         {
             // The byte at pointer is the register number, and the register's data follows it.
-            byte num = sourceArray[pointer];
+            byte regNumber = sourceArray[pointer];
             pointer++;
 
-            return DecodeRegister(registerInstanceProvider, num, sourceArray, pointer);
+            return DecodeRegister(registerInstanceProvider, regNumber, sourceArray, pointer);
         }        
 
         /// <summary>

@@ -37,7 +37,7 @@ namespace AT.Communication.Registers.Helpers
                 { return _registersNumbers; }
 
                 // The HashSet keeps each number once, even if several registers share it.
-                var list = new HashSet<byte>();
+                var numbers = new HashSet<byte>();
 
                 // Requires collection.Registers to be non-null; the dictionary-backed collection
                 // returns null here.
@@ -46,11 +46,11 @@ namespace AT.Communication.Registers.Helpers
                     var reg = _collection.Registers[i];
                     if (_isAvailable(reg))
                     {
-                        list.Add(reg.Number);
+                        numbers.Add(reg.Number);
                     }
                 }
 
-                _registersNumbers = list;
+                _registersNumbers = numbers;
                 return _registersNumbers;
             }
         }

@@ -335,23 +335,23 @@ namespace AT.Communication.Protocols.NfcV.Commands
 
         public static int ConvertstringToInt(string nbOfBlocks)
         {
-            int num;
+            int blockCount;
             // Longer input is read as four hex digits, high byte first, and anything after the
             // fourth digit is ignored. For example, "012C" gives 1 * 256 + 44 = 300. Shorter input
             // must have exactly two digits.
             if (nbOfBlocks.Length > 2)
             {
                 var firstString = nbOfBlocks.Substring(0, 2);
-                num = int.Parse(nbOfBlocks.Substring(2, 2), System.Globalization.NumberStyles.HexNumber);
+                blockCount = int.Parse(nbOfBlocks.Substring(2, 2), System.Globalization.NumberStyles.HexNumber);
                 var iFirstPart = int.Parse(firstString, System.Globalization.NumberStyles.HexNumber);
-                num += iFirstPart * 256;
+                blockCount += iFirstPart * 256;
             }
             else
             {
-                num = int.Parse(nbOfBlocks.Substring(0, 2), System.Globalization.NumberStyles.HexNumber);
+                blockCount = int.Parse(nbOfBlocks.Substring(0, 2), System.Globalization.NumberStyles.HexNumber);
             }
 
-            return num;
+            return blockCount;
         }
 
         /************************ END UI HELPER **************************/

@@ -37,31 +37,31 @@ namespace AT.Communication.Protocols.AT_WMBUS_06_1.Commands.Responses
 
            // 0x3A is ASCII ':'. The telegram bytes are looked for after the first colon that is
            // followed by a space.
-           var number = encodedData.ToList().IndexOf(0x3A);
+           var colonIndex = encodedData.ToList().IndexOf(0x3A);
 
-           if (number > -1 && encodedData[number + 1] == 0x20)
+           if (colonIndex > -1 && encodedData[colonIndex + 1] == 0x20)
            {
                // The copy starts four bytes after the colon and stops two bytes before the end.
-               byte[] array = new byte[encodedData.Length - (number + 6)];
+               byte[] telegram = new byte[encodedData.Length - (colonIndex + 6)];
 
-               Array.Copy(encodedData, number + 4, array, 0, encodedData.Length - (number + 6));
+               Array.Copy(encodedData, colonIndex + 4, telegram, 0, encodedData.Length - (colonIndex + 6));
 
                 // L-field plus one, plus two CRC bytes for the first block and two for each
                 // further block of up to 16 bytes. Example: L = 44 gives 4 blocks, 8 CRC bytes, 53
                 // in total.
-                var l = (((int)Math.Ceiling((array[0] - 9) / 16.0f)) + 1) * 2 + array[0] + 1;
+                var frameLength = (((int)Math.Ceiling((telegram[0] - 9) / 16.0f)) + 1) * 2 + telegram[0] + 1;
 
-                if (l > 0)
+                if (frameLength > 0)
                 {
-                    if (array[0] == 0 && array.Length >= 11)
+                    if (telegram[0] == 0 && telegram.Length >= 11)
                     {
                         var heading = new byte[11];
-                        Array.Copy(array, 0, heading, 0, heading.Length);
+                        Array.Copy(telegram, 0, heading, 0, heading.Length);
                     }
                     else
                     {
-                        var mbusCommand = new byte[l];
-                        Array.Copy(array, 0, mbusCommand, 0, mbusCommand.Length);
+                        var mbusCommand = new byte[frameLength];
+                        Array.Copy(telegram, 0, mbusCommand, 0, mbusCommand.Length);
 
                         WmbusFrame = new Wmbus.Frame(mbusCommand, true);
                     }

@@ -24,8 +24,8 @@ namespace AT.Communication.Protocols.Wmbus.Parameters.Data
         {
             // Only the total number of seconds is bounded, which is about the TimeSpan range in
             // seconds, so single fields such as hour 25 are not rejected here.
-            long num = (hour*3600L) + (minute*60L) + second;
-            return (num <= 922337203685L) && (num >= -922337203685L);
+            long totalSeconds = (hour*3600L) + (minute*60L) + second;
+            return (totalSeconds <= 922337203685L) && (totalSeconds >= -922337203685L);
         }
 
         /// <summary>
