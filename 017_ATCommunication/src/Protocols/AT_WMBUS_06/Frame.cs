@@ -388,8 +388,7 @@ namespace AT.Communication.Protocols.AT_WMBUS_06
 
             // The CRC covers the header and data and is appended to the end.
             var crc = new Crc16();
-            var result = crc.AppendCrc(dataWithHeader);
-            return result;
+            return crc.AppendCrc(dataWithHeader);
         }
     }
 }

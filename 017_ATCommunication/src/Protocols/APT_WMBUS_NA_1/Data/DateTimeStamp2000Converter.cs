@@ -14,16 +14,14 @@ namespace AT.Communication.Protocols.APT_WMBUS_NA_1.Data
 
         public static DateTime FromSeconds(uint seconds)
         {
-            var result = DateTime2000.AddSeconds(seconds);
-            return result;
+            return DateTime2000.AddSeconds(seconds);
         }
 
         public static UInt32 ToSeconds(DateTime value)
         {
             var timespan = value - DateTime2000;
             // The cast drops fractional seconds, and ToMin likewise drops partial minutes.
-            var result = (UInt32) timespan.TotalSeconds;
-            return result;
+            return (UInt32) timespan.TotalSeconds;
         }
 
         /// <summary>
@@ -31,15 +29,13 @@ namespace AT.Communication.Protocols.APT_WMBUS_NA_1.Data
         /// </summary>
         public static DateTime FromMin(uint seconds)
         {
-            var result = DateTime2000.AddMinutes(seconds);
-            return result;
+            return DateTime2000.AddMinutes(seconds);
         }
 
         public static UInt32 ToMin(DateTime value)
         {
             var timespan = value - DateTime2000;
-            var result = (UInt32)timespan.TotalMinutes;
-            return result;
+            return (UInt32)timespan.TotalMinutes;
         }
     }
 }

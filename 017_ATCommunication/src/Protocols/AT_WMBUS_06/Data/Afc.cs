@@ -8,8 +8,7 @@ namespace AT.Communication.Protocols.AT_WMBUS_06.Data
         /// </summary>
         public static decimal CalculateAfcFromOafc(byte oafc)
         {
-            var result = (oafc - 128)*0.29M;
-            return result;
+            return (oafc - 128)*0.29M;
         }
 
         public static byte CalculateOAfcFromAfc(decimal afc)

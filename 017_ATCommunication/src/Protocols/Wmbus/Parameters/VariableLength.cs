@@ -22,8 +22,7 @@ namespace AT.Communication.Protocols.Wmbus.Parameters
             // The LVAR byte encodes both the kind of content and its length. For example, 0xC3
             // means positive BCD with 3 data bytes.
             VariableLengthTypes vs = GetVariableLengthType(lvar);
-            int length = GetDataLength(vs, lvar);
-            return length;
+            return GetDataLength(vs, lvar);
         }
 
         /// <summary>

@@ -44,8 +44,7 @@ namespace AT.Communication.Protocols.APT_WMBUS_NA_1.Fields.Bases
             // The stored count is in 2-minute steps since the 2000 epoch, so a raw value of 30
             // becomes 60 minutes. 24 bits cover about 63.8 years.
             var dateTimeStamp = data.ToUInt32(0, 3, true) * 2;
-            var value = DateTimeStamp2000Converter.FromMin(dateTimeStamp);
-            return value;
+            return DateTimeStamp2000Converter.FromMin(dateTimeStamp);
         }
 
         /// <summary>
@@ -60,8 +59,7 @@ namespace AT.Communication.Protocols.APT_WMBUS_NA_1.Fields.Bases
             // Integer division drops an odd minute. For example, 63 minutes encodes as 31 and
             // decodes back as 62.
             var dateTimeStamp24 = (int)dateTimeStamp / 2;
-            var data = dateTimeStamp24.GetBytes(3, true);
-            return data;
+            return dateTimeStamp24.GetBytes(3, true);
         }
     }
 }

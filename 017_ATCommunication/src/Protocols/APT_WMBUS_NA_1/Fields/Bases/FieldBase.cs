@@ -90,8 +90,7 @@ namespace AT.Communication.Protocols.APT_WMBUS_NA_1.Fields.Bases
             // changes the copy and leaves the caller's array as it was.
             var subData = new byte[requiredByteDataLength];
             Array.Copy(data, index, subData, 0, subData.Length);
-            var value = Decode(subData);
-            return value;
+            return Decode(subData);
         }
 
         public abstract bool Decode(byte[] data, bool isRead);

@@ -78,8 +78,7 @@ namespace AT.Communication.Protocols.APT_WMBUS_NA_1.Fields.Bases
         /// </summary>
         public bool Encode()
         {
-            var result = Encode(this.Value);
-            return result;
+            return Encode(this.Value);
         }
 
         /// <summary>

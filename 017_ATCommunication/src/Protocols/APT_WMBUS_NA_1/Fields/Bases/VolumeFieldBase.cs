@@ -39,8 +39,7 @@ namespace AT.Communication.Protocols.APT_WMBUS_NA_1.Fields.Bases
             {
                 throw new ArgumentOutOfRangeException("data");
             }
-            var value = data.ToUInt16(0, true);
-            return value;
+            return data.ToUInt16(0, true);
         }
 
         /// <summary>
@@ -51,8 +50,7 @@ namespace AT.Communication.Protocols.APT_WMBUS_NA_1.Fields.Bases
         /// </param>
         protected override byte[] OnEncode(ushort value)
         {
-            var data = value.GetBytes(true);
-            return data;
+            return value.GetBytes(true);
         }
     }
 }

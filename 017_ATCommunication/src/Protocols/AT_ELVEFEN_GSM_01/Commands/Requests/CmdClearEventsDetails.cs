@@ -37,8 +37,7 @@ namespace AT.Communication.Protocols.AT_ELVEFEN_GSM_01.Commands.Requests
         {
             // The list is folded back into the same 16-bit mask, so the payload is always 2 bytes
             // long.
-            var ret = BitConverterExtension.GetBytes(EnumExtensionT<EventCodes>.ToUInt16(Events), true);
-            return ret;
+            return BitConverterExtension.GetBytes(EnumExtensionT<EventCodes>.ToUInt16(Events), true);
         }
     }
 }
