@@ -9,7 +9,7 @@ namespace AT.Communication.Protocols.APT_WMBUS_NA_1.Fields
     {
         public override byte Number
         {
-            get { return 25; }
+            get { return (byte)FieldsNumbers.AutoResetMeasurementWithoutChange; }
         }
     }
 }

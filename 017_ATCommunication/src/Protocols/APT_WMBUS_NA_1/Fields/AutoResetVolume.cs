@@ -16,7 +16,7 @@ namespace AT.Communication.Protocols.APT_WMBUS_NA_1.Fields
 
         public override byte Number
         {
-            get { return 22; }
+            get { return (byte)FieldsNumbers.AutoResetVolume; }
         }
 
         public override PermissionTypes Permissions

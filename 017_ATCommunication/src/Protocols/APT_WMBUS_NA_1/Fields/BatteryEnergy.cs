@@ -13,7 +13,7 @@ namespace AT.Communication.Protocols.APT_WMBUS_NA_1.Fields
 
         public override byte Number
         {
-            get { return 45; }
+            get { return (byte)FieldsNumbers.BatteryEnergy; }
         }
 
         public override PermissionTypes Permissions

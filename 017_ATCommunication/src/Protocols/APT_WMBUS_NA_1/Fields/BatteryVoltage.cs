@@ -13,7 +13,7 @@ namespace AT.Communication.Protocols.APT_WMBUS_NA_1.Fields
 
         public override byte Number
         {
-            get { return 44; }
+            get { return (byte)FieldsNumbers.BatteryVoltage; }
         }
 
         public override PermissionTypes Permissions

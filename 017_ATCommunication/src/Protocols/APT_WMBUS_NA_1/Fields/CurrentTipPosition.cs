@@ -15,7 +15,7 @@ namespace AT.Communication.Protocols.APT_WMBUS_NA_1.Fields
 
         public override byte Number
         {
-            get { return 66; }
+            get { return (byte)FieldsNumbers.CurrentTipPosition; }
         }
 
         public override PermissionTypes Permissions

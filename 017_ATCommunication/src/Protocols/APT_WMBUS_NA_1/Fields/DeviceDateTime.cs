@@ -18,7 +18,7 @@ namespace AT.Communication.Protocols.APT_WMBUS_NA_1.Fields
 
         public override byte Number
         {
-            get { return 3; }
+            get { return (byte)FieldsNumbers.DeviceDateTime; }
         }
 
         public override PermissionTypes Permissions

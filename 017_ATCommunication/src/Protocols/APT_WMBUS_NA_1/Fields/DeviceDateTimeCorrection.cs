@@ -23,7 +23,7 @@ namespace AT.Communication.Protocols.APT_WMBUS_NA_1.Fields
 
         public override byte Number
         {
-            get { return 41; }
+            get { return (byte)FieldsNumbers.DeviceDateTimeCorrection; }
         }
 
         public override PermissionTypes Permissions

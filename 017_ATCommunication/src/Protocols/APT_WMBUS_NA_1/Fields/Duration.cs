@@ -19,7 +19,7 @@ namespace AT.Communication.Protocols.APT_WMBUS_NA_1.Fields
 
         public override byte Number
         {
-            get { return 10; }
+            get { return (byte)FieldsNumbers.Duration; }
         }
 
         public override PermissionTypes Permissions

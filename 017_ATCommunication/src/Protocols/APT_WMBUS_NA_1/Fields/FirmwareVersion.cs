@@ -19,7 +19,7 @@ namespace AT.Communication.Protocols.APT_WMBUS_NA_1.Fields
 
         public override byte Number
         {
-            get { return 78; }
+            get { return (byte)FieldsNumbers.FirmwareVersion; }
         }
 
         public override PermissionTypes Permissions

@@ -16,7 +16,7 @@ namespace AT.Communication.Protocols.APT_WMBUS_NA_1.Fields
 
         public override byte Number
         {
-            get { return 43; }
+            get { return (byte)FieldsNumbers.Flow; }
         }
 
         public override PermissionTypes Permissions

@@ -17,7 +17,7 @@ namespace AT.Communication.Protocols.APT_WMBUS_NA_1.Fields
 
         public override byte Number
         {
-            get { return 79; }
+            get { return (byte)FieldsNumbers.HardwareVersion; }
         }
 
         public override PermissionTypes Permissions

@@ -27,7 +27,7 @@ namespace AT.Communication.Protocols.APT_WMBUS_NA_1.Fields
 
         public override byte Number
         {
-            get { return 6; }
+            get { return (byte)FieldsNumbers.IsCurrentFlagSet; }
         }
 
         public override PermissionTypes Permissions

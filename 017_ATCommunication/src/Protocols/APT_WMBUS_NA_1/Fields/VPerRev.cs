@@ -30,7 +30,7 @@ namespace AT.Communication.Protocols.APT_WMBUS_NA_1.Fields
         /// <summary>
         /// Restituisce il codice del campo.
         /// </summary>
-        public override byte Number => 2;
+        public override byte Number => (byte)FieldsNumbers.VPerRev;
 
         /// <summary>
         /// Restituisce la modalità di accesso al campo.
