@@ -92,8 +92,8 @@ namespace AT.Communication.Protocols.APT_WMBUS_NA_1.Answers
             data[1] = base.Acc;
             // These two bytes sit inside the encrypted range. After decryption they must read back
             // as 0x2F, which is how VerifyDecryption spots a wrong key.
-            data[2] = 0X2F;
-            data[3] = 0X2F;
+            data[2] = AesVerify;
+            data[3] = AesVerify;
 
             // Byte 4 starts at zero in the new array, so each flag field ORs in only its own part.
             foreach(var field in this.TestEvents.Values)
@@ -188,7 +188,7 @@ namespace AT.Communication.Protocols.APT_WMBUS_NA_1.Answers
         /// </summary>
         protected override void VerifyDecryption(Byte[] data)
         {
-            if(data[2] != 0X2F || data[3] != 0X2F)
+            if(data[2] != AesVerify || data[3] != AesVerify)
                 throw ExceptionFactory.CreateInvalidEncryptionKeyException();
         }
     }

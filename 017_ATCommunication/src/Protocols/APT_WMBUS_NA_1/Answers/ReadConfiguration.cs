@@ -114,8 +114,8 @@ namespace AT.Communication.Protocols.APT_WMBUS_NA_1.Answers
 
             data[0] = (Byte)base.CiField;
             data[1] = base.Acc;
-            data[2] = 0X2F;
-            data[3] = 0X2F;
+            data[2] = AesVerify;
+            data[3] = AesVerify;
 
             if(this.IsShiftOfSummerTime)
                 data[4] |= 0X80;
@@ -287,7 +287,7 @@ namespace AT.Communication.Protocols.APT_WMBUS_NA_1.Answers
         /// </summary>
         protected override void VerifyDecryption(Byte[] data)
         {
-            if(data[2] != 0X2F || data[3] != 0X2F)
+            if(data[2] != AesVerify || data[3] != AesVerify)
                 throw ExceptionFactory.CreateInvalidEncryptionKeyException();
         }
     }

@@ -202,8 +202,8 @@ namespace AT.Communication.Protocols.APT_WMBUS_NA_1.Answers
 			buffer[0] = (byte)CiField;
 			buffer[1] = Acc;
 			// Bytes 2 and 3 and the last byte hold the 0x2F markers that VerifyDecryption checks.
-			buffer[2] = 0x2F;
-			buffer[3] = 0x2F;
+			buffer[2] = AesVerify;
+			buffer[3] = AesVerify;
 
 			BitConverterExtension.GetBytes(TimeStamp2000, 4, true, buffer, 4);
 
@@ -382,7 +382,7 @@ namespace AT.Communication.Protocols.APT_WMBUS_NA_1.Answers
 			buffer[96] = RadioNoisePower.Data[0];
 
 			// This is the trailing marker checked by VerifyDecryption at data.Length - 1.
-			buffer[97] = 0x2F;
+			buffer[97] = AesVerify;
 
 			return buffer;
 		}
@@ -533,7 +533,7 @@ namespace AT.Communication.Protocols.APT_WMBUS_NA_1.Answers
 		protected override void VerifyDecryption(byte[] data)
 		{
 			// data[data.Length - 1] is the trailing marker. For a 98-byte reply this is byte 97.
-			if (data[2] != 0x2F || data[3] != 0x2F || data[data.Length - 1] != 0x2F)
+			if (data[2] != AesVerify || data[3] != AesVerify || data[data.Length - 1] != AesVerify)
 				throw ExceptionFactory.CreateInvalidEncryptionKeyException();
 		}
 		#endregion

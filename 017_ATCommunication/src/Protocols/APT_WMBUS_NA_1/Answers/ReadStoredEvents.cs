@@ -153,8 +153,8 @@ namespace AT.Communication.Protocols.APT_WMBUS_NA_1.Answers
 			data[1] = Acc;
 			// These two bytes are the ones VerifyDecryption checks on the receiving side, so they
 			// must remain 0x2F.
-			data[2] = 0x2F;
-			data[3] = 0x2F;
+			data[2] = AesVerify;
+			data[3] = AesVerify;
 
 			if (ReadEventsFlags.Contains(Data.ReadEventsFlags.MinimumFlow))
 				data[4] = 0x80;
@@ -205,7 +205,7 @@ namespace AT.Communication.Protocols.APT_WMBUS_NA_1.Answers
 		/// </summary>
 		protected override void VerifyDecryption(byte[] data)
 		{
-			if (data[2] != 0x2F || data[3] != 0x2F)
+			if (data[2] != AesVerify || data[3] != AesVerify)
 				throw ExceptionFactory.CreateInvalidEncryptionKeyException();
 		}
 

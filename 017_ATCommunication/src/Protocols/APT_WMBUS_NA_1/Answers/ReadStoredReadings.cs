@@ -67,8 +67,8 @@ namespace AT.Communication.Protocols.APT_WMBUS_NA_1.Answers
 
             data[0] = (byte)this.CiField;
             data[1] = this.Acc;
-            data[2] = 0x2F; // Fields.DecryptionVerification1
-            data[3] = 0x2F; // Fields.DecryptionVerification2
+            data[2] = AesVerify; // Fields.DecryptionVerification1
+            data[3] = AesVerify; // Fields.DecryptionVerification2
 
             // A field whose Data is already set is copied as it is; Encode runs only when Data is
             // null.
@@ -123,7 +123,7 @@ namespace AT.Communication.Protocols.APT_WMBUS_NA_1.Answers
 
             // Bytes 58..65 (eight bytes) get the 0x2F padding that VerifyDecryption checks as the
             // last eight bytes.
-            data.Fill(58, data.Length - 58, (byte)0x2f);
+            data.Fill(58, data.Length - 58, AesVerify);
             
             return data;
         }
@@ -134,11 +134,11 @@ namespace AT.Communication.Protocols.APT_WMBUS_NA_1.Answers
         /// </summary>
         protected override void VerifyDecryption(byte[] data)
         {
-            if (data[2] != 0x2F || data[3] != 0x2F)
+            if (data[2] != AesVerify || data[3] != AesVerify)
                 throw ExceptionFactory.CreateInvalidEncryptionKeyException();
 
             for (int i = data.Length - 8; i < data.Length; i++)
-                if (data[i] != 0x2F)
+                if (data[i] != AesVerify)
                     throw ExceptionFactory.CreateInvalidEncryptionKeyException();
         }
         private decimal CalculateVolume(int numberOfPulses)

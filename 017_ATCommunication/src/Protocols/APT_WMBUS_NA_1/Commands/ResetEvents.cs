@@ -84,8 +84,8 @@ namespace AT.Communication.Protocols.APT_WMBUS_NA_1.Commands
             }
             Array.Copy(this.Address.EncodedData, 0, data, 2, this.Address.EncodedDataLength);
             // The fixed indexes assume the address occupies bytes 2 to 9.
-            data[10] = 0x2f;
-            data[11] = 0x2f;
+            data[10] = AesVerify;
+            data[11] = AesVerify;
             // Every byte after the entries is then filled with 0x2F, and the decoder relies on
             // that to find the end of the list.
             for (int i = 0; i < this.EventsSettings.Count; i++)
@@ -95,7 +95,7 @@ namespace AT.Communication.Protocols.APT_WMBUS_NA_1.Commands
                                                 (event1.ResetCounters ? 0x40 : 0));
             }
             // filler
-            data.Fill(12 + this.EventsSettings.Count, data.Length - this.EventsSettings.Count - 12, 0x2f);
+            data.Fill(12 + this.EventsSettings.Count, data.Length - this.EventsSettings.Count - 12, AesVerify);
             return data;
         }
 
@@ -103,7 +103,7 @@ namespace AT.Communication.Protocols.APT_WMBUS_NA_1.Commands
         {
             // If these two fixed filler bytes don't come out as 0x2F after decryption, the frame
             // is reported as an invalid key.
-            if (decryptedData[10] != 0x2f || decryptedData[11] != 0x2f)
+            if (decryptedData[10] != AesVerify || decryptedData[11] != AesVerify)
             {
                 throw ExceptionFactory.CreateInvalidEncryptionKeyException();
             }

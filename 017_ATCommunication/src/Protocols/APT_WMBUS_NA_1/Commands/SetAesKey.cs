@@ -96,7 +96,7 @@ namespace AT.Communication.Protocols.APT_WMBUS_NA_1.Commands
 
         protected override void VerifyDecryption(byte[] decryptedData)
         {
-            if (decryptedData[10] != 0x2f || decryptedData[11] != 0x2f)
+            if (decryptedData[10] != AesVerify || decryptedData[11] != AesVerify)
             {
                 throw ExceptionFactory.CreateInvalidEncryptionKeyException();
             }
@@ -104,7 +104,7 @@ namespace AT.Communication.Protocols.APT_WMBUS_NA_1.Commands
             // decrypt to 0x2F.
             for (var i = 36; i < 42; i++)
             {
-                if (decryptedData[i] != 0x2f)
+                if (decryptedData[i] != AesVerify)
                 {
                     throw ExceptionFactory.CreateInvalidEncryptionKeyException();
                 }

@@ -75,24 +75,24 @@ namespace AT.Communication.Protocols.APT_WMBUS_NA_1.Commands
                 throw Address.Exception;
             }
             Array.Copy(this.Address.EncodedData, 0, data, 2, this.Address.EncodedDataLength);
-            data[10] = 0x2f;
-            data[11] = 0x2f;
+            data[10] = AesVerify;
+            data[11] = AesVerify;
             Array.Copy(preparedAddress, 0, data, 12, preparedAddress.Length);
             // filler
-            data.Fill(20, data.Length - 20, 0x2f);
+            data.Fill(20, data.Length - 20, AesVerify);
             return data;
         }
 
         protected override void VerifyDecryption(byte[] decryptedData)
         {
-            if (decryptedData[10] != 0x2f || decryptedData[11] != 0x2f)
+            if (decryptedData[10] != AesVerify || decryptedData[11] != AesVerify)
             {
                 throw ExceptionFactory.CreateInvalidEncryptionKeyException();
             }
             // Besides the two header bytes, bytes 20 to 25 must also decrypt to the 0x2F filler.
             for (var i = 20; i < 26; i++)
             {
-                if(decryptedData[i] != 0x2f)
+                if(decryptedData[i] != AesVerify)
                    throw ExceptionFactory.CreateInvalidEncryptionKeyException();
             }
         }

@@ -98,14 +98,14 @@ namespace AT.Communication.Protocols.APT_WMBUS_NA_1.Commands
 
         protected override void VerifyDecryption(byte[] decryptedData)
         {
-            if (decryptedData[10] != 0x2f || decryptedData[11] != 0x2f)
+            if (decryptedData[10] != AesVerify || decryptedData[11] != AesVerify)
             {
                 throw ExceptionFactory.CreateInvalidEncryptionKeyException();
             }
             // Every filler byte from 13 to 25 must decrypt to 0x2F, not just the two header bytes.
             for (var i = 13; i < 26; i++)
             {
-                if (decryptedData[i] != 0x2f)
+                if (decryptedData[i] != AesVerify)
                 {
                     throw ExceptionFactory.CreateInvalidEncryptionKeyException();
                 }

@@ -252,8 +252,8 @@ namespace AT.Communication.Protocols.APT_WMBUS_NA_1.Commands
 
 			// 0x2F check bytes at 10 and 11 fall inside the encrypted area from byte 10;
 			// VerifyDecryption expects them back after decryption.
-			result[10] = 0x2F;
-			result[11] = 0x2F;
+			result[10] = AesVerify;
+			result[11] = AesVerify;
 
 			if (this.SerialNumberFlag)
 				result[12] |= 0x80;
@@ -457,7 +457,7 @@ namespace AT.Communication.Protocols.APT_WMBUS_NA_1.Commands
 
 			// 14 bytes of 0x2F fill the frame from index + 2 (byte 60) to byte 73;
 			// VerifyDecryption checks bytes 60 to 63 of this padding.
-			result.Fill(index + 2, 14, 0x2F);
+			result.Fill(index + 2, 14, AesVerify);
 
 			return result;
 		}
@@ -468,11 +468,11 @@ namespace AT.Communication.Protocols.APT_WMBUS_NA_1.Commands
 		/// </summary>
 		protected override void VerifyDecryption(byte[] decryptedData)
 		{
-			if (decryptedData[10] != 0x2F || decryptedData[11] != 0x2F)
+			if (decryptedData[10] != AesVerify || decryptedData[11] != AesVerify)
 				throw ExceptionFactory.CreateInvalidEncryptionKeyException();
 
 			for (var i = 60; i < 64; i++)
-				if (decryptedData[i] != 0x2F)
+				if (decryptedData[i] != AesVerify)
 					throw ExceptionFactory.CreateInvalidEncryptionKeyException();
 		}
 

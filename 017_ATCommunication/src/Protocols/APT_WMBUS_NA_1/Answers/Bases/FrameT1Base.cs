@@ -147,7 +147,7 @@ namespace AT.Communication.Protocols.APT_WMBUS_NA_1.Answers.Bases
             data[2] |= this.StoredEvents[EventCodes.MagneticFieldFlag].Data[0];
 
             // Byte 3 is the first encrypted byte and serves as the key check in VerifyDecryption.
-            data[3] = 0x2F; // Fields.DecryptionVerification
+            data[3] = AesVerify; // Fields.DecryptionVerification
 
             if (this.VPerRev.Data == null)
                 this.VPerRev.Encode();
@@ -220,7 +220,7 @@ namespace AT.Communication.Protocols.APT_WMBUS_NA_1.Answers.Bases
         {
             // Bits 7 and 6 of byte 4 must be zero after decryption. Encoded VPerRev and pulse
             // values that set them would make this frame fail its own check.
-            if (data[3] != 0x2F || (data[4] & 0x80) != 0 || (data[4] & 0x40) != 0)
+            if (data[3] != AesVerify || (data[4] & 0x80) != 0 || (data[4] & 0x40) != 0)
                 throw ExceptionFactory.CreateInvalidEncryptionKeyException();
         }
     }

@@ -69,26 +69,26 @@ namespace AT.Communication.Protocols.APT_WMBUS_NA_1.Commands.Bases
 
 			Array.Copy(this.Address.EncodedData, 0, result, 2, this.Address.EncodedDataLength);
 
-			result[10] = 0x2F;
-			result[11] = 0x2F;
+			result[10] = AesVerify;
+			result[11] = AesVerify;
 			result[12] = (byte)this.Code;
 
 			if (this.Code == ReadCommandsCodes.StoredEvents)
 				BitConverterExtension.GetBytes((int)this.ReadEventsFlags.GetValueOrDefault(), 3, true, result, 14);
 
 			// Padding from byte 17 to 25 is what VerifyDecryption checks to detect a wrong key.
-			result.Fill(17, 9, 0x2F);
+			result.Fill(17, 9, AesVerify);
 
 			return result;
 		}
 
 		protected override void VerifyDecryption(byte[] decryptedData)
 		{
-			if (decryptedData[10] != 0x2F || decryptedData[11] != 0x2F)
+			if (decryptedData[10] != AesVerify || decryptedData[11] != AesVerify)
 				throw ExceptionFactory.CreateInvalidEncryptionKeyException();
 
 			for (var i = 17; i < 26; i++)
-				if (decryptedData[i] != 0x2F)
+				if (decryptedData[i] != AesVerify)
 					throw ExceptionFactory.CreateInvalidEncryptionKeyException();
 		}
 
