@@ -249,12 +249,12 @@ namespace AT.Communication.Registers.Coders
         /// <exception cref="RegisterException" />
         public void Decode(IRegisterInstanceProvider registerInstanceProvider, byte[] sourceArray, int pointer, int length)
         {
-            // j is the exclusive end; for example, pointer 3 and length 10 decode bytes 3 through
+            // endByte is the exclusive end; for example, pointer 3 and length 10 decode bytes 3 through
             // 12.
-            int j = pointer + length;
+            int endByte = pointer + length;
             DecodedRegisters.Clear();
 
-            while (pointer < j)
+            while (pointer < endByte)
             {
                 byte regNumber = sourceArray[pointer];
                 pointer++;
@@ -294,7 +294,7 @@ namespace AT.Communication.Registers.Coders
                 // The register is added before decoding, so it stays listed even if decoding
                 // throws or sets an error.
                 DecodedRegisters.Add(register);
-                DecodeRegister(register, sourceArray, ref pointer, j);
+                DecodeRegister(register, sourceArray, ref pointer, endByte);
                 
                 if (register.HasError)
                 {
