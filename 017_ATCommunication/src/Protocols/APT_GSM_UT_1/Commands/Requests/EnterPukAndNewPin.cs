@@ -17,7 +17,7 @@ namespace AT.Communication.Protocols.APT_GSM_UT_1.Commands.Requests
 
         public override byte Code
         {
-            get { return 0x28; }
+            get { return CommandCodes.EnterPukAndNewPin; }
         }
 
         public EnterPukAndNewPin(string puk, string newPin)

@@ -9,7 +9,7 @@ namespace AT.Communication.Protocols.APT_GSM_UT_1.Commands.Requests
     {
         public override byte Code
         {
-            get { return 0x2E; }
+            get { return CommandCodes.EnterStockMode; }
         }
     }
 }

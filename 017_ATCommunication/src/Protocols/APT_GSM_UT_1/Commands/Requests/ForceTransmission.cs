@@ -21,7 +21,7 @@ namespace AT.Communication.Protocols.APT_GSM_UT_1.Commands.Requests
 
         public override byte Code
         {
-            get { return 0x26; }
+            get { return CommandCodes.ForceTransmission; }
         }
 
         public ushort AccessCode { get; private set; }

@@ -10,7 +10,7 @@ namespace AT.Communication.Protocols.APT_GSM_UT_1.Commands.Requests
     {
         public override byte Code
         {
-            get { return 0x22; }
+            get { return CommandCodes.ReadRegisters; }
         }
 
         public ReadRegisters(byte[] registersCodes) 

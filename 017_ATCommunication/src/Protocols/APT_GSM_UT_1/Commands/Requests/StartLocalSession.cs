@@ -14,7 +14,7 @@ namespace AT.Communication.Protocols.APT_GSM_UT_1.Commands.Requests
 
         public override byte Code
         {
-            get { return 0x20; }
+            get { return CommandCodes.StartLocalSession; }
         }
 
         public StartLocalSession(byte[] nfc)

@@ -27,7 +27,7 @@ namespace AT.Communication.Protocols.APT_GSM_UT_1.Commands.Requests
 
         public override byte Code
         {
-            get { return 0x29; }
+            get { return CommandCodes.TestCommSettings; }
         }
 
         public ServerType ServerNumber { get; private set; }

@@ -16,7 +16,7 @@ namespace AT.Communication.Protocols.APT_GSM_UT_1.Commands.Requests
 
         public override byte Code
         {
-            get { return 0x21; }
+            get { return CommandCodes.WriteRegisters; }
         }
 
         public IEnumerable<IRegister> Registers

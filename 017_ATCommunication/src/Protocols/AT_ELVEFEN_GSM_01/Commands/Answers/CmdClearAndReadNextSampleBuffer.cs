@@ -13,7 +13,7 @@ namespace AT.Communication.Protocols.AT_ELVEFEN_GSM_01.Commands.Answers
 
 		public override byte Code
 		{
-			get { return 0x05; }
+			get { return CommandCodes.ClearAndReadNextSampleBuffer; }
 		}
 
 		public override string ToString()

@@ -9,7 +9,7 @@ namespace AT.Communication.Protocols.AT_ELVEFEN_GSM_01.Commands.Answers
 	{
 		public override byte Code
 		{
-			get { return 0x09; }
+			get { return CommandCodes.ClearEventsDetails; }
 		}
 	}
 }

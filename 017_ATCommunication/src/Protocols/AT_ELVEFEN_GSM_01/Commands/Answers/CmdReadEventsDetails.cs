@@ -26,7 +26,7 @@ namespace AT.Communication.Protocols.AT_ELVEFEN_GSM_01.Commands.Answers
 
 		public override byte Code
 		{
-			get { return 0x08; }
+			get { return CommandCodes.ReadEventsDetails; }
 		}
 
 		public CmdReadEventsDetails(List<EventDetails> eventsDetails)

@@ -11,7 +11,7 @@ namespace AT.Communication.Protocols.AT_ELVEFEN_GSM_01.Commands.Answers
 
 		public override byte Code
 		{
-			get { return 0x02; }
+			get { return CommandCodes.ReadRegisters; }
 		}
 
 		public CmdReadRegs(byte[] registersData)

@@ -12,7 +12,7 @@ namespace AT.Communication.Protocols.AT_ELVEFEN_GSM_01.Commands.Answers
 
 		public override byte Code
 		{
-			get { return 0x03; }
+			get { return CommandCodes.ReadSampleBuffer; }
 		}
 
 		public override string ToString()

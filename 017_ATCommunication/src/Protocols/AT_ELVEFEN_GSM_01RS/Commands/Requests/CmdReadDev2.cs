@@ -10,7 +10,7 @@ namespace AT.Communication.Protocols.AT_ELVEFEN_GSM_01RS.Commands.Requests
     {
 		public override Byte Code
 		{
-			get { return 0x19; }
+			get { return AT_ELVEFEN_GSM_01.CommandCodes.ReadDev2; }
 		}
     }
 }

@@ -14,7 +14,7 @@ namespace AT.Communication.Protocols.AT_ELVEFEN_GSM_01RS.Commands.Requests
 
 		public override Byte Code
 		{
-			get { return 0x10; }
+			get { return AT_ELVEFEN_GSM_01.CommandCodes.SetupDev1; }
 		}
 
 		public override string ToString()

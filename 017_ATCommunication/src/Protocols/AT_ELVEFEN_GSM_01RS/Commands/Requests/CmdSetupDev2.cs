@@ -9,7 +9,7 @@ namespace AT.Communication.Protocols.AT_ELVEFEN_GSM_01RS.Commands.Requests
     {
 		public override Byte Code
 		{
-			get { return 0x11; }
+			get { return AT_ELVEFEN_GSM_01.CommandCodes.SetupDev2; }
 		}
     }
 }

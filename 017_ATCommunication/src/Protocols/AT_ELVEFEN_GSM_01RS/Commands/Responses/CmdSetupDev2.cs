@@ -10,7 +10,7 @@ namespace AT.Communication.Protocols.AT_ELVEFEN_GSM_01RS.Commands.Responses
     {
 		public override Byte Code
 		{
-			get { return 0x11; }
+			get { return AT_ELVEFEN_GSM_01.CommandCodes.SetupDev2; }
 		}
     }
 }
