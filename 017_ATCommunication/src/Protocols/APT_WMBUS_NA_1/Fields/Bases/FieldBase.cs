@@ -90,8 +90,7 @@ namespace AT.Communication.Protocols.APT_WMBUS_NA_1.Fields.Bases
             // changes the copy and leaves the caller's array as it was.
             var subData = new byte[requiredByteDataLength];
             Array.Copy(data, index, subData, 0, subData.Length);
-            var value = Decode(subData);
-            return value;
+            return Decode(subData);
         }
 
         public abstract bool Decode(byte[] data, bool isRead);
@@ -195,7 +194,7 @@ namespace AT.Communication.Protocols.APT_WMBUS_NA_1.Fields.Bases
             var position = this.BitOffset + this.Length <= this.Data.Length * 8
                 ? this.Length
                 : this.Data.Length * 8 - this.BitOffset;
-            var result = new System.Collections.BitArray((int) position);
+            var result = new System.Collections.BitArray(position);
             byte offset = this.BitOffset;
             for (int index = this.Data.Length - 1; index >= 0; index--)
             {
