@@ -9,32 +9,32 @@ namespace Torroza.Terminals.WindowsMobile.Database {
 			[global::System.Diagnostics.DebuggerNonUserCode()]
 			protected override void OnRowChanged(global::System.Data.DataRowChangeEventArgs e) {
 				base.OnRowChanged(e);
-				if ((this.dd != null)) {
-					this.dd(this, new NotesRowChangeEvent(((NotesRow)(e.Row)), e.Action));
+				if ((this.notesRowChangedHandler != null)) {
+					this.notesRowChangedHandler(this, new NotesRowChangeEvent(((NotesRow)(e.Row)), e.Action));
 				}
 			}
 			
 			[global::System.Diagnostics.DebuggerNonUserCode()]
 			protected override void OnRowChanging(global::System.Data.DataRowChangeEventArgs e) {
 				base.OnRowChanging(e);
-				if ((this.dc != null)) {
-					this.dc(this, new NotesRowChangeEvent(((NotesRow)(e.Row)), e.Action));
+				if ((this.notesRowChangingHandler != null)) {
+					this.notesRowChangingHandler(this, new NotesRowChangeEvent(((NotesRow)(e.Row)), e.Action));
 				}
 			}
 			
 			[global::System.Diagnostics.DebuggerNonUserCode()]
 			protected override void OnRowDeleted(global::System.Data.DataRowChangeEventArgs e) {
 				base.OnRowDeleted(e);
-				if ((this.df != null)) {
-					this.df(this, new NotesRowChangeEvent(((NotesRow)(e.Row)), e.Action));
+				if ((this.notesRowDeletedHandler != null)) {
+					this.notesRowDeletedHandler(this, new NotesRowChangeEvent(((NotesRow)(e.Row)), e.Action));
 				}
 			}
 			
 			[global::System.Diagnostics.DebuggerNonUserCode()]
 			protected override void OnRowDeleting(global::System.Data.DataRowChangeEventArgs e) {
 				base.OnRowDeleting(e);
-				if ((this.de != null)) {
-					this.de(this, new NotesRowChangeEvent(((NotesRow)(e.Row)), e.Action));
+				if ((this.notesRowDeletingHandler != null)) {
+					this.notesRowDeletingHandler(this, new NotesRowChangeEvent(((NotesRow)(e.Row)), e.Action));
 				}
 			}
 			

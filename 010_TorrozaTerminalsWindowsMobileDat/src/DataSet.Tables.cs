@@ -227,7 +227,7 @@ namespace Torroza.Terminals.WindowsMobile.Database {
         }
 
         public partial class NotesDataTable {
-            private NotesRowChangeEventHandler dc, dd, de, df;
+            private NotesRowChangeEventHandler notesRowChangingHandler, notesRowChangedHandler, notesRowDeletingHandler, notesRowDeletedHandler;
             public NotesDataTable() { TableName = "Notes"; BeginInit(); InitClass(); EndInit(); }
             internal NotesDataTable(DataTable table) { TableName = table.TableName; }
             public DataColumn IdColumn { get { return Columns["Id"]; } }
