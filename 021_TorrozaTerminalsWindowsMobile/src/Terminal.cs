@@ -159,14 +159,14 @@ namespace Torroza.Terminals.WindowsMobile {
         public override List<DeviceTypes> ServedDeviceTypes {
             get {
                 return new List<DeviceTypes>() { 
-                    (DeviceTypes)1, (DeviceTypes)4, (DeviceTypes)7, (DeviceTypes)8, (DeviceTypes)9,
-                    (DeviceTypes)10, (DeviceTypes)11, (DeviceTypes)38, (DeviceTypes)135, (DeviceTypes)12,
-                    (DeviceTypes)107, (DeviceTypes)44, (DeviceTypes)45, (DeviceTypes)125, (DeviceTypes)137,
-                    (DeviceTypes)14, (DeviceTypes)138, (DeviceTypes)15, (DeviceTypes)16, (DeviceTypes)17,
-                    (DeviceTypes)18, (DeviceTypes)19, (DeviceTypes)20, (DeviceTypes)260, (DeviceTypes)21,
-                    (DeviceTypes)37, (DeviceTypes)26, (DeviceTypes)27, (DeviceTypes)28, (DeviceTypes)24,
-                    (DeviceTypes)23, (DeviceTypes)25, (DeviceTypes)13, (DeviceTypes)39, (DeviceTypes)40,
-                    (DeviceTypes)41, (DeviceTypes)42, (DeviceTypes)109
+                    DeviceTypes.AtWmbus01, DeviceTypes.AtWmbus04, DeviceTypes.AtWmbus07, DeviceTypes.AtWmbus08, DeviceTypes.AtWmbus09,
+                    DeviceTypes.AtWmbus10, DeviceTypes.AtWmbus11, DeviceTypes.AtWmbus112, DeviceTypes.AtWmbus161, DeviceTypes.AtWmbus162,
+                    DeviceTypes.AtWmbus17, DeviceTypes.AtWmbus18Ah, DeviceTypes.AtWmbus18Bh, DeviceTypes.AtWmbus19, DeviceTypes.AtWmbusMr01,
+                    DeviceTypes.AtWmbusMr01z, DeviceTypes.AtWmbusMr02, DeviceTypes.AtWmbusMr02z, DeviceTypes.AtWmbusMr03z, DeviceTypes.AtWmbusMr04z,
+                    DeviceTypes.AtWmbusMr05z, DeviceTypes.AtWmbusMr06z, DeviceTypes.AtWmbusMr07z, DeviceTypes.AtWmbusMr08z, DeviceTypes.AtWmbusMr09z,
+                    DeviceTypes.AtWmbusMr10, DeviceTypes.Eitn305, DeviceTypes.Eitn3051, DeviceTypes.Eitn306, DeviceTypes.UnifloGxE,
+                    DeviceTypes.UnifloGxS, DeviceTypes.AtWmbusG01, DeviceTypes.CalviVo, DeviceTypes.SolvoDexNa2, DeviceTypes.SolvoDexNa3,
+                    DeviceTypes.SolvoDexNa4, DeviceTypes.SolvoDexNa5, DeviceTypes.SolvoDexNa6
                 };
             }
         }
