@@ -168,16 +168,16 @@ namespace Torroza.Terminals.SonarMobile1.Models
                 {
                     // This flag has no active bit, so the alarm is always stored and never active.
                     // The test-system flag below behaves the same way.
-                    var backflow = new AlarmRead(this);
-                    backflow.AlarmType = EventTypes.MeasurementWithoutChange;
-                    backflow.FirstOcurence = null;
-                    backflow.LastOcurence = null;
-                    backflow.Count = null;
-                    backflow.Duration = null;
-                    backflow.IsStored = true;
-                    backflow.IsActive = false;
+                    var alarm = new AlarmRead(this);
+                    alarm.AlarmType = EventTypes.MeasurementWithoutChange;
+                    alarm.FirstOcurence = null;
+                    alarm.LastOcurence = null;
+                    alarm.Count = null;
+                    alarm.Duration = null;
+                    alarm.IsStored = true;
+                    alarm.IsActive = false;
 
-                    alarms.Add(backflow);
+                    alarms.Add(alarm);
                 }
 
                 //magnes
@@ -187,121 +187,121 @@ namespace Torroza.Terminals.SonarMobile1.Models
                     // its active state comes from a third bit. For the magnet, bit 1 (0x0002) or
                     // bit 9 (0x0200) marks it stored, and bit 17 (0x20000) marks it active. These
                     // flags bring no dates, counts or durations, so those fields stay null.
-                    var backflow = new AlarmRead(this);
-                    backflow.AlarmType = EventTypes.MagneticField;
-                    backflow.FirstOcurence = null;
-                    backflow.LastOcurence = null;
-                    backflow.Count = null;
-                    backflow.Duration = null;
-                    backflow.IsStored = true;
-                    backflow.IsActive = (readRow.BŁĄD & 0x20000) != 0;
+                    var alarm = new AlarmRead(this);
+                    alarm.AlarmType = EventTypes.MagneticField;
+                    alarm.FirstOcurence = null;
+                    alarm.LastOcurence = null;
+                    alarm.Count = null;
+                    alarm.Duration = null;
+                    alarm.IsStored = true;
+                    alarm.IsActive = (readRow.BŁĄD & 0x20000) != 0;
 
-                    alarms.Add(backflow);
+                    alarms.Add(alarm);
                 }
 
                 //zdjecie
                 if ((readRow.BŁĄD & 0x04) != 0 || (readRow.BŁĄD & 0x400) != 0)
                 {
-                    var backflow = new AlarmRead(this);
-                    backflow.AlarmType = EventTypes.DeviceRemoved;
-                    backflow.FirstOcurence = null;
-                    backflow.LastOcurence = null;
-                    backflow.Count = null;
-                    backflow.Duration = null;
-                    backflow.IsStored = true;
-                    backflow.IsActive = (readRow.BŁĄD & 0x40000) != 0;
+                    var alarm = new AlarmRead(this);
+                    alarm.AlarmType = EventTypes.DeviceRemoved;
+                    alarm.FirstOcurence = null;
+                    alarm.LastOcurence = null;
+                    alarm.Count = null;
+                    alarm.Duration = null;
+                    alarm.IsStored = true;
+                    alarm.IsActive = (readRow.BŁĄD & 0x40000) != 0;
 
-                    alarms.Add(backflow);
+                    alarms.Add(alarm);
                 }
 
                 //wyciek
                 if ((readRow.BŁĄD & 0x08) != 0 || (readRow.BŁĄD & 0x800) != 0)
                 {
-                    var backflow = new AlarmRead(this);
-                    backflow.AlarmType = EventTypes.Leakage;
-                    backflow.FirstOcurence = null;
-                    backflow.LastOcurence = null;
-                    backflow.Count = null;
-                    backflow.Duration = null;
-                    backflow.IsStored = true;
-                    backflow.IsActive = (readRow.BŁĄD & 0x80000) != 0;
+                    var alarm = new AlarmRead(this);
+                    alarm.AlarmType = EventTypes.Leakage;
+                    alarm.FirstOcurence = null;
+                    alarm.LastOcurence = null;
+                    alarm.Count = null;
+                    alarm.Duration = null;
+                    alarm.IsStored = true;
+                    alarm.IsActive = (readRow.BŁĄD & 0x80000) != 0;
 
-                    alarms.Add(backflow);
+                    alarms.Add(alarm);
                 }
 
                 //przeciecie
                 if ((readRow.BŁĄD & 0x10) != 0 || (readRow.BŁĄD & 0x1000) != 0)
                 {
-                    var backflow = new AlarmRead(this);
-                    backflow.AlarmType = EventTypes.SealDamaged;
-                    backflow.FirstOcurence = null;
-                    backflow.LastOcurence = null;
-                    backflow.Count = null;
-                    backflow.Duration = null;
-                    backflow.IsStored = true;
-                    backflow.IsActive = (readRow.BŁĄD & 0x200000) != 0;
+                    var alarm = new AlarmRead(this);
+                    alarm.AlarmType = EventTypes.SealDamaged;
+                    alarm.FirstOcurence = null;
+                    alarm.LastOcurence = null;
+                    alarm.Count = null;
+                    alarm.Duration = null;
+                    alarm.IsStored = true;
+                    alarm.IsActive = (readRow.BŁĄD & 0x200000) != 0;
 
-                    alarms.Add(backflow);
+                    alarms.Add(alarm);
                 }
 
                 //odwrotny przeplyw
                 if ((readRow.BŁĄD & 0x20) != 0 || (readRow.BŁĄD & 0x2000) != 0)
                 {
-                    var backflow = new AlarmRead(this);
-                    backflow.AlarmType = EventTypes.ReverseFlow;
-                    backflow.FirstOcurence = null;
-                    backflow.LastOcurence = null;
-                    backflow.Count = null;
-                    backflow.Duration = null;
-                    backflow.IsStored = true;
-                    backflow.IsActive = (readRow.BŁĄD & 0x400000) != 0;
+                    var alarm = new AlarmRead(this);
+                    alarm.AlarmType = EventTypes.ReverseFlow;
+                    alarm.FirstOcurence = null;
+                    alarm.LastOcurence = null;
+                    alarm.Count = null;
+                    alarm.Duration = null;
+                    alarm.IsStored = true;
+                    alarm.IsActive = (readRow.BŁĄD & 0x400000) != 0;
 
-                    alarms.Add(backflow);
+                    alarms.Add(alarm);
                 }
 
                 //przekroczenie
                 if ((readRow.BŁĄD & 0x40) != 0 || (readRow.BŁĄD & 0x4000) != 0)
                 {
-                    var backflow = new AlarmRead(this);
-                    backflow.AlarmType = EventTypes.MaxFlow;
-                    backflow.FirstOcurence = null;
-                    backflow.LastOcurence = null;
-                    backflow.Count = null;
-                    backflow.Duration = null;
-                    backflow.IsStored = true;
-                    backflow.IsActive = (readRow.BŁĄD & 0x800000) != 0;
+                    var alarm = new AlarmRead(this);
+                    alarm.AlarmType = EventTypes.MaxFlow;
+                    alarm.FirstOcurence = null;
+                    alarm.LastOcurence = null;
+                    alarm.Count = null;
+                    alarm.Duration = null;
+                    alarm.IsStored = true;
+                    alarm.IsActive = (readRow.BŁĄD & 0x800000) != 0;
 
-                    alarms.Add(backflow);
+                    alarms.Add(alarm);
                 }
 
                 //reverse flow
                 if ((readRow.BŁĄD & 0x80) != 0 || (readRow.BŁĄD & 0x8000) != 0)
                 {
-                    var backflow = new AlarmRead(this);
-                    backflow.AlarmType = EventTypes.ReverseFlow;
-                    backflow.FirstOcurence = null;
-                    backflow.LastOcurence = null;
-                    backflow.Count = null;
-                    backflow.Duration = null;
-                    backflow.IsStored = true;
-                    backflow.IsActive = (readRow.BŁĄD & 0x800000) != 0;
+                    var alarm = new AlarmRead(this);
+                    alarm.AlarmType = EventTypes.ReverseFlow;
+                    alarm.FirstOcurence = null;
+                    alarm.LastOcurence = null;
+                    alarm.Count = null;
+                    alarm.Duration = null;
+                    alarm.IsStored = true;
+                    alarm.IsActive = (readRow.BŁĄD & 0x800000) != 0;
 
-                    alarms.Add(backflow);
+                    alarms.Add(alarm);
                 }
 
                 //test system
                 if ((readRow.BŁĄD & 0x100) != 0)
                 {
-                    var backflow = new AlarmRead(this);
-                    backflow.AlarmType = EventTypes.Autotest;
-                    backflow.FirstOcurence = null;
-                    backflow.LastOcurence = null;
-                    backflow.Count = null;
-                    backflow.Duration = null;
-                    backflow.IsStored = true;
-                    backflow.IsActive = false;
+                    var alarm = new AlarmRead(this);
+                    alarm.AlarmType = EventTypes.Autotest;
+                    alarm.FirstOcurence = null;
+                    alarm.LastOcurence = null;
+                    alarm.Count = null;
+                    alarm.Duration = null;
+                    alarm.IsStored = true;
+                    alarm.IsActive = false;
                     
-                    alarms.Add(backflow);
+                    alarms.Add(alarm);
                 }
 
                 #endregion
@@ -316,106 +316,106 @@ namespace Torroza.Terminals.SonarMobile1.Models
                     // This family uses the same layout of two stored bits plus an active bit. Here
                     // bit 0 (0x0001) or bit 8 (0x0100) marks the alarm stored, and bit 16
                     // (0x10000) marks it active.
-                    var backflow = new AlarmRead(this);
-                    backflow.AlarmType = EventTypes.MeasurementWithoutChange;
-                    backflow.FirstOcurence = null;
-                    backflow.LastOcurence = null;
-                    backflow.Count = null;
-                    backflow.Duration = null;
-                    backflow.IsStored = true;
-                    backflow.IsActive = (readRow.BŁĄD & 0x10000) != 0;
+                    var alarm = new AlarmRead(this);
+                    alarm.AlarmType = EventTypes.MeasurementWithoutChange;
+                    alarm.FirstOcurence = null;
+                    alarm.LastOcurence = null;
+                    alarm.Count = null;
+                    alarm.Duration = null;
+                    alarm.IsStored = true;
+                    alarm.IsActive = (readRow.BŁĄD & 0x10000) != 0;
 
-                    alarms.Add(backflow);
+                    alarms.Add(alarm);
                 }
 
                 //test system
                 if ((readRow.BŁĄD & 0x0002) != 0 || (readRow.BŁĄD & 0x200) != 0)
                 {
-                    var backflow = new AlarmRead(this);
-                    backflow.AlarmType = EventTypes.Autotest;
-                    backflow.FirstOcurence = null;
-                    backflow.LastOcurence = null;
-                    backflow.Count = null;
-                    backflow.Duration = null;
-                    backflow.IsStored = true;
-                    backflow.IsActive = (readRow.BŁĄD & 0x20000) != 0;
+                    var alarm = new AlarmRead(this);
+                    alarm.AlarmType = EventTypes.Autotest;
+                    alarm.FirstOcurence = null;
+                    alarm.LastOcurence = null;
+                    alarm.Count = null;
+                    alarm.Duration = null;
+                    alarm.IsStored = true;
+                    alarm.IsActive = (readRow.BŁĄD & 0x20000) != 0;
 
-                    alarms.Add(backflow);
+                    alarms.Add(alarm);
                 }
 
                 //nie pobrano danych z modułu hermetycznego
                 if ((readRow.BŁĄD & 0x04) != 0 || (readRow.BŁĄD & 0x400) != 0)
                 {
-                    var backflow = new AlarmRead(this);
-                    backflow.AlarmType = EventTypes.FrameDataError;
-                    backflow.FirstOcurence = null;
-                    backflow.LastOcurence = null;
-                    backflow.Count = null;
-                    backflow.Duration = null;
-                    backflow.IsStored = true;
-                    backflow.IsActive = (readRow.BŁĄD & 0x40000) != 0;
+                    var alarm = new AlarmRead(this);
+                    alarm.AlarmType = EventTypes.FrameDataError;
+                    alarm.FirstOcurence = null;
+                    alarm.LastOcurence = null;
+                    alarm.Count = null;
+                    alarm.Duration = null;
+                    alarm.IsStored = true;
+                    alarm.IsActive = (readRow.BŁĄD & 0x40000) != 0;
 
-                    alarms.Add(backflow);
+                    alarms.Add(alarm);
                 }
 
                 //przeciecie
                 if ((readRow.BŁĄD & 0x08) != 0 || (readRow.BŁĄD & 0x800) != 0)
                 {
-                    var backflow = new AlarmRead(this);
-                    backflow.AlarmType = EventTypes.SealDamaged;
-                    backflow.FirstOcurence = null;
-                    backflow.LastOcurence = null;
-                    backflow.Count = null;
-                    backflow.Duration = null;
-                    backflow.IsStored = true;
-                    backflow.IsActive = (readRow.BŁĄD & 0x80000) != 0;
+                    var alarm = new AlarmRead(this);
+                    alarm.AlarmType = EventTypes.SealDamaged;
+                    alarm.FirstOcurence = null;
+                    alarm.LastOcurence = null;
+                    alarm.Count = null;
+                    alarm.Duration = null;
+                    alarm.IsStored = true;
+                    alarm.IsActive = (readRow.BŁĄD & 0x80000) != 0;
 
-                    alarms.Add(backflow);
+                    alarms.Add(alarm);
                 }
 
                 //rozruch
                 if ((readRow.BŁĄD & 0x20) != 0 || (readRow.BŁĄD & 0x2000) != 0)
                 {
-                    var backflow = new AlarmRead(this);
-                    backflow.AlarmType = EventTypes.PowerOn;
-                    backflow.FirstOcurence = null;
-                    backflow.LastOcurence = null;
-                    backflow.Count = null;
-                    backflow.Duration = null;
-                    backflow.IsStored = true;
-                    backflow.IsActive = (readRow.BŁĄD & 0x200000) != 0;
+                    var alarm = new AlarmRead(this);
+                    alarm.AlarmType = EventTypes.PowerOn;
+                    alarm.FirstOcurence = null;
+                    alarm.LastOcurence = null;
+                    alarm.Count = null;
+                    alarm.Duration = null;
+                    alarm.IsStored = true;
+                    alarm.IsActive = (readRow.BŁĄD & 0x200000) != 0;
 
-                    alarms.Add(backflow);
+                    alarms.Add(alarm);
                 }
 
                 //odwrotny przeplyw
                 if ((readRow.BŁĄD & 0x40) != 0 || (readRow.BŁĄD & 0x4000) != 0)
                 {
-                    var backflow = new AlarmRead(this);
-                    backflow.AlarmType = EventTypes.ReverseFlow;
-                    backflow.FirstOcurence = null;
-                    backflow.LastOcurence = null;
-                    backflow.Count = null;
-                    backflow.Duration = null;
-                    backflow.IsStored = true;
-                    backflow.IsActive = (readRow.BŁĄD & 0x400000) != 0;
+                    var alarm = new AlarmRead(this);
+                    alarm.AlarmType = EventTypes.ReverseFlow;
+                    alarm.FirstOcurence = null;
+                    alarm.LastOcurence = null;
+                    alarm.Count = null;
+                    alarm.Duration = null;
+                    alarm.IsStored = true;
+                    alarm.IsActive = (readRow.BŁĄD & 0x400000) != 0;
 
-                    alarms.Add(backflow);
+                    alarms.Add(alarm);
                 }
 
                 //wyciek
                 if ((readRow.BŁĄD & 0x80) != 0 || (readRow.BŁĄD & 0x8000) != 0)
                 {
-                    var backflow = new AlarmRead(this);
-                    backflow.AlarmType = EventTypes.Leakage;
-                    backflow.FirstOcurence = null;
-                    backflow.LastOcurence = null;
-                    backflow.Count = null;
-                    backflow.Duration = null;
-                    backflow.IsStored = true;
-                    backflow.IsActive = (readRow.BŁĄD & 0x800000) != 0;
+                    var alarm = new AlarmRead(this);
+                    alarm.AlarmType = EventTypes.Leakage;
+                    alarm.FirstOcurence = null;
+                    alarm.LastOcurence = null;
+                    alarm.Count = null;
+                    alarm.Duration = null;
+                    alarm.IsStored = true;
+                    alarm.IsActive = (readRow.BŁĄD & 0x800000) != 0;
 
-                    alarms.Add(backflow);
+                    alarms.Add(alarm);
                 }
 
                 #endregion
@@ -445,64 +445,64 @@ namespace Torroza.Terminals.SonarMobile1.Models
                             // throws. A missing key still adds the alarm, with those details left
                             // null.
                             var hasFirst = urzadzenie.Parametry.ContainsKey((byte)0x80);
-                            var backflow = new AlarmRead(this);
-                            backflow.AlarmType = EventTypes.MagneticField;
-                            backflow.FirstOcurence = (DateTime?)(hasFirst ? ((Parametr[])urzadzenie.Parametry[0x80].Wartość)[0].Wartość : null);
-                            backflow.LastOcurence = (DateTime?)(hasFirst ? ((Parametr[])urzadzenie.Parametry[0x80].Wartość)[1].Wartość : null);
-                            backflow.Count = (int?)(hasFirst ? ((Parametr[])urzadzenie.Parametry[0x80].Wartość)[2].Wartość : null);
-                            backflow.Duration = (TimeSpan?)(hasFirst ? ((Parametr[])urzadzenie.Parametry[0x80].Wartość)[3].Wartość : null);
-                            backflow.IsStored = true;
-                            backflow.IsActive = (readRow.BŁĄD & 0x10000) != 0;
+                            var alarm = new AlarmRead(this);
+                            alarm.AlarmType = EventTypes.MagneticField;
+                            alarm.FirstOcurence = (DateTime?)(hasFirst ? ((Parametr[])urzadzenie.Parametry[0x80].Wartość)[0].Wartość : null);
+                            alarm.LastOcurence = (DateTime?)(hasFirst ? ((Parametr[])urzadzenie.Parametry[0x80].Wartość)[1].Wartość : null);
+                            alarm.Count = (int?)(hasFirst ? ((Parametr[])urzadzenie.Parametry[0x80].Wartość)[2].Wartość : null);
+                            alarm.Duration = (TimeSpan?)(hasFirst ? ((Parametr[])urzadzenie.Parametry[0x80].Wartość)[3].Wartość : null);
+                            alarm.IsStored = true;
+                            alarm.IsActive = (readRow.BŁĄD & 0x10000) != 0;
 
-                            alarms.Add(backflow);
+                            alarms.Add(alarm);
                         }
 
                         //magnes 2
                         if ((readRow.BŁĄD & 0x02) != 0)
                         {
                             var hasFirst = urzadzenie.Parametry.ContainsKey((byte)0x81);
-                            var backflow = new AlarmRead(this);
-                            backflow.AlarmType = EventTypes.Leakage;
-                            backflow.FirstOcurence = (DateTime?)(hasFirst ? ((Parametr[])urzadzenie.Parametry[0x81].Wartość)[0].Wartość : null);
-                            backflow.LastOcurence = (DateTime?)(hasFirst ? ((Parametr[])urzadzenie.Parametry[0x81].Wartość)[1].Wartość : null);
-                            backflow.Count = (int?)(hasFirst ? ((Parametr[])urzadzenie.Parametry[0x81].Wartość)[2].Wartość : null);
-                            backflow.Duration = (TimeSpan?)(hasFirst ? ((Parametr[])urzadzenie.Parametry[0x81].Wartość)[3].Wartość : null);
-                            backflow.IsStored = true;
-                            backflow.IsActive = (readRow.BŁĄD & 0x20000) != 0;
+                            var alarm = new AlarmRead(this);
+                            alarm.AlarmType = EventTypes.Leakage;
+                            alarm.FirstOcurence = (DateTime?)(hasFirst ? ((Parametr[])urzadzenie.Parametry[0x81].Wartość)[0].Wartość : null);
+                            alarm.LastOcurence = (DateTime?)(hasFirst ? ((Parametr[])urzadzenie.Parametry[0x81].Wartość)[1].Wartość : null);
+                            alarm.Count = (int?)(hasFirst ? ((Parametr[])urzadzenie.Parametry[0x81].Wartość)[2].Wartość : null);
+                            alarm.Duration = (TimeSpan?)(hasFirst ? ((Parametr[])urzadzenie.Parametry[0x81].Wartość)[3].Wartość : null);
+                            alarm.IsStored = true;
+                            alarm.IsActive = (readRow.BŁĄD & 0x20000) != 0;
 
-                            alarms.Add(backflow);
+                            alarms.Add(alarm);
                         }
 
                         //zdjecie
                         if ((readRow.BŁĄD & 0x04) != 0)
                         {
                             var hasFirst = urzadzenie.Parametry.ContainsKey((byte)0x82);
-                            var backflow = new AlarmRead(this);
-                            backflow.AlarmType = EventTypes.DeviceRemoved;
-                            backflow.FirstOcurence = (DateTime?)(hasFirst ? ((Parametr[])urzadzenie.Parametry[0x82].Wartość)[0].Wartość : null);
-                            backflow.LastOcurence = (DateTime?)(hasFirst ? ((Parametr[])urzadzenie.Parametry[0x82].Wartość)[1].Wartość : null);
-                            backflow.Count = (int?)(hasFirst ? ((Parametr[])urzadzenie.Parametry[0x82].Wartość)[2].Wartość : null);
-                            backflow.Duration = (TimeSpan?)(hasFirst ? ((Parametr[])urzadzenie.Parametry[0x82].Wartość)[3].Wartość : null);
-                            backflow.IsStored = true;
-                            backflow.IsActive = (readRow.BŁĄD & 0x40000) != 0;
+                            var alarm = new AlarmRead(this);
+                            alarm.AlarmType = EventTypes.DeviceRemoved;
+                            alarm.FirstOcurence = (DateTime?)(hasFirst ? ((Parametr[])urzadzenie.Parametry[0x82].Wartość)[0].Wartość : null);
+                            alarm.LastOcurence = (DateTime?)(hasFirst ? ((Parametr[])urzadzenie.Parametry[0x82].Wartość)[1].Wartość : null);
+                            alarm.Count = (int?)(hasFirst ? ((Parametr[])urzadzenie.Parametry[0x82].Wartość)[2].Wartość : null);
+                            alarm.Duration = (TimeSpan?)(hasFirst ? ((Parametr[])urzadzenie.Parametry[0x82].Wartość)[3].Wartość : null);
+                            alarm.IsStored = true;
+                            alarm.IsActive = (readRow.BŁĄD & 0x40000) != 0;
 
-                            alarms.Add(backflow);
+                            alarms.Add(alarm);
                         }
 
                         //przeciecie
                         if ((readRow.BŁĄD & 0x08) != 0)
                         {
                             var hasFirst = urzadzenie.Parametry.ContainsKey((byte)0x83);
-                            var backflow = new AlarmRead(this);
-                            backflow.AlarmType = EventTypes.SealDamaged;
-                            backflow.FirstOcurence = (DateTime?)(hasFirst ? ((Parametr[])urzadzenie.Parametry[0x83].Wartość)[0].Wartość : null);
-                            backflow.LastOcurence = (DateTime?)(hasFirst ? ((Parametr[])urzadzenie.Parametry[0x83].Wartość)[1].Wartość : null);
-                            backflow.Count = (int?)(hasFirst ? ((Parametr[])urzadzenie.Parametry[0x83].Wartość)[2].Wartość : null);
-                            backflow.Duration = (TimeSpan?)(hasFirst ? ((Parametr[])urzadzenie.Parametry[0x83].Wartość)[3].Wartość : null);
-                            backflow.IsStored = true;
-                            backflow.IsActive = (readRow.BŁĄD & 0x80000) != 0;
+                            var alarm = new AlarmRead(this);
+                            alarm.AlarmType = EventTypes.SealDamaged;
+                            alarm.FirstOcurence = (DateTime?)(hasFirst ? ((Parametr[])urzadzenie.Parametry[0x83].Wartość)[0].Wartość : null);
+                            alarm.LastOcurence = (DateTime?)(hasFirst ? ((Parametr[])urzadzenie.Parametry[0x83].Wartość)[1].Wartość : null);
+                            alarm.Count = (int?)(hasFirst ? ((Parametr[])urzadzenie.Parametry[0x83].Wartość)[2].Wartość : null);
+                            alarm.Duration = (TimeSpan?)(hasFirst ? ((Parametr[])urzadzenie.Parametry[0x83].Wartość)[3].Wartość : null);
+                            alarm.IsStored = true;
+                            alarm.IsActive = (readRow.BŁĄD & 0x80000) != 0;
 
-                            alarms.Add(backflow);
+                            alarms.Add(alarm);
                         }
 
                         //reverse flow
@@ -511,64 +511,64 @@ namespace Torroza.Terminals.SonarMobile1.Models
                             // For the flow and limit alarms in this family, the fourth element is
                             // read as a volume, not a duration.
                             var hasFirst = urzadzenie.Parametry.ContainsKey((byte)0x84);
-                            var backflow = new AlarmRead(this);
-                            backflow.AlarmType = EventTypes.ReverseFlow;
-                            backflow.FirstOcurence = (DateTime?)(hasFirst ? ((Parametr[])urzadzenie.Parametry[0x84].Wartość)[0].Wartość : null);
-                            backflow.LastOcurence = (DateTime?)(hasFirst ? ((Parametr[])urzadzenie.Parametry[0x84].Wartość)[1].Wartość : null);
-                            backflow.Count = (int?)(hasFirst ? ((Parametr[])urzadzenie.Parametry[0x84].Wartość)[2].Wartość : null);
-                            backflow.Volume = (decimal?)(hasFirst ? ((Parametr[])urzadzenie.Parametry[0x84].Wartość)[3].Wartość : null);
-                            backflow.IsStored = true;
-                            backflow.IsActive = (readRow.BŁĄD & 0x100000) != 0;
+                            var alarm = new AlarmRead(this);
+                            alarm.AlarmType = EventTypes.ReverseFlow;
+                            alarm.FirstOcurence = (DateTime?)(hasFirst ? ((Parametr[])urzadzenie.Parametry[0x84].Wartość)[0].Wartość : null);
+                            alarm.LastOcurence = (DateTime?)(hasFirst ? ((Parametr[])urzadzenie.Parametry[0x84].Wartość)[1].Wartość : null);
+                            alarm.Count = (int?)(hasFirst ? ((Parametr[])urzadzenie.Parametry[0x84].Wartość)[2].Wartość : null);
+                            alarm.Volume = (decimal?)(hasFirst ? ((Parametr[])urzadzenie.Parametry[0x84].Wartość)[3].Wartość : null);
+                            alarm.IsStored = true;
+                            alarm.IsActive = (readRow.BŁĄD & 0x100000) != 0;
 
-                            alarms.Add(backflow);
+                            alarms.Add(alarm);
                         }
 
                         //przekroczenie
                         if ((readRow.BŁĄD & 0x20) != 0)
                         {
                             var hasFirst = urzadzenie.Parametry.ContainsKey((byte)0x85);
-                            var backflow = new AlarmRead(this);
-                            backflow.AlarmType = EventTypes.MaxFlow;
-                            backflow.FirstOcurence = (DateTime?)(hasFirst ? ((Parametr[])urzadzenie.Parametry[0x85].Wartość)[0].Wartość : null);
-                            backflow.LastOcurence = (DateTime?)(hasFirst ? ((Parametr[])urzadzenie.Parametry[0x85].Wartość)[1].Wartość : null);
-                            backflow.Count = (int?)(hasFirst ? ((Parametr[])urzadzenie.Parametry[0x85].Wartość)[2].Wartość : null);
-                            backflow.Volume = (decimal?)(hasFirst ? ((Parametr[])urzadzenie.Parametry[0x85].Wartość)[3].Wartość : null);
-                            backflow.IsStored = true;
-                            backflow.IsActive = (readRow.BŁĄD & 0x200000) != 0;
+                            var alarm = new AlarmRead(this);
+                            alarm.AlarmType = EventTypes.MaxFlow;
+                            alarm.FirstOcurence = (DateTime?)(hasFirst ? ((Parametr[])urzadzenie.Parametry[0x85].Wartość)[0].Wartość : null);
+                            alarm.LastOcurence = (DateTime?)(hasFirst ? ((Parametr[])urzadzenie.Parametry[0x85].Wartość)[1].Wartość : null);
+                            alarm.Count = (int?)(hasFirst ? ((Parametr[])urzadzenie.Parametry[0x85].Wartość)[2].Wartość : null);
+                            alarm.Volume = (decimal?)(hasFirst ? ((Parametr[])urzadzenie.Parametry[0x85].Wartość)[3].Wartość : null);
+                            alarm.IsStored = true;
+                            alarm.IsActive = (readRow.BŁĄD & 0x200000) != 0;
 
-                            alarms.Add(backflow);
+                            alarms.Add(alarm);
                         }
 
                         //odwrotny przeplyw
                         if ((readRow.BŁĄD & 0x40) != 0)
                         {
                             var hasFirst = urzadzenie.Parametry.ContainsKey((byte)0x86);
-                            var backflow = new AlarmRead(this);
-                            backflow.AlarmType = EventTypes.ReverseFlow;
-                            backflow.FirstOcurence = (DateTime?)(hasFirst ? ((Parametr[])urzadzenie.Parametry[0x86].Wartość)[0].Wartość : null);
-                            backflow.LastOcurence = (DateTime?)(hasFirst ? ((Parametr[])urzadzenie.Parametry[0x86].Wartość)[1].Wartość : null);
-                            backflow.Count = (int?)(hasFirst ? ((Parametr[])urzadzenie.Parametry[0x86].Wartość)[2].Wartość : null);
-                            backflow.Volume = (decimal?)(hasFirst ? ((Parametr[])urzadzenie.Parametry[0x86].Wartość)[3].Wartość : null);
-                            backflow.IsStored = true;
-                            backflow.IsActive = (readRow.BŁĄD & 0x400000) != 0;
+                            var alarm = new AlarmRead(this);
+                            alarm.AlarmType = EventTypes.ReverseFlow;
+                            alarm.FirstOcurence = (DateTime?)(hasFirst ? ((Parametr[])urzadzenie.Parametry[0x86].Wartość)[0].Wartość : null);
+                            alarm.LastOcurence = (DateTime?)(hasFirst ? ((Parametr[])urzadzenie.Parametry[0x86].Wartość)[1].Wartość : null);
+                            alarm.Count = (int?)(hasFirst ? ((Parametr[])urzadzenie.Parametry[0x86].Wartość)[2].Wartość : null);
+                            alarm.Volume = (decimal?)(hasFirst ? ((Parametr[])urzadzenie.Parametry[0x86].Wartość)[3].Wartość : null);
+                            alarm.IsStored = true;
+                            alarm.IsActive = (readRow.BŁĄD & 0x400000) != 0;
 
-                            alarms.Add(backflow);
+                            alarms.Add(alarm);
                         }
 
                         //Wyciek
                         if ((readRow.BŁĄD & 0x80) != 0)
                         {
                             var hasFirst = urzadzenie.Parametry.ContainsKey((byte)0x87);
-                            var backflow = new AlarmRead(this);
-                            backflow.AlarmType = EventTypes.Leakage;
-                            backflow.FirstOcurence = (DateTime?)(hasFirst ? ((Parametr[])urzadzenie.Parametry[0x87].Wartość)[0].Wartość : null);
-                            backflow.LastOcurence = (DateTime?)(hasFirst ? ((Parametr[])urzadzenie.Parametry[0x87].Wartość)[1].Wartość : null);
-                            backflow.Count = (int?)(hasFirst ? ((Parametr[])urzadzenie.Parametry[0x87].Wartość)[2].Wartość : null);
-                            backflow.Volume = (decimal?)(hasFirst ? ((Parametr[])urzadzenie.Parametry[0x87].Wartość)[3].Wartość : null);
-                            backflow.IsStored = true;
-                            backflow.IsActive = (readRow.BŁĄD & 0x800000) != 0;
+                            var alarm = new AlarmRead(this);
+                            alarm.AlarmType = EventTypes.Leakage;
+                            alarm.FirstOcurence = (DateTime?)(hasFirst ? ((Parametr[])urzadzenie.Parametry[0x87].Wartość)[0].Wartość : null);
+                            alarm.LastOcurence = (DateTime?)(hasFirst ? ((Parametr[])urzadzenie.Parametry[0x87].Wartość)[1].Wartość : null);
+                            alarm.Count = (int?)(hasFirst ? ((Parametr[])urzadzenie.Parametry[0x87].Wartość)[2].Wartość : null);
+                            alarm.Volume = (decimal?)(hasFirst ? ((Parametr[])urzadzenie.Parametry[0x87].Wartość)[3].Wartość : null);
+                            alarm.IsStored = true;
+                            alarm.IsActive = (readRow.BŁĄD & 0x800000) != 0;
 
-                            alarms.Add(backflow);
+                            alarms.Add(alarm);
                         }
 
                         //Week alarm
@@ -577,28 +577,28 @@ namespace Torroza.Terminals.SonarMobile1.Models
                             // Weak and strong alarms carry only first and last occurrence. No flag
                             // bit gives them an active state, so IsActive is always false.
                             var hasFirst = urzadzenie.Parametry.ContainsKey((byte)0x88);
-                            var backflow = new AlarmRead(this);
-                            backflow.AlarmType = EventTypes.M04_Potres;
-                            backflow.FirstOcurence = (DateTime?)(hasFirst ? ((Parametr[])urzadzenie.Parametry[0x88].Wartość)[0].Wartość : null);
-                            backflow.LastOcurence = (DateTime?)(hasFirst ? ((Parametr[])urzadzenie.Parametry[0x88].Wartość)[1].Wartość : null);
-                            backflow.IsStored = true;
-                            backflow.IsActive = false;
+                            var alarm = new AlarmRead(this);
+                            alarm.AlarmType = EventTypes.M04_Potres;
+                            alarm.FirstOcurence = (DateTime?)(hasFirst ? ((Parametr[])urzadzenie.Parametry[0x88].Wartość)[0].Wartość : null);
+                            alarm.LastOcurence = (DateTime?)(hasFirst ? ((Parametr[])urzadzenie.Parametry[0x88].Wartość)[1].Wartość : null);
+                            alarm.IsStored = true;
+                            alarm.IsActive = false;
 
-                            alarms.Add(backflow);
+                            alarms.Add(alarm);
                         }
 
                         //Strong Alarm
                         if ((readRow.BŁĄD & 0x200) != 0)
                         {
                             var hasFirst = urzadzenie.Parametry.ContainsKey((byte)0x89);
-                            var backflow = new AlarmRead(this);
-                            backflow.AlarmType = EventTypes.TemperatureOverflow;
-                            backflow.FirstOcurence = (DateTime?)(hasFirst ? ((Parametr[])urzadzenie.Parametry[0x89].Wartość)[0].Wartość : null);
-                            backflow.LastOcurence = (DateTime?)(hasFirst ? ((Parametr[])urzadzenie.Parametry[0x89].Wartość)[1].Wartość : null);
-                            backflow.IsStored = true;
-                            backflow.IsActive = false;
+                            var alarm = new AlarmRead(this);
+                            alarm.AlarmType = EventTypes.TemperatureOverflow;
+                            alarm.FirstOcurence = (DateTime?)(hasFirst ? ((Parametr[])urzadzenie.Parametry[0x89].Wartość)[0].Wartość : null);
+                            alarm.LastOcurence = (DateTime?)(hasFirst ? ((Parametr[])urzadzenie.Parametry[0x89].Wartość)[1].Wartość : null);
+                            alarm.IsStored = true;
+                            alarm.IsActive = false;
 
-                            alarms.Add(backflow);
+                            alarms.Add(alarm);
                         }
 
                         //test system
@@ -607,15 +607,15 @@ namespace Torroza.Terminals.SonarMobile1.Models
                             // For the test system, the third element is read as a duration, not a
                             // count.
                             var hasFirst = urzadzenie.Parametry.ContainsKey((byte)0x8A);
-                            var backflow = new AlarmRead(this);
-                            backflow.AlarmType = EventTypes.Autotest;
-                            backflow.FirstOcurence = (DateTime?)(hasFirst ? ((Parametr[])urzadzenie.Parametry[0x8A].Wartość)[0].Wartość : null);
-                            backflow.LastOcurence = (DateTime?)(hasFirst ? ((Parametr[])urzadzenie.Parametry[0x8A].Wartość)[1].Wartość : null);
-                            backflow.Duration = (TimeSpan?)(hasFirst ? ((Parametr[])urzadzenie.Parametry[0x8A].Wartość)[2].Wartość : null);
-                            backflow.IsStored = true;
-                            backflow.IsActive = false;
+                            var alarm = new AlarmRead(this);
+                            alarm.AlarmType = EventTypes.Autotest;
+                            alarm.FirstOcurence = (DateTime?)(hasFirst ? ((Parametr[])urzadzenie.Parametry[0x8A].Wartość)[0].Wartość : null);
+                            alarm.LastOcurence = (DateTime?)(hasFirst ? ((Parametr[])urzadzenie.Parametry[0x8A].Wartość)[1].Wartość : null);
+                            alarm.Duration = (TimeSpan?)(hasFirst ? ((Parametr[])urzadzenie.Parametry[0x8A].Wartość)[2].Wartość : null);
+                            alarm.IsStored = true;
+                            alarm.IsActive = false;
 
-                            alarms.Add(backflow);
+                            alarms.Add(alarm);
                         }
 
                         //pukanie
@@ -624,28 +624,28 @@ namespace Torroza.Terminals.SonarMobile1.Models
                             // Knocking and the following alarm carry first occurrence and duration
                             // only, in elements 0 and 1. There is no last occurrence or count.
                             var hasFirst = urzadzenie.Parametry.ContainsKey((byte)0x8B);
-                            var backflow = new AlarmRead(this);
-                            backflow.AlarmType = EventTypes.MagneticFieldDone;
-                            backflow.FirstOcurence = (DateTime?)(hasFirst ? ((Parametr[])urzadzenie.Parametry[0x8B].Wartość)[0].Wartość : null);
-                            backflow.Duration = (TimeSpan?)(hasFirst ? ((Parametr[])urzadzenie.Parametry[0x8B].Wartość)[1].Wartość : null);
-                            backflow.IsStored = true;
-                            backflow.IsActive = false;
+                            var alarm = new AlarmRead(this);
+                            alarm.AlarmType = EventTypes.MagneticFieldDone;
+                            alarm.FirstOcurence = (DateTime?)(hasFirst ? ((Parametr[])urzadzenie.Parametry[0x8B].Wartość)[0].Wartość : null);
+                            alarm.Duration = (TimeSpan?)(hasFirst ? ((Parametr[])urzadzenie.Parametry[0x8B].Wartość)[1].Wartość : null);
+                            alarm.IsStored = true;
+                            alarm.IsActive = false;
 
-                            alarms.Add(backflow);
+                            alarms.Add(alarm);
                         }
 
                         //br pracy
                         if ((readRow.BŁĄD & 0x1000) != 0)
                         {
                             var hasFirst = urzadzenie.Parametry.ContainsKey((byte)0x8C);
-                            var backflow = new AlarmRead(this);
-                            backflow.AlarmType = EventTypes.MeasurementWithoutChange;
-                            backflow.FirstOcurence = (DateTime?)(hasFirst ? ((Parametr[])urzadzenie.Parametry[0x8C].Wartość)[0].Wartość : null);
-                            backflow.Duration = (TimeSpan?)(hasFirst ? ((Parametr[])urzadzenie.Parametry[0x8C].Wartość)[1].Wartość : null);
-                            backflow.IsStored = true;
-                            backflow.IsActive = false;
+                            var alarm = new AlarmRead(this);
+                            alarm.AlarmType = EventTypes.MeasurementWithoutChange;
+                            alarm.FirstOcurence = (DateTime?)(hasFirst ? ((Parametr[])urzadzenie.Parametry[0x8C].Wartość)[0].Wartość : null);
+                            alarm.Duration = (TimeSpan?)(hasFirst ? ((Parametr[])urzadzenie.Parametry[0x8C].Wartość)[1].Wartość : null);
+                            alarm.IsStored = true;
+                            alarm.IsActive = false;
 
-                            alarms.Add(backflow);
+                            alarms.Add(alarm);
                         }
 
                         //wibracje
@@ -654,15 +654,15 @@ namespace Torroza.Terminals.SonarMobile1.Models
                             // Vibration carries first occurrence, last occurrence and count, with
                             // no duration.
                             var hasFirst = urzadzenie.Parametry.ContainsKey((byte)0x8E);
-                            var backflow = new AlarmRead(this);
-                            backflow.AlarmType = EventTypes.HardwareErorrs;
-                            backflow.FirstOcurence = (DateTime?)(hasFirst ? ((Parametr[])urzadzenie.Parametry[0x8E].Wartość)[0].Wartość : null);
-                            backflow.LastOcurence = (DateTime?)(hasFirst ? ((Parametr[])urzadzenie.Parametry[0x8E].Wartość)[1].Wartość : null);
-                            backflow.Count = (int?)(hasFirst ? ((Parametr[])urzadzenie.Parametry[0x8E].Wartość)[2].Wartość : null);
-                            backflow.IsStored = true;
-                            backflow.IsActive = false;
+                            var alarm = new AlarmRead(this);
+                            alarm.AlarmType = EventTypes.HardwareErorrs;
+                            alarm.FirstOcurence = (DateTime?)(hasFirst ? ((Parametr[])urzadzenie.Parametry[0x8E].Wartość)[0].Wartość : null);
+                            alarm.LastOcurence = (DateTime?)(hasFirst ? ((Parametr[])urzadzenie.Parametry[0x8E].Wartość)[1].Wartość : null);
+                            alarm.Count = (int?)(hasFirst ? ((Parametr[])urzadzenie.Parametry[0x8E].Wartość)[2].Wartość : null);
+                            alarm.IsStored = true;
+                            alarm.IsActive = false;
 
-                            alarms.Add(backflow);
+                            alarms.Add(alarm);
                         }
                     }
                 }
@@ -674,80 +674,80 @@ namespace Torroza.Terminals.SonarMobile1.Models
                         // In this family, each alarm's first occurrence comes from its own history
                         // column, decoded as a ParametrData6B. A null column leaves FirstOcurence
                         // null. IsStored and IsActive are never set in this branch.
-                        var backflow = new AlarmRead(this);
-                        backflow.AlarmType = EventTypes.ReverseFlow;
-                        backflow.FirstOcurence = null;
+                        var alarm = new AlarmRead(this);
+                        alarm.AlarmType = EventTypes.ReverseFlow;
+                        alarm.FirstOcurence = null;
                         if (!readRow.IsHIST_WSTECZNANull())
                         {
                             var parametr=new ParametrData6B(urzadzenie, 0x20, readRow.HIST_WSTECZNA);
-                            backflow.FirstOcurence = (DateTime)parametr.Wartość;
+                            alarm.FirstOcurence = (DateTime)parametr.Wartość;
                         }
                         // A null SUMA_WSTECZNA leaves Volume null rather than zero.
-                        backflow.Volume = !readRow.IsSUMA_WSTECZNANull() ? (decimal?)readRow.SUMA_WSTECZNA : null;
+                        alarm.Volume = !readRow.IsSUMA_WSTECZNANull() ? (decimal?)readRow.SUMA_WSTECZNA : null;
 
-                        alarms.Add(backflow);
+                        alarms.Add(alarm);
                     }
 
                     //przekroczenie
                     if ((readRow.BŁĄD & 0x02) != 0)
                     {
-                        var backflow = new AlarmRead(this);
-                        backflow.AlarmType = EventTypes.MaxFlow;
-                        backflow.FirstOcurence = null;
+                        var alarm = new AlarmRead(this);
+                        alarm.AlarmType = EventTypes.MaxFlow;
+                        alarm.FirstOcurence = null;
                         if (!readRow.IsHIST_MAXNull())
                         {
                             var parametr = new ParametrData6B(urzadzenie, 0x20, readRow.HIST_MAX);
-                            backflow.FirstOcurence = (DateTime?)(parametr.Wartość);
+                            alarm.FirstOcurence = (DateTime?)(parametr.Wartość);
                         }                       
 
-                        alarms.Add(backflow);
+                        alarms.Add(alarm);
                     }
 
                     //wyciek
                     if ((readRow.BŁĄD & 0x04) != 0)
                     {
-                        var backflow = new AlarmRead(this);
-                        backflow.AlarmType = EventTypes.Leakage;
-                        backflow.FirstOcurence = null;
+                        var alarm = new AlarmRead(this);
+                        alarm.AlarmType = EventTypes.Leakage;
+                        alarm.FirstOcurence = null;
                         if (!readRow.IsHIST_WYCIEKUNull())
                         {
                             var parametr = new ParametrData6B(urzadzenie, 0x20, readRow.HIST_WYCIEKU);
-                            backflow.FirstOcurence = (DateTime?)(parametr.Wartość);                            
+                            alarm.FirstOcurence = (DateTime?)(parametr.Wartość);                            
                         }
-                        alarms.Add(backflow);
+                        alarms.Add(alarm);
                     }
 
                     //Zdjecie
                     if ((readRow.BŁĄD & 0x10) != 0)
                     {
-                        var backflow = new AlarmRead(this);
-                        backflow.AlarmType = EventTypes.DeviceRemoved;
-                        backflow.FirstOcurence = null;
+                        var alarm = new AlarmRead(this);
+                        alarm.AlarmType = EventTypes.DeviceRemoved;
+                        alarm.FirstOcurence = null;
                         if (!readRow.IsHIST_ZDJĘCIANull())
                         {
                             var parametr = new ParametrData6B(urzadzenie, 0x20, readRow.HIST_ZDJĘCIA);
-                            backflow.FirstOcurence = (DateTime?)(parametr.Wartość);
+                            alarm.FirstOcurence = (DateTime?)(parametr.Wartość);
                         }
                         // CZAS_ZDJĘCIA is taken as seconds, so 90 becomes 00:01:30. A null value
                         // leaves Duration null.
-                        backflow.Duration = !readRow.IsCZAS_ZDJĘCIANull() ? TimeSpan.FromSeconds(readRow.CZAS_ZDJĘCIA.Value) : (TimeSpan?)null;
-                        alarms.Add(backflow);
+                        alarm.Duration = !readRow.IsCZAS_ZDJĘCIANull() ? TimeSpan.FromSeconds(readRow.CZAS_ZDJĘCIA.Value) : (TimeSpan?)null;
+                        alarms.Add(alarm);
                     }
 
                     //Magnes
                     if ((readRow.BŁĄD & 0x20) != 0)
                     {
-                        var backflow = new AlarmRead(this);
-                        backflow.AlarmType = EventTypes.MagneticField;
-                        backflow.FirstOcurence = null;
+                        var alarm = new AlarmRead(this);
+                        alarm.AlarmType = EventTypes.MagneticField;
+                        alarm.FirstOcurence = null;
                         if (!readRow.IsHIST_MAGNESNull())
                         {
                             var parametr = new ParametrData6B(urzadzenie, 0x20, readRow.HIST_MAGNES);
-                            backflow.FirstOcurence = (DateTime?)(parametr.Wartość);
+                            alarm.FirstOcurence = (DateTime?)(parametr.Wartość);
                         }
                         // CZAS_MAGNES is also taken as seconds, so 45 becomes 00:00:45.
-                        backflow.Duration = !readRow.IsCZAS_MAGNESNull() ? TimeSpan.FromSeconds(readRow.CZAS_MAGNES.Value) : (TimeSpan?)null;
-                        alarms.Add(backflow);
+                        alarm.Duration = !readRow.IsCZAS_MAGNESNull() ? TimeSpan.FromSeconds(readRow.CZAS_MAGNES.Value) : (TimeSpan?)null;
+                        alarms.Add(alarm);
                     }
                 }
 
