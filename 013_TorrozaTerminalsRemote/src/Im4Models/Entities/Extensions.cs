@@ -55,11 +55,11 @@ namespace Torroza.Terminals.Remote.Im4Models.Entities
             var staircases = buildings.SelectMany(e => e.Childrens).ToArray();
             var flats = staircases.SelectMany(e => e.Childrens).ToArray();
 
-            var b1 = buildings.SelectMany(e => e.MeasurementPoints).Count();
-            var c2 = staircases.SelectMany(e => e.MeasurementPoints).Count();
-            var d3 = flats.SelectMany(e => e.MeasurementPoints).Count();
+            var buildingPoints = buildings.SelectMany(e => e.MeasurementPoints).Count();
+            var staircasePoints = staircases.SelectMany(e => e.MeasurementPoints).Count();
+            var flatPoints = flats.SelectMany(e => e.MeasurementPoints).Count();
           
-            order.SetDeviceCount(b1 + c2 + d3);
+            order.SetDeviceCount(buildingPoints + staircasePoints + flatPoints);
             order.SetSuccessReadCount(0);
             order.SetEventsReadCount(0);
 
