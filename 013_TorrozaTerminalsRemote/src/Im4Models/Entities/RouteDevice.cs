@@ -64,13 +64,13 @@ namespace Torroza.Terminals.Remote.Im4Models.Entities
             // Equality uses only the device type and radio number. Id, MeasurementPoint and AesKey
             // are ignored, so the same meter on two measurement points counts as equal. A null
             // argument throws NullReferenceException.
-            var result1 = routeDevice.DeviceType.Equals(this.DeviceType);
-            var result2 = routeDevice.RadioNumber.Equals(this.RadioNumber);
+            var sameType = routeDevice.DeviceType.Equals(this.DeviceType);
+            var sameRadioNumber = routeDevice.RadioNumber.Equals(this.RadioNumber);
 
             // The hash uses the same two fields, so equal devices hash alike. It ORs the radio
             // number with the type shifted left 24 bits: type 1, number 5 gives 0x01000005.
             // Numbers at or above 2^24 overlap the type bits, so such hashes may collide.
-            return result1 && result2;
+            return sameType && sameRadioNumber;
         }
 
         /// <summary>
