@@ -209,15 +209,15 @@ namespace Torroza.Terminals.WindowsMobile.Models
         /// </summary>
         private LocationTypes GetLocation(string locationString)
         {
-            var dict = Enum.GetValues(typeof(LocationTypes)).OfType<LocationTypes>().ToDictionary(e => e.ToString(), e => e);
+            var types = Enum.GetValues(typeof(LocationTypes)).OfType<LocationTypes>().ToDictionary(e => e.ToString(), e => e);
             // ToDictionary throws if two locations share the same translated text.
-            var dict2 = Enum.GetValues(typeof(LocationTypes)).OfType<LocationTypes>().ToDictionary(e => Assets.Languages.LanguageManager.Current.GetString(e.ToString(),false), e => e);
+            var typesNamesDictionary = Enum.GetValues(typeof(LocationTypes)).OfType<LocationTypes>().ToDictionary(e => Assets.Languages.LanguageManager.Current.GetString(e.ToString(),false), e => e);
             var retVal = LocationTypes.Unknown;
             LocationTypes locationType;
-            if (dict.TryGetValue(locationString, out locationType))
+            if (types.TryGetValue(locationString, out locationType))
             {
                 retVal = locationType;
-            }else if (dict2.TryGetValue(locationString, out locationType))
+            }else if (typesNamesDictionary.TryGetValue(locationString, out locationType))
             {
                 retVal = locationType;
             }
