@@ -42,12 +42,12 @@ namespace Torroza.Terminals.Remote.Models
             IsExportByInkasentMT = false;
             IsExportByInkasentPc3 = true;
             Buildings = new System.Collections.ObjectModel.Collection<IRouteAddressNode>();
+            int nodePosition = 1;
             int buildingPosition = 1;
-            int buildingPosition2 = 1;
             // The lambdas share the two counters, so positions run 1, 2, 3… in OrderNumer order.
             // ToArray evaluates the query once, so a later enumeration cannot keep counting from
             // where the last one stopped.
-            Buildings = routeToAdd.Buildings.OrderBy(e => e.OrderNumer).Select(e => new RouteAddressNode(this, new AddressNode(this, e.AddressNode, null, buildingPosition++), buildingPosition2++)).ToArray();
+            Buildings = routeToAdd.Buildings.OrderBy(e => e.OrderNumer).Select(e => new RouteAddressNode(this, new AddressNode(this, e.AddressNode, null, nodePosition++), buildingPosition++)).ToArray();
         }
 
 

@@ -51,11 +51,11 @@ namespace Torroza.Terminals.WindowsMobile.Models
             // this route.
             dataSet.Route.Rows.Add(Row);
             Buildings = new Collection<IRouteAddressNode>();
+            int nodePosition = 1;
             int buildingPosition = 1;
-            int buildingPosition2 = 1;
             // Buildings are copied in their order number and renumbered from 1. Both counters move
             // together, so the node's position and the building position always match.
-            Buildings = routeToAdd.Buildings.OrderBy(e=>e.OrderNumer).Select(e => new RouteAddressNode(this, new AddressNode(this, e.AddressNode, null, dataSet, buildingPosition++), buildingPosition2++)).ToArray();
+            Buildings = routeToAdd.Buildings.OrderBy(e=>e.OrderNumer).Select(e => new RouteAddressNode(this, new AddressNode(this, e.AddressNode, null, dataSet, nodePosition++), buildingPosition++)).ToArray();
         }
 
         #endregion [ Constructors ]
