@@ -90,12 +90,12 @@ namespace Torroza.Terminals.WindowsMobile.Database
                     if (DataSet.Version != null)
                     {
                         // Only the first Version row is used; further rows are ignored.
-                        var w = DataSet.Version.Select(s => s.Database).FirstOrDefault();
-                        if (!String.IsNullOrEmpty(w))
-                            DatabaseVersion = new Version(w);
-                        var k = DataSet.Version.Select(s => s.Software).FirstOrDefault();
-                        if (!String.IsNullOrEmpty(k))
-                            SoftwareVersion = new Version(k);
+                        var databaseVersionText = DataSet.Version.Select(s => s.Database).FirstOrDefault();
+                        if (!String.IsNullOrEmpty(databaseVersionText))
+                            DatabaseVersion = new Version(databaseVersionText);
+                        var softwareVersionText = DataSet.Version.Select(s => s.Software).FirstOrDefault();
+                        if (!String.IsNullOrEmpty(softwareVersionText))
+                            SoftwareVersion = new Version(softwareVersionText);
                     }
                 }
                 DatabaseIsSupportVersion = SupportDatabaseVersion.Major == DatabaseVersion.Major && SupportDatabaseVersion.Minor == DatabaseVersion.Minor && SupportDatabaseVersion.Build == DatabaseVersion.Build;
@@ -416,14 +416,14 @@ namespace Torroza.Terminals.WindowsMobile.Database
         {
             ThrowNoSuportVersion();
             
-            var w = _readDataTableAdapter.GetReadData(readId).Rows.Cast<DataSet.ReadDataRow>();
-            return w.ToArray();
+            var readDataRows = _readDataTableAdapter.GetReadData(readId).Rows.Cast<DataSet.ReadDataRow>();
+            return readDataRows.ToArray();
         }
 
         public byte[] GetAesKeyByDevice(AT.Models.Devices.Types deviceType, uint radioNumber)
         {
             ThrowNoSuportVersion();
-            byte[] w;
+            byte[] aesKey;
             var connection = new SqlCeConnection(ConnectionString);
             connection.Open();
             var cmd = new SqlCeCommand
@@ -442,22 +442,22 @@ namespace Torroza.Terminals.WindowsMobile.Database
             cmd.Parameters.Add("RadioNumber", (UInt32)radioNumber);
             try
             {
-                var e = cmd.ExecuteScalar();
+                var value = cmd.ExecuteScalar();
                 // No matching device returns null, while a device row whose key is DBNull returns
                 // an empty array, so callers can tell "no device" from "device without a key".
-                if (e == null) return null;
-                w = !(e.GetType() == typeof(DBNull)) ? (byte[])e : new byte[0];
+                if (value == null) return null;
+                aesKey = !(value.GetType() == typeof(DBNull)) ? (byte[])value : new byte[0];
             }
-            catch (Exception s)
+            catch (Exception ex)
             {
-                throw s;
+                throw ex;
             }
             finally
             {
                 connection.Close();
                 connection.Dispose();
             }
-            return w;
+            return aesKey;
         }
 
         /// <summary>
@@ -473,8 +473,8 @@ namespace Torroza.Terminals.WindowsMobile.Database
         {
             ThrowNoSuportVersion();
 
-            var w = _readAlarmTableAdapter.GetDataByReadId(readId).Rows.Cast<DataSet.ReadAlarmRow>();
-            return w.ToArray();
+            var readAlarmRows = _readAlarmTableAdapter.GetDataByReadId(readId).Rows.Cast<DataSet.ReadAlarmRow>();
+            return readAlarmRows.ToArray();
         }
 
         public void EraseRouteReads(DataSet.RouteRow routeRow)
