@@ -485,8 +485,8 @@ namespace Torroza.Terminals.WindowsMobile.Database.Models
                         AddNewReadDataRow(readRow, numericValue);
                     }
 
-                    var AFC = this.WmbusDevice.Afc;
-                    if (AFC != null)
+                    var afc = this.WmbusDevice.Afc;
+                    if (afc != null)
                     {
                         var numericValue = new Numeric(AT.Models.Parameters.Types.Afc, this.WmbusDevice.Afc.Value, null);
                         AddNewReadDataRow(readRow, numericValue);
