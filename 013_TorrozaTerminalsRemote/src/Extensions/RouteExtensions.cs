@@ -85,7 +85,7 @@ namespace Torroza.Terminals.Remote.Extensions
         /// </summary>
         public static IMeasurementPoint ToModel(this MeasurementPoint measurementPoint, Im4Request im4Request, Models.AddressNode parent, IEnumerable<DeviceReadDto> deviceReads, IFrameDecoder frameDecoder)
         {
-            var mt = new Models.MeasurementPoint()
+            var result = new Models.MeasurementPoint()
             {
                 AddressNode = parent,
                 Name = measurementPoint.Name,
@@ -102,14 +102,14 @@ namespace Torroza.Terminals.Remote.Extensions
                 Comments = string.Empty
             };
 
-            SetReads(mt, deviceReads, frameDecoder, im4Request);
+            SetReads(result, deviceReads, frameDecoder, im4Request);
 
             // After decoding, HasReads is true only if at least one reading was decoded.
             // HasReadEvent is true only if some reading carries an IAlarmRead. HasReadErrors keeps
             // the request's flag.
-            mt.HasReads = mt.Reads.Any();
-            mt.HasReadEvent = mt.Reads.Any(a => a.Data.Any(b => b is IAlarmRead));
-            return mt;
+            result.HasReads = result.Reads.Any();
+            result.HasReadEvent = result.Reads.Any(a => a.Data.Any(b => b is IAlarmRead));
+            return result;
         }
 
         /// <summary>
