@@ -25,7 +25,7 @@ namespace Torroza.Terminals.WindowsMobile.Models {
 
                 IParameter p;
 
-                p = finder.Find((ParameterTypes)26, billingPeriodType);
+                p = finder.Find(ParameterTypes.Bearing, billingPeriodType);
                 if (p != null) {
                     if (p.Value is decimal) {
                         // The decimal is truncated toward zero when cast to uint.
@@ -33,28 +33,28 @@ namespace Torroza.Terminals.WindowsMobile.Models {
                     }
                 }
 
-                p = finder.Find((ParameterTypes)27, billingPeriodType);
+                p = finder.Find(ParameterTypes.SettlementDate, billingPeriodType);
                 if (p != null) {
                     if (p.Value is DateTime) {
                         AccountingPeriodStartDate = (DateTime)p.Value;
                     }
                 }
 
-                p = finder.Find((ParameterTypes)25, billingPeriodType);
+                p = finder.Find(ParameterTypes.AverageTemperature, billingPeriodType);
                 if (p != null) {
                     if (p.Value is decimal) {
                         AverageCurrentTemperature = (decimal)p.Value;
                     }
                 }
 
-                p = finder.Find((ParameterTypes)43, billingPeriodType);
+                p = finder.Find(ParameterTypes.PreviousPeriodBearing, billingPeriodType);
                 if (p != null) {
                     if (p.Value is decimal) {
                         PreviousAccountingPeriodIndication = (uint)(decimal)p.Value;
                     }
                 }
 
-                p = finder.Find((ParameterTypes)44, billingPeriodType);
+                p = finder.Find(ParameterTypes.PreviousPeriodAverageTemperature, billingPeriodType);
                 if (p != null) {
                     if (p.Value is decimal) {
                         PreviousAccountingAverageTemperature = (decimal)p.Value;
@@ -65,7 +65,7 @@ namespace Torroza.Terminals.WindowsMobile.Models {
             // Every matching alarm overwrites the last, so the date kept is the one from the last
             // matching alarm in the sequence, not necessarily the latest date.
             foreach (var alarmRead in alarmReads) {
-                if (alarmRead.AlarmType == (EventTypes)4) {
+                if (alarmRead.AlarmType == EventTypes.DeviceRemoved) {
                     if (alarmRead.LastOcurence.HasValue) {
                         SealRemovalDateTime = alarmRead.LastOcurence.Value;
                     }
