@@ -542,7 +542,7 @@ namespace Torroza.Terminals.SonarMobile1.Models
                     for (var i = 0; i < capacityOverlay.Length / 8; i++)
                     {
                         Array.Copy(capacityOverlay, i * 8, bArray, 0, bArray.Length);
-                        Parametr pUwaga = new Parametr2DateF4B(device, (byte)128, bArray);
+                        Parametr pUwaga = new Parametr2DateF4B(device, 128, bArray);
 
                         // A record whose date or volume fails to decode is skipped on its own. The
                         // remaining records still load.
@@ -554,7 +554,7 @@ namespace Torroza.Terminals.SonarMobile1.Models
                         DateTime time = (DateTime)pUwaga.Wartość;
 
                         Array.Copy(capacityOverlay, i * 8 + 4, bArray, 0, bArray.Length);
-                        pUwaga = new ParametrObjętość(device, (byte)144, bArray);
+                        pUwaga = new ParametrObjętość(device, 144, bArray);
 
                         if (pUwaga.BłądDekodowania)
                         {
@@ -575,7 +575,7 @@ namespace Torroza.Terminals.SonarMobile1.Models
                     byte impulseOverlay = readRow.IsIMPULSOWANIENull() ? (byte)0 : Convert.ToByte(readRow.IMPULSOWANIE);
                     device.TypImpulsowania = Impulsowanie.DekodujRejestr(impulseOverlay);
 
-                    Parametr2CapacityHistoryXXB pUwaga = new Parametr2CapacityHistoryXXB(device, (byte)127, readRow.HIST_OBJ);
+                    Parametr2CapacityHistoryXXB pUwaga = new Parametr2CapacityHistoryXXB(device, 127, readRow.HIST_OBJ);
 
                     // The overlay time is required for this history. Without it the history is
                     // dropped and a ParseRowException is recorded, while the main read stays
@@ -651,11 +651,11 @@ namespace Torroza.Terminals.SonarMobile1.Models
                     // before DekodujWartość.
                     if (device.TypUrządzenia == TypUrządzenia.AT_WMBUS_01 || device.TypUrządzenia == TypUrządzenia.AT_WMBUS_07)
                     {
-                        value = new ParametrHistoriaObjętości49B(device, (byte)6, readRow.HIST_OBJ).ToString();
+                        value = new ParametrHistoriaObjętości49B(device, 6, readRow.HIST_OBJ).ToString();
                     }
                     else
                     {
-                        ParametrHistoriaObjętości po = new ParametrHistoriaObjętości(device, (byte)6, readRow.HIST_OBJ);
+                        ParametrHistoriaObjętości po = new ParametrHistoriaObjętości(device, 6, readRow.HIST_OBJ);
 
                         if (!readRow.IsCZAS_NAKLADKINull() && readRow.CZAS_NAKLADKI != null)
                         {
@@ -707,7 +707,7 @@ namespace Torroza.Terminals.SonarMobile1.Models
                             throw new ParseRowException(string.Format(LanguageManager.String("AT_NoPulsingForOverlay"), readRow.NR_RADIOWY));
                         }
                     }
-                    ParametrObjętośćMiesięczna po = new ParametrObjętośćMiesięczna(device, (byte)5, readRow.OBJ_MIESIĘCZNA);
+                    ParametrObjętośćMiesięczna po = new ParametrObjętośćMiesięczna(device, 5, readRow.OBJ_MIESIĘCZNA);
                     foreach (var element in po.ToString().Split('\n'))
                     {
                         if (element.Count() <= 5)

@@ -460,7 +460,7 @@ namespace Torroza.Terminals.SonarMobile1.Models
                         //magnes 2
                         if ((readRow.BŁĄD & 0x02) != 0)
                         {
-                            var hasFirst = urzadzenie.Parametry.ContainsKey((byte)0x81);
+                            var hasFirst = urzadzenie.Parametry.ContainsKey(0x81);
                             var alarm = new AlarmRead(this);
                             alarm.AlarmType = EventTypes.Leakage;
                             alarm.FirstOcurence = (DateTime?)(hasFirst ? ((Parametr[])urzadzenie.Parametry[0x81].Wartość)[0].Wartość : null);
@@ -476,7 +476,7 @@ namespace Torroza.Terminals.SonarMobile1.Models
                         //zdjecie
                         if ((readRow.BŁĄD & 0x04) != 0)
                         {
-                            var hasFirst = urzadzenie.Parametry.ContainsKey((byte)0x82);
+                            var hasFirst = urzadzenie.Parametry.ContainsKey(0x82);
                             var alarm = new AlarmRead(this);
                             alarm.AlarmType = EventTypes.DeviceRemoved;
                             alarm.FirstOcurence = (DateTime?)(hasFirst ? ((Parametr[])urzadzenie.Parametry[0x82].Wartość)[0].Wartość : null);
@@ -492,7 +492,7 @@ namespace Torroza.Terminals.SonarMobile1.Models
                         //przeciecie
                         if ((readRow.BŁĄD & 0x08) != 0)
                         {
-                            var hasFirst = urzadzenie.Parametry.ContainsKey((byte)0x83);
+                            var hasFirst = urzadzenie.Parametry.ContainsKey(0x83);
                             var alarm = new AlarmRead(this);
                             alarm.AlarmType = EventTypes.SealDamaged;
                             alarm.FirstOcurence = (DateTime?)(hasFirst ? ((Parametr[])urzadzenie.Parametry[0x83].Wartość)[0].Wartość : null);
@@ -526,7 +526,7 @@ namespace Torroza.Terminals.SonarMobile1.Models
                         //przekroczenie
                         if ((readRow.BŁĄD & 0x20) != 0)
                         {
-                            var hasFirst = urzadzenie.Parametry.ContainsKey((byte)0x85);
+                            var hasFirst = urzadzenie.Parametry.ContainsKey(0x85);
                             var alarm = new AlarmRead(this);
                             alarm.AlarmType = EventTypes.MaxFlow;
                             alarm.FirstOcurence = (DateTime?)(hasFirst ? ((Parametr[])urzadzenie.Parametry[0x85].Wartość)[0].Wartość : null);
@@ -542,7 +542,7 @@ namespace Torroza.Terminals.SonarMobile1.Models
                         //odwrotny przeplyw
                         if ((readRow.BŁĄD & 0x40) != 0)
                         {
-                            var hasFirst = urzadzenie.Parametry.ContainsKey((byte)0x86);
+                            var hasFirst = urzadzenie.Parametry.ContainsKey(0x86);
                             var alarm = new AlarmRead(this);
                             alarm.AlarmType = EventTypes.ReverseFlow;
                             alarm.FirstOcurence = (DateTime?)(hasFirst ? ((Parametr[])urzadzenie.Parametry[0x86].Wartość)[0].Wartość : null);
@@ -558,7 +558,7 @@ namespace Torroza.Terminals.SonarMobile1.Models
                         //Wyciek
                         if ((readRow.BŁĄD & 0x80) != 0)
                         {
-                            var hasFirst = urzadzenie.Parametry.ContainsKey((byte)0x87);
+                            var hasFirst = urzadzenie.Parametry.ContainsKey(0x87);
                             var alarm = new AlarmRead(this);
                             alarm.AlarmType = EventTypes.Leakage;
                             alarm.FirstOcurence = (DateTime?)(hasFirst ? ((Parametr[])urzadzenie.Parametry[0x87].Wartość)[0].Wartość : null);
@@ -590,7 +590,7 @@ namespace Torroza.Terminals.SonarMobile1.Models
                         //Strong Alarm
                         if ((readRow.BŁĄD & 0x200) != 0)
                         {
-                            var hasFirst = urzadzenie.Parametry.ContainsKey((byte)0x89);
+                            var hasFirst = urzadzenie.Parametry.ContainsKey(0x89);
                             var alarm = new AlarmRead(this);
                             alarm.AlarmType = EventTypes.TemperatureOverflow;
                             alarm.FirstOcurence = (DateTime?)(hasFirst ? ((Parametr[])urzadzenie.Parametry[0x89].Wartość)[0].Wartość : null);
@@ -637,7 +637,7 @@ namespace Torroza.Terminals.SonarMobile1.Models
                         //br pracy
                         if ((readRow.BŁĄD & 0x1000) != 0)
                         {
-                            var hasFirst = urzadzenie.Parametry.ContainsKey((byte)0x8C);
+                            var hasFirst = urzadzenie.Parametry.ContainsKey(0x8C);
                             var alarm = new AlarmRead(this);
                             alarm.AlarmType = EventTypes.MeasurementWithoutChange;
                             alarm.FirstOcurence = (DateTime?)(hasFirst ? ((Parametr[])urzadzenie.Parametry[0x8C].Wartość)[0].Wartość : null);

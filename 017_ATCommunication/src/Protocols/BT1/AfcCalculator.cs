@@ -11,7 +11,7 @@ namespace AT.Communication.Protocols.BT1
         /// </summary>
         public decimal CalculateAfc(short valueRead)
         {
-            return (decimal)(((200000 - valueRead * 9600000d / (double)32768) / 1000));
+            return (decimal)(((200000 - valueRead * 9600000d / 32768) / 1000));
         }
     }
 }

@@ -71,7 +71,7 @@ namespace JaldaRa.Parametry
         {
             try
             {
-                Wartość = new DateTime((Int32)(2000 + data[6]), (Int32)data[5], (Int32)data[4], (Int32)data[2], (Int32)data[1], (Int32)data[0]);
+                Wartość = new DateTime((2000 + data[6]), data[5], data[4], data[2], data[1], data[0]);
                 BłądDekodowania = false;
             }
             catch (Exception){ BłądDekodowania = true; }

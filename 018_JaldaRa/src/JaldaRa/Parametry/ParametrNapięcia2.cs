@@ -73,7 +73,7 @@ namespace JaldaRa.Parametry
                 decimal[] napięcia = new decimal[2];
                 // Example: raw 76 / 21.1 = 3.6019, which rounds to 3.60 V.
                 napięcia[0] = Math.Round((decimal)data[0] / 21.1m, 2);
-                napięcia[1] = Math.Round((decimal)data[1] / 21.1m, 2);
+                napięcia[1] = Math.Round(data[1] / 21.1m, 2);
                 Wartość = napięcia;
                 BłądDekodowania = false;
             }

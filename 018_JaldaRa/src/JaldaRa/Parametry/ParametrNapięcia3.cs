@@ -73,8 +73,8 @@ namespace JaldaRa.Parametry
                 decimal[] napięcia = new decimal[3];
                 // Example: raw 63 / 21.1 = 2.9857, which rounds to 2.99 V.
                 napięcia[0] = Math.Round((decimal)data[0] / 21.1m, 2);
-                napięcia[1] = Math.Round((decimal)data[1] / 21.1m, 2);
-                napięcia[2] = Math.Round((decimal)data[2] / 21.1m, 2);
+                napięcia[1] = Math.Round(data[1] / 21.1m, 2);
+                napięcia[2] = Math.Round(data[2] / 21.1m, 2);
                 Wartość = napięcia;
                 BłądDekodowania = false;
             }

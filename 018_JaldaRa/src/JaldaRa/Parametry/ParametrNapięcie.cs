@@ -65,7 +65,7 @@ namespace JaldaRa.Parametry
         {
             try
             {
-                Wartość = Math.Round((decimal)data[0] / 21.1m, 2);
+                Wartość = Math.Round(data[0] / 21.1m, 2);
                 BłądDekodowania = false;
             }
             catch (Exception)

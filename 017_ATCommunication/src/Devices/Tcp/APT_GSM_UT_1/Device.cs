@@ -48,8 +48,8 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
         /// the status frame. It has no public setter, unlike Sw and Ts.
         /// </summary>
         private byte _hw = (byte) 2;
-        private byte _sw = (byte) 1;
-        private byte _ts = (byte) 0;
+        private byte _sw = 1;
+        private byte _ts = 0;
 
         public DeviceModel Model
         {
@@ -59,7 +59,7 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
 
         public override TimeSpan DefaultSynchronizationThreshold
         {
-            get { return TimeSpan.FromSeconds((double) 60); }
+            get { return TimeSpan.FromSeconds(60); }
         }
 
         public override DeviceTypes Type
@@ -128,7 +128,7 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
                 var code = response.Code;
                 switch (code)
                 {
-                    case (byte) 34:
+                    case 34:
                         // This cast assumes that every response with code 34 was built as a
                         // ReadRegisters instance. A different type throws InvalidCastException,
                         // which ends up in Error.
@@ -143,8 +143,8 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
                             {
                                 for (var index = 0; index < this.Registers.Registers.Count; ++index)
                                 {
-                                    if ((int) this.Registers.Registers[index].Number ==
-                                        (int) register.Number)
+                                    if (this.Registers.Registers[index].Number ==
+                                        register.Number)
                                         this.Registers.Registers[index] = register;
                                 }
                             }
@@ -156,7 +156,7 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
                         if (readRegisters.HasError)
                             throw readRegisters.Exception;
                         break;
-                    case (byte) 36:
+                    case 36:
                         ((SamplesBuffer) this.Registers.GetOrCreateRegister(RegisterCodes.SamplesBuffer))
                             .Decode(response.EncodedData);
                         break;
@@ -401,19 +401,19 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
                     var forwardPulsePins = pinCofigs.Where((Func<PinConfiguration, bool>) (e =>
                     {
                         if (e.IsMeasurementInput && e.PinType == PinTypes.ForwardPulse)
-                            return (int) e.InterfaceNumber == (int) counterInterfase.InterfaceNumber;
+                            return e.InterfaceNumber == counterInterfase.InterfaceNumber;
                         return false;
                     })).ToArray();
                     var reversePulsePins = pinCofigs.Where((Func<PinConfiguration, bool>) (e =>
                     {
                         if (e.IsMeasurementInput && e.PinType == PinTypes.ReversePulse)
-                            return (int) e.InterfaceNumber == (int) counterInterfase.InterfaceNumber;
+                            return e.InterfaceNumber == counterInterfase.InterfaceNumber;
                         return false;
                     })).ToArray();
                     var balancePulsePins = pinCofigs.Where((Func<PinConfiguration, bool>) (e =>
                     {
                         if (e.IsMeasurementInput && e.PinType == PinTypes.BalancePulse)
-                            return (int) e.InterfaceNumber == (int) counterInterfase.InterfaceNumber;
+                            return e.InterfaceNumber == counterInterfase.InterfaceNumber;
                         return false;
                     })).ToArray();
                     // This requires at most one forward, one reverse and one balance pin per
@@ -440,7 +440,7 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
                                 (decimal?)
                                 SingleOrDefault(counterInterfacesConfigs,
                                     (Func<CounterInterfaceConfig, bool>) (e =>
-                                        (int) e.InterfaceNumber == (int) counterInterfase.InterfaceNumber))
+                                        e.InterfaceNumber == counterInterfase.InterfaceNumber))
                                     ?.Pulse;
                             var forwardCounter = forwardPulse != null && forwardPath != null
                                 ? new int?((int) counterInterfase.CounterForward)
@@ -458,7 +458,7 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
                             if (forwardCounter.HasValue)
                             {
                                 parameterBaseList.Add(new Numeric(Types.PulsesForward,
-                                    (decimal) forwardCounter.Value, forwardPath));
+                                    forwardCounter.Value, forwardPath));
                                 parameterBaseList.Add(new Bit(Types.InstantCounterConfiguration,
                                     forwardPulse.DefaultConfiguration, forwardPath));
                                 // The same pulse weight is repeated on every path that got a
@@ -471,7 +471,7 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
                             if (reverseCounter.HasValue)
                             {
                                 parameterBaseList.Add(new Numeric(Types.ReversePulses,
-                                    (decimal) reverseCounter.Value, reversePath));
+                                    reverseCounter.Value, reversePath));
                                 parameterBaseList.Add(new Bit(Types.InstantCounterConfiguration,
                                     reversePulse.DefaultConfiguration, reversePath));
                                 if (pulseWeight.HasValue)
@@ -487,7 +487,7 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
                                 if (balancePulse != null)
                                 {
                                     parameterBaseList.Add(new Numeric(Types.Pulses,
-                                        (decimal) balancedCounter.Value, balancedPath));
+                                        balancedCounter.Value, balancedPath));
                                     parameterBaseList.Add(new Bit(Types.InstantCounterConfiguration,
                                         balancePulse.DefaultConfiguration, balancedPath));
                                 }
@@ -533,37 +533,37 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
             switch (period)
             {
                 case TransmissionClockPeriod.Period1Hour:
-                    return TimeSpan.FromHours((double) 1);
+                    return TimeSpan.FromHours(1);
                 case TransmissionClockPeriod.Period2Hours:
-                    return TimeSpan.FromHours((double) 2);
+                    return TimeSpan.FromHours(2);
                 case TransmissionClockPeriod.Period4Hours:
-                    return TimeSpan.FromHours((double) 4);
+                    return TimeSpan.FromHours(4);
                 case TransmissionClockPeriod.Period6Hours:
-                    return TimeSpan.FromHours((double) 6);
+                    return TimeSpan.FromHours(6);
                 case TransmissionClockPeriod.Period8Hours:
-                    return TimeSpan.FromHours((double) 8);
+                    return TimeSpan.FromHours(8);
                 case TransmissionClockPeriod.Period12Hours:
-                    return TimeSpan.FromHours((double) 12);
+                    return TimeSpan.FromHours(12);
                 case TransmissionClockPeriod.Period24Hours:
-                    return TimeSpan.FromHours((double) 24);
+                    return TimeSpan.FromHours(24);
                 case TransmissionClockPeriod.Period2Days:
-                    return TimeSpan.FromDays((double) 2);
+                    return TimeSpan.FromDays(2);
                 case TransmissionClockPeriod.Period3Days:
-                    return TimeSpan.FromDays((double) 3);
+                    return TimeSpan.FromDays(3);
                 case TransmissionClockPeriod.Period4Days:
-                    return TimeSpan.FromDays((double) 4);
+                    return TimeSpan.FromDays(4);
                 case TransmissionClockPeriod.Period5Days:
-                    return TimeSpan.FromDays((double) 5);
+                    return TimeSpan.FromDays(5);
                 case TransmissionClockPeriod.Period6Days:
-                    return TimeSpan.FromDays((double) 6);
+                    return TimeSpan.FromDays(6);
                 case TransmissionClockPeriod.Period7Days:
-                    return TimeSpan.FromDays((double) 7);
+                    return TimeSpan.FromDays(7);
                 case TransmissionClockPeriod.Period10Days:
-                    return TimeSpan.FromDays((double) 10);
+                    return TimeSpan.FromDays(10);
                 case TransmissionClockPeriod.PeriodFirstDayOfMonth:
-                    return TimeSpan.FromDays((double) 30);
+                    return TimeSpan.FromDays(30);
                 case TransmissionClockPeriod.PeriodLastDayOfMonth:
-                    return TimeSpan.FromDays((double) 30);
+                    return TimeSpan.FromDays(30);
                 default:
                     throw new ArgumentOutOfRangeException(nameof(period));
             }
@@ -578,37 +578,37 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
             switch (period)
             {
                 case MeasuringClockPeriod.Period10Sec:
-                    return TimeSpan.FromSeconds((double) 10);
+                    return TimeSpan.FromSeconds(10);
                 case MeasuringClockPeriod.Period30Sec:
-                    return TimeSpan.FromSeconds((double) 30);
+                    return TimeSpan.FromSeconds(30);
                 case MeasuringClockPeriod.Period1Min:
-                    return TimeSpan.FromMinutes((double) 1);
+                    return TimeSpan.FromMinutes(1);
                 case MeasuringClockPeriod.Period2Min:
-                    return TimeSpan.FromMinutes((double) 2);
+                    return TimeSpan.FromMinutes(2);
                 case MeasuringClockPeriod.Period5Min:
-                    return TimeSpan.FromMinutes((double) 5);
+                    return TimeSpan.FromMinutes(5);
                 case MeasuringClockPeriod.Period10Min:
-                    return TimeSpan.FromMinutes((double) 10);
+                    return TimeSpan.FromMinutes(10);
                 case MeasuringClockPeriod.Period15Min:
-                    return TimeSpan.FromMinutes((double) 15);
+                    return TimeSpan.FromMinutes(15);
                 case MeasuringClockPeriod.Period20Min:
-                    return TimeSpan.FromMinutes((double) 20);
+                    return TimeSpan.FromMinutes(20);
                 case MeasuringClockPeriod.Period30Min:
-                    return TimeSpan.FromMinutes((double) 30);
+                    return TimeSpan.FromMinutes(30);
                 case MeasuringClockPeriod.Period1Hour:
-                    return TimeSpan.FromHours((double) 1);
+                    return TimeSpan.FromHours(1);
                 case MeasuringClockPeriod.Period2Hours:
-                    return TimeSpan.FromHours((double) 2);
+                    return TimeSpan.FromHours(2);
                 case MeasuringClockPeriod.Period4Hours:
-                    return TimeSpan.FromHours((double) 4);
+                    return TimeSpan.FromHours(4);
                 case MeasuringClockPeriod.Period6Hours:
-                    return TimeSpan.FromHours((double) 6);
+                    return TimeSpan.FromHours(6);
                 case MeasuringClockPeriod.Period8Hours:
-                    return TimeSpan.FromHours((double) 8);
+                    return TimeSpan.FromHours(8);
                 case MeasuringClockPeriod.Period12Hours:
-                    return TimeSpan.FromHours((double) 12);
+                    return TimeSpan.FromHours(12);
                 case MeasuringClockPeriod.Period24Hours:
-                    return TimeSpan.FromHours((double) 24);
+                    return TimeSpan.FromHours(24);
                 default:
                     throw new ArgumentOutOfRangeException(nameof(period));
             }
@@ -642,11 +642,11 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
                             var currentEventsCode = 0U;
                             foreach (var interfacesEvents in ((IEnumerable<InterfacesEvents>) interfacesOngoingEvents)
                                 .Where((Func<InterfacesEvents, bool>) (e =>
-                                    (int) e.InterfaceNumber == (int) pinConfig.InterfaceNumber)))
+                                    e.InterfaceNumber == pinConfig.InterfaceNumber)))
                                 currentEventsCode |= (uint) interfacesEvents.EventsCode << 16;
                             foreach (var interfacesEvents in ((IEnumerable<InterfacesEvents>) interfacesStoredEvents)
                                 .Where((Func<InterfacesEvents, bool>) (e =>
-                                    (int) e.InterfaceNumber == (int) pinConfig.InterfaceNumber)))
+                                    e.InterfaceNumber == pinConfig.InterfaceNumber)))
                                 currentEventsCode |= interfacesEvents.EventsCode;
                             // A zero code yields no parameter, so "no events" is shown by absence,
                             // not by a 0 value.
@@ -672,18 +672,18 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
                         // emitted.
                         var numericValue = (byte) 0;
                         if (isOngoing)
-                            numericValue |= (byte) 2;
+                            numericValue |= 2;
                         if (isStored)
-                            numericValue |= (byte) 1;
+                            numericValue |= 1;
                         var path = GetPath(pinConfig.InterfaceNumber);
-                        parameterBaseList.Add(new Numeric(Types.ExternalEventType, (decimal) numericValue, path));
+                        parameterBaseList.Add(new Numeric(Types.ExternalEventType, numericValue, path));
                     }
                 }
 
                 // Interface event values are appended after all pins have been processed, so each
                 // path appears once.
                 foreach (var keyValuePair in dictionary)
-                    parameterBaseList.Add(new Numeric(Types.ExternalEventType, (decimal) keyValuePair.Value,
+                    parameterBaseList.Add(new Numeric(Types.ExternalEventType, keyValuePair.Value,
                         keyValuePair.Key));
             }
 
@@ -697,19 +697,19 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
                     {
                         case RegisterCodes.DeviceSoftwareVersion:
                             parameterBaseList.Add(new Numeric(Types.SoftwareVersion,
-                                (decimal) ((DeviceSoftwareVersion) idRegister).Value));
+                                ((DeviceSoftwareVersion) idRegister).Value));
                             continue;
                         case RegisterCodes.DeviceHardwareVersion:
                             parameterBaseList.Add(new Numeric(Types.HardwareVersion,
-                                (decimal) ((DeviceHardwareVersion) idRegister).Value));
+                                ((DeviceHardwareVersion) idRegister).Value));
                             continue;
                         case RegisterCodes.DeviceSerialNumber:
                             parameterBaseList.Add(new Numeric(Types.DeviceSerialNumber,
-                                (decimal) ((DeviceSerialNumber) idRegister).Value));
+                                ((DeviceSerialNumber) idRegister).Value));
                             continue;
                         case RegisterCodes.DeviceCode:
                             parameterBaseList.Add(new Numeric(Types.DeviceCode,
-                                (decimal) ((DeviceCode) idRegister).Value));
+                                ((DeviceCode) idRegister).Value));
                             continue;
                         case RegisterCodes.InterfacesOngoingEvents:
                             // An interface number outside 0–3 leaves the path null. The value is
@@ -737,7 +737,7 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
                                 }
 
                                 parameterBaseList.Add(new Numeric(Types.InterfacesOngoingEvents,
-                                    (decimal) interfacesEvents.EventsCode, path));
+                                    interfacesEvents.EventsCode, path));
                             }
 
                             continue;
@@ -765,7 +765,7 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
                                 }
 
                                 parameterBaseList.Add(new Numeric(Types.InterfacesStoredEvents,
-                                    (decimal) interfacesEvents.EventsCode, path));
+                                    interfacesEvents.EventsCode, path));
                             }
 
                             continue;
@@ -774,13 +774,13 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
                             if (ongoingDevicesEvents == null)
                                 continue;
                             parameterBaseList.Add(new Numeric(Types.DevicesOngoingEvents,
-                                (decimal) ongoingDevicesEvents.EventsCode));
+                                ongoingDevicesEvents.EventsCode));
                             continue;
                         case RegisterCodes.DeviceStoredEvents:
                             var storedDevicesEvents = ((DevicesEventsBase) idRegister).Value;
                             if (storedDevicesEvents == null)
                                 continue;
-                            parameterBaseList.Add(new Numeric(Types.DevicesStoredEvents, (decimal) storedDevicesEvents.EventsCode));
+                            parameterBaseList.Add(new Numeric(Types.DevicesStoredEvents, storedDevicesEvents.EventsCode));
                             continue;
                         // These registers are consumed by the counter, config, pin or sample code
                         // above, or are not exposed as parameters.
@@ -826,13 +826,13 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
                                 var pinConfiguration =
                                     pinCofigs.FirstOrDefault((Func<PinConfiguration, bool>) (e =>
                                         e.IsMeasurementInput &&
-                                        (int) e.InterfaceNumber ==
-                                        (int) registerSampleBufferConfig.Value.InterfaceNumber));
+                                        e.InterfaceNumber ==
+                                        registerSampleBufferConfig.Value.InterfaceNumber));
                                 if (pinConfiguration != null)
                                 {
                                     var path = GetPath(pinConfiguration.InterfaceNumber);
                                     parameterBaseList.Add(new Numeric(Types.NumberOfStoredSamples,
-                                        (decimal) ((SamplesCount) idRegister).Value, path));
+                                        ((SamplesCount) idRegister).Value, path));
                                     continue;
                                 }
 
@@ -877,7 +877,7 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
                             continue;
                         case RegisterCodes.GprsProgServerPort:
                             parameterBaseList.Add(new Numeric(Types.SoftwareServerPort,
-                                (decimal) ((GprsProgServerPort) idRegister).Value));
+                                ((GprsProgServerPort) idRegister).Value));
                             continue;
                         // Registers 36/38/40 are the addresses and 37/39/41 the ports of servers
                         // 1–3. Index tells the servers apart because they share
@@ -885,37 +885,37 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
                         case RegisterCodes.GprsServer1:
                             var serverAddress1 = new Alphanumeric(Types.ServerAddress,
                                 ((RegisterAsciiStringBase) idRegister).Value);
-                            serverAddress1.Index = (byte) 1;
+                            serverAddress1.Index = 1;
                             parameterBaseList.Add(serverAddress1);
                             continue;
                         case RegisterCodes.GprsServer1Port:
                             var serverPort1 = new Numeric(Types.ServerPort,
-                                (decimal) ((RegisterUInt16) idRegister).Value);
-                            serverPort1.Index = (byte) 1;
+                                ((RegisterUInt16) idRegister).Value);
+                            serverPort1.Index = 1;
                             parameterBaseList.Add(serverPort1);
                             continue;
                         case RegisterCodes.GprsServer2:
                             var serverAddress2 = new Alphanumeric(Types.ServerAddress,
                                 ((RegisterAsciiStringBase) idRegister).Value);
-                            serverAddress2.Index = (byte) 2;
+                            serverAddress2.Index = 2;
                             parameterBaseList.Add(serverAddress2);
                             continue;
                         case RegisterCodes.GprsServer2Port:
                             var serverPort2 = new Numeric(Types.ServerPort,
-                                (decimal) ((RegisterUInt16) idRegister).Value);
-                            serverPort2.Index = (byte) 2;
+                                ((RegisterUInt16) idRegister).Value);
+                            serverPort2.Index = 2;
                             parameterBaseList.Add(serverPort2);
                             continue;
                         case RegisterCodes.GprsServer3:
                             var serverAddress3 = new Alphanumeric(Types.ServerAddress,
                                 ((RegisterAsciiStringBase) idRegister).Value);
-                            serverAddress3.Index = (byte) 3;
+                            serverAddress3.Index = 3;
                             parameterBaseList.Add(serverAddress3);
                             continue;
                         case RegisterCodes.GprsServer3Port:
                             var serverPort3 = new Numeric(Types.ServerPort,
-                                (decimal) ((RegisterUInt16) idRegister).Value);
-                            serverPort3.Index = (byte) 3;
+                                ((RegisterUInt16) idRegister).Value);
+                            serverPort3.Index = 3;
                             parameterBaseList.Add(serverPort3);
                             continue;
                         case RegisterCodes.GprsApnName:
@@ -934,7 +934,7 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
                             // The register holds seconds. For example, 90 becomes 00:01:30.
                             var connectionTimeout =
                                 TimeSpan.FromSeconds(
-                                    (double) ((GprsTransmissionTimeout) idRegister).Value);
+                                    ((GprsTransmissionTimeout) idRegister).Value);
                             parameterBaseList.Add(new Period(Types.ConnectionTimeout, connectionTimeout));
                             continue;
                         case RegisterCodes.ModemStatusStruct:
@@ -942,9 +942,9 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
                                 ((AT.Communication.Devices.Tcp.APT_GSM_UT_1.Registers.ModemStatusStruct) idRegister)
                                 .Value;
                             parameterBaseList.Add(new Numeric(Types.ImeiNumber,
-                                (decimal) modemMonitoring.Imei));
+                                modemMonitoring.Imei));
                             parameterBaseList.Add(new Numeric(Types.IccidNumber,
-                                (decimal) modemMonitoring.Iccid));
+                                modemMonitoring.Iccid));
                             parameterBaseList.Add(new Alphanumeric(Types.ConnectionState,
                                 modemMonitoring.ConnectionState.ToString()));
                             parameterBaseList.Add(new Numeric(Types.ServerNumber,
@@ -952,33 +952,33 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
                             // The modem voltage is stored in thousandths of a volt. For example,
                             // 3700 means 3.7 V.
                             parameterBaseList.Add(new Numeric(Types.ModemVoltage,
-                                (decimal) modemMonitoring.ModemVoltage, SiPrefixes.Mili, Units.V));
-                            parameterBaseList.Add(new Numeric(Types.Rssi, (decimal) modemMonitoring.Rssi,
+                                modemMonitoring.ModemVoltage, SiPrefixes.Mili, Units.V));
+                            parameterBaseList.Add(new Numeric(Types.Rssi, modemMonitoring.Rssi,
                                 SiPrefixes.NoPrefix, Units.dBm));
                             parameterBaseList.Add(new Numeric(Types.RxQuality,
-                                (decimal) modemMonitoring.RxQual));
-                            parameterBaseList.Add(new Numeric(Types.LacNumber, (decimal) modemMonitoring.Lac));
+                                modemMonitoring.RxQual));
+                            parameterBaseList.Add(new Numeric(Types.LacNumber, modemMonitoring.Lac));
                             parameterBaseList.Add(new Numeric(Types.CidNumber,
-                                (decimal) modemMonitoring.Cid));
+                                modemMonitoring.Cid));
                             parameterBaseList.Add(new Numeric(Types.TransmissionCause,
                                 (decimal) modemMonitoring.TransmissionCause));
                             parameterBaseList.Add(new Numeric(Types.AmountOfDataSent,
-                                (decimal) modemMonitoring.BytesSent, SiPrefixes.NoPrefix, Units.bytes));
+                                modemMonitoring.BytesSent, SiPrefixes.NoPrefix, Units.bytes));
                             parameterBaseList.Add(new Numeric(Types.AmountOfDataReceived,
-                                (decimal) modemMonitoring.BytesReceived, SiPrefixes.NoPrefix, Units.bytes));
+                                modemMonitoring.BytesReceived, SiPrefixes.NoPrefix, Units.bytes));
                             continue;
                         case RegisterCodes.TransmissionCountersStruct:
                             var transmissionCountersStruct =
                                 ((AT.Communication.Devices.Tcp.APT_GSM_UT_1.Registers.TransmissionCountersStruct) idRegister)
                                 .Value;
                             parameterBaseList.Add(new Numeric(Types.NumberOfForcedTransmissions,
-                                (decimal) transmissionCountersStruct.NumberOfForcedTransmissions));
+                                transmissionCountersStruct.NumberOfForcedTransmissions));
                             parameterBaseList.Add(new Numeric(Types.NumberOfFailedTransmissions,
-                                (decimal) transmissionCountersStruct.NumberOfFailedTransmissions));
+                                transmissionCountersStruct.NumberOfFailedTransmissions));
                             parameterBaseList.Add(new Numeric(Types.NumberOfSmsSent,
-                                (decimal) transmissionCountersStruct.NumberOfSmsSent));
+                                transmissionCountersStruct.NumberOfSmsSent));
                             parameterBaseList.Add(new Numeric(Types.ModemTurnOnCounter,
-                                (decimal) transmissionCountersStruct.ModemTurnOnCounter));
+                                transmissionCountersStruct.ModemTurnOnCounter));
                             continue;
                         case RegisterCodes.GsmMonthlySmsLimit:
                             var gsmMonthlySmsLimit =
@@ -989,39 +989,39 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
                             if (gsmMonthlySmsLimit.NoLimit)
                                 continue;
                             parameterBaseList.Add(new Numeric(Types.MaximalNumberOfSmsSent,
-                                (decimal) gsmMonthlySmsLimit.Limit));
+                                gsmMonthlySmsLimit.Limit));
                             continue;
                         case RegisterCodes.GsmPhoneNumber1:
                             // Registers 49–51 are the three GSM phone numbers and share one type,
                             // told apart by Index 1–3.
                             var phoneNumber1 = new Alphanumeric(Types.PhoneNumber,
                                 ((GsmPhoneNumber1) idRegister).Value);
-                            phoneNumber1.Index = (byte) 1;
+                            phoneNumber1.Index = 1;
                             parameterBaseList.Add(phoneNumber1);
                             continue;
                         case RegisterCodes.GsmPhoneNumber2:
                             var phoneNumber2 = new Alphanumeric(Types.PhoneNumber,
                                 ((GsmPhoneNumber2) idRegister).Value);
-                            phoneNumber2.Index = (byte) 2;
+                            phoneNumber2.Index = 2;
                             parameterBaseList.Add(phoneNumber2);
                             continue;
                         case RegisterCodes.GsmPhoneNumber3:
                             var phoneNumber3 = new Alphanumeric(Types.PhoneNumber,
                                 ((GsmPhoneNumber3) idRegister).Value);
-                            phoneNumber3.Index = (byte) 3;
+                            phoneNumber3.Index = 3;
                             parameterBaseList.Add(phoneNumber3);
                             continue;
                         case RegisterCodes.GprsTransmissionRetriesLimit:
                             parameterBaseList.Add(new Numeric(Types.MaximalNumberOfConnectionAttempts,
-                                (decimal) ((GprsTransmissionRetriesLimit) idRegister).Value));
+                                ((GprsTransmissionRetriesLimit) idRegister).Value));
                             continue;
                         case RegisterCodes.DeviceBootloaderVersion:
                             parameterBaseList.Add(new Numeric(Types.BootloaderVersion,
-                                (decimal) ((DeviceBootloaderVersion) idRegister).Value));
+                                ((DeviceBootloaderVersion) idRegister).Value));
                             continue;
                         case RegisterCodes.RegisterWriteCount:
                             parameterBaseList.Add(new Numeric(Types.RegisterWriteCount,
-                                (decimal) ((RegisterWriteCount) idRegister).Value));
+                                ((RegisterWriteCount) idRegister).Value));
                             continue;
                         case RegisterCodes.DeviceLocation:
                             parameterBaseList.Add(new Alphanumeric(Types.Location,
@@ -1029,19 +1029,19 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
                             continue;
                         case RegisterCodes.BatteryVoltage:
                             parameterBaseList.Add(new Numeric(Types.BatteryVoltage,
-                                (decimal) ((BatteryVoltage) idRegister).Value, SiPrefixes.NoPrefix, Units.V,
+                                ((BatteryVoltage) idRegister).Value, SiPrefixes.NoPrefix, Units.V,
                                 (string) null, new byte?()));
                             continue;
                         case RegisterCodes.PinStates:
                             parameterBaseList.Add(new Numeric(Types.BinaryInputState,
-                                (decimal) ((PinStates) idRegister).Data[0], (string) null, new byte?()));
+                                ((PinStates) idRegister).Data[0], (string) null, new byte?()));
                             continue;
                         case RegisterCodes.ReadoutClock:
                             // The readout clock is in hours. OnGetLoggedReads uses the same value
                             // as the spacing between history points.
                             var readoutClock = ((ReadoutClock) idRegister).Value;
                             parameterBaseList.Add(new Period(Types.ReadoutPeriod,
-                                TimeSpan.FromHours((double) readoutClock), (string) null, new byte?()));
+                                TimeSpan.FromHours(readoutClock), (string) null, new byte?()));
                             continue;
                         default:
                             continue;
@@ -1094,22 +1094,22 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
                             var forwardPulsePins = pinCofigs.Where((Func<PinConfiguration, bool>) (e =>
                             {
                                 if (e.IsMeasurementInput && e.PinType == PinTypes.ForwardPulse)
-                                    return (int) e.InterfaceNumber ==
-                                           (int) interfaceReadout.InterfaceNumber;
+                                    return e.InterfaceNumber ==
+                                           interfaceReadout.InterfaceNumber;
                                 return false;
                             })).ToArray();
                             var reversePulsePins = pinCofigs.Where((Func<PinConfiguration, bool>) (e =>
                             {
                                 if (e.IsMeasurementInput && e.PinType == PinTypes.ReversePulse)
-                                    return (int) e.InterfaceNumber ==
-                                           (int) interfaceReadout.InterfaceNumber;
+                                    return e.InterfaceNumber ==
+                                           interfaceReadout.InterfaceNumber;
                                 return false;
                             })).ToArray();
                             var balancePulsePins = pinCofigs.Where((Func<PinConfiguration, bool>) (e =>
                             {
                                 if (e.IsMeasurementInput && e.PinType == PinTypes.BalancePulse)
-                                    return (int) e.InterfaceNumber ==
-                                           (int) interfaceReadout.InterfaceNumber;
+                                    return e.InterfaceNumber ==
+                                           interfaceReadout.InterfaceNumber;
                                 return false;
                             })).ToArray();
                             // The same ambiguity rule as the instant reads applies: more than one
@@ -1126,8 +1126,8 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
                                     var configInterfaceConfig =
                                         SingleOrDefault(counterInterfacesConfigs,
                                             (Func<CounterInterfaceConfig, bool>) (e =>
-                                                (int) e.InterfaceNumber ==
-                                                (int) interfaceReadout.InterfaceNumber));
+                                                e.InterfaceNumber ==
+                                                interfaceReadout.InterfaceNumber));
                                     if (configInterfaceConfig != null)
                                         pulseWeight = new decimal?((decimal) configInterfaceConfig.Pulse);
                                 }
@@ -1149,7 +1149,7 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
                                     if (forwardPulse != null)
                                     {
                                         parameterBaseList.Add(new Numeric(Types.PulsesForward,
-                                            (decimal) forwardReadout, forwardPath));
+                                            forwardReadout, forwardPath));
                                         // All() keeps PulseWeight to one entry per timestamp
                                         // list. Only the first direction present carries the
                                         // weight, unlike the instant read, which repeats it per
@@ -1168,7 +1168,7 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
                                     if (reversePulse != null)
                                     {
                                         parameterBaseList.Add(new Numeric(Types.ReversePulses,
-                                            (decimal) reverseReadout, reversePath));
+                                            reverseReadout, reversePath));
                                         if (pulseWeight.HasValue && parameterBaseList.All(
                                                 (Func<ParameterBase, bool>) (e =>
                                                 {
@@ -1186,7 +1186,7 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
                                         // only for a real balance pin. Older points also cover the
                                         // forward-plus-reverse case below.
                                         parameterBaseList.Add(new Numeric(Types.Pulses,
-                                            (decimal) balancedReadout, balancedPath));
+                                            balancedReadout, balancedPath));
                                         if (pulseWeight.HasValue && parameterBaseList.All(
                                                 (Func<ParameterBase, bool>) (e =>
                                                 {
@@ -1230,7 +1230,7 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
                                             // is the change between point index and point index+1.
                                             forwardReadout -= interfaceReadout.ForwardDelta[index];
                                             historyParameterList.Add(new Numeric(Types.PulsesForward,
-                                                (decimal) forwardReadout, forwardPath));
+                                                forwardReadout, forwardPath));
                                             if (pulseWeight.HasValue && historyParameterList.All(
                                                     (Func<ParameterBase, bool>) (e =>
                                                     {
@@ -1246,7 +1246,7 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
                                         {
                                             reverseReadout -= interfaceReadout.ReverseDelta[index];
                                             historyParameterList.Add(new Numeric(Types.ReversePulses,
-                                                (decimal) reverseReadout, reversePath));
+                                                reverseReadout, reversePath));
                                             if (pulseWeight.HasValue && historyParameterList.All(
                                                     (Func<ParameterBase, bool>) (e =>
                                                     {
@@ -1262,7 +1262,7 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
                                         {
                                             balancedReadout -= interfaceReadout.BalancedDelta[index];
                                             historyParameterList.Add(new Numeric(Types.Pulses,
-                                                (decimal) balancedReadout, balancedPath));
+                                                balancedReadout, balancedPath));
                                             if (pulseWeight.HasValue && historyParameterList.All(
                                                     (Func<ParameterBase, bool>) (e =>
                                                     {
@@ -1336,7 +1336,7 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
                             var interfacesEvents =
                                 SingleOrDefault(interfacesOngoingEvents,
                                     (Func<InterfacesEvents, bool>) (e =>
-                                        (int) e.InterfaceNumber == (int) pinConfiguration.InterfaceNumber));
+                                        e.InterfaceNumber == pinConfiguration.InterfaceNumber));
                             if (interfacesEvents != null)
                             {
                                 foreach (var type in interfacesEvents.Events)
@@ -1347,11 +1347,11 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
                                     // set to null instead of 0.
                                     var eventCode = pinEventPropertiesBase != null &&
                                         ((PinEventProperties) pinEventPropertiesBase.ValueObject)
-                                        .EventCode != (ushort) 0
+                                        .EventCode != 0
                                         ? new ushort?(((PinEventProperties) pinEventPropertiesBase.ValueObject)
                                             .EventCode)
                                         : new ushort?();
-                                    var applicationEventCode = eventCode.HasValue ? new int?((int) eventCode.GetValueOrDefault()) : new int?();
+                                    var applicationEventCode = eventCode.HasValue ? new int?(eventCode.GetValueOrDefault()) : new int?();
                                     alarm.ApplicationEventCode = applicationEventCode;
                                     // The same alarm object can be marked both current (here) and
                                     // stored (below), because GetOrCreateAlarm returns the
@@ -1367,7 +1367,7 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1
                             var interfacesEvents =
                                 SingleOrDefault(interfacesStoredEvents,
                                     (Func<InterfacesEvents, bool>) (e =>
-                                        (int) e.InterfaceNumber == (int) pinConfiguration.InterfaceNumber));
+                                        e.InterfaceNumber == pinConfiguration.InterfaceNumber));
                             if (interfacesEvents != null)
                             {
                                 foreach (var type in interfacesEvents.Events)

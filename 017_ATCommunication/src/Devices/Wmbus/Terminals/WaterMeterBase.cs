@@ -53,7 +53,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals
             switch (parameter.VIB.Unit)
             {
                 case Units.VolumeFeet3:
-                    return (sbyte) 3;
+                    return 3;
                 case Units.VolumeL:
                     return GetDecimalPlacesM3((int) parameter.VIB.Multiplier);
                 case Units.VolumeM3:
@@ -74,15 +74,15 @@ namespace AT.Communication.Devices.Wmbus.Terminals
             switch (pulseWeightInLiters)
             {
                 case 1:
-                    return (sbyte) 3;
+                    return 3;
                 case 10:
-                    return (sbyte) 2;
+                    return 2;
                 case 100:
-                    return (sbyte) 1;
+                    return 1;
                 case 1000:
-                    return (sbyte) 0;
+                    return 0;
                 default:
-                    return (sbyte) 3;
+                    return 3;
             }
         }
     }

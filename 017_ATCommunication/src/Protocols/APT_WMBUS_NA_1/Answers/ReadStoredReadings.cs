@@ -197,7 +197,7 @@ namespace AT.Communication.Protocols.APT_WMBUS_NA_1.Answers
                 case Fields.Data.ReadingsPeriod.Week:
                     DateTime dateTimeWeek = new DateTime(this.DeviceDateTime.Value.Year, this.DeviceDateTime.Value.Month, this.DeviceDateTime.Value.Day, 0, 0, 0) + hour;
                     
-                    dateTimeWeek = dateTimeWeek.Set((int)this.ReadingDateTime.DayOfWeek.Value);
+                    dateTimeWeek = dateTimeWeek.Set(this.ReadingDateTime.DayOfWeek.Value);
 
                     // A weekday later than the device clock this week means the previous week.
                     if (dateTimeWeek > this.DeviceDateTime.Value)

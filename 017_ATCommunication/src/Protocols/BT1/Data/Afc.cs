@@ -11,7 +11,7 @@ namespace AT.Communication.Protocols.BT1.Data
         /// </summary>
         public static Decimal Calculate(UInt16 data)
         {
-            return (200000 -((decimal)data * 9600000.0M) / 32768.0M) / 1000.0M;
+            return (200000 -(data * 9600000.0M) / 32768.0M) / 1000.0M;
         }
         public static Decimal Calculate(byte[] data, int index)
         {

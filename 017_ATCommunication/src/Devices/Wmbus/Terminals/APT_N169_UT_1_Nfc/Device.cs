@@ -153,7 +153,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1_Nfc
 
             var errors = new List<NfcVErrorCodes>();
 
-            for (var i = Math.Min((int)errorsCount, data.Length - 1); i > 1; i--)
+            for (var i = Math.Min(errorsCount, data.Length - 1); i > 1; i--)
                 errors.Add((NfcVErrorCodes) data[i]);
 
             for (var i = response.EncodedData.Length - 1; i > errorsCount; i--)

@@ -282,8 +282,8 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_08
         /// </summary>
         protected override bool AreLoggedReadsReceived()
         {
-            return Registers.GetReadRegister((byte) 6, true) != null ||
-                   Registers.GetReadRegister((byte) 5, true) != null;
+            return Registers.GetReadRegister(6, true) != null ||
+                   Registers.GetReadRegister(5, true) != null;
         }
 
         protected override ReadData[] OnGetLoggedReads(DateTime readDate, bool isSureReading)
@@ -295,7 +295,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_08
             var needManualDecode = !isSureReading;
             
             var volumeHistory =
-                Registers.GetReadRegister((byte) 6, needManualDecode) as
+                Registers.GetReadRegister(6, needManualDecode) as
                     VolumeHistory;
             if (volumeHistory != null)
             {
@@ -312,7 +312,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_08
             else
             {
                 var monthlyVolume =
-                    Registers.GetReadRegister((byte) 5, needManualDecode) as
+                    Registers.GetReadRegister(5, needManualDecode) as
                         MonthlyVolume;
                 if (monthlyVolume != null)
                 {
@@ -348,13 +348,13 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_08
             base.OnGetEventsDetails(readDate, collection);
 
             var volumeHistory =
-                (VolumeHistory) Registers.GetReadRegister((byte) 6, true);
+                (VolumeHistory) Registers.GetReadRegister(6, true);
             if (volumeHistory != null)
             {
                 volumeHistory.SetAlarmDetails(collection);
             }
             var monthlyVolume =
-                (MonthlyVolume) Registers.GetReadRegister((byte) 5, true);
+                (MonthlyVolume) Registers.GetReadRegister(5, true);
             if (monthlyVolume != null)
             {
                 monthlyVolume.SetAlarmDetails(collection);

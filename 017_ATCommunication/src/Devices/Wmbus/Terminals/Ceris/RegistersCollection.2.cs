@@ -323,9 +323,9 @@ namespace AT.Communication.Devices.Wmbus.Terminals.Ceris
                             (
                               applicationDataUltera.ManufacturerData.GetSubArray
                               (
-                                new[] { 3, 6, 38 }.Contains((int)frame.Header.Sw) ? 3 : 1,
+                                new[] { 3, 6, 38 }.Contains(frame.Header.Sw) ? 3 : 1,
                                 applicationDataUltera.ManufacturerData.Length
-                                    - (new[] { 3, 6, 38 }.Contains((int)frame.Header.Sw) ? 3 : 1)
+                                    - (new[] { 3, 6, 38 }.Contains(frame.Header.Sw) ? 3 : 1)
                               ),
                               this
                             );

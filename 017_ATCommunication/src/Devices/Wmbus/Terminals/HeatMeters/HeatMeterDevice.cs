@@ -215,7 +215,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.HeatMeters {
                     // Only the low 16 bits become HeatMeterErrors. The reported ErrorFlags value
                     // is the full value cast to uint.
                     _heatMeterErrors = (HeatMeterErrors)(ushort)errors;
-                    return new Numeric(ParameterTypes.ErrorFlags, (decimal)(uint)errors, "1", tariff);
+                    return new Numeric(ParameterTypes.ErrorFlags, (uint)errors, "1", tariff);
                 case ValueTypes.Datetime:
                     var dateTime = (DateTime?) p.DataValue;
                     if (dateTime.HasValue) {

@@ -172,7 +172,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.Uniflo_GxS
             // The sw argument goes into the application header, while the frame header below uses
             // the device's own Sw property.
             var applicationData = new LongHeaderApplicationData(CiFieldTypes.CMDToDevice12Bytes_0x5B, AField,
-                Hw, sw, ManufacturerCode, acc, (byte)0, cf, parameters, CryptoEngine, AesKey);
+                Hw, sw, ManufacturerCode, acc, 0, cf, parameters, CryptoEngine, AesKey);
 
             return new FrameSndUd1(AField, Hw, Sw, ManufacturerCode, applicationData, true);
         }
@@ -201,7 +201,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.Uniflo_GxS
             // An alarm request carries no parameters. Its header uses the short-header poll CI
             // value and sw 0.
             var applicationData = new LongHeaderApplicationData(CiFieldTypes.CMDToDevice4Bytes_0x5A
-                , AField, Hw, 0, ManufacturerCode, acc, (byte)0, cf, null, CryptoEngine, AesKey);
+                , AField, Hw, 0, ManufacturerCode, acc, 0, cf, null, CryptoEngine, AesKey);
                 
             // Zwróć ramkę z przygotowanym wskazaniam nagłówków i segmentów aplikacyjnej warstwy danych.
             return new FrameReqUd1(AField, Hw, Sw, ManufacturerCode, applicationData, true);

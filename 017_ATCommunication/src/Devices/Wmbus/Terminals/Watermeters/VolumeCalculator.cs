@@ -51,7 +51,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.Watermeters
 
         public static decimal CalculateVolume(WaterMeterPulseTypes pulseType, Units unit, long numberOfPulses)
             {
-            return CalculateVolume(WaterMeterPulse.GetPulseWeightLiters(pulseType), unit, (decimal) numberOfPulses);
+            return CalculateVolume(WaterMeterPulse.GetPulseWeightLiters(pulseType), unit, numberOfPulses);
             }
 
         public static decimal CalculateRegisterValue(WaterMeterPulseTypes pulseType, Units unit, decimal volume)

@@ -25,29 +25,29 @@ namespace AT.Communication.Protocols.APT_WMBUS_NA_1.Answers.Bases
         /// </summary>
         public IDictionary<EventCodes, IsStoredFlagSet> StoredEvents { get; } = new ReadOnlyDictionary<EventCodes, IsStoredFlagSet>(new Dictionary<EventCodes, IsStoredFlagSet>()
         {
-            { EventCodes.MagneticFieldFlag, new IsStoredFlagSet((byte)2) },
-            { EventCodes.VersionChecksumError, new IsStoredFlagSet((byte)7) },
-            { EventCodes.LeakageFlag, new IsStoredFlagSet((byte)6) },
-            { EventCodes.OvercurrentFlag, new IsStoredFlagSet((byte)3) },
-            { EventCodes.EEPROMdataError, new IsStoredFlagSet((byte)0) },
-            { EventCodes.BatteryLow, new IsStoredFlagSet((byte)7) },
-            { EventCodes.MissingVoltage, new IsStoredFlagSet((byte)6) },
-            { EventCodes.SabotageFlag, new IsStoredFlagSet((byte)5) },
-            { EventCodes.BackflowFlag, new IsStoredFlagSet((byte)4) },
-            { EventCodes.OverflowFlag, new IsStoredFlagSet((byte)3) },
-            { EventCodes.RTCResetFlag, new IsStoredFlagSet((byte)2) },
-            { EventCodes.PowerFailure, new IsStoredFlagSet((byte)1) },
-            { EventCodes.HardwareError, new IsStoredFlagSet((byte)0) }
+            { EventCodes.MagneticFieldFlag, new IsStoredFlagSet(2) },
+            { EventCodes.VersionChecksumError, new IsStoredFlagSet(7) },
+            { EventCodes.LeakageFlag, new IsStoredFlagSet(6) },
+            { EventCodes.OvercurrentFlag, new IsStoredFlagSet(3) },
+            { EventCodes.EEPROMdataError, new IsStoredFlagSet(0) },
+            { EventCodes.BatteryLow, new IsStoredFlagSet(7) },
+            { EventCodes.MissingVoltage, new IsStoredFlagSet(6) },
+            { EventCodes.SabotageFlag, new IsStoredFlagSet(5) },
+            { EventCodes.BackflowFlag, new IsStoredFlagSet(4) },
+            { EventCodes.OverflowFlag, new IsStoredFlagSet(3) },
+            { EventCodes.RTCResetFlag, new IsStoredFlagSet(2) },
+            { EventCodes.PowerFailure, new IsStoredFlagSet(1) },
+            { EventCodes.HardwareError, new IsStoredFlagSet(0) }
         });
         public IDictionary<EventCodes, IsCurrentFlagSet> CurrentEvents { get; } = new ReadOnlyDictionary<EventCodes, IsCurrentFlagSet>(new Dictionary<EventCodes, IsCurrentFlagSet>()
         {
-            { EventCodes.BatteryLow, new IsCurrentFlagSet((byte)7) },
-            { EventCodes.MissingVoltage, new IsCurrentFlagSet((byte)6) },
-            { EventCodes.SabotageFlag, new IsCurrentFlagSet((byte)5) },
-            { EventCodes.BackflowFlag, new IsCurrentFlagSet((byte)4) },
-            { EventCodes.OverflowFlag, new IsCurrentFlagSet((byte)3) },
-            { EventCodes.RTCResetFlag, new IsCurrentFlagSet((byte)2) },
-            { EventCodes.PowerFailure, new IsCurrentFlagSet((byte)1) }
+            { EventCodes.BatteryLow, new IsCurrentFlagSet(7) },
+            { EventCodes.MissingVoltage, new IsCurrentFlagSet(6) },
+            { EventCodes.SabotageFlag, new IsCurrentFlagSet(5) },
+            { EventCodes.BackflowFlag, new IsCurrentFlagSet(4) },
+            { EventCodes.OverflowFlag, new IsCurrentFlagSet(3) },
+            { EventCodes.RTCResetFlag, new IsCurrentFlagSet(2) },
+            { EventCodes.PowerFailure, new IsCurrentFlagSet(1) }
         });
         public DeviceDateTime DeviceDateTime { get; } = new DeviceDateTime();
         public VPerRev VPerRev { get; } = new VPerRev(4);

@@ -19,7 +19,7 @@ namespace AT.Communication.Protocols.APT_WMBUS_NA_1_PROG.Commands.Responses
             if (data.Length != 16)
                 throw new ArgumentException("");
 
-            Signature = Encoding.UTF8.GetString(data, (byte)0);
+            Signature = Encoding.UTF8.GetString(data, 0);
         }
     }
 }

@@ -97,7 +97,7 @@ namespace AT.Communication.Protocols.Wmbus.Parameters.Data
             // The top bit of the hour byte carries the daylight saving flag from the local clock.
             // The decoder never reads it.
             if (dt.IsDaylightSavingTime())
-                data[1] |= (byte)(1 << 7);
+                data[1] |= (1 << 7);
             return data;
         }
 

@@ -82,9 +82,9 @@ namespace AT.Communication.Protocols.Wmbus.Parameters.Data
             // The output is three bytes, with the unused high bits set to 1. The null and invalid
             // cases return three zero bytes.
             return new[]{
-                (byte) (Value.Value.Second | ((byte)0xC0)), 
-                (byte) (Value.Value.Minute | ((byte)0xC0)), 
-                (byte) (Value.Value.Hour | ((byte)0xE0)) };
+                (byte) (Value.Value.Second | (0xC0)), 
+                (byte) (Value.Value.Minute | (0xC0)), 
+                (byte) (Value.Value.Hour | (0xE0)) };
         }
 
         protected byte[] EncodeInvalid(int length)

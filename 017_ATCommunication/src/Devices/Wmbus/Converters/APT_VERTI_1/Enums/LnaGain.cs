@@ -7,11 +7,11 @@ namespace AT.Communication.Devices.Wmbus.Converters.APT_VERTI_1.Enums
 	public enum LnaGain : sbyte
 	{
 		Zero = 0x00,
-		Minus6 = unchecked((sbyte)-6),
-		Minus12 = unchecked((sbyte)-12),
-		Minus24 = unchecked((sbyte)-24),
-		Minus36 = unchecked((sbyte)-36),
-		Minus48 = unchecked((sbyte)-48)
+		Minus6 = unchecked(-6),
+		Minus12 = unchecked(-12),
+		Minus24 = unchecked(-24),
+		Minus36 = unchecked(-36),
+		Minus48 = unchecked(-48)
 	}
 
 	/// <summary>

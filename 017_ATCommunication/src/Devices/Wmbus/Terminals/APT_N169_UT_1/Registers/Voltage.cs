@@ -86,9 +86,9 @@ namespace AT.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1.Registers
 
             return new Data.Voltage
                        {
-                           VoltageCorrection = (Decimal)correction,
-                           LevelOfVoltageBeforeTransmission = (Decimal)levelBeforeSending,
-                           LevelOfVoltageAfterTransmission = (Decimal)levelAfterSending
+                           VoltageCorrection = correction,
+                           LevelOfVoltageBeforeTransmission = levelBeforeSending,
+                           LevelOfVoltageAfterTransmission = levelAfterSending
                        };
         }
 

@@ -98,9 +98,9 @@ namespace AT.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1.Registers
                        {
                            PowerLevelOfRadiation = data[0],
                            LevelOfReflectedPower = data[1],
-                           LevelOfVoltageBeforeTransmission = (Decimal)levelBeforeSending,
-                           LevelOfVoltageAfterTransmission = (Decimal)levelAfterSending,
-                           VoltageCorrection = (Decimal)correction
+                           LevelOfVoltageBeforeTransmission = levelBeforeSending,
+                           LevelOfVoltageAfterTransmission = levelAfterSending,
+                           VoltageCorrection = correction
                        };
         }
 
@@ -125,7 +125,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1.Registers
                 new Numeric(AT.Models.Parameters.Types.VoltageBeforeFrameSent, this.Value.LevelOfVoltageBeforeTransmission, null, AT.Models.Parameters.Units.V),
                 new Numeric(AT.Models.Parameters.Types.Voltage, this.Value.LevelOfVoltageAfterTransmission, null, AT.Models.Parameters.Units.V),
                 new Numeric(AT.Models.Parameters.Types.VoltageAfterFrameSent, this.Value.LevelOfVoltageAfterTransmission, null, AT.Models.Parameters.Units.V),
-                new Numeric(AT.Models.Parameters.Types.PowerLevelDim, (Decimal)this.Value.PowerLevelOfRadiation),
+                new Numeric(AT.Models.Parameters.Types.PowerLevelDim, this.Value.PowerLevelOfRadiation),
             };
         }
         #endregion

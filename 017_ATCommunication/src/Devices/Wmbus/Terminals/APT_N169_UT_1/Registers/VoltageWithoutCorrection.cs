@@ -87,8 +87,8 @@ namespace AT.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1.Registers
 
             return new Data.VoltageWithoutCorrection
             {
-                LevelOfVoltageBeforeTransmission = (Decimal)levelBeforeSending,
-                LevelOfVoltageAfterTransmission = (Decimal)levelAfterSending
+                LevelOfVoltageBeforeTransmission = levelBeforeSending,
+                LevelOfVoltageAfterTransmission = levelAfterSending
             };
         }
 

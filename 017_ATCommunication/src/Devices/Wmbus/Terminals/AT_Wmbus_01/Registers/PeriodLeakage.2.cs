@@ -130,7 +130,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_01.Registers
 
                 if (greater != null && lesser != null)
                 {
-                    return (byte)
+                    return 
                         ((greater.Value - data) >= (data - lesser.Value) ? lesser.Value : greater.Value);
                 }
                 if (greater != null)

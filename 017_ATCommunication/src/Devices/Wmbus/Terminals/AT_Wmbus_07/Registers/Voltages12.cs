@@ -40,8 +40,8 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_07.Registers
             // Each byte is divided by 21.1 and rounded to two places; e.g. 70 gives 3.32 V.
             return new[]
                    {
-                       (((decimal) data[0])/(decimal) 21.1).Round(2),
-                       (((decimal) data[1])/(decimal) 21.1).Round(2)
+                       ((data[0])/(decimal) 21.1).Round(2),
+                       ((data[1])/(decimal) 21.1).Round(2)
                    };
         }
 

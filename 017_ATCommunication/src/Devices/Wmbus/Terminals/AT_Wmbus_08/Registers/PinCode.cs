@@ -25,7 +25,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_08.Registers
         {
             get
             {
-                return (UInt32)0;
+                return 0;
             }
         }
 

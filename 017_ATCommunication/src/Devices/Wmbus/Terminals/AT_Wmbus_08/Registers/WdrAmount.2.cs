@@ -42,7 +42,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_08.Registers
 		{
 			var alarm = collection.GetOrCreateAlarm(_deviceEvents.EventConfiguration(Types.LeakSuspicion));
 
-			alarm.Count = (int)Value;
+			alarm.Count = Value;
 			alarm.CheckCount = true;
 		}
 

@@ -76,7 +76,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_16_1.WmbusParameters
 
                 this.T1FrameNotContainVolumeRegister = !parser.DecodedRegisters.Any(r => r.Number == 0x10);
             }
-            else if (cFieldType == (byte) 0x08)
+            else if (cFieldType == 0x08)
             {
                 var clock = (Clock)registerInstanceProvider.GetOrCreateRegister(0xFE);
                 clock.Decode(ArrayExtension.GetSubArray(parameterData, 0, 4));
@@ -106,7 +106,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_16_1.WmbusParameters
         /// </summary>
         /// <param name="registerInstanceProvider">Register instance provider</param>
         public ManufacturerSpecific(IRegisterInstanceProvider registerInstanceProvider, RtcClock4B clock, IEnumerable<byte> regNumbersToRead)
-            : base(new Dib((byte) 0x0F, ArrayExtension.Empty), null)
+            : base(new Dib(0x0F, ArrayExtension.Empty), null)
         {
             if (regNumbersToRead == null)
             {
@@ -153,7 +153,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_16_1.WmbusParameters
         }
 
         public ManufacturerSpecific(RtcClock4B clock, byte numberOfPage, byte[] pageData)
-            : base(new Dib((byte)0x0F, ArrayExtension.Empty), null)
+            : base(new Dib(0x0F, ArrayExtension.Empty), null)
         {
             // The page must be exactly 128 bytes. The request is then 134 bytes before padding:
             // clock, code, page number and page.
@@ -189,7 +189,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_16_1.WmbusParameters
         /// <param name="profileId"></param>
         /// <param name="clock"></param>
         internal ManufacturerSpecific(RtcClock4B clock, ControlByte controlByte, IEnumerable<AT.Models.Events.Types> eventsToReset, Byte profileId, ICollection<IRegister> registers)
-            : base(new Dib((byte)0x0F, ArrayExtension.Empty), null)
+            : base(new Dib(0x0F, ArrayExtension.Empty), null)
         {
             this.Code = Codes.SaveReset;
             this.ProfileId = profileId;

@@ -41,8 +41,8 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_G_01.Registers
 		protected override byte[] OnEncode(DateTime value)
 		{
 			var ret = new byte[2];
-			ret[0] = (byte)((byte)(value.Day & 0x1f));
-			ret[1] = (byte)((byte)(value.Month & 0x0f));
+			ret[0] = ((byte)(value.Day & 0x1f));
+			ret[1] = ((byte)(value.Month & 0x0f));
 
 			var year = (byte)(value.Year - 2000);
 

@@ -52,7 +52,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_G_01.Registers
                        Manufacturer       = (char)data[5],
                        Type               = Encoding.UTF8.GetString(data, 6, 6).Trim(),
                        NozzleSpacing      = data[12],
-                       Qmax               = (decimal)(data[13] / 2.0M)
+                       Qmax               = (data[13] / 2.0M)
                    };
         }
 

@@ -41,7 +41,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_G_01.Registers
 
 		private decimal CalculateValue(sbyte rawValue)
 		{
-			return (decimal)rawValue * Multiplier;
+			return rawValue * Multiplier;
 		}
 
 		protected override decimal OnDecode(byte[] data)

@@ -15,7 +15,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.Ceris.Registers
 
 		public override byte Length
 		{
-			get { return (byte) (11*3); }
+			get { return (11*3); }
 			set
 			{
 				// read only - ignored

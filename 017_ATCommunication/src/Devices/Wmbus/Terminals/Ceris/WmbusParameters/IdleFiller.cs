@@ -9,7 +9,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.Ceris.WmbusParameters
     internal class IdleFiller : Parameter
     {
         public IdleFiller()
-            : base(new Dib((byte) 0x2F, ArrayExtension.Empty), null)
+            : base(new Dib(0x2F, ArrayExtension.Empty), null)
         {
             Data = ArrayExtension.Empty;
             SetLength();

@@ -11,7 +11,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.Ceris.WmbusParameters
     internal class ManufacturerSpecific : Parameter
     {
         internal ManufacturerSpecific(Enums.OperationCodes operation, DateTime? timeToSet = default(DateTime?))
-            : base(new Dib((byte) 0x0F, ArrayExtension.Empty), null)
+            : base(new Dib(0x0F, ArrayExtension.Empty), null)
         {
             // Without a time only the operation byte is sent; with a time the 7-byte layout from
             // EncodeWithDate is used.
@@ -20,7 +20,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.Ceris.WmbusParameters
         }
 
         internal ManufacturerSpecific(byte numberOfCycles, bool sleepTillEndOfDay, DateTime? timeToSet = default(DateTime?))
-            : base(new Dib((byte) 0x0F, ArrayExtension.Empty), null)
+            : base(new Dib(0x0F, ArrayExtension.Empty), null)
         {
             // The cycle count keeps 7 bits and bit 7 means sleep till end of day. For example, 200
             // becomes 0x48, or 0xC8 with the flag.
@@ -40,7 +40,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.Ceris.WmbusParameters
         }
 
         internal ManufacturerSpecific(Enums.OperationCodes operation, byte[] operationData)
-            : base(new Dib((byte) 0x0F, ArrayExtension.Empty), null)
+            : base(new Dib(0x0F, ArrayExtension.Empty), null)
         {
             // The operation byte is prepended to operationData, so 3 bytes become 4; a null array
             // throws.
@@ -57,8 +57,8 @@ namespace AT.Communication.Devices.Wmbus.Terminals.Ceris.WmbusParameters
             // timestamp.
             var buffer = new byte[7];
             buffer[0] = (byte) operation;
-            buffer[1] = (byte) 0x2F;
-            buffer[2] = (byte) 1;
+            buffer[1] = 0x2F;
+            buffer[2] = 1;
             BitConverterExtension.GetBytes(value.GetTimeStamp(), false, buffer, 3);
             return buffer;
         }

@@ -113,7 +113,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Registers
 
         public override ParameterBase[] GetParameters()
         {
-            return new ParameterBase[] { new Numeric(Types.HighFrequencyEvents, (decimal)(Value.Stored | Value.Current)) };
+            return new ParameterBase[] { new Numeric(Types.HighFrequencyEvents, (Value.Stored | Value.Current)) };
         }
 
         /// <summary>

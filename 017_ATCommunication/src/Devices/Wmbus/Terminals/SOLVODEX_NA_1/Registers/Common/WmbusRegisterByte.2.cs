@@ -27,7 +27,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.SOLVODEX_NA_1.Registers.Commo
 
         public override byte OnDecode(Parameter parameter)
         {
-            return (byte)(((byte)parameter.Data[0]) * parameter.VIB.Multiplier);
+            return (byte)((parameter.Data[0]) * parameter.VIB.Multiplier);
         }
 
         protected override byte[] OnEncode(byte value)

@@ -187,7 +187,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_16_1.Registers.Bases
             alarm.CheckLastOccurenceEndDate = true;
             alarm.Volume = Value.Volume;
             alarm.CheckVolume = true;
-            alarm.Count = (int)Value.Count;
+            alarm.Count = Value.Count;
             alarm.CheckCount = true;
         }
     }
