@@ -21,7 +21,6 @@ using AT.Models.Parameters;
 using AT.Models.Reads;
 using AT.Prototypes;
 using Apt.Utils;
-using Apt.Utils.Conversion;
 using Types = AT.Models.Events.Types;
 using ParameterTypes = AT.Models.Parameters.Types;
 using DateTime = System.DateTime;
