@@ -85,8 +85,8 @@ namespace Torroza.Import.Tasks.MdbTasks
                 AddReadParameter(read, ParameterTypes.MeasurementDeviceNumber, null, ParameterValueTypes.Numeric,
                     row.NR_MIERNIKA.ToString(CultureInfo.InvariantCulture));
 
-            // The software version is stored with the Text value type, while the manufacturing and
-            // factory numbers use Indication.
+            // The software version is stored with the Alphanumeric value type, while the measurement
+            // device and factory numbers use Numeric.
             if (!row.IsWERSJA_OPROGRAMOWANIANull())
                 AddReadParameter(read, ParameterTypes.SoftwareVersion, null, ParameterValueTypes.Alphanumeric,
                     row.WERSJA_OPROGRAMOWANIA.ToString(CultureInfo.InvariantCulture));
