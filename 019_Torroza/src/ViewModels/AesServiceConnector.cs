@@ -92,6 +92,8 @@ namespace Torroza.ViewModels
                 var sourceBytes = EncryptBytes(Encoding.UTF8.GetBytes(_userName + _password));
                 
                 var binding = new System.ServiceModel.BasicHttpBinding() { MaxBufferSize = Int32.MaxValue, MaxReceivedMessageSize = Int32.MaxValue };
+                if (authServiceClient.Endpoint.Address.Uri.Scheme == Uri.UriSchemeHttps)
+                    binding.Security.Mode = System.ServiceModel.BasicHttpSecurityMode.Transport;
 
                 authServiceClient.Endpoint.Binding = binding;
                 var updateDate = new DateTime(1990, 1, 1);
