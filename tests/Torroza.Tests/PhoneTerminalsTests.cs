@@ -230,6 +230,20 @@ namespace Torroza.Tests
             }
         }
 
+        [Fact]
+        public void PhoneTerminalsTakeEachNa1AlarmsActiveStateFromItsOwnBit()
+        {
+            // an APT-WMBUS-NA-1 module (APA, Sw 20): stored reverse flow (bit 5) and maximum flow (bit 6), only the maximum flow active (bit 22)
+            CreatePhoneRoutes("APA", 20, 0x20 | 0x40 | 0x400000, new byte[0], null);
+            foreach (var terminal in new TerminalBase[] { new Torroza.Terminals.SonarMobile1.Terminal(() => true), new Torroza.Terminals.Android.Terminal() })
+                using (terminal)
+                {
+                    var alarms = ConnectAndRead(terminal).Reads.Single(e => e.ReadType == ReadTypes.ManualReciver).Data.OfType<IAlarmRead>().ToDictionary(e => e.AlarmType);
+                    Assert.True(alarms[AT.Models.Events.Types.MaxFlow].IsActive);
+                    Assert.False(alarms[AT.Models.Events.Types.ReverseFlow].IsActive);
+                }
+        }
+
         private static IHeatDivisorRead Monthly(IRead read)
         {
             return read.Data.OfType<IHeatDivisorRead>().Single(e => e.AccountingPeriodType == AT.Models.Reads.BillingPeriodType.Month);

@@ -239,7 +239,7 @@ namespace Torroza.Terminals.SonarMobile1.Models
                     alarm.Count = null;
                     alarm.Duration = null;
                     alarm.IsStored = true;
-                    alarm.IsActive = (readRow.BŁĄD & 0x200000) != 0;
+                    alarm.IsActive = (readRow.BŁĄD & 0x100000) != 0;
 
                     alarms.Add(alarm);
                 }
@@ -254,7 +254,7 @@ namespace Torroza.Terminals.SonarMobile1.Models
                     alarm.Count = null;
                     alarm.Duration = null;
                     alarm.IsStored = true;
-                    alarm.IsActive = (readRow.BŁĄD & 0x400000) != 0;
+                    alarm.IsActive = (readRow.BŁĄD & 0x200000) != 0;
 
                     alarms.Add(alarm);
                 }
@@ -269,7 +269,7 @@ namespace Torroza.Terminals.SonarMobile1.Models
                     alarm.Count = null;
                     alarm.Duration = null;
                     alarm.IsStored = true;
-                    alarm.IsActive = (readRow.BŁĄD & 0x800000) != 0;
+                    alarm.IsActive = (readRow.BŁĄD & 0x400000) != 0;
 
                     alarms.Add(alarm);
                 }
