@@ -209,6 +209,20 @@ namespace Torroza.Tests
         }
     
         [Fact]
+        public void StandingWaterMeterAlarmOfAnImportedSetFlagsTheNewestRead()
+        {
+            var point = NewPoint("S", 1, NewNode("1", AddressNodeTypes.Building));
+            var day = new DateTime(2024, 1, 1);
+            foreach (var (days, volume) in new[] { (0, 10m), (30, 11m), (60, 11m) }) point.Reads.Add(NewRead(point, day.AddDays(days), volume));
+            var set = new Torroza.Import.Classes.Objects();
+            set.MeasurementPoints.Add(point);
+
+            new Torroza.Database.Helpers.GenerateAlarmsStandingWaterMeters(set, new Torroza.Assets.Settings.Models.AlarmsStandingWaterMetersSettings { IsGenerateAlarm = true, IsInstantRead = true, DiffDays = 20, DiffVolume = 0.003m });
+
+            Assert.Equal(new[] { day.AddDays(60) }, point.Reads.Where(e => e.HasAlarmsStandingMeters == true).Select(e => e.MeasurementDate));
+        }
+    
+        [Fact]
         public void WaterBalanceOfAMainMeterIsCalculatedAndWrittenAsPdf()
         {
             TestProgram.Start();

@@ -54,9 +54,9 @@ namespace Torroza.Database.Helpers
         {
             foreach(var mp in _iModelsSet.MeasurementPointCollection)
             {
-                // Only the two earliest reads of the selected types are taken, in ascending date
+                // Only the two newest reads of the selected types are taken, in descending date
                 // order. A point with fewer than two such reads is skipped.
-                var reads = mp.Reads.Where(e => _readTypes.Contains(e.ReadType)).OrderBy(ob => ob.MeasurementDate).Take(2).ToArray();
+                var reads = mp.Reads.Where(e => _readTypes.Contains(e.ReadType)).OrderByDescending(ob => ob.MeasurementDate).Take(2).ToArray();
 
                 if (reads.Count() == 2)
                 {

@@ -9,7 +9,7 @@ using Torroza.Models.Routes;
 namespace Torroza.Database.Helpers
 {
     /// <summary>
-    /// Flags a measurement point's earliest qualifying read when the water volume barely changed
+    /// Flags a measurement point's newest qualifying read when the water volume barely changed
     /// over a long enough span.
     /// </summary>
     public class GenerateAlarmsStandingWaterMeters
@@ -37,18 +37,18 @@ namespace Torroza.Database.Helpers
                 return;
             foreach (IMeasurementPoint mp in modelsSet.MeasurementPointCollection)
             {
-                // Takes the two earliest reads of the enabled types. Points with fewer are
+                // Takes the two newest reads of the enabled types. Points with fewer are
                 // ignored, and reads with equal dates keep their source order.
-                IRead[] reads = mp.Reads.Where(e => readTypes.Contains(e.ReadType)).OrderBy(ob => ob.MeasurementDate).Take(2).ToArray();
+                IRead[] reads = mp.Reads.Where(e => readTypes.Contains(e.ReadType)).OrderByDescending(ob => ob.MeasurementDate).Take(2).ToArray();
                 if (reads.Count() == 2)
                 {
                     IRead readN = reads.First();
                     IRead readS = reads.Last();
                     if (readN.Data.OfType<IWaterMeterRead>().Any() && readS.Data.OfType<IWaterMeterRead>().Any())
                     {
-                        // readN is the earlier read, so this difference is negative and Math.Abs
-                        // removes the sign. For example, 1 March and 31 March give -30, which
-                        // passes DiffDays 30.
+                        // readN is the newer read, so this difference is positive; Math.Abs
+                        // keeps the check independent of the order. For example, 31 March and
+                        // 1 March give 30, which passes DiffDays 30.
                         double diffDays = readN.MeasurementDate.Date.Subtract(readS.MeasurementDate.Date).TotalDays;
                         // Only the first water-meter entry of each read is compared. A null volume
                         // on either side makes the difference null.
@@ -74,7 +74,7 @@ namespace Torroza.Database.Helpers
             if (alarmsStandingWaterMetersSettings.IsManualInkasentRead)
                 readTypes.Add(ReadTypes.ManualInkasent);
             if (alarmsStandingWaterMetersSettings.IsManualReciverRead)
-                readTypes.Add(ReadTypes.ManualReader);
+                readTypes.Add(ReadTypes.ManualReciver);
 
             return readTypes;
         }
