@@ -338,11 +338,11 @@ namespace Torroza.Controls.ReadsPanels.ViewModels
                 var worker = new BackgroundWorker { WorkerReportsProgress = true };
 
                 // BackgroundWorker raises this on the thread that called RunWorkerAsync, so the
-                // collection swap and the events happen on the UI thread. A null result means the
-                // user declined the size warning, and the empty view stays.
+                // collection swap and the events happen on the UI thread. A failed load or a null
+                // result (the user declined the size warning) leaves the empty view.
                 worker.RunWorkerCompleted += (s, e) =>
                 {
-                    if (e.Result != null)
+                    if (e.Error == null && e.Result != null)
                     {
                         _collection = e.Result as PagedCollectionView.PagedCollectionView;
                         RaisePropertyChanged(() => Collection);
