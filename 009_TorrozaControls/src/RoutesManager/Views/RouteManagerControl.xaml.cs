@@ -97,12 +97,11 @@ namespace Torroza.Controls.RoutesManager.Views
                 
                 if (this.ComboBoxRotes.Items.OfType<NewRouteCommand>().Any())
                     tabItems.Add(this.ComboBoxRotes.Items.OfType<NewRouteCommand>().First());
-                // Clearing the items drops the selection, so the previous item is set again here.
-                // Setting it before the items are re-added relies on ComboBox keeping a pending
-                // SelectedItem.
+                // Clearing the items drops the selection, so the previous item is set again once
+                // the items are re-added.
                 this.ComboBoxRotes.Items.Clear();
-                this.ComboBoxRotes.SelectedItem = currentSelectedItem;
                 tabItems.ForEach(e => this.ComboBoxRotes.Items.Add(e));
+                this.ComboBoxRotes.SelectedItem = currentSelectedItem;
             }
             
         }
