@@ -227,7 +227,7 @@ namespace Torroza.Terminals.Android.Models
                     alarm.Duration = null;
                     alarm.IsStored = true;
 
-                    alarm.IsActive = ((readRow.BŁĄD & 0x00200000) != 0x00000000);
+                    alarm.IsActive = ((readRow.BŁĄD & 0x00100000) != 0x00000000);
 
                     alarmsRead.Add(alarm);
                 }
@@ -244,7 +244,7 @@ namespace Torroza.Terminals.Android.Models
                     alarm.Duration = null;
                     alarm.IsStored = true;
 
-                    alarm.IsActive = ((readRow.BŁĄD & 0x00400000) != 0x00000000);
+                    alarm.IsActive = ((readRow.BŁĄD & 0x00200000) != 0x00000000);
 
                     alarmsRead.Add(alarm);
                 }
@@ -260,7 +260,7 @@ namespace Torroza.Terminals.Android.Models
                     alarm.Duration = null;
                     alarm.IsStored = true;
 
-                    alarm.IsActive = ((readRow.BŁĄD & 0x00800000) != 0x00000000);
+                    alarm.IsActive = ((readRow.BŁĄD & 0x00400000) != 0x00000000);
 
                     alarmsRead.Add(alarm);
                 }
