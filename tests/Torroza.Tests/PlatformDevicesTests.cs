@@ -120,6 +120,7 @@ namespace Torroza.Tests
             public byte[] Reply;
             public int Polls;
             public byte[] Mailbox;
+            public int FailReadsFrom = int.MaxValue;
             public MemoryTag() : base(new object(), 64, 4, null) { ResponseScanningPeriod = 1; }
             public override NfcVDataSourceBase GetPlatformNfcVDataSource(object adapter, int maxBlocks, int blockSize, IDataLogger logger) => this;
             public override bool IsOpen => true;
@@ -136,7 +137,7 @@ namespace Torroza.Tests
                     Array.Copy(data, 3 + wide, Memory, block * 4, 4);
                     return new byte[] { 0 };
                 }
-                if (data[1] != 0x20)
+                if (data[1] != 0x20 || block >= FailReadsFrom)
                     return new byte[] { 0x01, 0x01 };
                 if (block == 0 && Reply != null && Memory[0] != 0x02)
                 {
@@ -175,6 +176,19 @@ namespace Torroza.Tests
             Assert.Equal(new byte[] { 0x78, 0x56, 0x34, 0x12 }, done.Response.AField);
             Assert.Equal(tag.Reply, tag.ReceivedBytes.Take(tag.Reply.Length));
             Assert.Equal(new byte[] { 5, 0 }, statuses);
+        }
+
+        [Fact]
+        public void NfcVReplyThatCannotBeReadEndsTheTaskWithAnError()
+        {
+            var tag = new MemoryTag { Reply = N169Reply(new byte[] { 1 }), FailReadsFrom = 1 };
+            tag.SetNfcVTag(new object());
+            var statuses = new List<byte>();
+            tag.OnTaskCompleted += (s, e) => statuses.Add(e);
+            var request = new NfcVFrame(new AT.Communication.Protocols.AptN169Ut1NfcV.Commands.Requests.ReadDevice { N169FrameData = new byte[] { 7 } });
+
+            Assert.True(System.Threading.Tasks.Task.Run(() => tag.RunRequest(request)).Wait(10000));
+            Assert.Equal(2, statuses.Last());
         }
 
         [Fact]

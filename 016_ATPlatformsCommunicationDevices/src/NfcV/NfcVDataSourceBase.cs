@@ -334,12 +334,15 @@ namespace AT.Platforms.Communication.Devices.NfcV
 				}
 
 				byte[] response1 = null;
-				// Repeats the read until it succeeds or the task is cancelled, with no attempt
-				// limit.
-				while (response1 == null && !IsCanceled)
+				// Runs at most two attempts, as WriteBlocks does; a tag that still fails aborts the
+				// task.
+				var numberOfRetries = 0;
+				while (response1 == null && numberOfRetries++ <= 1 && !IsCanceled)
 				{
 					response1 = ReadBlocks(0, _nrOfBlocks, true);
 				}
+				if (response1 == null && !IsCanceled)
+					throw new WrongTagResponseException("null");
 
 				TaskCompleted(this, 0);
 
