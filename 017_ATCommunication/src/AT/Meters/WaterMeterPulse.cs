@@ -80,6 +80,8 @@ public static decimal GetPulseWeightLiters(WaterMeterPulseTypes pulseTypes)
 			return 33.333333333333333333333333333m;
 		case WaterMeterPulseTypes.PULSE_333_3_L_PER_IMP:
 		return 333.33333333333333333333333333m;
+		case WaterMeterPulseTypes.PULSE_10000_L_PER_IMP:
+			return 10000;
 		}
 		// Any value not listed above falls back to 1 litre per pulse instead of throwing.
 		return 1.0m;
