@@ -44,6 +44,13 @@ namespace AT.Communication.Devices
             OnTransactionCompleted(transactionArgs);
         }
 
+        protected override void OnDataRecived(byte[] dataReceived)
+        {
+            if (IsAckFrame(dataReceived, Request))
+                _ackTimer?.Stop();
+            base.OnDataRecived(dataReceived);
+        }
+
         protected override void OnDisposing()
         {
             // The base is disposed first, then the ack timer is released; the null check lets

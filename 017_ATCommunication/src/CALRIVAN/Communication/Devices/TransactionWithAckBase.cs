@@ -29,6 +29,13 @@ namespace CALRIVAN.Communication.Devices
             OnTransactionCompleted(new TTransactionArgs() { Canceled = false, Request = Request, Timeout = true, AckTimeout = true});
         }
 
+        protected override void OnDataRecived(byte[] dataReceived)
+        {
+            if (IsAckFrame(dataReceived, Request))
+                _ackTimer?.Stop();
+            base.OnDataRecived(dataReceived);
+        }
+
         protected override void OnDisposing()
         {
             base.OnDisposing();
