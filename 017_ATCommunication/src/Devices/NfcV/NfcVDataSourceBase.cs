@@ -271,12 +271,15 @@ namespace AT.Communication.Devices.NfcV
 
 				// read untill no error
 				byte[] responce = null;
-				// Retries until data arrives or the operation is cancelled; this never ends if the
-				// tag keeps failing without throwing.
-				while (responce == null  && !IsCanceled)
+				// Runs at most two attempts, as WriteBlocks does; a tag that still fails aborts the
+				// task.
+				var numberOfRetries = 0;
+				while (responce == null  && numberOfRetries++ <= 1 && !IsCanceled)
 				{
                     responce = ReadBlocks(0, _nrOfBlocks, true);
 				}
+				if (responce == null && !IsCanceled)
+					throw new WrongTagResponseException("null");
                 TaskCompleted(this, (byte) InternalTransactionStatus.Completed);
             }
 			catch (Exception e)
