@@ -80,18 +80,13 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1.Registers.Data
     /// Rodzaj wejścia impulsowego wg funkcji
     /// </summary>
     public PinTypes PinType {
-      // The checks are ordered as a priority: ForwardPulse wins over Direction, and Direction wins
-      // over the Reverse, Balance and Event flags. A pin with several flags set reports only the
-      // first match. Reordering the checks changes results for pins that have more than one flag.
+      // The checks are ordered as a priority: the three pulse flags win over Direction, and
+      // Direction wins over the Event flag. A pin with several flags set reports only the first
+      // match. Reordering the checks changes results for pins that have more than one flag.
       get
       {
           if (IsForwardPulse) {
               return PinTypes.ForwardPulse;
-          }
-
-          if (Direction)
-          {
-              return PinTypes.Direction;
           }
 
           if (IsReversePulse)
@@ -102,6 +97,11 @@ namespace AT.Communication.Devices.Tcp.APT_GSM_UT_1.Registers.Data
           if (IsBalancePulse)
           {
               return PinTypes.BalancePulse;
+          }
+
+          if (Direction)
+          {
+              return PinTypes.Direction;
           }
 
           if (IsEventInput)
