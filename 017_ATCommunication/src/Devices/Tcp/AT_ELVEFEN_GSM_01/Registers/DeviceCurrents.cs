@@ -53,9 +53,9 @@ namespace AT.Communication.Devices.Tcp.AT_ELVEFEN_GSM_01.Registers
         protected override byte[] OnEncode(Data.DeviceCurrents value)
         {
 			byte[] result = new byte[6];
-            Bcd.GetBytes(value.Current, false, result, 0, 2);
-            Bcd.GetBytes(value.Average, false, result, 2, 2);
-            Bcd.GetBytes(value.Max, false, result, 4, 2);
+            BitConverterExtension.GetBytes(value.Current, false, result, 0);
+            BitConverterExtension.GetBytes(value.Average, false, result, 2);
+            BitConverterExtension.GetBytes(value.Max, false, result, 4);
 			return result;
 		}
 		#endregion
