@@ -95,5 +95,26 @@ namespace Torroza.Tests
             return new byte[] { 0x01, 0x00, code }.Concat(stamp).Concat(stamp).Concat(stamp)
                 .Concat(new byte[] { 0x00, 0x02 }).Concat(value).ToArray();
         }
+
+        #region Pin types and device currents
+
+        [Fact]
+        public void ReversePulsePinWithDirectionSetIsAReversePulsePin()
+        {
+            Assert.Equal(Gsm.Registers.Data.PinTypes.ReversePulse, new Gsm.Registers.Data.PinConfiguration { IsReversePulse = true, Direction = true }.PinType);
+        }
+
+        [Fact]
+        public void DeviceCurrentsWrittenAreReadBack()
+        {
+            var written = new AT.Communication.Devices.Tcp.AT_ELVEFEN_GSM_01.Registers.DeviceCurrents();
+            Assert.True(written.Encode(new AT.Communication.Devices.Tcp.AT_ELVEFEN_GSM_01.Registers.Data.DeviceCurrents { Current = 120, Average = 45, Max = 300 }));
+            var read = new AT.Communication.Devices.Tcp.AT_ELVEFEN_GSM_01.Registers.DeviceCurrents();
+            Assert.True(read.Decode(written.Data.ToArray()));
+
+            Assert.Equal(new short[] { 120, 45, 300 }, new[] { read.Value.Current, read.Value.Average, read.Value.Max });
+        }
+
+        #endregion
     }
 }

@@ -240,5 +240,63 @@ namespace Torroza.Tests
             overlayGet.DecodeRecivedData(overlay.EncodedData.Skip(1).ToArray());
             Assert.Equal((short)-2048, overlayGet.FcOffset);
         }
+
+        #region Pulse weights and acknowledged transactions
+
+        [Fact]
+        public void TenCubicMetrePulseWeighsTenThousandLitres()
+        {
+            Assert.Equal(10m, AT.Meters.WaterMeterPulse.GetPulseWeight(AT.Enums.WaterMeterPulseTypes.PULSE_10000_L_PER_IMP));
+        }
+
+        class TestFrame : AT.Communication.Protocols.Frames.FrameBase
+        {
+            protected override void OnDecode(byte[] encodedData) { }
+            protected override byte[] OnEncode() => new byte[] { 1 };
+        }
+
+        class TestSource : AT.Prototypes.IDataSource
+        {
+            public AT.Prototypes.IDataLogger DataLogger => null;
+            public bool IsOpen => true;
+            public int WriteTimeout { get; set; }
+            public byte[] ReceivedBytes => null;
+            public bool DtrEnable { get; set; }
+            public bool RtsEnable { get; set; }
+            public event AT.Prototypes.DataReceivedEventHandler OnDataReceived;
+            public event AT.Prototypes.DataSentEventHandler OnDataSent;
+            public event AT.Prototypes.DataSourceExceptionEventHandler OnException;
+            public void BeginRead() { }
+            public void Open() { }
+            public void Close() { }
+            public void Dispose() { }
+            public bool SendData(byte[] dataToSend) => true;
+            public void Receive(byte b) => OnDataReceived?.Invoke(this, new[] { b });
+        }
+
+        // Byte 6 is the acknowledgement, any other byte the response.
+        class AckTransaction : AT.Communication.Devices.TransactionWithAckBase<TestFrame, AT.Communication.Devices.TransactionWithAckCompletedArgs<TestFrame>>
+        {
+            public AckTransaction(TestSource source) : base(new TestFrame(), TimeSpan.FromSeconds(5), TimeSpan.FromMilliseconds(100), source) { }
+            protected override bool IsAckFrame(byte[] dataReceived, TestFrame request) => dataReceived[0] == 6;
+            protected override TestFrame GetResponse(byte[] dataReceived, TestFrame request) => dataReceived[0] == 6 ? null : new TestFrame();
+            protected override bool IsBufferingData => false;
+        }
+
+        [Fact]
+        public void AcknowledgedTransactionWaitsPastTheAckTimeoutForItsResponse()
+        {
+            var source = new TestSource();
+            var transaction = new AckTransaction(source);
+            AT.Communication.Devices.TransactionWithAckCompletedArgs<TestFrame> result = null;
+            transaction.TransactionCompleted += (sender, e) => result = e;
+            transaction.Run();
+            source.Receive(6);
+            System.Threading.Thread.Sleep(300);
+            source.Receive(1);
+            Assert.True(result?.CompletedSuccesful);
+        }
+
+        #endregion
     }
 }
