@@ -55,12 +55,12 @@ namespace AT.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1.Registers
 
         public override decimal MinValue
         {
-            get { return MathExtensions.Round(0, 1); }
+            get { return MathExtensions.Round(sbyte.MinValue * Multiplier, 1); }
         }
 
         public override decimal MaxValue
         {
-            get { return MathExtensions.Round(311.10m, 1); }
+            get { return MathExtensions.Round(sbyte.MaxValue * Multiplier, 1); }
         }
 
         private readonly static decimal Multiplier = 0.122m;
