@@ -10,7 +10,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_07.Registers
         #region Overrides of Register<decimal>
 
         /// <summary>Wartość domyślna parametru rejestru.</summary>
-        public decimal DefaultValue => CalculateValue(1);
+        public decimal DefaultValue => CalculateValue(43);
 
         /// <summary>Maksymalna wartość/stan parametru rejestru.</summary>
         public decimal MaxValue => CalculateValue(63);
