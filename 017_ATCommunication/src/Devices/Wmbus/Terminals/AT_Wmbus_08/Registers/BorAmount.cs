@@ -5,7 +5,7 @@ using System;
 
 namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_08.Registers {
   /// <summary>
-  /// Event counter; the count is written into the ReverseFlow alarm.
+  /// Brown-out reset counter; the count is written into the ResetBor alarm.
   /// </summary>
   public class BorAmount : RegisterByte {
     private readonly IEventTypeConfigurationProvider _deviceEvents;
@@ -30,7 +30,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_08.Registers {
     /// same alarm.
     /// </summary>
     internal override void SetAlarmDetails(EventsCollection collection) {
-      var alarm = collection.GetOrCreateAlarm(_deviceEvents.EventConfiguration(Types.ReverseFlow));
+      var alarm = collection.GetOrCreateAlarm(_deviceEvents.EventConfiguration(Types.ResetBor));
       alarm.Count = Value;
       alarm.CheckCount = true;
     }

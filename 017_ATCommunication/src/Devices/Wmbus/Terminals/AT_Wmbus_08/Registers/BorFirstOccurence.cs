@@ -26,7 +26,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_08.Registers {
       if (Value == null)
         return;
 
-      var alarm = collection.GetOrCreateAlarm(_deviceEvents.EventConfiguration(Types.ReverseFlow));
+      var alarm = collection.GetOrCreateAlarm(_deviceEvents.EventConfiguration(Types.ResetBor));
       alarm.FirstOccurenceStartDate = Value.DateAndTime;
       alarm.CheckFirstOccurenceStartDate = true;
     }
