@@ -78,12 +78,12 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_16_1.Registers.Cfg
         /// </returns>
         public override ParameterBase[] GetParameters()
         {
-            // The number is reported as a device type parameter. The lines above this call read it
-            // as an invariant-culture string.
+            // The number is reported as the meter fabrication number parameter, read as an
+            // invariant-culture string.
             return new[]
                 {
                     new Alphanumeric(
-                        Types.DeviceType, 
+                        Types.MeterFabricalNumber, 
                         Value.ToString(CultureInfo.InvariantCulture), 
                         "1",
                         null)
