@@ -61,7 +61,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.Ultrimis.Registers
         /// Flags are only ever set to true and never cleared, so decoding several error-code
         /// registers into one collection ORs their results together.
         /// </summary>
-        static void SetFlags(Event @event, bool isCurrent, bool isStored)
+        static void SetFlags(Event @event, bool isStored, bool isCurrent)
         {
             @event.Occurred = true;
 
