@@ -261,5 +261,69 @@ namespace Torroza.Tests
             Assert.True(events.Value.IsCurrentEventSet(EventTypes.StrongLighting));
             Assert.Equal(3, events.Value.AllList.Count);
         }
+
+        #region Register ranges, defaults and alarm targets
+
+        static AT.Events.EventsCollection AlarmDetails(AT.Communication.Registers.RegisterBase register)
+        {
+            var events = new AT.Events.EventsCollection();
+            typeof(AT.Communication.Registers.RegisterBase).GetMethod("SetAlarmDetails", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(register, new object[] { events });
+            return events;
+        }
+
+        [Fact]
+        public void FrequencyCalibrationEncodesTheSignedByteRange()
+        {
+            var register = new AT.Communication.Devices.Wmbus.Terminals.APT_N169_UT_1.RegistersCollection(new AT.Communication.Registers.Coders.UnsupportedRegisters()).GetOrCreateRegister(41);
+
+            Assert.True(((AT.Communication.Registers.Register<decimal>)register).Encode(-15.6m), register.Error?.ToString());
+            Assert.Equal(new byte[] { 0x80 }, register.Data);
+        }
+
+        [Fact]
+        public void VoltageThresholdDefaultEncodes()
+        {
+            var threshold = new AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_07.Registers.DefVoltageThreshold();
+
+            Assert.True(threshold.Encode(threshold.DefaultValue), threshold.Error?.ToString());
+        }
+
+        [Fact]
+        public void BrownOutResetCountFillsTheResetBorAlarm()
+        {
+            var registers = new AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_08.RegistersCollection(new[] { AT.Enums.WaterMeterPulseTypes.PULSE_1_L_PER_IMP }, null);
+            var bor = (Wmbus08.BorAmount)registers.GetOrCreateRegister(26);
+            Assert.True(bor.Decode(new byte[] { 3 }));
+
+            var alarm = Assert.Single(AlarmDetails(bor));
+            Assert.Equal(EventTypes.ResetBor, alarm.Type);
+            Assert.Equal(3, alarm.Count);
+        }
+
+        [Fact]
+        public void ManufacturerNumberIsReportedAsTheFabricationNumber()
+        {
+            var number = new Wmbus161.Cfg.CfgManufacturerNumber();
+            Assert.True(number.Decode(new byte[] { 0x39, 0x30, 0, 0 }));
+
+            Assert.Equal(AT.Models.Parameters.Types.MeterFabricalNumber, Assert.Single(number.GetParameters()).Type);
+        }
+
+        [Fact]
+        public void UltrimisLastMonthErrorsAreStoredAndCurrentErrorsCurrent()
+        {
+            var registers = new AT.Communication.Devices.Wmbus.Terminals.Ultrimis.Registers.RegistersCollection();
+            var lastMonth = (AT.Communication.Registers.Register<AT.Communication.Devices.Wmbus.Terminals.Ultrimis.EventFlags>)registers.GetOrCreateRegister(1);
+            var current = (AT.Communication.Registers.Register<AT.Communication.Devices.Wmbus.Terminals.Ultrimis.EventFlags>)registers.GetOrCreateRegister(3);
+            lastMonth.Encode(AT.Communication.Devices.Wmbus.Terminals.Ultrimis.EventFlags.Tamper);
+            current.Encode(AT.Communication.Devices.Wmbus.Terminals.Ultrimis.EventFlags.Tamper);
+
+            var stored = Assert.Single(AlarmDetails(lastMonth));
+            var now = Assert.Single(AlarmDetails(current));
+            Assert.True(stored.IsStored);
+            Assert.True(now.IsCurrent);
+        }
+
+        #endregion
     }
 }
