@@ -16,7 +16,7 @@ namespace AT.Communication.Protocols.APT_WMBUS_NA_1.Fields
         /// <summary>
         /// Number of register
         /// </summary>
-        public override byte Number => 65;
+        public override byte Number => (byte)FieldsNumbers.CurrentTipPosition;
 
         /// <summary>
         /// Permissions of register

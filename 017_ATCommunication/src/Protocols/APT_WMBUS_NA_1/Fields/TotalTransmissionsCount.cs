@@ -5,7 +5,7 @@ using AT.Communication.Protocols.APT_WMBUS_NA_1.Fields.Bases;
 namespace AT.Communication.Protocols.APT_WMBUS_NA_1.Fields
 {
     /// <summary>
-    /// Read-only 16-bit counter, field number 67.
+    /// Read-only 16-bit counter.
     /// </summary>
     public class TotalTransmissionsCount : FieldBaseT<ushort>
     {
@@ -20,7 +20,7 @@ namespace AT.Communication.Protocols.APT_WMBUS_NA_1.Fields
         {
             get
             {
-                return 67;
+                return (byte)FieldsNumbers.TotalTransmissionsCount;
             }
         }
         public override PermissionTypes Permissions

@@ -4,7 +4,7 @@ using AT.Communication.Protocols.APT_WMBUS_NA_1.Fields.Bases;
 namespace AT.Communication.Protocols.APT_WMBUS_NA_1.Fields
 {
     /// <summary>
-    /// Read-only 8-bit field number 76, returned as the raw first byte.
+    /// Read-only 8-bit field, returned as the raw first byte.
     /// </summary>
     public class Type : FieldBaseT<byte>
     {
@@ -19,7 +19,7 @@ namespace AT.Communication.Protocols.APT_WMBUS_NA_1.Fields
         {
             get
             {
-                return 76;
+                return (byte)FieldsNumbers.Type;
             }
         }
         public override PermissionTypes Permissions

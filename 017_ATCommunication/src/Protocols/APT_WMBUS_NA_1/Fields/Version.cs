@@ -17,7 +17,7 @@ namespace AT.Communication.Protocols.APT_WMBUS_NA_1.Fields
         /// <summary>
         /// Restituisce il codice del campo.
         /// </summary>
-        public override byte Number => 0x4b;
+        public override byte Number => (byte)FieldsNumbers.Version;
 
         /// <summary>
         /// Restituisce la modalità di accesso al campo.

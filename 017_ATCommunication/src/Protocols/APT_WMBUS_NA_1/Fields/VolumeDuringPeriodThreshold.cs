@@ -18,7 +18,7 @@ namespace AT.Communication.Protocols.APT_WMBUS_NA_1.Fields
         /// <summary>
         /// Restituisce il codice del campo.
         /// </summary>
-        public override byte Number => 0x22;
+        public override byte Number => (byte)FieldsNumbers.VolumeDuringPeriodThreshold;
 
         /// <summary>
         /// Restituisce la modalità di accesso al campo.
