@@ -28,6 +28,28 @@ namespace Torroza.Tests
                 : base(CFieldTypes.SndNr, new byte[] { 0x78, 0x56, 0x34, 0x12 }, 0x07, 0x01, "APT", data, true) { }
         }
 
+        #region APT_WMBUS_NA_1 field numbers and event codes
+
+        [Fact]
+        public void Na1FieldsCarryTheirOwnNumbers()
+        {
+            var registers = new AT.Communication.Devices.Wmbus.Terminals.APT_WMBUS_NA_1.RegistersCollection();
+            foreach (var field in new Na1.Fields.Bases.FieldBase[] { new Na1.Fields.VolumeDuringTheDayThreshold(), new Na1.Fields.VolumeDuringPeriodThreshold(), new Na1.Fields.TotalTransmissionsCount() })
+                Assert.IsType(field.GetType(), registers.GetOrCreateRegister(field.Number));
+            Assert.Equal(new byte[] { (byte)Na1.FieldsNumbers.Version, (byte)Na1.FieldsNumbers.Type, (byte)Na1.FieldsNumbers.CurrentTipPosition },
+                new byte[] { new Na1.Fields.Version().Number, new Na1.Fields.Type().Number, new Na1.Fields.TipPosition().Number });
+        }
+
+        [Fact]
+        public void Na1RotationEventKeepsItsOwnCode()
+        {
+            var registers = new AT.Communication.Devices.Wmbus.Terminals.APT_WMBUS_NA_1.RegistersCollection();
+            registers.GetOrCreateEvent(Na1.Data.ResetEventsCodes.MaximumSpeedRotationExceeded);
+            Assert.IsType<Na1.Fields.Data.Events.IncorrectWorkTimeTemperature>(registers.GetOrCreateEvent(Na1.Data.ResetEventsCodes.IncorrectTemperature));
+        }
+
+        #endregion
+
         static readonly byte[] Key = Enumerable.Range(1, 16).Select(i => (byte)i).ToArray();
 
         // Volume in litres (VIF 0x13: 10^-3 m3) as a 32-bit integer: 12345.

@@ -60,7 +60,7 @@ namespace AT.Communication.Protocols.APT_WMBUS_NA_1.Fields.Data.Events
         /// <summary>
         /// Event code.
         /// </summary>
-        public override ResetEventsCodes Id => ResetEventsCodes.IncorrectTemperature;
+        public override ResetEventsCodes Id => ResetEventsCodes.MaximumSpeedRotationExceeded;
 
         /// <summary>
         /// Length (bytes).
