@@ -648,7 +648,7 @@ namespace AT.Communication.Devices.Wmbus
                     {
                         // The shared fabrical number instance is added to every read that lacks
                         // one.
-                        if (read.Parameters.Any(p => p.Type == ParameterTypes.AbstractMeterFabricalNumber) == false)
+                        if (read.Parameters.Any(p => p.Type == ParameterTypes.MeterFabricalNumber) == false)
                             read.Parameters.Add(meterFabricalNumber);
                     }
                 return reads.ToArray();
