@@ -230,6 +230,25 @@ namespace Torroza.Tests
         }
 
         [Fact]
+        public void ElvefenReadNextSampleBufferAnswerKeepsItsCode()
+        {
+            var samples = new Elv.Commands.Data.SamplesBuffer { SamplesDateTime = new DateTime(2024, 1, 2, 3, 4, 5), Channel1Samples = new List<uint>(), Channel2Samples = new List<uint>() };
+            var sent = new Elv.Frame(new Elv.Commands.Answers.CmdReadNextSampleBuffer { SamplesBuffer = samples });
+            Assert.IsType<Elv.Commands.Answers.CmdReadNextSampleBuffer>(new Elv.Frame(sent.EncodedData).CommandData);
+        }
+
+        [Fact]
+        public void Konv2StatusKeepsADeviceCountAbove255()
+        {
+            var status = new K06.Commands.Responses.Konv2CmdStatus { DevicesCountSaved = 0x0102, HubDate = new DateTime(2024, 1, 2, 3, 4, 5) };
+            status.Encode();
+            var read = new K06.Commands.Responses.Konv2CmdStatus();
+            read.Decode(status.EncodedData);
+            Assert.False(read.HasError, read.Exception?.ToString());
+            Assert.Equal((ushort)0x0102, read.DevicesCountSaved);
+        }
+
+        [Fact]
         public void Konv2RequestsCarryTheirCrc()
         {
             var offset = new K06.Commands.Requests.Konv2CmdSetAfcOffset(300);

@@ -38,7 +38,7 @@ namespace AT.Communication.Protocols.AT_WMBUS_06.Commands.Responses
                 Hw = encodedData[0];
                 Sw = encodedData[1];
 
-                // The saved device count is read big-endian.
+                // The saved device count is read little-endian.
                 DevicesCountSaved = encodedData.ToUInt16(2, true);
 
                 int year = Bcd.ToInt8(encodedData[4]);
@@ -70,7 +70,7 @@ namespace AT.Communication.Protocols.AT_WMBUS_06.Commands.Responses
             {
                 var hw = new[] {Hw};
                 var sw = new[] { Sw };
-                var devicesCountSaved = DevicesCountSaved.GetBytes();
+                var devicesCountSaved = DevicesCountSaved.GetBytes(true);
 
                 // nepotrebujeme konvertovat LSByte na MSByte a naopak
 
