@@ -4,8 +4,7 @@ using AT.Communication.Protocols.CommandsData;
 namespace AT.Communication.Protocols.AT_ELVEFEN_GSM_01.Commands.Answers
 {
 	/// <summary>
-	/// Uses code 0x05, the same code as CmdReadNextSampleBuffer, so the code alone does not tell
-	/// these two apart.
+	/// Uses code 0x05; CmdReadNextSampleBuffer uses 0x04.
 	/// </summary>
 	public class CmdClearAndReadNextSampleBuffer: CommandDataResponse<byte,byte>
 	{

@@ -4,7 +4,7 @@ using AT.Communication.Protocols.CommandsData;
 namespace AT.Communication.Protocols.AT_ELVEFEN_GSM_01.Commands.Answers
 {
 	/// <summary>
-	/// The payload is decoded and encoded by SamplesBuffer using code 0x05.
+	/// The payload is decoded and encoded by SamplesBuffer using code 0x04.
 	/// </summary>
 	public class CmdReadNextSampleBuffer: CommandDataResponse<byte,byte>
 	{
@@ -12,7 +12,7 @@ namespace AT.Communication.Protocols.AT_ELVEFEN_GSM_01.Commands.Answers
 
 		public override byte Code
 		{
-			get { return 0x05; }
+			get { return CommandCodes.ReadNextSampleBuffer; }
 		}
 
 		public override string ToString()
