@@ -509,8 +509,8 @@ namespace AT.Conversion
                 int j = littleEndian ? (index + length - 1) - (i - index) : i;
                 byte item = bcd[j];
                 int hi = item >> 4, lo = item & 0x0F;
-                // Any nibble from A to F throws a FormatException, including 0xF.
-                if (hi > 9 || lo > 9) throw new FormatException("BCD unknown format");
+                // Any nibble from A to F throws a FormatException, except a low stop nibble 0xF.
+                if (hi > 9 || (lo > 9 && lo != 0x0F)) throw new FormatException("BCD unknown format");
                 if (lo == 0x0F) {
                     value = value * 10 + hi;
                 }
