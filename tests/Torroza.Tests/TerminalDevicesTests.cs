@@ -183,6 +183,18 @@ namespace Torroza.Tests
         }
 
         [Fact]
+        public void CerisFrameProfileSetTwiceKeepsTheLastProfile()
+        {
+            var configuration = new AT.Communication.Devices.Wmbus.Terminals.Ceris.Registers.Data.Configuration();
+            var profile = typeof(AT.Communication.Devices.Wmbus.Terminals.Ceris.Registers.Data.Configuration).GetProperty("ProfileP");
+
+            profile.SetValue(configuration, AT.Communication.Devices.Wmbus.Terminals.Ceris.Registers.Data.T1FrameProfiles.Melmerel);
+            profile.SetValue(configuration, AT.Communication.Devices.Wmbus.Terminals.Ceris.Registers.Data.T1FrameProfiles.Metra6);
+
+            Assert.Equal(AT.Communication.Devices.Wmbus.Terminals.Ceris.Registers.Data.T1FrameProfiles.Metra6, configuration.ProfileP);
+        }
+
+        [Fact]
         public void ConsumptionCounterTopBitMarksAPositiveValue()
         {
             var counter = new G01.ConditionOfConsumption();

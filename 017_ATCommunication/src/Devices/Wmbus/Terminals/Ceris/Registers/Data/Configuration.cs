@@ -83,9 +83,8 @@ namespace AT.Communication.Devices.Wmbus.Terminals.Ceris.Registers.Data
         public T1FrameProfiles ProfileP
         {
             get { return (T1FrameProfiles)(FlagiIMiesiaceP & 0x0F); }
-            // This ORs, so a new profile is combined with the old nibble rather than
-            // replacing it.
-            internal set { FlagiIMiesiaceP |= (byte)value; }
+            // The setter replaces the profile nibble and keeps the month bits.
+            internal set { FlagiIMiesiaceP = (ushort)((FlagiIMiesiaceP & 0xFFF0) | (ushort)value); }
         }
         public byte OdGodzinyP2 { get; set; }
         public byte DoGodzinyP2 { get; set; }
@@ -101,7 +100,7 @@ namespace AT.Communication.Devices.Wmbus.Terminals.Ceris.Registers.Data
         public T1FrameProfiles ProfileP2
         {
             get { return (T1FrameProfiles)(FlagiIMiesiaceP2 & 0x0F); }
-            internal set { FlagiIMiesiaceP2 |= (byte)value; }
+            internal set { FlagiIMiesiaceP2 = (ushort)((FlagiIMiesiaceP2 & 0xFFF0) | (ushort)value); }
         }
         public Settings Ustawienia { get; set; }
         public Alarms Alarmy { get; set; }
