@@ -19,7 +19,7 @@ namespace AT.Communication.Devices.Tcp.AT_ELVEFEN_GSM_01.Registers
 		{
 			return new AT.Models.Parameters.ParameterBase[]
 						{
-							new AT.Models.Parameters.Numeric(AT.Models.Parameters.Types.DeviceCode, this.Events)
+							new AT.Models.Parameters.Numeric(AT.Models.Parameters.Types.DevicesOngoingEvents, this.Events)
 						};
 		}
 
