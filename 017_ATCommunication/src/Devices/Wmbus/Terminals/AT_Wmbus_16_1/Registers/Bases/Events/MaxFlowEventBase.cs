@@ -87,9 +87,9 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_16_1.Registers.Bases
 
 			if (Value == null) return;
 
-			// Details are attached to the configured generic Alarm type. Every field is written
-			// together with its Check flag.
-			var eventDescriptor = collection.GetOrCreateAlarm(_deviceEvents.EventConfiguration(Types.Alarm));
+			// Details are attached to the configured continuous high flow alarm. Every field is
+			// written together with its Check flag.
+			var eventDescriptor = collection.GetOrCreateAlarm(_deviceEvents.EventConfiguration(Types.ContinuousHighFlow));
 			eventDescriptor.FirstOccurenceStartDate = Value.FirstOccurence.Date;
 			eventDescriptor.CheckFirstOccurenceStartDate = true;
 			eventDescriptor.LastOccurenceEndDate = Value.LastOccurence.Date;
