@@ -32,14 +32,14 @@ namespace AT.Communication.Devices.Wmbus.Terminals.AT_Wmbus_16_1.Registers.Bases
 		[SuppressMessage("NDepend", "ND1601:UseCorrectCapitalizationOnIdentifiers", MessageId = "Threshold", Justification = "Threshold is correct")]
 		public virtual decimal MinFlowThresholdDt
 		{
-			// The minimum comes from raw 1, rounded up, and the maximum from raw 254, rounded
-			// down. This is the reverse of the max-flow and leakage threshold registers.
-			get { return CalculateFlow(1, MathExtensions.Ceiling); }
+			// The flow falls as the raw byte rises, so the minimum comes from raw 254, rounded
+			// up, and the maximum from raw 1, rounded down.
+			get { return CalculateFlow(254, MathExtensions.Ceiling); }
 		}
 
 		public decimal MaxFlowThresholdDt
 		{
-			get { return CalculateFlow(254, MathExtensions.Floor); }
+			get { return CalculateFlow(1, MathExtensions.Floor); }
 		}
 
 		[SuppressMessage("NDepend", "ND1601:UseCorrectCapitalizationOnIdentifiers", MessageId="Threshold", Justification="Threshold is correct")]
