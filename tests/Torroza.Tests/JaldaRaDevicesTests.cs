@@ -42,6 +42,17 @@ namespace Torroza.Tests
             Assert.False(Urządzenie.UtwórzUrządzenie("APA", (byte)TypUrządzenia.WATERMETER, 20).isOms());
         }
 
+        [Fact]
+        public void ProfileTypeNameLeadsBackToTheSameModel()
+        {
+            // a profile stores the device as its display name and rebuilds it from that name on load
+            foreach (var typ in new[] { TypUrządzenia.AMX_03, TypUrządzenia.AT_WMBUS_08_2, TypUrządzenia.AT_WMBUS_04 })
+            {
+                var urządzenie = Urządzenie.UtwórzUrządzenie(typ);
+                Assert.IsType(urządzenie.GetType(), Urządzenie.UtwórzUrządzenie(urządzenie.NazwaUrządzenia));
+            }
+        }
+
         static byte[] Data3B(DateTime t)
         {
             return new[] { (byte)(t.Minute | (t.Hour & 3) << 6), (byte)(t.Day | (t.Hour >> 2) << 5), (byte)(t.Month | (t.Year & 7) << 5) };

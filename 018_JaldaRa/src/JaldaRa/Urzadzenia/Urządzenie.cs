@@ -358,9 +358,8 @@ namespace JaldaRa.Urzadzenia
         {
             get
             {
-                // Only these models have a display name. The others, including AT_WMBUS_08_2 and
-                // AT_WMBUS_17_2, show "-", and the string factory cannot rebuild them from that
-                // name.
+                // Only these models have a display name. The others, including AT_WMBUS_17_2,
+                // show "-", and the string factory cannot rebuild them from that name.
                 switch(TypUrządzenia)
                 {
                     case TypUrządzenia.AT_WMBUS_01:
@@ -369,6 +368,8 @@ namespace JaldaRa.Urzadzenia
                         return "AT-WMBUS-07"; 
                     case TypUrządzenia.AT_WMBUS_08:
                         return "AT-WMBUS-08";
+                    case TypUrządzenia.AT_WMBUS_08_2:
+                        return "AT-WMBUS-08-2";
                     case TypUrządzenia.AT_WMBUS_04:
                         return "AT-WMBUS-04";
                     case TypUrządzenia.AT_WMBUS_12:
@@ -507,6 +508,8 @@ namespace JaldaRa.Urzadzenia
                     return new AT_WMBUS_04();
                 case "AT-WMBUS-11":
                     return new AT_WMBUS_11();
+                case "Gazomierz AMX03":
+                    return new AMX_03();
                 case "AT-WMBUS-12":
                 default:
                     return null;
