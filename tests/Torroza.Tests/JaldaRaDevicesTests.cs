@@ -88,6 +88,17 @@ namespace Torroza.Tests
         }
 
         [Fact]
+        public void TimeParameterDecodesTheClockItEncodes()
+        {
+            var parametr = new ParametrCzas3B();
+            var przed = DateTime.Now.TimeOfDay;
+            parametr.DekodujWartość(parametr.ToByteArray());
+            var po = DateTime.Now.TimeOfDay;
+            Assert.False(parametr.BłądDekodowania);
+            Assert.InRange((TimeSpan)parametr.Wartość, new TimeSpan(przed.Hours, przed.Minutes, przed.Seconds), po);
+        }
+
+        [Fact]
         public void OlderModuleTakesPulsingAndReadDateBeforeItsHistory()
         {
             var urządzenie = Urządzenie.UtwórzUrządzenie("APT", (byte)TypUrządzenia.AT_WMBUS_04, 4);

@@ -30,9 +30,9 @@ namespace JaldaRa.Parametry
         public override byte[] ToByteArray()
         {
             TimeSpan dt = DateTime.Now.TimeOfDay;
-            // Minutes sit above bit 6 and hours in the low six bits, so 14:37 packs to (37 << 6) |
-            // 14 = 2382.
-            var data = MyBitConverter.GetBytes((UInt16)((dt.Minutes << 6) | (ushort)dt.Hours), true);
+            // Minutes sit above bit 5 and hours in the low five bits, so 14:37 packs to (37 << 5) |
+            // 14 = 1198, as DekodujWartość reads it.
+            var data = MyBitConverter.GetBytes((UInt16)((dt.Minutes << 5) | (ushort)dt.Hours), true);
             // The third byte carries the seconds.
             return new byte[3]{data[0], data[1], (byte)(dt.Seconds)};
         }
