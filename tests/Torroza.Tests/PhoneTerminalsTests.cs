@@ -271,6 +271,23 @@ namespace Torroza.Tests
         }
 
         [Fact]
+        public void SonarMobile1LoggedHeatOfTheSelectedDateKeepsThatDateInMonthMode()
+        {
+            // a logged heat-meter read with no last-month energy, only the energy of the selected date 10.02.2024
+            var row = (DataSetIS.ReadHeatMeterRow)new DataSetIS().ReadHeatMeter.NewRow();
+            row["NR_RADIOWY"] = 1u;
+            row["DATA_ODCZYTU"] = new DateTime(2024, 3, 15, 12, 0, 0);
+            row["KOD_PRODUCENTA"] = "APA";
+            row["SOFT"] = (byte)2;
+            row["DATA_OSTATNI_MIESIAC"] = "29.02.24";
+            row["ENERGIA_WYBRANA_DATA"] = "12.5";
+            row["DATA_WYBRANA_DATA"] = "10.02.24";
+            var read = new Torroza.Terminals.SonarMobile1.Models.ReadHeatMeterLogged(row, DatabaseTests.NewPoint("HM", 1, null), true, HeatMeterReadTypes.HeatMeasurement);
+            Assert.Equal(12.5m, read.Data.OfType<IHeatMeterRead>().Single().Energy);
+            Assert.Equal(new DateTime(2024, 2, 9, 23, 59, 59), read.MeasurementDate);
+        }
+
+        [Fact]
         public void AndroidReadOfAnotherDeviceTypeThanItsModuleIsAnInconsistency()
         {
             // the module's maker code, Hw and Sw (APA, 7, 5) name MiveTroV27; the read says another type

@@ -96,7 +96,7 @@ namespace Torroza.Terminals.SonarMobile1.Models
             if (heatMeterReadTypes == HeatMeterReadTypes.HeatMeasurement)
             {
                 // With month set but no last-month energy, the selected-date energy below is still
-                // used, but with the month date.
+                // used, with its own date.
                 if (month && !readRow.IsENERGIA_OSTATNI_MIESIĄCNull())
                 {
                     // Each kind has its own offset (heat month −3 s, heat date −1 s, cold month −4
@@ -125,6 +125,11 @@ namespace Torroza.Terminals.SonarMobile1.Models
                 }
                 else if (!readRow.IsENERGIA_WYBRANA_DATANull())
                 {
+                    // This energy belongs to the selected date, not the last-month one.
+                    if (month)
+                    {
+                        readDate = !selectedDate.HasValue ? tempReadDate.AddSeconds(-1) : new DateTime(selectedDate.Value.Year, selectedDate.Value.Month, selectedDate.Value.Day);
+                    }
                     readDate = readDate.AddSeconds(-1);
 
                     var heatRead = new HeatMeterRead(this)
@@ -166,6 +171,11 @@ namespace Torroza.Terminals.SonarMobile1.Models
                 }
                 else if (!readRow.IsENERGIA_CHLODU_WYBRANA_DATANull())
                 {
+                    // This energy belongs to the selected date, not the last-month one.
+                    if (month)
+                    {
+                        readDate = !selectedDate.HasValue ? tempReadDate.AddSeconds(-1) : new DateTime(selectedDate.Value.Year, selectedDate.Value.Month, selectedDate.Value.Day);
+                    }
                     readDate = readDate.AddSeconds(-2);
 
                     var coldRead = new HeatMeterRead(this)

@@ -99,7 +99,7 @@ namespace Torroza.Terminals.Android.Models
             if (heatMeterReadTypes == HeatMeterReadTypes.Heat)
             {
                 // With month set but no last-month energy, the selected-date energy below is still
-                // used, but with the month date.
+                // used, with its own date.
                 if (month && !readRow.IsENERGIA_OSTATNI_MIESIĄCNull())
                 {
                     // Each kind has its own offset (heat month −3 s, heat date −1 s, cold month −4
@@ -128,6 +128,11 @@ namespace Torroza.Terminals.Android.Models
                 }
                 else if (!readRow.IsENERGIA_WYBRANA_DATANull())
                 {
+                    // This energy belongs to the selected date, not the last-month one.
+                    if (month)
+                    {
+                        readDate = !selectedDate.HasValue ? tempReadDate.AddSeconds(-1) : new DateTime(selectedDate.Value.Year, selectedDate.Value.Month, selectedDate.Value.Day);
+                    }
                     readDate = readDate.AddSeconds(-1);
 
                     var heatRead = new HeatMeterRead(this)
@@ -169,6 +174,11 @@ namespace Torroza.Terminals.Android.Models
                 }
                 else if (!readRow.IsENERGIA_CHLODU_WYBRANA_DATANull())
                 {
+                    // This energy belongs to the selected date, not the last-month one.
+                    if (month)
+                    {
+                        readDate = !selectedDate.HasValue ? tempReadDate.AddSeconds(-1) : new DateTime(selectedDate.Value.Year, selectedDate.Value.Month, selectedDate.Value.Day);
+                    }
                     readDate = readDate.AddSeconds(-2);
 
                     var coldRead = new HeatMeterRead(this)
