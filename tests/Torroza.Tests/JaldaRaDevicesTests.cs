@@ -42,6 +42,17 @@ namespace Torroza.Tests
             Assert.False(Urządzenie.UtwórzUrządzenie("APA", (byte)TypUrządzenia.WATERMETER, 20).isOms());
         }
 
+        [Fact]
+        public void ProfileTypeNameLeadsBackToTheSameModel()
+        {
+            // a profile stores the device as its display name and rebuilds it from that name on load
+            foreach (var typ in new[] { TypUrządzenia.AMX_03, TypUrządzenia.AT_WMBUS_08_2, TypUrządzenia.AT_WMBUS_04 })
+            {
+                var urządzenie = Urządzenie.UtwórzUrządzenie(typ);
+                Assert.IsType(urządzenie.GetType(), Urządzenie.UtwórzUrządzenie(urządzenie.NazwaUrządzenia));
+            }
+        }
+
         static byte[] Data3B(DateTime t)
         {
             return new[] { (byte)(t.Minute | (t.Hour & 3) << 6), (byte)(t.Day | (t.Hour >> 2) << 5), (byte)(t.Month | (t.Year & 7) << 5) };
@@ -74,6 +85,17 @@ namespace Torroza.Tests
             Assert.Equal(TimeSpan.FromMinutes(1), (TimeSpan)bateria[1].Wartość);
 
             Assert.False(urządzenie.Parametry.ContainsKey(0x8E));
+        }
+
+        [Fact]
+        public void TimeParameterDecodesTheClockItEncodes()
+        {
+            var parametr = new ParametrCzas3B();
+            var przed = DateTime.Now.TimeOfDay;
+            parametr.DekodujWartość(parametr.ToByteArray());
+            var po = DateTime.Now.TimeOfDay;
+            Assert.False(parametr.BłądDekodowania);
+            Assert.InRange((TimeSpan)parametr.Wartość, new TimeSpan(przed.Hours, przed.Minutes, przed.Seconds), po);
         }
 
         [Fact]
