@@ -47,6 +47,17 @@ namespace Torroza.Tests
             Assert.Throws<ApplicationException>(() => ExtensionMethods.GetDeviceModelEnum(DeviceTypes.Integra));
         }
 
+        [Fact]
+        public void ParameterCreatedFromTextKeepsItsTariffAndPrefix()
+        {
+            var numeric = AT.Models.Parameters.Helper.CreateParameter(AT.Models.Parameters.ValueTypes.Numeric, AT.Models.Parameters.Types.Volume, "12.5", "0/1", 2, AT.Models.Parameters.SiPrefixes.Kilo);
+            var period = AT.Models.Parameters.Helper.CreateParameter(AT.Models.Parameters.ValueTypes.Period, AT.Models.Parameters.Types.OperatingTime, "01:00:00", "0/2", 3, null);
+            var date = AT.Models.Parameters.Helper.CreateParameter(AT.Models.Parameters.ValueTypes.DateTime, AT.Models.Parameters.Types.DeviceDate, "2024-05-01 10:00:00", "0/3", 1, null);
+
+            Assert.Equal(((byte?)2, (AT.Models.Parameters.SiPrefixes?)AT.Models.Parameters.SiPrefixes.Kilo), (numeric.Tariff, numeric.Prefix));
+            Assert.Equal(new byte?[] { 3, 1 }, new[] { period.Tariff, date.Tariff });
+        }
+
         // A context that runs what is sent to it when the creating thread takes it from the queue.
         class QueueContext : SynchronizationContext
         {

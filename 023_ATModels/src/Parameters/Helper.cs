@@ -5,8 +5,7 @@ namespace AT.Models.Parameters
     public static class Helper
     {
         /// <summary>
-        /// The tariff reaches only Alphanumeric and Bit, and siPrefix is never used; the other
-        /// kinds are built without tariff, prefix or unit.
+        /// Every kind gets the tariff, only Numeric gets siPrefix, and none gets a unit.
         /// </summary>
         public static ParameterBase CreateParameter(this ValueTypes valueType, Types type, string stringValue, string devicePath, byte? tariff, SiPrefixes? siPrefix)
         {
@@ -19,13 +18,13 @@ namespace AT.Models.Parameters
                     return new Bit(type, stringValue, devicePath, tariff);
 
                 case ValueTypes.DateTime:
-                    return new DateTime(type, stringValue, devicePath);
+                    return new DateTime(type, stringValue, devicePath, tariff);
 
                 case ValueTypes.Numeric:
-                    return new Numeric(type, stringValue, devicePath);
+                    return new Numeric(type, stringValue, devicePath, tariff) { Prefix = siPrefix };
 
                 case ValueTypes.Period:
-                    return new Period(type, stringValue, devicePath);
+                    return new Period(type, stringValue, devicePath, tariff);
 
                 // Any value type with no case here throws, so each new kind needs a case added.
                 default:
