@@ -175,6 +175,23 @@ namespace Torroza.Tests
         }
 
         [Fact]
+        public void TemplateExportWithoutAHeaderServiceWritesTheTemplatesColumns()
+        {
+            var format = new ExportTemplateFormatSettings
+            {
+                ColumnSeparator = ";", TextQualifier = "", DatetimeFormat = "yyyy", IncludeHeaderRow = true,
+                DecimalPart = new RoundSettings { Rounding = FloatPointRounding.RoundDown, NumberOfDecimalPlaces = 1, DecimalSeparator = '.' },
+                FileSettings = new ExportFileSettings { Encoding = EncodingType.Utf8, EndOfLineSeparator = EndOfLineSeparatorType.Lf }
+            };
+            TemplateExportStrategyFactory.GetStrategy(ExportPatternStrategy.Default, PanelType.GasmeterPanel).Export(new ExportTemplateSettings { Columns = new[] { "Energy" }, Format = format });
+            var reads = new IViewRead[] { Row(new ViewGasMeterRead { Energy = 4.25m }) };
+
+            RunExport(new ExportTemplateBasedReadsInPanel(File("n.csv"), _model, reads, PanelType.GasmeterPanel), File("n.csv"));
+
+            Assert.Equal(Torroza.Assets.Languages.LanguageManager.String("Energy") + "\n4.2\n", System.IO.File.ReadAllText(File("n.csv")));
+        }
+
+        [Fact]
         public void TemplateExportThatCannotWriteItsFileReportsTheError()
         {
             var export = new ExportTemplateBasedReadsInPanel(Path.Combine(_dir, "gone", "t.csv"), _model, new IViewRead[0], PanelType.GasmeterPanel, new Torroza.ViewModels.ColumnHeadersService());

@@ -27,7 +27,7 @@ namespace Torroza.Files.Export.Exports.TemplateBased
         private PanelType _panelType;
         /// <summary>
         /// This is set only by the constructor that takes a header service. GetHeader and GetLine
-        /// both use it.
+        /// both use it; without it they take the template's columns under their localized names.
         /// </summary>
         private readonly IColumnHeadersService _headersService;
         /// <summary>
@@ -173,8 +173,8 @@ namespace Torroza.Files.Export.Exports.TemplateBased
             IEnumerable<string> translatedHeaders;
             try
             {
-                var visibleColumns = _headersService.GetVisibleColumns(_exportTemplateSettings);
-                translatedHeaders = _headersService.TranslateHeaders(_panelType, visibleColumns);
+                var visibleColumns = _headersService?.GetVisibleColumns(_exportTemplateSettings) ?? _exportTemplateSettings.Columns ?? new string[0];
+                translatedHeaders = _headersService?.TranslateHeaders(_panelType, visibleColumns) ?? visibleColumns.Select(LanguageManager.String);
             }
             catch (Exception e)
             {
@@ -273,7 +273,7 @@ namespace Torroza.Files.Export.Exports.TemplateBased
                 var line = "";
                 // These are column identifiers, not translated text. Translation happens only in
                 // GetHeader.
-                var visibleColumns = _headersService.GetVisibleColumns(_exportTemplateSettings);
+                var visibleColumns = _headersService?.GetVisibleColumns(_exportTemplateSettings) ?? _exportTemplateSettings.Columns ?? new string[0];
 
                 switch (_panelType)
                 {
