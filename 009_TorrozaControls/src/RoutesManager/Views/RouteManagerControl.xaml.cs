@@ -184,8 +184,8 @@ namespace Torroza.Controls.RoutesManager.Views
             if (this.ComboBoxRotes.Items.OfType<NewRouteCommand>().Any())
                 tabItems.Add(this.ComboBoxRotes.Items.OfType<NewRouteCommand>().First());
             this.ComboBoxRotes.Items.Clear();
-            this.ComboBoxRotes.SelectedItem = tabItem.FirstOrDefault();
             tabItems.ForEach(e => this.ComboBoxRotes.Items.Add(e));
+            this.ComboBoxRotes.SelectedItem = tabItem.FirstOrDefault();
 
         }
 
