@@ -373,6 +373,11 @@ CREATE TABLE [Device] (
 	[Adres] nvarchar(100) NOT NULL, 
 	[Location] nvarchar(100), 
 	[DeviceType] tinyint NOT NULL, 
+	[AesKey] varbinary(16), 
+	[RadioNumber] bigint NOT NULL, 
+	[HasReadEvent] bit NOT NULL, 
+	[HasReadErrors] bit NOT NULL, 
+	[HasReads] bit NOT NULL, 
 	FOREIGN KEY ([Route_Id])
 		REFERENCES [Route] ([Id])
 		ON UPDATE CASCADE ON DELETE CASCADE
@@ -529,9 +534,32 @@ CREATE TABLE [ReadData] (
 		REFERENCES [Read] ([Id])
 		ON UPDATE CASCADE ON DELETE CASCADE
 )
+GO
+
+CREATE TABLE [ReadAdditions] (
+	[Read_Id] uniqueidentifier NOT NULL, 
+	[Fault_Id] int, 
+	[Note_Id] int, 
+	[Note] nvarchar(100), 
+	[Route_Id] int NOT NULL
+)
+GO
+
+CREATE TABLE [Version] (
+	[Database] nvarchar(20) NOT NULL, 
+	[Software] nvarchar(20) NOT NULL
+)
 GO";
 
-            ExecuteNonQuery(commands);
+            // SQL Server Compact runs one statement a command, so the script runs one batch at a time.
+            foreach (var batch in commands.Split(new[] { "\nGO" }, StringSplitOptions.RemoveEmptyEntries))
+                ExecuteNonQuery(batch);
+            // A new file carries this assembly's database version and the caller's software version.
+            Command.Parameters.Add("Database", System.Reflection.Assembly.GetExecutingAssembly().GetName().Version.ToString(3));
+            Command.Parameters.Add("Software", SupportSoftwareVersion.ToString(3));
+            ExecuteNonQuery("INSERT INTO [Version] ([Database], [Software]) VALUES (@Database, @Software)");
+            Command.Parameters.Clear();
+            CheckVersion();
         }
 
         /// <summary>
