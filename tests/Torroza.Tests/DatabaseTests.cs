@@ -94,6 +94,14 @@ namespace Torroza.Tests
             Assert.Contains(progress, p => p.TryGetValue(Progress.Collections.AddressNode, out var v) && v == 100m);
             model.Dispose();
         }
+
+        [Fact]
+        public void DisposedWaterMeterViewRowLeavesTheAlarmCollectionItPointsAt()
+        {
+            var alarms = new System.Data.Entity.Core.Objects.DataClasses.EntityCollection<AlarmRead> { new AlarmRead { Id = Guid.NewGuid() } };
+            new Torroza.Database.Local.Views.ViewWaterMeterRead { AlarmReads = alarms }.Dispose();
+            Assert.Single(alarms);
+        }
     
         [Fact]
         public void AddModelsSetAddsANodeUnderANewParentThoughARootHasItsName()

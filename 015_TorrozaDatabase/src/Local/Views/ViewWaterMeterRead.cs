@@ -86,9 +86,8 @@ namespace Torroza.Database.Local.Views
             this.AddressNode = null;
             if (AlarmReads != null)
             {
-                // Clearing an EntityCollection also affects the entity that owns it, not just this
-                // row. Setting the field to null alone would leave that collection as it was.
-                AlarmReads.Clear();
+                // Only the reference is dropped: clearing an EntityCollection would also remove the
+                // alarms from the entity that owns it, not just from this row.
                 this.AlarmReads = null;
             }
             this.MeasurementPoint = null;
