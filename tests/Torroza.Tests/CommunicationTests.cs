@@ -249,6 +249,18 @@ namespace Torroza.Tests
         }
 
         [Fact]
+        public void Konv2ReadDevicesKeepsAReadCountAbove255()
+        {
+            var frame = new AT.Communication.Protocols.Wmbus.Frame(new byte[] { 17, 0x44, 0x01, 0x06, 0x78, 0x56, 0x34, 0x12, 0x01, 0x07, 0x7A, 0x21, 0x00, 0x00, 0x00, 0x01, 0x13, 0x2A }, false);
+            var devices = new K06.Commands.Responses.Konv2CmdReadDevices { WmbusFrame = frame, ReadsCount = 0x01020304, LastReadDateTime = new DateTime(2024, 1, 2, 3, 4, 5) };
+            devices.Encode();
+            var read = new K06.Commands.Responses.Konv2CmdReadDevices();
+            read.Decode(devices.EncodedData);
+            Assert.False(read.HasError, read.Exception?.ToString());
+            Assert.Equal(0x01020304u, read.ReadsCount);
+        }
+
+        [Fact]
         public void Konv2RequestsCarryTheirCrc()
         {
             var offset = new K06.Commands.Requests.Konv2CmdSetAfcOffset(300);

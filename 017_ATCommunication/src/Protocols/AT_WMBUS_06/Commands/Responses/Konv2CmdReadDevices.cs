@@ -70,7 +70,7 @@ namespace AT.Communication.Protocols.AT_WMBUS_06.Commands.Responses
             _afc = encodedData[encodedData.Length - 13];
             Afc = Data.Afc.CalculateAfcFromOafc(_afc);   // Afc
 
-            // The read count is a big-endian 32-bit value.
+            // The read count is a little-endian 32-bit value.
             ReadsCount = encodedData.ToUInt32(encodedData.Length - 12, true);
 
             // A BCD year is taken as years after 2000, for example 0x24 gives 2024.
@@ -101,7 +101,7 @@ namespace AT.Communication.Protocols.AT_WMBUS_06.Commands.Responses
                 // encoding.
                 var afcBs = new[] { _afc };         // Afc
 
-                var readCountBs = ReadsCount.GetBytes();
+                var readCountBs = ReadsCount.GetBytes(true);
 
                 // A null date is written as six zero bytes, which decode back to null because
                 // month and day 0 are invalid.
