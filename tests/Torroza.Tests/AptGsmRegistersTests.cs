@@ -115,6 +115,16 @@ namespace Torroza.Tests
             Assert.Equal(new short[] { 120, 45, 300 }, new[] { read.Value.Current, read.Value.Average, read.Value.Max });
         }
 
+        [Fact]
+        public void NineteenDigitIccidWrittenIsReadBack()
+        {
+            var written = new AT.Communication.Devices.Tcp.AT_ELVEFEN_GSM_01.Registers.GsmIccid();
+            Assert.True(written.Encode(8948012345678901234m));
+            var read = new AT.Communication.Devices.Tcp.AT_ELVEFEN_GSM_01.Registers.GsmIccid();
+            Assert.True(read.Decode(written.Data.ToArray()));
+            Assert.Equal(8948012345678901234m, read.Value);
+        }
+
         #endregion
     }
 }

@@ -22,8 +22,8 @@ namespace AT.Communication.Devices.Tcp.AT_ELVEFEN_GSM_01.Registers
 
 		protected override decimal OnDecode(byte[] data)
 		{
-			// Decoding goes through a checked BCD conversion over the full 10 bytes.
-			return Bcd.ToDecimalWithCheck(data, 0, Length, IsLittleEndian);
+			// Decoding stops at the 0xF marker that encoding puts after an ICCID shorter than 20 digits.
+			return Bcd.BcdToDecimalWithStopByte(data, 0, Length, IsLittleEndian);
 		}
 
 		protected override byte[] OnEncode(decimal value)
