@@ -241,6 +241,8 @@ namespace Torroza.Tests
                     var alarms = ConnectAndRead(terminal).Reads.Single(e => e.ReadType == ReadTypes.ManualReciver).Data.OfType<IAlarmRead>().ToDictionary(e => e.AlarmType);
                     Assert.True(alarms[AT.Models.Events.Types.MaxFlow].IsActive);
                     Assert.False(alarms[AT.Models.Events.Types.ReverseFlow].IsActive);
+                    // the phone's file is sent back before the next terminal reads it
+                    Run(terminal, terminal.Disconnect);
                 }
         }
 
