@@ -436,10 +436,10 @@ namespace Torroza.Terminals.WindowsMobile.Database
                                     AND
 	                                    [DeviceType] = @DeviceType"
             };
-            // The parameters are cast to the column storage types: DeviceType to a byte and
-            // RadioNumber to an unsigned 32-bit value.
+            // The parameters are cast to types the engine maps: DeviceType to a byte and
+            // RadioNumber to a 64-bit value, as its bigint column.
             cmd.Parameters.Add("DeviceType", (Byte)deviceType);
-            cmd.Parameters.Add("RadioNumber", (UInt32)radioNumber);
+            cmd.Parameters.Add("RadioNumber", (long)radioNumber);
             try
             {
                 var value = cmd.ExecuteScalar();
