@@ -1067,8 +1067,8 @@ namespace Torroza.Controls.AddressStructure.EditableAddressStructure.ViewModels
 
 			var addressNodeNew = new AddressNodeNew(addressNodeViewModel.Node);
 
-			// The duplicate-name check is against the node's current siblings. Renaming a node to
-			// its own unchanged name matches itself, so the validator rejects it.
+			// The duplicate-name check is against the node's current siblings. An unchanged name is
+			// not checked (the edit view model skips it), so the node never matches itself.
 			var editWindow = new AddressNodeEditWindow(addressNodeNew, e => ValidateEditAddresNodeName(e, addressNodeNew.Parent), false);
 			var res = editWindow.ShowDialog();
 
