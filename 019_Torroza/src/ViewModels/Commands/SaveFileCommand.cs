@@ -33,9 +33,12 @@ namespace Torroza.ViewModels.Commands
                 if (!ViewModel.CurrentModelsSet.FileNameSpecified)
                 {
                     // Subscribe before calling Execute so that this command's own CommandCompleted
-                    // can be raised when save-as finishes.
+                    // can be raised when save-as finishes. Removed at once when no background save
+                    // started (dialog cancelled or synchronous path), as none will complete.
                     ViewModel.SaveFileAsCommand.CommandCompleted += SaveFileAsCommand_CommandCompleted;
                     ViewModel.SaveFileAsCommand.Execute(parameter);
+                    if (parameter is bool && (bool)(parameter as bool?) || !ViewModel.SaveFileAsCommand.IsBusy)
+                        ViewModel.SaveFileAsCommand.CommandCompleted -= SaveFileAsCommand_CommandCompleted;
                 }
                 else
                 {

@@ -30,12 +30,14 @@ namespace Torroza.ViewModels.Commands
             {
                 if (!ViewModel.CurrentModelsSet.FileNameSpecified)
                 {
-                    // Subscribed for this one call and removed in the handler, so our completion
-                    // is raised once when Save As finishes.
+                    // Subscribed for this one call and removed in the handler, or at once when no
+                    // background save started (dialog cancelled or synchronous path).
                     ViewModel.SaveFileAsCommand.CommandCompleted += SaveFileAsCommand_CommandCompleted;
                     // The parameter is passed through so a synchronous request stays synchronous
                     // under Save As.
                     ViewModel.SaveFileAsCommand.Execute(parameter);
+                    if (parameter is bool && (parameter as bool?).Value || !ViewModel.SaveFileAsCommand.IsBusy)
+                        ViewModel.SaveFileAsCommand.CommandCompleted -= SaveFileAsCommand_CommandCompleted;
                 }
                 else
                 {
