@@ -49,6 +49,8 @@ namespace Torroza.ViewModels.Commands
                         try
                         {
                             ViewModel.CurrentModelsSet.SaveAs(dialog.FileName, true);
+                            ViewModel.UpdateWindowTitle(savedFileName, false);
+                            IsBusy = false;
                         }
                         catch (Exception ex)
                         {

@@ -52,6 +52,8 @@ namespace Torroza.ViewModels.Commands
                         try
                         {
                             ViewModel.CurrentModelsSet.Save();
+                            ViewModel.UpdateWindowTitle("", false);
+                            IsBusy = false;
                         }
                         catch (Exception ex)
                         {
