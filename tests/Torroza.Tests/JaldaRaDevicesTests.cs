@@ -109,5 +109,13 @@ namespace Torroza.Tests
             urządzenie.DodajParametrDoZapisu(urządzenie.RejestrDaty, data);
             Assert.Equal(data, urządzenie.Parametry[urządzenie.RejestrDaty].Wartość);
         }
+
+        [Fact]
+        public void VoltageThatDoesNotFitTheByteFlagsAnEncodingError()
+        {
+            var napięcie = new ParametrNapięcie { Wartość = 13m };
+            napięcie.ToByteArray();
+            Assert.True(napięcie.BłądKodowania);
+        }
     }
 }

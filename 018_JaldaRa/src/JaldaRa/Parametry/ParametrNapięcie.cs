@@ -21,7 +21,7 @@ namespace JaldaRa.Parametry
         public override byte[] ToByteArray()
         {
             // Unlike the multi-voltage registers, a failed conversion sends a 0 byte instead of
-            // returning null.
+            // returning null, with the error flag set.
             byte n = 0;
             try
             {
@@ -30,6 +30,7 @@ namespace JaldaRa.Parametry
             }
             catch (Exception)
             {
+                BłądKodowania = true;
             }
             return new byte[] { n };
         }
