@@ -117,5 +117,13 @@ namespace Torroza.Tests
             napięcie.ToByteArray();
             Assert.True(napięcie.BłądKodowania);
         }
+
+        [Fact]
+        public void SecondFlowWithoutItsScalingRegisterFlagsAnEncodingError()
+        {
+            var przepływ = new ParametrPrzepływSekundowy { Wartość = 1m };
+            przepływ.ToByteArray();
+            Assert.True(przepływ.BłądKodowania);
+        }
     }
 }

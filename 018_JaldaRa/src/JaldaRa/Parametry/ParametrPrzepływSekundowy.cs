@@ -56,11 +56,12 @@ namespace JaldaRa.Parametry
 				{
 					data = (byte)volume;
 				}
-				// On failure the returned byte stays 0.
+				// On failure the returned byte stays 0 and the error flag is set.
 				BłądDekodowania = false;
 			}
 			catch (Exception)
 			{
+				BłądKodowania = true;
 			}
 			return new byte[] { data };
         }
