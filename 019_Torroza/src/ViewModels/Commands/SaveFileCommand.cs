@@ -37,7 +37,7 @@ namespace Torroza.ViewModels.Commands
                     // started (dialog cancelled or synchronous path), as none will complete.
                     ViewModel.SaveFileAsCommand.CommandCompleted += SaveFileAsCommand_CommandCompleted;
                     ViewModel.SaveFileAsCommand.Execute(parameter);
-                    if (parameter is bool && (bool)(parameter as bool?) || !ViewModel.SaveFileAsCommand.IsBusy)
+                    if (!ViewModel.SaveFileAsCommand.IsBusy)
                         ViewModel.SaveFileAsCommand.CommandCompleted -= SaveFileAsCommand_CommandCompleted;
                 }
                 else

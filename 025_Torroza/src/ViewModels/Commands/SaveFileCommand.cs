@@ -36,7 +36,7 @@ namespace Torroza.ViewModels.Commands
                     // The parameter is passed through so a synchronous request stays synchronous
                     // under Save As.
                     ViewModel.SaveFileAsCommand.Execute(parameter);
-                    if (parameter is bool && (parameter as bool?).Value || !ViewModel.SaveFileAsCommand.IsBusy)
+                    if (!ViewModel.SaveFileAsCommand.IsBusy)
                         ViewModel.SaveFileAsCommand.CommandCompleted -= SaveFileAsCommand_CommandCompleted;
                 }
                 else
