@@ -249,6 +249,14 @@ namespace Torroza.Tests
         }
 
         [Fact]
+        public void HeatCostAllocator305ListsItsOwnModels()
+        {
+            var device = new AT.Communication.Devices.Wmbus.Terminals.E_ITN_30_5.Device();
+
+            Assert.Equal(Enum.GetValues(typeof(AT.Models.Devices.Models.Eitn305)), device.GetAvailableModels());
+        }
+
+        [Fact]
         public void HeatMeterGroupsOnlyTheLatestFrameRecords()
         {
             var device = new HeatMeterDevice(AT.Models.Devices.Types.AtWmbusMr09, "APA", 55, new System.Collections.Generic.HashSet<byte> { 17 });

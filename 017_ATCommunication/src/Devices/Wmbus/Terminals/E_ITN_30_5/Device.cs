@@ -31,11 +31,11 @@ namespace AT.Communication.Devices.Wmbus.Terminals.E_ITN_30_5
         }
 
         /// <summary>
-        /// Returns AtWmbus09 values even though Model is typed Eitn305.
+        /// Gets models of this device.
         /// </summary>
-        public AtWmbus09[] GetAvailableModels()
+        public new Eitn305[] GetAvailableModels()
         {
-            return EnumExtensionT<AtWmbus09>.GetAvailableValues().ToArray();
+            return EnumExtensionT<Eitn305>.GetAvailableValues().ToArray();
         }
 
         public override IEnumerable<byte> SupportedSw
