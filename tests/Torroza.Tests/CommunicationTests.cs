@@ -261,6 +261,16 @@ namespace Torroza.Tests
         }
 
         [Fact]
+        public void Konv2DeviceListKeepsABcdRadioNumber()
+        {
+            var list = new K06.Commands.Responses.Konv2CmdListOfDevices { DevicesList = new List<K06.Data.DeviceRegistration> { new K06.Data.DeviceRegistration(12345678, new byte[] { 0x01, 0x06 }, 7) } };
+            list.Encode();
+            var read = new K06.Commands.Responses.Konv2CmdListOfDevices();
+            read.Decode(list.EncodedData);
+            Assert.Equal(12345678u, read.DevicesList.Single().RadioNumber);
+        }
+
+        [Fact]
         public void Konv2RequestsCarryTheirCrc()
         {
             var offset = new K06.Commands.Requests.Konv2CmdSetAfcOffset(300);

@@ -69,11 +69,14 @@ namespace AT.Communication.Protocols.AT_WMBUS_06.Commands.Responses
                 throw new Exception("DevicesList"); 
             }
 
-            // Writes the records back in the same 8-byte layout, with a zero in the unused byte.
+            // Writes the records back in the same 8-byte layout, with a zero in the unused byte:
+            // the radio number little-endian for APT, else as little-endian BCD, as it is read.
             var result = new Byte[0];
             foreach (var dev in DevicesList)
             {
-                var radionumber = BitConverterExtension.GetBytes(dev.RadioNumber);
+                var radionumber = global::AT.Communication.Protocols.Wmbus.Data.MField.Decode(dev.MField, 0) == "APT"
+                    ? BitConverterExtension.GetBytes(dev.RadioNumber, true)
+                    : BitConverterExtension.BCDToBytes(dev.RadioNumber, false);
                 var mfield = dev.MField;
                 var type = new [] {dev.DeviceType} ;
                 var res = new [] {(byte)0};
