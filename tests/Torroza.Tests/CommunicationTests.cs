@@ -119,6 +119,14 @@ namespace Torroza.Tests
         }
 
         [Fact]
+        public void InvalidDateTimeEncodesAsInvalid()
+        {
+            var date = new AT.Communication.Protocols.Wmbus.Parameters.Data.TypeF(new byte[] { 0x80, 0, 0, 0 });
+
+            Assert.Equal(new byte[] { 0x80, 0, 0, 0 }, date.Encode());
+        }
+
+        [Fact]
         public void CnRe5ResponseFrameCarriesTheCounters()
         {
             var frame = new AT.Communication.Protocols.CnRe5.Frame(new AT.Communication.Protocols.CnRe5.Commands.Responses.CmdRead { Interface1 = 0x0102, Interface4 = 7 });

@@ -81,7 +81,7 @@ namespace AT.Communication.Protocols.Wmbus.Parameters.Data
         {
             var data = new byte[4];
 
-            if (!Value.HasValue)
+            if (!Value.HasValue && !Invalid)
                 return new byte[4];
             if (Invalid)
                 return this.EncodeInvalid(4);
