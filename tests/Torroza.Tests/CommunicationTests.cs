@@ -119,11 +119,12 @@ namespace Torroza.Tests
         }
 
         [Fact]
-        public void InvalidDateTimeEncodesAsInvalid()
+        public void InvalidDatesEncodeAsInvalid()
         {
             var date = new AT.Communication.Protocols.Wmbus.Parameters.Data.TypeF(new byte[] { 0x80, 0, 0, 0 });
 
             Assert.Equal(new byte[] { 0x80, 0, 0, 0 }, date.Encode());
+            Assert.Equal(new byte[] { 0xFF, 0xFF }, new AT.Communication.Protocols.Wmbus.Parameters.Data.TypeG(new byte[] { 0xFF, 0xFF }).Encode());
         }
 
         [Fact]

@@ -68,7 +68,7 @@ namespace AT.Communication.Protocols.Wmbus.Parameters.Data
 
         public byte[] Encode()
         {
-            if (!Value.HasValue)
+            if (!Value.HasValue && !Invalid)
                 return new byte[2];
             if (Invalid)
                 return EncodeInvalid(2);
