@@ -230,6 +230,15 @@ namespace Torroza.Tests
         }
 
         [Fact]
+        public void RegisterWithAShortLengthLeavesTheNextRegisterInPlace()
+        {
+            var registers = new AT.Communication.Devices.Tcp.AT_K_GSMRS232_3Gth.RegistersCollection();
+            // voltage (register 8) sent with 1 of its 2 bytes, then RSSI (register 0x26) -10
+            new AT.Communication.Registers.Coders.RegisterCoderWithErrorByte(false).Decode(registers, new byte[] { 0x08, 0x01, 0x05, 0x26, 0x01, 0xF6 });
+            Assert.Equal((sbyte)-10, ((AT.Communication.Registers.RegisterSByte)registers.GetOrCreateRegister(0x26)).Value);
+        }
+
+        [Fact]
         public void ElvefenResponseFrameKeepsStatusAndPayloadApart()
         {
             var sent = new Elv.Frame(new Elv.Commands.Answers.CmdReadRegs(new byte[] { 1, 2, 3 }));

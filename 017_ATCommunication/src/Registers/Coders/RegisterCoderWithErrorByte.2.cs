@@ -41,9 +41,8 @@ namespace AT.Communication.Registers.Coders
                     (pointer + length < lastIdx) ? length : (lastIdx - pointer));
 
                 register.Decode(subArrayData);
-                // Moves by the register's declared length, not the received one, so a shorter
-                // field moves the pointer past it.
-                pointer += register.Length;
+                // Moves by the received length, the bytes the frame holds for this register.
+                pointer += length;
             }
         }
     }

@@ -43,8 +43,8 @@ namespace AT.Communication.Registers.Coders
                 byte[] data = ArrayExtension.GetSubArray(sourceArray, pointer, pointer + len < lastIdx ? len : lastIdx - pointer);
                 register.Decode(data);
 
-                // Advances by the register's full Length, even when len was smaller.
-                pointer += register.Length;
+                // Advances by the len bytes the frame holds for this register.
+                pointer += len;
             }
         }
     }
