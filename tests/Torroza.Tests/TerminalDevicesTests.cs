@@ -183,6 +183,16 @@ namespace Torroza.Tests
         }
 
         [Fact]
+        public void CerisConfigurationReadIsSentAsSndUd2WhenAsked()
+        {
+            var device = new AT.Communication.Devices.Wmbus.Terminals.Ceris.Device(null, null) { Sw = 39 };
+            var type = device.GetType().Assembly.GetType("AT.Communication.Devices.Wmbus.Terminals.Ceris.Procedures.Commands.SendFrameCommand");
+            var command = Activator.CreateInstance(type, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public, null, new object[] { AT.Communication.Devices.Wmbus.Terminals.Ceris.Enums.OperationCodes.ConfigRead, true, device, false, null }, null);
+            var frame = (Frame)type.GetMethod("CreateFrame", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(command, new object[] { device });
+            Assert.Equal((byte)AT.Communication.Protocols.Wmbus.Data.CFieldTypes.SndUd2, frame.Header.CField);
+        }
+
+        [Fact]
         public void CerisFrameProfileSetTwiceKeepsTheLastProfile()
         {
             var configuration = new AT.Communication.Devices.Wmbus.Terminals.Ceris.Registers.Data.Configuration();

@@ -37,8 +37,6 @@ namespace AT.Communication.Devices.Wmbus.Terminals.Ceris.Procedures
             {
                 AppendCommand(new SendFrameCommand(OperationCodes.HistoryMax, true, terminalDevice, false, timeToSet: timeToSet));
             }
-            // useSndUd2 is true here, but SendFrameCommand routes ConfigRead to GetSndUd1Frame
-            // anyway.
             if (framesToRead.HasFlag(FramesToRead.Configuration))
             {
                 AppendCommand(new SendFrameCommand(OperationCodes.ConfigRead, true, terminalDevice, false, timeToSet: timeToSet));

@@ -28,10 +28,10 @@ namespace AT.Communication.Devices.Wmbus.Terminals.Ceris.Procedures.Commands
                 case OperationCodes.Statistical:
                 case OperationCodes.History:
                 case OperationCodes.HistoryMax:
-                    // Only ClearAlarms, Basic, Statistical, History and HistoryMax honour
-                    // useSndUd2. Every other code, including ConfigRead and OperationBootloader,
-                    // always goes through GetSndUd1Frame. _timeToSet is passed on in both cases
-                    // and is null when not given.
+                case OperationCodes.ConfigRead:
+                    // Only ClearAlarms and the read codes honour useSndUd2. Every other code,
+                    // including Bootloader, always goes through GetSndUd1Frame. _timeToSet is
+                    // passed on in both cases and is null when not given.
                     if(_useSndUd2)
                         return ((Device)TerminalDevice).GetSndUd2Frame(_operation, _timeToSet);
                     else
