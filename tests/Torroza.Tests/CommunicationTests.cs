@@ -119,6 +119,15 @@ namespace Torroza.Tests
         }
 
         [Fact]
+        public void InvalidDatesEncodeAsInvalid()
+        {
+            var date = new AT.Communication.Protocols.Wmbus.Parameters.Data.TypeF(new byte[] { 0x80, 0, 0, 0 });
+
+            Assert.Equal(new byte[] { 0x80, 0, 0, 0 }, date.Encode());
+            Assert.Equal(new byte[] { 0xFF, 0xFF }, new AT.Communication.Protocols.Wmbus.Parameters.Data.TypeG(new byte[] { 0xFF, 0xFF }).Encode());
+        }
+
+        [Fact]
         public void CnRe5ResponseFrameCarriesTheCounters()
         {
             var frame = new AT.Communication.Protocols.CnRe5.Frame(new AT.Communication.Protocols.CnRe5.Commands.Responses.CmdRead { Interface1 = 0x0102, Interface4 = 7 });
@@ -221,6 +230,15 @@ namespace Torroza.Tests
         }
 
         [Fact]
+        public void RegisterWithAShortLengthLeavesTheNextRegisterInPlace()
+        {
+            var registers = new AT.Communication.Devices.Tcp.AT_K_GSMRS232_3Gth.RegistersCollection();
+            // voltage (register 8) sent with 1 of its 2 bytes, then RSSI (register 0x26) -10
+            new AT.Communication.Registers.Coders.RegisterCoderWithErrorByte(false).Decode(registers, new byte[] { 0x08, 0x01, 0x05, 0x26, 0x01, 0xF6 });
+            Assert.Equal((sbyte)-10, ((AT.Communication.Registers.RegisterSByte)registers.GetOrCreateRegister(0x26)).Value);
+        }
+
+        [Fact]
         public void ElvefenResponseFrameKeepsStatusAndPayloadApart()
         {
             var sent = new Elv.Frame(new Elv.Commands.Answers.CmdReadRegs(new byte[] { 1, 2, 3 }));
@@ -258,6 +276,16 @@ namespace Torroza.Tests
             read.Decode(devices.EncodedData);
             Assert.False(read.HasError, read.Exception?.ToString());
             Assert.Equal(0x01020304u, read.ReadsCount);
+        }
+
+        [Fact]
+        public void Konv2DeviceListKeepsABcdRadioNumber()
+        {
+            var list = new K06.Commands.Responses.Konv2CmdListOfDevices { DevicesList = new List<K06.Data.DeviceRegistration> { new K06.Data.DeviceRegistration(12345678, new byte[] { 0x01, 0x06 }, 7) } };
+            list.Encode();
+            var read = new K06.Commands.Responses.Konv2CmdListOfDevices();
+            read.Decode(list.EncodedData);
+            Assert.Equal(12345678u, read.DevicesList.Single().RadioNumber);
         }
 
         [Fact]
