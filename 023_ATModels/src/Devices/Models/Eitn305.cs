@@ -1,7 +1,7 @@
 namespace AT.Models.Devices.Models
 {
   /// <summary>
-  /// The only variant is Basic, with value 0.
+  /// Models of the E-ITN 30.5 device.
   /// </summary>
   public enum Eitn305
   {
